@@ -1,0 +1,22 @@
+/*
+ * Registers one Messenger as the IMessenger service in the default service locator when Run is
+ * called.
+ */
+using Jalrelio.ServiceLocation;
+using Jalrelio.Windows.Messaging;
+
+namespace Jalrelio {
+	/// <summary>
+	/// 框架初始化类
+	/// </summary>
+	internal sealed class ModuleInitializer {
+		internal static void Run() {
+			ModuleInitializer.RegisterCoreService();
+		}
+
+		//注册核心服务
+		private static void RegisterCoreService() {
+			ServiceLocator.Default.RegisterService<IMessenger>(new Messenger());
+		}
+	}
+}

@@ -1,0 +1,172 @@
+/*
+ * Holds drainage pipes as a tree of planar points, each child being the far end of a straight
+ * segment that starts at its parent, and searches that tree recursively. The caller seeds a
+ * running minimum and two node references. Check then walks every segment depth-first and leaves
+ * in them the parent and child of the segment nearest a manhole centre. GetSonNodeCount and
+ * CollectHandles also walk the whole tree. GetRoot appends a DBLine to a shared list for each
+ * segment that ends at a leaf with a handle.
+ */
+using System;
+using System.Collections.Generic;
+using Autodesk.AutoCAD.Geometry;
+using WaterNetCore;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.DatabaseServices.Filters;
+using System.Windows.Forms;
+
+namespace CADLocation
+{
+    [Serializable]
+    public partial class WaterStruct
+    {
+        public string Guid { get; set; }
+
+        /// <summary>
+        /// A null Handle marks a node without a drawing entity: CollectHandles skips it and GetRoot
+        /// returns false for it.
+        /// </summary>
+        public string Handle { get; set; }
+
+
+        /// <summary>
+        /// Only indices 0 and 1 (x, y) are read here.
+        /// </summary>
+        public double[] Point { get; set; }
+
+        public List<WaterStruct> Sons { get; set; }
+
+        /// <summary>
+        /// Returns the new child so the caller can keep building the tree beneath it.
+        /// </summary>
+        public WaterStruct AddSon(string g, double[] p)
+        {
+            WaterStruct waterStruct = new WaterStruct(g, p);
+            Sons.Add(waterStruct);
+            return waterStruct;
+        }
+
+        /// <summary>
+        /// shortestpipelen must start large, for example double.MaxValue, or no segment can win.
+        /// The test uses &lt;=, so on a tie the segment visited later wins.
+        /// </summary>
+        public void Check(DefineBlock block, ref WaterStruct quicktreenode1, ref WaterStruct quicktreenode2, ref double shortestpipelen)
+        {
+            foreach (WaterStruct pipestruct in this.Sons)
+            {
+                double[] vector1 = new double[]
+                {
+                block.center[0] - this.Point[0],//向量1：井到管起始点
+                block.center[1] - this.Point[1]
+                };
+                double[] vector2 = new double[]
+                {
+                block.center[0] - pipestruct.Point[0],//向量2：井到管线终止点
+                block.center[1] - pipestruct.Point[1]
+                };
+                // A dot product that is not positive means the centre sees the two ends at 90° or
+                // more. The centre then lies inside the circle whose diameter is the segment,
+                // which rules out points well beyond either end.
+                double num = vector1[0] * vector2[0] + vector1[1] * vector2[1];
+                bool flag = num <= 0.0;//如果两个向量的夹角>=90°成立（等于0为了防止重复井）
+                if (flag)
+                {
+                    // The size of the 2D cross product is twice the triangle's area, which equals
+                    // the segment length times the centre's distance from the line. Example:
+                    // centre (0,0) with ends (-1,1) and (1,1) gives vectors (1,-1) and (-1,-1),
+                    // dot 0 and cross -2, so 2 is compared.
+                    double num2 = vector1[0] * vector2[1] - vector1[1] * vector2[0];
+                    bool flag2 = num2 < 0.0;
+                    if (flag2)
+                    {
+                        num2 = -num2;
+                    }
+                    bool flag3 = num2 <= shortestpipelen;
+                    if (flag3)
+                    {
+                        shortestpipelen = num2;
+                        quicktreenode1 = this;
+                        quicktreenode2 = pipestruct;
+                    }
+                }
+                // Recursion comes after the test, so every deeper segment competes against the
+                // same running minimum.
+                pipestruct.Check(block, ref quicktreenode1, ref quicktreenode2, ref shortestpipelen);
+            }
+        }
+
+        /// <summary>
+        /// Adds the number of all descendants onto whatever count already holds; this node is not
+        /// counted.
+        /// </summary>
+        public void GetSonNodeCount(ref int count)
+        {
+            List<WaterStruct> list = this.Sons;//当前节点的子节点
+            foreach (WaterStruct pipestruct in list)
+            {
+                count++;
+                pipestruct.GetSonNodeCount(ref count);
+            }
+        }
+
+        /// <summary>
+        /// Pre-order: a node's handle is added before those of its descendants.
+        /// </summary>
+        private void CollectHandles(List<string> str)
+        {
+            bool flag = this.Handle != null;
+            if (flag)
+            {
+                str.Add(this.Handle);
+            }
+            List<WaterStruct> sons = this.Sons;
+            foreach (WaterStruct pipestruct in sons)
+            {
+
+                pipestruct.CollectHandles(str);
+            }
+        }
+
+        /// <summary>
+        /// Returns true only for a leaf with a handle, and an inner node always returns false. A
+        /// DBLine is therefore made only for a segment whose end is such a leaf.
+        /// </summary>
+        public bool GetRoot(List<DBLine> infolist, bool dellong)
+        {
+            bool flag = this.Sons.Count != 0;//雨水管线不为空
+            bool result;
+            if (flag)
+            {
+                foreach (WaterStruct item in this.Sons)
+                {
+                    //循环子管线
+                    bool flag2 = item.GetRoot(infolist, dellong);
+                    //产生当前管线起始点到子管线结束点的信息
+                    if (flag2)
+                    {
+                        DBLine newline = new DBLine() { pt_st = Point, pt_ed = item };
+                        // Length is the planar distance from the parent's point to the leaf's
+                        // point.
+                        newline.Length = WMMath.Distance(newline.pt_ed.Point, newline.pt_st);
+                        //管线容器存入
+                        infolist.Add(newline);
+                    }
+                }
+                result = false;
+            }
+            else
+            {
+                bool flag3 = this.Handle != null;
+                if (flag3)
+                {
+                    result = true;
+                }
+                else
+                {
+                    result = false;
+                }
+            }
+            return result;
+        }
+    }
+}

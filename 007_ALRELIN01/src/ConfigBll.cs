@@ -1,0 +1,14 @@
+/*
+ * Passes a key, value and xml string straight to the config data layer to save.
+ */
+namespace ALRELIN._0._1
+{
+    public class ConfigBll
+    {
+        ConfigDal dal = new ConfigDal();
+        public void Save(string key,string value,string xml)
+        {
+            dal.Save(key, value, xml);
+        }
+    }
+}

@@ -1,0 +1,92 @@
+/*
+ * A floor-division record that extends the base record with string fields for layer height, bottom
+ * elevation, repeated layer count, division scope, building area, remark and handles. Only the
+ * repeated layer count can be read back; every other added property is write-only.
+ */
+namespace ALRELIN._0._1
+{
+	public class DivisionFloorModel : BaseModel
+	{
+		private string _layerheight;
+
+		private string _bottomlevation;
+
+		private string _samenumberoflayers;
+
+		private string _divisionscope;
+
+		private string _areaofibuilding;
+
+		/// <summary>
+		/// This field is separate from the base Remark, because C# names are case-sensitive.
+		/// Setting remark here leaves the inherited Remark unchanged.
+		/// </summary>
+		private string _remark;
+
+		private string _handles;
+
+		public string layerheight
+		{
+			set
+			{
+				this._layerheight = value;
+			}
+		}
+
+		public string bottomlevation
+		{
+			set
+			{
+				this._bottomlevation = value;
+			}
+		}
+
+		public string samenumberoflayers
+		{
+			get
+			{
+				return this._samenumberoflayers;
+			}
+			set
+			{
+				this._samenumberoflayers = value;
+			}
+		}
+
+		public string divisionscope
+		{
+			set
+			{
+				this._divisionscope = value;
+			}
+		}
+
+		public string areaofibuilding
+		{
+			set
+			{
+				this._areaofibuilding = value;
+			}
+		}
+
+		public string remark
+		{
+			set
+			{
+				this._remark = value;
+			}
+		}
+
+		public string Handles
+		{
+			set
+			{
+				this._handles = value;
+			}
+		}
+
+		public DivisionFloorModel()
+		{
+		}
+	}
+}

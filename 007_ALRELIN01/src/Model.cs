@@ -1,0 +1,3 @@
+namespace ALRELIN._0._1
+{
+}

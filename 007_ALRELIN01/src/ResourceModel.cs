@@ -1,0 +1,266 @@
+/*
+ * Defines three templates built on BaseModel. SpecificationsModel is a specification with an
+ * owner, a texture ID and a remark. SystemModel is a system type with an order and a list of IDs.
+ * TextureModel is a material tied to a system and a project. Only SystemModel is marked
+ * Serializable. TextureModel's full constructor passes the system ID, owner and order to the
+ * BaseModel constructor, then fills its own type, name and order fields. The ToString overrides
+ * give a short text form of a specification and a material.
+ */
+using ALRELIN._0._1;
+using System;
+using System.Collections.Generic;
+
+namespace ALRELIN._0._1
+{
+    #region 规格模板
+
+    public class SpecificationsModel : BaseModel
+    {
+        /// <summary>
+        /// 所属产品
+        /// </summary>
+        private string esy;
+        /// <summary>
+        /// 所属产品
+        /// </summary>
+        public string ascriptionID
+        {
+            get { return esy; }
+            set { esy = value; }
+        }
+
+        /// <summary>
+        /// 规格材质
+        /// </summary>
+        private string esz;
+
+        /// <summary>
+        /// 规格材质
+        /// </summary>
+        public string TextureID
+        {
+            get { return esz; }
+            set { esz = value; }
+        }
+
+        /// <summary>
+        /// 备注
+        /// </summary>
+        private string eta;
+
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string remark
+        {
+            set { eta = value; }
+        }
+
+        public override string ToString()
+        {
+            // Formats only the inherited orderID. An orderID of 3 gives "3", and a null orderID
+            // gives an empty string, because string.Format writes null arguments as nothing.
+            return string.Format("{0}", orderID);
+        }
+    } 
+
+    #endregion
+
+    #region 系统类型模板
+    /// <summary>
+    /// 系统类型模板
+    /// </summary>
+    [Serializable]
+    public class SystemModel : BaseModel
+    {
+        /// <summary>
+        /// 系统类型
+        /// </summary>
+        private string etb;
+
+        /// <summary>
+        /// 系统类型
+        /// </summary>
+        public string systemtype
+        {
+            set { etb = value; }
+        }
+
+        /// <summary>
+        /// 系统类型顺序ID
+        /// </summary>
+        private int etc;
+
+        /// <summary>
+        /// 系统类型顺序ID
+        /// </summary>
+        public int systemtypeorderid
+        {
+            get { return etc; }
+            set { etc = value; }
+        }
+
+        /// <summary>
+        /// ''属于这类系统类型的ID列表
+        /// </summary>
+        private List<string> etd;
+
+        /// <summary>
+        /// ''属于这类系统类型的ID列表
+        /// </summary>
+        public List<string> idlist
+        {
+            set { etd = value; }
+        }
+
+        /// <summary>
+        /// Every instance starts with an empty list, assigned through the write-only idlist setter.
+        /// This means etd is not null right after construction.
+        /// </summary>
+        public SystemModel()
+        {
+            idlist = new List<string>();
+        }
+    } 
+    #endregion
+
+    #region 材质
+
+    /// <summary>
+    /// 材质模板
+    /// </summary>
+    public class TextureModel : BaseModel
+    {
+        /// <summary>
+        /// 所属
+        /// </summary>
+        private string ete;
+
+        /// <summary>
+        /// 所属
+        /// </summary>
+        public string ascriptionID
+        {
+            get { return ete; }
+            set { ete = value; }
+        }
+
+
+        /// <summary>
+        /// 类型，系统类型，规格 默认材料类型
+        /// </summary>
+        private string etf;
+
+        /// <summary>
+        /// 类型，系统类型，规格 默认材料类型
+        /// </summary>
+        public string textureType
+        {
+            get { return etf; }
+            set { etf = value; }
+        }
+
+
+        /// <summary>
+        /// 系统名
+        /// </summary>
+        private string etg;
+        /// <summary>
+        /// 系统名
+        /// </summary>
+        public string systemName
+        {
+            set { etg = value; }
+        }
+
+
+        /// <summary>
+        /// 类型顺序
+        /// </summary>
+        private int eth;
+        /// <summary>
+        /// 类型顺序
+        /// </summary>
+        public int typeorderid
+        {
+            set { eth = value; }
+        }
+
+        /// <summary>
+        /// 工程名
+        /// </summary>
+        private string eti;
+
+        /// <summary>
+        /// 工程名
+        /// </summary>
+        public string projectName
+        {
+            get { return eti; }
+            set { eti = value; }
+        }
+
+        /// <summary>
+        /// 系统ID
+        /// </summary>
+        private string etj;
+
+        /// <summary>
+        /// 系统ID
+        /// </summary>
+        public string systemID
+        {
+            get { return etj; }
+            set { etj = value; }
+        }
+        /// <summary>
+        /// 旧标识点名称
+        /// </summary>
+        private string etk;
+        /// <summary>
+        /// 旧标识点名称
+        /// </summary>
+        public string oldname
+        {
+            get { return etk; }
+            set { etk = value; }
+        }
+
+        /// <summary>
+        /// Leaves every field at its default: null for the strings and 0 for typeorderid.
+        /// </summary>
+        public TextureModel()
+        {
+        }
+
+        /// <summary>
+        /// Forwards systemid, ascriptionID and orderid to the BaseModel constructor, then sets the
+        /// material-specific fields that the base does not take.
+        /// </summary>
+        public TextureModel(string systemid, string ascriptionID, string type, int? orderid, string systemname, int typeorderid) : base(systemid, ascriptionID, orderid)
+        {
+
+            textureType = type;
+            // Sets orderID directly from orderid after the base call. orderID therefore ends up
+            // equal to orderid, null included, whatever the base constructor did with it.
+            orderID = orderid;
+
+            systemName = systemname;
+            // The this qualifier is needed because the parameter typeorderid hides the property of
+            // the same name. Without it the parameter would be assigned to itself.
+            this.typeorderid = typeorderid;
+        }
+
+        public override string ToString()
+        {
+            // Uses this class's systemID and projectName. A material with systemID "S1" and
+            // projectName "P" gives "SystemID=S1,ProjectName=P", and null values appear as empty
+            // text.
+            return string.Format("SystemID={0},ProjectName={1}", systemID, projectName);
+        }
+
+
+
+        #endregion
+    }
+}

@@ -1,0 +1,74 @@
+/*
+ * Gathers one object of each calculation rule type into a single serializable rule set, each held
+ * in its own private field and assigned through a property of the same type.
+ */
+using System;
+using System.Windows.Forms;
+namespace ALRELIN._0._1
+{
+    /// <summary>
+    /// Serializing the whole set reaches every rule field, so each rule type stored here must be
+    /// serializable too, as the rule types shown in these files are.
+    /// </summary>
+    [Serializable]
+    public class Rules
+    {
+        Earth cml;
+        public Earth earth
+        {
+            set { cml = value; }
+        }
+
+        PipeBrush cmm;
+        public PipeBrush brush
+        {
+            set { cmm = value; }
+        }
+
+        PipeKeepwarm cmn;
+        public PipeKeepwarm pipekeepwarm
+        {
+            set { cmn = value; }
+        }
+
+        PipingRacks cmo;
+        public PipingRacks pipingrack
+        {
+            set { cmo = value; }
+        }
+
+        Aczoiling cmp;
+        public Aczoiling aczoiling
+        {
+            set { cmp = value; }
+        }
+
+        PipingRack_Warms cmq;
+        public PipingRack_Warms pipingrack_Warm
+        {
+            get { return cmq; }
+            set { cmq = value; }
+        }
+
+        Groove cmr;
+        public Groove groove
+        {
+            get { return cmr; }
+            set { cmr = value; }
+        }
+
+        PontRacks cms;
+        public PontRacks pontRack
+        {
+            set { cms = value; }
+        }
+
+        SprayerCalc cmt;
+        public SprayerCalc sprayerCalc
+        {
+            get { return cmt; }
+            set { cmt = value; }
+        }
+
+    }
+}

@@ -1,0 +1,126 @@
+/*
+ * Holds plain data models for summary rows: each SumResultModel describes one item within a system
+ * and carries a list of SumResultBaseModel rows with their counted values. All values, including
+ * numbers such as price, count and scale, are kept as strings. Neither class creates its lists, so
+ * DataIDs and Results stay null until a caller assigns them.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace ALRELIN._0._1
+{
+    /*
+     注记统计基类实体
+      */
+    public class SumResultBaseModel
+    {
+        //统计行数ID
+        private List<string> _dataids;
+        /// <summary>
+        /// The setter keeps the caller's list reference, so later edits to that list are seen here.
+        /// </summary>
+        public List<string> DataIDs
+        {
+            get { return _dataids; }
+            set { _dataids = value; }
+        }
+        //当前行数字统计
+        private string _calc;
+        /// <summary>
+        /// Stored as text, so any arithmetic needs parsing first.
+        /// </summary>
+        public string Calc
+        {
+            get { return _calc; }
+            set { _calc = value; }
+        }
+        //当前行规模统计
+        private string _scale;
+        /// <summary>
+        /// Only a setter exists, so this value cannot be read back outside the class.
+        /// </summary>
+        public string Scale
+        {
+            set { _scale = value; }
+        }
+        //当前行按系数设定
+        private string _coefficient;
+        public string Coefficient
+        {
+            get { return _coefficient; }
+            set { _coefficient = value; }
+        }
+    }
+    /*
+      注记统计条目实体
+     */
+    public class SumResultModel
+    {
+        //系统ID
+        private string _systemid;
+        public string SystemID
+        {
+            get { return _systemid; }
+            set { _systemid = value; }
+        }
+        //工程ID
+        private string _projectid;
+        public string ProjectID
+        {
+            set { _projectid = value; }
+        }
+        //排序ID
+        private string _orderid;
+        public string OrderID
+        {
+            set { _orderid = value; }
+        }
+        //分组类型
+        private string _grouptype;
+        public string GroupType
+        {
+            set { _grouptype = value; }
+        }
+        //编号
+        private string _code;
+        public string Code
+        {
+            set { _code = value; }
+        }
+        //名称
+        private string _name;
+        public string Name
+        {
+            set { _name = value; }
+        }
+
+        //单位
+        private string _type;
+        public string Type
+        {
+            get { return _type; }
+            set { _type = value; }
+        }
+        //单价
+        private string _price;
+        public string Price
+        {
+            set { _price = value; }
+        }
+        //排序标记
+        private Sign _sign;
+        public Sign sign { set { _sign = value; } }
+
+        //统计集合
+        private List<SumResultBaseModel> _results;
+        /// <summary>
+        /// Each entry is one counted row for this item, and the setter stores a reference rather
+        /// than a copy.
+        /// </summary>
+        public List<SumResultBaseModel> Results
+        {
+            get { return _results; }
+            set { _results = value; }
+        }
+    }
+}

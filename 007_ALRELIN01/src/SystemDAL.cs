@@ -1,0 +1,145 @@
+/*
+ * Stores categorised lookup entries in one SQLite table through a shared helper instance. Entries
+ * can be listed by category, fetched by category and name, inserted or deleted. An insert asks the
+ * table for the highest order number in that category before it writes. A separate query finds
+ * which project records in the water, electrical and low-voltage tables match a set of
+ * identifiers.
+ */
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Linq;
+
+namespace ALRELIN._0._1
+{
+    class SystemDal
+    {
+        SqliteHelper sqlitehelper;
+        SqliteHelper.enum_TableName tableName;
+
+        public SystemDal()
+        {
+            sqlitehelper = SqliteHelper.Instance;
+            tableName = SqliteHelper.enum_TableName.tb_System;
+        }
+
+        public System.Data.DataTable GetAll(params string[] ids)
+        {
+            List<Parameter> list = new List<Parameter>() { };
+            // The category filter applies only when exactly one argument is given; with none or
+            // several, the query has no conditions and returns every row.
+            if (ids.Length == 1)
+            {
+                list.Add(new Parameter("systemtype", ids[0]));
+            }
+            var reader = sqlitehelper.GetDataReader(this.tableName, list.ToArray());
+            return StaticHelper.GetData(reader);
+        }
+
+        public SystemModel GetOne(string systemtype,string name)
+        {
+            var reader = sqlitehelper.GetDataReader(this.tableName, new Parameter[] { new Parameter("systemtype", systemtype), new Parameter("name", name) });
+            var ds = StaticHelper.GetData(reader);
+            // Only the first matching row is mapped; a result with no rows gives null.
+            if (ds != null && ds.Rows.Count != 0)
+            {
+                DataRow dr = ds.Rows[0];
+                var single = new SystemModel();
+                single.ID = dr["ID"].ToString();
+                single.name = dr["name"].ToString();
+                single.orderID = (int?)dr["orderid"];
+                single.systemtype = dr["systemtype"].ToString();
+                single.systemtypeorderid = (int)dr["systemtypeorderid"];
+                return single;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the next order number for a category: if the highest is 4, this returns 5. A
+        /// category with no rows makes max() yield no value, whose text is empty, so numbering
+        /// starts at 1.
+        /// </summary>
+        int GetMaxOrderID(string SystemType)
+        {
+            var sql = string.Format("select max(orderID) from {0} where systemtype=@systemtype", this.tableName);
+            var para = new SQLiteParameter[1] { new SQLiteParameter("@systemtype", SystemType) };
+            object obj = sqlitehelper.GetOnly(sql, para);
+            if (!string.IsNullOrEmpty(obj.ToString()))
+            {
+                return int.Parse(obj.ToString()) + 1;
+            }
+            else
+            {
+                return 1;
+            }
+        }
+        
+        /// <summary>
+        /// Any order number already set on the model is replaced by the next free one in its
+        /// category. The values are matched to the table's columns by position, so their order must
+        /// follow the table's column order.
+        /// </summary>
+        public bool Insert(object obj)
+        {
+            var single = obj as SystemModel;
+            var sql = string.Format(@"insert into {0} values (@ID,@name,@orderID,@systemtype,@systemtypeorderid)", this.tableName);
+            List<SQLiteParameter> list = new List<SQLiteParameter>() {    new SQLiteParameter("@ID",single.ID),
+                    new SQLiteParameter("@name",single.name),
+                    new SQLiteParameter("@orderID",GetMaxOrderID(single.systemtype)),
+                    new SQLiteParameter("@systemtype",single.systemtype),
+                    new SQLiteParameter("@systemtypeorderid",single.systemtypeorderid),};
+            return sqlitehelper.ExecuteNonQuery(sql, list.ToArray()) > 0;
+        }
+
+ 
+        /// <summary>
+        /// Only the first identifier is deleted and the rest are ignored; at least one must be
+        /// passed.
+        /// </summary>
+        public bool Delete(params string[] ids)
+        {
+            var sql = @"delete from {0} where ID=@ID";
+            sql = string.Format(sql, tableName);
+            List<SQLiteParameter> paras = new List<SQLiteParameter>() { new SQLiteParameter("@ID", ids[0]) };
+            return sqlitehelper.ExecuteNonQuery(sql, paras.ToArray()) > 0;
+        }
+        /// <summary>
+        /// 获取升级后的主构件ID
+        /// </summary>
+        public DataTable GetAllNews(params string[] elements)
+        {
+            // Each identifier gets its own named parameter, so two identifiers give "@id0,@id1".
+            // The same placeholder list is reused in every in() clause below.
+            var names = elements.Select((e, i) => "@id" + i).ToArray();
+            var paras = elements.Select((e, i) => new SQLiteParameter(names[i], e)).ToArray();
+            var ids = string.Join(",", names);
+            // Every project is left-joined to each table, and water rows match on system and
+            // project name rather than project ID. A join that finds nothing leaves NULL, and a
+            // comparison with NULL is not true, so the where clause keeps only projects with at
+            // least one matching record.
+            var sql = string.Format(@"select w.ID waterid,ele.ID eleid,elebasic.ProjectID elebasicid,weak.ID weakid,weakbasic.ID weakbasicid,p.SystemType from tb_project p
+                                        left join tb_Water w on p.SystemID=w.SystemID and p.name=w.ProjectName and w.ID in({0})
+                                        left join tb_Electrical ele on p.ID=ele.ProjectID and ele.ID in({0})
+                                        left join tb_ElectricalBasic elebasic on p.ID=elebasic.ProjectID and elebasic.ProjectID in({0})
+                                        left join tb_WeakCurrent weak on p.ID=weak.basicid and weak.ID in({0})
+                                        left join tb_WeakBasicCurrent weakbasic on p.ID=weakbasic.ID and weakbasic.ID in({0})
+                                        where w.ID <>'' or ele.ID<>'' or elebasic.ProjectID<>'' or weak.ID <>'' or weakbasic.ID<>''", ids);
+            var reader = this.sqlitehelper.GetDataReader(sql, paras);
+            return StaticHelper.GetData(reader);
+        }
+    }
+
+
+    class SystemModel
+    {
+        public string ID { set; get; }
+        public string name { set; get; }
+        /// <summary>
+        /// Nullable, unlike the category order number, so a row may lack an entry order.
+        /// </summary>
+        public int? orderID { set; get; }
+        public string systemtype { set; get; }
+        public int systemtypeorderid { set; get; }
+    }
+}

@@ -1,0 +1,67 @@
+/*
+ * Recolors the second text box each time it loses focus, based on what Calculator.GetCalc returns
+ * for its trimmed text. Disposing the control also releases the designer's component container.
+ */
+using Model;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using EnumCollection;
+using ALRELIN._0._1.Ini;
+using DbServices;
+
+namespace ALRELIN._0._1
+{
+    public partial class UC_ReplaceTemplate : UserControl
+    {
+        private int linenum;
+        private string oldvalue;
+        private int index; //第几个线路
+        private Panel panel1;
+        private TextBox textbox1;
+        private ComboBox comboBox1;
+        private Panel panel2;
+        private Panel panel3;
+        private TextBox textbox2;
+        private ProgressBar progressBar1;
+        private IContainer components = null;
+        private UC_ReplaceTemplate()
+        {
+            InitializeComponent();
+            // Subscribe only after InitializeComponent, since that is the only earlier step that
+            // can assign textbox2; before it, the field is still null.
+            this.textbox2.LostFocus += new EventHandler(textbox2_LostFocus);
+        }
+        private List<ElectricType> electmodes;//交直流集合
+        private void textbox2_LostFocus(object sender, EventArgs e)
+        {
+            string text = textbox2.Text.Trim();
+            bool flag;
+            var s = Calculator.Calculator.GetCalc(text, out flag);
+            // A null or empty result gives no verdict, so the box returns to the control's own
+            // background. Otherwise the flag chooses between the custom color and red.
+            if (!string.IsNullOrEmpty(s))
+            {
+                if (flag) textbox2.BackColor = System.Drawing.Color.FromArgb(255, 43, 232, 62);
+                else textbox2.BackColor = Color.Red;
+            }
+            else textbox2.BackColor = this.BackColor;
+        }
+        /// <summary>
+        /// 释放所有正在被使用的资源。
+        /// </summary>
+        /// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
+        protected override void Dispose(bool disposing)
+        {
+            // Components are released only on an explicit Dispose call, not from a finalizer, and
+            // only if a container exists.
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * Declares three delegate types for this part of the window-message-filtering form; each takes a
+ * single object argument and returns nothing.
+ */
+using CADLocation;
+using EntityClass;
+using Equipment;
+using ALRELIN._0._1_add_excel;
+using MyExtensions;
+using SQLite;
+using System.Windows.Forms;
+using Transfer;
+
+
+namespace ALRELIN._0._1
+{
+    public partial class 水管识别 : Form, IMessageFilter
+    {
+        private delegate void AppendDelegate(object obj);
+
+        private delegate void MarkWindicatorDelegate(object obj);
+
+        private delegate void MeasureWaterLengthdel(object obj);
+    }
+}

@@ -1,0 +1,455 @@
+/*
+ * Backs the dialog for editing the auxiliary-work rules: radio buttons and height boxes choose
+ * which stored rule table is shown, and per-section buttons copy the edited grid back and save.
+ * Each selection handler casts the shared keyvalue.rule to the rule class its tab expects, writes
+ * the chosen type and parsed height into it, then calls a ReSet method that finds the rack entry
+ * with that exact height and binds its table to the grid. Save buttons are routed by control name
+ * to UpdateRulesTable, which replaces the matching table's rows with the grid's rows, serializes
+ * 附属工程.rules and closes the form. The last three methods answer message-filter callbacks with
+ * fixed values.
+ */
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using CadLocation;
+using EnumCollection;
+
+namespace ALRELIN._0._1
+{
+   /// <summary>
+   /// 附属工程计算规则
+   /// </summary>
+    public partial class 计算规则表 : Form,IMessageFilter
+    {
+        #region Btn Event
+        //刷新
+        private void button1_Click(object sender, EventArgs e)
+        {
+            // Nothing from the grids is copied back before AddDefaultValue runs, so this handler
+            // does not keep unsaved grid edits.
+            AddDefaultValue();
+        }
+
+        /// <summary>
+        /// 管道架RadioButton 事件
+        /// </summary>
+        private void Rd_Pipe_CheckedChanged(object sender, EventArgs e)
+        {
+            // The unchecked event is ignored, so the work runs once per selection, for the button
+            // that became checked.
+            var rd_Pipe = sender as RadioButton;
+            if (rd_Pipe.Checked)
+            {
+                // Mutual exclusion is done by hand: every other button in the group is unchecked.
+                // The foreach casts each child to RadioButton, so the group must hold only radio
+                // buttons or the loop throws InvalidCastException.
+                foreach (RadioButton rd in group_PipingRackType.Controls)
+                {
+                    if (rd == rd_Pipe)
+                    {
+                        // The shared rule must be a PipingRacks while this tab is active, since as
+                        // yields null for any other type. Appending "0" to the height text means
+                        // an empty box parses as 0 rather than throwing.
+                        var pipingRacks= keyvalue.rule as PipingRacks;
+
+                        //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                        pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                        // Captions are turned into the type keys the rule stores: 管道水平 becomes
+                        // 水平管道 and 管道垂直 becomes 垂直管道, with the label switching between
+                        // distance-to-top and layer height; any other caption is stored unchanged.
+                        if (rd.Text == "管道水平")
+                        {
+                            pipingRacks.type = "水平管道";
+                            label2.Text = "距顶高度：";
+                        }
+                        else if (rd.Text == "管道垂直")
+                        {
+                            pipingRacks.type = "垂直管道";
+                            label2.Text = "层    高：";
+                        }
+                        else
+                            pipingRacks.type = rd.Text;
+                        // Type and height must be set before this call, because the table lookup
+                        // reads racks.height.
+                        ReSetPipingRackData(pipingRacks);
+                    }
+                    else
+                        rd.Checked = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 伴管保温管OR管道架 RadioButton事件
+        /// </summary>
+        private void Rd_Piping_Warm_CheckedChanged(object sender, EventArgs e)
+        {
+            RadioButton rd = sender as RadioButton;
+            if (rd.Checked)
+            {
+                // Same flow as the pipe-rack handler, applied to the insulated pipe-rack group,
+                // label6 and its own height box.
+                foreach(RadioButton rd_Contorl in group_KeepWarmPipingRackType.Controls)
+                {
+                    if(rd_Contorl==rd)
+                    {
+                        var pipeWarms=keyvalue.rule as PipingRack_Warms;
+
+                        //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                        pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                        if (rd.Text == "管道水平")
+                        {
+                            pipeWarms.type = "水平管道";
+                            label6.Text = "距顶高度：";
+                        }
+                        else if (rd.Text == "管道垂直")
+                        {
+                            pipeWarms.type = "垂直管道";
+                            label6.Text = "层    高：";
+                        }
+                        else
+                            pipeWarms.type = rd.Text;
+                        ReSetPipingRack_WarmData(pipeWarms);
+                        // break ends the loop at the matched button, so buttons after it are not
+                        // unchecked by this loop.
+                        break;
+                    }
+                    else
+                        rd_Contorl.Checked = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 桥架OR吊架 RadioButton事件
+        /// </summary>
+        private void Rd_Pont_CheckedChanged(object sender, EventArgs e)
+        {
+            var rd = sender as RadioButton;
+            // This handler does not test Checked, so it also runs when a button is unchecked; each
+            // run reloads using the sender's caption and unchecks every other button.
+            foreach (RadioButton rd_Control in group_PontRackType.Controls)
+            {
+                if (rd_Control == rd)
+                {
+                    var pontrack=keyvalue.rule as PontRacks;
+
+                    //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                    pontrack.height = double.Parse(tx_PontHeight.Text + "0");
+                    // Bridge and hanger captions are stored as the type without renaming.
+                    pontrack.type = rd_Control.Text;
+                    ReSetPontData(pontrack);
+                }
+                else
+                    rd_Control.Checked = false;
+            }
+        }
+
+        public void ReSetPontData(PontRacks racks)
+        {
+            // Columns are cleared first, so when no entry matches the height the grid stays empty
+            // instead of showing the previous table.
+            dgv_PontRack.Columns.Clear();
+            // Heights compare with exact double equality, and LastOrDefault takes the later entry
+            // when two share a height. Example: an empty box gives height 0, which matches only an
+            // entry whose height is 0.
+            var dts = racks.racks.LastOrDefault(m => m.height == racks.height);
+            if ((dts != null))
+            {
+                var dt = dts.dt;
+                dt.BandingData(dgv_PontRack, new int[] { 100, 100 });
+            }
+        }
+
+        public void ReSetPipingRack_WarmData(PipingRack_Warms racks)
+        {
+            // Same lookup and binding as ReSetPontData, for the insulated pipe-rack grid.
+            dgv_KeepWarmPipingRack.Columns.Clear();
+            var dts = racks
+                .racks.LastOrDefault(m => m.height == racks.height);
+            if (dts != null)
+            {
+                var dt = dts.dt;
+                dt.BandingData(dgv_KeepWarmPipingRack, new int[] { 100, 100 });
+            }
+        }
+
+        /// <summary>
+        /// 管道架高度
+        /// </summary>
+        private void tx_PipeHeight_TextChanged(object sender, EventArgs e)
+        {
+            // Each keystroke re-runs the lookup with the caption of the checked button; break
+            // stops at the first checked one. If none is checked, nothing changes.
+            foreach (RadioButton rd in group_PipingRackType.Controls)
+            {
+                if (rd.Checked)
+                {
+                    var pipingRacks=keyvalue.rule as PipingRacks;
+
+                    //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                    pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                    if(rd.Text=="管道水平")
+                        pipingRacks.type="水平管道";
+                    else if(rd.Text=="管道垂直")
+                        pipingRacks.type="垂直管道";
+                    else
+                        pipingRacks.type = rd.Text;
+                    ReSetPipingRackData(pipingRacks);
+                    break;
+                }
+            }
+        }
+
+        private void tx_PipeHeight_KeyDown(object sender, KeyEventArgs e)
+        {
+            //2019.04.17 文本框内容更改时，需要按回车更新计算规则！
+            if(e.KeyCode==Keys.Return)
+            {
+                // Enter repeats the same refresh that TextChanged performs, for the pipe-rack
+                // height.
+                foreach (RadioButton rd in group_PipingRackType.Controls)
+                {
+                    if (rd.Checked)
+                    {
+                        var pipingRacks = keyvalue.rule as PipingRacks;
+
+                        //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                        pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                        if (rd.Text == "管道水平")
+                            pipingRacks.type = "水平管道";
+                        else if (rd.Text == "管道垂直")
+                            pipingRacks.type = "垂直管道";
+                        else
+                            pipingRacks.type = rd.Text;
+                        ReSetPipingRackData(pipingRacks);
+                        break;
+                    }
+                }
+            }
+        }
+
+        private void tx_PipeHeight1_TextChanged(object sender, EventArgs e)
+        {
+            // Height refresh for the insulated pipe-rack tab, using the same caption-to-type
+            // mapping.
+            foreach(RadioButton rd in group_KeepWarmPipingRackType.Controls)
+            {
+                if (rd.Checked)
+                {
+                    var pipeWarms = keyvalue.rule as PipingRack_Warms;
+
+                    //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                    pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                    if (rd.Text == "管道水平")
+                        pipeWarms.type = "水平管道";
+                    else if (rd.Text == "管道垂直")
+                        pipeWarms.type = "垂直管道";
+                    else
+                        pipeWarms.type = rd.Text;
+                    ReSetPipingRack_WarmData(pipeWarms);
+                    break;
+                }
+            }
+        }
+
+
+        private void tx_PipeHeight1_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return)
+            {
+                // Enter repeats the TextChanged refresh for the insulated pipe-rack height.
+                foreach (RadioButton rd in group_KeepWarmPipingRackType.Controls)
+                {
+                    if (rd.Checked)
+                    {
+                        var pipeWarms = keyvalue.rule as PipingRack_Warms;
+
+                        //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
+                        pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                        if (rd.Text == "管道水平")
+                            pipeWarms.type = "水平管道";
+                        else if (rd.Text == "管道垂直")
+                            pipeWarms.type = "垂直管道";
+                        else
+                            pipeWarms.type = rd.Text;
+                        ReSetPipingRack_WarmData(pipeWarms);
+                        break;
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// 桥架/吊架高度
+        /// </summary>
+        private void tx_PontHeight_TextChanged(object sender, EventArgs e)
+        {
+            //2019.04.17 通过查找选中的单选按钮，获取单选按钮的文本信息
+            foreach(RadioButton rd in group_PontRackType.Controls)
+            {
+                // Bridge and hanger heights are refreshed only while some button in the group is
+                // checked.
+                if(rd.Checked)
+                {
+                    var pontRacks=keyvalue.rule as PontRacks;
+
+                    //2019.04.21 更新数据改变时，高度数据发生变化，然后重新修改单元格数据
+                    pontRacks.height = double.Parse(tx_PontHeight.Text + "0");
+                    pontRacks.type = rd.Text;
+                    ReSetPontData(pontRacks);
+                    break;
+                }
+            }
+        }
+
+        private void tx_PontHeight_KeyDown(object sender, KeyEventArgs e)
+        {
+            //2019.04.17 文本框内容更改时，需要按回车更新计算规则！
+            if(e.KeyCode==Keys.Return)
+            {
+                // Enter repeats the TextChanged refresh for the bridge and hanger height.
+                foreach (RadioButton rd in group_PontRackType.Controls)
+                {
+                    if (rd.Checked)
+                    {
+                        var pontRacks = keyvalue.rule as PontRacks;
+
+                        //2019.04.21 更新数据改变时，高度数据发生变化，然后重新修改单元格数据
+                        pontRacks.height = double.Parse(tx_PontHeight.Text + "0");
+                        pontRacks.type = rd.Text;
+                        ReSetPontData(pontRacks);
+                        break;
+                    }
+                }
+            }
+        }
+
+
+
+
+
+        /// <summary>
+        /// 确认更新计算规则
+        /// </summary>
+        private void btn_Click(object sender, EventArgs e)
+        {
+            var btn = sender as Button;
+            // The button's Name selects the switch case, so a save button whose name matches no
+            // case falls to default, which still saves and closes without copying any grid.
+            string name = btn.Name;
+            UpdateRulesTable(name);
+        }
+
+        /// <summary>
+        /// 更新施工附属计算规则
+        /// </summary>
+        /// <param name="operation">操作对象</param>
+        private void UpdateRulesTable(string operation)
+        {
+            // Every case falls out to the save and Close below, so any save button writes all
+            // rules, not only its own section.
+            switch (operation)
+            {
+                case "btn_Earth":
+                    var earth = keyvalue.rule as Earth;
+                    // Rows are cleared then refilled from the grid, so the table ends up holding
+                    // exactly the grid's rows in grid order.
+                    earth.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_Earth.Rows)
+                    {
+                        earth.dt.AddRow(dr);
+                    }
+                    break;
+                case "btn_Brush":
+                    var pipeBrush = keyvalue.rule as PipeBrush;
+                    pipeBrush.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_Brush.Rows)
+                        pipeBrush.dt.AddRow(dr);
+                    break;
+                case "btn_KeepWarm":
+                    var pipeKeepWarm = keyvalue.rule as PipeKeepwarm;
+                    pipeKeepWarm.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_Brush.Rows)
+                        pipeKeepWarm.dt.AddRow(dr);
+                    break;
+                case "btn_PipingRack":
+                    var pipeRacks = keyvalue.rule as PipingRacks;
+                    // The target entry is chosen by the current height, which the radio and height
+                    // handlers set together with the grid shown.
+                    var ps = pipeRacks.racks.FirstOrDefault(m => m.height == pipeRacks.height);
+                    ps.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_PipingRack.Rows)
+                        ps.dt.AddRow(dr);
+                    break;
+                // This case changes nothing, yet the rules are still written and the form closed.
+                case "btn_Aczoiling":
+
+                    break;
+                case "btn_KeepWarmPipingRack":
+                    var pipingWarms = keyvalue.rule as PipingRack_Warms;
+                    var pw = pipingWarms.racks
+                        .FirstOrDefault(m => m.height == pipingWarms.height);
+                    pw.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_KeepWarmPipingRack.Rows)
+                        pw.dt.AddRow(dr);
+                    break;
+                case "btn_PontRack":
+                    var pontRacks = keyvalue.rule as PontRacks;
+                    var pontracks = pontRacks.racks.FirstOrDefault(m => m.height == pontRacks.height);
+                    pontracks.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_PontRack.Rows)
+                        pontracks.dt.AddRow(dr);
+                    break;
+                case "btn_SprayerCount":
+                    var sprayer = keyvalue.rule as SprayerCalc;
+                    // Trim lets surrounding spaces through; a value that fails to parse throws
+                    // FormatException, leaving earlier assignments in place and skipping the save
+                    // and Close.
+                    sprayer.WindPipeWidth = int.Parse(tx_Sprayer_Width.Text.Trim());
+                    sprayer.SprayerCount = double.Parse(tx_Sprayer_Count.Text.Trim());
+                    sprayer.PipeCount = double.Parse(tx_Pipe_Count.Text.Trim());
+                    break;
+                default:
+                    break;
+            }
+
+            // The whole 附属工程.rules collection is written, to the location StaticHelper.ens returns
+            // for the 附属工程计算规则 enum value.
+            SerializableHelp.Write(StaticHelper.ens(ExtensionEnum.附属工程计算规则), 附属工程.rules);
+            // Close runs only when the write returns without throwing.
+            Close();
+        }
+        #endregion
+
+        #region 自定义消息过滤处理
+
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            // Always returns 1, whatever the task, tick count or pending type.
+            return (1);
+        }
+
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            // Always 0, so every incoming call receives the same answer.
+            const int i = 0;
+            return i;
+        }
+
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            // Always 1000, for any reject type or elapsed tick count.
+            const int i = 1000;
+            return i;
+        }
+        #endregion
+    }
+
+
+
+}

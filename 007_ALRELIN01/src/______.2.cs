@@ -1,0 +1,221 @@
+/*
+ * Shows a grid of cable types and lets the user pick 是 or 否 in the data columns of the two
+ * mineral-insulated-cable rows. It does this by placing a single ComboBox over the clicked cell.
+ * The fields cell and cmb hold the one open combo, and scrolling, key presses and clicks elsewhere
+ * all hand off to cmb_LostFocus. The form also registers itself as the thread's COM message
+ * filter. Its answers decide how busy or rejected COM calls are handled while the window is open.
+ */
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+namespace ALRELIN._0._1
+{
+    public partial class 电线电缆设置 : Form, IMessageFilter
+    {
+        /// <summary>
+        /// cell is the grid cell the open combo edits. While cmb is non-null, every path that meets
+        /// it calls cmb_LostFocus instead of opening a second combo.
+        /// </summary>
+        private DataGridViewCell cell = null;
+        private ComboBox cmb = null;
+
+        private System.ComponentModel.IContainer components = null;
+        private Button button1;
+        private Button button2;
+        private DataGridView dataGridView1;
+        private Button button3;
+        private Panel panel1;
+        private DataGridViewTextBoxColumn 名称;
+        private DataGridViewTextBoxColumn 型号;
+
+        public 电线电缆设置()
+        {
+            InitializeComponent();
+            StaticHelper.enc(this);
+
+            IMessageFilter imf;
+            // Makes this form the thread's COM message filter, so COM calls the three filter
+            // methods below. The previous filter returned in imf is not kept.
+            CoRegisterMessageFilter(this, out imf);
+
+            this.Load += new EventHandler(电线电缆设置_Load);
+        }
+
+        private void 电线电缆设置_Load(object sender, EventArgs e)
+        {
+            // AddType runs in Load, after InitializeComponent has created the grid and its
+            // columns.
+            AddType();
+        }
+
+        private void dgv_Data_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
+        {
+            DataGridView dgv_Data = (DataGridView)sender;
+            //1.为每行边上的一小块空白部分，绘制序号 X,Y是文本的偏移量
+            SolidBrush solidBrush = new SolidBrush(dgv_Data.RowHeadersDefaultCellStyle.ForeColor);
+            try
+            {
+                // Draws the 1-based row number in the row header, moving left 3 px for each extra
+                // digit. For example, row index 8 prints "9" at X+10, and row index 9 prints "10"
+                // at X+7.
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, solidBrush,
+                e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3, e.RowBounds.Location.Y + 5);
+            }
+            finally
+            {
+                if (solidBrush != null)
+                    solidBrush.Dispose();
+            }
+        }
+
+        private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            // An index of -1 means a header cell was clicked, so there is no data cell to edit.
+            if (e.RowIndex == -1 || e.ColumnIndex == -1)
+            {
+                return;
+            }
+
+            // The name column can only be changed from code. Other columns start editing on a
+            // keystroke.
+            if (e.ColumnIndex == 0)
+                dataGridView1.EditMode = DataGridViewEditMode.EditProgrammatically;
+            else
+                dataGridView1.EditMode = DataGridViewEditMode.EditOnKeystroke;
+
+            if (dataGridView1.RowCount < e.RowIndex || dataGridView1.ColumnCount == 0)
+                return;
+            // Only these two row names get the 是/否 drop-down. Clicking any other row closes an
+            // open combo.
+            if (dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() == "矿物电缆(按普通电缆计算)" || dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() == "矿物电缆(区分水平和垂直)")
+            {
+                if (e.ColumnIndex > 0)
+                {
+                    // The combo is only created when none is open. A second click on an editable
+                    // cell closes the current one instead.
+                    if (cmb == null)
+                    {
+                        cell = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex];
+                        dataGridView1.ClearSelection();
+                        cmb = new ComboBox();
+                        cmb.Name = "cmb";
+                        cmb.Items.AddRange(new object[] { "是", "否" });
+                        cmb.FlatStyle = FlatStyle.Flat;
+                        cmb.DropDownStyle = ComboBoxStyle.DropDownList;
+
+                        // The combo is placed in form coordinates, so the grid's horizontal scroll
+                        // offset at open time is part of its size and position.
+                        int horzscroll = dataGridView1.HorizontalScrollingOffset;
+
+                        //下拉默认值
+                        if (dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value == null || string.IsNullOrEmpty(dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString()))
+                        {
+                            cmb.Text = "是";
+                        }
+                        else
+                        {
+                            cmb.Text = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString().Trim();
+                        }
+
+                        // Leaving the combo or pressing any key in it both end the edit through
+                        // cmb_LostFocus.
+                        cmb.LostFocus += new EventHandler(cmb_LostFocus);
+                        cmb.KeyDown += new KeyEventHandler(cmb_KeyDown);
+
+                        //滚动条在右
+                        bool resultvalue = dataGridView1.Location.X + dataGridView1.RowHeadersWidth + dataGridView1.Columns[0].Width + dataGridView1.Columns[1].Width < dataGridView1.Width ? true : false;
+                        if (resultvalue)
+                            cmb.Size = new Size(dataGridView1.Columns[1].Width + horzscroll - 2, dataGridView1.Rows[e.RowIndex].Height);
+                        else
+                            cmb.Size = new Size(dataGridView1.Columns[1].Width + horzscroll - 2 - (dataGridView1.Location.X + dataGridView1.Columns[0].Width + dataGridView1.RowHeadersWidth + dataGridView1.Columns[1].Width - dataGridView1.Width), dataGridView1.Rows[e.RowIndex].Height);
+
+                        //实时更新下拉表位置
+                        cmb.Location = new Point(dataGridView1.Location.X + dataGridView1.Columns[0].Width + dataGridView1.RowHeadersWidth + 1 - horzscroll, dataGridView1.Location.Y + dataGridView1.Rows[e.RowIndex].Height * (e.RowIndex + 1) - 1);
+
+                        // The combo is added to the form rather than to the grid, which is why the
+                        // grid's Location is added to both coordinates. BringToFront keeps it
+                        // drawn above the grid.
+                        this.Controls.Add(cmb);
+                        cmb.BringToFront();
+                    }
+                    else
+                    {
+                        // A second click in the data columns of the same kind of row closes the
+                        // open combo rather than moving it.
+                        cmb_LostFocus(null, null);
+                    }
+                }
+                else
+                {
+                    //点击第一列的时候，防止编辑之后未改变数据错误，页面更新添加数据
+                    cmb_LostFocus(null, null);
+                }
+            }
+            else
+            {
+                // Clicking an ordinary row also ends any open combo edit.
+                if (cmb != null)
+                {
+                    cmb_LostFocus(null, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Any key, including navigation keys, ends the edit at once.
+        /// </summary>
+        private void cmb_KeyDown(object sender, KeyEventArgs e)
+        {
+            cmb_LostFocus(null, null);
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void dataGridView1_Scroll(object sender, ScrollEventArgs e)
+        {
+            // The combo's position was fixed from the scroll offset when it opened. After a scroll
+            // it would no longer cover its cell, so the edit is ended.
+            cmb_LostFocus(null, null);
+        }
+        [System.Runtime.InteropServices.DllImport("ole32.dll", EntryPoint = "CoRegisterMessageFilter")]
+        private static extern int CoRegisterMessageFilter(IMessageFilter newFilter, out IMessageFilter oldFilter);
+
+        /// <summary>
+        /// 消息过滤器，用于处理OLE调用方特殊处理消息的情况.
+        /// 这个接口的方法用于区分和抑制OLE调用。如果不使用这个接口,当对方正在运行的OLE服务器（进程）繁忙时，OLE调用将会失败.
+        /// 如果OLE调用失败，而又没有使用这个接口，将不能区分消息和错误.
+        /// </summary>
+        /// <param name="dwCallType">指定正被传入的调用类型.</param>
+        /// <param name="hTaskCaller">线程uique标识符，表示调用线程. 允许调用程序应答该调用 </param>
+        /// <param name="dwTickCount">自系统启动以来所过去的时间.</param>
+        /// <param name="lpInterfaceInfo">指向 INTERFACEINFO 结构指针的指针，对收到的调用进行说明 </param>
+        /// <returns>SERVERCALL _ ISHANDLED标志正常的本地返回信号值开始.</returns>
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            // 0 is SERVERCALL_ISHANDLED, so every incoming COM call is accepted.
+            return 0;
+        }
+
+        // 用于接收发自就绪事件处理对象的调用.
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            // 1 is PENDINGMSG_WAITNOPROCESS: keep waiting without dispatching the pending message.
+            return 1;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            // COM treats a return of 100 or more as a delay in milliseconds before retrying, so a
+            // rejected call is retried after 1000 ms.
+            int DROP_RESULT = 1000;
+            return DROP_RESULT;
+        }
+
+
+    }
+}

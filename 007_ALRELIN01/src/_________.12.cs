@@ -1,0 +1,36 @@
+/*
+ * Nested model that stores a search object and a list of string IDs behind property accessors,
+ * plus three single-argument delegate types.
+ */
+namespace ALRELIN._0._1
+{
+  using CADLocation;
+  using System.Collections.Generic;
+  using System.Windows.Forms;
+
+  public partial class 弱电智能化计算窗口 : Form, IMessageFilter
+  {
+    private partial class SearchObjctTexturetypeModel
+    {
+      public SearchObject SearchObjct
+      {
+        get { return this.gaw; }
+        set { this.gaw = value; }
+      }
+
+      /// <summary>
+      /// Write-only: this property only assigns the list and offers no way to read it back.
+      /// </summary>
+      public List<string> WeakCurrentBasicIDs
+      {
+        set { this.gax = value; }
+      }
+    }
+
+    private delegate void GetLoopNameDelegate(object obj);
+
+    private delegate void GetTextDelegate(object obj);
+
+    private delegate void SetDetectedValueDelegate(object obj);
+  }
+}
