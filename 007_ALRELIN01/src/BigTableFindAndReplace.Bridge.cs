@@ -8,7 +8,6 @@
  * its result through RefreshDataAndColor; a double-click posts ids under "SumToLocation".
  */
 using Calculator;
-using ALRELIN._0._1.Frm_ReplacementCalculation;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using NPOI.SS.Formula.Functions;

@@ -6,7 +6,6 @@
  * edit button passes selected eleid values and the Keyword list to the formula dialog and applies
  * its result; a double-click posts system and record ids under "SumToLocation".
  */
-using ALRELIN._0._1.Frm_ReplacementCalculation;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using System;

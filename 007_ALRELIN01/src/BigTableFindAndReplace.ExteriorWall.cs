@@ -4,7 +4,6 @@
  * reruns SetExteriorWallRowFilter. The edit button sends selected record ids to the formula dialog
  * and applies its result; a double-click posts system and record ids under "SumToLocation".
  */
-using ALRELIN._0._1.Frm_ReplacementCalculation;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using System;

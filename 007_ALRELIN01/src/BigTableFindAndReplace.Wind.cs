@@ -6,7 +6,6 @@
  * opens the formula dialog for selected waterid values; a double-click posts ids under
  * "SumToLocation".
  */
-using ALRELIN._0._1.Frm_ReplacementCalculation;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using NPOI.SS.Formula.Functions;

@@ -8,7 +8,6 @@
  * bound table and recolors rows whose validity changed.
  */
 using Calculator;
-using ALRELIN._0._1.Frm_ReplacementCalculation;
 using Jalrelio;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;

@@ -10,7 +10,6 @@
  */
 using CADLocation;
 using EnumCollection;
-using ALRELIN._0._1.Calculator;
 using Jalrelio;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;

@@ -5,7 +5,6 @@
  * result. The height filters keep records up to a limit, and the exact filter keeps only one
  * height.
  */
-using ALRELIN._0._1.Resource;
 using System.Data.SQLite;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

@@ -3,8 +3,6 @@
  * helper. The constructor creates the table before any read or write. GetOnly reads one value by
  * key. Save replaces a key's row by deleting it and inserting it again.
  */
-using ALRELIN._0._1.AppEnum;
-using ALRELIN._0._1.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

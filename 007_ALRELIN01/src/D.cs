@@ -12,8 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using DrawElectric;
-using ElectricModel;
 using AutoCAD;
 using System.Xml.Serialization;
 using System.Data.OleDb;

@@ -1,6 +1,5 @@
 using AutoCAD;
 using CADLocation;
-using ALRELIN._0._1.Utils;
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -10,11 +10,7 @@
  * one designation.
  */
 using CADLocation;
-using CADLocation.Utility;
 using EnumCollection;
-using ALRELIN._0._1.Helpers;
-using ALRELIN._0._1.Models;
-using ALRELIN._0._1.Utility;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;
 using System;
@@ -24,15 +20,12 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data.OleDb;
 using Jalrelio;
-using ALRELIN._0._1.Modules.MainConfig;
 using System.Text.RegularExpressions;
 using System.Security.AccessControl;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
-using ComboBoxMul;
 using NPOI.HPSF;
-using MouseKeyboardActivityMonitor.Controls;
 using Microsoft.VisualBasic.FileIO;
 using Microsoft.VisualBasic;
 

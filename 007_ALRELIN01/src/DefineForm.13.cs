@@ -13,12 +13,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Data;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 using Jalrelio;
 using Transfer;
-using ALRELIN._0._1.Result;
-using ALRELIN._0._1.TablePlanning;
-using HBDBLibrary;
 using NPOI.XSSF.UserModel;
 using EnumCollection;
 

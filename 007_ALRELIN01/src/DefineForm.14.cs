@@ -12,16 +12,6 @@
  */
 using CADLocation;
 using EnumCollection;
-using ALRELIN._0._1.AuditForm;
-using ALRELIN._0._1.BLL;
-using ALRELIN._0._1.Common;
-using ALRELIN._0._1.Handler;
-using ALRELIN._0._1.Message;
-using ALRELIN._0._1.Model;
-using ALRELIN._0._1.Model.DataModel;
-using ALRELIN._0._1.Model.TableModel;
-using ALRELIN._0._1.Transaction;
-using ALRELIN._0._1.UserControls;
 using Jalrelio.Windows.Messaging;
 using NPOI.SS.Formula;
 using NPOI.SS.Formula.Functions;

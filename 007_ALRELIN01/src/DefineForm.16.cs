@@ -7,7 +7,6 @@
  * reconciliation grid coloured per row by its SummaryModel. matchCode turns one item into a
  * WindModel holding a catalogue code and a count expression.
  */
-using ComboBoxMul;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using System;

@@ -11,18 +11,6 @@
 using CADLocation;
 using Calculator;
 using EnumCollection;
-using EnumCollection.CalculatTable;
-using EnumCollection.CalculateTable;
-using EnumCollection.ElectricalEnum;
-using EnumCollection.LampsEnum;
-using EnumCollection.PipingEnum;
-using EnumCollection.Transfor;
-using EnumCollection.WeakEnum;
-using ALRELIN._0._1.Common;
-using ALRELIN._0._1.计算式表;
-using ALRELIN._0._1.计算式表.子窗体;
-using ALRELIN._0._1.远程连接;
-using ALRELIN._0._1.自定义算量;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,7 +19,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 
 namespace ALRELIN._0._1
 {

@@ -19,7 +19,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Transfer;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 
 namespace ALRELIN._0._1
 {

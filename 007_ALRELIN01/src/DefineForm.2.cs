@@ -16,9 +16,8 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Transfer.Algorithm;
 using ALRELIN._0._1;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 using EnumCollection;
 using NPOI.SS.UserModel;
 

@@ -3,7 +3,6 @@
  */
 using System.Windows.Forms;
 using CADLocation;
-using OleDB;
 using Jalrelio;
 using System.Runtime.Caching;
 

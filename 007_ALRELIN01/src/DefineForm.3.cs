@@ -14,27 +14,13 @@ using System.Data.SQLite;
 using System.Linq;
  
 using System.Windows.Forms;
-using 计价模块MultiForm;
 using EnumCollection;
-using CADApi;
-using CADGUI;
 using Jalrelio;
-using C;
-using SPCNAME;
-using XuNiTest;
-using CADDll;
-using 计价模块MultiForm.Controller;
 using System.Text.RegularExpressions;
  
-using C;
-using CADGUI;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 using CADLocation;
 using Calculator;
-using Model;
-using 计价模块MultiForm;
-using SPCNAME;
-using UtilityHelper;
 
 namespace ALRELIN._0._1
 {

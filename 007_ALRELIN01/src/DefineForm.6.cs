@@ -7,11 +7,6 @@
  * GetSubsectionlist turns the selected rows of a source grid into (systemids, name) pairs, then
  * SetSubsection marks them on a target grid or ClearSubsection removes their marks.
  */
-using ComboBoxMul;
-using CommonNavi;
-using AlvoBex;
-using AlvoBex.Interface;
-using AlvoBex.Logic;
 using Microsoft.VisualBasic.Devices;
 using Microsoft.Win32;
 using NPOI.SS.Formula;

@@ -8,12 +8,6 @@
  * it. bt_ToUp_Click moves the selected rows up one place, rebinds both grids to a new sorted list
  * and saves the changed rows.
  */
-using BLL;
-using EventCom;
-using ALRELIN._0._1.CadForm;
-using ALRELIN._0._1.CadForm.DBName;
-using Macrolanguage;
-using Model;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -21,8 +15,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using COMCode;
-using StaticHelperNameSpace;
 
 namespace ALRELIN._0._1
 {

@@ -9,11 +9,6 @@
  * item to MatchElectric, which appends to one result list.
  */
 using EnumCollection;
-using Helper;
-using Helpers;
-using Jalrelio.Options;
-using Model;
-using Model.EnumModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

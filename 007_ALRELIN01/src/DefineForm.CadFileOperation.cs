@@ -11,11 +11,7 @@ using System.Windows.Forms;
 using Jalrelio;
 using System.IO;
 using Transfer;
-using ALRELIN._0._1.设置窗口;
-using ALRELIN._0._1.工具;
 using EnumCollection;
-using ALRELIN._0._1.Ini;
-using ALRELIN._0._1.绘图操作;
 
 namespace ALRELIN._0._1
 {

@@ -14,7 +14,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Calculator;
-using ALRELIN._0._1.Defines;
 using Jalrelio;
 
 namespace ALRELIN._0._1

@@ -15,10 +15,7 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Jalrelio;
 using EnumCollection;
-using ALRELIN._0._1.Ini;
-using ALRELIN._0._1.工具;
 using CADLocation;
-using ALRELIN._0._1.绘图操作;
 
 namespace ALRELIN._0._1
 {

@@ -8,8 +8,6 @@
  * object against an id, with the field used depending on the exact model type.
  */
 using CADLocation;
-using The_Core;
-using ALRELIN._0._1.模型;
 using Jalrelio.Windows.Messaging;
 using System;
 using System.Collections.Generic;
@@ -19,27 +17,18 @@ using System.Drawing;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
-using ComboBoxMul;
-using ALRELIN._0._1.控件.工具;
-using ALRELIN._0._1.窗口;
-using ALRELIN._0._1.Models;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 
 namespace ALRELIN._0._1
 {
-    using ALRELIN._0._1.控件;
     using System.Data.SqlClient;
     using System.Data.SQLite;
-    using ALRELIN._0._1.控件.区;
     using Point = System.Drawing.Point;
     using MouseKeyboardActivityMonitor;
     using MouseKeyboardActivityMonitor.WinApi;
     using Calculator;
-    using ALRELIN._0._1.Common;
-    using ALRELIN._0._1.pdfexport;
-    using ALRELIN._0._1.窗口.设置;
     using EnumCollection;
 
     public partial class DefineForm : UserControl

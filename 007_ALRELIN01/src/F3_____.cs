@@ -19,7 +19,6 @@ using Jalrelio.Windows.Messaging;
 using CADLocation;
 using System.Linq;
 using System.Xml.Linq;
-using TransferS;
 
 namespace ALRELIN._0._1
 {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using CADLocation.Controller;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 

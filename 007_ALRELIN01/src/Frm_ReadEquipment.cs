@@ -8,7 +8,6 @@
  * specification is written through UpdateWaterSpecifications, and action is then invoked if a drop
  * set isSave.
  */
-using GlobalUtility;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using System;

@@ -7,8 +7,6 @@
  * SaveToSqlite writes savedics to the database and moves it into actiondics. Closing asks about
  * anything still pending and returns OK once any save has happened.
  */
-using ALRELIN._0._1.DBModel;
-using ALRELIN._0._1.Service;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -5,7 +5,6 @@
  * top-level SearcherModel through the recursive AddTreeNode. The search box can also be filled
  * from the drawing.
  */
-using CADLocation.Controller;
 using Jalrelio;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;

@@ -7,7 +7,6 @@
  * icon. The methods share the form's allprojectlist, allspecificationslist and alltexturelist, and
  * rows must be renumbered before they are matched and merged.
  */
-using BudgetDataSource;
 using EnumCollection;
 using Jalrelio;
 using MouseKeyboardActivityMonitor;

@@ -11,8 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ALRELIN._0._1.Common;
-using ALRELIN._0._1.Module;
 
 namespace ALRELIN._0._1
 {

@@ -7,7 +7,6 @@
  * branch. The two grid readers group the bound rule rows by system and then by project name,
  * collecting the excavation or the backfill amount.
  */
-using ALRELIN._0._1.Enum;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -7,12 +7,8 @@
  * Both AddSave methods share the form's project, specification and texture lists, and they return
  * new projects and rows through out parameters without saving them.
  */
-using BLL;
 using Calculator;
 using EnumCollection;
-using EnumCollection.BasicInformation;
-using Model;
-using Model.TransmitModels;
 using System;
 using System.Collections.Generic;
 using System.Data;

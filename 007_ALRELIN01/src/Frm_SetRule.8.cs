@@ -8,13 +8,6 @@
  * multiplied formula. Save_Wind_风机检查接线 gathers newly built lists, clears old items for the tree
  * view's specifications, and then saves.
  */
-using CADLocation.Model;
-using CADLocation.Model.Middleware;
-using CADLocation.Model.Request;
-using CADLocation.Model.Response;
-using ALRELIN._0._1.common;
-using Memento.Ex;
-using Memento.Ex.Jalrelio;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;

@@ -14,7 +14,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using Transfer;
-using ComboBoxMul;
 using MouseKeyboardActivityMonitor;
 using Jalrelio;
 using CADLocation;

@@ -14,9 +14,6 @@ using System.Windows.Forms;
 using EnumCollection;
 using Calculator;
 using System.Data;
-using Transfer.Helper;
-using HbCostConstruction.Model;
-using ALRELIN._0._1.db.Model;
 
 namespace ALRELIN._0._1
 {

@@ -7,8 +7,6 @@
  * Frm_UpdateSwitchboardProjectName receives a project and its sibling list, shows the old name and
  * keeps a fixed size.
  */
-using CADShapes.bll;
-using CADShapes.model;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,7 +14,6 @@ using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ThridDll.Enumcollection;
 
 namespace ALRELIN._0._1
 {

@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Configuration;
 using System.Xml;
-using ALRELIN._0._1.SqliteModel;
 
 namespace ALRELIN._0._1
 {

@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using ALRELIN._0._1.EntityClass;
-using ALRELIN._0._1.PropertyNewBuil.PCForm;
 
 namespace ALRELIN._0._1
 {

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using ALRELIN._0._1.PersonalFunctionalFactory;
 using System.Data.SQLite;
 using System.Linq;
 namespace ALRELIN._0._1

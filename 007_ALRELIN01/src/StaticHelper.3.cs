@@ -8,13 +8,6 @@
  * matching one by adding "+value*multiplier" to its count string, so counts stay as formulas. Both
  * need CommunalTabledics to already hold an entry for keys.
  */
-using CADHelper;
-using CommunalTable;
-using ALRELIN._0._1.enneity;
-using ALRELIN._0._1.Foundation;
-using ALRELIN._0._1.PointVarietyClass;
-using ALRELIN._0._1.PointVarietyClass.vaiet;
-using ALRELIN._0._1.Utils;
 using Jalrelio;
 using NPOI.SS.Util;
 using NPOI.XSSF.Model;
@@ -27,8 +20,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Test;
-using WindModel = GlobalModel.WindModel;
 namespace ALRELIN._0._1
 {
     static partial class StaticHelper

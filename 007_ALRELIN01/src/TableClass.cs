@@ -13,8 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Data;
-using CADGridProject;
-using ALRELIN._0._1.Model;
 
 namespace ALRELIN._0._1
 {

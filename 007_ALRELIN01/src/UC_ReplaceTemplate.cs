@@ -2,15 +2,12 @@
  * Recolors the second text box each time it loses focus, based on what Calculator.GetCalc returns
  * for its trimmed text. Disposing the control also releases the designer's component container.
  */
-using Model;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using EnumCollection;
-using ALRELIN._0._1.Ini;
-using DbServices;
 
 namespace ALRELIN._0._1
 {

@@ -7,14 +7,10 @@
  * and a list always puts its delete before its inserts. Both insert paths rely on the column order
  * defined in 创建表命令.
  */
-using HBCCZA;
-using HBCCZA._0;
-using HBCCZA._0._1;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using WinFormsApp1;
 
 namespace ALRELIN._0._1
 {

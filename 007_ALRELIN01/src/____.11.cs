@@ -16,10 +16,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using AcTool;
-using CommonClass;
-using WallMesh.Element;
-using SmartCommand;
 using CADLocation;
 
 namespace ALRELIN._0._1

@@ -9,13 +9,7 @@
  * drawing. Clearing sends the whole result set for deletion and empties the views, and F1 starts
  * length measurement for the selected key.
  */
-using CADApplicationFrame;
-using CADApplicationServices;
 using CADLocation;
-using CADSkin;
-using ALRELIN._0._1.DataBase;
-using ALRELIN._0._1.Models;
-using ALRELIN._0._1.Transfer;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -3,11 +3,6 @@
  * single object argument and returns nothing.
  */
 using CADLocation;
-using EntityClass;
-using Equipment;
-using ALRELIN._0._1_add_excel;
-using MyExtensions;
-using SQLite;
 using System.Windows.Forms;
 using Transfer;
 

@@ -17,15 +17,10 @@ using global::NPOI.SS.UserModel;
 
 using global::NPOI.SS.Util;
 
-using ALRELIN._0._1._055_;
 
-using ALRELIN._0._1.Jalrelio;
 
-using ALRELIN._0._1.Model;
 
-using ALRELIN._0._1.启动界面;
 
-using FendaTo.Basis;
 
 using System;
 

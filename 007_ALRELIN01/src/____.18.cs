@@ -10,7 +10,6 @@
  */
 using CADLocation;
 using Jalrelio.Windows.Messaging;
-using RuleLibrary;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -9,14 +9,10 @@
  */
 namespace ALRELIN._0._1
 {
-    using AcadHelper;
     using AutoCAD;
     using Calculator;
     using CADLocation;
-    using ComboBoxMul;
-    using DataGridViewMul;
     using Jalrelio.Windows.Messaging;
-    using Jalrelio.Windows.SubClassAPI;
     using MouseKeyboardActivityMonitor.WinApi;
     using System;
     using System.Collections.Generic;

@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ALRELIN._0._1.Model;
 using System.IO;
 using System.Windows.Forms;
 

@@ -7,11 +7,9 @@
  */
 using CADLocation;
 
-using ComboBoxMul;
 
 using Jalrelio;
 using Jalrelio.ServiceLocation;
-using Jalrelio.Windows.Extensions;
 using Jalrelio.Windows.Messaging;
 
 using System.Runtime.InteropServices;

@@ -4,20 +4,12 @@
  * DefaultKeyValue chains to it, keeps the object and hands its rule to Load. A shared RowPostPaint
  * handler paints a 1-based row number into the row header of whichever grid raised it.
  */
-using Gma.System.MouseKeyboardActivityMonitoring;
-using Gma.System.MouseKeyboardActivityMonitoring.Demo;
-using ALRELIN._0._1.Model.DW接口;
-using ALRELIN._0._1.Model.RefreshTable;
-using ALRELIN._0._1.Model.专业表;
-using ReferenceToWin.Tester;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using WindowsFormsApplication1.Model;
 using System.Runtime.InteropServices;
 using Jalrelio;
 using System.Data.SQLite;
-using ALRELIN._0._1.Tools;
 
 namespace ALRELIN._0._1
 {

@@ -11,7 +11,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using CadLocation;
 using EnumCollection;
 
 namespace ALRELIN._0._1

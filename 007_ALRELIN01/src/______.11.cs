@@ -9,13 +9,7 @@
  * threads; they queue work on the UI thread, where SetValueMethod fills the selected row.
  */
 using CADLocation;
-using CADLocation.CADFunctionals;
-using ComboBoxMul;
 using EnumCollection;
-using CALROMEXGetPointInfo.PBFunctionals;
-using ALRELIN._0._1.ElectricalReader;
-using ALRELIN._0._1.ElectricalReader.Queen;
-using ALRELIN._0._1.KeyFunctions;
 using Jalrelio.Windows.Messaging;
 using Microsoft.SqlServer.Server;
 using MouseKeyboardActivityMonitor;

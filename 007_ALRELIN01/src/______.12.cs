@@ -7,12 +7,9 @@
  * by rows of summed values from `GetSum`. A picked start point is serialized into the selected
  * box's model.
  */
-using AcDb;
 using AutoCAD;
 using CADLocation;
-using ClassifiedIdentifier;
 using Jalrelio;
-using Jalrelio.FormExtMess;
 using Jalrelio.Windows.Messaging;
 using MouseKeyboardActivityMonitor.WinApi;
 using System;

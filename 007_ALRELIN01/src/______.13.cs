@@ -9,8 +9,6 @@
  * topmost one.
  */
 using CADLocation;
-using CADLocation.Common;
-using CADLocation.CommonServices;
 using Jalrelio.Windows.Messaging;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Data;
-using MainDataModel;
 using ALRELIN._0._1;
 using EnumCollection;
 

@@ -17,7 +17,6 @@ using System.Windows.Forms;
 
 using CADLocation;
 using System.Data.SQLite;
-using CADApplication;
 
 namespace ALRELIN._0._1
 {

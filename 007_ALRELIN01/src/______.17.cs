@@ -3,12 +3,8 @@
  * coordinate arrays, and three callback signatures that each take one untyped argument.
  */
 using Calculator;
-using ComboBoxMul;
 using EnumCollection;
 using Jalrelio;
-using Jalrelio.Component.Button;
-using Jalrelio.Component.Text;
-using Jalrelio.Serivices;
 using Jalrelio.Windows.Messaging;
 using Microsoft.Win32;
 using NPOI.XSSF.UserModel;

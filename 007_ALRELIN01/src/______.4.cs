@@ -7,9 +7,7 @@
  * extended when missing. instancePath is compared with SqliteHelper.Instance.path on reload, on
  * CloseFile messages and on closing, and a red bt_Save marks unsaved data.
  */
-using PELRILOR;
 using Jalrelio;
-using Jalrelio.Database;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using System;
@@ -22,10 +20,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
-using CommandEnitity;
 using EnumCollection;
-using ComboBoxSet;
-using WindowsInterface;
 namespace ALRELIN._0._1
 {
     public partial class 强电计算窗口 : System.Windows.Forms.Form, IMessageFilter

@@ -14,9 +14,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using CADLocation.Winform;
-using TORTADOR.Resource.Winform;
-using TORTADOR.Resource;
 using CADLocation;
 using Transfer;
 namespace ALRELIN._0._1

@@ -12,7 +12,6 @@
 using Calculator;
 using CADLocation;
 using Jalrelio;
-using Jalrelio.Macro;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -17,18 +17,14 @@ using System.Timers;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using ComboBoxMul;
 using System.Text.RegularExpressions;
 using CADLocation;
-using Define;
 using Transfer;
 using Jalrelio;
 using NPOI.HSSF;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
-using CADLocation.DefineAttribute;
-using CADLocation.Tools;
 using System.Diagnostics.CodeAnalysis;
 
 

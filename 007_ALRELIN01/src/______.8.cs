@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using Jalrelio;
 using System.Runtime.InteropServices;
 using System.Drawing.Printing;
-using ACADINTERFACE;
 using EnumCollection;
 using System.Data.SQLite;
 using Calculator;

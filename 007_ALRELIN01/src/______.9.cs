@@ -12,15 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using Utility;
-using Model;
-using BLL;
 using System.Drawing;
-using BLLHelp;
-using Global.Demand;
-using Global.Demand.HbImage;
-using Enums;
-using Global.DBUtility;
 
 namespace ALRELIN._0._1
 {

@@ -8,14 +8,8 @@
  * the system clears the grid and reloads the tree.
  */
 using CADLocation;
-using CADLocation.Utilites;
-using ComboBoxMul;
 using EnumCollection;
-using ALRELIN._0._1.Resourses;
-using ALRELIN._0._1.SubForm;
 using Jalrelio.Windows.Messaging;
-using Jalrelio.Windows.Messaging.Messages;
-using MathUp;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;
 using NPOI.HSSF;

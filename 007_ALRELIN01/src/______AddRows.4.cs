@@ -10,9 +10,6 @@
  */
 using CADLocation;
 using EnumCollection;
-using ALRELIN._0._1.Extensions;
-using jalrelio;
-using JalreLio;
 using System;
 using System.Collections.Generic;
 using System.Data;

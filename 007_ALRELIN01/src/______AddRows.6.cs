@@ -8,7 +8,6 @@
  * KeyPress swallows typed characters unless the editor field edit is open, and a row paint handler
  * draws row numbers.
  */
-using ComboBoxMul;
 using Jalrelio;
 using System;
 using System.Collections.Generic;

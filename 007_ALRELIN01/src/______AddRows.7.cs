@@ -8,11 +8,7 @@
  * through textBox_LostFocus. Ctrl-drag reads selectCellIndex, selectRowIndex, startCell, DragValue
  * and isControlDown, which are set elsewhere, to fill a series or copy values.
  */
-using ACadOperation;
-using AutoCAD_NET;
 using Calculator;
-using ALRELIN._0._1.g;
-using ALRELIN._0._1.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -20,7 +16,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using UpdateControlValue;
 
 namespace ALRELIN._0._1
 {

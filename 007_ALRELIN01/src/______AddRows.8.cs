@@ -14,7 +14,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Jalrelio.Windows.Messaging;
-using CYMEVEL.Electric.Model;
 namespace ALRELIN._0._1
 {
     public partial class 强电计算窗口AddRows : Form,IMessageFilter

@@ -11,11 +11,7 @@
  */
 using AutoCAD;
 using CADLocation;
-using CADLocation.界面工具;
 using EnumCollection;
-using Jalrelio.NPOI;
-using Jalrelio.NPOI.DataProcessing;
-using Jalrelio.NPOI.DataProcessing.Class;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -6,7 +6,6 @@
 using AutoCAD;
 using ALRELIN._0._1;
 using Jalrelio;
-using Jalrelio.Model_Vision;
 using Jalrelio.Windows.Messaging;
 using System.Collections.Generic;
 using System.Linq;

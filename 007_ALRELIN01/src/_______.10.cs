@@ -8,7 +8,6 @@
  * combos, tree and grid to match SelectedModel.
  */
 using CADLocation;
-using ComboBoxMul;
 using EnumCollection;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;

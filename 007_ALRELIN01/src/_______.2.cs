@@ -14,13 +14,9 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.SQLite;
-using MapCalcTest;
-using CALROMEXProj;
 using System.Drawing;
-using CADApplication;
 using System.Text.RegularExpressions;
 using CADLocation;
-using CCZATransform;
 using Calculator;
 
 namespace ALRELIN._0._1

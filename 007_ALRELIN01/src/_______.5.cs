@@ -9,7 +9,6 @@
  * double-click handlers directly with built event args, so those handlers refresh the size grid
  * and data panels.
  */
-using ALRELIN.Helper;
 using Jalrelio.Windows.Messaging;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;

@@ -16,7 +16,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
-using WaterModel;
+using static ALRELIN._0._1.WaterModel;
 
 namespace ALRELIN._0._1
 {

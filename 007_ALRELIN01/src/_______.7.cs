@@ -13,7 +13,6 @@ using System.Data.SQLite;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Transfer.Helper;
 
 namespace ALRELIN._0._1
 {

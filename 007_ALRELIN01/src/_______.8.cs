@@ -7,11 +7,6 @@
  * click or the rename menu lays a rich text box over a cell for renaming, and Shift+F4 fills the
  * selected cell from DBFunction.func_GetText.
  */
-using ComboBoxMul;
-using ALRELIN._0._1.Helper;
-using ALRELIN.Servals;
-using Macrolet;
-using Jalrelio.Lib.ModelLib;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -7,12 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Jalrelio.Windows.Messaging;
-using Jalrelio.DbProvider;
-using Jalrelio.ADOEx.Database;
-using SpecEnam;
-using C = Jalrelio.Text.Comparer;
-using WaterModel;
-using ComboBoxMul;
+using static ALRELIN._0._1.WaterModel;
 
 namespace ALRELIN._0._1
 {

@@ -16,8 +16,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using CADLocation;
-using ALRELIN._0._1.JalrelioMessage;
-using ALRELIN._0._1.纯管道.Calculation;
 using MouseKeyboardActivityMonitor;
 using Point = System.Drawing.Point;
 using Message = Jalrelio.Windows.Messaging.Message;
@@ -27,11 +25,7 @@ using NPOI.HSSF.Record;
 using EnumCollection;
 using System.Drawing.Printing;
 using Microsoft.VisualBasic;
-using JalrelioMessage;
 using NPOI.SS.Formula.Functions;
-using ALRELIN._0._1.顶棚或墙面.Entities;
-using ALRELIN._0._1.顶棚或墙面.BLL;
-using ALRELIN._0._1.顶棚或墙面.Calculation;
 using NPOI.SS.UserModel;
 
 namespace ALRELIN._0._1

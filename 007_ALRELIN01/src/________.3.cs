@@ -8,37 +8,17 @@
  * call Save.
  */
 using CADLocation;
-using ALRELIN._0._1.Machine.Interface;
-using ALRELIN._0._1.Model;
-using ALRELIN._0._1.Model.ET;
-using ALRELIN._0._1.叠加法.通风排烟;
-using ALRELIN._0._1.设备连通图;
-using ALRELIN._0._1.通用;
-using ALRELIN._0._1.通用.Model;
-using InfoBoxModel;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Jalrelio.FormUIHelper;
-using ALRELIN._0._1.Inputs;
 using System.IO;
-using ALRELIN._0._1.Enumerable;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
-using ALRELIN._0._1.Exalgorithm;
 using System.Xml.Serialization;
-using ALRELIN._0._1.Design;
 using System.Runtime.Caching;
-using ALRELIN._0._1.换热站;
-using ALRELIN._0._1.UDF.消火栓系统;
-using ALRELIN._0._1.UDF.DesignCheck.Model;
-using InfoBoxModel.BLL;
-using ALRELIN._0._1.BLL;
-using CADLocation.Model.History;
-using ALRELIN._0._1.UDF.灌溉系统;
 
 namespace ALRELIN._0._1
 {

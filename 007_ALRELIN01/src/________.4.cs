@@ -8,7 +8,6 @@
  */
 using CADLocation;
 using Calculator;
-using ComboBoxMul;
 using EnumCollection;
 using Jalrelio;
 using MouseKeyboardActivityMonitor.WinApi;

@@ -7,19 +7,13 @@
  * ReadSpecification and ten blank rows. Arrow-key releases replay the click for the node now
  * selected, and Enter passes the form, system, grid and chosen specification to BasicCADFunc.
  */
-using ALRELIN._0._1.BLL;
-using ALRELIN._0._1.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
-using ALRELIN._0._1.AutoCAD;
 using Transfer;
-using ALRELIN._0._1.Codes;
-using Model;
-using ALRELIN._0._1.CADLocation;
 
 namespace ALRELIN._0._1
 {

@@ -9,7 +9,6 @@
  * names to the main table.
  */
 using CADLocation;
-using Layout;
 using Jalrelio.Windows.Messaging;
 using System;
 using System.Collections.Generic;
@@ -19,7 +18,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
-using Tool;
 using Transfer;
 
 namespace ALRELIN._0._1

@@ -12,12 +12,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using ViewModelBll;
-using TransferCount;
 using Jalrelio;
 using EnumCollection;
 using CADLocation;
-using ComboBoxMul;
 using static ALRELIN._0._1.通风排烟计算窗口;
 using static Jalrelio.CalculatingStation;
 

@@ -7,12 +7,6 @@
  * by ID, build the material tree's context menu, return fixed values to three callbacks, and pass
  * the form to BasicCADFunc on activation.
  */
-using ACadLib;
-using Calculator.General;
-using CopyProject;
-using CopyProject.Model;
-using Jalrelio.Steps;
-using Jalrelio.TemplateModeling;
 using NPOI.SS.Formula.Functions;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@
 using AutoCAD;
 using CADLocation;
 using EnumCollection;
-using HBCControls;
 using Jalrelio;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows;

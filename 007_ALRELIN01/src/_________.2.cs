@@ -14,7 +14,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Jalrelio.Extensions;
 using Jalrelio.Windows.Messaging;
 using CADLocation;
 using System.Collections.Concurrent;

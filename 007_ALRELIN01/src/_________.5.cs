@@ -7,10 +7,7 @@
  * no longer matches. Tree handlers rename, add and copy textures, writing changes to the database
  * through BllInstance and to the cached specificationsList.
  */
-using CAD;
 using CADLocation;
-using CommonHelper;
-using ALRELIN._0._1.EnumCollection;
 using Jalrelio;
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
@@ -25,7 +22,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using ALRELIN._0._1.EQManage;
 
 namespace ALRELIN._0._1
 {

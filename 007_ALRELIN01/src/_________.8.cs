@@ -9,7 +9,6 @@
  * the editor closes.
  */
 using Calculator;
-using HelpFunctions;
 using MouseKeyboardActivityMonitor;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -22,9 +21,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Transfer;
-using WHC.Pager.Control;
-using TransferCADS;
-using Transfer.Convert_Building.TypeStandard;
 
 namespace ALRELIN._0._1
 {

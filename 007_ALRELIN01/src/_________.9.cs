@@ -9,9 +9,7 @@
  * delete the selected rows, or add and remove the "只计配管" mark in the 标注 cell and the 名称 text.
  */
 using CADLocation;
-using DataOperation;
 using MouseKeyboardActivityMonitor;
-using Operation_Calculator;
 using System;
 using System.Collections;
 using System.Collections.Generic;

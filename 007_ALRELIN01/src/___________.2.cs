@@ -9,14 +9,11 @@
  * stale entries before recalculating.
  */
 using CADLocation;
-using ALRELIN._0._1.Model;
-using ALRELIN._0._1.Enum;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using ALRELIN._0._1.BLL;
 
 namespace ALRELIN._0._1
 {

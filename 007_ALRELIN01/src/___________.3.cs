@@ -9,14 +9,8 @@
  * projectModel, allWaterList and lastSelectedspecificationsCell, so a click must come before panel
  * input.
  */
-using BLL;
-using CalculateFomular;
-using DBUtility;
 using EnumCollection;
-using MathCalculator;
 using Jalrelio;
-using Jalrelio.GeneralMethod;
-using Model;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -9,8 +9,6 @@
  * foreground afterwards.
  */
 using CADLocation;
-using EquipmentModels;
-using ALRELIN._0._1.Helper;
 using Jalrelio.Windows.Messaging;
 using System;
 using System.Collections.Generic;

@@ -15,8 +15,6 @@ using System.Linq;
 namespace ALRELIN._0._1
 {
     using CADLocation;
-    using CommonHelper;
-    using EMScriptNS;
     using Jalrelio;
     using Microsoft.VisualBasic.FileIO;
     using NPOI.HSSF.Util;

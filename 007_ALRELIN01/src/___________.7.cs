@@ -6,10 +6,6 @@
  * time. Records match on combinations of project name, system ID, material ID, specification ID
  * and a guid string taken from a control's Tag.
  */
-using ComboBoxMul;
-using ALRELIN._0._1.Bean;
-using ALRELIN._0._1.CADAPI;
-using ALRELIN._0._1.Common;
 using System;
 using System.Data.SQLite;
 using System.Windows.Forms;
