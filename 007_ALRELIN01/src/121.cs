@@ -147,6 +147,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Name
         {
+            get { return this.aName; }
             set { this.aName= value; }
         }
 
@@ -155,6 +156,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Type
         {
+            get { return this.aType; }
             set { this.aType = value; }
         }
 
@@ -401,6 +403,10 @@ namespace ALRELIN._0._1
         public string count
         {
            
+            get 
+            {
+                return this.acount;
+            }
             set 
             {
                 this.acount = value;
@@ -409,6 +415,7 @@ namespace ALRELIN._0._1
         
         public string price
         {
+            get { return this.aprice; }
             set { this.aprice = value; }
         }
 
@@ -417,11 +424,13 @@ namespace ALRELIN._0._1
         /// </summary>
         public int rowIndex
         {
+            get { return this.arowIndex; }
             set { this.arowIndex = value; }
         }
 
         public bool isSystem
         {
+            get { return this.aisSystem; }
             set { this.aisSystem = value; }
         }
 
@@ -519,6 +528,7 @@ namespace ALRELIN._0._1
             /// </summary>
             public string[] ids
             {
+                get { return this.aids; }
                 set { this.aids = value; }
             }
         
@@ -542,6 +552,7 @@ namespace ALRELIN._0._1
         
             public string count
             {
+                get { return this.acount; }
                 set { this.acount = value; }
             }
         
@@ -552,6 +563,7 @@ namespace ALRELIN._0._1
 
             public List<string> datasourceids
             {
+                get { return adatasourceids; }
                 set { adatasourceids = value; }
             }
       
@@ -658,6 +670,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public ValveTable valvetable
         {
+            get { return this.avalvetable; }
             set { this.avalvetable = value; }
         }
 
@@ -666,6 +679,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public GuideVaneTable guidevanetable
         {
+            get { return this.aguidevanetable; }
             set { this.aguidevanetable = value; }
         }
 
@@ -683,6 +697,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public System.Data.DataTable Alltable
         {
+            get { return this.aAlltable; }
             set { this.aAlltable = value; }
         }
 
@@ -692,6 +707,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public Dictionary<string, string> CodeMsgDics
         {
+            get { return this.acodeMsgdics; }
             set { this.acodeMsgdics = value; }
         }
 
@@ -700,6 +716,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public Dictionary<string, List<string>> ElectricalMenuDics
         {
+            get { return this.aElectricalMenuDics; }
             set { this.aElectricalMenuDics = value; }
         }
     }

@@ -46,6 +46,10 @@ namespace ALRELIN._0._1
 
 		public string ID
 		{
+			get
+			{
+				return this._id;
+			}
 			set
 			{
 				this._id = value;
@@ -90,6 +94,10 @@ namespace ALRELIN._0._1
 
 		public string itemName
 		{
+			get
+			{
+				return this._itemName;
+			}
 			set
 			{
 				this._itemName = value;
@@ -98,6 +106,10 @@ namespace ALRELIN._0._1
 
 		public string ExtCalc
 		{
+			get
+			{
+				return this._extCalc;
+			}
 			set
 			{
 				this._extCalc = value;

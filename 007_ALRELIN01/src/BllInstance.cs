@@ -11,11 +11,21 @@ namespace ALRELIN._0._1
         static SystemBll systembll;
         public static SystemBll Systembll
         {
+            get
+            {
+                if (systembll == null) systembll = new SystemBll();
+                return systembll;
+            }
             set { systembll = value; }
         }
         static ProjectBll projectbll;
         public static ProjectBll Projectbll
         {
+            get
+            {
+                if (projectbll == null) projectbll = new ProjectBll();
+                return projectbll;
+            }
             set { projectbll = value; }
         }
         static TextureBll texturebll;
@@ -64,11 +74,21 @@ namespace ALRELIN._0._1
         static DivisionFloorBll divisionfloorbll;
         public static DivisionFloorBll Divisionfloorbll
         {
+            get
+            {
+                if (divisionfloorbll == null) divisionfloorbll = new DivisionFloorBll();
+                return divisionfloorbll;
+            }
             set { divisionfloorbll = value; }
         }
         static FileInfoBll fileinfobll;
         public static FileInfoBll Fileinfobll
         {
+            get
+            {
+                if (fileinfobll == null) fileinfobll = new FileInfoBll();
+                return fileinfobll;
+            }
             set { fileinfobll = value; }
         }
         static SettingBll settingbll;
@@ -90,26 +110,51 @@ namespace ALRELIN._0._1
         static LampsBll lampsbll;
         public static LampsBll Lampsbll
         {
+            get
+            {
+                if (lampsbll == null) lampsbll = new LampsBll();
+                return lampsbll;
+            }
             set { lampsbll = value; }
         }
         static ElectricalBasicBll electricalbasicbll;
         public static ElectricalBasicBll Electricalbasicbll
         {
+            get
+            {
+                if (electricalbasicbll == null) electricalbasicbll = new ElectricalBasicBll();
+                return electricalbasicbll;
+            }
             set { electricalbasicbll = value; }
         }
         static ElectricalBll electricalbll;
         public static ElectricalBll Electricalbll
         {
+            get
+            {
+                if (electricalbll == null) electricalbll = new ElectricalBll();
+                return electricalbll;
+            }
             set { electricalbll = value; }
         }
         static WeakCurrentBasicBll weakcurrentbasicbll;
         public static WeakCurrentBasicBll Weakcurrentbasicbll
         {
+            get
+            {
+                if (weakcurrentbasicbll == null) weakcurrentbasicbll = new WeakCurrentBasicBll();
+                return weakcurrentbasicbll;
+            }
             set { weakcurrentbasicbll = value; }
         }
         static WeakCurrentBll weakcurrentbll;
         public static WeakCurrentBll Weakcurrentbll
         {
+            get
+            {
+                if (weakcurrentbll == null) weakcurrentbll = new WeakCurrentBll();
+                return weakcurrentbll;
+            }
             set { weakcurrentbll = value; }
         }
         static WaterBll waterbll;
@@ -140,6 +185,11 @@ namespace ALRELIN._0._1
 
         public static DictionaryBll Dictionarybll
         {
+            get
+            {
+                if (dictionarybll == null) dictionarybll = new DictionaryBll();
+                return dictionarybll;
+            }
             set { dictionarybll = value; }
         }
     }

@@ -36,6 +36,7 @@ namespace ALRELIN._0._1
         object cmx;
         public object rule
         {
+            get { return cmx; }
             set { cmx = value; }
         }
 

@@ -29,6 +29,7 @@ namespace ALRELIN._0._1
         public Regex reg_WindPipeSpecific
         {
             // Write-only property: assigning it stores the regex in cqb, and there is no getter.
+            get { return cqb; }
             set { cqb = value; }
         }
 

@@ -27,6 +27,10 @@ namespace ALRELIN._0._1
 
 		public string layerheight
 		{
+			get
+			{
+				return this._layerheight;
+			}
 			set
 			{
 				this._layerheight = value;
@@ -35,6 +39,10 @@ namespace ALRELIN._0._1
 
 		public string bottomlevation
 		{
+			get
+			{
+				return this._bottomlevation;
+			}
 			set
 			{
 				this._bottomlevation = value;
@@ -55,6 +63,10 @@ namespace ALRELIN._0._1
 
 		public string divisionscope
 		{
+			get
+			{
+				return this._divisionscope;
+			}
 			set
 			{
 				this._divisionscope = value;
@@ -63,6 +75,10 @@ namespace ALRELIN._0._1
 
 		public string areaofibuilding
 		{
+			get
+			{
+				return this._areaofibuilding;
+			}
 			set
 			{
 				this._areaofibuilding = value;
@@ -71,6 +87,10 @@ namespace ALRELIN._0._1
 
 		public string remark
 		{
+			get
+			{
+				return this._remark;
+			}
 			set
 			{
 				this._remark = value;
@@ -79,6 +99,10 @@ namespace ALRELIN._0._1
 
 		public string Handles
 		{
+			get
+			{
+				return this._handles;
+			}
 			set
 			{
 				this._handles = value;

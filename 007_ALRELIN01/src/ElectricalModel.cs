@@ -25,15 +25,15 @@ namespace ALRELIN._0._1
 
 
 
-        public string layerHeight { set => _layerHeight = value; }
+        public string layerHeight { get => _layerHeight; set => _layerHeight = value; }
         public string Retain { get => _retain; set => _retain = value; }
-        public byte[] startpoint { set => _startpoint = value; }
-        public string[] layers { set => _layers = value; }
+        public byte[] startpoint { get => _startpoint; set => _startpoint = value; }
+        public string[] layers { get => _layers; set => _layers = value; }
         /// <summary>
         /// No default is set here, so Multiple stays null on basic models until a caller assigns
         /// it.
         /// </summary>
-        public string Multiple { set => _Multiple = value; }
+        public string Multiple { get => _Multiple; set => _Multiple = value; }
         public byte[] Multiplelocation { get => _Multiplelocation; set => _Multiplelocation = value; }
     }
 
@@ -83,19 +83,19 @@ namespace ALRELIN._0._1
 
 
 
-        public string TextureID { set => _TextureID = value; }
+        public string TextureID { get => _TextureID; set => _TextureID = value; }
         public string SystemID { get => _SystemID; set => _SystemID = value; }
-        public string loop { set => _loop = value; }
-        public string specifications { set => _specifications = value; }
-        public string endload { set => _endload = value; }
-        public string Multiple { set => _Multiple = value; }
-        public byte[] endpoint { set => _endpoint = value; }
+        public string loop { get => _loop; set => _loop = value; }
+        public string specifications { get => _specifications; set => _specifications = value; }
+        public string endload { get => _endload; set => _endload = value; }
+        public string Multiple { get => _Multiple; set => _Multiple = value; }
+        public byte[] endpoint { get => _endpoint; set => _endpoint = value; }
         public byte[] lines { get => _lines; set => _lines = value; }
-        public byte[] location { set => _location = value; }
-        public string OrderID { set => _OrderID = value; }
+        public byte[] location { get => _location; set => _location = value; }
+        public string OrderID { get => _OrderID; set => _OrderID = value; }
         public string type { get => _type; set => _type = value; }
-        public byte[] Result { set => _Result = value; }
-        public byte[] CellInfo { set => _CellInfo = value; }
+        public byte[] Result { get => _Result; set => _Result = value; }
+        public byte[] CellInfo { get => _CellInfo; set => _CellInfo = value; }
 
 
         /// <summary>
@@ -135,14 +135,14 @@ namespace ALRELIN._0._1
 
 
         public string basicid { get => _basicid; set => _basicid = value; }
-        public string Multiple { set => _Multiple = value; }
+        public string Multiple { get => _Multiple; set => _Multiple = value; }
         /// <summary>
         /// ids and calcs start null, because no list is created for them, unlike the rack
         /// containers.
         /// </summary>
-        public List<string> ids { set => _ids = value; }
-        public List<string> calcs { set => _calcs = value; }
-        public string DataType { set => _DataType = value; }
+        public List<string> ids { get => _ids; set => _ids = value; }
+        public List<string> calcs { get => _calcs; set => _calcs = value; }
+        public string DataType { get => _DataType; set => _DataType = value; }
 
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace ALRELIN._0._1
         private List<SystemModel> selectedSystemList;
         public List<SystemModel> selectedsystems
         {
+            get { return selectedSystemList; }
             set { selectedSystemList = value; }
         }
 

@@ -41,9 +41,9 @@ namespace ALRELIN._0._1
 
 
 
-        public List<PipingRack> racks { set => _racks = value; }
+        public List<PipingRack> racks { get => _racks; set => _racks = value; }
         public string type { get => _type; set => _type = value; }
-        public double height { set => _height = value; }
+        public double height { get => _height; set => _height = value; }
 
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace ALRELIN._0._1
 
 
 
-        public List<PipingRack_Warm> racks { set => _racks = value; }
+        public List<PipingRack_Warm> racks { get => _racks; set => _racks = value; }
         public string type { get => _type; set => _type = value; }
         public double height { get => _height; set => _height = value; }
 
@@ -95,8 +95,8 @@ namespace ALRELIN._0._1
 
 
 
-        public List<PontRack> racks { set => _racks = value; }
-        public string type { set => _type = value; }
+        public List<PontRack> racks { get => _racks; set => _racks = value; }
+        public string type { get => _type; set => _type = value; }
         public double height { get => _height; set => _height = value; }
 
 
@@ -135,7 +135,7 @@ namespace ALRELIN._0._1
         /// Height is write-only and getCalc never reads it, so the height reaches the result only
         /// through the formula string passed in.
         /// </summary>
-        public double Height { set => _height = value; }
+        public double Height { get => _height; set => _height = value; }
 
         public PipingRack(string a, double b)
         {
@@ -180,6 +180,10 @@ namespace ALRELIN._0._1
         private double _height;
         public string Type
         {
+            get
+            {
+                return _type;
+            }
             set
             {
                 _type = value;
@@ -187,7 +191,7 @@ namespace ALRELIN._0._1
         }
 
 
-        public double Height { set => _height = value; }
+        public double Height { get => _height; set => _height = value; }
 
 
         /// <summary>
@@ -227,7 +231,7 @@ namespace ALRELIN._0._1
             }
         }
 
-        public double Height { set => _height = value; }
+        public double Height { get => _height; set => _height = value; }
 
         /// <summary>
         /// a becomes the type and b the height, matching the argument order of the container

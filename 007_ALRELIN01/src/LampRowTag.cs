@@ -22,6 +22,7 @@ namespace ALRELIN._0._1
         }
         public Dictionary<string, List<string>> Dics
         {
+            get { return dics; }
             set { dics = value; }
         }
         public List<Byte[]> Pics

@@ -35,12 +35,12 @@ namespace ALRELIN._0._1
         public string columnName { get => _columnName; set => _columnName = value; }
         public string columnType { get => _columnType; set => _columnType = value; }
         public int columnIndex { get => _columnIndex; set => _columnIndex = value; }
-        public byte[] columnTag { set => _columnTag = value; }
+        public byte[] columnTag { get => _columnTag; set => _columnTag = value; }
         public int rowindex { get => _rowindex; set => _rowindex = value; }
         public byte[] rowtag { get => _rowtag; set => _rowtag = value; }
         public object cellValue { get => _cellValue; set => _cellValue = value; }
         public byte[] cellImage { get => _cellImage; set => _cellImage = value; }
-        public byte[] cellTag { set => _cellTag = value; }
+        public byte[] cellTag { get => _cellTag; set => _cellTag = value; }
         public string modeltype { get => _modeltype; set => _modeltype = value; }
 
         /// <summary>

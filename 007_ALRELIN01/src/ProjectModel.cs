@@ -24,6 +24,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string SystemID
         {
+            get { return esp; }
             set { esp = value; }
         }
 
@@ -37,6 +38,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string systemType
         {
+            get { return esq; }
             set { esq = value; }
         }
 
@@ -106,6 +108,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public int systemorderid
         {
+            get { return esv; }
             set { esv = value; }
         }
 

@@ -17,6 +17,7 @@ namespace ALRELIN._0._1
         string cna;
         public string Name
         {
+            get { return cna; }
             set { cna = value; }
         }
 
@@ -73,6 +74,7 @@ namespace ALRELIN._0._1
         string cni;
         public string type
         {
+            get { return cni; }
             set { cni = value; }
         }
 

@@ -53,6 +53,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string remark
         {
+            get { return eta; }
             set { eta = value; }
         }
 
@@ -170,6 +171,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string systemName
         {
+            get { return etg; }
             set { etg = value; }
         }
 
@@ -183,6 +185,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public int typeorderid
         {
+            get { return eth; }
             set { eth = value; }
         }
 

@@ -126,6 +126,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public string 漏光风测试工程量
         {
+            get
+            {
+                return this.strVal2;
+            }
             set
             {
                 this.strVal2 = value;

@@ -24,6 +24,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public string 材质
         {
+            get
+            {
+                return this._材质;
+            }
             set
             {
                 this._材质 = value;
@@ -36,6 +40,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public string 规格
         {
+            get
+            {
+                return this._规格;
+            }
             set
             {
                 this._规格 = value;
@@ -163,6 +171,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public string 回填方量
         {
+            get
+            {
+                return this._回填方量;
+            }
             set
             {
                 this._回填方量 = value;

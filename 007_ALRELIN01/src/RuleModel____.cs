@@ -77,6 +77,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public string 工程量
         {
+            get
+            {
+                return this._工程量;
+            }
             set
             {
                 this._工程量 = value;

@@ -16,30 +16,35 @@ namespace ALRELIN._0._1
         Earth cml;
         public Earth earth
         {
+            get { return cml; }
             set { cml = value; }
         }
 
         PipeBrush cmm;
         public PipeBrush brush
         {
+            get { return cmm; }
             set { cmm = value; }
         }
 
         PipeKeepwarm cmn;
         public PipeKeepwarm pipekeepwarm
         {
+            get { return cmn; }
             set { cmn = value; }
         }
 
         PipingRacks cmo;
         public PipingRacks pipingrack
         {
+            get { return cmo; }
             set { cmo = value; }
         }
 
         Aczoiling cmp;
         public Aczoiling aczoiling
         {
+            get { return cmp; }
             set { cmp = value; }
         }
 
@@ -60,6 +65,7 @@ namespace ALRELIN._0._1
         PontRacks cms;
         public PontRacks pontRack
         {
+            get { return cms; }
             set { cms = value; }
         }
 

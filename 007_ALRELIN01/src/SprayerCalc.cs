@@ -22,6 +22,7 @@ namespace ALRELIN._0._1
         double coe;
         public double SprayerCount
         {
+            get { return coe; }
             set { coe = value; }
         }
 

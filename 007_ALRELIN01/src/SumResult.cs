@@ -41,6 +41,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Scale
         {
+            get { return _scale; }
             set { _scale = value; }
         }
         //当前行按系数设定
@@ -79,18 +80,21 @@ namespace ALRELIN._0._1
         private string _grouptype;
         public string GroupType
         {
+            get { return _grouptype; }
             set { _grouptype = value; }
         }
         //编号
         private string _code;
         public string Code
         {
+            get { return _code; }
             set { _code = value; }
         }
         //名称
         private string _name;
         public string Name
         {
+            get { return _name; }
             set { _name = value; }
         }
 

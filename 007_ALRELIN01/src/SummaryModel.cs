@@ -188,11 +188,11 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 汇总工程量
         /// </summary>
-        public string summaryquantity { set { _summaryquantity = value; } }
+        public string summaryquantity { get { return _summaryquantity; } set { _summaryquantity = value; } }
         /// <summary>
         /// 单价
         /// </summary>
-        public string price { set { _price = value; } }
+        public string price { get { return _price; } set { _price = value; } }
         /// <summary>
         /// 对账工程量
         /// </summary>
@@ -213,7 +213,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 差异工程量
         /// </summary>
-        public string differencesquantity { set { _differencesquantity = value; } }
+        public string differencesquantity { get { return _differencesquantity; } set { _differencesquantity = value; } }
         /// <summary>
         /// 差异量百分比
         /// </summary>
@@ -225,7 +225,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 工作汇总名称
         /// </summary>
-        public string notsummaryname { set { _notsummaryname = value; } }
+        public string notsummaryname { get { return _notsummaryname; } set { _notsummaryname = value; } }
         /// <summary>
         /// 工作汇总工程量
         /// </summary>
@@ -234,10 +234,10 @@ namespace ALRELIN._0._1
         /// The write-only subsection members only store their values. Nothing in this class reads
         /// them back.
         /// </summary>
-        public string subsectionname1 { set { _subsectionname1 = value; } }
-        public string subsectionquantity1 { set { _subsectionquantity1 = value; } }
+        public string subsectionname1 { get { return _subsectionname1; } set { _subsectionname1 = value; } }
+        public string subsectionquantity1 { get { return _subsectionquantity1; } set { _subsectionquantity1 = value; } }
         public string subsectionname2 { get { return _subsectionname2; } set { _subsectionname2 = value; } }
-        public string subsectionquantity2 { set { _subsectionquantity2 = value; } }
+        public string subsectionquantity2 { get { return _subsectionquantity2; } set { _subsectionquantity2 = value; } }
         /// <summary>
         /// 铁路其他汇总1名称
         /// </summary>
@@ -258,7 +258,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 工作汇总关联项目主键
         /// </summary>
-        public string systemids { set { _systemids = value; } }
+        public string systemids { get { return _systemids; } set { _systemids = value; } }
         /// <summary>
         /// Compared with default(Sign) in SetShowmsg; its text is split at '|' there and has '|'
         /// replaced by ',' in ToString.
@@ -267,7 +267,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 大系统类型 工作汇总 非工作汇总
         /// </summary>
-        public string systemtype { set { _systemtype = value; } }
+        public string systemtype { get { return _systemtype; } set { _systemtype = value; } }
         /// <summary>
         /// 数据类型 SystemModel SystemNotModel SystemIntegrationModel
         /// </summary>
@@ -275,7 +275,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 数据来源项目主键
         /// </summary>
-        public string datasourceids { set { _datasourceids = value; } }
+        public string datasourceids { get { return _datasourceids; } set { _datasourceids = value; } }
 
         /// <summary>
         /// 工作汇总关联项目主键

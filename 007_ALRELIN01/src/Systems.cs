@@ -21,10 +21,10 @@ namespace ALRELIN._0._1
         List<Definedata> datas;
         List<string> keys;
         public string SystemName { get { return this.systemName; } set { systemName = value; } }
-        public string SystemType { set { systemType = value; } }
-        public string Guid { set { guid = value; } }
-        public List<DefinedataCollection> Collection { set { collections = value; } }
-        public List<Definedata> Datas { set { datas = value; } }
+        public string SystemType { get { return systemType; } set { systemType = value; } }
+        public string Guid { get { return guid; } set { guid = value; } }
+        public List<DefinedataCollection> Collection { get { return collections; } set { collections = value; } }
+        public List<Definedata> Datas { get { return datas; } set { datas = value; } }
         /// <summary>
         /// Keys is null after construction, so callers must assign a list before adding entries.
         /// </summary>

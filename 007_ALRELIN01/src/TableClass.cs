@@ -522,6 +522,10 @@ namespace ALRELIN._0._1
         /// </summary>
         public DataTable Mineral_Insulated_Cable_Table
         {
+            get
+            {
+                return _Mineral_Insulated_Cable_Table;
+            }
             set
             {
                 _Mineral_Insulated_Cable_Table = value;
@@ -589,6 +593,7 @@ namespace ALRELIN._0._1
         private DataTable _dt_Code;
         public DataTable dt_Code
         {
+            get { return _dt_Code; }
             set { _dt_Code = value; }
         }
 
@@ -604,6 +609,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public List<WindSystemWidthTable> dt_SystemWidths
         {
+            get { return _dt_SystemWidths; }
             set { _dt_SystemWidths = value; }
         }
         #endregion
@@ -741,6 +747,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public List<DefineRow> Rows
         {
+            get { return _Rows; }
             set { _Rows = value; }
         }
         #endregion
@@ -853,16 +860,19 @@ namespace ALRELIN._0._1
             private List<DefineCell> _Cells = new List<DefineCell>();
             public List<DefineCell> Cells
             {
+                get { return _Cells; }
                 set { _Cells = value; }
             }
             private double _min_y;
             public double min_y
             {
+                get { return _min_y; }
                 set { _min_y = value; }
             }
             private double _max_y;
             public double max_y
             {
+                get { return _max_y; }
                 set { _max_y = value; }
             }
             #endregion
@@ -1017,6 +1027,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public double[] vertics2d
         {
+            get { return _vertics2d; }
             set { _vertics2d = value; }
         }
         /// <summary>
@@ -1057,6 +1068,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public double X
         {
+            get { return _X; }
             set { _X = value; }
         }
         /// <summary>
@@ -1065,6 +1077,7 @@ namespace ALRELIN._0._1
         private double _Y;
         public double Y
         {
+            get { return _Y; }
             set { _Y = value; }
         }
         /// <summary>
@@ -1073,6 +1086,7 @@ namespace ALRELIN._0._1
         private int _Index_X;
         public int Index_X
         {
+            get { return _Index_X; }
             set { _Index_X = value; }
         }
 
@@ -1163,6 +1177,7 @@ namespace ALRELIN._0._1
         public int rowindex
         {
             // Setter only; the copy constructor sets the row from its parameter, not from a.
+            get { return _rowindex; }
             set { _rowindex = value; }
         }
 
@@ -1230,6 +1245,7 @@ namespace ALRELIN._0._1
         private string _thissummaryname;
         public string thissummaryname
         {
+            get { return _thissummaryname; }
             set { _thissummaryname = value; }
         }
         /// <summary>

@@ -46,7 +46,7 @@ namespace ALRELIN._0._1
         /// The count1 setter is the only code that reads this value, so it must be assigned before
         /// count1.
         /// </summary>
-        public string name1 { set { name = value; } }
+        public string name1 { get { return name; } set { name = value; } }
 
         /// <summary>
         /// 是否存在
@@ -56,7 +56,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Any later assignment to count1 overwrites the value set here.
         /// </summary>
-        public bool flag { set { flag1 = value; } }
+        public bool flag { get { return flag1; } set { flag1 = value; } }
         /// <summary>
         /// 数量
         /// </summary>
@@ -86,7 +86,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private string name22;
 
-        public string name2 { set { name22 = value; } }
+        public string name2 { get { return name22; } set { name22 = value; } }
 
         /// <summary>
         /// 位置2
@@ -104,7 +104,7 @@ namespace ALRELIN._0._1
         /// 数量2
         /// </summary>
         private string count22;
-        public string count2 { set { count22 = value; } }
+        public string count2 { get { return count22; } set { count22 = value; } }
 
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace ALRELIN._0._1
         /// 数量3
         /// </summary>
         private string count32;
-        public string count3 { set { count32 = value; } }
+        public string count3 { get { return count32; } set { count32 = value; } }
 
 
         /// <summary>

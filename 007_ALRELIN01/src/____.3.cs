@@ -69,11 +69,13 @@ namespace ALRELIN._0._1
         public string 保温体积工程量
         {
              
+            get { return _保温体积工程量; }
             set { _保温体积工程量 = value; }
         }
         public string 保温面积工程量
         {
              
+            get { return _保温面积工程量; }
             set { _保温面积工程量 = value; }
         }
         List<string> calcs

@@ -10,6 +10,7 @@ namespace ALRELIN._0._1
 
         public string 工程量
         {
+            get { return _工程量; }
             set { _工程量 = value; }
         }
 

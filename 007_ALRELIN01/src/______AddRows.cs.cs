@@ -78,9 +78,9 @@ namespace ALRELIN._0._1
             /// Only Name can be read back; the three scale values are write-only.
             /// </summary>
             public string Name { get => name; set => name = value; }
-            public int Scale_Basic { set => scale_Basic = value; }
-            public int Scale_Loop { set => scale_Loop = value; }
-            public int Scale_Inner { set => scale_Inner = value; }
+            public int Scale_Basic { get => scale_Basic; set => scale_Basic = value; }
+            public int Scale_Loop { get => scale_Loop; set => scale_Loop = value; }
+            public int Scale_Inner { get => scale_Inner; set => scale_Inner = value; }
         }
     }
 }
