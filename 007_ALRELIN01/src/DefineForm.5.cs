@@ -20,17 +20,6 @@ namespace ALRELIN._0._1
     {
 
         /// <summary>
-        /// Read only when opening data sources: it decides whether a "弱电智能化" row has any item whose
-        /// parentname equals the row's ID.
-        /// </summary>
-        private List<WeakCurrentModel> allweakcurrentlist;
-        /// <summary>
-        /// The two grids that share the handlers; after a merge the handler compares the clicked
-        /// grid's Name with this grid's Name to decide which grid to rebind.
-        /// </summary>
-        private DataGridView dgv_汇总表;
-        private DataGridView dgv_对账分析表;
-        /// <summary>
         /// Opens the detail window for exactly one selected summary row, passing its type, name,
         /// data-source IDs and sum results.
         /// </summary>

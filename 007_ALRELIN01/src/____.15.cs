@@ -1,5 +1,5 @@
 /*
- * Declares three delegate types for this part of the window-message-filtering form; each takes a
+ * Declares a delegate type for this part of the window-message-filtering form; it takes a
  * single object argument and returns nothing.
  */
 using CADLocation;
@@ -11,10 +11,6 @@ namespace ALRELIN._0._1
 {
     public partial class 水管识别 : Form, IMessageFilter
     {
-        private delegate void AppendDelegate(object obj);
-
         private delegate void MarkWindicatorDelegate(object obj);
-
-        private delegate void MeasureWaterLengthdel(object obj);
     }
 }

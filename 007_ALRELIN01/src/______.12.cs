@@ -36,10 +36,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private delegate void GetEleBoxDelegate(object obj);
         private delegate void GetLoopNameDelegate(object obj);
-        private delegate void GetStartPointDelegate(object obj);
         private delegate void GetTextDelegate_Dgv(object obj);
         private delegate void GetTextDelegate_Txt(object obj);
-        private delegate void SetValueDelegate(object obj);
 
         public void GetStartPointMethod(object obj)
         {

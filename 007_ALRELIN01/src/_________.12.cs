@@ -1,6 +1,6 @@
 /*
  * Nested model that stores a search object and a list of string IDs behind property accessors,
- * plus three single-argument delegate types.
+ * plus two single-argument delegate types.
  */
 namespace ALRELIN._0._1
 {
@@ -28,8 +28,6 @@ namespace ALRELIN._0._1
     }
 
     private delegate void GetLoopNameDelegate(object obj);
-
-    private delegate void GetTextDelegate(object obj);
 
     private delegate void SetDetectedValueDelegate(object obj);
   }
