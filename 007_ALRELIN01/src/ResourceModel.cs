@@ -84,6 +84,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string systemtype
         {
+            get { return etb; }
             set { etb = value; }
         }
 

@@ -129,17 +129,4 @@ namespace ALRELIN._0._1
             return StaticHelper.GetData(reader);
         }
     }
-
-
-    class SystemModel
-    {
-        public string ID { set; get; }
-        public string name { set; get; }
-        /// <summary>
-        /// Nullable, unlike the category order number, so a row may lack an entry order.
-        /// </summary>
-        public int? orderID { set; get; }
-        public string systemtype { set; get; }
-        public int systemtypeorderid { set; get; }
-    }
 }

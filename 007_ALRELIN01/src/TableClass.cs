@@ -684,6 +684,13 @@ namespace ALRELIN._0._1
         private DataTable _dt_Aera;
         public DataTable dt_Aera
         {
+            get
+            {
+
+               return _dt_Aera;
+
+
+            }
             set
             {
 

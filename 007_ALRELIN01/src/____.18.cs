@@ -458,6 +458,7 @@ namespace ALRELIN._0._1
             // RowIndex, Name and Calc have setters only, so other code can assign these values but
             // never read them back through the properties. [Serializable] still persists the
             // private fields.
+            get { return rowIndex; }
             set { rowIndex = value; }
         }
         /// <summary>
@@ -469,6 +470,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Name
         {
+            get { return name; }
             set { name = value; }
         }
         /// <summary>
@@ -480,6 +482,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Calc
         {
+            get { return calc; }
             set { calc = value; }
         }
         /// <summary>
