@@ -212,11 +212,29 @@ namespace ALRELIN._0._1
         }
         private List<string> calcs
         {
+            get
+            {
+                return this.calcs1;
+            }
             set
             {
                 this.calcs1 = value;
             }
         }
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 计算式 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            计算式 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
+
         /// <summary>
         /// Each call recomputes from the current inputs, so callers run it after any input changes.
         /// </summary>
@@ -384,11 +402,29 @@ namespace ALRELIN._0._1
         }
         private List<string> calcs
         {
+            get
+            {
+                return this.calcs1;
+            }
             set
             {
                 this.calcs1 = value;
             }
         }
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 工程量 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            工程量 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
+
         /// <summary>
         /// Reads 工程量 and 扣减边长, evaluates each, then writes 结算结果.
         /// </summary>

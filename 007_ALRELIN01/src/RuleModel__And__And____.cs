@@ -8,6 +8,7 @@
 namespace ALRELIN._0._1
 {
     using System.Collections.Generic;
+    using System.Linq;
     using System.Text.RegularExpressions;
 
     partial class RuleModel土方And回填And管道防腐 : RuleModel
@@ -250,6 +251,20 @@ namespace ALRELIN._0._1
             }
         }
 
+
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 管道长度 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            管道长度 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
 
         /// <summary>
         /// 计算

@@ -8,6 +8,7 @@
 namespace ALRELIN._0._1
 {
     using System.Collections.Generic;
+    using System.Linq;
 
     partial class RuleModel桥架支架 : RuleModel
     {
@@ -293,12 +294,30 @@ namespace ALRELIN._0._1
 
         private List<string> calcs
         {
+            get
+            {
+                return this._calcs;
+            }
             set
             {
                 this._calcs = value;
             }
         }
         private List<string> _calcs;
+
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 桥架长度 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            桥架长度 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
 
         /// <summary>
         /// 计算

@@ -7,6 +7,7 @@
 namespace ALRELIN._0._1
 {
     using System.Collections.Generic;
+    using System.Linq;
 
     partial class RuleModel接地系数 : RuleModel
     {
@@ -90,6 +91,10 @@ namespace ALRELIN._0._1
 
         public List<string> calcs
         {
+            get
+            {
+                return this._calcs;
+            }
             set
             {
                 this._calcs = value;
@@ -97,6 +102,20 @@ namespace ALRELIN._0._1
         }
         private List<string> _calcs;
 
+
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 计算式 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            计算式 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
 
         public override void Refresh(object o = null)
         {

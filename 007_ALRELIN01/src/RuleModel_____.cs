@@ -1,10 +1,11 @@
 /*
- * Holds an electrical system commissioning item identified by material and specification. Refresh
- * does nothing, so 工程量 changes only when a caller assigns it directly.
+ * Holds an electrical system commissioning item identified by material and specification. SetValue
+ * sets 工程量 to the "+"-joined picks, and Refresh does nothing.
  */
 namespace ALRELIN._0._1
 {
     using System.Collections.Generic;
+    using System.Linq;
 
     partial class RuleModel电系统调试 : RuleModel
     {
@@ -86,6 +87,20 @@ namespace ALRELIN._0._1
             }
         }
         private List<string> _calcs;
+
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 工程量 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            工程量 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
 
         /// <summary>
         /// Leaves every value untouched; calling it neither clears nor recomputes 工程量.

@@ -1,8 +1,9 @@
 /*
- * Holds the material, spec and quantity of a fire-damper commissioning item. All three start empty
- * and Refresh does nothing, so 工程量 changes only when it is set directly.
+ * Holds the material, spec and quantity of a fire-damper commissioning item. All three start empty;
+ * SetValue sets 工程量 to the "+"-joined picks, and Refresh does nothing.
  */
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ALRELIN._0._1
 {
@@ -33,15 +34,27 @@ namespace ALRELIN._0._1
             set { _工程量 = value; }
         }
 
-        /// <summary>
-        /// Write-only; nothing in this class reads the list.
-        /// </summary>
         private List<string> calcs
         {
+            get { return _calcs; }
             set { _calcs = value; }
         }
 
         #endregion
+
+        /// <summary>
+        /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
+        /// 工程量 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
+        /// </summary>
+        public override void SetValue(params string[] s)
+        {
+            var systemobject = s.FirstOrDefault();
+            if (!string.IsNullOrEmpty(systemobject))
+                calcs.Add(systemobject);
+            工程量 = string.Join("+", calcs);
+            systemid = s.LastOrDefault();
+            Refresh(null);
+        }
 
         public override void Refresh(object a = null)
         {
