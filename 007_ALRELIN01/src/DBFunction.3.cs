@@ -611,5 +611,13 @@ namespace ALRELIN._0._1
             }
 
         }
+
+        /// <summary>
+        /// 提示用户（如未连接到CAD程序）
+        /// </summary>
+        static void ShowNotice(string msg)
+        {
+            NoticeBox.ShowBox(msg);
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace ALRELIN._0._1
         { 
             /// <summary>
             /// The setter is public but the getter is private, so only TypeModel's own code can
-            /// read this value; sign and calcs follow the same rule.
+            /// read this value; sign follows the same rule.
             /// </summary>
             public string systemid { set; private get;}
             public string systemname { get; set; }
@@ -47,7 +47,7 @@ namespace ALRELIN._0._1
             public string loop { get; set; }
             public string name { get; set; }
             public string sign {set;private get;}
-            public List<string> calcs { set; private get; }
+            public List<string> calcs { set; get; }
             /// <summary>
             /// 构造函数
             /// </summary>

@@ -115,7 +115,7 @@ namespace ALRELIN._0._1
             }
             return NewDS;
         }
-        private static void WriteExcel(DataTable table, string filePath)
+        public static void WriteExcel(DataTable table, string filePath)
         {
             // Nothing is written when the path is null or empty, the table is null or it has no
             // rows, so a table with columns but no rows does not produce even a header.

@@ -239,10 +239,7 @@ namespace ALRELIN._0._1
             }
             set { remark = value; }
         }
-        /// <summary>
-        /// SystemName can be set publicly but read only inside the attribute.
-        /// </summary>
-        public string SystemName { set; private get; }
+        public string SystemName { set; get; }
         public RemarkAttribute() { }
         /// <summary>
         /// This constructor sets SystemName and Remark to the same string.

@@ -29,7 +29,7 @@ using Transfer;
 
 namespace ALRELIN._0._1
 {
-	public partial class 强电计算窗口AddRows : Form, MouseKeyboardActivityMonitor.WinApi.IMessageFilter
+	public partial class 强电计算窗口AddRows : Form, IMessageFilter
 	{
 		private void 电缆头重新计算ToolStripMenuItem_Click(object sender, EventArgs e)
 		{

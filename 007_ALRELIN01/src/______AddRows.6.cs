@@ -20,7 +20,7 @@ using System.Windows.Forms;
 
 namespace ALRELIN._0._1
 {
-    public partial class 强电计算窗口AddRows : System.Windows.Forms.Form, System.Windows.Forms.IMessageFilter
+    public partial class 强电计算窗口AddRows : System.Windows.Forms.Form, IMessageFilter
     {
         /// <summary>
         /// Every branch works from SelectedCells[0], the first entry of the selection collection,

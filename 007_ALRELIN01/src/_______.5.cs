@@ -19,7 +19,7 @@ using System.Windows.Forms;
 using Transfer;
 namespace ALRELIN._0._1
 {
-    public partial class 给排水计算窗口 : System.Windows.Forms.Form, System.Windows.Forms.IMessageFilter
+    public partial class 给排水计算窗口 : System.Windows.Forms.Form, IMessageFilter
     {
         /// <summary>
         /// Reuses a stored 给排水 material with the same system and name, or otherwise creates and

@@ -22,7 +22,7 @@ using Transfer;
 
 namespace ALRELIN._0._1
 {
-    public partial class 弱电智能化计算窗口 : Form, System.Windows.Forms.IMessageFilter
+    public partial class 弱电智能化计算窗口 : Form, IMessageFilter
     {
         #region ============ 表格编辑 ============
 

@@ -1,0 +1,197 @@
+/*
+ * The program's own enumerations, each with the members its callers name. Sign is a set of flags
+ * (StaticHelper.ToSign adds and removes them bit by bit); Type_ActiveForm and RightMenu carry the
+ * WParam and LParam numbers that KHook posts with message 96.
+ */
+using System;
+
+namespace ALRELIN._0._1
+{
+    /// <summary>
+    /// 数据行标记（可组合）
+    /// </summary>
+    [Flags]
+    public enum Sign
+    {
+        Default = 0,
+        此项不计 = 1,
+        取消此项不计 = 2,
+        只计配管 = 4,
+        只计配线 = 8,
+        取消只计配管和配线 = 16,
+        全开槽 = 32,
+        半开槽 = 64,
+        不计开槽 = 128,
+        分标段1 = 256,
+        分标段2 = 512,
+        分标段3 = 1024,
+        取消分标段 = 2048,
+        需重新刷新 = 4096
+    }
+
+    /// <summary>
+    /// 数据来源：自动识别或手工录入
+    /// </summary>
+    public enum OprationType
+    {
+        AutoMatic,
+        Manual
+    }
+
+    /// <summary>
+    /// 附属工程的重算类型，每个对应一种计算规则
+    /// </summary>
+    public enum ReCalcType
+    {
+        Earth,
+        PipeBrush,
+        PipeKeepwarm,
+        PipingRacks,
+        PipingRack_Warms,
+        PontRacks,
+        Aczoiling,
+        Groove,
+        WindPipeKeepWarm,
+        WindDeBug,
+        ValveReduce,
+        SprayerCalc,
+        ReElectric
+    }
+
+    /// <summary>
+    /// 主窗口工具栏按钮。SystemName is the systemtype a project must hold before the window opens;
+    /// Remark is the button's tooltip.
+    /// </summary>
+    public enum MenuEnum
+    {
+        Unknow,
+        [Remark("给排水")]
+        Water,
+        [Remark(SystemName = "给排水", Remark = "水管识别")]
+        Spray,
+        [Remark(SystemName = "给排水", Remark = "喷淋管道")]
+        Spraypipe,
+        [Remark("通风排烟")]
+        Wind,
+        [Remark(SystemName = "桥架", Remark = "桥架和防雷接地")]
+        Bridge,
+        [Remark("外墙保温")]
+        ExteriorWall,
+        [Remark(SystemName = "电气", Remark = "强电")]
+        Cable,
+        [Remark("弱电智能化")]
+        Weak,
+        [Remark("灯具")]
+        Lamps,
+        [Remark("附属工程")]
+        AncillaryWorks,
+        [Remark("连接CAD")]
+        Conn,
+        [Remark("查找和替换")]
+        FindAndReplace,
+        [Remark("导入文件数据")]
+        BlockStorage,
+        [Remark("搜索")]
+        Searcher,
+        [Remark("划分楼层")]
+        SetLayer,
+        [Remark("计算工具")]
+        CalcTool
+    }
+
+    /// <summary>
+    /// Extension 文件夹下的数据文件（StaticHelper.ens 给出路径）
+    /// </summary>
+    public enum ExtensionEnum
+    {
+        ccpro,
+        强电模板,
+        弱电模板,
+        回路识别的控制条件,
+        附属工程计算规则,
+        喷淋规则,
+        WaterRule,
+        历史打开文件记录,
+        CAD属性设置,
+        CAD图元数据,
+        编码13,
+        编码18,
+        灯具编码13,
+        灯具编码18,
+        给排水编码13,
+        给排水编码18,
+        弱电智能化编码13,
+        弱电智能化编码18,
+        电气编码价格表13,
+        电气编码价格表18,
+        外墙保温编码13,
+        外墙保温编码18,
+        强电编码13,
+        强电编码18,
+        通风排烟编码13,
+        通风排烟编码18,
+        桥架编码13,
+        桥架编码18,
+        风口风阀规格与编码表13,
+        风口风阀规格与编码表18,
+        导流叶片设置13,
+        导流叶片设置18
+    }
+
+    /// <summary>
+    /// 文字查找的匹配方式：包含或完全相同
+    /// </summary>
+    public enum DBMatchMode
+    {
+        ModeLike,
+        ModeAll
+    }
+
+    /// <summary>
+    /// 最近一次发给CAD的命令（空格键重复该命令）
+    /// </summary>
+    public enum enum_CADCommandKey
+    {
+        UNKNOW,
+        NULL,
+        F1,
+        F2,
+        F3,
+        F4,
+        READ_POWER_DISTRIBUTION_BOX,
+        READ_CIRCUIT,
+        READ_LINE,
+        CLICKSTARTPOINT,
+        CLICKENDPOINT,
+        CHOOSELINE
+    }
+
+    /// <summary>
+    /// 灯具表记录的类型：行、列或单元格
+    /// </summary>
+    public enum CULAMPSMODELTYPE
+    {
+        row,
+        column,
+        cell
+    }
+
+    /// <summary>
+    /// WParam of message 96: 1 = F1 length, 2 = F2 count, 4 = F4 text.
+    /// </summary>
+    public enum Type_ActiveForm
+    {
+        选择长度 = 1,
+        选择数量 = 2,
+        被激活 = 3,
+        获得文字 = 4
+    }
+
+    /// <summary>
+    /// LParam of message 96.
+    /// </summary>
+    public enum RightMenu
+    {
+        Enable = 1
+    }
+}
