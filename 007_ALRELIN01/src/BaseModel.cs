@@ -190,6 +190,10 @@ namespace ALRELIN._0._1
 
 		public Sign sign
 		{
+			get
+			{
+				return this._sign;
+			}
 			set
 			{
 				this._sign = value;

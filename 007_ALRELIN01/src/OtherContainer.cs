@@ -275,7 +275,7 @@ namespace ALRELIN._0._1
                             foreach (var objData in item.Datas)
                             {
                                 this.dgv_Data.Rows[objData.RowIndex].Cells[rowIndex1].Tag = objData.NewCalc;
-                                this.dgv_Data.Rows[objData.RowIndex].Cells[rowIndex1].Value = Calculator.Calculator.GetCalc(objData.NewCalc, out success);
+                                this.dgv_Data.Rows[objData.RowIndex].Cells[rowIndex1].Value = Calculator.Calculator.GetCalc(objData.NewCalc, ref success);
                             }
                         }
                     }
@@ -524,7 +524,7 @@ namespace ALRELIN._0._1
                                     collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                     row.Cells[index].Tag = calcStr;
-                                    var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                    var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                     // The formula stays in Tag even when evaluation fails; Value
                                     // is then left empty, but the entry above is already stored.
                                     if (success)
@@ -575,7 +575,7 @@ namespace ALRELIN._0._1
                                     collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                     row.Cells[index].Tag = calcStr;
-                                    var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                    var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                     if (success)
                                         row.Cells[index].Value = value;
                                 }
@@ -633,7 +633,7 @@ namespace ALRELIN._0._1
                                     collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                     row.Cells[index].Tag = calcStr;
-                                    var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                    var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                     if (success)
                                         row.Cells[index].Value = value;
                                 }
@@ -690,7 +690,7 @@ namespace ALRELIN._0._1
                                         collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                         row.Cells[index].Tag = calcStr;
-                                        var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                        var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                         if (success)
                                             row.Cells[index].Value = value;
                                     }
@@ -742,7 +742,7 @@ namespace ALRELIN._0._1
                                     collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                     row.Cells[index].Tag = calcStr;
-                                    var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                    var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                     if (success)
                                         row.Cells[index].Value = value;
                                 }
@@ -790,7 +790,7 @@ namespace ALRELIN._0._1
                                 collection.Datas.Add(new Definedata(row.Index, name, calc, keyStr));
 
                                 row.Cells[index].Tag = keyStr;
-                                var value = Calculator.Calculator.GetCalc(keyStr, out success);
+                                var value = Calculator.Calculator.GetCalc(keyStr, ref success);
                                 if (success)
                                     row.Cells[index].Value = value;
                             }
@@ -843,7 +843,7 @@ namespace ALRELIN._0._1
                                         collection.Datas.Add(new Definedata(row.Index, name, calc, calcStr));
 
                                         row.Cells[index].Tag = calcStr;
-                                        var value = Calculator.Calculator.GetCalc(calcStr, out success);
+                                        var value = Calculator.Calculator.GetCalc(calcStr, ref success);
                                         if (success)
                                             row.Cells[index].Value = value;
                                     }
@@ -909,7 +909,7 @@ namespace ALRELIN._0._1
                                 collection.Datas.Add(new Definedata(row.Index, name, value, result));
 
                                 row.Cells[index].Tag = result;
-                                var num = Calculator.Calculator.GetCalc(result, out success);
+                                var num = Calculator.Calculator.GetCalc(result, ref success);
                                 if (success)
                                     row.Cells[index].Value = num;
                             }
@@ -970,7 +970,7 @@ namespace ALRELIN._0._1
                                                 continue;
 
                                             row.Cells[index].Tag = result;
-                                            var num = Calculator.Calculator.GetCalc(result, out success);
+                                            var num = Calculator.Calculator.GetCalc(result, ref success);
                                             if (success)
                                                 row.Cells[index].Value = Math.Ceiling(double.Parse(num));
 
@@ -1011,7 +1011,7 @@ namespace ALRELIN._0._1
                                             if (string.IsNullOrEmpty(result))
                                                 continue;
 
-                                            var num = Calculator.Calculator.GetCalc(result, out success);
+                                            var num = Calculator.Calculator.GetCalc(result, ref success);
                                             if (success)
                                             {
                                                 // Length = rounded count * larger size/1000 *
@@ -1020,7 +1020,7 @@ namespace ALRELIN._0._1
                                                 // goes in Tag and the result in Value.
                                                 var str2 = $"{Math.Ceiling(double.Parse(num))}*{(num1 > num2 ? num1 : num2) / 1000d}*{reSprayerCalc.PipeCount}";
                                                 row.Cells[index].Tag = str2;
-                                                row.Cells[index].Value = Calculator.Calculator.GetCalc(str2, out success);
+                                                row.Cells[index].Value = Calculator.Calculator.GetCalc(str2, ref success);
 
                                                 collection.Datas.Add(new Definedata(row.Index, name, value, row.Cells[index].Value.ToString()));
                                             }
@@ -1064,7 +1064,7 @@ namespace ALRELIN._0._1
                                     collection.Datas.Add(new Definedata(row.Index, name, value, str));
 
                                     row.Cells[index].Tag = str;
-                                    var num = Calculator.Calculator.GetCalc(str, out success);
+                                    var num = Calculator.Calculator.GetCalc(str, ref success);
                                     if (success)
                                         row.Cells[index].Value = num;
                                 }

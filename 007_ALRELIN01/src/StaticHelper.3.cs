@@ -165,7 +165,7 @@ namespace ALRELIN._0._1
             bool isnumber = false;
             // calc is the evaluated formula as text. The joint branch parses it as a length, and
             // the other branch copies it into count unchanged.
-            var calc = Calculator.Calculator.GetCalc(calculatminfo.ExtCalc, out isnumber);
+            var calc = Calculator.Calculator.GetCalc(calculatminfo.ExtCalc, ref isnumber);
             if (calculatminfo.ExtName.IndexOf("软接头") > -1)
             {
                 #region 软接头
@@ -337,7 +337,7 @@ namespace ALRELIN._0._1
             #region 计算式处理
             #region 计算结果的判断
             bool isNumber = false;//计算式是否是数值
-            string calcCount = Calculator.Calculator.GetCalc(calcTableName, out isNumber);//计算结果--必须计算成功才做后续判断
+            string calcCount = Calculator.Calculator.GetCalc(calcTableName, ref isNumber);//计算结果--必须计算成功才做后续判断
             #endregion
             // A failed formula still adds an entry, marked by placeholder text in code and count,
             // so it is not silently dropped.

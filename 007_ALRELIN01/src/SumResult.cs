@@ -113,7 +113,7 @@ namespace ALRELIN._0._1
         }
         //排序标记
         private Sign _sign;
-        public Sign sign { set { _sign = value; } }
+        public Sign sign { get { return _sign; } set { _sign = value; } }
 
         //统计集合
         private List<SumResultBaseModel> _results;

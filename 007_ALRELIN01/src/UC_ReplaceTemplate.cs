@@ -35,8 +35,8 @@ namespace ALRELIN._0._1
         private void textbox2_LostFocus(object sender, EventArgs e)
         {
             string text = textbox2.Text.Trim();
-            bool flag;
-            var s = Calculator.Calculator.GetCalc(text, out flag);
+            bool flag = false;
+            var s = Calculator.Calculator.GetCalc(text, ref flag);
             // A null or empty result gives no verdict, so the box returns to the control's own
             // background. Otherwise the flag chooses between the custom color and red.
             if (!string.IsNullOrEmpty(s))

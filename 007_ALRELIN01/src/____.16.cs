@@ -731,7 +731,7 @@ namespace ALRELIN._0._1
                 if (item.Value == null) continue;
 
                 // GetCalc reports success through b, and cells it cannot handle are skipped.
-                t = ALRELIN._0._1.Calculator.Calculator.GetCalc(item.Value.ToString(), ref b);
+                t = Calculator.Calculator.GetCalc(item.Value.ToString(), ref b);
 
                 if (b == false) continue;
 

@@ -528,6 +528,7 @@ namespace ALRELIN._0._1
         public ReCalcType type
         {
             // Write-only; the constructor sets it through this setter.
+            get { return calcType; }
             set { calcType = value; }
         }
         /// <summary>
