@@ -36,10 +36,6 @@ namespace ALRELIN._0._1
         // CAD文件列表
         public static List<string> cadfilelist
         {
-            get
-            {
-                return cadfiles;
-            }
             set
             {
                 cadfiles = value;
