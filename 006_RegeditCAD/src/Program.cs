@@ -28,7 +28,7 @@ namespace RegeditCAD
             File.AppendAllText("RegeditCAD.reg", str);
 
             Process process = new Process();
-            process.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory+ "RegeditCAD.reg";
+            process.StartInfo.FileName = fileInfo.FullName;
             // On .NET Framework, StartInfo uses the shell by default, so the .reg path opens with
             // whatever program Windows associates with that extension.
             process.Start();         

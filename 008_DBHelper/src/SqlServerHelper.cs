@@ -192,14 +192,15 @@ namespace DBHelper
             foreach (Parameter parameter in parameters)
             {
                 // Example: new Parameter("Name", "nvarchar", 50, false) writes "\tName nvarchar
-                // (50) NotNull,".
+                // (50) Not Null,".
                 sqlStr.AppendFormat("\t{0} {1}", parameter.columnName, parameter.columnType);
                 if (parameter.Length != -1)
                     sqlStr.AppendFormat(" ({0})", parameter.Length);
-                sqlStr.AppendFormat(" {0},\n", parameter.isNull ? "Null" : "NotNull");
+                sqlStr.AppendFormat(" {0},\n", parameter.isNull ? "Null" : "Not Null");
             }
             sqlStr.AppendLine(")");
-            return ExecuteNonQuery(sqlStr.ToString()) > 0;
+            ExecuteNonQuery(sqlStr.ToString());
+            return true;
         }
         public override void DropTable(string tablename)
         {
@@ -210,9 +211,9 @@ namespace DBHelper
         }
         public override DataSet GetSet(string sql, params IDbDataParameter[] sqlparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SqlCommand sqlCommand = (SqlCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -229,9 +230,9 @@ namespace DBHelper
         }
         public override object GetOnly(string sql, params IDbDataParameter[] sqlparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SqlCommand sqlCommand = (SqlCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -243,9 +244,9 @@ namespace DBHelper
         }
         public override int ExecuteNonQuery(string sql, params IDbDataParameter[] sqlparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SqlCommand sqlCommand = (SqlCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -258,9 +259,9 @@ namespace DBHelper
       
         public override void DBBulkCopy(DataTable table, string sql, string tablename, List<IDbDataParameter> sqlparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 // SqlBulkCopy writes over the already open conn, and each parameter's
                 // ParameterName serves as both the source and the destination column name. With an
                 // empty list no mappings are added and SqlBulkCopy matches columns by position. A

@@ -132,7 +132,7 @@ namespace DBHelper
                 sqlStr.AppendFormat("\t{0} {1} ", parameter.columnName, parameter.columnType);
                 if (parameter.Length != -1)
                     sqlStr.AppendFormat(" ({0}) ", parameter.Length);
-                sqlStr.AppendFormat(" {0},\n", parameter.isNull ? "Null" : "NotNull");
+                sqlStr.AppendFormat(" {0},\n", parameter.isNull ? "Null" : "Not Null");
             }
             // Trim removes the trailing newline and then Trim(',') removes the comma left after
             // the last column. Example: a column Name text (20) ends as "\tName text  (20)  Null"
@@ -142,7 +142,8 @@ namespace DBHelper
             // auto_vacuum is set again before the table is created, while the database may still
             // hold no tables.
             ExecuteNonQuery("PRAGMA auto_vacuum = 1");
-            return ExecuteNonQuery(sqlStr.ToString()) > 0;
+            ExecuteNonQuery(sqlStr.ToString());
+            return true;
         }
         public override void DropTable(string tablename)
         {
@@ -153,9 +154,9 @@ namespace DBHelper
         }
         public override DataSet GetSet(string sql, params IDbDataParameter[] sqliteparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SQLiteCommand sqlCommand = (SQLiteCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -174,9 +175,9 @@ namespace DBHelper
         }
         public override object GetOnly(string sql, params IDbDataParameter[] sqliteparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SQLiteCommand sqlCommand = (SQLiteCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -190,9 +191,9 @@ namespace DBHelper
         }
         public override int ExecuteNonQuery(string sql, params IDbDataParameter[] sqlparameters)
         {
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 using (SQLiteCommand sqlCommand = (SQLiteCommand)conn.CreateCommand())
                 {
                     sqlCommand.CommandText = sql;
@@ -236,9 +237,9 @@ namespace DBHelper
         {
             if (sqlsAndParameters == null)
                 throw new NullReferenceException();
+            OpenConnection();
             using (IDbConnection conn = this.conn)
             {
-                OpenConnection();
                 // All inserts share one transaction, so either every row is committed, or the
                 // first failure rolls all of them back and rethrows.
                 SQLiteTransaction trans = (SQLiteTransaction)BeginTrancation();
