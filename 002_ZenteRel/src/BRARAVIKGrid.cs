@@ -226,8 +226,8 @@ namespace ZenteRel
                     brush = new LinearGradientBrush(bounds, CT.HeaderTop, CT.HeaderBottom, LinearGradientMode.Vertical);
                     //填充
                     e.Graphics.FillRectangle(brush, bounds);
-                    // Both branches draw the border with headerBorderColor; only the gradient
-                    // colours differ between selected and unselected headers.
+                    // Unselected headers draw the border with headerBorderColor, selected ones with
+                    // selectedHeaderBorderColor.
                     e.Graphics.DrawRectangle(new Pen(new SolidBrush(headerBorderColor)), r);
                 }
                 else
@@ -237,7 +237,7 @@ namespace ZenteRel
                     //填充
                     e.Graphics.FillRectangle(brush, bounds);
 
-                    e.Graphics.DrawRectangle(new Pen(new SolidBrush(headerBorderColor)), r);
+                    e.Graphics.DrawRectangle(new Pen(new SolidBrush(selectedHeaderBorderColor)), r);
                 }
             }
 
@@ -681,10 +681,11 @@ namespace ZenteRel
                 }
                 else
                 {
-                    if (selectedColumnIndex.Contains(e.Cell.ColumnIndex))
+                    // A row or column stays highlighted while another selected cell remains in it.
+                    if (selectedColumnIndex.Contains(e.Cell.ColumnIndex) && !SelectedCells.Cast<DataGridViewCell>().Any(c => c.ColumnIndex == e.Cell.ColumnIndex))
                         selectedColumnIndex.Remove(e.Cell.ColumnIndex);
 
-                    if (selectedRowIndex.Contains(e.Cell.RowIndex))
+                    if (selectedRowIndex.Contains(e.Cell.RowIndex) && !SelectedCells.Cast<DataGridViewCell>().Any(c => c.RowIndex == e.Cell.RowIndex))
                         selectedRowIndex.Remove(e.Cell.RowIndex);
                 }
 
@@ -1204,6 +1205,7 @@ namespace ZenteRel
                 multiColumns.Add(newname, multiColumns[oldname]);
                 multiColumns[newname].SetLabelText(newname);
                 multiColumns.Remove(oldname);
+                return true;
             }
             return false;
         }

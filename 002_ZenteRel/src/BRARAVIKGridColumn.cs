@@ -166,9 +166,9 @@ namespace ZenteRel
             x = x - left + colBounds.Width;
             int rowCount = stopColumnRowIndex - startColumnRowIndex + 1;
             // With columnRowCount 2, start and stop 1, and a 50px header: rowCount 1, h 25, top
-            // 25. The top offset multiplies startColumnRowIndex by this caption's own height.
+            // 25. The top offset is startColumnRowIndex bands of one row each.
             int h = (int)((double)rowCount / columnRowCount * GridView.ColumnHeadersHeight);
-            Point p = new Point(x, y + startColumnRowIndex * h);
+            Point p = new Point(x, y + startColumnRowIndex * GridView.ColumnHeadersHeight / columnRowCount);
             Rectangle rect = new Rectangle(p, new Size(w, h));
 
             if (!GridView.Controls.Contains(label)) GridView.Controls.Add(label);

@@ -221,11 +221,10 @@ namespace ZenteRel
             DataGridViewRow row = cell.DataGridView.Rows[cell.RowIndex];
             if (cell.DataGridView.DataSource == null)
             {
-                // For an unbound grid, a row based on the source is inserted before row
-                // toRowIndex, and then the source row is removed, which shifts the later rows up
-                // by one.
-                cell.DataGridView.Rows.InsertCopies(row.Index, toRowIndex, 1);
-                cell.DataGridView.Rows.Remove(row);
+                // For an unbound grid, the row itself is removed and put back before the row that
+                // was at toRowIndex, which after the removal is one lower when it lay below.
+                dgv.Rows.Remove(row);
+                dgv.Rows.Insert(toRowIndex < srcIndex ? toRowIndex : toRowIndex - 1, row);
             }
             else
             {
