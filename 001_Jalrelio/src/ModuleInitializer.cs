@@ -1,6 +1,6 @@
 /*
- * Registers one Messenger as the IMessenger service in the default service locator when Run is
- * called.
+ * Registers one Messenger as the IMessenger service in the default service locator. Run is the
+ * module initializer, so it runs when the assembly is loaded, before any of its types is used.
  */
 using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
@@ -10,6 +10,7 @@ namespace Jalrelio {
 	/// 框架初始化类
 	/// </summary>
 	internal sealed class ModuleInitializer {
+		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void Run() {
 			ModuleInitializer.RegisterCoreService();
 		}

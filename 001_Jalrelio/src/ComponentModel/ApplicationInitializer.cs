@@ -1,7 +1,7 @@
 /*
  * Base for start-up routines: each derived class passes an order number to the constructor and
  * does its work in Initialize. GetInitializerSortedSet scans the given assembly, or the entry
- * assembly when none is given. It creates one instance of every type assignable to this class and
+ * assembly when none is given. It creates one instance of every concrete type assignable to this class and
  * puts it in a SortedSet ordered by the explicit CompareTo below, so ApplicationServices runs the
  * routines from lowest to highest order. Two routines with the same order cannot coexist, because
  * the comparison throws while the set is being filled.
@@ -36,7 +36,7 @@ namespace Jalrelio.ComponentModel
             // non-public routines are picked up too.
             foreach (var type in (assembly ?? Assembly.GetEntryAssembly()).GetTypes())
             {
-                if (initializerType.IsAssignableFrom(type))
+                if (initializerType.IsAssignableFrom(type) && !type.IsAbstract)
                 {
                     // Each instance is compared as it is added, so an order clash surfaces here as
                     // InvalidOperationException before any Initialize runs.

@@ -163,8 +163,8 @@ namespace Jalrelio.Diagnostics.Contracts {
 				return validator;
 			}
 
-			// The default message is the file-not-found system text, a newline, then the path.
-			throw new DirectoryNotFoundException(message ?? string.Format("{0}{1}{2}", getErrorMessage(ERROR_FILE_NOT_FOUND), Environment.NewLine, validator.Value));
+			// The default message is the path-not-found system text, a newline, then the path.
+			throw new DirectoryNotFoundException(message ?? string.Format("{0}{1}{2}", getErrorMessage(ERROR_PATH_NOT_FOUND), Environment.NewLine, validator.Value));
 		}
 
 		/// <summary>

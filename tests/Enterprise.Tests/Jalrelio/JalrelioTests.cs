@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Jalrelio;
+using Jalrelio.ComponentModel;
+using Jalrelio.Data;
+using Jalrelio.Data.Attributes;
+using Jalrelio.Data.ValidationRules;
+using Jalrelio.Diagnostics.Contracts;
+using Jalrelio.ServiceLocation;
+using Jalrelio.Windows.Messaging;
+using Xunit;
+
+namespace Enterprise.Tests.JalrelioTests
+{
+    // MutexExtended and ConsoleUtilities call kernel32/user32 and wait for the Win32 stand-in.
+    public class JalrelioTests
+    {
+        [Fact]
+        public void Module_initializer_registers_the_messenger_in_the_service_locator()
+        {
+            // Nothing in the tests registers it: Jalrelio's module initializer does on load.
+            var messenger = ((IServiceProvider)ServiceLocator.Default).GetService<IMessenger>();
+            Assert.IsType<Messenger>(messenger);
+            Assert.Same(messenger, ServiceLocator.Default.GetService<IMessenger>());
+            Assert.Throws<ArgumentException>(() => ServiceLocator.Default.RegisterService<IMessenger>(new object()));
+            Assert.Throws<KeyNotFoundException>(() => ServiceLocator.Default.GetService<IFormattable>());
+        }
+
+        class Recipient { public readonly List<string> Got = new List<string>(); }
+
+        // The closure built here is referenced by nothing but the messenger once this returns.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Listen(IMessenger messenger, Recipient recipient, string suffix)
+        {
+            messenger.Register<Message<string>>(recipient, "Save", m => recipient.Got.Add(m.Content + suffix));
+        }
+
+        [Fact]
+        public void Messenger_delivers_by_exact_type_and_token_until_unregistered()
+        {
+            var messenger = ServiceLocator.Default.GetService<IMessenger>();
+            Recipient a = new Recipient(), b = new Recipient();
+            Listen(messenger, a, "!");
+            messenger.Register<Message<string>>(b, "Save", m => b.Got.Add(m.Content));
+            messenger.Register<Message<string>>(b, "Close", m => b.Got.Add("close " + m.Content));
+            messenger.Register<Message<int>>(b, "Save", m => b.Got.Add("int"));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            messenger.Send(new Message<string>("x"), "Save");
+            messenger.Send(new Message<string>("y"), "Other");
+            messenger.Send(new Message<object>("z"), "Save");
+            messenger.Unregister(a);
+            messenger.Send(new Message<string>("w"), "Save");
+            messenger.Send(new Message<string>("c"), "Close");
+            messenger.Unregister(b);
+            messenger.Send(new Message<string>("v"), "Close");
+
+            Assert.Equal(new[] { "x!" }, a.Got);
+            Assert.Equal(new[] { "x", "w", "close c" }, b.Got);
+        }
+
+        class Settings
+        {
+            [Required(Order = 0), IsMatch(@"^\w+$", "letters only", Order = 1)] public string Name { get; set; }
+            [InRange(1, 10)] public int Level { get; set; }
+            [IsUri] public string Home { get; set; }
+            [FileExists] public string Log { get; set; }
+            [DirectoryExists] public string Root { get; set; }
+            [SearchPattern] public string Filter { get; set; }
+        }
+
+        [Fact]
+        public void Property_rules_and_contracts_report_the_first_failure()
+        {
+            var dir = Path.GetTempPath();
+            var good = new Settings { Name = "ab", Level = 10, Home = "http://localhost/", Log = typeof(JalrelioTests).Assembly.Location, Root = dir, Filter = "a..b*" };
+            Assert.Equal("", new PropertyValidator<object>(good).Validate());
+
+            var bad = new Settings { Name = " ", Level = 11, Home = "local", Log = dir, Root = Path.Combine(dir, "none"), Filter = @"..\x" };
+            var validator = new PropertyValidator<object>(bad);
+            Assert.Equal("必填。", validator.Validate());
+            bad.Name = "a b";
+            Assert.Equal("letters only", validator.Validate("Name"));
+            Assert.Equal("给定的值已超出取值范围。", validator.Validate(() => bad.Level));
+            Assert.NotEqual("", validator.Validate("Home"));
+            Assert.Equal("指定的文件不存在。", validator.Validate("Log"));
+            Assert.Equal("给定路径不引用磁盘上的现有目录。", validator.Validate("Root"));
+            Assert.StartsWith("搜索模式不能", validator.Validate("Filter"));
+
+            string text = null;
+            Assert.Equal("text", Assert.Throws<ArgumentNullException>(() => Contract.Requires(() => text).NotNull()).ParamName);
+            var missing = bad.Root;
+            Assert.EndsWith(missing, Assert.Throws<DirectoryNotFoundException>(() => Contract.Requires(() => missing).DirectoryExists()).Message);
+            int level = 0;
+            Assert.Throws<ArgumentOutOfRangeException>(() => Contract.Requires(() => level).InRange(1, 10));
+        }
+
+        [SqlDataTable]
+        public class Row
+        {
+            [SqlDataField] public string Name { get; set; }
+            [SqlDataField] public int Age { get; set; }
+            public string Note { get; set; } = "kept";
+        }
+
+        [Fact]
+        public void DataTable_rows_map_to_models_by_SqlDataField_names_ignoring_case()
+        {
+            var table = new DataTable();
+            table.Columns.Add("NAME");
+            table.Columns.Add("age", typeof(int));
+            table.Columns.Add("Note");
+            table.Rows.Add("a", 3, "x");
+            table.Rows.Add("b", DBNull.Value, "y");
+
+            var rows = table.ToModelArray<Row>();
+
+            Assert.Equal(new[] { "a:3:kept", "b:0:kept" }, Array.ConvertAll(rows, r => r.Name + ":" + r.Age + ":" + r.Note));
+        }
+
+        [Fact]
+        public void Arguments_parse_switches_and_NT_computes_gcd_and_lcm()
+        {
+            var args = new Arguments(new[] { "/a", "'x y'", "-b", "--c=1", "/d:2" });
+            Assert.Equal(new[] { "x y", "true", "1", "2", null }, new[] { args["A"], args["b"], args["c"], args["d"], args["e"] });
+            Assert.True(new Arguments(null).IsEmpty);
+            Assert.Equal(new[] { 6, 12, 5 }, new[] { NT.GCD(12, 18), NT.LCM(4, 6), NT.GCD(0, 5) });
+        }
+
+        internal static readonly List<int> Initialized = new List<int>();
+        abstract class Step : ApplicationInitializer { protected Step(int order) : base(order) { } public override void Initialize() { Initialized.Add(Order); } protected abstract int Order { get; } }
+        class Late : Step { public Late() : base(20) { } protected override int Order => 20; }
+        class Early : Step { public Early() : base(10) { } protected override int Order => 10; }
+
+        [Fact]
+        public void ApplicationServices_runs_concrete_initializers_in_order()
+        {
+            Initialized.Clear();
+            ApplicationServices.Initialize(typeof(JalrelioTests).Assembly);
+            Assert.Equal(new[] { 10, 20 }, Initialized);
+        }
+    }
+}
