@@ -1,6 +1,6 @@
 /*
  * Registers a MessageBoxService, built with a null argument, as the IMessageBoxService of the
- * default ServiceLocator whenever Run is called.
+ * default ServiceLocator. Run is the module initializer, so it runs when the assembly is loaded.
  */
 namespace Jalrelio
 {
@@ -9,6 +9,7 @@ namespace Jalrelio
 
     sealed class ModuleInitializer
     {
+        [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Run()
         {
             RegisterCoreService();

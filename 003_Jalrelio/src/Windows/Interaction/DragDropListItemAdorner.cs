@@ -42,14 +42,12 @@ namespace Jalrelio.Windows.Interaction
 
 		public DragDropListItemAdorner(UIElement adornedElement) : base(adornedElement)
 		{
-			// OnRender pushes this same rotation before it draws the bar.
+			// The bar is drawn unrotated; this transform turns it when it is rendered.
 			this.RenderTransform = new RotateTransform(90);
 		}
 
 		protected override void OnRender(DrawingContext drawingContext)
 		{
-			drawingContext.PushTransform(this.RenderTransform);
-
 			drawingContext.DrawGeometry(Fill, null, BuildRenderedGeometry());
 		}
 

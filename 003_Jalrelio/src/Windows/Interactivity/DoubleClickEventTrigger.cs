@@ -13,8 +13,6 @@ namespace Jalrelio.Windows.Interactivity
     using System.Windows.Input;
     using System.Windows.Interactivity;
 
-    using Jalrelio.Reflection;
-
     /// <summary>
     /// Represents a trigger fires when the MouseLeftButtonDown or  MouseRightButtonDown and the double click or treble click etc. </summary>
     public sealed class DoubleClickEventTrigger : EventTriggerBase<UIElement>
@@ -100,7 +98,7 @@ namespace Jalrelio.Windows.Interactivity
 
             if (method != null)
             {
-                method.CreateDelegate<Action<string, string>>().Invoke(oldEventName, newEventName);
+                ((Action<string, string>)method.CreateDelegate(typeof(Action<string, string>), this)).Invoke(oldEventName, newEventName);
             }
         }
 

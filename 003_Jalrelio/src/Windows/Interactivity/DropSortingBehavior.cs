@@ -73,7 +73,7 @@ namespace Jalrelio.Windows.Interactivity
 			selector = this.AssociatedObject;
 
 			//在选择器上通过MouseLeftButtonDown事件开始捕获鼠标
-			AssociatedObject.AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
+			AssociatedObject.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
         }
 
 		protected override void OnDetaching()
@@ -82,7 +82,7 @@ namespace Jalrelio.Windows.Interactivity
 
 			// This removes the handler added in OnAttached, because delegates for the same method
 			// and target compare equal.
-			AssociatedObject.RemoveHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown));
+			AssociatedObject.RemoveHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown));
 		}
 
 
@@ -177,7 +177,7 @@ namespace Jalrelio.Windows.Interactivity
 			AssociatedObject.LostMouseCapture += new MouseEventHandler(OnLostMouseCapture);
 
 			//handledEventsToo：已处理的事件也会调用处理程序。
-			AssociatedObject.AddHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp), true);
+			AssociatedObject.AddHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp), true);
 		}
 
 		internal void EndDrag()
@@ -193,7 +193,7 @@ namespace Jalrelio.Windows.Interactivity
 
 			AssociatedObject.MouseMove -= new MouseEventHandler(OnMouseMove);
 			AssociatedObject.LostMouseCapture -= new MouseEventHandler(OnLostMouseCapture);
-			AssociatedObject.RemoveHandler(MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp));
+			AssociatedObject.RemoveHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnMouseLeftButtonUp));
 		}
 
 		/// <summary>

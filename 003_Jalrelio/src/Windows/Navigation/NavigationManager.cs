@@ -56,7 +56,7 @@ namespace Jalrelio.Windows.Navigation
             where TViewModel : IMessageBoxViewModel
         {
             return GetView<IMessageBoxView, TViewModel>()
-                .Show("");
+                .Show(GetOwner(ownerViewModel), messageBoxText, caption, button, icon);
         }
 
         public static MessageBoxResult ShowMessageBox<TViewModel>(String messageBoxText)
