@@ -326,7 +326,7 @@ namespace CADLocation
 
                 // The list is sent under request code 12, including when it is empty because no
                 // drawing qualifies.
-                transfer.SetData((Result)12, docs);
+                transfer.SetData((Transfer.Result)12, docs);
             }
         }
 
@@ -561,7 +561,7 @@ namespace CADLocation
         {
             try
             {
-                object obj = transfer.GetData((Result)(-4));
+                object obj = transfer.GetData((Transfer.Result)(-4));
                 if (obj != null)
                 {
                     object[] obj2 = obj as object[];
@@ -680,7 +680,7 @@ namespace CADLocation
                     {
                         // A failed send prints a message and is logged, but preparation of the
                         // drawing goes on.
-                        wsData.SetData((Result)12, docs);
+                        wsData.SetData((Transfer.Result)12, docs);
                     }
                     catch (Exception ex)
                     {
@@ -728,7 +728,7 @@ namespace CADLocation
                 }
                 //告知主程序,软件遭到关闭(可能处于未知状态)
                 Transfer.Transfer transfer = IPC.GetTransfer();
-                transfer.SetData((Result)(-1), null);
+                transfer.SetData((Transfer.Result)(-1), null);
             }
             catch (Exception ex)
             {
@@ -973,7 +973,7 @@ namespace CADLocation
             // Runs after the try as well, so the companion application gets request code -1 with
             // no payload even when the command failed.
             Transfer.Transfer wsData = IPC.GetTransfer();
-            wsData.SetData((Result)(-1), null);
+            wsData.SetData((Transfer.Result)(-1), null);
         }
 
         /// <summary>
@@ -1050,7 +1050,7 @@ namespace CADLocation
 
             // The companion application is notified with request code -1 once the loop ends,
             // including when no drawing data was found.
-            IPC.GetTransfer().SetData((Result)(-1), null);
+            IPC.GetTransfer().SetData((Transfer.Result)(-1), null);
         }
 
 
@@ -1066,7 +1066,7 @@ namespace CADLocation
 
             Layer layer = null;
             //获取用户设置的楼层
-            object obj = wsData.GetData((Result)(-4));
+            object obj = wsData.GetData((Transfer.Result)(-4));
             List<InteropLayer> layers = new List<InteropLayer>();
             if (obj != null)
             {
@@ -1086,7 +1086,7 @@ namespace CADLocation
             }
 
             //设置楼层分隔完毕后自动关闭
-            wsData.SetData((Result)15, layers);
+            wsData.SetData((Transfer.Result)15, layers);
 
             if (layer != null)
             {
@@ -1347,7 +1347,7 @@ namespace CADLocation
             //传递的句柄
             string firstSelectId = "";
             Layer layer = null;
-            object obj = wsData.GetData((Result)(-4));
+            object obj = wsData.GetData((Transfer.Result)(-4));
             if (obj != null)
             {
 
@@ -1359,7 +1359,7 @@ namespace CADLocation
                 }
             }
 
-            wsData.SetData((Result)8, firstSelectId);
+            wsData.SetData((Transfer.Result)8, firstSelectId);
 
             if (layer != null)
             {
@@ -1509,7 +1509,7 @@ namespace CADLocation
         public void GetCount()
         {
             Transfer.Transfer wsData = IPC.GetTransfer();
-            object obj = wsData.GetData((Result)(-4));
+            object obj = wsData.GetData((Transfer.Result)(-4));
             List<string> lstHandles = new List<string>();
             if (obj != null)
             {
@@ -1584,7 +1584,7 @@ namespace CADLocation
             }
             // The reply is sent even when the request was missing or had the wrong length; in that
             // case it carries a count of 0 and an empty handle list.
-            wsData.SetData((Result)15, new object[] { "图块统计",
+            wsData.SetData((Transfer.Result)15, new object[] { "图块统计",
                         doc.Name,
                         XDataHelp.DocTag,
                         lstHandles.Count.ToString(),lstHandles});
@@ -1962,7 +1962,7 @@ namespace CADLocation
             }
 
             //无论有没有提取到坐标,都需要将传出的数据导入到主程序中
-            transfer.SetData((Result)15, results);
+            transfer.SetData((Transfer.Result)15, results);
         }
 
         /// <summary>
@@ -1980,7 +1980,7 @@ namespace CADLocation
 
                 try
                 {
-                    object obj = transfer.GetData((Result)(-4));
+                    object obj = transfer.GetData((Transfer.Result)(-4));
                     if (obj == null)
                     {
                         dl.Dispose();
@@ -2024,7 +2024,7 @@ namespace CADLocation
             }
             try
             {
-                transfer.SetData((Result)0, true);
+                transfer.SetData((Transfer.Result)0, true);
             }
             catch (Exception ex)
             {
@@ -2089,7 +2089,7 @@ namespace CADLocation
                     }
                 }
             }
-            transfer.SetData((Result)15, layers);
+            transfer.SetData((Transfer.Result)15, layers);
         }
 
         /// <summary>
@@ -2102,7 +2102,7 @@ namespace CADLocation
         {
             //修改信息
             Transfer.Transfer transfer = IPC.GetTransfer();
-            object obj = transfer.GetData((Result)(-4));
+            object obj = transfer.GetData((Transfer.Result)(-4));
             if (obj == null)
             {
                 return;
@@ -2317,7 +2317,7 @@ namespace CADLocation
         {
             Transfer.Transfer transfer = IPC.GetTransfer();
 
-            object obj = transfer.GetData((Result)(-4));
+            object obj = transfer.GetData((Transfer.Result)(-4));
             string kw = "";
             bool side = false;
             List<DefineText> results = null;
@@ -2341,7 +2341,7 @@ namespace CADLocation
                 results = Function.SelectText(doc, kw, side);
             }
 
-            transfer.SetData((Result)15, results);
+            transfer.SetData((Transfer.Result)15, results);
         }
     }
 }

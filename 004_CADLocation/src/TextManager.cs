@@ -117,7 +117,7 @@ namespace CADLocation
             // and TEXT is written at the end, so an answer is always sent, even when no request
             // was found.
             Transfer.Transfer transfer = IPC.oy();
-            object _obj = transfer.GetData(Result.COMMAND_LINE);
+            object _obj = transfer.GetData(Transfer.Result.COMMAND_LINE);
             List<string> list = new List<string>();
             // A missing request skips all selection and recolouring and sends back an empty list.
             if (null != _obj)
@@ -766,7 +766,7 @@ namespace CADLocation
             }
             // The list is written back under Result.TEXT as the answer to the request read at the
             // start; it may be empty.
-            transfer.SetData(Result.TEXT, list);
+            transfer.SetData(Transfer.Result.TEXT, list);
         }
     }
 }

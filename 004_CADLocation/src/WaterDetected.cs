@@ -46,7 +46,7 @@ namespace CADLocation
             // Whatever the companion passed becomes the label text, and the text is empty when
             // nothing was passed. The measured length goes only into the reply, not onto the
             // drawing.
-            object data = module.GetData(Result.HaveData);
+            object data = module.GetData(Transfer.Result.HaveData);
             string str = "";
             if (data != null)
                 str = data.ToString();
@@ -108,7 +108,7 @@ namespace CADLocation
                 }
             }
             // The reply is sent on every path, and it is null when no polyline was drawn.
-            module.SetData(Result.CloudToAutoCAD_SE, result);
+            module.SetData(Transfer.Result.CloudToAutoCAD_SE, result);
         }
           
         /// <summary>
@@ -150,7 +150,7 @@ namespace CADLocation
               results = new object[] { doctag, deathhandls };
             }
             Transfer.Transfer model = IPC.GetTransfer();
-            model.SetData(Result.CloudToAutoCAD_SE, results);
+            model.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace CADLocation
                 results = new object[] { doctag, handle };
             }
             Transfer.Transfer model = IPC.GetTransfer();
-            model.SetData(Result.CloudToAutoCAD_SE, results);
+            model.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace CADLocation
         public void DeleteIndicator()
         {
             Transfer.Transfer module = IPC.GetTransfer();
-            object data = module.GetData(Result.HaveData);
+            object data = module.GetData(Transfer.Result.HaveData);
             if (data == null)
                 return;
             if (data is List<WResult>)
@@ -361,7 +361,7 @@ namespace CADLocation
             // not a List<WResult>.
             List<WResult> results = null;
             Transfer.Transfer module = IPC.GetTransfer();
-            object data = module.GetData(Result.HaveData);
+            object data = module.GetData(Transfer.Result.HaveData);
             if (data is List<WResult>)
             {
                 results = data as List<WResult>;
@@ -417,7 +417,7 @@ namespace CADLocation
                     }
                 }
             }
-            module.SetData(Result.CloudToAutoCAD_SE, results);
+            module.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
         }
 
         /// <summary>
@@ -845,7 +845,7 @@ namespace CADLocation
             // The reply is sent after the lock is released, and it holds an empty list when
             // Help.Calc found nothing.
             Transfer.Transfer module = IPC.GetTransfer();
-            module.SetData(Result.CloudToAutoCAD_SE, resultlayers); //回传图纸布局中的数据
+            module.SetData(Transfer.Result.CloudToAutoCAD_SE, resultlayers); //回传图纸布局中的数据
         }
 
         /// <summary>
@@ -857,7 +857,7 @@ namespace CADLocation
         public void 选择水流指示器()
         {
             Transfer.Transfer module = IPC.GetTransfer();
-            object data = module.GetData(Result.HaveData);
+            object data = module.GetData(Transfer.Result.HaveData);
             if (data != null)
             {
                 Dictionary<string, List<string>> resutl = data as Dictionary<string, List<string>>;
@@ -1025,18 +1025,18 @@ namespace CADLocation
             string doctag = XDataHelp.GetDocTag(doc);
             WResult wresult = new WResult(doc.Name, doctag);
             Transfer.Transfer module = IPC.GetTransfer();
-            object data = module.GetData(Result.HaveData);
+            object data = module.GetData(Transfer.Result.HaveData);
             data = null;
             if (data == null)
             {
-                module.SetData(Result.NoData, wresult);
+                module.SetData(Transfer.Result.NoData, wresult);
                 return;
             }
             // The input must be a WaterRule; anything else gets the NoData reply.
             Transfer.WaterRule rule = data as Transfer.WaterRule;
             if (rule == null)
             {
-                module.SetData(Result.NoData, wresult);
+                module.SetData(Transfer.Result.NoData, wresult);
                 return;
             }
             // The document stays locked through the trace and is released before the final reply.
@@ -1136,7 +1136,7 @@ namespace CADLocation
             doclock.Dispose();
             // The filled WResult goes back as WaterResult; when the pick was cancelled it is sent
             // empty.
-            module.SetData(Result.WaterResult, wresult);
+            module.SetData(Transfer.Result.WaterResult, wresult);
         }
 
         /// <summary>

@@ -1,11 +1,15 @@
 /*
  * Static state shared with the remoting link: the form, controls, tree node, document name, tag
- * key and model type that a pending exchange works with. Clear resets most of these, and GetRemote
- * returns a proxy for the Transfer object published at a fixed IPC URL.
+ * key and model type that a pending exchange works with. Load publishes the Transfer object at a
+ * fixed IPC URL and passes the CAD add-in's replies to action. Clear resets most of these, and
+ * GetRemote returns a proxy for the published object.
  */
 using Transfer;
 using System;
 using System.Collections.Generic;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
 using System.Windows.Forms;
 using CADLocation;
 
@@ -44,6 +48,20 @@ namespace ALRELIN._0._1
 
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
         private static extern bool SetForegroundWindow(IntPtr hWnd);
+
+        /// <summary>
+        /// Registers the IPC channel TestChannel and publishes a Transfer at RemoteObject.rem,
+        /// where the CAD add-in finds it. What the add-in sends with SetData goes to the action of
+        /// the moment; transfer is the proxy from GetRemote.
+        /// </summary>
+        public static void Load()
+        {
+            ChannelServices.RegisterChannel(new IpcChannel("TestChannel"), false);
+            Transfer.Transfer published = new Transfer.Transfer();
+            published.Replied += obj => action?.Invoke(obj);
+            RemotingServices.Marshal(published, "RemoteObject.rem");
+            transfer = GetRemote();
+        }
 
         /// <summary>
         /// Resets the per-exchange fields; transfer, condition, isLeisure and the CAD file list
