@@ -10,12 +10,12 @@ using Jalrelio.Data.Attributes;
 using Jalrelio.Data.ValidationRules;
 using Jalrelio.Diagnostics.Contracts;
 using Jalrelio.ServiceLocation;
+using Jalrelio.Threading;
 using Jalrelio.Windows.Messaging;
 using Xunit;
 
 namespace Enterprise.Tests.JalrelioTests
 {
-    // MutexExtended and ConsoleUtilities call kernel32/user32 and wait for the Win32 stand-in.
     public class JalrelioTests
     {
         [Fact]
@@ -142,6 +142,27 @@ namespace Enterprise.Tests.JalrelioTests
             Initialized.Clear();
             ApplicationServices.Initialize(typeof(JalrelioTests).Assembly);
             Assert.Equal(new[] { 10, 20 }, Initialized);
+        }
+
+        [Fact]
+        public void MutexExtended_holds_the_named_mutex_until_disposed()
+        {
+            string name = "Enterprise.Tests." + Guid.NewGuid().ToString("N");
+            Assert.True(MutexExtended.Wait(name));
+            using (var taken = new System.Threading.ManualResetEvent(false))
+            using (var release = new System.Threading.ManualResetEvent(false))
+            {
+                var owner = new System.Threading.Thread(() =>
+                {
+                    using ((IDisposable)new MutexExtended(name)) { taken.Set(); release.WaitOne(); }
+                });
+                owner.Start();
+                taken.WaitOne();
+                Assert.False(MutexExtended.Wait(name));
+                release.Set();
+                owner.Join();
+            }
+            Assert.True(MutexExtended.Wait(name));
         }
     }
 }
