@@ -188,6 +188,14 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
+    /// 查询条件的比较方式
+    /// </summary>
+    public enum SelectMode
+    {
+        Equal
+    }
+
+    /// <summary>
     /// LParam of message 96.
     /// </summary>
     public enum RightMenu

@@ -1,7 +1,7 @@
 /*
  * Holds one named parameter value with an optional selection mode. The constructor fills only the
- * name and the value through their setters. All three properties are write-only, so none of the
- * stored values can be read through this class.
+ * name and the value through their setters; SqliteHelper reads them back to build a where clause.
+ * selectMode is write-only.
  */
 namespace ALRELIN._0._1
 {
@@ -30,6 +30,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public string parameterName
         {
+            get { return etr; }
             set { etr = value; }
         }
 
@@ -43,6 +44,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public object parameterValue
         {
+            get { return ets; }
             set { ets = value; }
         }
 

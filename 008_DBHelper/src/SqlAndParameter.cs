@@ -1,6 +1,6 @@
 /*
  * Pairs one SQL text with the SQLite parameters it needs. SqliteHelper.DBBulkCopy builds one of
- * these per source row, and its private batch method runs them all inside a single transaction.
+ * these per source row, and its batch method SqlBulkCopy runs them all inside a single transaction.
  */
 using System.Collections.Generic;
 

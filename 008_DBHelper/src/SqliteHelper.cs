@@ -53,8 +53,10 @@ namespace DBHelper
         }
         public override void CloseConnection()
         {
-            if (conn.State != ConnectionState.Closed)
-                conn.Close();
+            // The queries dispose the connection they used, and a disposed SQLiteConnection throws
+            // on State and Close, so it is disposed here as well: that closes an open one and does
+            // nothing to one already disposed. The next call opens a new connection.
+            conn.Dispose();
         }
         public override IDbTransaction BeginTrancation()
         {
@@ -233,7 +235,7 @@ namespace DBHelper
         /// 大批量插入时较快
         /// </summary>
         /// <param name="sqlsAndParameters"></param>
-        private void SqlBulkCopy(List<SqlAndParameter> sqlsAndParameters)
+        public void SqlBulkCopy(List<SqlAndParameter> sqlsAndParameters)
         {
             if (sqlsAndParameters == null)
                 throw new NullReferenceException();
