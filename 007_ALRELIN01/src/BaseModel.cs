@@ -1,8 +1,7 @@
 /*
  * A base record for model types, holding an identifier, name, order number, extension name,
  * calculation and unit, position, code name, remark, operation type, a free-form tag and a Sign
- * value. Each property only reads or writes its own backing field. ID, itemName, ExtCalc and sign
- * have setters only, so this class can store those values but never return them.
+ * value. Each property only reads or writes its own backing field.
  */
 using System;
 
@@ -205,7 +204,7 @@ namespace ALRELIN._0._1
 		}
 
 		/// <summary>
-		/// Chains to the empty constructor, then stores the id through the write-only ID setter.
+		/// Chains to the empty constructor, then stores the id through the ID setter.
 		/// </summary>
 		public BaseModel(string id) : this()
 		{

@@ -1,8 +1,7 @@
 /*
  * Holds one shared business-layer object per area in static fields, so every caller that reads a
  * property gets the same instance. Readable properties build their object on first read and keep
- * it, and every property also has a setter that swaps in another instance. Some areas expose only
- * a setter, so their instance can be stored here but not read back through this class.
+ * it, and every property also has a setter that swaps in another instance.
  */
 namespace ALRELIN._0._1
 {

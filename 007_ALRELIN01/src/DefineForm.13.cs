@@ -28,7 +28,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public Regex reg_WindPipeSpecific
         {
-            // Write-only property: assigning it stores the regex in cqb, and there is no getter.
+            // Assigning it stores the regex in cqb.
             get { return cqb; }
             set { cqb = value; }
         }

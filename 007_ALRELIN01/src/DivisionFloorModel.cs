@@ -1,7 +1,6 @@
 /*
  * A floor-division record that extends the base record with string fields for layer height, bottom
- * elevation, repeated layer count, division scope, building area, remark and handles. Only the
- * repeated layer count can be read back; every other added property is write-only.
+ * elevation, repeated layer count, division scope, building area, remark and handles.
  */
 namespace ALRELIN._0._1
 {

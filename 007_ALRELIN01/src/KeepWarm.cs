@@ -31,9 +31,8 @@ namespace ALRELIN._0._1
     public class PipingRacks
     {
         /// <summary>
-        /// This field is written only through the set-only racks property, but runtime
-        /// serialization of a [Serializable] class stores fields, so the list assigned here is
-        /// kept.
+        /// Written through the racks property; runtime serialization of a [Serializable] class
+        /// stores fields, so the list assigned here is kept.
         /// </summary>
         private List<PipingRack> _racks;
         private string _type;
@@ -75,7 +74,7 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
-        /// Same set-up as PipingRacks, except that height can also be read back here.
+        /// Same set-up as PipingRacks.
         /// </summary>
         public PipingRack_Warms(string a, double b)
         {
@@ -101,7 +100,7 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
-        /// Same set-up as the other containers; type is write-only in this class.
+        /// Same set-up as the other containers.
         /// </summary>
         public PontRacks(string a, double b)
         {
@@ -132,8 +131,8 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
-        /// Height is write-only and getCalc never reads it, so the height reaches the result only
-        /// through the formula string passed in.
+        /// getCalc never reads Height, so the height reaches the result only through the formula
+        /// string passed in.
         /// </summary>
         public double Height { get => _height; set => _height = value; }
 
@@ -170,8 +169,8 @@ namespace ALRELIN._0._1
 
 
     /// <summary>
-    /// Has no constructor of its own, so type and height must be set through the write-only
-    /// properties after creation.
+    /// Has no constructor of its own, so type and height must be set through the properties
+    /// after creation.
     /// </summary>
     [Serializable]
     public class PipingRack_Warm : BasicRule

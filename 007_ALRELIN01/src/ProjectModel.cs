@@ -1,8 +1,8 @@
 /*
  * Describes one engineering project record as a serializable BaseModel subclass. It adds a parent
  * ID, a type, a name, multi-version text, a unit, type and order IDs, a byte array and an old
- * number. Only SystemName, Multiple, Unit and Multiplelocation have getters. The other properties
- * are write-only, so their values cannot be read back through this class.
+ * number. systemtypeid and oldID have setters only, so their values cannot be read back through
+ * this class.
  */
 using ALRELIN._0._1;
 using System;

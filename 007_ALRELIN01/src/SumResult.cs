@@ -36,9 +36,6 @@ namespace ALRELIN._0._1
         }
         //当前行规模统计
         private string _scale;
-        /// <summary>
-        /// Only a setter exists, so this value cannot be read back outside the class.
-        /// </summary>
         public string Scale
         {
             get { return _scale; }

@@ -230,10 +230,6 @@ namespace ALRELIN._0._1
         /// 工作汇总工程量
         /// </summary>
         public string notsummaryquantity { get { return _notsummaryquantity; } set { _notsummaryquantity = value; } }
-        /// <summary>
-        /// The write-only subsection members only store their values. Nothing in this class reads
-        /// them back.
-        /// </summary>
         public string subsectionname1 { get { return _subsectionname1; } set { _subsectionname1 = value; } }
         public string subsectionquantity1 { get { return _subsectionquantity1; } set { _subsectionquantity1 = value; } }
         public string subsectionname2 { get { return _subsectionname2; } set { _subsectionname2 = value; } }

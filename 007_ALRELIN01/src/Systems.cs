@@ -9,7 +9,7 @@ using System.Collections.Generic;
 namespace ALRELIN._0._1
 {
     /// <summary>
-    /// The attribute lets runtime formatters serialize every field, including those with no getter.
+    /// The attribute lets runtime formatters serialize every field.
     /// </summary>
     [Serializable]
     public class Systems

@@ -518,7 +518,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private DataTable _Mineral_Insulated_Cable_Table;
         /// <summary>
-        /// Setter only; separate from Mineral_Insulated_Power_Cable_Table above.
+        /// Separate from Mineral_Insulated_Power_Cable_Table above.
         /// </summary>
         public DataTable Mineral_Insulated_Cable_Table
         {
@@ -577,8 +577,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private DataTable _dt_BasicWidth;
         /// <summary>
-        /// The one WindTable member with a getter; dt_Code and dt_SystemWidths can only be
-        /// assigned.
+        /// Readable and writable, like dt_Code and dt_SystemWidths.
         /// </summary>
         public DataTable dt_BasicWidth
         {
@@ -660,7 +659,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private DataTable _dt_Count;
         /// <summary>
-        /// Readable and writable; dt_Aera beside it is setter only.
+        /// Readable and writable, like dt_Aera beside it.
         /// </summary>
         public DataTable dt_Count
         {
@@ -749,8 +748,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private List<DefineRow> _Rows = new List<DefineRow>();
         /// <summary>
-        /// Setter only; the field starts as an empty list, and assigning replaces it with the
-        /// caller's list.
+        /// The field starts as an empty list, and assigning replaces it with the caller's list.
         /// </summary>
         public List<DefineRow> Rows
         {
@@ -847,8 +845,8 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Nested row type; every property is setter only, and Cells starts as an empty list until
-        /// a setter replaces it.
+        /// Nested row type; RowIndex is setter only, and Cells starts as an empty list until a
+        /// setter replaces it.
         /// </summary>
         public class DefineRow
         {
@@ -1030,7 +1028,7 @@ namespace ALRELIN._0._1
         private double[] _vertics2d;
         /// <summary>
         /// Stores the caller's array itself, so later writes to that array show through this
-        /// object; the 2D array is setter only, the 3D one can be read back.
+        /// object.
         /// </summary>
         public double[] vertics2d
         {
@@ -1071,7 +1069,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private double _X;
         /// <summary>
-        /// Setter only; filled from p[0] by the constructor.
+        /// Filled from p[0] by the constructor.
         /// </summary>
         public double X
         {
@@ -1103,8 +1101,7 @@ namespace ALRELIN._0._1
         private int _Index_Y;
 
         /// <summary>
-        /// The only Step member with a getter, so Index_Y is the one value that can be read back
-        /// after construction.
+        /// Readable after construction, like X, Y and Index_X.
         /// </summary>
         public int Index_Y
         {
@@ -1183,7 +1180,7 @@ namespace ALRELIN._0._1
         private int _rowindex;
         public int rowindex
         {
-            // Setter only; the copy constructor sets the row from its parameter, not from a.
+            // The copy constructor sets the row from its parameter, not from a.
             get { return _rowindex; }
             set { _rowindex = value; }
         }
@@ -1240,7 +1237,7 @@ namespace ALRELIN._0._1
         #region 字段
 
         /// <summary>
-        /// Every field here is a string; systemids and thissummaryname are setter only,
+        /// Every field here is a string; systemids is setter only, thissummaryname and
         /// lastsummaryname can be read back.
         /// </summary>
         private string _systemids;

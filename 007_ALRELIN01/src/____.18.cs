@@ -455,9 +455,6 @@ namespace ALRELIN._0._1
         /// </summary>
         public int RowIndex
         {
-            // RowIndex, Name and Calc have setters only, so other code can assign these values but
-            // never read them back through the properties. [Serializable] still persists the
-            // private fields.
             get { return rowIndex; }
             set { rowIndex = value; }
         }
@@ -505,7 +502,7 @@ namespace ALRELIN._0._1
         /// <param name="calc"></param>
         public Definedata(string name,string calc)
         {
-            // Both values go through the write-only setters into the private fields.
+            // Both values go through the setters into the private fields.
             Name = name;
             Calc = calc;
         }
@@ -527,7 +524,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public ReCalcType type
         {
-            // Write-only; the constructor sets it through this setter.
+            // The constructor sets it through this setter.
             get { return calcType; }
             set { calcType = value; }
         }

@@ -74,9 +74,6 @@ namespace ALRELIN._0._1
             int scale_Loop;
 
             int scale_Inner;
-            /// <summary>
-            /// Only Name can be read back; the three scale values are write-only.
-            /// </summary>
             public string Name { get => name; set => name = value; }
             public int Scale_Basic { get => scale_Basic; set => scale_Basic = value; }
             public int Scale_Loop { get => scale_Loop; set => scale_Loop = value; }
