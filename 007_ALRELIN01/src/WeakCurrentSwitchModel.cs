@@ -1,9 +1,9 @@
 /*
  * Holds one low-voltage start module from a drawing takeoff as string fields behind properties;
  * posistion3, textureid and specificationid can be set but not read back. The count1 setter ties
- * the quantity to the name: it drops the quantity when no name is set and sets the presence flag from whether a quantity
- * remains. Because of this, name1 must be assigned before count1. SetID fills the text-label and
- * legend IDs in one call.
+ * the quantity to the name: it drops the quantity when no name is set and sets the presence flag
+ * from whether a quantity remains. Because of this, name1 must be assigned before count1. SetID
+ * fills the text-label and legend IDs in one call.
  */
 using System;
 
