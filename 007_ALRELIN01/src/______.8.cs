@@ -502,7 +502,7 @@ namespace ALRELIN._0._1
             thisnode = newNode;
             // The CAD command key and a simulated left click on the new node load it as the
             // current box. The red save button follows.
-            lastCADCommandkey = EnumCollection.enum_CADCommandKey.READ_POWER_DISTRIBUTION_BOX;
+            lastCADCommandkey = enum_CADCommandKey.READ_POWER_DISTRIBUTION_BOX;
             tree_EleBox.ExpandAll();
             tree_EleBox.SelectedNode = newNode;
             this.tree_EleBox_NodeMouseClick(tree_EleBox, new TreeNodeMouseClickEventArgs(thisnode, MouseButtons.Left, 1, 0, 0));
