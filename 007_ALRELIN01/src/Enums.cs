@@ -1,7 +1,8 @@
 /*
- * The program's own enumerations, each with the members its callers name. Sign is a set of flags
- * (StaticHelper.ToSign adds and removes them bit by bit); Type_ActiveForm and RightMenu carry the
- * WParam and LParam numbers that KHook posts with message 96.
+ * The program's own enumerations, each with the members its callers name, and the modeltype strings
+ * of LampsModel (CULAMPSMODELTYPE). Sign is a set of flags (StaticHelper.ToSign adds and removes
+ * them bit by bit); Type_ActiveForm and RightMenu carry the WParam and LParam numbers that KHook
+ * posts with message 96.
  */
 using System;
 
@@ -167,13 +168,13 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
-    /// 灯具表记录的类型：行、列或单元格
+    /// 灯具表记录的类型（LampsModel.modeltype 的取值）：行、列或单元格
     /// </summary>
-    public enum CULAMPSMODELTYPE
+    public static class CULAMPSMODELTYPE
     {
-        row,
-        column,
-        cell
+        public const string row = "row";
+        public const string column = "column";
+        public const string cell = "cell";
     }
 
     /// <summary>
