@@ -18,6 +18,7 @@ using System.Drawing;
 using System.Text.RegularExpressions;
 using CADLocation;
 using Calculator;
+using Transfer;
 
 namespace ALRELIN._0._1
 {
