@@ -201,12 +201,12 @@ protected override void DefWndProc(ref Message m)
 				case 1:
 					if ((int)m.LParam == 1)
 					{
-						var con2 = CADLocation.BasicCADFunc.con;
+						var con2 = BasicCADFunc.con;
 						// With no target control registered, IPCServer.isLeisure is set back to
 						// true and no command is sent.
 						if (con2 == null)
 						{
-							CADLocation.IPCServer.isLeisure = true;
+							IPCServer.isLeisure = true;
 							break;
 						}
 						// The target editor's LostFocus handler is detached so that focus leaving
@@ -227,10 +227,10 @@ protected override void DefWndProc(ref Message m)
 				case 2:
 					if ((int)m.LParam == 1)
 					{
-						var con = CADLocation.BasicCADFunc.con;
+						var con = BasicCADFunc.con;
 						if (con == null)
 						{
-							CADLocation.IPCServer.isLeisure = true;
+							IPCServer.isLeisure = true;
 							break;
 						}
 						if (con.Name == "TempTextbox") textBox.LostFocus -= new EventHandler(this.textBox_LostFocus);
@@ -297,10 +297,10 @@ protected override void DefWndProc(ref Message m)
 				case 4:
 					if ((int)m.LParam == 1)
 					{
-						var con1 = CADLocation.BasicCADFunc.con;
+						var con1 = BasicCADFunc.con;
 						if (con1 == null)
 						{
-							CADLocation.IPCServer.isLeisure = true;
+							IPCServer.isLeisure = true;
 							break;
 						}
 						if (con1.Name == "TempTextbox") textBox.LostFocus -= new EventHandler(this.textBox_LostFocus);
@@ -308,7 +308,7 @@ protected override void DefWndProc(ref Message m)
 						{
 							// The multiplier editor is not a target for text picks, so the request
 							// is dropped.
-							CADLocation.IPCServer.isLeisure = true;
+							IPCServer.isLeisure = true;
 							break;
 						}
 
@@ -337,8 +337,8 @@ protected override void DefWndProc(ref Message m)
 /// </summary>
 private void txt_Multiple_MouseClick(object sender, MouseEventArgs e)
 {
-	CADLocation.BasicCADFunc.CLearData();
-	CADLocation.BasicCADFunc.SetForm(this);
+	BasicCADFunc.CLearData();
+	BasicCADFunc.SetForm(this);
 	BasicCADFunc.SetData("SystemModel", com_System.SelectedItem as SystemModel);
 	SetControl(sender as TextBox);
 }
@@ -361,18 +361,18 @@ private void SetControl(Control con)
 	BasicCADFunc.SetData("SystemModel", com_System.SelectedItem as SystemModel);
 	if (con != null)
 	{
-		CADLocation.BasicCADFunc.SetControl(con);
+		BasicCADFunc.SetControl(con);
 	}
 	else if (this.textBox != null)
 	{
-		CADLocation.BasicCADFunc.SetControl(this.textBox);
+		BasicCADFunc.SetControl(this.textBox);
 	}
 	else
 	{
 		if (this.edit != null)
-			CADLocation.BasicCADFunc.SetControl(this.edit);
+			BasicCADFunc.SetControl(this.edit);
 		else
-			CADLocation.BasicCADFunc.SetControl(this.dgv_data);
+			BasicCADFunc.SetControl(this.dgv_data);
 	}
 }
 
@@ -382,7 +382,7 @@ private void tx_Height_MouseClick(object sender, MouseEventArgs e)
 	Control con = null;
 	// BasicCADFunc.SetControl is called directly with null, which skips the fallback order in
 	// SetControl.
-	CADLocation.BasicCADFunc.SetControl(con);
+	BasicCADFunc.SetControl(con);
 }
 
 private void tx_PreData_TextChanged(object sender, EventArgs e)

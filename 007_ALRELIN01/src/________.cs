@@ -1097,7 +1097,7 @@ namespace ALRELIN._0._1
                         // F2 counts clicked items. The window is hidden while the user picks in
                         // the drawing and then shown and brought to the front again whether the
                         // pick succeeded or not.
-                        CADLocation.DBResult res = CADLocation.DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
+                        CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
                             var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1142,7 +1142,7 @@ namespace ALRELIN._0._1
                         // F5 counts like F2, but only when a material is selected, and a result of
                         // "0" is not written into an empty box.
                         this.Hide();
-                        CADLocation.DBResult res = CADLocation.DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
+                        CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
                             var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1192,7 +1192,7 @@ namespace ALRELIN._0._1
             if (lastSelectedNode != null)
             {
                 this.Hide();
-                CADLocation.DBResult res = CADLocation.DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
+                CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
                 if (res.state == DBResultState.Success)
                 {
                     if (textbox.Text.Length > 0)
@@ -1238,7 +1238,7 @@ namespace ALRELIN._0._1
             // The buffer is cleared before the drawing call, so a failed placement is not sent
             // again with the next key.
             keydownlist.Clear();
-            CADLocation.DBResult res = CADLocation.DBFunction.func_AddBlockToCenter(com_Enam_Ele.Text, lastSelectedNode == null ? "" : lastSelectedNode.Text, null, val,"CCZA界面输入专用图层",this.step);
+            CADLocation.DBResult res = DBFunction.func_AddBlockToCenter(com_Enam_Ele.Text, lastSelectedNode == null ? "" : lastSelectedNode.Text, null, val,"CCZA界面输入专用图层",this.step);
             if (res == null || res.state != DBResultState.Success)
                 return;
 
@@ -1339,7 +1339,7 @@ namespace ALRELIN._0._1
                 if (lastSelectedNode != null)
                 {
                     this.Hide();
-                    CADLocation.DBResult res = CADLocation.DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
+                    CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
                     if (res.state == DBResultState.Success)
                     {
                         var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1375,7 +1375,7 @@ namespace ALRELIN._0._1
                 if (lastSelectedNode != null)//点个数
                 {
                     this.Hide();
-                    CADLocation.DBResult res = CADLocation.DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
+                    CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                     if (res.state == DBResultState.Success)
                     {
                         var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1415,7 +1415,7 @@ namespace ALRELIN._0._1
                 (sender as System.Windows.Forms.TextBox).LostFocus -= new System.EventHandler(this.txt_LostFocus);
                 // F3 adds the result of DBFunction.fcw with "+" and records it under "图块识别"; this
                 // path does not hide the window, it only takes the focus back afterwards.
-                CADLocation.DBResult res = CADLocation.DBFunction.fcw();
+                CADLocation.DBResult res = DBFunction.fcw();
                 if (res.state == DBResultState.Success)
                 {
                     var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1839,7 +1839,7 @@ namespace ALRELIN._0._1
                 case Keys.F1:
                     (sender as System.Windows.Forms.TextBox).LostFocus -= new System.EventHandler(this.txt_BigMultiple_LostFocus);
                     this.Hide();
-                    CADLocation.DBResult res = CADLocation.DBFunction.func_MesureLength(this, com_St_Ele.Text, com_Enam_Ele.Text, null);
+                    CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_St_Ele.Text, com_Enam_Ele.Text, null);
                     if (res.state == DBResultState.Success)
                     {
                         var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -1874,7 +1874,7 @@ namespace ALRELIN._0._1
                     (sender as System.Windows.Forms.TextBox).LostFocus -= new System.EventHandler(this.txt_BigMultiple_LostFocus);
                     this.Hide();
                     //点个数
-                    res = CADLocation.DBFunction.func_Click(this, com_St_Ele.Text, com_Enam_Ele.Text, "倍数", 1);
+                    res = DBFunction.func_Click(this, com_St_Ele.Text, com_Enam_Ele.Text, "倍数", 1);
                     if (res.state == DBResultState.Success)
                     {
                         var sdtbx = sender as System.Windows.Forms.TextBox;
@@ -2667,7 +2667,7 @@ namespace ALRELIN._0._1
         private void 倍数量长度F1ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.Hide();
-            CADLocation.DBResult res = CADLocation.DBFunction.func_MesureLength(this, com_Enam_Ele.Text, "倍数", null);
+            CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, "倍数", null);
 
 
             Dictionary<string, List<DBResult>> valuePairs = null;
@@ -2711,7 +2711,7 @@ namespace ALRELIN._0._1
         {
             this.Hide();
 
-            CADLocation.DBResult res = CADLocation.DBFunction.func_Click(this, com_Enam_Ele.Text, "倍数", null, 1);
+            CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, "倍数", null, 1);
 
             Dictionary<string, List<DBResult>> valuePairs = null;
             List<string> values = new List<string>();
