@@ -191,7 +191,7 @@ private void tree_EleBox_KeyUp(object sender, KeyEventArgs e)
 /// results, 4 text. Cases 1, 2 and 4 act only when LParam is 1. The base handler always runs
 /// afterwards.
 /// </summary>
-protected override void DefWndProc(ref Message m)
+protected override void DefWndProc(ref System.Windows.Forms.Message m)
 {
 	switch (m.Msg)
 	{

@@ -403,7 +403,7 @@ namespace ALRELIN._0._1
             }
         }
 
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, Keys keyData)
         {
             // Space is handled only when the message is aimed at the grid's own window.
             if (msg.HWnd == dgv_data.Handle && keyData == Keys.Space)

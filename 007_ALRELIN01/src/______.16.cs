@@ -384,7 +384,7 @@ namespace ALRELIN._0._1
         /// DBFunction.func_SendCommand. When the check fails, IPCServer.isLeisure is set true and
         /// no command is sent.
         /// </summary>
-        protected override void DefWndProc(ref Message m)
+        protected override void DefWndProc(ref System.Windows.Forms.Message m)
         {
             Control control;
             int currentline;

@@ -388,7 +388,7 @@ namespace ALRELIN._0._1
             }
         }
 
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, Keys keyData)
         {
             // Space pressed while the grid has focus repeats the last CAD command; other keys, and
             // Space elsewhere, go straight to the base handler.

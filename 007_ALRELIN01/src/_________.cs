@@ -1764,7 +1764,7 @@ namespace ALRELIN._0._1
         /// or "GetText" through DBFunction.func_SendCommand. WParam 3 and all other messages get no
         /// extra handling, and base.DefWndProc always runs afterwards.
         /// </summary>
-        protected override void DefWndProc(ref Message m)
+        protected override void DefWndProc(ref System.Windows.Forms.Message m)
         {
             Control ctrl;
             switch (m.Msg)
