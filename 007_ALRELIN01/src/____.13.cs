@@ -32,9 +32,9 @@ namespace ALRELIN._0._1
             // Runs on the UI thread through MeasureWaterLength. It quietly ignores anything other
             // than a finished DBResult that has handles.
             if (obj == null) return;
-            Transfer.DBResult argu = obj as Transfer.DBResult;
+            DBResult argu = obj as DBResult;
             if (argu == null) return;
-            if (argu.state != Transfer.DBResultState.已完成 ||
+            if (argu.state != DBResultState.已完成 ||
              argu.Handles == null || argu.Handles.Count <= 0) return;
             // Creates the list on first use so the loops below can run. With an empty list nothing
             // is added.
