@@ -210,5 +210,11 @@ namespace ALRELIN._0._1
 		{
 			this.ID = id;
 		}
+
+		public BaseModel(string id, string name, int? orderID) : this(id)
+		{
+			this.name = name;
+			this.orderID = orderID;
+		}
 	}
 }

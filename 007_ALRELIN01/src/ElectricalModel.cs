@@ -35,6 +35,27 @@ namespace ALRELIN._0._1
         /// </summary>
         public string Multiple { get => _Multiple; set => _Multiple = value; }
         public byte[] Multiplelocation { get => _Multiplelocation; set => _Multiplelocation = value; }
+
+        /// <summary>
+        /// 配电箱的工程ID：读取时 ID 取自 ProjectID 列
+        /// </summary>
+        public string ProjectID { get => ID; set => ID = value; }
+
+        /// <summary>
+        /// 用另一个配电箱的信息更新本配电箱
+        /// </summary>
+        public void UpdateModel(ElectricalBasicModel model)
+        {
+            name = model.name;
+            orderID = model.orderID;
+            sign = model.sign;
+            layerHeight = model.layerHeight;
+            Retain = model.Retain;
+            startpoint = model.startpoint;
+            layers = model.layers;
+            Multiple = model.Multiple;
+            Multiplelocation = model.Multiplelocation;
+        }
     }
 
     [Serializable]
@@ -50,6 +71,17 @@ namespace ALRELIN._0._1
         public string TextureID { get => _TextureID; set => _TextureID = value; }
         public string systemid { get => _systemid; set => _systemid = value; }
         public string textureType { get => _textureType; set => _textureType = value; }
+        public string SystemID { get => _systemid; set => _systemid = value; }
+
+        /// <summary>
+        /// 复制一个弱电图元
+        /// </summary>
+        public WeakCurrentBasicModel DeepClone()
+        {
+            var model = (WeakCurrentBasicModel)MemberwiseClone();
+            if (layers != null) model.layers = (string[])layers.Clone();
+            return model;
+        }
 
 
         /// <summary>
@@ -97,6 +129,17 @@ namespace ALRELIN._0._1
         public byte[] Result { get => _Result; set => _Result = value; }
         public byte[] CellInfo { get => _CellInfo; set => _CellInfo = value; }
 
+        /// <summary>
+        /// 所属配电箱（工程）ID：读取时 TextureID 取自 ProjectID 列
+        /// </summary>
+        public string ProjectID { get => TextureID; set => TextureID = value; }
+        public string basicId { get => TextureID; set => TextureID = value; }
+
+        /// <summary>
+        /// 临时计算的行不进汇总
+        /// </summary>
+        public bool TemporaryCalculation { get; set; }
+
 
         /// <summary>
         /// Every new instance starts with Multiple as the text "1", unlike the basic models.
@@ -143,6 +186,33 @@ namespace ALRELIN._0._1
         public List<string> ids { get => _ids; set => _ids = value; }
         public List<string> calcs { get => _calcs; set => _calcs = value; }
         public string DataType { get => _DataType; set => _DataType = value; }
+
+        /// <summary>
+        /// 所属弱电图元（工程）ID，即 basicid
+        /// </summary>
+        public new string ProjectID { get => _basicid; set => _basicid = value; }
+        public string WeakCurrentBasicID { get => _basicid; set => _basicid = value; }
+        public string parentname { get => _basicid; set => _basicid = value; }
+        public string 材质类型ID { get => _basicid; set => _basicid = value; }
+
+        /// <summary>
+        /// 导入表中的设备名称、型号规格、单位、数量、电压、功率、钢管
+        /// </summary>
+        public string EquipmentName { get; set; }
+        public string Specifications { get; set; }
+        public string Units { get; set; }
+        public string EquipmentNumber { get; set; }
+        public string Voltage { get; set; }
+        public string Power { get; set; }
+        public string MetalTube { get; set; }
+
+        /// <summary>
+        /// 文件中保存的这一行；文件中没有时为本身
+        /// </summary>
+        public WeakCurrentModel GetBaseModel()
+        {
+            return BllInstance.Weakcurrentbll.GetByDatasourceid(ID) ?? this;
+        }
 
 
         /// <summary>

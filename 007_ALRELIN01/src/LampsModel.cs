@@ -1,6 +1,6 @@
 /*
  * Describes one row or one cell of a lamp table, keyed by SystemID, as a serializable record on
- * top of BaseModel. The constructor used sets modeltype to row or cell, and that tag tells which
+ * top of BaseModel. The constructor used sets modeltype to column, row or cell, and that tag tells which
  * fields carry meaning. ToString uses the same tag to pick the fields it prints. Byte arrays hold
  * the row, cell and column tags and a cell image.
  */
@@ -42,6 +42,31 @@ namespace ALRELIN._0._1
         public byte[] cellImage { get => _cellImage; set => _cellImage = value; }
         public byte[] cellTag { get => _cellTag; set => _cellTag = value; }
         public string modeltype { get => _modeltype; set => _modeltype = value; }
+
+        /// <summary>
+        /// 行号与所属工程（即 SystemID）的另一组名字；dataSourceId 即 ID
+        /// </summary>
+        public int rowIndex { get => _rowindex; set => _rowindex = value; }
+        public string ProjectID { get => _SystemID; set => _SystemID = value; }
+        public string patternProjectid { get => _SystemID; set => _SystemID = value; }
+        public string dataSourceId { get => ID; set => ID = value; }
+
+        public LampsModel()
+        {
+        }
+
+        /// <summary>
+        /// 列
+        /// </summary>
+        public LampsModel(string _SystemID, string _columnName, string _columnType, int _columnIndex, byte[] _columnTag) : this()
+        {
+            this.SystemID = _SystemID;
+            this.columnName = _columnName;
+            this.columnType = _columnType;
+            this.columnIndex = _columnIndex;
+            this.columnTag = _columnTag;
+            this.modeltype = "column";
+        }
 
         /// <summary>
         /// Runs the parameterless constructor first, then marks the record as a row; the column and

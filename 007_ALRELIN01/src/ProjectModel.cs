@@ -140,5 +140,48 @@ namespace ALRELIN._0._1
         {
             set { esx = value; }
         }
+
+        public ProjectModel()
+        {
+        }
+
+        public ProjectModel(string id, string name, int? orderID, string systemID, string systemType, string unit, string multiple) : base(id, name, orderID)
+        {
+            SystemID = systemID;
+            this.systemType = systemType;
+            Unit = unit;
+            Multiple = multiple;
+        }
+
+        /// <summary>
+        /// multiplelocation 为倍数输入框的位置信息，按字节保存
+        /// </summary>
+        public ProjectModel(string id, string name, int? orderID, string systemID, string systemType, string unit, string multiple, object multiplelocation)
+            : this(id, name, orderID, systemID, systemType, unit, multiple)
+        {
+            Multiplelocation = ByteReFormatte.Object2Bytes(multiplelocation);
+        }
+
+        /// <summary>
+        /// 上级ID 与工程名的另一组名字
+        /// </summary>
+        public string Type { get { return SystemID; } }
+        public string projectTypeID { get { return SystemID; } }
+        public string patternSystemID { get { return SystemID; } }
+        public string projectname
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        /// <summary>
+        /// 复制一个工程
+        /// </summary>
+        public ProjectModel DeepClone()
+        {
+            var model = (ProjectModel)MemberwiseClone();
+            if (Multiplelocation != null) model.Multiplelocation = (byte[])Multiplelocation.Clone();
+            return model;
+        }
     }
 }

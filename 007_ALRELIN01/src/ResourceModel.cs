@@ -57,6 +57,37 @@ namespace ALRELIN._0._1
             set { eta = value; }
         }
 
+        /// <summary>
+        /// 规格名称（name 的另一名字）
+        /// </summary>
+        public string SpecificationsName
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        /// <summary>
+        /// 规格材质（TextureID 的另一组名字）
+        /// </summary>
+        public string textureID { get { return TextureID; } }
+        public string textureId { get { return TextureID; } }
+        public string textureid { get { return TextureID; } }
+
+        /// <summary>
+        /// 材质名称
+        /// </summary>
+        public string texturename { get; set; }
+
+        public SpecificationsModel()
+        {
+        }
+
+        public SpecificationsModel(string id, string name, int? orderid, string textureid, string remark) : base(id, name, orderid)
+        {
+            TextureID = textureid;
+            this.remark = remark;
+        }
+
         public override string ToString()
         {
             // Formats only the inherited orderID. An orderID of 3 gives "3", and a null orderID
@@ -123,6 +154,21 @@ namespace ALRELIN._0._1
         {
             idlist = new List<string>();
         }
+
+        public SystemModel(string id, string name, int orderid, string systemtype, int systemtypeorderid) : this()
+        {
+            ID = id;
+            this.name = name;
+            orderID = orderid;
+            this.systemtype = systemtype;
+            this.systemtypeorderid = systemtypeorderid;
+        }
+
+        /// <summary>
+        /// 系统ID（ID 的另一组名字）
+        /// </summary>
+        public string SYSTEMID { get { return ID; } }
+        public string attr7 { get { return ID; } }
     } 
     #endregion
 
@@ -228,6 +274,20 @@ namespace ALRELIN._0._1
         {
             get { return etk; }
             set { etk = value; }
+        }
+
+        /// <summary>
+        /// ID 与 systemID 的另一名字
+        /// </summary>
+        public string id { get { return ID; } }
+        public string patternSystemID { get { return systemID; } }
+
+        /// <summary>
+        /// 复制一个材质
+        /// </summary>
+        public TextureModel DeepCopy()
+        {
+            return (TextureModel)MemberwiseClone();
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 /*
  * Holds plain data models for summary rows: each SumResultModel describes one item within a system
  * and carries a list of SumResultBaseModel rows with their counted values. All values, including
- * numbers such as price, count and scale, are kept as strings. Neither class creates its lists, so
- * DataIDs and Results stay null until a caller assigns them.
+ * numbers such as price, count and scale, are kept as strings. The constructors that take values
+ * store the caller's DataIDs and start Results empty; the empty constructors leave both null.
  */
 using System;
 using System.Collections.Generic;
@@ -47,6 +47,18 @@ namespace ALRELIN._0._1
         {
             get { return _coefficient; }
             set { _coefficient = value; }
+        }
+
+        public SumResultBaseModel()
+        {
+        }
+
+        public SumResultBaseModel(List<string> dataids, string calc, string scale, string coefficient)
+        {
+            DataIDs = dataids;
+            Calc = calc;
+            Scale = scale;
+            Coefficient = coefficient;
         }
     }
     /*
@@ -122,6 +134,34 @@ namespace ALRELIN._0._1
         {
             get { return _results; }
             set { _results = value; }
+        }
+
+        //分组类型、编号、名称、单位、单价、标记的另一组名字
+        public string ConstructionSite { get { return _grouptype; } }
+        public string CalcOrder { get { return _code; } }
+        public string ResourcesCode { get { return _code; } }
+        public string ResourcesName { get { return _name; } }
+        public string Specificationname { get { return _name; } }
+        public string ResoucesType { get { return _type; } }
+        public string MaterialPrice { get { return _price; } }
+        public Sign Sign { get { return _sign; } }
+
+        public SumResultModel()
+        {
+        }
+
+        public SumResultModel(string systemid, string projectid, string orderid, string grouptype, string code, string name, string type, string price, Sign sign)
+        {
+            SystemID = systemid;
+            ProjectID = projectid;
+            OrderID = orderid;
+            GroupType = grouptype;
+            Code = code;
+            Name = name;
+            Type = type;
+            Price = price;
+            this.sign = sign;
+            Results = new List<SumResultBaseModel>();
         }
     }
 }

@@ -108,6 +108,48 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 计算窗口新建的自动配管：新ID，按工程、系统、材质、规格归属
+        /// </summary>
+        public WaterModel(string projectName, string systemID, string textureID, string specificationsID) : this()
+        {
+            this.ID = Guid.NewGuid().ToString();
+            this.ProjectName = projectName;
+            this.SystemID = systemID;
+            this.TextureID = textureID;
+            this.SpecificationsID = specificationsID;
+            this.oprationType = OprationType.AutoMatic.ToString();
+        }
+
+        public WaterModel(string projectName, string systemID, string textureID, string specificationsID, string guid, string name, string calc, int? positionindex, string orderID, byte[] location, Sign sign)
+            : this(projectName, systemID, textureID, specificationsID)
+        {
+            this.guid = guid;
+            this.name = name;
+            this.calc = calc;
+            this.positionindex = positionindex;
+            this.OrderID = orderID;
+            this.location = location;
+            this.sign = sign;
+        }
+
+        /// <summary>
+        /// 系统类型、材质、规格的另一组名字
+        /// </summary>
+        public string EleWaterType { get { return systemtype; } }
+        public string textureid { get { return TextureID; } }
+        public string texture_ID { get { return TextureID; } }
+        public string textureName { get { return TextureName; } }
+        public string texture { get { return TextureName; } }
+        public string specificationName { get { return SpecificationsName; } }
+        public string specifications { get { return SpecificationsName; } }
+
+        /// <summary>
+        /// 导入表中的是否参与（0否 1是 2参与太阳能）与转入的下一子系统
+        /// </summary>
+        public int? isconsider { set; get; }
+        public string outtonextsubsystem { set; get; }
+
+        /// <summary>
         /// Nested, so outside code names it WaterModel.WaterViewModel; it does not inherit from
         /// WaterModel.
         /// </summary>
@@ -119,6 +161,16 @@ namespace ALRELIN._0._1
             /// in sync with this object.
             /// </summary>
             public WaterModel watermodel { set; get; }
+
+            public WaterModel WaterModel
+            {
+                set { this.watermodel = value; }
+                get { return this.watermodel; }
+            }
+
+            public string IsConsider { set; get; }
+
+            public string OutToNextSubsystemidName { set; get; }
 
             private string _SystemID;
             public string SystemID
@@ -230,6 +282,12 @@ namespace ALRELIN._0._1
 
             private string _orderid;
             public string orderid
+            {
+                set { this._orderid = value; }
+                get { return this._orderid; }
+            }
+
+            public string OrderID
             {
                 set { this._orderid = value; }
                 get { return this._orderid; }
