@@ -234,6 +234,28 @@ namespace ALRELIN._0._1
         {
             Code = a;
         }
+
+        /// <summary>
+        /// 类型名、施工或监理、总用量、统计表达式、工程量总数；统计集合从空开始
+        /// </summary>
+        public ElectSumType(string name, string type, string count, string specific, string aera)
+        {
+            Name = name;
+            Type = type;
+            Count = count;
+            Specific = specific;
+            Aera = aera;
+            Calcs = new List<ElectSingleCalc>();
+            datasourceids = new List<string>();
+        }
+
+        /// <summary>
+        /// Type 的另一名字
+        /// </summary>
+        public string type
+        {
+            get { return this.aType; }
+        }
         
         /// <summary>
         /// 将少量代码设置一下增加可以读性
@@ -295,6 +317,17 @@ namespace ALRELIN._0._1
         /// 记录统计当前的数量
         /// </summary>
         private int acount;
+
+        public ElectSingleCalc(string id, string systemid, string calc, string extmessage, string elename, int scale, int count)
+        {
+            this.id = id;
+            SystemID = systemid;
+            this.calc = calc;
+            ExtMessage = extmessage;
+            EleName = elename;
+            this.scale = scale;
+            this.count = count;
+        }
 
         /// <summary>
         /// 用于记录是那张表的ID
@@ -441,6 +474,16 @@ namespace ALRELIN._0._1
         {
             get { return alist; }
             set { this.alist = value; }
+        }
+
+        public DefineCodeModel(string code, string name, string count, string price, int rowIndex, bool isSystem)
+        {
+            this.code = code;
+            this.name = name;
+            this.count = count;
+            this.price = price;
+            this.rowIndex = rowIndex;
+            this.isSystem = isSystem;
         }
 
         public DefineCodeModel this[int i]

@@ -242,5 +242,12 @@ namespace ALRELIN._0._1
         {
             set { cnv = value; }
         }
+
+        public EdCell(int rowIndex, int columnIndex, string value)
+        {
+            RowIndex = rowIndex;
+            ColumnIndex = columnIndex;
+            Value = value;
+        }
     }
 }

@@ -203,4 +203,12 @@ namespace ALRELIN._0._1
     {
         Enable = 1
     }
+
+    /// <summary>
+    /// 布置步骤的方向
+    /// </summary>
+    public enum Direction
+    {
+        Left
+    }
 }

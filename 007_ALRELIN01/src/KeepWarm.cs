@@ -135,6 +135,7 @@ namespace ALRELIN._0._1
         /// string passed in.
         /// </summary>
         public double Height { get => _height; set => _height = value; }
+        public double height { get => _height; set => _height = value; }
 
         public PipingRack(string a, double b)
         {
@@ -191,6 +192,7 @@ namespace ALRELIN._0._1
 
 
         public double Height { get => _height; set => _height = value; }
+        public double height { get => _height; set => _height = value; }
 
 
         /// <summary>
@@ -231,6 +233,7 @@ namespace ALRELIN._0._1
         }
 
         public double Height { get => _height; set => _height = value; }
+        public double height { get => _height; set => _height = value; }
 
         /// <summary>
         /// a becomes the type and b the height, matching the argument order of the container

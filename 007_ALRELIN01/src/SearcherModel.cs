@@ -25,12 +25,33 @@ namespace ALRELIN._0._1
         public List<SearcherModel> searcherlist { get; set; }
 
 
+        public SearcherModel()
+        {
+            this.searcherlist = new List<SearcherModel>();
+        }
+
         public SearcherModel(string _systemtype) : this()
         {
             this.systemtype = _systemtype;
         }
 
+        private SearcherModel(string _systemtype, string _systemname) : this(_systemtype)
+        {
+            this.systemname = _systemname;
+        }
+
+        private SearcherModel(string _systemtype, string _systemname, string _texturetype) : this(_systemtype, _systemname)
+        {
+            this.texturetype = _texturetype;
+        }
+
         private SearcherModel(string _systemtype, string _systemname, string _id, string _name) : this(_systemtype, _systemname)
+        {
+            this.id = _id;
+            this.name = _name;
+        }
+
+        private SearcherModel(string _systemtype, string _systemname, string _texturetype, string _id, string _name) : this(_systemtype, _systemname, _texturetype)
         {
             this.id = _id;
             this.name = _name;

@@ -19,8 +19,8 @@ namespace ALRELIN._0._1
 {
     /// <summary>
     /// Quantities and percentages are kept as text, so every numeric step goes through
-    /// Calculator.GetCalc or double.Parse. All list fields start null, and the Add methods use them
-    /// directly, so callers must assign the lists first.
+    /// Calculator.GetCalc or double.Parse. The constructor creates the lists that the Add methods
+    /// fill.
     /// </summary>
     public class SummaryModel
     {
@@ -296,6 +296,67 @@ namespace ALRELIN._0._1
         /// 其他汇总内容
         /// </summary>
         public List<SumResultModel> sumresultlist { get { return this._sumresultlist; } set { this._sumresultlist = value; } }
+
+        /// <summary>
+        /// 材质ID
+        /// </summary>
+        public string textureid { get; set; }
+
+        public SummaryModel()
+        {
+            this.systemidlist = new List<string>();
+            this.calclist = new List<string>();
+            this.datasourceidlist = new List<string>();
+            this.joinnamelist = new List<string>();
+            this.reconciliationothersquantitylist = new List<string>();
+            this.sumresultlist = new List<SumResultModel>();
+        }
+
+        /// <summary>
+        /// 添加小表工程量；小表工程量为全部公式用“+”连接
+        /// </summary>
+        public void AddBCalc(params string[] calcs)
+        {
+            if (calcs != null)
+            {
+                foreach (var calc in calcs)
+                {
+                    if (!string.IsNullOrEmpty(calc)) this._reconciliationothersquantitylist.Add(calc);
+                }
+                this.reconciliationothersquantity = this._reconciliationothersquantitylist.Count == 0 ? null : string.Join("+", this._reconciliationothersquantitylist);
+            }
+        }
+
+        /// <summary>
+        /// 设置标记
+        /// </summary>
+        public void SetMark(Sign? sign)
+        {
+            this.sign = sign;
+        }
+
+        /// <summary>
+        /// 修改汇总名称并重组显示信息
+        /// </summary>
+        public void UpdateName(string name)
+        {
+            this.summaryname = name;
+            this.SetShowmsg();
+        }
+
+        /// <summary>
+        /// 认定量与工程量不同时返回认定量单元格的颜色（橙色），否则为 null
+        /// </summary>
+        public Color? IsReconciliationConfirmations()
+        {
+            if (string.IsNullOrEmpty(this.confirmationsquantity)) return null;
+            bool flag = false;
+            string quantity = Calculator.Calculator.GetCalc(this.reconciliationsquantity, ref flag);
+            if (flag == false) quantity = "0";
+            string confirmations = Calculator.Calculator.GetCalc(this.confirmationsquantity, ref flag);
+            if (flag && confirmations == quantity) return null;
+            return Color.Orange;
+        }
 
 
         /// <summary>

@@ -7,7 +7,8 @@
  * through binary serialization together with the DataTables and lists they hold; the grid,
  * location, height, key, vertex and step classes carry no such mark. Many properties have only a
  * setter, so their values can be assigned but are not read back by any member here. The only logic
- * is in the constructors, DefineGridTable.AddColumn and DefineColumn.CompareTo.
+ * is in the constructors, ElectricTable.SetTable, DefineGridTable.AddColumn/AddRow,
+ * DefineColumn.CompareTo and CopyModel.Equals (same row and column).
  */
 using System;
 using System.Collections.Generic;
@@ -531,6 +532,15 @@ namespace ALRELIN._0._1
                 _Mineral_Insulated_Cable_Table = value;
             }
         }
+
+        /// <summary>
+        /// 按工作表名称（去掉引号和末尾的$）存入同名的表
+        /// </summary>
+        public void SetTable(string name, DataTable table)
+        {
+            var property = GetType().GetProperty(name.Trim().Trim('\'', '$'));
+            if (property != null && property.PropertyType == typeof(DataTable)) property.SetValue(this, table, null);
+        }
     }
     /// <summary>
     /// 暖通风阀数据表
@@ -643,6 +653,16 @@ namespace ALRELIN._0._1
             this.System = System;
             this.dt_Width = dt_Width;
         }
+
+        /// <summary>
+        /// 适用的系统ID（即 System）、地区与定额年份
+        /// </summary>
+        public string CompatibleID
+        {
+            get { return _System; }
+        }
+        public string area { get; set; }
+        public int year { get; set; }
         #endregion
     }
 
@@ -774,6 +794,19 @@ namespace ALRELIN._0._1
             Columns.Add(d);
             return d;
         } 
+        #endregion
+
+        #region 添加行
+        /// <summary>
+        /// 添加行
+        /// </summary>
+        public DefineRow AddRow(int rowIndex)
+        {
+            DefineRow d = new DefineRow();
+            d.RowIndex = rowIndex;
+            Rows.Add(d);
+            return d;
+        }
         #endregion
 
         /// <summary>
@@ -1177,6 +1210,36 @@ namespace ALRELIN._0._1
             this.celltag = a.celltag;
 
         }
+
+        public CopyModel(CopyModel a, int rowindex, int columnindex) : this(a, rowindex)
+        {
+            this.columnindex = columnindex;
+        }
+
+        /// <summary>
+        /// 复制表格单元格的位置、值和Tag
+        /// </summary>
+        public CopyModel(System.Windows.Forms.DataGridViewCell cell)
+        {
+            this.rowindex = cell.RowIndex;
+            this.columnindex = cell.ColumnIndex;
+            this.cellvalue = cell.Value;
+            this.celltag = cell.Tag;
+        }
+
+        /// <summary>
+        /// 同一行同一列的单元格视为相同
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var other = obj as CopyModel;
+            return other != null && other.rowindex == rowindex && other.columnindex == columnindex;
+        }
+
+        public override int GetHashCode()
+        {
+            return rowindex * 397 ^ columnindex;
+        }
         private int _rowindex;
         public int rowindex
         {
@@ -1245,6 +1308,13 @@ namespace ALRELIN._0._1
         {
             set { _systemids = value; }
 
+        }
+
+        public SummaryMoveLocationModel(string systemids, string thissummaryname, string lastsummaryname)
+        {
+            this.systemids = systemids;
+            this.thissummaryname = thissummaryname;
+            this.lastsummaryname = lastsummaryname;
         }
         private string _thissummaryname;
         public string thissummaryname

@@ -139,6 +139,15 @@ namespace ALRELIN._0._1
         /// </summary>
         /// <param name="textureid">文字标记构件id</param>
         /// <param name="specificationid">图例id</param>
+        /// <summary>
+        /// 名称1、名称2
+        /// </summary>
+        public WeakCurrentSwitchModel(string name1, string name2)
+        {
+            this.name1 = name1;
+            this.name2 = name2;
+        }
+
         public void SetID(string textureid, string specificationid)
         {
             // The parameters share the property names, so this. is needed to reach the properties.
