@@ -222,6 +222,20 @@ namespace ALRELIN._0._1
             }
         }
         /// <summary>
+        /// 材质、规格（也作 specificationname）与漏光风测试系数、风管边长超宽、喷头间距
+        /// </summary>
+        public RuleModel风管保温(string textureid, string 材质, string 规格, string 漏光风测试系数, string 风管边长超宽, string 喷头间距)
+        {
+            this.textureid = textureid;
+            this.材质 = 材质;
+            this.specificationname = this.规格 = 规格;
+            this.漏光风测试系数 = 漏光风测试系数;
+            this.风管边长超宽 = 风管边长超宽;
+            this.喷头间距 = 喷头间距;
+            this.calcs = new List<string>();
+        }
+
+        /// <summary>
         /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
         /// 计算式 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
         /// </summary>

@@ -7,6 +7,7 @@
 namespace ALRELIN._0._1
 {
     using Calculator;
+    using System.ComponentModel;
 
     abstract class RuleModel
     {
@@ -116,6 +117,61 @@ namespace ALRELIN._0._1
         public void SetProjectName(string tem)
         {
             this.项目名称 = tem;
+        }
+
+        /// <summary>
+        /// 计算（Evaluate 的另两个名字）
+        /// </summary>
+        public string 计算(string full)
+        {
+            return Evaluate(full);
+        }
+
+        public string blz(string full)
+        {
+            return Evaluate(full);
+        }
+
+        /// <summary>
+        /// 设置倍率：倍数文本（可为公式）的计算结果
+        /// </summary>
+        public void SetMultiple(string tem)
+        {
+            this.multiple = double.Parse(Evaluate(tem));
+        }
+
+        public void 单位(string tem)
+        {
+            SetMultiple(tem);
+        }
+
+        /// <summary>
+        /// 项目名称、材质、规格的另一组名字（不在表格中显示）
+        /// </summary>
+        [Browsable(false)]
+        public string ProjectName
+        {
+            get { return 项目名称; }
+            set { 项目名称 = value; }
+        }
+
+        [Browsable(false)]
+        public string RuleID
+        {
+            get { return 项目名称; }
+            set { 项目名称 = value; }
+        }
+
+        [Browsable(false)]
+        public string textureID
+        {
+            get { return textureid; }
+        }
+
+        [Browsable(false)]
+        public string specificationName
+        {
+            get { return specificationname; }
         }
 
         public abstract void Refresh(object o = null);

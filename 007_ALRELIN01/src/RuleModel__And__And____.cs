@@ -253,6 +253,16 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
+        /// 复制一个规则行：输入与结果都复制，长度累加从空开始
+        /// </summary>
+        internal RuleModel土方And回填And管道防腐 GetCopyModel()
+        {
+            var copy = (RuleModel土方And回填And管道防腐)MemberwiseClone();
+            copy.calcs = new List<string>();
+            return copy;
+        }
+
+        /// <summary>
         /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
         /// 管道长度 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".
         /// </summary>

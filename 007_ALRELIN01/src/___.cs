@@ -195,6 +195,49 @@ namespace ALRELIN._0._1
             set { _垂直_calcs = value; }
         }
 
+        public RuleModel管道支架水平And垂直()
+        {
+            水平_calcs = new List<string>();
+            垂直_calcs = new List<string>();
+        }
+
+        /// <summary>
+        /// 材质、规格的另一组名字；规格类型 1 为不分管径（DN00）的通用行
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public string 材质名称
+        {
+            get { return 材质; }
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public string 规格名称
+        {
+            get { return _规格; }
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public int 规格类型
+        {
+            get { return specificationname == "DN00" ? 1 : 0; }
+        }
+
+        /// <summary>
+        /// 项目名称与倍率的另一组名字
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public string 项目类型名称
+        {
+            get { return 项目名称; }
+            set { 项目名称 = value; }
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public string 项目倍数
+        {
+            set { SetMultiple(value); }
+        }
+
         public RuleModel管道支架水平And垂直(TextureModel texture, string specification, string outerDiameter, string crossArm, string lockBeam, string lockBeamCount, string beamHeight, string pipeToBeam, string rodCount, string steelWeight, string clampWeight, string horizontalSpacing, string profile, string verticalSpacing, string verticalUnitWeight)
  : this()
         {
@@ -227,6 +270,32 @@ namespace ALRELIN._0._1
             // before it calls this method.
             base.systemid = values.LastOrDefault();
             Refresh(null);
+        }
+
+        public void Set_SystemID_水平(params string[] values)
+        {
+            Add水平管长度(values);
+        }
+
+        /// <summary>
+        /// 与 Add水平管长度 相同，累加的是垂直管长度
+        /// </summary>
+        public void Set_SystemID_垂直(params string[] values)
+        {
+            if (!string.IsNullOrEmpty(values.FirstOrDefault())) _垂直_calcs.Add(values.FirstOrDefault());
+            垂直管长度 = string.Join("+", _垂直_calcs);
+            SetValue(values);
+        }
+
+        /// <summary>
+        /// 复制一个规则行：输入与结果都复制，长度累加从空开始
+        /// </summary>
+        internal RuleModel管道支架水平And垂直 Copy()
+        {
+            var backvar = (RuleModel管道支架水平And垂直)MemberwiseClone();
+            backvar.水平_calcs = new List<string>();
+            backvar.垂直_calcs = new List<string>();
+            return backvar;
         }
 
         public void Add水平管长度(params string[] values)

@@ -104,6 +104,11 @@ namespace ALRELIN._0._1
         #endregion
 
         #region "实体框内生成的构造方法；实体框的type属性所需要的方法"
+        public RuleModel管道刷油()
+        {
+            calcs = new List<string>();
+        }
+
         /// <summary>
         /// bmj is the per-length area stored as 管道底面积; specificationname is the first DN-and-digits
         /// match in sp.
@@ -139,6 +144,22 @@ namespace ALRELIN._0._1
             n.管道表面积 = 管道表面积;
             return n;
             
+        }
+
+        /// <summary>
+        /// 复制实体框
+        /// </summary>
+        internal RuleModel管道刷油 Copy()
+        {
+            return 复制实体框();
+        }
+
+        /// <summary>
+        /// 设置项目名称
+        /// </summary>
+        public void SetProject(string tem)
+        {
+            SetProjectName(tem);
         }
     }
      

@@ -182,6 +182,11 @@ namespace ALRELIN._0._1
         #endregion
         
         #region "实体框内生成的构造方法；实体框的type属性所需要的方法"
+        public RuleModel管道保温()
+        {
+            calcs = new List<string>();
+        }
+
         /// <summary>
         /// 规格 is the trimmed spec, while specificationname is the first DN-and-digits match in sp,
         /// so " DN25 " gives DN25 for both.

@@ -40,6 +40,15 @@ namespace ALRELIN._0._1
             set { _calcs = value; }
         }
 
+        /// <summary>
+        /// 按项目排序用（即 RuleID，项目名称）
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public string 版本号
+        {
+            get { return RuleID; }
+        }
+
         #endregion
         #region "构造方法"
 
