@@ -106,6 +106,23 @@ namespace ALRELIN._0._1
             }
         }
 
+        /// <summary>
+        /// 显示到表格：按列建列（widths 依次为列宽），再逐行填值
+        /// </summary>
+        public void BandingData(DataGridView dgv, int[] widths)
+        {
+            dgv.Columns.Clear();
+            foreach (EdColumn column in Columns)
+            {
+                int index = dgv.Columns.Add(column.Name, column.Text);
+                if (index < widths.Length) dgv.Columns[index].Width = widths[index];
+            }
+            foreach (EdRow row in Rows)
+            {
+                dgv.Rows.Add(row.Cells.Select(cell => (object)cell.Value).Take(dgv.Columns.Count).ToArray());
+            }
+        }
+
 
     }
 

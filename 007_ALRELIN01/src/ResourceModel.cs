@@ -88,6 +88,14 @@ namespace ALRELIN._0._1
             this.remark = remark;
         }
 
+        /// <summary>
+        /// 复制一个规格
+        /// </summary>
+        public SpecificationsModel CopyNew()
+        {
+            return (SpecificationsModel)MemberwiseClone();
+        }
+
         public override string ToString()
         {
             // Formats only the inherited orderID. An orderID of 3 gives "3", and a null orderID

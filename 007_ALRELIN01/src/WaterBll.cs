@@ -14,6 +14,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Data;
 using System.Data.SQLite;
+using System.Data.SqlClient;
 using System.IO;
 using static ALRELIN._0._1.StaticHelper;
 using System.Windows.Forms;
@@ -57,6 +58,50 @@ namespace ALRELIN._0._1
         /// as Sign.Default. For example, chb("g1", null) followed by chb("g1", Sign.分标段1) leaves
         /// one entry, g1 → 分标段1.
         /// </summary>
+        /// <summary>
+        /// 下一个位置索引：系统、工程下最大的 positionindex 加一，没有时为 1
+        /// </summary>
+        public int GetMaxID(string SystemID, string ProjectName)
+        {
+            object max = waterDal.GetMaxPositionindex(SystemID, ProjectName);
+            if (max == null || max == DBNull.Value || string.IsNullOrEmpty(max.ToString())) return 1;
+            return int.Parse(max.ToString()) + 1;
+        }
+
+        /// <summary>
+        /// 系统的视图模型：每个工程、材质、规格一行，datasourceids 为该行包含的构件ID
+        /// </summary>
+        public List<WaterModel.WaterViewModel> GetView(string SystemID)
+        {
+            var views = waterDal.GetView(new SqlParameter("SystemID", SystemID)) as List<WaterModel.WaterViewModel>;
+            if (views == null) return null;
+            List<WaterModel> items = GetSet(SystemID);
+            views = views.Where(a => a.SystemID == SystemID).ToList();
+            foreach (var view in views)
+            {
+                if (string.IsNullOrEmpty(view.ProjectName)) view.datasourceids = new List<string> { view.ID };
+                else view.datasourceids = items.Where(a => a.ProjectName == view.ProjectName && a.TextureID == view.TextureID && a.SpecificationsID == view.SpecificationsID).Select(a => a.ID).ToList();
+            }
+            return views;
+        }
+
+        /// <summary>
+        /// 记下构件的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign)
+        {
+            chb(id, sign);
+        }
+
+        /// <summary>
+        /// 写入记下的标记并清空
+        /// </summary>
+        public void SaveChanges()
+        {
+            waterDal.UpdateSigns(updateSignDics);
+            updateSignDics.Clear();
+        }
+
         internal void chb(string guid, Sign? sign)
         {
             Sign sig = Sign.Default;
@@ -174,7 +219,7 @@ namespace ALRELIN._0._1
             // When the DAL returns null, the list stays empty instead of becoming null. Callers
             // such as Update and Save can therefore check Count safely.
             DataTable dt = waterDal.GetSet(strArr);
-            if (dt != null) chg(itemList, dt);
+            if (dt != null) FillModels(itemList, dt);
             return itemList;
         }
 
@@ -339,8 +384,8 @@ namespace ALRELIN._0._1
         public List<WaterModel> GetManualList(string ProjectID)
         {
             List<WaterModel> itemList = new List<WaterModel>();
-            // The DAL table goes straight to chg, which fills itemList.
-            chg(itemList, waterDal.GetManualList(ProjectID));
+            // The DAL table goes straight to FillModels, which fills itemList.
+            FillModels(itemList, waterDal.GetManualList(ProjectID));
             return itemList;
         }
 
@@ -486,6 +531,57 @@ namespace ALRELIN._0._1
         public bool UpdateTexture(string oldprojectguid, string SystemID, string textureid, string name)
         {
             return waterDal.UpdateTexture(oldprojectguid, SystemID, textureid, name);
+        }
+
+        /// <summary>
+        /// 工程中旧材质、旧规格的构件改为新材质下复制出的新规格
+        /// </summary>
+        public bool UpdateTexture(string newTextureID, string oldTextureID, string oldSpecificationsID, string projectName, string SystemID)
+        {
+            return waterDal.UpdateTexture(newTextureID, oldTextureID, oldSpecificationsID, projectName, SystemID);
+        }
+
+        /// <summary>
+        /// 把工程中旧材质的构件转到新材质（规格不变）
+        /// </summary>
+        public bool TransferData(string SystemID, string projectName, string oldTextureID, string newTextureID)
+        {
+            return waterDal.UpdateTexture(newTextureID, oldTextureID, projectName, SystemID);
+        }
+
+        /// <summary>
+        /// 保存构件规格
+        /// </summary>
+        public bool SaveEquipment(string SystemID, string projectName, string textureID, string specificationID_old, string specificationID_new)
+        {
+            return waterDal.SaveEquipment(SystemID, projectName, textureID, specificationID_old, specificationID_new);
+        }
+
+        /// <summary>
+        /// 删除工程（ID）的全部构件
+        /// </summary>
+        public void DeleteByProjectID(string ID)
+        {
+            waterDal.DeleteByProjectID(ID);
+        }
+
+        /// <summary>
+        /// 按（系统ID、工程名称、材质ID、规格ID）批量删除构件
+        /// </summary>
+        public void Delete_system_project_texture_specifications(List<Tuple<string, string, string, string>> items)
+        {
+            string sql = string.Format("delete from {0} where SystemID=@SystemID and ProjectName=@ProjectName and TextureID=@TextureID and SpecificationsID=@SpecificationsID", enum_TableName.tb_Water);
+            List<SqlAndParameter> sqlparameters = new List<SqlAndParameter>();
+            foreach (var item in items)
+            {
+                SqlAndParameter sqlparameter = new SqlAndParameter(sql);
+                sqlparameter.parameters.Add(new SQLiteParameter("SystemID", item.Item1));
+                sqlparameter.parameters.Add(new SQLiteParameter("ProjectName", item.Item2));
+                sqlparameter.parameters.Add(new SQLiteParameter("TextureID", item.Item3));
+                sqlparameter.parameters.Add(new SQLiteParameter("SpecificationsID", item.Item4));
+                sqlparameters.Add(sqlparameter);
+            }
+            SqliteHelper.Instance.SqlBulkCopy(sqlparameters);
         }
 
         /// <summary>
@@ -796,7 +892,7 @@ namespace ALRELIN._0._1
         /// </summary>
         internal Dictionary<string, List<DBResult>> chi(params string[] systemids)
         {
-            DataTable dt = waterDal.eip(systemids);
+            DataTable dt = waterDal.GetLocationsByIDs(systemids);
             if (dt == null) return null;
             Dictionary<string, List<DBResult>> result = new Dictionary<string, List<DBResult>>();
             foreach (DataRow dr in dt.Rows)
@@ -840,7 +936,7 @@ namespace ALRELIN._0._1
         internal void chk(List<WaterModel> models)
         {
             // The whole list goes to the DAL in a single call.
-            waterDal.eit(models);
+            waterDal.WindBulk(models);
         }
 
         /// <summary>
@@ -894,7 +990,7 @@ namespace ALRELIN._0._1
                 others.Add(sets);
             }
             // Merged stored rows and unmatched new models are written together in one DAL call.
-            waterDal.eiu(others);
+            waterDal.WindBulk(others);
         }
 
         /// <summary>
@@ -902,7 +998,7 @@ namespace ALRELIN._0._1
         /// </summary>
         internal Tuple<string, string, string, string> chn(string systemid, string systemname, string projectname, string result)
         {
-            DataRow dr = waterDal.eiw(systemid, systemname, projectname, result);
+            DataRow dr = waterDal.GetExistsRow(systemid, systemname, projectname, result);
             // Returns the first four columns of the row the DAL found, as text, or null when there
             // is no row.
             if (dr != null) return Tuple.Create(dr[0].ToString(), dr[1].ToString(), dr[2].ToString(), dr[3].ToString());

@@ -94,6 +94,18 @@ namespace ALRELIN._0._1
             return list.ToArray();
         }
 
+        /// <summary>
+        /// Works on the shared project file. The table is created in every file the helper is
+        /// pointed at, if it is missing there.
+        /// </summary>
+        public WaterDal()
+        {
+            sqliteHelper = SqliteHelper.Instance;
+            TableName = SqliteHelper.enum_TableName.tb_Water;
+            sqliteHelper.AgainLoad += () => sqliteHelper.CreateTable(TableName, GetArray());
+            sqliteHelper.OnAgainLoad();
+        }
+
         private static string GetInParameters(IEnumerable<string> values, List<SQLiteParameter> pars)
         {
             var names = new List<string>();
@@ -215,6 +227,35 @@ namespace ALRELIN._0._1
             var parms = new List<SQLiteParameter>();
             parms.Add(new SQLiteParameter("@SystemID", SystemID));
             var reader = sqliteHelper.GetDataReader(sql, parms.ToArray());
+            return StaticHelper.ConvertTableFromDataReader(reader);
+        }
+
+        /// <summary>
+        /// 系统下手动配管的数量
+        /// </summary>
+        public int GetManualCount(string SystemID)
+        {
+            string sql = string.Format("select count(1) from {0} where SystemID=@SystemID and oprationtype='Manual'", TableName);
+            var parms = new SQLiteParameter[] { new SQLiteParameter("@SystemID", SystemID) };
+            return int.Parse(sqliteHelper.GetOnly(sql, parms).ToString());
+        }
+
+        /// <summary>
+        /// 系统下的全部构件，列与 GetSet 相同
+        /// </summary>
+        public DataTable GetSetBySystemID(string SystemID)
+        {
+            return GetSet(SystemID);
+        }
+
+        /// <summary>
+        /// 构件ID所在的系统
+        /// </summary>
+        public DataTable GetSystemIDs(params string[] ids)
+        {
+            var pars = new List<SQLiteParameter>();
+            string sql = string.Format("select systemid from {0} where id in({1}) group by systemid", TableName, GetInParameters(ids, pars));
+            var reader = sqliteHelper.GetDataReader(sql, pars.ToArray());
             return StaticHelper.ConvertTableFromDataReader(reader);
         }
 
@@ -772,6 +813,69 @@ namespace ALRELIN._0._1
             return vo;
         }
 
+        /// <summary>
+        /// 按ID更新构件的全部列
+        /// </summary>
+        public bool Update(WaterModel model)
+        {
+            string sql = string.Format("update {0} set SystemID=@SystemID,ProjectName=@ProjectName,TextureID=@TextureID,SpecificationsID=@SpecificationsID,guid=@guid,name=@name,calc=@calc,positionindex=@positionindex,ExtName=@ExtName,ExtCalc=@ExtCalc,itemName=@itemName,position=@position,codename=@codename,ExtUnit=@ExtUnit,Remark=@Remark,orderID=@orderID,oprationType=@oprationType,location=@location,sign=@sign where ID=@ID", TableName);
+            var par = new List<SQLiteParameter>();
+            par.Add(new SQLiteParameter("@ID", model.ID));
+            par.Add(new SQLiteParameter("@SystemID", model.SystemID));
+            par.Add(new SQLiteParameter("@ProjectName", model.ProjectName));
+            par.Add(new SQLiteParameter("@TextureID", model.TextureID));
+            par.Add(new SQLiteParameter("@SpecificationsID", model.SpecificationsID));
+            par.Add(new SQLiteParameter("@guid", model.guid));
+            par.Add(new SQLiteParameter("@name", model.name));
+            par.Add(new SQLiteParameter("@calc", model.calc));
+            par.Add(new SQLiteParameter("@positionindex", model.positionindex));
+            par.Add(new SQLiteParameter("@ExtName", model.ExtName));
+            par.Add(new SQLiteParameter("@ExtCalc", model.ExtCalc));
+            par.Add(new SQLiteParameter("@itemName", model.itemName));
+            par.Add(new SQLiteParameter("@position", model.position));
+            par.Add(new SQLiteParameter("@codename", model.codename));
+            par.Add(new SQLiteParameter("@ExtUnit", model.ExtUnit));
+            par.Add(new SQLiteParameter("@Remark", model.Remark));
+            par.Add(new SQLiteParameter("@orderID", model.OrderID));
+            par.Add(new SQLiteParameter("@oprationType", model.oprationType));
+            par.Add(new SQLiteParameter("@location", model.location));
+            par.Add(new SQLiteParameter("@sign", model.sign));
+            return sqliteHelper.ExecuteNonQuery(sql, par.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 按ID更新构件的扩展信息（名称、计算式、项、位置、编码名称、单位、备注）
+        /// </summary>
+        public bool UpdateBig(WaterModel model)
+        {
+            string sql = string.Format("update {0} set ExtName=@ExtName,ExtCalc=@ExtCalc,itemName=@itemName,position=@position,codename=@codename,ExtUnit=@ExtUnit,Remark=@Remark where ID=@ID", TableName);
+            var par = new List<SQLiteParameter>();
+            par.Add(new SQLiteParameter("@ID", model.ID));
+            par.Add(new SQLiteParameter("@ExtName", model.ExtName));
+            par.Add(new SQLiteParameter("@ExtCalc", model.ExtCalc));
+            par.Add(new SQLiteParameter("@itemName", model.itemName));
+            par.Add(new SQLiteParameter("@position", model.position));
+            par.Add(new SQLiteParameter("@codename", model.codename));
+            par.Add(new SQLiteParameter("@ExtUnit", model.ExtUnit));
+            par.Add(new SQLiteParameter("@Remark", model.Remark));
+            return sqliteHelper.ExecuteNonQuery(sql, par.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 把所列工程（ID）及其构件从旧系统移到新系统
+        /// </summary>
+        public void UpdateSystemID(string oldSystemID, string newSystemID, params string[] projectIDs)
+        {
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            var pars = new List<SQLiteParameter>();
+            string inList = GetInParameters(projectIDs, pars);
+            pars.Add(new SQLiteParameter("@oldSystemID", oldSystemID));
+            pars.Add(new SQLiteParameter("@newSystemID", newSystemID));
+            transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set SystemID=@newSystemID where SystemID=@oldSystemID and ProjectName in(select name from {1} where SystemID=@oldSystemID and id in({2}))", TableName, SqliteHelper.enum_TableName.tb_Project, inList), pars));
+            transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set SystemID=@newSystemID where SystemID=@oldSystemID and id in({1})", SqliteHelper.enum_TableName.tb_Project, inList), pars.Select(p => (SQLiteParameter)p.Clone()).ToList()));
+            sqliteHelper.SqlBulkCopy(transaction);
+        }
+
         public bool UpdateCalc(string ID, string calc)
         {
             // Replaces the calc text of the single item with this ID.
@@ -837,6 +941,16 @@ namespace ALRELIN._0._1
             // True when at least one row was deleted.
             var vo = sqliteHelper.ExecuteNonQuery(format, par.ToArray()) > 0;
             return vo;
+        }
+
+        /// <summary>
+        /// 按参数删除：每个参数是一个条件（列=值）
+        /// </summary>
+        public bool Delete(params SQLiteParameter[] pars)
+        {
+            string sql = string.Format("delete from {0} where 1=1", TableName);
+            foreach (var p in pars) sql += string.Format(" and {0}=@{0}", p.ParameterName.TrimStart('@'));
+            return sqliteHelper.ExecuteNonQuery(sql, pars) > 0;
         }
 
         /// <summary>
