@@ -10,5 +10,14 @@ namespace ALRELIN._0._1
         {
             dal.Save(key, value, xml);
         }
+
+        /// <summary>
+        /// 配置值；没有该键时为空字符串
+        /// </summary>
+        public string GetValue(string key)
+        {
+            object value = dal.GetOnly(key);
+            return value == null || value == System.DBNull.Value ? string.Empty : value.ToString();
+        }
     }
 }

@@ -30,5 +30,26 @@ namespace ALRELIN._0._1
             }
             return null;
         }
+
+        /// <summary>
+        /// 保存字典字段值（同一类型、键名只保留一条）
+        /// </summary>
+        public void Save(string type, string key, byte[] value, string remark = null)
+        {
+            dict.Save(type, key, value, remark);
+        }
+
+        public void Save(DictionaryModel model)
+        {
+            dict.Save(model.type, model.key, model.value, model.remark);
+        }
+
+        /// <summary>
+        /// 删除字典字段
+        /// </summary>
+        public void Delete(string type, string key)
+        {
+            dict.DelValueBykey(type, key);
+        }
     }
 }

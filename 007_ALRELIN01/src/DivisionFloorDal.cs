@@ -1,7 +1,8 @@
 /*
  * Describes the columns of the division-floor table and reads all of its rows from the local
  * SQLite database. GetTable builds a select-all query from the table's enum name and returns what
- * StaticHelper.eod makes of the reader.
+ * StaticHelper.eod makes of the reader. The constructor creates the table in every file the
+ * helper is pointed at, and BulkCopy replaces all rows with the given list.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,38 @@ namespace ALRELIN._0._1
         /// Query helper that GetTable passes its select statement to.
         /// </summary>
         SqliteHelper cal;
+
+        public DivisionFloorDal()
+        {
+            cal = SqliteHelper.Instance;
+            cal.AgainLoad += () => cal.CreateTable(SqliteHelper.enum_TableName.tb_DivisionFloor, can());
+            cal.OnAgainLoad();
+        }
+
+        /// <summary>
+        /// 用列表替换表中全部数据
+        /// </summary>
+        public void BulkCopy(List<DivisionFloorModel> list)
+        {
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("delete from {0}", SqliteHelper.enum_TableName.tb_DivisionFloor)));
+            string sql = string.Format("insert into {0} values(@ID,@name,@layerheight,@bottomlevation,@samenumberoflayers,@divisionscope,@areaofibuilding,@remark,@Handles)", SqliteHelper.enum_TableName.tb_DivisionFloor);
+            foreach (var model in list)
+            {
+                var parameters = new List<SQLiteParameter>();
+                parameters.Add(new SQLiteParameter("@ID", model.ID));
+                parameters.Add(new SQLiteParameter("@name", model.name));
+                parameters.Add(new SQLiteParameter("@layerheight", model.layerheight));
+                parameters.Add(new SQLiteParameter("@bottomlevation", model.bottomlevation));
+                parameters.Add(new SQLiteParameter("@samenumberoflayers", model.samenumberoflayers));
+                parameters.Add(new SQLiteParameter("@divisionscope", model.divisionscope));
+                parameters.Add(new SQLiteParameter("@areaofibuilding", model.areaofibuilding));
+                parameters.Add(new SQLiteParameter("@remark", model.remark));
+                parameters.Add(new SQLiteParameter("@Handles", model.Handles));
+                transaction.Add(new SqliteHelper.SqlAndParameter(sql, parameters));
+            }
+            cal.SqlBulkCopy(transaction);
+        }
 
         /// <summary>
         /// 获取标高表表头

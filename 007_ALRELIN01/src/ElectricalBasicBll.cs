@@ -20,6 +20,43 @@ namespace ALRELIN._0._1
         ElectricalBasicDal dal;
         public Dictionary<string, Sign> UpdateSignDics { set { dicupdateSigns = value; }}
 
+        public ElectricalBasicBll()
+        {
+            dal = new ElectricalBasicDal();
+            UpdateSignDics = new Dictionary<string, Sign>();
+        }
+
+        /// <summary>
+        /// 保存配电箱设置：有则更新，无则新增
+        /// </summary>
+        public bool Save(ElectricalBasicModel model)
+        {
+            return dal.Update(model) || dal.Insert(model);
+        }
+
+        public bool Delete(params string[] ids)
+        {
+            return dal.Delete(ids);
+        }
+
+        /// <summary>
+        /// 记下配电箱的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign)
+        {
+            if (dicupdateSigns.ContainsKey(id)) dicupdateSigns.Remove(id);
+            dicupdateSigns.Add(id, sign ?? Sign.Default);
+        }
+
+        /// <summary>
+        /// 写入记下的标记并清空
+        /// </summary>
+        public void SaveChanges()
+        {
+            dal.BulkInsert(dicupdateSigns);
+            dicupdateSigns.Clear();
+        }
+
         /// <summary>
         /// Returns an empty list rather than null when the query yields no rows, so callers can
         /// iterate directly.

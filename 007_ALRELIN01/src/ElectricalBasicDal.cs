@@ -1,8 +1,8 @@
 /*
  * Reads and writes each project's electrical settings row through the shared SqliteHelper
  * instance. The constructor registers Clear to run whenever the helper raises AgainLoad, then
- * raises that event at once. Reads return raw DataTable or DataRow results. Update writes one
- * model back. BulkInsert rewrites only the sign column for many projects. GetSystemIDs maps
+ * raises that event at once; Clear creates the table in the new file if it is missing there.
+ * Reads return raw DataTable or DataRow results. Update writes one model back, Insert adds one. BulkInsert rewrites only the sign column for many projects. GetSystemIDs maps
  * project or electrical item IDs to the systems that own them.
  */
 using System;
@@ -29,6 +29,71 @@ namespace ALRELIN._0._1
             };
             helper.OnAgainLoad();
         }
+        /// <summary>
+        /// 数据源切换后：表不存在时建表
+        /// </summary>
+        void Clear()
+        {
+            helper.CreateTable(tableName, new string[][]
+            {
+                new string[] { "ProjectID", "varchar", "(36)" },
+                new string[] { "startpoint", "blob", "(204800)" },
+                new string[] { "layer1", "varchar", "(200)" },
+                new string[] { "layer2", "varchar", "(200)" },
+                new string[] { "layer3", "varchar", "(200)" },
+                new string[] { "layer4", "varchar", "(200)" },
+                new string[] { "layer5", "varchar", "(200)" },
+                new string[] { "layer6", "varchar", "(200)" },
+                new string[] { "layer7", "varchar", "(200)" },
+                new string[] { "layerHeight", "varchar", "(200)" },
+                new string[] { "Multiple", "varchar", "(2000)" },
+                new string[] { "Retain", "varchar", "(2000)" },
+                new string[] { "sign", "varchar", "(1024)" },
+            });
+        }
+
+        /// <summary>
+        /// 配电箱设置行；不给工程ID时为全部
+        /// </summary>
+        public DataTable GetSet(params string[] projectIDs)
+        {
+            var parameters = new List<SQLiteParameter>();
+            string sql = $"select * from {tableName}";
+            if (projectIDs != null && projectIDs.Length > 0)
+                sql += " where ProjectID in(" + string.Join(",", projectIDs.Select((id, i) => "@id" + i)) + ")";
+            if (projectIDs != null) parameters.AddRange(projectIDs.Select((id, i) => new SQLiteParameter("id" + i, id)));
+            return helper.GetDataReader(sql, parameters.ToArray()).ToDataTable();
+        }
+
+        /// <summary>
+        /// 新增一个配电箱的设置（ProjectID 取自 model.ID）
+        /// </summary>
+        public bool Insert(ElectricalBasicModel item)
+        {
+            var sql = $"insert into {tableName} (ProjectID,layerHeight,Retain,startpoint,Multiple,layer1,layer2,layer3,layer4,layer5,layer6,layer7,sign) values (@ProjectID,@layerHeight,@Retain,@startpoint,@Multiple,@layer1,@layer2,@layer3,@layer4,@layer5,@layer6,@layer7,@sign)";
+            var parameters = new List<SQLiteParameter>();
+            parameters.Add(new SQLiteParameter("ProjectID", item.ID));
+            parameters.Add(new SQLiteParameter("layerHeight", item.layerHeight));
+            parameters.Add(new SQLiteParameter("Retain", item.Retain));
+            parameters.Add(new SQLiteParameter("startpoint", item.startpoint));
+            parameters.Add(new SQLiteParameter("Multiple", item.Multiple));
+            for (int i = 1; i <= 7; i++)
+            {
+                parameters.Add(new SQLiteParameter($"layer{i}", item.layers != null ? item.layers[i - 1] : null));
+            }
+            parameters.Add(new SQLiteParameter("sign", item.sign));
+            return helper.ExecuteNonQuery(sql, parameters.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 删除配电箱的设置
+        /// </summary>
+        public bool Delete(params string[] projectIDs)
+        {
+            var sql = $"delete from {tableName} where ProjectID in(" + string.Join(",", projectIDs.Select((id, i) => "@id" + i)) + ")";
+            return helper.ExecuteNonQuery(sql, projectIDs.Select((id, i) => new SQLiteParameter("id" + i, id)).ToArray()) > 0;
+        }
+
         public DataTable GetSetBySystemID(string systemID)
         {
             // The where condition on p.systemid removes settings rows that have no matching

@@ -35,6 +35,87 @@ namespace ALRELIN._0._1
             set { Updatesigndic = value; }
         }
 
+        public ElectricalBll()
+        {
+            electricalDal = new ElectricalDal();
+            UpdateSignDics = new Dictionary<string, Sign>();
+        }
+
+        /// <summary>
+        /// 删除：第一个参数为配电箱（工程）ID，第二个为序号
+        /// </summary>
+        public bool Delete(params string[] queryArgs)
+        {
+            return electricalDal.Delete(queryArgs);
+        }
+
+        /// <summary>
+        /// 配电箱（工程）下电气管路的ID
+        /// </summary>
+        public List<string> GetIDsByProjectID(string projectID)
+        {
+            DataTable dt = electricalDal.GetSet(projectID);
+            if (dt == null) return new List<string>();
+            return dt.AsEnumerable().Select(row => row["ID"].ToString()).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 批量保存配电箱的电气管路（表格的 model 列）
+        /// </summary>
+        public void ElectricBulk(string projectID, DataTable data, string systemID = null)
+        {
+            electricalDal.ElectricBulk(projectID, data, systemID);
+        }
+
+        /// <summary>
+        /// 保存配电箱的回路：先删除该配电箱原有的电气管路，再写入 models
+        /// </summary>
+        public void cgn(string projectID, List<ElectricalModel> models, string systemID)
+        {
+            foreach (ElectricalModel model in models)
+            {
+                if (string.IsNullOrEmpty(model.ID)) model.ID = Guid.NewGuid().ToString();
+                model.ProjectID = projectID;
+                model.SystemID = systemID;
+            }
+            electricalDal.Delete(projectID);
+            electricalDal.BulkCopy(models);
+        }
+
+        /// <summary>
+        /// 电气管路的位置结果（见 GetDBResultByProjectIDsByac06）
+        /// </summary>
+        public Dictionary<string, List<DBResult>> cgo(params string[] ids)
+        {
+            return GetDBResultByProjectIDsByac06(ids);
+        }
+
+        /// <summary>
+        /// 按ID批量修改计算式
+        /// </summary>
+        internal void UpdateCalcs(List<Tuple<string, string>> updatecalcs)
+        {
+            foreach (var updatecalc in updatecalcs) electricalDal.UpdateCalcByID(updatecalc.Item1, updatecalc.Item2);
+        }
+
+        /// <summary>
+        /// 记下电气管路的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign)
+        {
+            if (Updatesigndic.ContainsKey(id)) Updatesigndic.Remove(id);
+            Updatesigndic.Add(id, sign ?? Sign.Default);
+        }
+
+        /// <summary>
+        /// 写入记下的标记并清空
+        /// </summary>
+        public void SaveChanges()
+        {
+            electricalDal.UpdateSign(Updatesigndic);
+            Updatesigndic.Clear();
+        }
+
         /// <summary>
         /// Reads rows for the given parameters and maps each one to an ElectricalModel. A null or
         /// empty table returns a new empty list rather than null, so callers can iterate the result
@@ -341,7 +422,7 @@ namespace ALRELIN._0._1
         /// </summary>
         internal Dictionary<string, List<DBResult>> GetDBResultByProjectIDsByac06(params string[] projectids)
         {
-            var tb = electricalDal.GetDBLocationBy0201020102(projectids);
+            var tb = electricalDal.GetLocation(projectids);
             if (tb != null)
             {
                 var dbdic = new Dictionary<string, List<DBResult>>();

@@ -37,6 +37,163 @@ namespace ALRELIN._0._1
             // Builds the table from the column definition that eid() returns.
             sqliteHelper.CreateTable(tableName, eid());
         }
+
+        /// <summary>
+        /// The table is created in every file the helper is pointed at, if it is missing there.
+        /// </summary>
+        public ElectricalDal()
+        {
+            sqliteHelper.AgainLoad += CreateTable;
+            sqliteHelper.OnAgainLoad();
+        }
+
+        /// <summary>
+        /// 列定义 {名称, 类型, 长度}，顺序与插入语句的值顺序相同
+        /// </summary>
+        private string[][] eid()
+        {
+            return new string[][]
+            {
+                new string[] { "ID", "varchar", "(36)" },
+                new string[] { "SystemID", "varchar", "(36)" },
+                new string[] { "ProjectID", "varchar", "(36)" },
+                new string[] { "loop", "varchar", "(2000)" },
+                new string[] { "specifications", "varchar", "(2000)" },
+                new string[] { "endload", "varchar", "(2000)" },
+                new string[] { "Multiple", "varchar", "(2000)" },
+                new string[] { "endpoint", "blob", "(204800)" },
+                new string[] { "lines", "blob", "(204800)" },
+                new string[] { "location", "blob", "(204800)" },
+                new string[] { "ExtName", "varchar", "(2000)" },
+                new string[] { "ExtCalc", "varchar", "(2000)" },
+                new string[] { "itemName", "varchar", "(2000)" },
+                new string[] { "position", "varchar", "(2000)" },
+                new string[] { "codename", "varchar", "(2000)" },
+                new string[] { "ExtUnit", "varchar", "(2000)" },
+                new string[] { "Remark", "varchar", "(2000)" },
+                new string[] { "OrderID", "varchar", "(2000)" },
+                new string[] { "oprationType", "varchar", "(2000)" },
+                new string[] { "type", "varchar", "(2000)" },
+                new string[] { "sign", "varchar", "(1024)" },
+                new string[] { "Result", "blob", "(204800)" },
+                new string[] { "CellInfo", "blob", "(204800)" },
+            };
+        }
+
+        /// <summary>
+        /// 是否有满足全部条件的行
+        /// </summary>
+        public bool Exists(params Parameter[] ps)
+        {
+            return sqliteHelper.IsExists(tableName, ps);
+        }
+
+        /// <summary>
+        /// 新增一行：ProjectID 取自 model.ID（与 Update 相同），行ID为新的GUID
+        /// </summary>
+        public bool Insert(object item)
+        {
+            ElectricalModel model = item as ElectricalModel;
+            string sqlStr = $"insert into {tableName} values(@ID,@SystemID,@ProjectID,@loop,@specifications,@endload,@Multiple,@endpoint,@lines,@location,@ExtName,@ExtCalc,@itemName,@position,@codename,@ExtUnit,@Remark,@OrderID,@oprationType,@type,@sign,@Result,@CellInfo)";
+            return sqliteHelper.ExecuteNonQuery(sqlStr, InsertParameters(model, System.Guid.NewGuid().ToString(), model.ID).ToArray()) > 0;
+        }
+
+        private static List<SQLiteParameter> InsertParameters(ElectricalModel model, string id, string projectID)
+        {
+            List<SQLiteParameter> parameters = new List<SQLiteParameter>();
+            parameters.Add(new SQLiteParameter("@ID", id));
+            parameters.Add(new SQLiteParameter("@SystemID", model.SystemID));
+            parameters.Add(new SQLiteParameter("@ProjectID", projectID));
+            parameters.Add(new SQLiteParameter("@loop", model.loop));
+            parameters.Add(new SQLiteParameter("@specifications", model.specifications));
+            parameters.Add(new SQLiteParameter("@endload", model.endload));
+            parameters.Add(new SQLiteParameter("@Multiple", model.Multiple));
+            parameters.Add(new SQLiteParameter("@endpoint", model.endpoint));
+            parameters.Add(new SQLiteParameter("@lines", model.lines));
+            parameters.Add(new SQLiteParameter("@location", model.location));
+            parameters.Add(new SQLiteParameter("@ExtName", model.ExtName));
+            parameters.Add(new SQLiteParameter("@ExtCalc", model.ExtCalc));
+            parameters.Add(new SQLiteParameter("@itemName", model.itemName));
+            parameters.Add(new SQLiteParameter("@position", model.position));
+            parameters.Add(new SQLiteParameter("@codename", model.codename));
+            parameters.Add(new SQLiteParameter("@ExtUnit", model.ExtUnit));
+            parameters.Add(new SQLiteParameter("@Remark", model.Remark));
+            parameters.Add(new SQLiteParameter("@OrderID", model.OrderID));
+            parameters.Add(new SQLiteParameter("@oprationType", model.oprationType));
+            parameters.Add(new SQLiteParameter("@type", model.type));
+            parameters.Add(new SQLiteParameter("@sign", model.sign));
+            parameters.Add(new SQLiteParameter("@Result", model.Result));
+            parameters.Add(new SQLiteParameter("@CellInfo", model.CellInfo));
+            return parameters;
+        }
+
+        /// <summary>
+        /// 按ID修改计算式
+        /// </summary>
+        public bool UpdateCalcByID(string id, string calc)
+        {
+            string sql = string.Format("update {0} set ExtCalc=@calc where id=@id", tableName);
+            return sqliteHelper.ExecuteNonQuery(sql, new SQLiteParameter("@id", id), new SQLiteParameter("@calc", calc)) > 0;
+        }
+
+        /// <summary>
+        /// 配电箱（工程）下的全部电气管路
+        /// </summary>
+        public DataTable GetSetByProjectIDs(params string[] projectIDs)
+        {
+            var parameters = new List<SQLiteParameter>();
+            string sql = string.Format("select * from {0} where ProjectID in({1})", tableName, JoinParameters(projectIDs, parameters));
+            var data = sqliteHelper.GetDataReader(sql, parameters.ToArray());
+            return data.ToDataTable();
+        }
+
+        /// <summary>
+        /// 工程ID或电气管路ID所在的系统
+        /// </summary>
+        public DataTable GetSystemIDs(params string[] ids)
+        {
+            var parameters = new List<SQLiteParameter>();
+            string inList = JoinParameters(ids, parameters);
+            string sql = string.Format("select p.systemid from {0} p where p.id in({1}) or p.id in(select ProjectID from {2} where id in({1})) group by p.systemid", SqliteHelper.enum_TableName.tb_Project, inList, tableName);
+            var data = sqliteHelper.GetDataReader(sql, parameters.ToArray());
+            return data.ToDataTable();
+        }
+
+        /// <summary>
+        /// 把电气管路移到另一配电箱（工程），并设置其序号
+        /// </summary>
+        public void UpdateTexture(string id, string projectID, string orderID)
+        {
+            string sql = string.Format("update {0} set ProjectID=@ProjectID,OrderID=@OrderID where ID=@ID", tableName);
+            sqliteHelper.ExecuteNonQuery(sql, new SQLiteParameter("@ID", id), new SQLiteParameter("@ProjectID", projectID), new SQLiteParameter("@OrderID", orderID));
+        }
+
+        /// <summary>
+        /// 把电气管路写入另一个工程文件的同名表；给出 datasourceId 时各行归入该配电箱
+        /// </summary>
+        public void ImportToDBFile(string projectPath, List<ElectricalModel> list, string datasourceId = null)
+        {
+            var fileHelper = new DBHelper.SqliteHelper();
+            fileHelper.Init(projectPath);
+            string insertSql = $"insert into {tableName} values(@ID,@SystemID,@ProjectID,@loop,@specifications,@endload,@Multiple,@endpoint,@lines,@location,@ExtName,@ExtCalc,@itemName,@position,@codename,@ExtUnit,@Remark,@OrderID,@oprationType,@type,@sign,@Result,@CellInfo)";
+            var transaction = new List<DBHelper.SqlAndParameter>();
+            foreach (ElectricalModel model in list)
+                transaction.Add(new DBHelper.SqlAndParameter(insertSql, InsertParameters(model, model.ID, datasourceId ?? model.ProjectID)));
+            fileHelper.SqlBulkCopy(transaction);
+        }
+
+        //生成in列表的参数占位符
+        private static string JoinParameters(IEnumerable<string> values, List<SQLiteParameter> pms)
+        {
+            List<string> names = new List<string>();
+            foreach (string value in values)
+            {
+                string name = "@in" + pms.Count;
+                names.Add(name);
+                pms.Add(new SQLiteParameter(name, value));
+            }
+            return string.Join(",", names);
+        }
         /// <summary>
         /// 获取系统下某楼层的配电箱
         /// </summary>
@@ -101,6 +258,17 @@ namespace ALRELIN._0._1
         /// <param name="name">配电箱名称</param>
         /// <param name="isonlyname">是否精确匹配配电箱名称</param>
         /// <param name="isonlynamecalc">true表示匹配拓展名字或计算，false表示匹配计算</param>
+        public DataTable GetSetByProjectNameOrExtName()
+        {
+            // The same columns and joins as the filtered overload, for every system.
+            string sql = @"select p.ID projectID,s.name systemname,p.systemid,p.name projectname,e.extname,e.extcalc,e.OrderID from
+                        {0} e
+                        left join tb_Project p on e.ProjectID=p.ID
+                        left join tb_System s on s.ID=p.systemID";
+            var data = sqliteHelper.GetDataReader(string.Format(sql, tableName));
+            return data.ToDataTable();
+        }
+
         public DataTable GetSetByProjectNameOrExtName(string systemID, string name, bool isonlyname, bool isonlynamecalc)
         {
             // The where clause on p.systemID drops electrical rows with no matching project, even

@@ -3,7 +3,9 @@
  * throwing.
  */
 using System;
+using System.Data;
 using System.Diagnostics;
+using System.Linq;
 
 namespace ALRELIN._0._1
 {
@@ -29,6 +31,24 @@ namespace ALRELIN._0._1
                 // record was added.
                 StaticHelper.eng(ex, "FileInfo表加字段", EventLogEntryType.Warning);
             }
+        }
+
+        /// <summary>
+        /// 最后一次文件版本升级的记录；文件从未升级时为 null
+        /// </summary>
+        public FileInfoModel GetMode()
+        {
+            DataTable dt = fileinfodal.GetModel("文件版本升级");
+            if (dt == null) return null;
+            return Transfer.transfers.fromdatatabletomodellist<FileInfoModel>(dt).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 文件访问记录（需要查看权限）
+        /// </summary>
+        public DataTable GetTable()
+        {
+            return fileinfodal.GetTable();
         }
     }
 }

@@ -29,6 +29,33 @@ namespace ALRELIN._0._1
             sqlhelper.OnAgainLoad();          
         }
 
+        /// <summary>
+        /// 数据源切换后：表不存在时建表
+        /// </summary>
+        void sqlhelper_OnAgainLoad()
+        {
+            sqlhelper.CreateTable(flieinfo, GetcolDictionary());
+        }
+
+        /// <summary>
+        /// 最大的记录ID；没有记录时为 0
+        /// </summary>
+        int GetmaxId()
+        {
+            object obj = sqlhelper.GetOnly(string.Format("select max(ID) from {0}", flieinfo));
+            return obj == null || obj == System.DBNull.Value ? 0 : System.Convert.ToInt32(obj);
+        }
+
+        /// <summary>
+        /// 某操作类型的最后一条记录
+        /// </summary>
+        public DataTable GetModel(string oprationtype)
+        {
+            string sql = string.Format("select * from {0} where oprationtype=@oprationtype order by ID desc limit 1", flieinfo);
+            SQLiteDataReader sdr = sqlhelper.GetDataReader(sql, new SQLiteParameter("@oprationtype", oprationtype));
+            return StaticHelper.FillData(sdr);
+        }
+
         private string[][] GetcolDictionary()
         {
             List<string[]> cols = new List<string[]>();

@@ -138,6 +138,44 @@ namespace ALRELIN._0._1
             }
             return re;
         }
+        /// <summary>
+        /// 是否保存了该系统（或 系统ID.材质ID）的灯具
+        /// </summary>
+        public bool IsExists(string systemID)
+        {
+            return _dal.IsExists(systemID);
+        }
+
+        /// <summary>
+        /// 记下灯具的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign)
+        {
+            SetUpdateSign(id, sign);
+        }
+
+        /// <summary>
+        /// 把记下的标记写入对应ID（或系统ID）的灯具，再按系统写回，然后清空
+        /// </summary>
+        public void SaveChanges()
+        {
+            if (UpdateSignDics.Count == 0) return;
+            List<LampsModel> lamps = this.GetSet();
+            var changed = new List<string>();
+            foreach (var lamp in lamps)
+            {
+                string key = UpdateSignDics.ContainsKey(lamp.ID ?? string.Empty) ? lamp.ID : UpdateSignDics.ContainsKey(lamp.SystemID ?? string.Empty) ? lamp.SystemID : null;
+                if (key == null) continue;
+                lamp.sign = UpdateSignDics[key];
+                if (!changed.Contains(lamp.SystemID)) changed.Add(lamp.SystemID);
+            }
+            foreach (var item in lamps.Where(a => changed.Contains(a.SystemID)).GroupBy(a => a.SystemID))
+            {
+                this.Fill(item.ToList());
+            }
+            UpdateSignDics.Clear();
+        }
+
         internal void SetUpdateSign(string systemID, Sign? UpdateSignDic)
         {
             Sign sign = new Sign();

@@ -160,7 +160,7 @@ namespace ALRELIN._0._1
         /// trimmed ID or by trimmed name within the same system. When nothing matches, the item is
         /// inserted and keeps any orderID already set.
         /// </summary>
-        public bool Save(BaseModel baseModel, bool byID)
+        public bool Save(BaseModel baseModel, bool byID = true)
         {
             ProjectModel model = baseModel as ProjectModel;
             List<ProjectModel> list = GetSet(model.SystemID);
@@ -226,17 +226,49 @@ namespace ALRELIN._0._1
             return false;
         }
 
-        public void UpdateNameByID(string id, string name) => projectDal.efp(id, name);
+        public void UpdateNameByID(string id, string name) => projectDal.Updateerror(id, name);
 
         internal void HandleProjectIDs(string[] ids)
         {
-            projectDal.efq(ids);
+            projectDal.DeleteByIDs(ids);
         }
+
+        /// <summary>
+        /// 修改工程名（同时修改其构件的工程名）
+        /// </summary>
+        public bool Update(string ID, string newName) => projectDal.Update(ID, newName);
+
+        public bool Delete(string ID) => projectDal.Delete(ID);
+
+        /// <summary>
+        /// 按ID取工程
+        /// </summary>
+        public List<ProjectModel> GetSetByIDs(params string[] ids) => GetSet().Where(p => ids.Contains(p.ID)).ToList();
+
+        /// <summary>
+        /// 按ID的顺序重排工程序号，从该系统最小的序号起
+        /// </summary>
+        public void ResetOrderID(params string[] ids)
+        {
+            ProjectModel first = GetSetByIDs(ids).FirstOrDefault();
+            if (first == null) return;
+            projectDal.UpdateOrderID(ids, GetMinOrderidBySystemID(first.SystemID));
+        }
+
+        /// <summary>
+        /// 灯具系统的工程（见 EnsureLampProject）
+        /// </summary>
+        public void DelProject(string systemid) => EnsureLampProject(systemid);
+
+        /// <summary>
+        /// 删除自动喷淋末端部分的工程（见 RemoveSprinklerEndProjects）
+        /// </summary>
+        public void ccv() => RemoveSprinklerEndProjects();
 
         /// <summary>
         /// projectIDs is optional; null is passed through to the DAL as is.
         /// </summary>
-        public void ClearRepreject(string[] systemIDs, string[] projectIDs = null)
+        public void ClearRepreject(string[] systemIDs = null, string[] projectIDs = null)
         {
             projectDal.ClearRepreject(systemIDs, projectIDs);
         }

@@ -4,7 +4,8 @@
  * position: system ID, then project name, then project ID. Most writes are single parameterized
  * statements whose affected-row count becomes a bool. Renaming by ID is the exception: it first
  * renames the matching water rows under the old project name and then renames the project itself.
- * Every method sends its SQL through the helper field, so that field must be set before any call.
+ * Every method sends its SQL through the helper field, which the constructor points at the shared
+ * project file.
  */
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,127 @@ namespace ALRELIN._0._1
         /// hands both to it.
         /// </summary>
         SqliteHelper helper;
+
+        public ProjectDal()
+        {
+            helper = SqliteHelper.Instance;
+        }
+
+        //生成in列表的参数占位符
+        private static string JoinParameters(IEnumerable<string> values, List<SQLiteParameter> pms)
+        {
+            List<string> names = new List<string>();
+            foreach (string value in values)
+            {
+                string name = "@in" + pms.Count;
+                names.Add(name);
+                pms.Add(new SQLiteParameter(name, value));
+            }
+            return string.Join(",", names);
+        }
+
+        /// <summary>
+        /// 按ID取工程行
+        /// </summary>
+        public DataTable GetModelByID(params string[] ids)
+        {
+            List<SQLiteParameter> pams = new List<SQLiteParameter>();
+            string strsql = string.Format("select * from {0} where ID in({1})", SqliteHelper.enum_TableName.tb_Project, JoinParameters(ids, pams));
+            SQLiteDataReader reader = helper.GetDataReader(strsql, pams.ToArray());
+            return StaticHelper.ReadForDataTable(reader);
+        }
+
+        /// <summary>
+        /// 新增工程
+        /// </summary>
+        public bool Insert(ProjectModel model)
+        {
+            return helper.ExecuteNonQuery(InsertSql, InsertParameters(model).ToArray()) > 0;
+        }
+
+        static readonly string InsertSql = string.Format("insert into {0} (ID,name,SystemID,SystemType,Unit,Multiple,Multiplelocation,orderID) values (@ID,@name,@SystemID,@SystemType,@Unit,@Multiple,@Multiplelocation,@orderID)", SqliteHelper.enum_TableName.tb_Project);
+
+        static List<SQLiteParameter> InsertParameters(ProjectModel model)
+        {
+            List<SQLiteParameter> pams = new List<SQLiteParameter>();
+            pams.Add(new SQLiteParameter("@ID", model.ID));
+            pams.Add(new SQLiteParameter("@name", model.name));
+            pams.Add(new SQLiteParameter("@SystemID", model.SystemID));
+            pams.Add(new SQLiteParameter("@SystemType", model.systemType));
+            pams.Add(new SQLiteParameter("@Unit", model.Unit));
+            pams.Add(new SQLiteParameter("@Multiple", model.Multiple));
+            pams.Add(new SQLiteParameter("@Multiplelocation", model.Multiplelocation));
+            pams.Add(new SQLiteParameter("@orderID", model.orderID));
+            return pams;
+        }
+
+        /// <summary>
+        /// 批量写入工程：同ID的行先删除再插入
+        /// </summary>
+        public void BulkCopy(List<ProjectModel> list)
+        {
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            foreach (var model in list)
+            {
+                transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("delete from {0} where ID=@ID", SqliteHelper.enum_TableName.tb_Project), new List<SQLiteParameter> { new SQLiteParameter("@ID", model.ID) }));
+                transaction.Add(new SqliteHelper.SqlAndParameter(InsertSql, InsertParameters(model)));
+            }
+            helper.SqlBulkCopy(transaction);
+        }
+
+        /// <summary>
+        /// 批量删除工程
+        /// </summary>
+        public void DeleteByIDs(string[] ids)
+        {
+            List<SQLiteParameter> pams = new List<SQLiteParameter>();
+            string strsql = string.Format("delete from {0} where ID in({1})", SqliteHelper.enum_TableName.tb_Project, JoinParameters(ids, pams));
+            helper.ExecuteNonQuery(strsql, pams.ToArray());
+        }
+
+        /// <summary>
+        /// 工程移到另一系统
+        /// </summary>
+        public void UpdateSystemID(string projectID, string newSystemID)
+        {
+            string strsql = string.Format("update {0} set SystemID=@SystemID where ID=@ID", SqliteHelper.enum_TableName.tb_Project);
+            helper.ExecuteNonQuery(strsql, new SQLiteParameter("@ID", projectID), new SQLiteParameter("@SystemID", newSystemID));
+        }
+
+        /// <summary>
+        /// 按ID的顺序重排工程序号，从 firstOrderID 起
+        /// </summary>
+        public void UpdateOrderID(string[] ids, int firstOrderID)
+        {
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            string strsql = string.Format("update {0} set orderID=@orderID where ID=@ID", SqliteHelper.enum_TableName.tb_Project);
+            foreach (var id in ids)
+                transaction.Add(new SqliteHelper.SqlAndParameter(strsql, new List<SQLiteParameter> { new SQLiteParameter("@ID", id), new SQLiteParameter("@orderID", firstOrderID++) }));
+            helper.SqlBulkCopy(transaction);
+        }
+
+        /// <summary>
+        /// 清除附属工程规则生成的数据。ids 为系统ID或构件ID（取其所在系统），specificationIDs 为要清除的规格；
+        /// 不给 ids 时清除全部附属工程的数据和工程
+        /// </summary>
+        public void ClearRepreject(string[] ids, string[] specificationIDs)
+        {
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            var pams = new List<SQLiteParameter> { new SQLiteParameter("@name", "附属工程") };
+            if (ids == null)
+            {
+                transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("delete from {0} where ProjectName=@name", SqliteHelper.enum_TableName.tb_Water), pams));
+                transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("delete from {0} where name=@name", SqliteHelper.enum_TableName.tb_Project), new List<SQLiteParameter> { new SQLiteParameter("@name", "附属工程") }));
+            }
+            else
+            {
+                string idlist = JoinParameters(ids, pams);
+                string strsql = string.Format("delete from {0} where ProjectName=@name and (SystemID in({1}) or SystemID in(select SystemID from {0} where ID in({1})))", SqliteHelper.enum_TableName.tb_Water, idlist);
+                if (specificationIDs != null) strsql += string.Format(" and SpecificationsID in({0})", JoinParameters(specificationIDs, pams));
+                transaction.Add(new SqliteHelper.SqlAndParameter(strsql, pams));
+            }
+            helper.SqlBulkCopy(transaction);
+        }
 
         /// <summary>
         /// Returns all matching rows, possibly none. Arguments are positional: system ID, project

@@ -26,6 +26,65 @@ namespace ALRELIN._0._1
     {
         private SpecificationsDal dal;
 
+        public SpecificationsBll()
+        {
+            dal = new SpecificationsDal();
+        }
+
+        /// <summary>
+        /// 材质下的规格（不给材质时为全部）
+        /// </summary>
+        public List<SpecificationsModel> GetSet(params string[] textureids)
+        {
+            return ToModels(dal.GetSet(textureids));
+        }
+
+        /// <summary>
+        /// 弱电智能化的规格，带材质名称
+        /// </summary>
+        public List<SpecificationsModel> GetWeakCurrentSet()
+        {
+            List<SpecificationsModel> list = ToModels(dal.GetWeakCurrentSet());
+            List<TextureModel> textures = BllInstance.Texturebll.GetSet("弱电智能化");
+            foreach (var model in list)
+            {
+                TextureModel texture = textures.FirstOrDefault(t => t.ID == model.TextureID);
+                if (texture != null) model.texturename = texture.name;
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 系统（名称）下的全部规格
+        /// </summary>
+        public List<SpecificationsModel> GetSpecificationBySystemName(string systemname)
+        {
+            return ToModels(dal.GetSpecificationBySystemName(systemname));
+        }
+
+        public void BulkCopy(List<SpecificationsModel> list)
+        {
+            dal.BulkCopy(list);
+        }
+
+        private static List<SpecificationsModel> ToModels(DataTable dataTable)
+        {
+            List<SpecificationsModel> specifications = new List<SpecificationsModel>();
+            if (dataTable == null) return specifications;
+            foreach (DataRow row in dataTable.Rows)
+            {
+                SpecificationsModel specification = new SpecificationsModel();
+                specification.ID = row["ID"].ToString();
+                specification.ascriptionID = row["ascriptionID"].ToString();
+                specification.remark = row["remark"].ToString();
+                specification.name = row["name"].ToString();
+                specification.orderID = string.IsNullOrEmpty(row["orderID"].ToString()) ? default(int?) : System.Convert.ToInt32(row["orderID"]);
+                specification.TextureID = row["TextureID"].ToString();
+                specifications.Add(specification);
+            }
+            return specifications;
+        }
+
         /// <summary>
         /// Parses the stored order value as an int. A null or empty value throws
         /// NullReferenceException, and non-numeric text makes int.Parse throw.

@@ -137,6 +137,70 @@ namespace ALRELIN._0._1
             return MaxOrderID;
         }
         /// <summary>
+        /// 材质下指定ID的规格；没有时为 null
+        /// </summary>
+        public SpecificationsModel GetModel(string textureID, string specificationID)
+        {
+            string sql = string.Format("select * from {0} where TextureID=@TextureID and ID=@ID", SqliteHelper.enum_TableName.tb_Specifications);
+            SQLiteDataReader dataReader = sqliteHelper.GetDataReader(sql, new SQLiteParameter("@TextureID", textureID), new SQLiteParameter("@ID", specificationID));
+            DataTable dataTable = StaticHelper.ConvertToDataTable(dataReader);
+            if (dataTable == null || dataTable.Rows.Count == 0) return null;
+            DataRow row = dataTable.Rows[0];
+            SpecificationsModel specification = new SpecificationsModel();
+            specification.ID = row["ID"].ToString();
+            specification.ascriptionID = row["ascriptionID"].ToString();
+            specification.name = row["name"].ToString();
+            specification.orderID = string.IsNullOrEmpty(row["orderID"].ToString()) ? default(int?) : Convert.ToInt32(row["orderID"]);
+            specification.remark = row["remark"].ToString();
+            specification.TextureID = row["TextureID"].ToString();
+            return specification;
+        }
+
+        /// <summary>
+        /// 按名称和材质更新规格的所属、排序和备注
+        /// </summary>
+        public bool Update(object content)
+        {
+            SpecificationsModel specifications = content as SpecificationsModel;
+            string sql = string.Format("update {0} set ascriptionID=@ascriptionID,orderID=@orderID,remark=@remark where name=@name and TextureID=@TextureID", SqliteHelper.enum_TableName.tb_Specifications);
+            List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
+            sqlParams.Add(new SQLiteParameter("@ascriptionID", specifications.ascriptionID));
+            sqlParams.Add(new SQLiteParameter("@orderID", specifications.orderID));
+            sqlParams.Add(new SQLiteParameter("@remark", specifications.remark));
+            sqlParams.Add(new SQLiteParameter("@name", specifications.name));
+            sqlParams.Add(new SQLiteParameter("@TextureID", specifications.TextureID));
+            return sqliteHelper.ExecuteNonQuery(sql, sqlParams.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 批量写入规格：同ID的行先删除再插入；没有排序号的规格排在其材质最后
+        /// </summary>
+        public void BulkCopy(List<SpecificationsModel> specifications)
+        {
+            List<SqliteHelper.SqlAndParameter> lstSqlAndParas = new List<SqliteHelper.SqlAndParameter>();
+            Dictionary<string, int> nextOrderIDs = new Dictionary<string, int>();
+            string sql = string.Format("insert into {0} values (@ID,@ascriptionID,@name,@orderID,@remark,@TextureID)", SqliteHelper.enum_TableName.tb_Specifications);
+            foreach (SpecificationsModel item in specifications)
+            {
+                if (!item.orderID.HasValue)
+                {
+                    if (!nextOrderIDs.ContainsKey(item.TextureID ?? string.Empty)) nextOrderIDs.Add(item.TextureID ?? string.Empty, GetMaxOrderID(item.TextureID));
+                    item.orderID = nextOrderIDs[item.TextureID ?? string.Empty]++;
+                }
+                lstSqlAndParas.Add(new SqliteHelper.SqlAndParameter(string.Format("delete from {0} where ID=@ID", SqliteHelper.enum_TableName.tb_Specifications), new List<SQLiteParameter> { new SQLiteParameter("@ID", item.ID) }));
+                List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
+                sqlParams.Add(new SQLiteParameter("@ID", item.ID));
+                sqlParams.Add(new SQLiteParameter("@ascriptionID", item.ascriptionID));
+                sqlParams.Add(new SQLiteParameter("@name", item.name));
+                sqlParams.Add(new SQLiteParameter("@orderID", item.orderID));
+                sqlParams.Add(new SQLiteParameter("@remark", item.remark));
+                sqlParams.Add(new SQLiteParameter("@TextureID", item.TextureID));
+                lstSqlAndParas.Add(new SqliteHelper.SqlAndParameter(sql, sqlParams));
+            }
+            sqliteHelper.SqlBulkCopy(lstSqlAndParas);
+        }
+
+        /// <summary>
         /// 检查是否存在该规格类型
         /// </summary>
         /// <param name="paras"></param>

@@ -38,7 +38,8 @@ namespace ALRELIN._0._1
             tb_Config,
             tb_Dictionary,
             tb_DivisionFloor,
-            tb_FileInfo
+            tb_FileInfo,
+            tb_Setting
         }
 
         /// <summary>

@@ -27,6 +27,86 @@ namespace ALRELIN._0._1
             return _dal.GetSet();
         }
         /// <summary>
+        /// 全部记录，按表中顺序
+        /// </summary>
+        public List<SummaryModel> GetList()
+        {
+            DataTable dt = _dal.GetSet();
+            List<SummaryModel> list = new List<SummaryModel>();
+            if (dt == null) return list;
+            foreach (DataRow row in dt.Rows)
+            {
+                Func<string, string> text = column => row[column] == DBNull.Value ? null : row[column].ToString();
+                SummaryModel model = new SummaryModel();
+                model.ID = text("ID");
+                model.originalorderid = text("originalorderid");
+                model.orderid = text("orderid");
+                model.originalname = text("originalname");
+                model.AddCalc(text("engineeringquantity"));
+                model.code = text("code");
+                model.summaryname = text("summaryname");
+                model.summaryquantity = text("summaryquantity");
+                model.price = text("price");
+                model.reconciliationsquantity = text("reconciliationsquantity");
+                model.reconciliationotherorderid = text("reconciliationotherorderid");
+                model.reconciliationothername = text("reconciliationothername");
+                model.AddBCalc(text("reconciliationothersquantity"));
+                model.differencesquantity = text("differencesquantity");
+                model.differencesquantitypercentage = text("differencesquantitypercentage");
+                model.confirmationsquantity = text("confirmationsquantity");
+                model.notsummaryname = text("notsummaryname");
+                model.notsummaryquantity = text("notsummaryquantity");
+                model.subsectionname1 = text("subsectionname1");
+                model.subsectionquantity1 = text("subsectionquantity1");
+                model.subsectionname2 = text("subsectionname2");
+                model.subsectionquantity2 = text("subsectionquantity2");
+                model.subsectionname3 = text("subsectionname3");
+                model.subsectionquantity3 = text("subsectionquantity3");
+                model.remark = text("remark");
+                model.showmsg = text("showmsg");
+                model.AddSystemid(text("systemids"));
+                model.sign = row["sign"] == DBNull.Value ? null : StaticHelper.emw((byte[])row["sign"]) as Sign?;
+                model.systemtype = text("systemtype");
+                model.datatype = text("datatype");
+                if (!string.IsNullOrEmpty(text("datasourceids"))) model.AddDataSourceID(text("datasourceids").Split(','));
+                list.Add(model);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 删除全部记录
+        /// </summary>
+        public void Clear()
+        {
+            _dal.Clear();
+        }
+
+        /// <summary>
+        /// 删除重命名后不再对应的记录：键为系统ID（systemids），值为原始名称
+        /// </summary>
+        public void cfr(Dictionary<string, List<string>> deletenamedic)
+        {
+            _dal.Updatepredefinedcorrespondencesql(deletenamedic);
+        }
+
+        /// <summary>
+        /// 清除全部选定的编码
+        /// </summary>
+        public void cfs()
+        {
+            _dal.Cancelcorrespondencesql();
+        }
+
+        /// <summary>
+        /// 按ID批量修改计算式（见 UpdateCalcs）
+        /// </summary>
+        public void cft(List<Tuple<string, string>> updatecalcs)
+        {
+            UpdateCalcs(updatecalcs);
+        }
+
+        /// <summary>
         /// 新增一条记录
         /// </summary>
         public void AddSummary(SummaryModel m)
@@ -88,9 +168,9 @@ namespace ALRELIN._0._1
         /// </summary>
         internal void UpdateCalcs(List<Tuple<string, string>> updatecalcs)
         {
-            BllInstance.Waterbll.UpdateCalcs(updatecalcs);
+            BllInstance.Waterbll.cho(updatecalcs);
             BllInstance.Electricalbll.UpdateCalcs(updatecalcs);
-            BllInstance.Weakcurrentbll.UpdateCalcs(updatecalcs);
+            BllInstance.Weakcurrentbll.UpdateExtCalc(updatecalcs);
             BllInstance.Lampsbll.UpdateCalcs(updatecalcs);
         }
     }

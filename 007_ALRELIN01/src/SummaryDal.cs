@@ -23,6 +23,35 @@ namespace ALRELIN._0._1
         /// name always comes from SqliteHelper.enum_TableName.tb_Summary.
         /// </summary>
         private SqliteHelper sqliteHelper;
+
+        /// <summary>
+        /// The table is created in every file the helper is pointed at, if it is missing there.
+        /// </summary>
+        public SummaryDal()
+        {
+            sqliteHelper = SqliteHelper.Instance;
+            sqliteHelper.AgainLoad += CreateTable;
+            sqliteHelper.OnAgainLoad();
+        }
+
+        /// <summary>
+        /// 全部记录
+        /// </summary>
+        public DataTable GetSet()
+        {
+            var reader = sqliteHelper.GetDataReader(string.Format("select * from {0}", SqliteHelper.enum_TableName.tb_Summary));
+            return reader.eod();
+        }
+
+        /// <summary>
+        /// 是否有记录
+        /// </summary>
+        public bool ExistsData()
+        {
+            var obj = sqliteHelper.GetOnly(string.Format("select count(1) from {0}", SqliteHelper.enum_TableName.tb_Summary));
+            return int.Parse(obj.ToString()) > 0;
+        }
+
         /// <summary>
         /// Builds tb_Summary from the column definitions returned by GetCreateTableColumn.
         /// </summary>
@@ -141,6 +170,48 @@ namespace ALRELIN._0._1
         public void AddSummary(SummaryModel sm)
         {
             string json = string.Format(@"insert into {0} values(@ID,@originalorderid,@orderid,@originalname,@engineeringquantity,@code,@summaryname,@summaryquantity,@price,@reconciliationsquantity,@reconciliationotherorderid,@reconciliationothername,@reconciliationothersquantity,@differencesquantity,@differencesquantitypercentage,@confirmationsquantity,@notsummaryname,@notsummaryquantity,@subsectionname1,@subsectionquantity1,@subsectionname2,@subsectionquantity2,@subsectionname3,@subsectionquantity3,@remark,@showmsg,@systemids,@sign,@systemtype,@datatype,@datasourceids)"
+                            , SqliteHelper.enum_TableName.tb_Summary);
+            SQLiteParameter[] SQLiteParameterList = new SQLiteParameter[]{
+                            new SQLiteParameter("@ID",sm.ID),
+                            new SQLiteParameter("@originalorderid",CkNull(sm.originalorderid)),
+                            new SQLiteParameter("@orderid", CkNull(sm.orderid)),
+                            new SQLiteParameter("@originalname", CkNull(sm.originalname)),
+                            new SQLiteParameter("@engineeringquantity", CkNull(sm.engineeringquantity)),
+                            new SQLiteParameter("@code", CkNull(sm.code)),
+                            new SQLiteParameter("@summaryname", CkNull(sm.summaryname)),
+                            new SQLiteParameter("@summaryquantity", CkNull(sm.summaryquantity)),
+                            new SQLiteParameter("@price", CkNull(sm.price)),
+                            new SQLiteParameter("@reconciliationsquantity", CkNull(sm.reconciliationsquantity)),
+                            new SQLiteParameter("@reconciliationotherorderid", CkNull(sm.reconciliationotherorderid)),
+                            new SQLiteParameter("@reconciliationothername", CkNull(sm.reconciliationothername)),
+                            new SQLiteParameter("@reconciliationothersquantity", CkNull(sm.reconciliationothersquantity)),
+                            new SQLiteParameter("@differencesquantity", CkNull(sm.differencesquantity)),
+                            new SQLiteParameter("@differencesquantitypercentage", CkNull(sm.differencesquantitypercentage)),
+                            new SQLiteParameter("@confirmationsquantity", CkNull(sm.confirmationsquantity)),
+                            new SQLiteParameter("@notsummaryname", CkNull(sm.notsummaryname)),
+                            new SQLiteParameter("@notsummaryquantity", CkNull(sm.notsummaryquantity)),
+                            new SQLiteParameter("@subsectionname1", CkNull(sm.subsectionname1)),
+                            new SQLiteParameter("@subsectionquantity1", CkNull(sm.subsectionquantity1)),
+                            new SQLiteParameter("@subsectionname2", CkNull(sm.subsectionname2)),
+                            new SQLiteParameter("@subsectionquantity2", CkNull(sm.subsectionquantity2)),
+                            new SQLiteParameter("@subsectionname3", CkNull(sm.subsectionname3)),
+                            new SQLiteParameter("@subsectionquantity3", CkNull(sm.subsectionquantity3)),
+                            new SQLiteParameter("@remark", CkNull(sm.remark)),
+                            new SQLiteParameter("@showmsg", CkNull(sm.showmsg)),
+                            new SQLiteParameter("@systemids", CkNull(sm.systemids)),
+                            new SQLiteParameter("@sign", sm.sign.emv()),
+                            new SQLiteParameter("@systemtype", CkNull(sm.systemtype)),
+                            new SQLiteParameter("@datatype", CkNull(sm.datatype)),
+                            new SQLiteParameter("@datasourceids", CkNull(sm.datasourceids))
+            };
+            sqliteHelper.ExecuteNonQuery(json, SQLiteParameterList);
+        }
+        /// <summary>
+        /// 按ID修改一条记录的全部列
+        /// </summary>
+        public void UpdateSummary(SummaryModel sm)
+        {
+            string json = string.Format(@"update {0} set originalorderid=@originalorderid,orderid=@orderid,originalname=@originalname,engineeringquantity=@engineeringquantity,code=@code,summaryname=@summaryname,summaryquantity=@summaryquantity,price=@price,reconciliationsquantity=@reconciliationsquantity,reconciliationotherorderid=@reconciliationotherorderid,reconciliationothername=@reconciliationothername,reconciliationothersquantity=@reconciliationothersquantity,differencesquantity=@differencesquantity,differencesquantitypercentage=@differencesquantitypercentage,confirmationsquantity=@confirmationsquantity,notsummaryname=@notsummaryname,notsummaryquantity=@notsummaryquantity,subsectionname1=@subsectionname1,subsectionquantity1=@subsectionquantity1,subsectionname2=@subsectionname2,subsectionquantity2=@subsectionquantity2,subsectionname3=@subsectionname3,subsectionquantity3=@subsectionquantity3,remark=@remark,showmsg=@showmsg,systemids=@systemids,sign=@sign,systemtype=@systemtype,datatype=@datatype,datasourceids=@datasourceids where ID=@ID"
                             , SqliteHelper.enum_TableName.tb_Summary);
             SQLiteParameter[] SQLiteParameterList = new SQLiteParameter[]{
                             new SQLiteParameter("@ID",sm.ID),
@@ -316,21 +387,21 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Builds one delete whose where clause starts with "1 = 1", so each key's group can be
-        /// appended with a leading " and". An empty dictionary therefore deletes every row. Each
-        /// group tests systemids against the key and originalname against that key's list. Groups
-        /// are joined with "and", so with two keys a row must meet both groups at once.
+        /// Builds one delete whose where clause starts with "1 = 0", so each key's group can be
+        /// appended with a leading " or". An empty dictionary therefore deletes nothing. Each
+        /// group tests systemids against the key and originalname against that key's list, and a
+        /// row is deleted when it meets any one group.
         /// </summary>
         internal void Updatepredefinedcorrespondencesql(Dictionary<string, List<string>> dicpredefinedcorrespondence)
         {
-            string strsql = $"delete from {SqliteHelper.enum_TableName.tb_Summary} where 1 = 1";
+            string strsql = $"delete from {SqliteHelper.enum_TableName.tb_Summary} where 1 = 0";
             List<SQLiteParameter> parameterList = new List<SQLiteParameter>();
             int index = 0;
             foreach (var kvp in dicpredefinedcorrespondence)
             {
                 // The running index keeps parameter names unique across keys. For example, key
-                // "S1" with names "a" and "b" at index 0 gives "systemids =@systemids0  and
-                // originalname in(@originalname0_0,@originalname0_1)".
+                // "S1" with names "a" and "b" at index 0 gives "or (systemids =@systemids0  and
+                // originalname in(@originalname0_0,@originalname0_1))".
                 string keyName = "@systemids" + index;
                 parameterList.Add(new SQLiteParameter(keyName, kvp.Key));
                 List<string> valueNames = new List<string>();
@@ -345,7 +416,7 @@ namespace ALRELIN._0._1
                 if (valueNames.Count == 0)
                     valueNames.Add("''");
                 StringBuilder stringBuilder = new StringBuilder();
-                stringBuilder.Append(" and (");
+                stringBuilder.Append(" or (");
                 stringBuilder.AppendFormat("systemids ={0} ", keyName);
                 stringBuilder.AppendFormat(" and originalname in({0})", string.Join(",", valueNames));
                 stringBuilder.Append(")");

@@ -26,7 +26,35 @@ namespace ALRELIN._0._1
 
         #endregion 
 
+        public TextureBll()
+        {
+            TextureDalobj = new TextureDal();
+        }
+
         #region 方法集合
+        /// <summary>
+        /// 拿 装饰集合（体系名称为空时全部）
+        /// </summary>
+        public List<TextureModel> GetSet(string systemname = null)
+        {
+            DataTable dt = TextureDalobj.GetSet(systemname);
+            List<TextureModel> list = new List<TextureModel>();
+            if (dt == null) return list;
+            foreach (DataRow row in dt.Rows)
+            {
+                TextureModel model = StaticHelper.DataRowToTextureModel(row);
+                if (model != null) list.Add(model);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 修改装饰名称
+        /// </summary>
+        public bool UpdateTextureNameByID(string id, string name)
+        {
+            return TextureDalobj.UpdateTextureNameByID(id, name);
+        }
         /// <summary>
         /// 拿 装饰
         /// </summary>

@@ -28,6 +28,28 @@ namespace ALRELIN._0._1
         /// </summary>
         private SqliteHelper.enum_TableName tablename = SqliteHelper.enum_TableName.tb_Texture;
 
+        public TextureDal()
+        {
+            db = SqliteHelper.Instance;
+        }
+
+        /// <summary>
+        /// 按列条件查询材质行
+        /// </summary>
+        public DataTable GetView(params Parameter[] parms)
+        {
+            var reader = db.GetDataReader(tablename, parms);
+            return StaticHelper.dtFromReader(reader);
+        }
+
+        /// <summary>
+        /// 是否有满足全部条件的材质
+        /// </summary>
+        public bool Exists(params Parameter[] parms)
+        {
+            return db.IsExists(tablename, parms);
+        }
+
         /// <summary>
         /// A null or empty systemname adds no parameter, so the reader covers every row; otherwise
         /// only rows whose SystemName matches are returned.

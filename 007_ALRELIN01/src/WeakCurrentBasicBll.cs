@@ -128,7 +128,7 @@ namespace ALRELIN._0._1
 
             // The base IDs and specification record IDs collected above are handed on to
             // Projectbll and Weakcurrentbll respectively.
-            BllInstance.Projectbll.ccu(lstweakcurrentbasics.ToArray());
+            BllInstance.Projectbll.HandleProjectIDs(lstweakcurrentbasics.ToArray());
             BllInstance.Weakcurrentbll.bvu(lstweakcurrent.ToArray());
 
             List<string> lst = new List<string>();
@@ -146,7 +146,7 @@ namespace ALRELIN._0._1
         }
         private void DeleteWeakCurrents(string[] p)
         {
-            dal.cbe(p);
+            dal.DeleteByIds(p);
         }
         public void DeleteSwitchboard(string deleteBasicId)
         {
