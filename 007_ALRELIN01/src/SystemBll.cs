@@ -46,7 +46,7 @@ namespace ALRELIN._0._1
         {
             // A null table from the data layer becomes an empty list below, so callers never
             // receive null.
-            var v1 = SystemDalobj.GetSet(items);
+            var v1 = SystemDalobj.GetAll(items);
             if (v1 != null)
             {
                 List<SystemModel> romplist = new List<SystemModel>();
@@ -116,12 +116,44 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 拿 体系详情
         /// </summary>
-        /// <param name="ID">体系ID</param>
+        /// <param name="ID">体系类型</param>
         /// <param name="name">名称</param>
         /// <returns></returns>
         public SystemModel GetModel(string ID, string name)
         {
-            return SystemDalobj.GetModel(ID, name);
+            return SystemDalobj.GetOne(ID, name);
+        }
+
+        /// <summary>
+        /// 拿 体系详情（按ID）
+        /// </summary>
+        public SystemModel GetModel(string ID)
+        {
+            return GetSetbySystemids(ID).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 新增体系
+        /// </summary>
+        public void Insert(List<SystemModel> items)
+        {
+            foreach (var item in items) SystemDalobj.Insert(item);
+        }
+
+        /// <summary>
+        /// 更新体系
+        /// </summary>
+        public void Update(List<SystemModel> items)
+        {
+            foreach (var item in items) SystemDalobj.Update(item);
+        }
+
+        /// <summary>
+        /// 删除体系及其全部数据
+        /// </summary>
+        public void Clear(SystemModel model)
+        {
+            SystemDalobj.Clear(model.ID);
         }
 
         /// <summary>

@@ -105,6 +105,78 @@ namespace ALRELIN._0._1
             return sqlitehelper.ExecuteNonQuery(sql, paras.ToArray()) > 0;
         }
         /// <summary>
+        /// 是否有满足全部条件的系统
+        /// </summary>
+        public bool Exists(params Parameter[] parameters)
+        {
+            return sqlitehelper.IsExists(this.tableName, parameters);
+        }
+
+        /// <summary>
+        /// 按ID更新系统的名称、类型与顺序
+        /// </summary>
+        public bool Update(object obj)
+        {
+            var single = obj as SystemModel;
+            var sql = string.Format("update {0} set name=@name,orderID=@orderID,systemtype=@systemtype,systemtypeorderid=@systemtypeorderid where ID=@ID", this.tableName);
+            List<SQLiteParameter> list = new List<SQLiteParameter>() {    new SQLiteParameter("@ID",single.ID),
+                    new SQLiteParameter("@name",single.name),
+                    new SQLiteParameter("@orderID",single.orderID),
+                    new SQLiteParameter("@systemtype",single.systemtype),
+                    new SQLiteParameter("@systemtypeorderid",single.systemtypeorderid),};
+            return sqlitehelper.ExecuteNonQuery(sql, list.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 按ID取系统
+        /// </summary>
+        public DataTable GetSetbySystemids(params string[] ids)
+        {
+            var names = ids.Select((e, i) => "@id" + i).ToArray();
+            var sql = string.Format("select * from {0} where ID in({1})", this.tableName, string.Join(",", names));
+            var reader = sqlitehelper.GetDataReader(sql, ids.Select((e, i) => new SQLiteParameter(names[i], e)).ToArray());
+            return StaticHelper.GetData(reader);
+        }
+
+        /// <summary>
+        /// 由工程ID（灯具所属工程）取系统类型
+        /// </summary>
+        public DataTable GetSystemTypeByLampIDs(params string[] ids)
+        {
+            var names = ids.Select((e, i) => "@id" + i).ToArray();
+            var sql = string.Format("select s.SystemType from {0} p left join {1} s on s.ID=p.SystemID where p.ID in({2})", SqliteHelper.enum_TableName.tb_Project, this.tableName, string.Join(",", names));
+            var reader = sqlitehelper.GetDataReader(sql, ids.Select((e, i) => new SQLiteParameter(names[i], e)).ToArray());
+            return StaticHelper.GetData(reader);
+        }
+
+        /// <summary>
+        /// 删除系统及其全部数据（构件、电气、弱电、灯具、工程），只处理文件中已有的表
+        /// </summary>
+        public void Clear(string systemid)
+        {
+            var tables = sqlitehelper.GetAllTables();
+            var projects = string.Format("select ID from {0} where SystemID=@systemid", SqliteHelper.enum_TableName.tb_Project);
+            var statements = new List<string[]>
+            {
+                new[] { "tb_Water", "delete from tb_Water where SystemID=@systemid" },
+                new[] { "tb_Electrical", "delete from tb_Electrical where SystemID=@systemid or ProjectID in(" + projects + ")" },
+                new[] { "tb_ElectricalBasic", "delete from tb_ElectricalBasic where ProjectID in(" + projects + ")" },
+                new[] { "tb_WeakCurrent", "delete from tb_WeakCurrent where basicid in(select ID from tb_WeakBasicCurrent where systemid=@systemid)" },
+                new[] { "tb_WeakBasicCurrent", "delete from tb_WeakBasicCurrent where systemid=@systemid" },
+                new[] { "tb_Lamps", "delete from tb_Lamps where SystemID=@systemid or SystemID in(" + projects + ")" },
+                new[] { "tb_LampsRow", "delete from tb_LampsRow where SystemID=@systemid" },
+                new[] { "tb_LampsColumn", "delete from tb_LampsColumn where SystemID=@systemid" },
+                new[] { "tb_LampsCells", "delete from tb_LampsCells where SystemID=@systemid" },
+                new[] { "tb_Project", "delete from tb_Project where SystemID=@systemid" },
+                new[] { "tb_System", "delete from tb_System where ID=@systemid" },
+            };
+            var transaction = new List<SqliteHelper.SqlAndParameter>();
+            foreach (var statement in statements.Where(s => tables.Contains(s[0], System.StringComparer.OrdinalIgnoreCase)))
+                transaction.Add(new SqliteHelper.SqlAndParameter(statement[1], new List<SQLiteParameter> { new SQLiteParameter("@systemid", systemid) }));
+            sqlitehelper.SqlBulkCopy(transaction);
+        }
+
+        /// <summary>
         /// 获取升级后的主构件ID
         /// </summary>
         public DataTable GetAllNews(params string[] elements)

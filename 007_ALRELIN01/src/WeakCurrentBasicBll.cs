@@ -96,6 +96,50 @@ namespace ALRELIN._0._1
             dal.Delete(BasicId);
         }
 
+        public void BulkCopy(List<WeakCurrentBasicModel> models)
+        {
+            dal.BulkCopy(models);
+        }
+
+        /// <summary>
+        /// 将被覆盖的配线条数：系统中这些材质的图元下、这些规格的配线
+        /// </summary>
+        public int GetSwitchboard(string systemid, Dictionary<string, List<string>> DicTextureIDandSpecificationName)
+        {
+            var weakcurrentbasics = this.GetSet();
+            var weakcurrentTextures = BllInstance.Weakcurrentbll.GetSet();
+            int count = 0;
+            foreach (var item in DicTextureIDandSpecificationName)
+            {
+                var firstweakcurrentbasicmodel = weakcurrentbasics.FirstOrDefault(a => a.systemid == systemid && a.TextureID == item.Key);
+                if (firstweakcurrentbasicmodel == null) continue;
+                count += weakcurrentTextures.Count(a => a.basicid == firstweakcurrentbasicmodel.ID && item.Value.Contains(a.specifications));
+            }
+            return count;
+        }
+
+        public string GetTexutreID(string basicid) => dal.GetTextureId(basicid);
+
+        public void UpdateBasicNameByID(string id, string name) => dal.UpdateName(id, name);
+
+        public void UpdateSystemID(string projectid, string newsystemid) => dal.UpdateSystemID(projectid, newsystemid);
+
+        public void UpdateTexture(string systemid, string oldtextureid, string newtextureid) => dal.UpdateTexture(systemid, oldtextureid, newtextureid);
+
+        /// <summary>
+        /// 记下图元的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign) => bva(id, sign);
+
+        /// <summary>
+        /// 写入记下的标记并清空
+        /// </summary>
+        public void SaveChanges()
+        {
+            dal.UpdateSigns(UpdateSignDics);
+            UpdateSignDics.Clear();
+        }
+
         public void DeleteSwitchboard(string systemid, Dictionary<string, List<string>> DicTextureIDandSpecificationName)
         {
             // Both collections are full snapshots taken once, before any deletion, and every
@@ -129,7 +173,7 @@ namespace ALRELIN._0._1
             // The base IDs and specification record IDs collected above are handed on to
             // Projectbll and Weakcurrentbll respectively.
             BllInstance.Projectbll.HandleProjectIDs(lstweakcurrentbasics.ToArray());
-            BllInstance.Weakcurrentbll.bvu(lstweakcurrent.ToArray());
+            BllInstance.Weakcurrentbll.DeleteByIDs(lstweakcurrent.ToArray());
 
             List<string> lst = new List<string>();
             List<string> deleteweakcurrentids = new List<string>();
@@ -171,7 +215,7 @@ namespace ALRELIN._0._1
         internal string bvc(string textureid)
         {
             // Returns the dal's string for this texture ID unchanged.
-            var firstWeakCurrentbasicid = this.dal.cbh(textureid);
+            var firstWeakCurrentbasicid = this.dal.GetFirstIDByTextureID(textureid);
             return firstWeakCurrentbasicid;
         }
     }

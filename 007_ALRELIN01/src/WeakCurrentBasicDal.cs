@@ -28,6 +28,108 @@ namespace ALRELIN._0._1
         //本表名称
         private SqliteHelper.enum_TableName TableName;
 
+        public WeakCurrentBasicDal()
+        {
+            sqliteHelper = SqliteHelper.Instance;
+            TableName = SqliteHelper.enum_TableName.tb_WeakBasicCurrent;
+            sqliteHelper.AgainLoad += CreateTable;
+            sqliteHelper.OnAgainLoad();
+        }
+
+        /// <summary>
+        /// 建表的列定义，顺序与插入语句的值顺序相同
+        /// </summary>
+        private string[][] create语句()
+        {
+            List<string[]> list = new List<string[]>();
+            list.Add(new string[] { "ID", "varchar", "(36)" });
+            list.Add(new string[] { "Systemid", "varchar", "(36)" });
+            list.Add(new string[] { "TextureID", "varchar", "(36)" });
+            list.Add(new string[] { "layerHeight", "varchar", "(200)" });
+            list.Add(new string[] { "Retain", "varchar", "(2000)" });
+            list.Add(new string[] { "startpoint", "blob" });
+            list.Add(new string[] { "Multiple", "varchar", "(2000)" });
+            for (int i = 1; i <= 7; i++) list.Add(new string[] { "layer" + i, "varchar", "(200)" });
+            list.Add(new string[] { "sign", "varchar", "(1024)" });
+            return list.ToArray();
+        }
+
+        /// <summary>
+        /// 按系统与材质更新图元
+        /// </summary>
+        public void Update(WeakCurrentBasicModel model)
+        {
+            string strSql = "update {0} set layerHeight=@layerHeight,Retain=@Retain,startpoint=@startpoint,Multiple=@Multiple,layer1=@layer1,layer2=@layer2,layer3=@layer3,layer4=@layer4,layer5=@layer5,layer6=@layer6,layer7=@layer7,sign=@sign where Systemid=@Systemid and TextureID=@TextureID";
+            strSql = string.Format(strSql, TableName);
+            List<SQLiteParameter> pms = new List<SQLiteParameter>();
+            pms.Add(new SQLiteParameter("Systemid", model.systemid));
+            pms.Add(new SQLiteParameter("TextureID", model.TextureID));
+            pms.Add(new SQLiteParameter("layerHeight", model.layerHeight));
+            pms.Add(new SQLiteParameter("Retain", model.Retain));
+            pms.Add(new SQLiteParameter("startpoint", model.startpoint));
+            pms.Add(new SQLiteParameter("Multiple", model.Multiple));
+            for (int i = 1; i <= 7; i++)
+                pms.Add(new SQLiteParameter("layer" + i, model.layers == null ? null : model.layers[i - 1]));
+            pms.Add(new SQLiteParameter("sign", model.sign));
+            sqliteHelper.ExecuteNonQuery(strSql, pms.ToArray());
+        }
+
+        /// <summary>
+        /// 系统下的图元
+        /// </summary>
+        public DataRow GetModel(string systemid, string Id)
+        {
+            DataTable dt = GetSet(new SQLiteParameter("systemid", systemid), new SQLiteParameter("id", Id));
+            return dt != null && dt.Rows.Count > 0 ? dt.Rows[0] : null;
+        }
+
+        /// <summary>
+        /// 这些系统的图元的系统ID与材质ID
+        /// </summary>
+        public DataTable GetSystemIDsAndTextureIDs(string[] systemids)
+        {
+            List<SQLiteParameter> pms = new List<SQLiteParameter>();
+            string strSql = string.Format("select systemid,textureid from {0} where systemid in({1})", TableName, JoinParameters(systemids, pms));
+            return StaticHelper.eod(sqliteHelper.GetDataReader(strSql, pms.ToArray()));
+        }
+
+        /// <summary>
+        /// 材质的第一个图元ID；没有时为 null
+        /// </summary>
+        public string GetFirstIDByTextureID(string textureid)
+        {
+            object d = sqliteHelper.GetOnly(string.Format("select id from {0} where textureid=@textureid limit 1", TableName), new SQLiteParameter("textureid", textureid));
+            return d != null && d != DBNull.Value ? d.ToString() : null;
+        }
+
+        /// <summary>
+        /// 按系统内现有顺序把工程（图元）序号重排为 1、2、3…
+        /// </summary>
+        public void ResetOrderID(string systemid)
+        {
+            string strSql = string.Format("select ID from {0} where systemid=@systemid order by orderid", SqliteHelper.enum_TableName.tb_Project);
+            DataTable dt = StaticHelper.eod(sqliteHelper.GetDataReader(strSql, new SQLiteParameter("systemid", systemid)));
+            if (dt == null) return;
+            List<SqliteHelper.SqlAndParameter> sqlAndPms = new List<SqliteHelper.SqlAndParameter>();
+            int orderid = 1;
+            foreach (DataRow row in dt.Rows)
+                sqlAndPms.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set orderid=@orderid where ID=@ID", SqliteHelper.enum_TableName.tb_Project),
+                    new List<SQLiteParameter> { new SQLiteParameter("orderid", orderid++), new SQLiteParameter("ID", row["ID"]) }));
+            sqliteHelper.SqlBulkCopy(sqlAndPms);
+        }
+
+        /// <summary>
+        /// 写入标记（键为图元ID或材质ID）；Default 存为 null
+        /// </summary>
+        internal void UpdateSigns(Dictionary<string, Sign> signs)
+        {
+            string strSql = string.Format("update {0} set sign=@sign where id=@id or textureid=@id", TableName);
+            List<SqliteHelper.SqlAndParameter> sqlAndPms = new List<SqliteHelper.SqlAndParameter>();
+            foreach (var item in signs)
+                sqlAndPms.Add(new SqliteHelper.SqlAndParameter(strSql, new List<SQLiteParameter> { new SQLiteParameter("id", item.Key), new SQLiteParameter("sign", item.Value == Sign.Default ? null : (object)item.Value) }));
+            sqliteHelper.SqlBulkCopy(sqlAndPms);
+        }
+
         private void CreateTable()
         {
             // Passes this table's enum value and the statement returned by create语句 to the helper,

@@ -369,6 +369,41 @@ namespace ALRELIN._0._1
 
         public bool UpdateCalcByID(string id,string newcalc) => dal.UpdateCalcByID(id, newcalc);
 
+        /// <summary>
+        /// 按ID取配线
+        /// </summary>
+        public List<WeakCurrentModel> GetSetByDatasourceids(params string[] datasourceids)
+        {
+            return GetSet().Where(a => datasourceids.Contains(a.ID)).ToList();
+        }
+
+        /// <summary>
+        /// 工程（图元）下配线的ID
+        /// </summary>
+        public List<string> GetIDsByProjectID(string projectid, string systemid)
+        {
+            DataTable dt = dal.GetIDsByProjectID(projectid, systemid);
+            if (dt == null) return new List<string>();
+            return dt.AsEnumerable().Select(row => row["ID"].ToString()).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 按ID删除配线
+        /// </summary>
+        public void DeleteByIDs(string[] ids) => dal.DeleteByIDs(ids);
+
+        /// <summary>
+        /// 批量写入配线（见 BulkCopy）
+        /// </summary>
+        public void bvv(List<WeakCurrentModel> models) => BulkCopy(models);
+
+        /// <summary>
+        /// 记下配线的标记，SaveChanges 时写入
+        /// </summary>
+        public void EditSingerMark(string id, Sign? sign) => AddUpdateSign(id, sign);
+
+        public void SaveChanges() => SaveUpdateSigns();
+
         internal WeakCurrentModel GetByDatasourceid(string datasourceid)
         {
             List<WeakCurrentModel> list = GetSetByDatasourceids(new string[] { datasourceid });
@@ -467,7 +502,7 @@ namespace ALRELIN._0._1
                 info.Clear();
             }
             // A single write covers every system, and it runs even when the list is empty.
-            dal.UpdateWeakCurrentFromIDAndPositionAndEndload(parameters);
+            dal.UpdatePositionsAndEndloads(parameters);
 
         }
 

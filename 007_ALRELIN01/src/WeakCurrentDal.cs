@@ -34,12 +34,12 @@ namespace ALRELIN._0._1
         /// </summary>
         public WeakCurrentDal()
         {
-            // The constructor registers 创建表命令 as the AgainLoad handler and then raises the event
-            // at once, so the helper receives this table's column definitions as soon as the
-            // object is built.
+            // The constructor registers the table creation from 创建表命令 as the AgainLoad handler
+            // and then raises the event at once, so the table exists as soon as the object is
+            // built.
             sqliteHelp = SqliteHelper.Instance;
             tableName = SqliteHelper.enum_TableName.tb_WeakCurrent;
-            sqliteHelp.AgainLoad += new SqliteHelper.AgainLoadHandle(创建表命令);
+            sqliteHelp.AgainLoad += () => sqliteHelp.CreateTable(tableName, 创建表命令());
             sqliteHelp.OnAgainLoad();
         }
 
@@ -98,6 +98,81 @@ namespace ALRELIN._0._1
             var sqlReader = sqliteHelp.GetDataReader(tableName, pms.ToArray());
             DataTable dt = sqlReader.eod();
             return dt;
+        }
+
+        /// <summary>
+        /// 全部配线，带所属图元的材质ID
+        /// </summary>
+        public DataTable GetSet()
+        {
+            string sql = string.Format("select w.*,b.TextureID from {0} w left join {1} b on b.ID=w.basicid", tableName, SqliteHelper.enum_TableName.tb_WeakBasicCurrent);
+            var sqlReader = sqliteHelp.GetDataReader(sql);
+            return sqlReader.eod();
+        }
+
+        /// <summary>
+        /// 新增一条配线
+        /// </summary>
+        public bool Insert(WeakCurrentModel model)
+        {
+            string sql = string.Format("insert into {0} (ID,basicid,loop,specifications,endload,Multiple,endpoint,lines,location,ExtName,ExtCalc,itemName,position,codename,ExtUnit,Remark,OrderID,oprationType,DataType,type,Sign,Result,CellInfo) values (@ID,@basicid,@loop,@specifications,@endload,@Multiple,@endpoint,@lines,@location,@ExtName,@ExtCalc,@itemName,@position,@codename,@ExtUnit,@Remark,@OrderID,@oprationType,@DataType,@type,@Sign,@Result,@CellInfo)", tableName);
+            List<SQLiteParameter> pms = new List<SQLiteParameter>();
+            pms.Add(new SQLiteParameter("@ID", model.ID));
+            pms.Add(new SQLiteParameter("@basicid", model.basicid));
+            pms.Add(new SQLiteParameter("@loop", model.loop));
+            pms.Add(new SQLiteParameter("@specifications", model.specifications));
+            pms.Add(new SQLiteParameter("@endload", model.endload));
+            pms.Add(new SQLiteParameter("@Multiple", model.Multiple));
+            pms.Add(new SQLiteParameter("@endpoint", model.endpoint));
+            pms.Add(new SQLiteParameter("@lines", model.lines));
+            pms.Add(new SQLiteParameter("@location", model.location));
+            pms.Add(new SQLiteParameter("@ExtName", model.ExtName));
+            pms.Add(new SQLiteParameter("@ExtCalc", model.ExtCalc));
+            pms.Add(new SQLiteParameter("@itemName", model.itemName));
+            pms.Add(new SQLiteParameter("@position", model.position));
+            pms.Add(new SQLiteParameter("@codename", model.codename));
+            pms.Add(new SQLiteParameter("@ExtUnit", model.ExtUnit));
+            pms.Add(new SQLiteParameter("@Remark", model.Remark));
+            pms.Add(new SQLiteParameter("@OrderID", model.OrderID));
+            pms.Add(new SQLiteParameter("@oprationType", model.oprationType));
+            pms.Add(new SQLiteParameter("@DataType", model.DataType));
+            pms.Add(new SQLiteParameter("@type", model.type));
+            pms.Add(new SQLiteParameter("@Sign", model.sign));
+            pms.Add(new SQLiteParameter("@Result", model.Result));
+            pms.Add(new SQLiteParameter("@CellInfo", model.CellInfo));
+            return sqliteHelp.ExecuteNonQuery(sql, pms.ToArray()) > 0;
+        }
+
+        /// <summary>
+        /// 删除这些系统的配线
+        /// </summary>
+        public void DeleteBySystemIDs(string[] systemIds)
+        {
+            string[] names = systemIds.Select((s, i) => "@id" + i).ToArray();
+            string sql = string.Format("delete from {0} where basicid in(select ID from {1} where systemid in({2}))", tableName, SqliteHelper.enum_TableName.tb_WeakBasicCurrent, string.Join(",", names));
+            sqliteHelp.ExecuteNonQuery(sql, systemIds.Select((s, i) => new SQLiteParameter(names[i], s)).ToArray());
+        }
+
+        /// <summary>
+        /// 按ID删除配线
+        /// </summary>
+        public void DeleteByIDs(string[] ids)
+        {
+            string[] names = ids.Select((s, i) => "@id" + i).ToArray();
+            string sql = string.Format("delete from {0} where id in({1})", tableName, string.Join(",", names));
+            sqliteHelp.ExecuteNonQuery(sql, ids.Select((s, i) => new SQLiteParameter(names[i], s)).ToArray());
+        }
+
+        /// <summary>
+        /// 配线ID或图元ID所在的系统
+        /// </summary>
+        public DataTable GetSystemIDs(string[] ids)
+        {
+            string[] names = ids.Select((s, i) => "@id" + i).ToArray();
+            string inList = string.Join(",", names);
+            string sql = string.Format("select b.systemid from {1} b where b.ID in({2}) or b.ID in(select basicid from {0} where id in({2})) group by b.systemid", tableName, SqliteHelper.enum_TableName.tb_WeakBasicCurrent, inList);
+            var sqlReader = sqliteHelp.GetDataReader(sql, ids.Select((s, i) => new SQLiteParameter(names[i], s)).ToArray());
+            return sqlReader.eod();
         }
 
         public DataTable GetIDsByProjectID(string projectid, string systemid)
