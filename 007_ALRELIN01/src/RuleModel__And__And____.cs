@@ -253,6 +253,15 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
+        /// 倍率（项目倍数）的另一名字
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public string 管道体积计算系数
+        {
+            set { SetMultiple(value); }
+        }
+
+        /// <summary>
         /// 复制一个规则行：输入与结果都复制，长度累加从空开始
         /// </summary>
         internal RuleModel土方And回填And管道防腐 GetCopyModel()

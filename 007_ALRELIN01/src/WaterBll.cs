@@ -841,6 +841,14 @@ namespace ALRELIN._0._1
             waterDal.WindBulk(JudgeSystemname, JudgeProjectGuid, UpdateTypeName, dt);
         }
 
+        /// <summary>
+        /// 批量保存系统、工程下的构件及其需要新建的规格
+        /// </summary>
+        public void WindBulk(string SystemId, string ProjectName, List<WaterModel> list, List<SpecificationsModel> list2)
+        {
+            waterDal.WindBulk(SystemId, ProjectName, list, list2);
+        }
+
 
         /// <summary>
         /// 根据系统id查询 更新名称使用

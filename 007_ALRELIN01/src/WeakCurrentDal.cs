@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Data.SQLite;
 
 namespace ALRELIN._0._1
 {
