@@ -205,6 +205,14 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
+    /// 详细数据窗口的打开方式
+    /// </summary>
+    public enum OpenType
+    {
+        定位 = 1
+    }
+
+    /// <summary>
     /// 布置步骤的方向
     /// </summary>
     public enum Direction
