@@ -205,6 +205,40 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
+    /// 系统类型（字典类型名）
+    /// </summary>
+    public enum SystemType
+    {
+        强电
+    }
+
+    /// <summary>
+    /// 给排水类的系统类型
+    /// </summary>
+    public enum WaterSystemType
+    {
+        桥架
+    }
+
+    /// <summary>
+    /// 灯具类的系统类型
+    /// </summary>
+    public enum EmSystem
+    {
+        灯具
+    }
+
+    /// <summary>
+    /// 汇总表导出方式
+    /// </summary>
+    public enum OutType
+    {
+        Excel,
+        List,
+        Quota
+    }
+
+    /// <summary>
     /// 详细数据窗口的打开方式
     /// </summary>
     public enum OpenType
