@@ -25,6 +25,16 @@ namespace ALRELIN._0._1
         SqliteHelper ehp;
 
         /// <summary>
+        /// The table is created in every file the helper is pointed at, if it is missing there.
+        /// </summary>
+        public LampsDal()
+        {
+            ehp = SqliteHelper.Instance;
+            ehp.AgainLoad += CreateTable;
+            ehp.OnAgainLoad();
+        }
+
+        /// <summary>
         /// 建表
         /// </summary>
         private void CreateTable()

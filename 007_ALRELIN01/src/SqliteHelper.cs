@@ -5,12 +5,15 @@
  * write the same file; each call opens a fresh connection on it. SetDataSourcePath points the
  * program at another file and raises AgainLoad, whose handlers (the DALs) create their tables in
  * it if they are missing. AgainLoadEvent and hcx are the same event under the names its
- * subscribers use.
+ * subscribers use. The program's SQL spells a parameter in one letter case and binds it in another
+ * (@projectName bound as "@ProjectName"); SQLite binds names exactly, so before a statement runs
+ * each parameter takes the spelling the statement uses.
  */
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace ALRELIN._0._1
 {
@@ -179,7 +182,39 @@ namespace ALRELIN._0._1
 
         public new SQLiteDataReader GetDataReader(string sql, params IDbDataParameter[] sqliteparameters)
         {
-            return (SQLiteDataReader)base.GetDataReader(sql, sqliteparameters);
+            return (SQLiteDataReader)base.GetDataReader(sql, MatchNames(sql, sqliteparameters));
+        }
+
+        public override DataSet GetSet(string sql, params IDbDataParameter[] sqliteparameters)
+        {
+            return base.GetSet(sql, MatchNames(sql, sqliteparameters));
+        }
+
+        public override object GetOnly(string sql, params IDbDataParameter[] sqliteparameters)
+        {
+            return base.GetOnly(sql, MatchNames(sql, sqliteparameters));
+        }
+
+        public override int ExecuteNonQuery(string sql, params IDbDataParameter[] sqlparameters)
+        {
+            return base.ExecuteNonQuery(sql, MatchNames(sql, sqlparameters));
+        }
+
+        /// <summary>
+        /// 参数名按语句中的写法（大小写）绑定
+        /// </summary>
+        static IDbDataParameter[] MatchNames(string sql, IDbDataParameter[] parameters)
+        {
+            if (sql == null || parameters == null) return parameters;
+            var names = Regex.Matches(sql, @"[@:$](\w+)").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList();
+            foreach (var parameter in parameters)
+            {
+                string name = parameter.ParameterName.TrimStart('@', ':', '$');
+                if (names.Contains(name)) continue;
+                string spelled = names.FirstOrDefault(n => string.Equals(n, name, System.StringComparison.OrdinalIgnoreCase));
+                if (spelled != null) parameter.ParameterName = "@" + spelled;
+            }
+            return parameters;
         }
 
         /// <summary>
@@ -226,6 +261,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public void SqlBulkCopy(List<SqlAndParameter> sqlsAndParameters)
         {
+            foreach (var sqlAndParameter in sqlsAndParameters) MatchNames(sqlAndParameter.Text, sqlAndParameter.parameters?.ToArray());
             base.SqlBulkCopy(sqlsAndParameters.Cast<DBHelper.SqlAndParameter>().ToList());
         }
     }
