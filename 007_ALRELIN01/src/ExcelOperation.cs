@@ -115,6 +115,35 @@ namespace ALRELIN._0._1
             }
             return NewDS;
         }
+        /// <summary>
+        /// 每个表写为一个工作表（以表名命名），写成一个 .xls 文件
+        /// </summary>
+        public static void WriteExcel(string filePath, params DataTable[] tables)
+        {
+            if (string.IsNullOrEmpty(filePath) || tables == null) return;
+            HSSFWorkbook workbook = new HSSFWorkbook();
+            foreach (DataTable table in tables.Where(t => t != null))
+            {
+                string name = NPOI.SS.Util.WorkbookUtil.CreateSafeSheetName(string.IsNullOrEmpty(table.TableName) ? "Sheet" : table.TableName);
+                string sheetName = name;
+                for (int n = 1; workbook.GetSheet(sheetName) != null; n++) sheetName = name + n;
+                ISheet sheet = workbook.CreateSheet(sheetName);
+                IRow header = sheet.CreateRow(0);
+                for (int col = 0; col < table.Columns.Count; col++)
+                    header.CreateCell(col).SetCellValue(table.Columns[col].ColumnName);
+                for (int row = 0; row < table.Rows.Count; row++)
+                {
+                    IRow dataRow = sheet.CreateRow(row + 1);
+                    for (int col = 0; col < table.Columns.Count; col++)
+                        dataRow.CreateCell(col).SetCellValue(Convert.ToString(table.Rows[row][col]));
+                }
+            }
+            if (workbook.NumberOfSheets == 0) workbook.CreateSheet("Sheet1");
+            using (var fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+            {
+                workbook.Write(fs);
+            }
+        }
         public static void WriteExcel(DataTable table, string filePath)
         {
             // Nothing is written when the path is null or empty, the table is null or it has no

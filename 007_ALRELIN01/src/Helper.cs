@@ -12,6 +12,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Configuration;
 using System.Xml;
+using System.Text.RegularExpressions;
 
 namespace ALRELIN._0._1
 {
@@ -161,6 +162,40 @@ namespace ALRELIN._0._1
                 return ConfigurationManager.AppSettings[key].ToString();
             }
             return null;
+        }
+
+        /// <summary>
+        /// 取出回路名称中的回路数，如 "2(YJV-4x35)"、"(YJV-4x35)*2" 或 "2×(YJV-4x35)" 为 2，并去掉它只留括号内的名称；没有时为 1
+        /// </summary>
+        public static int GetLoopScale(ref string loopName)
+        {
+            if (string.IsNullOrEmpty(loopName)) return 1;
+            string name = loopName.Trim().Replace('（', '(').Replace('）', ')');
+            Match match = Regex.Match(name, @"^(\d+)\s*[\*xX×]?\s*\((.+)\)$");
+            bool countFirst = match.Success;
+            if (!countFirst) match = Regex.Match(name, @"^\((.+)\)\s*[\*xX×]\s*(\d+)$");
+            if (!match.Success) return 1;
+            loopName = countFirst ? match.Groups[2].Value : match.Groups[1].Value;
+            return int.Parse(countFirst ? match.Groups[1].Value : match.Groups[2].Value);
+        }
+
+        /// <summary>
+        /// 排序码：材质类型序号.材质序号.规格序号.0，取自 dics_OrderIDs（找不到时按该系统重新读取）
+        /// </summary>
+        public static string GetOrderID(string systemID, string textureID, string specificationsID)
+        {
+            TextureModel texture = null;
+            SpecificationsModel specification = null;
+            for (int i = 0; i < 2; i++)
+            {
+                if (dics_OrderIDs.ContainsKey(SqliteHelper.enum_TableName.tb_Texture))
+                    texture = (dics_OrderIDs[SqliteHelper.enum_TableName.tb_Texture] as List<TextureModel>).FirstOrDefault(t => t.ID == textureID);
+                if (dics_OrderIDs.ContainsKey(SqliteHelper.enum_TableName.tb_Specifications))
+                    specification = (dics_OrderIDs[SqliteHelper.enum_TableName.tb_Specifications] as List<SpecificationsModel>).FirstOrDefault(s => s.ID == specificationsID);
+                if (texture != null && specification != null) break;
+                if (i == 0) InitOrderID(systemID);
+            }
+            return string.Format("{0}.{1}.{2}.0", texture == null ? 0 : texture.typeorderid, texture == null ? 0 : texture.orderID ?? 0, specification == null ? 0 : specification.orderID ?? 0);
         }
 
         /// <summary>

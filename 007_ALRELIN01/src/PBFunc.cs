@@ -260,6 +260,67 @@ namespace ALRELIN._0._1
             return string.IsNullOrEmpty(cExpress) && string.IsNullOrEmpty(dExpress) ? null : new string[] { cExpress, dExpress.Trim('+') };
         }
 
+        /// <summary>
+        /// 取出计算式中所有 [key] 开头的项，键为该项在计算式中的位置，值为该项（含 [key]）。项的截取与 CutValue 相同：
+        /// 到下一个 "+[" 或结尾，括号不配对时延伸到配对的 ")" 或截到多出的 ")" 之前
+        /// </summary>
+        public static Dictionary<int, string> GetFormatValue(this string expression, string key)
+        {
+            Dictionary<int, string> result = new Dictionary<int, string>();
+            if (string.IsNullOrEmpty(expression)) return result;
+            string origional = @"\[[\(\d{0,10}\)]{0,}value\]\S+?\+\[|\[[\(\d{0,10}\)]{0,}value\]\S+";
+            Regex reg = new Regex(origional.Replace("value", Regex.Escape(key.Trim('[', ']'))));
+            int end = 0;
+            foreach (Match mch in reg.Matches(expression))
+            {
+                if (mch.Index < end) continue;
+                string cExpress = mch.Value;
+                if (cExpress.EndsWith("+[")) cExpress = cExpress.Substring(0, cExpress.Length - 2);
+                int lsum = cExpress.Count(e => e == '(');
+                int rsum = cExpress.Count(e => e == ')');
+                if (lsum > rsum)
+                {
+                    while (true)
+                    {
+                        int endPos = expression.IndexOf(')', mch.Index + cExpress.Length);
+                        if (endPos == -1) break;
+                        cExpress = expression.Substring(mch.Index, endPos - mch.Index + 1);
+                        if (cExpress.Count(e => e == '(') == cExpress.Count(e => e == ')')) break;
+                    }
+                }
+                else if (lsum < rsum)
+                {
+                    int beginPos = -1;
+                    for (int i = 0; i < lsum + 1; i++) beginPos = cExpress.IndexOf(')', beginPos + 1);
+                    cExpress = cExpress.Substring(0, beginPos);
+                }
+                cExpress = cExpress.TrimEnd('[', '+');
+                result.Add(mch.Index, cExpress);
+                end = mch.Index + cExpress.Length;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 在 index 处插入量取结果，与前后的项之间补 "+"，返回插入点到结果末尾的长度
+        /// </summary>
+        public static int func_InsertResult(string result, int index, ref string expression)
+        {
+            string operators = "+-*/(";
+            string before = index > 0 && operators.IndexOf(expression[index - 1]) < 0 ? "+" : "";
+            string after = index < expression.Length && (operators + ")").IndexOf(expression[index]) < 0 ? "+" : "";
+            expression = expression.Insert(index, before + result + after);
+            return before.Length + result.Length;
+        }
+
+        /// <summary>
+        /// 坑底标高显示值对应的深度（标高的绝对值）
+        /// </summary>
+        private static double GetHeight(double holeValue)
+        {
+            return Math.Abs(holeValue);
+        }
+
         public static void GetKeyValue(string expression, ref List<string> keys)
         {
             /* Pattern    描述 

@@ -166,7 +166,7 @@ namespace  ALRELIN._0._1
                 var dicObj = bts.deserialize();
                 if (dicObj != null) dic = dicObj as Dictionary<int, FileInfo> ?? new Dictionary<int, FileInfo>();
             }
-            KeyValuePair<int, FileInfo> tempx = dic.FirstOrDefault(tpl => tpl.Value.Equals(a));
+            KeyValuePair<int, FileInfo> tempx = dic.FirstOrDefault(tpl => tpl.Value.FullName == a.FullName);
             if (tempx.Key != 0)
                 dic.Remove(tempx.Key);
 
@@ -197,7 +197,7 @@ namespace  ALRELIN._0._1
                 var dicObj = bts.deserialize();
                 if (dicObj != null) dic = dicObj as Dictionary<int, FileInfo>;
             }
-            KeyValuePair<int, FileInfo> tempx = dic.FirstOrDefault(p => p.Value.Equals(a));
+            KeyValuePair<int, FileInfo> tempx = dic.FirstOrDefault(p => p.Value.FullName == a.FullName);
             if (tempx.Key != 0)
                 dic.Remove(tempx.Key);
 

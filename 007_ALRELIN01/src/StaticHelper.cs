@@ -50,11 +50,11 @@ namespace ALRELIN._0._1
         /// </summary>
         public static bool StaticFlag = false;
         /// <summary>
-        /// Stays null until it is assigned elsewhere; CalcValue indexes it by home path, so it must
-        /// already hold an entry for that path or the lookup throws.
+        /// Starts empty; CalcValue indexes it by home path, so it must already hold an entry for
+        /// that path or the lookup throws. WindTabledics is read and filled by Open.
         /// </summary>
-        public static Dictionary<string, CommunalTable> CommunalTabledics = null;
-        public static Dictionary<string, WindTable> WindTabledics = null;
+        public static Dictionary<string, CommunalTable> CommunalTabledics = new Dictionary<string, CommunalTable>();
+        public static Dictionary<string, WindTable> WindTabledics = new Dictionary<string, WindTable>();
         /// <summary>记录数据 key为场景</summary>
         static Dictionary<string, List<string>> dics = new Dictionary<string, List<string>>();
         #region 给水计算用到
