@@ -48,9 +48,19 @@ namespace AcadStub
             NativeCommands.Install();
         }
 
+        static bool atLineStart = true;
+
         public static void Write(string text)
         {
-            lock (Out) { Out.Write(text); Out.Flush(); }
+            if (string.IsNullOrEmpty(text)) return;
+            lock (Out) { Out.Write(text); Out.Flush(); atLineStart = text.EndsWith("\n"); }
+        }
+
+        /// <summary>Writes a prompt on a line of its own (its leading new lines only say so).</summary>
+        static void WritePrompt(string message)
+        {
+            string m = (message ?? "").Replace("\r\n", "\n").TrimStart('\n');
+            Write((atLineStart ? "" : "\n") + m);
         }
 
         #region Input
@@ -125,7 +135,7 @@ namespace AcadStub
         /// <summary>Writes a prompt and reads its answer, echoed after it; null when input has ended.</summary>
         public static string Prompt(string message)
         {
-            Write(message);
+            WritePrompt(message);
             string line;
             lock (sync)
             {

@@ -629,7 +629,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
         #region Reading answers
 
-        static string Clean(string message) => (message ?? "").Replace("\r\n", "\n").TrimStart('\n') is string m && m.Length > 0 ? "\n" + m : "";
+        static string Clean(string message) => (message ?? "").Replace("\r\n", "\n").TrimStart('\n');
 
         /// <summary>Reads one answer; null means cancelled.</summary>
         string Read(string message)

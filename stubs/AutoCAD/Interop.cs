@@ -181,7 +181,24 @@ namespace AutoCAD
         AcadDocument Open(string Name, object ReadOnly = null, object Password = null);
     }
 
-    public class AcadDocuments : ComObject, IAcadDocuments
+    /// <summary>
+    /// The documents. Calls may pass Missing for an argument left out, which cannot travel between
+    /// processes: this object goes to the caller by value and leaves such arguments out before the
+    /// call goes on to the application (AcadDocumentsCore).
+    /// </summary>
+    [Serializable]
+    public sealed class AcadDocuments : IAcadDocuments
+    {
+        readonly AcadDocumentsCore core = new AcadDocumentsCore();
+        static object A(object o) => o is Missing ? null : o;
+        public int Count => core.Count;
+        public AcadDocument Item(object Index) => core.Item(Index);
+        public AcadDocument Add(object Name = null) => core.Add(A(Name));
+        public AcadDocument Open(string Name, object ReadOnly = null, object Password = null) => core.Open(Name, A(ReadOnly), A(Password));
+        public IEnumerator GetEnumerator() => core.GetEnumerator();
+    }
+
+    public sealed class AcadDocumentsCore : ComObject, IEnumerable
     {
         static List<Document> Docs => Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.Cast<Document>().ToList();
         public int Count => Docs.Count;
@@ -664,30 +681,58 @@ namespace AutoCAD
     public class AcadSelectionSets : ComObject, IEnumerable
     {
         readonly AcadDocument doc;
-        internal readonly List<AcadSelectionSet> sets = new List<AcadSelectionSet>();
+        internal readonly List<AcadSelectionSetCore> sets = new List<AcadSelectionSetCore>();
         internal AcadSelectionSets(AcadDocument doc) { this.doc = doc; }
         public int Count => sets.Count;
 
         public AcadSelectionSet Add(string Name)
         {
             if (sets.Any(s => s.Name == Name)) throw Fail("Duplicate record name");
-            var set = new AcadSelectionSet(doc, this, Name);
+            var set = new AcadSelectionSetCore(doc, this, Name);
             sets.Add(set);
-            return set;
+            return new AcadSelectionSet(set);
         }
 
         public AcadSelectionSet Item(object Index) =>
-            Index is string s ? sets.FirstOrDefault(x => x.Name == s) ?? throw Fail("Key not found") : sets[Convert.ToInt32(Index)];
+            new AcadSelectionSet(Index is string s ? sets.FirstOrDefault(x => x.Name == s) ?? throw Fail("Key not found") : sets[Convert.ToInt32(Index)]);
 
-        public IEnumerator GetEnumerator() => sets.ToList().GetEnumerator();
+        public IEnumerator GetEnumerator() => sets.Select(x => new AcadSelectionSet(x)).ToList().GetEnumerator();
     }
 
-    public class AcadSelectionSet : ComObject, IEnumerable
+    /// <summary>
+    /// A named selection set. Goes to the caller by value, leaving out Missing arguments before the call
+    /// goes on to the set itself (AcadSelectionSetCore), as Missing cannot travel between processes.
+    /// </summary>
+    [Serializable]
+    public sealed class AcadSelectionSet : IEnumerable
+    {
+        internal readonly AcadSelectionSetCore core;
+        internal AcadSelectionSet(AcadSelectionSetCore core) { this.core = core; }
+        static object A(object o) => o is Missing ? null : o;
+        public string Name => core.Name;
+        public int Count => core.Count;
+        public AcadEntity Item(object Index) => core.Item(Index);
+        public IEnumerator GetEnumerator() => core.GetEnumerator();
+        public void SelectOnScreen(object FilterType = null, object FilterData = null) => core.SelectOnScreen(A(FilterType), A(FilterData));
+        public void Select(AcSelect Mode, object Point1 = null, object Point2 = null, object FilterType = null, object FilterData = null) =>
+            core.Select(Mode, A(Point1), A(Point2), A(FilterType), A(FilterData));
+        public void SelectByPolygon(AcSelect Mode, object PointsList, object FilterType = null, object FilterData = null) =>
+            core.SelectByPolygon(Mode, PointsList, A(FilterType), A(FilterData));
+        public void AddItems(object Items) => core.AddItems(Items);
+        public void RemoveItems(object Objects) => core.RemoveItems(Objects);
+        public void Clear() => core.Clear();
+        public void Erase() => core.Erase();
+        public void Delete() => core.Delete();
+        public void Highlight(bool HighlightFlag) => core.Highlight(HighlightFlag);
+        public void Update() => core.Update();
+    }
+
+    public sealed class AcadSelectionSetCore : ComObject, IEnumerable
     {
         readonly AcadDocument doc;
         readonly AcadSelectionSets owner;
         readonly List<ObjectId> ids = new List<ObjectId>();
-        internal AcadSelectionSet(AcadDocument doc, AcadSelectionSets owner, string name) { this.doc = doc; this.owner = owner; Name = name; }
+        internal AcadSelectionSetCore(AcadDocument doc, AcadSelectionSets owner, string name) { this.doc = doc; this.owner = owner; Name = name; }
 
         public string Name { get; }
         List<ObjectId> Live => ids.Where(i => !i.IsErased).ToList();
@@ -736,11 +781,6 @@ namespace AutoCAD
             }
         }
 
-        public void AddItems(object Items)
-        {
-            foreach (AcadEntity e in (Array)Items) if (!ids.Contains(e.Obj.ObjectId)) ids.Add(e.Obj.ObjectId);
-        }
-
         public void RemoveItems(object Objects)
         {
             foreach (AcadEntity e in (Array)Objects) ids.Remove(e.Obj.ObjectId);
@@ -749,15 +789,41 @@ namespace AutoCAD
         public void Clear() => ids.Clear();
         public void Erase() { foreach (ObjectId id in Live) id.Target.Erase(); ids.Clear(); }
         public void Delete() { ids.Clear(); owner.sets.Remove(this); }
+        // Object ids are process-bound: the entities travel as COM objects.
+        public void AddItems(object Items)
+        {
+            foreach (AcadEntity e in (Array)Items) if (!ids.Contains(e.Obj.ObjectId)) ids.Add(e.Obj.ObjectId);
+        }
         public void Highlight(bool HighlightFlag) { }
         public void Update() { }
     }
 
+    /// <summary>
+    /// Prompts on the command line. Goes to the caller by value, leaving out Missing arguments before the
+    /// call goes on to the application (AcadUtilityCore), as Missing cannot travel between processes.
+    /// </summary>
+    [Serializable]
+    public sealed class AcadUtility
+    {
+        readonly AcadUtilityCore core;
+        internal AcadUtility(AcadDocument doc) { core = new AcadUtilityCore(doc); }
+        static object A(object o) => o is Missing ? null : o;
+        public void Prompt(string Message) => core.Prompt(Message);
+        public object GetPoint(object Point = null, object Prompt = null) => core.GetPoint(A(Point), A(Prompt));
+        public object GetCorner(object Point, object Prompt = null) => core.GetCorner(Point, A(Prompt));
+        public string GetString(int HasSpaces, object Prompt = null) => core.GetString(HasSpaces, A(Prompt));
+        public void GetEntity(out object PickedObject, out object PickedPoint, object Prompt = null) => core.GetEntity(out PickedObject, out PickedPoint, A(Prompt));
+        public double GetDistance(object Point = null, object Prompt = null) => core.GetDistance(A(Point), A(Prompt));
+        public int GetInteger(object Prompt = null) => core.GetInteger(A(Prompt));
+        public double GetReal(object Prompt = null) => core.GetReal(A(Prompt));
+        public object PolarPoint(object Point, double Angle, double Distance) => core.PolarPoint(Point, Angle, Distance);
+    }
+
     /// <summary>Prompts on the command line (answers as in EditorInput.cs); input that is not given fails.</summary>
-    public class AcadUtility : ComObject
+    public sealed class AcadUtilityCore : ComObject
     {
         readonly AcadDocument doc;
-        internal AcadUtility(AcadDocument doc) { this.doc = doc; }
+        internal AcadUtilityCore(AcadDocument doc) { this.doc = doc; }
         Editor Ed => doc.doc.Editor;
         static string Msg(object prompt) => Given(prompt) ? (string)prompt : "";
 
