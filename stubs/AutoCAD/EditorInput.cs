@@ -943,15 +943,18 @@ namespace Autodesk.AutoCAD.EditorInput
 
         #region Jigs, view and display
 
-        /// <summary>One drag: the jig's sampler reads one answer, and an accepted one updates the entity.</summary>
+        /// <summary>
+        /// One drag: the jig's sampler reads one answer. The result has the answer's status (a keyword, none,
+        /// cancel); an accepted point updates the entity, unless the sampler saw no change.
+        /// </summary>
         public PromptResult Drag(Jig jig)
         {
             var prompts = new JigPrompts(this);
             SamplerStatus st = jig.RunSampler(prompts);
             PromptResult last = prompts.Last ?? new PromptResult(PromptStatus.OK, "");
-            if (st == SamplerStatus.Cancel || last.Status == PromptStatus.Cancel) return new PromptResult(PromptStatus.Cancel, "");
             if (last.Status != PromptStatus.OK) return new PromptResult(last.Status, last.StringResult);
-            jig.RunUpdate();
+            if (st == SamplerStatus.Cancel) return new PromptResult(PromptStatus.Cancel, "");
+            if (st == SamplerStatus.OK) jig.RunUpdate();
             return new PromptResult(PromptStatus.OK, "");
         }
 

@@ -432,7 +432,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth)
         {
             Check(index, true);
-            if (vertices.Count == 0 && startWidth == 0 && endWidth == 0 && constantWidth != 0) startWidth = endWidth = constantWidth;
+            // A width set for the whole polyline holds for vertices added without one.
+            if (startWidth == 0 && endWidth == 0 && constantWidth != 0) startWidth = endWidth = constantWidth;
             vertices.Insert(index, new Vtx { P = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
         }
 
@@ -444,8 +445,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetBulgeAt(int index, double bulge) { Check(index); Vtx v = vertices[index]; v.Bulge = bulge; vertices[index] = v; }
         public double GetStartWidthAt(int index) { Check(index); return vertices[index].StartWidth; }
         public double GetEndWidthAt(int index) { Check(index); return vertices[index].EndWidth; }
-        public void SetStartWidthAt(int index, double w) { Check(index); Vtx v = vertices[index]; v.StartWidth = w; vertices[index] = v; }
-        public void SetEndWidthAt(int index, double w) { Check(index); Vtx v = vertices[index]; v.EndWidth = w; vertices[index] = v; }
+        public void SetStartWidthAt(int index, double w) { Check(index); constantWidth = 0; Vtx v = vertices[index]; v.StartWidth = w; vertices[index] = v; }
+        public void SetEndWidthAt(int index, double w) { Check(index); constantWidth = 0; Vtx v = vertices[index]; v.EndWidth = w; vertices[index] = v; }
 
         internal override List<Seg> Segs()
         {

@@ -77,20 +77,16 @@ namespace Autodesk.AutoCAD.Runtime
         public ErrorStatus ErrorStatus { get; }
     }
 
-    /// <summary>A progress count written to the command line.</summary>
+    /// <summary>A progress count for the status bar; there is no status bar here, so it only keeps count.</summary>
     public class ProgressMeter : IDisposable
     {
-        int limit, position, shown;
-        string label;
-        public void SetLimit(int max) { limit = max; }
+        public int Limit { get; private set; }
+        public int Position { get; private set; }
+        public string Label { get; private set; } = "";
+        public void SetLimit(int max) { Limit = max; }
         public void Start() { Start(""); }
-        public void Start(string displayString) { label = displayString; position = 0; shown = -1; }
-        public void MeterProgress()
-        {
-            position++;
-            int percent = limit > 0 ? Math.Min(100, position * 100 / limit) : 100;
-            if (percent / 10 != shown / 10) { shown = percent; AcadStub.CommandLine.Write(label + " " + percent + "%\n"); }
-        }
+        public void Start(string displayString) { Label = displayString; Position = 0; }
+        public void MeterProgress() { Position++; }
         public void Stop() { }
         public void Dispose() { }
     }
