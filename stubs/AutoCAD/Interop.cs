@@ -834,7 +834,7 @@ namespace AutoCAD
             var o = new PromptPointOptions(Msg(Prompt));
             if (Given(Point)) { o.BasePoint = Pt(Point); o.UseBasePoint = true; }
             PromptPointResult r = Ed.GetPoint(o);
-            if (r.Status != PromptStatus.OK) throw Fail(r.Status == PromptStatus.Cancel ? "User input is a keyword" : "Null input");
+            if (r.Status != PromptStatus.OK) throw Fail(r.Status == PromptStatus.Keyword ? "User input is a keyword" : r.Status == PromptStatus.None ? "Null input" : "Method 'GetPoint' of object 'IAcadUtility' failed");
             return Arr(r.Value);
         }
 
