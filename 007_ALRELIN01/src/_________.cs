@@ -42,6 +42,15 @@ namespace ALRELIN._0._1
             checkBox1.Checked = true;
         }
 
+        /// <summary>
+        /// 以所选系统打开窗口
+        /// </summary>
+        /// <param name="systemmodel">Load reads and button2_Click writes the saved projects under this system's ID.</param>
+        public Frm_弱电交换机计算窗口(SystemModel systemmodel) : this()
+        {
+            this.systemmodel = systemmodel;
+        }
+
         [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
         public static extern IntPtr GetForegroundWindow();
 
@@ -492,6 +501,82 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 计算机柜
+        /// </summary>
+        private void Calc机柜()
+        {
+            // Every flagged row of the current project's other tabs counts as one device of 1U,
+            // its count1 evaluated by the calculator ("2+1" counts 3). The cabinet whose first
+            // number is the smallest at least that total gets count1 "1"; when none is big enough,
+            // the largest one gets as many as are needed. The project's stored rows are read, so
+            // the result is the same before and after LoadUI rebinds the saved rows.
+            List<WeakCurrentSwitchModel> weakcurrentswitchlist = dgv_机柜.DataSource as List<WeakCurrentSwitchModel>;
+            if (weakcurrentswitchlist != null)
+            {
+                Clearlist(weakcurrentswitchlist);
+                int 设备数 = 0;
+                bool flag = false;
+                var weakcurrentswitchbasicmodel = weakcurrentswitchbasiclist == null ? null : weakcurrentswitchbasiclist.FirstOrDefault(predicate => predicate.projectname == comboBox1.Text);
+                if (weakcurrentswitchbasicmodel != null && weakcurrentswitchbasicmodel.weakcurrentswitchtablist != null)
+                {
+                    foreach (var tabmodel in weakcurrentswitchbasicmodel.weakcurrentswitchtablist.Where(predicate => predicate.tabname != tp_机柜.Name))
+                    {
+                        foreach (var item in tabmodel.weakcurrentswitchlist.Where(predicate => predicate.flag && !string.IsNullOrEmpty(predicate.count1)))
+                        {
+                            int number;
+                            var count1 = Calculator.Calculator.GetCalc(item.count1, ref flag);
+                            if (flag && int.TryParse(count1, out number)) 设备数 += number;
+                        }
+                    }
+                }
+                Regex regex = new Regex(@"\d+");
+                WeakCurrentSwitchModel 机柜 = null, 最大机柜 = null;
+                foreach (var item in weakcurrentswitchlist.Where(predicate => !string.IsNullOrEmpty(predicate.name1)))
+                {
+                    var num = regex.Match(item.name1);
+                    if (string.IsNullOrEmpty(num.Value)) continue;
+                    int u = int.Parse(num.Value);
+                    if (u >= 设备数 && (机柜 == null || u < int.Parse(regex.Match(机柜.name1).Value))) 机柜 = item;
+                    if (最大机柜 == null || u > int.Parse(regex.Match(最大机柜.name1).Value)) 最大机柜 = item;
+                }
+                if (设备数 > 0)
+                {
+                    if (机柜 != null) 机柜.count1 = "1";
+                    else if (最大机柜 != null) 最大机柜.count1 = ((设备数 + int.Parse(regex.Match(最大机柜.name1).Value) - 1) / int.Parse(regex.Match(最大机柜.name1).Value)).ToString();
+                }
+                SetImage(tp_机柜, weakcurrentswitchlist);
+            }
+        }
+
+        /// <summary>
+        /// 加载光纤配线架
+        /// </summary>
+        private void Load光纤配线架()
+        {
+            // Same row pairing as Load机柜, for the key "光纤配线架".
+            List<string[]> list = name1dics["光纤配线架"];
+            List<WeakCurrentSwitchModel> weakcurrentswitchlist = new List<WeakCurrentSwitchModel>();
+            for (int i = 0; i < Math.Max(list.Count, name2s.Length); i++)
+            {
+                string name1 = string.Empty;
+                string position = string.Empty;
+                string specifications = string.Empty;
+                string calc = string.Empty;
+                if (list.Count > i)
+                {
+                    specifications = list[i][0];
+                    calc = list[i][1];
+                    name1 = list[i][2];
+                }
+                if (name2s.Length > i) position = name2s[i];
+                WeakCurrentSwitchModel weakcurrentswitchmodel = new WeakCurrentSwitchModel(name1, position);
+                weakcurrentswitchmodel.SetID(specifications, calc);
+                weakcurrentswitchlist.Add(weakcurrentswitchmodel);
+            }
+            dgv_光纤配线架.DataSource = weakcurrentswitchlist;
+        }
+
+        /// <summary>
         /// 计算光纤配线架
         /// </summary>
         private void Calc光纤配线架()
@@ -680,6 +765,96 @@ namespace ALRELIN._0._1
                 }
             }
             AddDics(tp_光纤收发器, dics);
+        }
+
+        /// <summary>
+        /// 加载交换机
+        /// </summary>
+        private void Load交换机()
+        {
+            // Same row pairing as Load机柜, for the key "交换机".
+            List<string[]> list = name1dics["交换机"];
+            List<WeakCurrentSwitchModel> weakcurrentswitchlist = new List<WeakCurrentSwitchModel>();
+            for (int i = 0; i < Math.Max(list.Count, name2s.Length); i++)
+            {
+                string name1 = string.Empty;
+                string position = string.Empty;
+                string specifications = string.Empty;
+                string calc = string.Empty;
+                if (list.Count > i)
+                {
+                    specifications = list[i][0];
+                    calc = list[i][1];
+                    name1 = list[i][2];
+                }
+                if (name2s.Length > i) position = name2s[i];
+                WeakCurrentSwitchModel weakcurrentswitchmodel = new WeakCurrentSwitchModel(name1, position);
+                weakcurrentswitchmodel.SetID(specifications, calc);
+                weakcurrentswitchlist.Add(weakcurrentswitchmodel);
+            }
+            dgv_交换机.DataSource = weakcurrentswitchlist;
+        }
+
+        /// <summary>
+        /// 计算交换机
+        /// </summary>
+        private void Calc交换机()
+        {
+            // The network port points (textBox6) are served by switches: as many of the largest
+            // port count as fill up, and for the rest the smallest switch that holds it. When both
+            // are the same switch its count1 reads "n+1", so 60 ports with 24-port switches only
+            // give "2+1".
+            List<WeakCurrentSwitchModel> weakcurrentswitchlist = dgv_交换机.DataSource as List<WeakCurrentSwitchModel>;
+            if (weakcurrentswitchlist != null)
+            {
+                Clearlist(weakcurrentswitchlist);
+                int 网口终端点 = CheckCalc(textBox6);
+                Regex regex = new Regex(@"\d+");
+                var ports = weakcurrentswitchlist.Where(predicate => !string.IsNullOrEmpty(predicate.name1) && regex.IsMatch(predicate.name1)).ToList();
+                if (网口终端点 > 0 && ports.Count > 0)
+                {
+                    var 最大 = ports.OrderByDescending(predicate => int.Parse(regex.Match(predicate.name1).Value)).First();
+                    int 最大口数 = int.Parse(regex.Match(最大.name1).Value);
+                    int 整台 = 网口终端点 / 最大口数, 余数 = 网口终端点 % 最大口数;
+                    var 余数交换机 = 余数 == 0 ? null : ports.Where(predicate => int.Parse(regex.Match(predicate.name1).Value) >= 余数).OrderBy(predicate => int.Parse(regex.Match(predicate.name1).Value)).First();
+                    List<string> counts = new List<string>();
+                    if (整台 > 0) counts.Add(整台.ToString());
+                    if (余数交换机 == 最大) counts.Add("1");
+                    if (counts.Count > 0) 最大.count1 = string.Join("+", counts);
+                    if (余数交换机 != null && 余数交换机 != 最大) 余数交换机.count1 = "1";
+                }
+            }
+            AddDics(tp_交换机, weakcurrentswitchlist);
+        }
+
+        /// <summary>
+        /// 计算POE交换机
+        /// </summary>
+        private void CalcPOE交换机()
+        {
+            // The wireless AP points (textBox7) and the monitoring points (textBox1) are powered
+            // by PoE switches. The smallest one that holds them all gets count1 "1"; otherwise the
+            // largest gets as many as are needed. The count is a plain integer, as Calc网络配线架
+            // parses it with int.Parse.
+            List<WeakCurrentSwitchModel> weakcurrentswitchlist = dgv_POE交换机.DataSource as List<WeakCurrentSwitchModel>;
+            if (weakcurrentswitchlist != null)
+            {
+                Clearlist(weakcurrentswitchlist);
+                int 终端点 = CheckCalc(textBox7) + CheckCalc(textBox1);
+                Regex regex = new Regex(@"\d+");
+                var ports = weakcurrentswitchlist.Where(predicate => !string.IsNullOrEmpty(predicate.name1) && regex.IsMatch(predicate.name1)).OrderBy(predicate => int.Parse(regex.Match(predicate.name1).Value)).ToList();
+                if (终端点 > 0 && ports.Count > 0)
+                {
+                    var POE交换机 = ports.FirstOrDefault(predicate => int.Parse(regex.Match(predicate.name1).Value) >= 终端点);
+                    if (POE交换机 != null) POE交换机.count1 = "1";
+                    else
+                    {
+                        int 最大口数 = int.Parse(regex.Match(ports.Last().name1).Value);
+                        ports.Last().count1 = ((终端点 + 最大口数 - 1) / 最大口数).ToString();
+                    }
+                }
+            }
+            AddDics(tp_POE交换机, weakcurrentswitchlist);
         }
 
         /// <summary>
@@ -1146,6 +1321,27 @@ namespace ALRELIN._0._1
             AddWeakCurrentSwitchBasicList();
         }
 
+        /// <summary>
+        /// 添加到项目列表
+        /// </summary>
+        private void AddWeakCurrentSwitchBasicList()
+        {
+            // The project named in comboBox1 gets its entry in weakcurrentswitchbasiclist, with a
+            // new GUID id and an empty tab list where it lacks them, so AddDics and LoadUI can store
+            // and read its tabs. The cabinet table computed by Calc机柜 is then stored in it.
+            if (string.IsNullOrEmpty(comboBox1.Text.Trim())) return;
+            var weakcurrentswitchbasicmodel = weakcurrentswitchbasiclist.FirstOrDefault(predicate => predicate.projectname == comboBox1.Text);
+            if (weakcurrentswitchbasicmodel == null)
+            {
+                weakcurrentswitchbasicmodel = new WeakCurrentSwitchBasicModel();
+                weakcurrentswitchbasicmodel.projectname = comboBox1.Text;
+                weakcurrentswitchbasiclist.Add(weakcurrentswitchbasicmodel);
+            }
+            if (string.IsNullOrEmpty(weakcurrentswitchbasicmodel.id)) weakcurrentswitchbasicmodel.id = Guid.NewGuid().ToString();
+            if (weakcurrentswitchbasicmodel.weakcurrentswitchtablist == null) weakcurrentswitchbasicmodel.weakcurrentswitchtablist = new List<WeakCurrentSwitchBasicModel.WeakCurrentSwitchTabModel>();
+            AddDics(tp_机柜, dgv_机柜.DataSource as List<WeakCurrentSwitchModel>);
+        }
+
         private void AddDics(TabPage tabpage, List<WeakCurrentSwitchModel> list)
         {
             // Does nothing without a project name, so grids edited while the combo is empty are
@@ -1241,6 +1437,63 @@ namespace ALRELIN._0._1
         #endregion
 
         #region 文字框事件
+
+        /// <summary>
+        /// 文本框的TextChanged事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void textBox1_TextChanged(object sender, EventArgs e)
+        {
+            // The monitoring points feed CalcPOE交换机; 网络配线架 follows the switch tables.
+            Action[] actions = new Action[3];
+            actions[0] = Calc交换机;
+            actions[1] = CalcPOE交换机;
+            actions[2] = Calc网络配线架;
+            DoFunc(actions);
+        }
+
+        /// <summary>
+        /// 文本框的TextChanged事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void textBox4_TextChanged(object sender, EventArgs e)
+        {
+            // textBox4 gives the fibre core count of Calc光纤配线架.
+            Action[] actions = new Action[1];
+            actions[0] = Calc光纤配线架;
+            DoFunc(actions);
+        }
+
+        /// <summary>
+        /// 文本框的TextChanged事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void textBox6_TextChanged(object sender, EventArgs e)
+        {
+            // The network port points feed Calc交换机; 网络配线架 follows the switch tables.
+            Action[] actions = new Action[3];
+            actions[0] = Calc交换机;
+            actions[1] = CalcPOE交换机;
+            actions[2] = Calc网络配线架;
+            DoFunc(actions);
+        }
+
+        /// <summary>
+        /// 单模/多模切换
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void radioButton_CheckedChanged(object sender, EventArgs e)
+        {
+            // Both fibre tables pick their entries by mode.
+            Action[] actions = new Action[2];
+            actions[0] = Calc光纤配线架;
+            actions[1] = Calc光纤收发器;
+            DoFunc(actions);
+        }
 
         /// <summary>
         /// 文本框的TextChanged事件
@@ -1599,6 +1852,20 @@ namespace ALRELIN._0._1
                 }
             }
         }
+
+        /// <summary>
+        /// 拼接项目数据
+        /// </summary>
+        /// <param name="weakcurrentswitchbasicmodel">The project whose inputs are written on the block; null gives an empty text.</param>
+        private string JoinData(WeakCurrentSwitchBasicModel weakcurrentswitchbasicmodel)
+        {
+            if (weakcurrentswitchbasicmodel == null) return string.Empty;
+            return string.Format("光纤芯数{0} {1} 语音大对数{2} 网口终端点{3} 无线AP终端点{4} 语音终端点{5} 监控点{6}",
+                weakcurrentswitchbasicmodel.opticalFiberCoreNumber, weakcurrentswitchbasicmodel.isSingleMode ? "单模" : "多模",
+                weakcurrentswitchbasicmodel.speechLargeLogarithms, weakcurrentswitchbasicmodel.endPointOfNetPort,
+                weakcurrentswitchbasicmodel.wirelessAPTerminalLocation, weakcurrentswitchbasicmodel.terminalPointOfSpeech,
+                weakcurrentswitchbasicmodel.monitoringTerminalPoint);
+        }
         #endregion
 
         #region 其他
@@ -1750,6 +2017,71 @@ namespace ALRELIN._0._1
                 StaticHelper.eni(this.txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
                 panel2.Controls.Remove(sender as TextBox);
             }
+        }
+
+        /// <summary>
+        /// 放大的倍数输入框按键
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void txt_BigMultiple_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Typed digits and points are kept in keydownlist (Back drops the last one); any other
+            // key first places them as a block through Add_BlockToCenter. F1 measures a length and
+            // F2 counts blocks in the drawing; a successful result is appended with "+" and kept in
+            // the box's Tag under "量取长度" or "统计个数".
+            var textbox = sender as TextBox;
+            if (e.KeyValue >= 48 && e.KeyValue <= 57)
+            {
+                if (!e.Shift) keydownlist.Add((e.KeyValue - 48).ToString());
+            }
+            else if (e.KeyValue >= 96 && e.KeyValue <= 105)
+            {
+                keydownlist.Add((e.KeyValue - 96).ToString());
+            }
+            else if (e.KeyValue == 110 || e.KeyValue == 190)
+            {
+                keydownlist.Add(".");
+            }
+            else if (e.KeyValue == 8)
+            {
+                if (keydownlist.Count > 0) keydownlist.RemoveAt(keydownlist.Count - 1);
+            }
+            else
+            {
+                Add_BlockToCenter(textbox);
+            }
+            DBResult dBResult = null;
+            string key = null;
+            switch (e.KeyCode)
+            {
+                case Keys.F1:
+                    textbox.LostFocus -= txt_BigMultiple_LostFocus;
+                    Hide();
+                    dBResult = DBFunction.func_MesureLength(this, systemmodel.name, comboBox1.Text, null);
+                    key = "量取长度";
+                    break;
+                case Keys.F2:
+                    textbox.LostFocus -= txt_BigMultiple_LostFocus;
+                    Hide();
+                    dBResult = DBFunction.func_Click(this, systemmodel.name, comboBox1.Text, "倍数", 1, null);
+                    key = "统计个数";
+                    break;
+                default:
+                    return;
+            }
+            if (dBResult != null && dBResult.state == DBResultState.Success)
+            {
+                textbox.Text = textbox.Text.Length > 0 ? textbox.Text + "+" + dBResult.Result : dBResult.Result;
+                Dictionary<string, List<DBResult>> dictionary = textbox.Tag == null ? new Dictionary<string, List<DBResult>>() : textbox.Tag as Dictionary<string, List<DBResult>>;
+                if (!dictionary.ContainsKey(key)) dictionary.Add(key, new List<DBResult>());
+                dictionary[key].Add(dBResult);
+                textbox.Tag = dictionary;
+                textbox.SelectionStart = textbox.Text.Length;
+            }
+            Show();
+            textbox.LostFocus += txt_BigMultiple_LostFocus;
+            SetForegroundWindow(Handle);
         }
         #endregion
 
