@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace ALRELIN._0._1
 {
-    public partial class 弱电智能化计算窗口 : global::System.Windows.Forms.Form, global::System.Windows.Forms.IMessageFilter
+    public partial class 弱电智能化计算窗口 : global::System.Windows.Forms.Form, IMessageFilter
     {
         /// <summary>
         /// Does nothing unless the grid has a selection and is bound to a DataTable; count is the

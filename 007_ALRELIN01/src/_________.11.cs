@@ -514,6 +514,12 @@ namespace ALRELIN._0._1
             return num;
         }
 
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            // PENDINGMSG_WAITDEFPROCESS: the pending message is left to default processing.
+            return 2;
+        }
+
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
         {
             // Under the same convention, a value of 100 or more asks the caller to retry a

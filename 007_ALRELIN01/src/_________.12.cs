@@ -14,8 +14,8 @@ namespace ALRELIN._0._1
     {
       public SearchObject SearchObjct
       {
-        get { return this.gaw; }
-        set { this.gaw = value; }
+        get { return this._Search; }
+        set { this._Search = value; }
       }
 
       /// <summary>
@@ -23,7 +23,7 @@ namespace ALRELIN._0._1
       /// </summary>
       public List<string> WeakCurrentBasicIDs
       {
-        set { this.gax = value; }
+        set { this._Namelist = value; }
       }
     }
 

@@ -248,7 +248,7 @@ namespace ALRELIN._0._1
             var state = SqliteHelper.Instance.path == instancePath ? true : false;
             splitContainer1.Enabled = state;
             if (state == false) SetStripStatus("当前选中的文件发生改变，无法提交，请选择到该小表所在的项目再重试！", System.Drawing.Color.Red);
-            else SetStripStatus(null);
+            else SetStripStatus(null, null);
         }
 
         private void CollapseAllMenuItemClick(object sender, EventArgs e)
