@@ -201,6 +201,14 @@ public partial class 通风排烟计算窗口 : Form, IMessageFilter
 
 		public partial class Specifications
 		{
+			public Specifications(string systemid, string projectname, string specifications, object calc)
+			{
+				this.m_systemid = systemid;
+				this.m_projectname = projectname;
+				this.m_specifications = specifications;
+				this.m_calc = calc;
+			}
+
 			private string m_systemid;
 
 			private string m_projectname;

@@ -21,6 +21,7 @@ using Point = System.Drawing.Point;
 using Message = Jalrelio.Windows.Messaging.Message;
 using static Jalrelio.Windows.Messaging.Messenger;
 using Jalrelio.Windows.Messaging;
+using Jalrelio.ServiceLocation;
 using NPOI.HSSF.Record;
 using EnumCollection;
 using System.Drawing.Printing;
@@ -118,7 +119,7 @@ namespace ALRELIN._0._1
         /// Channel CopyAction uses to send an "AddSystem" message carrying the project path and the
         /// added system.
         /// </summary>
-        readonly IMessenger messenger;
+        readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
         #endregion
 
         #region 私有方法
@@ -138,7 +139,7 @@ namespace ALRELIN._0._1
         bool isScale;
         int selectRowIndex;
         int selectCellIndex;
-        List<string> list;
+        List<string> list = new List<string>();
         Step step;
         string quotatype;
 
