@@ -47,12 +47,12 @@ namespace ALRELIN._0._1
                     if (rd == rd_Pipe)
                     {
                         // The shared rule must be a PipingRacks while this tab is active, since as
-                        // yields null for any other type. Appending "0" to the height text means
+                        // yields null for any other type. Prefixing "0" to the height text means
                         // an empty box parses as 0 rather than throwing.
                         var pipingRacks= keyvalue.rule as PipingRacks;
 
                         //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                        pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                        pipingRacks.height = double.Parse("0" + tx_PipeHeight.Text);
                         // Captions are turned into the type keys the rule stores: 管道水平 becomes
                         // 水平管道 and 管道垂直 becomes 垂直管道, with the label switching between
                         // distance-to-top and layer height; any other caption is stored unchanged.
@@ -95,7 +95,7 @@ namespace ALRELIN._0._1
                         var pipeWarms=keyvalue.rule as PipingRack_Warms;
 
                         //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                        pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                        pipeWarms.height = double.Parse("0" + tx_PipeHeight1.Text);
                         if (rd.Text == "管道水平")
                         {
                             pipeWarms.type = "水平管道";
@@ -134,7 +134,7 @@ namespace ALRELIN._0._1
                     var pontrack=keyvalue.rule as PontRacks;
 
                     //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                    pontrack.height = double.Parse(tx_PontHeight.Text + "0");
+                    pontrack.height = double.Parse("0" + tx_PontHeight.Text);
                     // Bridge and hanger captions are stored as the type without renaming.
                     pontrack.type = rd_Control.Text;
                     ReSetPontData(pontrack);
@@ -173,6 +173,113 @@ namespace ALRELIN._0._1
             }
         }
 
+        public void ReSetPipingRackData(PipingRacks racks)
+        {
+            // Same lookup and binding as ReSetPontData, for the pipe-rack grid.
+            dgv_PipingRack.Columns.Clear();
+            var dts = racks.racks.LastOrDefault(m => m.Height == racks.height);
+            if (dts != null)
+            {
+                var dt = dts.dt;
+                dt.BandingData(dgv_PipingRack, new int[] { 100, 100 });
+            }
+        }
+
+        /// <summary>
+        /// 显示规则对应的面板
+        /// </summary>
+        /// <param name="rule">附属工程中所选项的计算规则</param>
+        private new void Load(object rule)
+        {
+            // Each rule class has its own panel; a missing rule (风管保温) or the groove rule shows
+            // the note that there is no rule table.
+            Panel panel = panel8;
+            if (rule is Earth) panel = p_Earth;
+            else if (rule is PipeBrush) panel = p_Brush;
+            else if (rule is PipeKeepwarm) panel = p_KeepWarm;
+            else if (rule is PipingRacks) panel = P_PipingRack;
+            else if (rule is PipingRack_Warms) panel = p_KeepWarmPipingRack;
+            else if (rule is Aczoiling) panel = p_Aczolling;
+            else if (rule is PontRacks) panel = p_PontRack;
+            else if (rule is SprayerCalc) panel = p_SprayerCalc;
+            panel.Location = new System.Drawing.Point(0, 0);
+            panel.Visible = true;
+            ClientSize = panel.Size;
+            AddDefaultValue();
+        }
+
+        /// <summary>
+        /// 将规则数据填入面板
+        /// </summary>
+        private void AddDefaultValue()
+        {
+            if (keyvalue.rule is BasicRule && !(keyvalue.rule is SprayerCalc))
+            {
+                // Earth, PipeBrush, PipeKeepwarm and Aczoiling keep one table each.
+                DataGridView dgv = dgv_Earth;
+                if (keyvalue.rule is PipeBrush) dgv = dgv_Brush;
+                else if (keyvalue.rule is PipeKeepwarm) dgv = dgv_KeepWarm;
+                else if (keyvalue.rule is Aczoiling) dgv = dgv_Aczoiling;
+                dgv.Columns.Clear();
+                (keyvalue.rule as BasicRule).dt.BandingData(dgv, new int[] { 100, 100 });
+            }
+            else if (keyvalue.rule is PipingRacks)
+            {
+                // The box gets the stored height first; checking the button whose caption maps to
+                // the stored type then runs Rd_Pipe_CheckedChanged, which binds the table.
+                var pipingRacks = keyvalue.rule as PipingRacks;
+                tx_PipeHeight.Text = pipingRacks.height.ToString();
+                (pipingRacks.type == "垂直管道" ? rd2 : rd1).Checked = true;
+            }
+            else if (keyvalue.rule is PipingRack_Warms)
+            {
+                var pipeWarms = keyvalue.rule as PipingRack_Warms;
+                tx_PipeHeight1.Text = pipeWarms.height.ToString();
+                (pipeWarms.type == "垂直管道" ? rd4 : rd3).Checked = true;
+            }
+            else if (keyvalue.rule is PontRacks)
+            {
+                var pontRacks = keyvalue.rule as PontRacks;
+                tx_PontHeight.Text = pontRacks.height.ToString();
+                (pontRacks.type == rd6.Text ? rd6 : rd5).Checked = true;
+            }
+            else if (keyvalue.rule is SprayerCalc)
+            {
+                var sprayer = keyvalue.rule as SprayerCalc;
+                tx_Sprayer_Width.Text = sprayer.WindPipeWidth.ToString();
+                tx_Sprayer_Count.Text = sprayer.SprayerCount.ToString();
+                tx_Pipe_Count.Text = sprayer.PipeCount.ToString();
+            }
+        }
+
+        /// <summary>
+        /// 数字输入框只接受数字、一个小数点和退格
+        /// </summary>
+        private void tx_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            var tx = sender as TextBox;
+            if (char.IsDigit(e.KeyChar) || e.KeyChar == (char)Keys.Back) return;
+            e.Handled = e.KeyChar != '.' || tx.Text.Contains(".");
+        }
+
+        /// <summary>
+        /// 管道保温特殊情形：管径条件（DN）
+        /// </summary>
+        private void tx_Condition_TextChanged(object sender, EventArgs e)
+        {
+            int.TryParse(tx_Condition.Text, out int condition);
+            (keyvalue.rule as PipeKeepwarm).condition = condition;
+        }
+
+        /// <summary>
+        /// 管道保温特殊情形：保温材料厚度（mm）
+        /// </summary>
+        private void tx_Specification_TextChanged(object sender, EventArgs e)
+        {
+            double.TryParse(tx_Specification.Text, out double specialCoefficient);
+            (keyvalue.rule as PipeKeepwarm).specialCoefficient = specialCoefficient;
+        }
+
         /// <summary>
         /// 管道架高度
         /// </summary>
@@ -187,7 +294,7 @@ namespace ALRELIN._0._1
                     var pipingRacks=keyvalue.rule as PipingRacks;
 
                     //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                    pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                    pipingRacks.height = double.Parse("0" + tx_PipeHeight.Text);
                     if(rd.Text=="管道水平")
                         pipingRacks.type="水平管道";
                     else if(rd.Text=="管道垂直")
@@ -214,7 +321,7 @@ namespace ALRELIN._0._1
                         var pipingRacks = keyvalue.rule as PipingRacks;
 
                         //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                        pipingRacks.height = double.Parse(tx_PipeHeight.Text + "0");
+                        pipingRacks.height = double.Parse("0" + tx_PipeHeight.Text);
                         if (rd.Text == "管道水平")
                             pipingRacks.type = "水平管道";
                         else if (rd.Text == "管道垂直")
@@ -239,7 +346,7 @@ namespace ALRELIN._0._1
                     var pipeWarms = keyvalue.rule as PipingRack_Warms;
 
                     //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                    pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                    pipeWarms.height = double.Parse("0" + tx_PipeHeight1.Text);
                     if (rd.Text == "管道水平")
                         pipeWarms.type = "水平管道";
                     else if (rd.Text == "管道垂直")
@@ -265,7 +372,7 @@ namespace ALRELIN._0._1
                         var pipeWarms = keyvalue.rule as PipingRack_Warms;
 
                         //2019.04.24 更新当数据发生改变时，高度数据变更，然后重新修改单元格数据
-                        pipeWarms.height = double.Parse(tx_PipeHeight1.Text + "0");
+                        pipeWarms.height = double.Parse("0" + tx_PipeHeight1.Text);
                         if (rd.Text == "管道水平")
                             pipeWarms.type = "水平管道";
                         else if (rd.Text == "管道垂直")
@@ -295,7 +402,7 @@ namespace ALRELIN._0._1
                     var pontRacks=keyvalue.rule as PontRacks;
 
                     //2019.04.21 更新数据改变时，高度数据发生变化，然后重新修改单元格数据
-                    pontRacks.height = double.Parse(tx_PontHeight.Text + "0");
+                    pontRacks.height = double.Parse("0" + tx_PontHeight.Text);
                     pontRacks.type = rd.Text;
                     ReSetPontData(pontRacks);
                     break;
@@ -316,7 +423,7 @@ namespace ALRELIN._0._1
                         var pontRacks = keyvalue.rule as PontRacks;
 
                         //2019.04.21 更新数据改变时，高度数据发生变化，然后重新修改单元格数据
-                        pontRacks.height = double.Parse(tx_PontHeight.Text + "0");
+                        pontRacks.height = double.Parse("0" + tx_PontHeight.Text);
                         pontRacks.type = rd.Text;
                         ReSetPontData(pontRacks);
                         break;
@@ -370,7 +477,7 @@ namespace ALRELIN._0._1
                 case "btn_KeepWarm":
                     var pipeKeepWarm = keyvalue.rule as PipeKeepwarm;
                     pipeKeepWarm.dt.Rows.Clear();
-                    foreach (DataGridViewRow dr in dgv_Brush.Rows)
+                    foreach (DataGridViewRow dr in dgv_KeepWarm.Rows)
                         pipeKeepWarm.dt.AddRow(dr);
                     break;
                 case "btn_PipingRack":

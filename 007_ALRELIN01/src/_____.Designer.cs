@@ -669,6 +669,7 @@ namespace ALRELIN._0._1
             this.btn_SprayerCount.TabIndex = 9;
             this.btn_SprayerCount.Text = "确定";
             this.btn_SprayerCount.UseVisualStyleBackColor = true;
+            this.btn_SprayerCount.Click +=btn_Click;
             // 
             // tx_Pipe_Count
             // 
