@@ -108,6 +108,13 @@ namespace ALRELIN._0._1
             systemBColor = Color.FromArgb(255, 236, 139);
             systemFColor = Color.FromArgb(255, 000, 000);
 
+            // Water sizes are written DN100; rack sizes 200*100 (or ×, x); method names carry the
+            // insulation thickness as 30mm.
+            reg_Water = new Regex(@"DN\d+");
+            reg_Pont = new Regex(@"\d+(\.\d+)?\s*[*×xX]\s*\d+(\.\d+)?");
+            reg_Num = new Regex(@"\d+(\.\d+)?");
+            reg_height = new Regex(@"\d+(\.\d+)?\s*mm", RegexOptions.IgnoreCase);
+
             InitializeComponent();
 
             // Row numbers are painted by dgv_RowPostPaint; the row-header cells are padded by the
@@ -285,6 +292,39 @@ namespace ALRELIN._0._1
         #endregion
 
         #region 添加关键字
+        /// <summary>
+        /// The keyword area shows only for a system that has keywords; the master box starts
+        /// unticked for every newly loaded system.
+        /// </summary>
+        private void SetKeyParent()
+        {
+            this.Panel_KeyParent.Visible = this.system.Keys != null && this.system.Keys.Count > 0;
+            this.Check_Parent.Checked = false;
+        }
+
+        /// <summary>
+        /// One keyword box per key, laid out in a row; a key already in selectKeyWord starts
+        /// ticked, so switching systems keeps the chosen keywords.
+        /// </summary>
+        private void AddChildKey(List<string> keys)
+        {
+            if (keys == null)
+                return;
+
+            int x = 3;
+            foreach (var key in keys)
+            {
+                CheckBox chk = new CheckBox();
+                chk.AutoSize = true;
+                chk.Text = key;
+                chk.Location = new Point(x, 5);
+                chk.Checked = this.selectKeyWord.Exists(predicate => predicate.Trim() == key);
+                chk.CheckedChanged += chk_CheckedChanged;
+                this.Panel_Key.Controls.Add(chk);
+                x += chk.PreferredSize.Width + 6;
+            }
+        }
+
         /// <summary>
         /// Keeps selectKeyWord in step with a keyword box: a tick adds its text unless an entry
         /// equal to it after trimming exists, an untick removes that entry, so repeated events
@@ -1214,6 +1254,18 @@ namespace ALRELIN._0._1
                     por.Show();
                 }
             }
+        }
+        #endregion
+
+        #region 计算规则
+        /// <summary>
+        /// Opens the rule table of the current rule item; the ticked methods are then recomputed
+        /// with the rules as saved there.
+        /// </summary>
+        private void linkLabel2_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            new 计算规则表(this.keyValue).ShowDialog();
+            UpdateDataByKeyWord();
         }
         #endregion
 

@@ -9,11 +9,13 @@
  * collections.
  */
 using CADLocation;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -98,6 +100,13 @@ namespace ALRELIN._0._1
         private ImageList imageList1;
         private Button btn_Clear;
 
+        public 附属工程()
+        {
+            InitializeComponent();
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
+            CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+        }
+
         /// <param name="systems"></param>
         /// <param name="reprojects"></param>
         public 附属工程(List<Systems> systems,List<RePrejects> reprojects) : this()
@@ -106,6 +115,76 @@ namespace ALRELIN._0._1
             // with the given lists.
             Init(systems, reprojects);
             AddPic();
+        }
+
+        /// <summary>
+        /// 初始化：读取规则，按系统类型建立系统树，绑定复选框事件
+        /// </summary>
+        void Init(List<Systems> systems, List<RePrejects> reprojects)
+        {
+            this.systems = systems;
+            datas = new List<Systems>();
+            AddDefaultKey(reprojects);
+            // Level 0 is the system type, level 1 the system: its Text is the SystemName that
+            // Tree_System_NodeMouseClick looks up and its Tag the Guid that action matches.
+            Tree_System.Nodes.Clear();
+            foreach (var group in systems.GroupBy(predicate => predicate.SystemType))
+            {
+                TreeNode typenode = Tree_System.Nodes.Add(group.Key, group.Key);
+                foreach (var system in group)
+                    typenode.Nodes.Add(system.Guid, system.SystemName).Tag = system.Guid;
+            }
+            Tree_System.ExpandAll();
+            BindingCheckedEvent();
+        }
+
+        /// <summary>
+        /// 系统树图标：系统类型与系统各用一种颜色
+        /// </summary>
+        void AddPic()
+        {
+            foreach (var color in new[] { Color.SteelBlue, Color.SeaGreen })
+            {
+                Bitmap bmp = new Bitmap(16, 16);
+                using (Graphics g = Graphics.FromImage(bmp))
+                    g.FillRectangle(new SolidBrush(color), 3, 3, 10, 10);
+                imageList1.Images.Add(bmp);
+            }
+            Tree_System.ImageList = imageList1;
+            foreach (TreeNode node in Tree_System.Nodes)
+            {
+                node.ImageIndex = node.SelectedImageIndex = 0;
+                foreach (TreeNode sub in node.Nodes)
+                    sub.ImageIndex = sub.SelectedImageIndex = 1;
+            }
+        }
+
+        /// <summary>
+        /// 添加数据面板：为选中的规则项建立计算容器
+        /// </summary>
+        void AddDataPanel(DefaultKeyValue keyValue)
+        {
+            lb_Title.Text = keyValue.Name;
+            container = new OtherContainer();
+            container.Dock = DockStyle.Fill;
+            container.Load(selectSystem, keyValue, datas);
+            container.AddOperation(keyValue.Values);
+            container.AddBasicData();
+            // Each added or removed method column rebuilds or prunes the data nodes of the tree.
+            container.update_Action = action;
+            Panel_Data.Controls.Add(container);
+        }
+
+        /// <summary>
+        /// 切换系统后刷新数据面板
+        /// </summary>
+        void UpdateDgv()
+        {
+            // Only an open data panel follows the clicked system; with no checked rule item
+            // there is nothing to show.
+            if (container == null || selectSystem == null || Panel_Data.Controls.Count == 0) return;
+            container.Load(selectSystem, keyValues.FirstOrDefault(predicate => predicate.Name == lb_Title.Text), datas);
+            container.AddBasicData();
         }
 
         /// <summary>
@@ -425,6 +504,25 @@ namespace ALRELIN._0._1
             messenger.Send(new Message<bool>(true), "Save");
         }
 
+        #region 自定义消息过滤处理
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return (1);
+        }
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            const int i = 0;
+            return i;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            const int i = 1000;
+            return i;
+        }
+        #endregion
+
         /// <summary>
         /// 重写Form退出事件
         /// </summary>
@@ -494,6 +592,18 @@ namespace ALRELIN._0._1
             // The constructor doesn't set this, so it stays null until assigned.
             get { return newCalc; }
             set { newCalc = value; }
+        }
+        /// <summary>
+        /// 初始化计算结果
+        /// </summary>
+        /// <param name="rowIndex">数据表中的行号</param>
+        /// <param name="name"></param>
+        /// <param name="calc"></param>
+        /// <param name="newCalc">按规则生成的计算式</param>
+        public Definedata(int rowIndex, string name, string calc, string newCalc) : this(name, calc)
+        {
+            RowIndex = rowIndex;
+            NewCalc = newCalc;
         }
         /// <summary>
         /// 初始化
