@@ -233,6 +233,121 @@ namespace ALRELIN._0._1
             SqliteHelper.Instance.AgainLoad += Instance_AgainLoad;
         }
         /// <summary>
+        /// 初始化项目和系统列表
+        /// </summary>
+        private void InitSystemAndProject()
+        {
+            // Three levels keyed by ID: system type, system, project. The texture and
+            // specification lists are read again, so a refresh also picks up library changes.
+            alltexturelist = BllInstance.Texturebll.GetSet();
+            allspecificationslist = BllInstance.Specificationsbll.GetSet();
+            List<SystemModel> systemlist = BllInstance.Systembll.GetSet();
+            List<ProjectModel> projectlist = BllInstance.Projectbll.GetSet();
+            tree_systemandproject.Nodes.Clear();
+            foreach (var systemgroup in systemlist.OrderBy(predicate => predicate.systemtypeorderid).GroupBy(predicate => predicate.systemtype))
+                foreach (var systemmodel in systemgroup.OrderBy(predicate => predicate.orderID))
+                    foreach (var projectmodel in projectlist.Where(predicate => predicate.SystemID == systemmodel.ID))
+                    {
+                        if (!tree_systemandproject.Nodes.ContainsKey(systemgroup.Key)) tree_systemandproject.Nodes.Add(systemgroup.Key, systemgroup.Key);
+                        TreeNode typenode = tree_systemandproject.Nodes[systemgroup.Key];
+                        if (!typenode.Nodes.ContainsKey(systemmodel.ID)) typenode.Nodes.Add(systemmodel.ID, systemmodel.name);
+                        typenode.Nodes[systemmodel.ID].Nodes.Add(projectmodel.ID, projectmodel.name);
+                    }
+        }
+        /// <summary>
+        /// 系统与项目勾选后，按系统类型读取所选项目的数据并重建各选项卡的树
+        /// </summary>
+        private void tree_systemandproject_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            StaticHelper.AllChildNodesCheckedState(e.Node, e.Node.Checked, tree_systemandproject_AfterCheck);
+            StaticHelper.AllParentNodesCheckedState(e.Node, tree_systemandproject_AfterCheck);
+
+            // Project nodes sit on the third level; their keys are grouped by the root's text,
+            // which is the system type.
+            Dictionary<string, List<string>> projectids = new Dictionary<string, List<string>>();
+            foreach (TreeNode typenode in tree_systemandproject.Nodes)
+            {
+                projectids[typenode.Text] = new List<string>();
+                foreach (TreeNode systemnode in typenode.Nodes)
+                    foreach (TreeNode projectnode in systemnode.Nodes)
+                        if (projectnode.Checked) projectids[typenode.Text].Add(projectnode.Name);
+            }
+            allwaterlist = GetWaterList(projectids, "给排水");
+            allwindlist = GetWaterList(projectids, "通风排烟");
+            allbridgelist = GetWaterList(projectids, "桥架");
+            allelectricallist = projectids.ContainsKey("强电") && projectids["强电"].Count > 0 ? BllInstance.Electricalbll.GetSetByProjectIDs(projectids["强电"].ToArray()) : new List<ElectricalModel>();
+
+            InitWaterUI();
+            InitWindUI();
+            InitBridgeUI();
+            InitElectricalUI();
+        }
+        /// <summary>
+        /// 读取指定系统类型中所选项目的数据
+        /// </summary>
+        List<WaterModel> GetWaterList(Dictionary<string, List<string>> projectids, string systemtype)
+        {
+            List<string> ids = new List<string>();
+            if (projectids.ContainsKey(systemtype))
+                foreach (var projectid in projectids[systemtype]) ids.AddRange(BllInstance.Waterbll.GetIDsByProjectID(projectid));
+            return ids.Count == 0 ? new List<WaterModel>() : BllInstance.Waterbll.GetSetByIDs(ids.ToArray());
+        }
+        /// <summary>
+        /// 给排水的材质与规格树：材质类型、材质、规格三级，节点键为记录ID
+        /// </summary>
+        void InitWaterUI()
+        {
+            tree_watertextureandspecification.AfterCheck -= tree_watertexturespecification_AfterCheck;
+            tree_watertextureandspecification.Nodes.Clear();
+            tree_waterposition.Nodes.Clear();
+            foreach (var group in allwaterlist.Select(predicate => alltexturelist.FirstOrDefault(texture => texture.ID == predicate.TextureID)).Where(predicate => predicate != null).OrderBy(predicate => predicate.typeorderid).GroupBy(predicate => predicate.textureType))
+            {
+                TreeNode fathernode = tree_watertextureandspecification.Nodes.Add(group.Key, group.Key);
+                foreach (var texturemodel in group)
+                {
+                    if (fathernode.Nodes.ContainsKey(texturemodel.ID)) continue;
+                    TreeNode texturenode = fathernode.Nodes.Add(texturemodel.ID, texturemodel.name);
+                    foreach (var watermodel in allwaterlist.Where(predicate => predicate.TextureID == texturemodel.ID))
+                        if (!texturenode.Nodes.ContainsKey(watermodel.SpecificationsID))
+                            texturenode.Nodes.Add(watermodel.SpecificationsID, watermodel.SpecificationsName);
+                }
+            }
+            tree_watertextureandspecification.ExpandAll();
+            tree_watertextureandspecification.AfterCheck += tree_watertexturespecification_AfterCheck;
+        }
+        /// <summary>
+        /// 强电关键字树：类型下列出名称（ExtName），节点键为名称
+        /// </summary>
+        void InitElectricalUI()
+        {
+            tree_ElectricalKeyword.AfterCheck -= tree_ElectricalKeyword_AfterCheck;
+            tree_ElectricalKeyword.Nodes.Clear();
+            foreach (var group in allelectricallist.Where(predicate => !string.IsNullOrEmpty(predicate.ExtName)).GroupBy(predicate => predicate.type ?? string.Empty))
+            {
+                TreeNode fathernode = tree_ElectricalKeyword.Nodes.Add(group.Key, group.Key);
+                foreach (var extname in group.Select(predicate => predicate.ExtName).Distinct())
+                    fathernode.Nodes.Add(extname, extname);
+            }
+            tree_ElectricalKeyword.ExpandAll();
+            tree_ElectricalKeyword.AfterCheck += tree_ElectricalKeyword_AfterCheck;
+        }
+        /// <summary>
+        /// 打开的文件改变后，本窗体的数据属于原文件，禁止继续操作
+        /// </summary>
+        private void Instance_AgainLoad()
+        {
+            bool same = SqliteHelper.Instance.path == sqlitefilepath;
+            gb_SystemAndProject.Enabled = tabControl1.Enabled = same;
+            toolStripStatusLabel1.Text = same ? string.Empty : "当前选中的文件发生改变，请关闭窗体后重新打开！";
+        }
+        /// <summary>
+        /// 规则表选中单元格的统计结果显示在状态栏
+        /// </summary>
+        private void frm_rule_SumChange(string sumstr)
+        {
+            toolStripStatusLabel1.Text = sumstr;
+        }
+        /// <summary>
         /// 切换选项卡
         /// </summary>
         /// <param name="sender"></param>
