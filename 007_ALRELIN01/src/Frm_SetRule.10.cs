@@ -384,6 +384,23 @@ namespace ALRELIN._0._1
         #endregion
 
         #region///////////////InitializeComponent
+        private System.ComponentModel.IContainer components = null;
+        private Panel panel2;
+        private TabControl tabControl1;
+        private ImageList imageList1;
+
+        /// <summary> 
+        /// 清理所有正在使用的资源。
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         /// <summary> 
         /// 设计器支持所需的方法 - 不要
         /// 使用代码编辑器修改此方法的内容。
@@ -410,6 +427,7 @@ namespace ALRELIN._0._1
            // tabControl1
            // 
            this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+           this.tabControl1.ImageList = this.imageList1;
            this.tabControl1.Location = new System.Drawing.Point(0, 0);
            this.tabControl1.Name = "tabControl1";
            this.tabControl1.SelectedIndex = 0;

@@ -16,6 +16,39 @@ namespace ALRELIN._0._1
 {
     public partial class Frm_SetRule : UserControl
     {
+        /// <summary>
+        /// 系统类型：给排水、通风排烟、桥架或强电，决定 Init 建立哪些规则页
+        /// </summary>
+        string systemtype;
+        /// <summary>
+        /// 参与计算的数据ID
+        /// </summary>
+        string[] ids;
+        /// <summary>
+        /// 按 ids 读出的数据：List&lt;WaterModel&gt;，强电为 List&lt;ElectricalModel&gt;
+        /// </summary>
+        object obj;
+        List<TextureModel> alltexturelist;
+        List<SpecificationsModel> allspecificationslist;
+        List<ProjectModel> allprojectlist;
+        /// <summary>
+        /// Ctrl 拖动复制时的源行
+        /// </summary>
+        DataGridViewRow startrow;
+        /// <summary>
+        /// 给排水材质的筛选条件（axa），首次使用时建立
+        /// </summary>
+        static Func<TextureModel, bool> atb;
+
+        /// <param name="systemtype">系统类型</param>
+        /// <param name="ids">所选数据的ID</param>
+        public Frm_SetRule(string systemtype, string[] ids)
+        {
+            InitializeComponent();
+            this.systemtype = systemtype;
+            this.ids = ids;
+        }
+
         private void Init()
         {
             //清空加载
@@ -181,6 +214,46 @@ namespace ALRELIN._0._1
             var dgv = GetDGV(s.SelectedTab);
             SetCss(dgv);
         }
+        static bool axa(TextureModel predicate)
+        {
+            return predicate.systemName == "给排水";
+        }
+
+        /// <summary>
+        /// 选中单元格的统计结果交给 SumChange 的订阅者
+        /// </summary>
+        private void aql(string value)
+        {
+            if (SumChange != null)
+                SumChange(value);
+        }
+
+        /// <summary>
+        /// 节点及其子节点中勾选节点的 Tag（子节点在前）；无 Tag 的分组节点不计
+        /// </summary>
+        List<object> GetAllSelectedKeys(TreeNode treenode)
+        {
+            List<object> keys = new List<object>();
+            foreach (TreeNode node in treenode.Nodes)
+                keys.AddRange(GetAllSelectedKeys(node));
+            if (treenode.Checked && treenode.Tag != null)
+                keys.Add(treenode.Tag);
+            return keys;
+        }
+
+        /// <summary>
+        /// 节点及其子节点的全部 Tag，不论是否勾选
+        /// </summary>
+        List<object> GetAllKeys(TreeNode treenode)
+        {
+            List<object> keys = new List<object>();
+            foreach (TreeNode node in treenode.Nodes)
+                keys.AddRange(GetAllKeys(node));
+            if (treenode.Tag != null)
+                keys.Add(treenode.Tag);
+            return keys;
+        }
+
         //获取tabControl控件DGV的递归方法
         private DataGridView GetDGV(Control control)
         {
