@@ -19,10 +19,12 @@ namespace ALRELIN._0._1
         string _工程量;
         string _type;
         string _multiple1;
+        string _multiple2;
         List<string> _calcs;
 
         public bool 勾选
         {
+            get { return _勾选; }
             set { _勾选 = value; }
         }
 
@@ -46,11 +48,13 @@ namespace ALRELIN._0._1
 
         public string 工程量
         {
+            get { return _工程量; }
             set { _工程量 = value; }
         }
 
         public string type
         {
+            get { return _type; }
             set { _type = value; }
         }
 
@@ -58,6 +62,20 @@ namespace ALRELIN._0._1
         {
             get { return _multiple1; }
             set { _multiple1 = value; }
+        }
+
+        public string multiple2
+        {
+            get { return _multiple2; }
+            set { _multiple2 = value; }
+        }
+
+        /// <summary>
+        /// The project name under the name the rule table sets it by; it is held in 项目名称.
+        /// </summary>
+        public string projectName
+        {
+            set { 项目名称 = value; }
         }
 
         public List<string> calcs
