@@ -29,6 +29,10 @@ using System.Collections.Generic;
 
 using System.Diagnostics;
 
+using System.IO;
+
+using System.Runtime.InteropServices;
+
 using System.Drawing;
 
 
@@ -40,6 +44,10 @@ using System.Text;
 
 
 using System.Windows.Forms;
+
+using Jalrelio.ServiceLocation;
+
+using Jalrelio.Windows.Messaging;
 
 
 using static ALRELIN._0._1.DBFunction;
@@ -84,6 +92,218 @@ namespace ALRELIN._0._1
         /// CellBeginEdit fills it and CellEndEdit reads it.
         /// </summary>
         public string value;
+
+        /// <summary>
+        /// Run at the end of every save; the main window passes the refresh of its tree.
+        /// </summary>
+        public Action action;
+
+        readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
+
+        /// <summary>
+        /// The record the window was opened for; Load shows its system.
+        /// </summary>
+        LampsModel selectedmodel;
+
+        /// <summary>
+        /// Text box of the cell being edited, set by EditingControlShowing and cleared when it
+        /// hides; Func_Length() and Func_Click() append to it.
+        /// </summary>
+        DataGridViewTextBoxEditingControl editControl;
+
+        /// <summary>
+        /// Header combo box and 距地高度 combo box laid over the grid; each exists only while shown.
+        /// </summary>
+        ComboBox cmb;
+        ComboBox cmb_height;
+
+        /// <summary>
+        /// Ctrl state of the last key on the grid; a drag with it set fills the column downward.
+        /// </summary>
+        bool isControlDown;
+
+        /// <summary>
+        /// Cell where the mouse went down, the source of a fill.
+        /// </summary>
+        int selectRowIndex;
+        int selectCellIndex;
+
+        [DllImport("user32.dll")]
+        public static extern bool SetForegroundWindow(IntPtr hWnd);
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr SetActiveWindow(IntPtr hWnd);
+
+        [DllImport("ole32.dll")]
+        private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
+
+        private 灯具计算窗口()
+        {
+            InitializeComponent();
+            IMessageFilter oldFilter;
+            CoRegisterMessageFilter(this, out oldFilter);
+            var fi = new FileInfo(SqliteHelper.Instance.path);
+            this.Text = string.Format("灯具计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+        }
+
+        /// <summary>
+        /// Binding the systems selects the first one, whose table com_System_SelectedIndexChanged
+        /// loads.
+        /// </summary>
+        public 灯具计算窗口(SystemModel[] systemlist, LampsModel selectedmodel = null) : this()
+        {
+            this.selectedmodel = selectedmodel;
+            com_System.DataSource = systemlist.ToList();
+            com_System.DisplayMember = "name";
+            com_System.ValueMember = "ID";
+        }
+
+        private void 灯具计算窗口_Load(object sender, EventArgs e)
+        {
+            instancePath = SqliteHelper.Instance.path;
+            if (StaticHelper.elz) checkBox1.Checked = true;
+            if (selectedmodel != null) ToLocationBySystemID(selectedmodel.SystemID);
+        }
+
+        /// <summary>
+        /// Selects the system with the given ID, which loads its table.
+        /// </summary>
+        public void ToLocationBySystemID(string systemid)
+        {
+            for (int i = 0; i < com_System.Items.Count; i++)
+            {
+                if ((com_System.Items[i] as SystemModel).ID == systemid)
+                {
+                    com_System.SelectedIndex = i;
+                    break;
+                }
+            }
+        }
+
+        private void com_System_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            var system = com_System.SelectedItem as SystemModel;
+            if (system != null) ShowLamps(system.ID);
+        }
+
+        /// <summary>
+        /// Rebuilds the grid from the table SaveDataGridView stored for the system: columns in
+        /// columnIndex order, named and headed by columnName, then the rows, then each cell by its
+        /// row and column. Tags and 图例 images come back through StaticHelper.emw.
+        /// </summary>
+        private void ShowLamps(string systemid)
+        {
+            dataGridView1.Columns.Clear();
+            var lamps = BllInstance.Lampsbll.GetSetBySystemID(systemid);
+            if (lamps != null)
+            {
+                foreach (var column in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.column).OrderBy(p => p.columnIndex))
+                {
+                    DataGridViewColumn col = column.columnType == "image" ? (DataGridViewColumn)new DataGridViewImageColumn() : new DataGridViewTextBoxColumn();
+                    col.Name = column.columnName;
+                    col.HeaderText = column.columnName;
+                    col.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    col.Tag = StaticHelper.emw(column.columnTag);
+                    dataGridView1.Columns.Add(col);
+                }
+                if (dataGridView1.ColumnCount > 0)
+                {
+                    foreach (var row in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.row).OrderBy(p => p.rowindex))
+                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.emw(row.rowtag);
+                    foreach (var cell in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.cell))
+                    {
+                        var c = dataGridView1.Rows[cell.rowindex].Cells[cell.columnIndex];
+                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.emw(cell.cellImage) : cell.cellValue;
+                        c.Tag = StaticHelper.emw(cell.cellTag);
+                    }
+                }
+            }
+            isChange = false;
+            btn_update.BackColor = this.BackColor;
+        }
+
+        private void btn_update_Click(object sender, EventArgs e)
+        {
+            SaveDataGridView();
+        }
+
+        private void btn_RefreshCAD_Click(object sender, EventArgs e)
+        {
+            // The block counts come back through BlockExtract, which takes them off the cells of
+            // the matching layer column.
+            DBFunction.func_SendCommand(BlockExtract, "提取图块", this, true, true, true, null);
+        }
+
+        private void 读取表单ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DBFunction.func_SendCommand(GetTable, "ReadCADTable", this, true, true, true, null);
+        }
+
+        /// <summary>
+        /// The table read from the drawing comes back off the UI thread; GetTableMethod fills the
+        /// grid on it.
+        /// </summary>
+        private void GetTable(object obj)
+        {
+            this.BeginInvoke(new GetTableDelegate(GetTableMethod), new object[] { obj });
+        }
+
+        /// <summary>
+        /// Asks the drawing for a count pick into the grid for the selected system, passing the
+        /// selected row's 距地高度 as the height, as the 选择数量 message in DefWndProc does.
+        /// </summary>
+        private void SetSelectMessage()
+        {
+            string floor = "";
+            if (dataGridView1.SelectedCells.Count > 0 && dataGridView1.Columns.Contains("距地高度"))
+            {
+                var height = dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells["距地高度"].Value;
+                floor = height == null ? "" : height.ToString().Trim();
+            }
+            BasicCADFunc.SetData("SystemModel", (this.com_System.SelectedItem as SystemModel));
+            BasicCADFunc.SetControl(dataGridView1);
+            DBFunction.func_SendCommand(BasicCADFunc.action, "GetCount", this, true, true, true, new object[] { null, null, null, floor });
+        }
+
+        /// <summary>
+        /// Attached and detached with the other editor handlers; it takes no action.
+        /// </summary>
+        private void editControl_KeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// While a cell is edited, F1 measures a length and F2 picks entities into the editor.
+        /// </summary>
+        private void editControl_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F1)
+            {
+                e.Handled = true;
+                Func_Length();
+            }
+            else if (e.KeyCode == Keys.F2)
+            {
+                e.Handled = true;
+                Func_Click();
+            }
+        }
+
+        /// <summary>
+        /// Enter writes the chosen height into the cell, as losing focus does.
+        /// </summary>
+        private void cmb_height_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return) removeCombobox_Height();
+        }
+
+        /// <summary>
+        /// Returns 0 (SERVERCALL_ISHANDLED): every incoming call is accepted.
+        /// </summary>
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
 
 
 
