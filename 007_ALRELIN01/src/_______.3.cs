@@ -158,6 +158,11 @@ namespace ALRELIN._0._1
 
 		#region Constructors
 
+		public 弱电的灯具部分()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Runs the parameterless constructor first, so the designer-built controls exist before
 		/// the ids are stored and the system list is loaded.
@@ -2145,6 +2150,212 @@ namespace ALRELIN._0._1
 			
 		}
         #endregion
+
+        /// <summary>
+        /// Key under which this panel's table is stored, as the host window looks it up.
+        /// </summary>
+        private string LampsKey
+        {
+            get { return string.Format("{0}.{1}", systemid, textureid); }
+        }
+
+        private void 弱电的灯具部分_Load(object sender, EventArgs e)
+        {
+            ShowLamps();
+            if (selectedmodel != null) GoToLocation(selectedmodel);
+        }
+
+        /// <summary>
+        /// Rebuilds the grid from the stored table: columns in columnIndex order, named and headed
+        /// by columnName, then the rows, then each cell by its row and column. Tags and 图例 images
+        /// come back through StaticHelper.emw.
+        /// </summary>
+        private void ShowLamps()
+        {
+            dataGridView1.Columns.Clear();
+            var lamps = BllInstance.Lampsbll.GetSetBySystemID(LampsKey);
+            if (lamps != null)
+            {
+                foreach (var column in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.column).OrderBy(p => p.columnIndex))
+                {
+                    DataGridViewColumn col = column.columnType == "image" ? (DataGridViewColumn)new DataGridViewImageColumn() : new DataGridViewTextBoxColumn();
+                    col.Name = column.columnName;
+                    col.HeaderText = column.columnName;
+                    col.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    col.Tag = StaticHelper.emw(column.columnTag);
+                    if (col.Tag is InteropLayer) layers.Add(col.Tag as InteropLayer);
+                    dataGridView1.Columns.Add(col);
+                }
+                if (dataGridView1.ColumnCount > 0)
+                {
+                    foreach (var row in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.row).OrderBy(p => p.rowindex))
+                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.emw(row.rowtag);
+                    foreach (var cell in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.cell))
+                    {
+                        var c = dataGridView1.Rows[cell.rowindex].Cells[cell.columnIndex];
+                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.emw(cell.cellImage) : cell.cellValue;
+                        c.Tag = StaticHelper.emw(cell.cellTag);
+                    }
+                }
+            }
+            isChange = isexists = false;
+            btn_update.BackColor = this.BackColor;
+        }
+
+        /// <summary>
+        /// Stores the grid under LampsKey: one LampsModel per column (header, "image" for 图例 and
+        /// "string" otherwise, index, tag), one per row and one per cell, the 图例 value going into
+        /// cellImage. IsSave reports saved afterwards.
+        /// </summary>
+        private void Save()
+        {
+            var list = new List<LampsModel>();
+            foreach (DataGridViewColumn column in dataGridView1.Columns)
+                list.Add(new LampsModel(LampsKey, column.HeaderText, column.HeaderText == "图例" ? "image" : "string", column.Index, StaticHelper.emv(column.Tag)));
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+            {
+                list.Add(new LampsModel(LampsKey, row.Index, StaticHelper.emv(row.Tag)));
+                foreach (DataGridViewColumn column in dataGridView1.Columns)
+                {
+                    var model = new LampsModel(LampsKey, row.Index, column.Index, null, null, StaticHelper.emv(row.Cells[column.Index].Tag));
+                    if (column.HeaderText == "图例")
+                        model.cellImage = StaticHelper.emv(row.Cells[column.Index].Value);
+                    else
+                        model.cellValue = row.Cells[column.Index].Value;
+                    list.Add(model);
+                }
+            }
+            BllInstance.Lampsbll.Fill(list);
+            isChange = isexists = false;
+            btn_update.BackColor = this.BackColor;
+        }
+
+        private void btn_update_Click(object sender, EventArgs e)
+        {
+            Save();
+        }
+
+        private void 读取表单ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DBFunction.func_SendCommand(GetTable, "ReadCADTable", this.ParentForm, true, true, true, null);
+        }
+
+        /// <summary>
+        /// The table read from the drawing comes back off the UI thread; GetTableMethod fills the
+        /// grid on it.
+        /// </summary>
+        private void GetTable(object obj)
+        {
+            this.BeginInvoke(new GetTableDelegate(GetTableMethod), new object[] { obj });
+        }
+
+        /// <summary>
+        /// Makes this panel's grid the target of the drawing's picks and gives it the focus.
+        /// </summary>
+        public void FocusDGV()
+        {
+            BasicCADFunc.SetForm(this.ParentForm);
+            SetControl();
+            dataGridView1.Focus();
+        }
+
+        /// <summary>
+        /// Asks the drawing for a count pick into this panel, passing the selected row's 距地高度 as
+        /// the height. TempForm tells BasicCADFunc that the editing box keeps its results as a
+        /// plain dictionary, as this panel's cells do.
+        /// </summary>
+        private void SetSelectMessage()
+        {
+            string heightstr = "";
+            if (dataGridView1.SelectedCells.Count > 0 && dataGridView1.Columns.Contains("距地高度"))
+            {
+                var height = dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells["距地高度"].Value;
+                heightstr = height == null ? "" : height.ToString().Trim();
+            }
+            BasicCADFunc.TempForm = "弱电灯具计算窗口";
+            BasicCADFunc.SetForm(this.ParentForm);
+            SetControl();
+            DBFunction.func_SendCommand(BasicCADFunc.action, "GetCount", this.ParentForm, true, true, true, new object[] { null, null, null, heightstr });
+        }
+
+        /// <summary>
+        /// When the cell editor hides, its handlers are detached and its Tag goes back to the
+        /// current cell.
+        /// </summary>
+        private void editControl_VisibleChanged(object sender, EventArgs e)
+        {
+            if (editControl != null && !editControl.Visible)
+            {
+                editControl.KeyPress -= new KeyPressEventHandler(editControl_KeyPress);
+                editControl.KeyDown -= new KeyEventHandler(editControl_KeyDown);
+                editControl.VisibleChanged -= new EventHandler(editControl_VisibleChanged);
+                dataGridView1.CurrentCell.Tag = editControl.Tag;
+                editControl.Tag = null;
+                editControl = null;
+            }
+        }
+
+        /// <summary>
+        /// Attached and detached with the other editor handlers; it takes no action.
+        /// </summary>
+        private void editControl_KeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// While a cell is edited, F2 picks entities into the editor.
+        /// </summary>
+        private void editControl_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F2)
+            {
+                e.Handled = true;
+                Func_Click();
+            }
+        }
+
+        /// <summary>
+        /// Writes the combo box text into the header of the column kept in its Tag (full-width
+        /// brackets made ASCII) when flag is true, then removes the box.
+        /// </summary>
+        private void RemoveComBoBox(bool flag)
+        {
+            if (cmb != null)
+            {
+                var columnIndex = (int)cmb.Tag;
+                if (flag)
+                    dataGridView1.Columns[columnIndex].HeaderText = cmb.Text.Replace("【", "[").Replace("】", "]").Replace("（", "(").Replace("）", ")");
+                this.Controls.Remove(cmb);
+                cmb = null;
+            }
+        }
+
+        /// <summary>
+        /// Enter writes the chosen height into the cell, as losing focus does.
+        /// </summary>
+        private void cmb_height_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return) removeCombobox_Height();
+        }
+
+        /// <summary>
+        /// Index of the first row of the block of empty rows at the bottom of the grid: rows 0-4
+        /// with only rows 0-2 filled give 3, all rows empty give 0, no rows give -1.
+        /// </summary>
+        private int GetLastRowIndex()
+        {
+            int last = dataGridView1.Rows.Count - 1;
+            for (int row = dataGridView1.Rows.Count - 1; row >= 0; row--)
+            {
+                foreach (DataGridViewColumn col in dataGridView1.Columns)
+                {
+                    var value = dataGridView1.Rows[row].Cells[col.Index].Value;
+                    if (value != null && !string.IsNullOrEmpty(value.ToString().Trim())) return last;
+                }
+                last = row;
+            }
+            return last;
+        }
 
         private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
