@@ -81,7 +81,7 @@ namespace ALRELIN._0._1
         /// Fetched once from the service locator; RegisterMessage subscribes to it, and Save,
         /// LocationToMenuItemClick and CopyAction send notifications through it.
         /// </summary>
-        readonly IMessenger messenger = ServiceLocator.Default.GetService<Messaging.IMessenger>();
+        readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
         /// <summary>
         /// Database path captured when the window loads. IsThisPath compares it with every open
         /// FormParent and writes it back into the shared SqliteHelper instance, so this window
@@ -2744,6 +2744,251 @@ namespace ALRELIN._0._1
             base.Show();
             SetForegroundWindow(this.Handle);
             this.BringToFront();
+        }
+
+        private void 倍数工具箱F6ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            bt_tools.PerformClick();
+        }
+
+        /// <summary>
+        /// A value of 100 or more asks COM to retry a rejected call after that many milliseconds.
+        /// </summary>
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
+        }
+
+        private void 外墙保温计算窗口_Disposed(object sender, EventArgs e)
+        {
+            messenger.Unregister(this);
+        }
+
+        /// <summary>
+        /// Only material nodes can be renamed; group nodes keep their names.
+        /// </summary>
+        private void treeview_texture_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            if (!(e.Node.Tag is TextureModel)) e.CancelEdit = true;
+        }
+
+        /// <summary>
+        /// A project name that ChangeButton refuses is cleared; an accepted one stores the
+        /// multiplier with it.
+        /// </summary>
+        private void com_Enam_Ele_LostFocus(object sender, EventArgs e)
+        {
+            if (!ChangeButton(true))
+            {
+                this.com_Enam_Ele.SelectedIndexChanged -= com_Enam_Ele_SelectedIndexChanged;
+                this.com_Enam_Ele.Text = string.Empty;
+                this.com_Enam_Ele.SelectedIndexChanged += com_Enam_Ele_SelectedIndexChanged;
+                return;
+            }
+            UpdateMultiple();
+        }
+
+        /// <summary>
+        /// A new project loads its records, multiplier and node icons through ChangeButton, and the
+        /// material that was open is opened again for it.
+        /// </summary>
+        private void com_Enam_Ele_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (!ChangeButton(true)) return;
+            if (lastSelectedNode != null && lastSelectedNode.Tag != null)
+                treeview_texture_NodeMouseDoubleClick(treeview_texture, new TreeNodeMouseClickEventArgs(lastSelectedNode, MouseButtons.Left, 2, 0, 0));
+        }
+
+        /// <summary>
+        /// Fills the tree from list_texture: one group node per textureType, named after it, and
+        /// under it one node per material, named after the material, in type and order number
+        /// order.
+        /// </summary>
+        private void AddTexture()
+        {
+            treeview_texture.Nodes.Clear();
+            if (list_texture == null) return;
+            foreach (var texture in list_texture.OrderBy(predicate => predicate.typeorderid).ThenBy(predicate => predicate.orderID))
+            {
+                if (!treeview_texture.Nodes.ContainsKey(texture.textureType))
+                    treeview_texture.Nodes.Add(texture.textureType, texture.textureType, "dir1.png");
+                treeview_texture.Nodes[texture.textureType].Nodes.Add(NewTextureNode(texture));
+            }
+        }
+
+        /// <summary>
+        /// A material node with the same context menu CopyTextureMenuItemClick gives a copied
+        /// material.
+        /// </summary>
+        private TreeNode NewTextureNode(TextureModel model)
+        {
+            TreeNode node = new TreeNode();
+            node.Name = model.name;
+            node.Text = model.name;
+            node.ImageKey = "file1.png";
+            node.Tag = model;
+            ContextMenu TreeMenu = new ContextMenu();
+            TreeMenu.MenuItems.Add(new MenuItem("迁移数据", TransferMenuItemClick) { Tag = model });
+            TreeMenu.MenuItems.Add(new MenuItem("复制数据", CopyMenuItemClick) { Tag = model });
+            TreeMenu.MenuItems.Add(new MenuItem("重命名", RenameItemClick) { Tag = node });
+            TreeMenu.MenuItems.Add(new MenuItem("转到大表", LocationToMenuItemClick) { Tag = model });
+            TreeMenu.MenuItems.Add(new MenuItem("复制该材质", CopyTextureMenuItemClick) { Tag = node });
+            TreeMenu.MenuItems.Add(new MenuItem("展开所有节点", ExpandAllMenuItemClick));
+            TreeMenu.MenuItems.Add(new MenuItem("折叠所有节点", CollapseAllMenuItemClick));
+            node.ContextMenu = TreeMenu;
+            return node;
+        }
+
+        /// <summary>
+        /// Adds the material to its group, unless a node of that name is there, and opens it.
+        /// </summary>
+        private void AddTextureNode(TextureModel model)
+        {
+            if (!treeview_texture.Nodes.ContainsKey(model.textureType))
+                treeview_texture.Nodes.Add(model.textureType, model.textureType, "dir1.png");
+            var group = treeview_texture.Nodes[model.textureType];
+            if (!group.Nodes.ContainsKey(model.name)) group.Nodes.Add(NewTextureNode(model));
+            group.Expand();
+            treeview_texture_NodeMouseDoubleClick(treeview_texture, new TreeNodeMouseClickEventArgs(group.Nodes[model.name], MouseButtons.Left, 2, 0, 0));
+        }
+
+        private void ExpandAllMenuItemClick(object sender, EventArgs e)
+        {
+            treeview_texture.ExpandAll();
+        }
+
+        /// <summary>
+        /// Shows the material that is open, with only its branch expanded.
+        /// </summary>
+        private void ToThisTextureMenuItemClick(object sender, EventArgs e)
+        {
+            if (lastSelectedNode == null || lastSelectedNode.Parent == null) return;
+            treeview_texture.CollapseAll();
+            lastSelectedNode.Parent.ExpandAll();
+            treeview_texture.SelectedNode = lastSelectedNode;
+        }
+
+        private void RenameItemClick(object sender, EventArgs e)
+        {
+            ((sender as MenuItem).Tag as TreeNode).BeginEdit();
+        }
+
+        /// <summary>
+        /// The refresh button turns red: the project list needs refreshing.
+        /// </summary>
+        private void ChangeText()
+        {
+            btn_Frh.BackColor = Color.Red;
+        }
+
+        /// <summary>
+        /// Full-width brackets become ASCII ones and the multiplier is passed to StaticHelper.eni
+        /// and stored with the project.
+        /// </summary>
+        private void txt_Multiple_LostFocus(object sender, EventArgs e)
+        {
+            if (!txt_Multiple.Visible) return;
+            txt_Multiple.Text = txt_Multiple.Text.Replace("【", "[").Replace("】", "]").Replace("（", "(").Replace("）", ")");
+            StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+            UpdateMultiple();
+        }
+
+        /// <summary>
+        /// Writes value into a row's combo box or text box with its change handlers detached, so
+        /// the write neither renumbers nor saves the row.
+        /// </summary>
+        private void SetValue(Control con, string value)
+        {
+            con.TextChanged -= new EventHandler(ComboBoxOrTextBox_TextChanged);
+            if (con is ComboBox)
+            {
+                (con as ComboBox).SelectedIndexChanged -= new EventHandler(外墙保温计算窗口_SelectedValueChanged);
+                con.Text = value;
+                (con as ComboBox).SelectedIndexChanged += new EventHandler(外墙保温计算窗口_SelectedValueChanged);
+            }
+            else
+            {
+                var tx = con as TextBox;
+                tx.Text = value;
+                if (tx.TextLength > 0) tx.SelectionStart = tx.TextLength;
+            }
+            con.TextChanged += new EventHandler(ComboBoxOrTextBox_TextChanged);
+        }
+
+        /// <summary>
+        /// The enlarged editor opened by a double click hands its text and drawing results back to
+        /// the row text box, is removed, and the row is saved.
+        /// </summary>
+        private void txt_LostFocus(object sender, EventArgs e)
+        {
+            if (selectText == null) return;
+            var editor = sender as TextBox;
+            Add_BlockToCenter(editor);
+            selectText.Tag = editor.Tag;
+            selectText.Text = editor.Text.Trim();
+            panel4.Controls.Remove(editor);
+            Save(selectText);
+            selectText = null;
+        }
+
+        /// <summary>
+        /// A click on a row combo box ends wheel mode and remembers its text, which a later wheel
+        /// turn puts back.
+        /// </summary>
+        private void combobox_MouseDown(object sender, MouseEventArgs e)
+        {
+            isWheel = false;
+            oldspecification = (sender as ComboBox).Text;
+        }
+
+        /// <summary>
+        /// Callback of the toolbox: its text is added with "+" to the last text box left, a row
+        /// formula or the multiplier, its results go under "工具箱" in that box's Tag, and the value
+        /// is saved.
+        /// </summary>
+        private void toolsAction(string text, List<DBResult> dbresultlist)
+        {
+            if (tempTx == null) return;
+            var valuePairs = tempTx.Tag as Dictionary<string, List<DBResult>> ?? new Dictionary<string, List<DBResult>>();
+            if (!valuePairs.ContainsKey("工具箱")) valuePairs.Add("工具箱", new List<DBResult>());
+            if (dbresultlist != null) valuePairs["工具箱"].AddRange(dbresultlist);
+            tempTx.Text = tempTx.TextLength > 0 ? tempTx.Text + "+" + text : text;
+            tempTx.Tag = valuePairs;
+            if (tempTx == txt_Multiple) UpdateMultiple();
+            else Save(tempTx);
+        }
+
+        /// <summary>
+        /// Callback for Frm_Transfer in copy mode: every record of the old material in the current
+        /// system and project is saved again under the new material, which is then opened. As with
+        /// the move, it is refused when the new material already has data there.
+        /// </summary>
+        private void CopyTextureAction(TextureModel oldtexturemodel, TextureModel newtexturemodel)
+        {
+            var systemid = (com_St_Ele.SelectedItem as SystemModel).ID;
+            if (allWaterList.Exists(predicate => predicate.SystemID == systemid && predicate.TextureID == newtexturemodel.ID && predicate.ProjectName == com_Enam_Ele.Text))
+            {
+                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能复制", newtexturemodel.name));
+                return;
+            }
+            foreach (var water in allWaterList.Where(predicate => predicate.SystemID == systemid && predicate.TextureID == oldtexturemodel.ID && predicate.ProjectName == com_Enam_Ele.Text).ToList())
+            {
+                BllInstance.Waterbll.Save(new WaterModel(water.ProjectName, water.SystemID, newtexturemodel.ID, water.SpecificationsID, water.guid, water.name, water.calc, water.positionindex, water.OrderID, water.location, Sign.分标段1));
+            }
+            allWaterList = BllInstance.Waterbll.GetSet(systemid, com_Enam_Ele.Text);
+            foreach (TreeNode treenode in treeview_texture.Nodes)
+            {
+                foreach (TreeNode child in treenode.Nodes)
+                {
+                    if ((child.Tag as TextureModel).ID == newtexturemodel.ID)
+                    {
+                        treeview_texture.CollapseAll();
+                        treenode.Expand();
+                        treeview_texture_NodeMouseDoubleClick(treeview_texture, new TreeNodeMouseClickEventArgs(child, MouseButtons.Left, 2, 0, 0));
+                        return;
+                    }
+                }
+            }
         }
 
     }
