@@ -2802,7 +2802,8 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Fills the tree from list_texture: one group node per textureType, named after it, and
         /// under it one node per material, named after the material, in type and order number
-        /// order.
+        /// order. Materials with records in allWaterList get the "file2.png" icon and their group
+        /// "dir2.png", as ChangeButton gives them.
         /// </summary>
         private void AddTexture()
         {
@@ -2812,7 +2813,13 @@ namespace ALRELIN._0._1
             {
                 if (!treeview_texture.Nodes.ContainsKey(texture.textureType))
                     treeview_texture.Nodes.Add(texture.textureType, texture.textureType, "dir1.png");
-                treeview_texture.Nodes[texture.textureType].Nodes.Add(NewTextureNode(texture));
+                var node = NewTextureNode(texture);
+                treeview_texture.Nodes[texture.textureType].Nodes.Add(node);
+                if (allWaterList != null && allWaterList.Exists(predicate => predicate.TextureID == texture.ID))
+                {
+                    node.ImageKey = "file2.png";
+                    node.Parent.ImageKey = "dir2.png";
+                }
             }
         }
 
