@@ -75,23 +75,10 @@ namespace ALRELIN._0._1
                 rule.SetValue(item.calc, item.SystemID);
             }
 
-            if (!tabControl1.TabPages.ContainsKey("管道保温"))
-            {
-                var page = new TabPage();
-                page.Name = "管道保温";
-                page.Text = "管道保温";
-                tabControl1.TabPages.Add(page);
-            }
-            var tabpage = tabControl1.TabPages["管道保温"];
-
             var tv = new TreeView();
-            tv.Dock = DockStyle.Fill;
-            tv.CheckBoxes = true;
-            tv.AfterCheck += new TreeViewEventHandler(treeview_AfterCheck);
             tv.Name = "treeview_给排水-管道保温";
             var dgv = new DataGridView();
             dgv.Name = "dgv_给排水-管道保温";
-            dgv.Dock = DockStyle.Fill;
             dgv.Tag = new Dictionary<string, object>
             {
                 { "Hide", new string[] { "systemid", "textureid", "specificationname", "calcs", "multiple" } },
@@ -101,24 +88,7 @@ namespace ALRELIN._0._1
             var source = rulelist.Where(predicate => !string.IsNullOrEmpty(predicate.管道长度)).ToList();
             dgv.DataSource = source;
             DataDics["管道保温"] = source;
-
-            var splitcontainer = new SplitContainer();
-            splitcontainer.Dock = DockStyle.Fill;
-            splitcontainer.Panel1.Controls.Add(tv);
-            splitcontainer.Panel2.Controls.Add(dgv);
-            tabpage.Controls.Add(splitcontainer);
-
-            var panel = new Panel();
-            panel.Dock = DockStyle.Bottom;
-            panel.Height = 30;
-            var btn = new Button();
-            btn.Name = "bt_Save_管道保温";
-            btn.Tag = "Save_Water_管道保温";
-            btn.Text = "保存管道保温";
-            btn.AutoSize = true;
-            btn.Location = new Point(10, 5);
-            btn.Click += new EventHandler(button_Click);
-            panel.Controls.Add(btn);
+            var panel = AddRulePage("管道保温", "管道保温", tv, dgv, "Save_Water_管道保温", "保存管道保温");
             // Ticked, the specification 管道保温后面积 is generated from the area quantities too.
             var ck = new CheckBox();
             ck.Name = "ck_保温后面积";
@@ -126,10 +96,6 @@ namespace ALRELIN._0._1
             ck.AutoSize = true;
             ck.Location = new Point(140, 8);
             panel.Controls.Add(ck);
-            tabpage.Controls.Add(panel);
-
-            SetCss(dgv);
-            AddDGVEvent(dgv);
 
             // Top-level nodes only: GetPracticeAndRules_管道保温 reads their Tag as a texture ID.
             tv.Nodes.Clear();
@@ -158,39 +124,13 @@ namespace ALRELIN._0._1
                 var rules = GetData_管道保温(area);
                 foreach (var group in rules.Where(predicate => !string.IsNullOrEmpty(predicate.systemid)).GroupBy(predicate => predicate.systemid))
                 {
-                    var systemid = group.Key;
-                    if (allprojectlist.FirstOrDefault(predicate => predicate.SystemID == systemid && predicate.name == "附属工程") == null
-                        && saveprojectlist.FirstOrDefault(predicate => predicate.SystemID == systemid && predicate.name == "附属工程") == null)
-                        saveprojectlist.Add(new ProjectModel { ID = Guid.NewGuid().ToString(), name = "附属工程", SystemID = systemid, systemType = "给排水", Unit = "倍" });
-
-                    var calcs = new List<string>();
-                    foreach (var multiplegroup in group.GroupBy(predicate => predicate.multiple))
-                    {
-                        var sum = string.Join("+", multiplegroup.Select(predicate => area ? predicate.保温面积工程量 : predicate.保温体积工程量));
-                        calcs.Add(multiplegroup.Key <= 1 ? sum : string.Format("({0})*{1}", sum, multiplegroup.Key));
-                    }
-
+                    AddProject(group.Key, "给排水", saveprojectlist);
+                    var calc = string.Join("+", group.GroupBy(predicate => predicate.multiple).Select(multiplegroup => SumCalc(multiplegroup.Select(predicate => area ? predicate.保温面积工程量 : predicate.保温体积工程量), multiplegroup.Key)));
                     int positionindex = 1;
                     foreach (var textureidandspecificationid in practice.Value)
                     {
-                        var texturemodel = alltexturelist.FirstOrDefault(predicate => predicate.ID == textureidandspecificationid.FirstOrDefault());
                         var specificationsmodel = allspecificationslist.FirstOrDefault(predicate => predicate.ID == textureidandspecificationid.LastOrDefault());
-                        var water = new WaterModel();
-                        water.ID = Guid.NewGuid().ToString();
-                        water.TextureID = texturemodel.ID;
-                        water.SpecificationsID = specificationsmodel.ID;
-                        water.SpecificationsName = specificationsmodel.name;
-                        water.ProjectName = "附属工程";
-                        water.SystemID = systemid;
-                        water.calc = string.Join("+", calcs);
-                        water.positionindex = positionindex;
-                        water.orderID = positionindex;
-                        water.name = string.Format("({0})", water.orderID);
-                        water.oprationType = OprationType.AutoMatic.ToString();
-                        water.guid = StaticHelper.waterguids[specificationsmodel.orderID.Value - 1];
-                        water.OrderID = string.Format("{0}.{1}1.1", texturemodel.orderID, specificationsmodel.orderID);
-                        savewaterlist.Add(water);
-                        positionindex++;
+                        savewaterlist.Add(NewWater(textureidandspecificationid.FirstOrDefault(), specificationsmodel, group.Key, calc, positionindex++, StaticHelper.waterguids));
                     }
                 }
             }
@@ -214,32 +154,14 @@ namespace ALRELIN._0._1
 
             foreach (var system in data)
             {
-                if (allprojectlist.FirstOrDefault(predicate => predicate.SystemID == system.Item1 && predicate.name == "附属工程") == null
-                    && saveprojectlist.FirstOrDefault(predicate => predicate.SystemID == system.Item1 && predicate.name == "附属工程") == null)
-                    saveprojectlist.Add(new ProjectModel { ID = Guid.NewGuid().ToString(), name = "附属工程", SystemID = system.Item1, systemType = "给排水", Unit = "倍" });
+                AddProject(system.Item1, "给排水", saveprojectlist);
                 foreach (var project in system.Item2)
                 {
                     int positionindex = 1;
                     foreach (var practice in practices)
                     {
-                        var texturemodel = alltexturelist.FirstOrDefault(predicate => predicate.ID == practice.FirstOrDefault());
                         var specificationsmodel = allspecificationslist.FirstOrDefault(predicate => predicate.ID == practice.LastOrDefault());
-                        var water = new WaterModel();
-                        water.ID = Guid.NewGuid().ToString();
-                        water.TextureID = texturemodel.ID;
-                        water.SpecificationsID = specificationsmodel.ID;
-                        water.SpecificationsName = specificationsmodel.name;
-                        water.ProjectName = "附属工程";
-                        water.SystemID = system.Item1;
-                        water.calc = project.Item3 <= 1 ? string.Join("+", project.Item2) : string.Format("({0})*{1}", string.Join("+", project.Item2), project.Item3);
-                        water.positionindex = positionindex;
-                        water.orderID = positionindex;
-                        water.name = string.Format("({0})", water.orderID);
-                        water.oprationType = OprationType.AutoMatic.ToString();
-                        water.guid = StaticHelper.waterguids[specificationsmodel.orderID.Value - 1];
-                        water.OrderID = string.Format("{0}.{1}1.1", texturemodel.orderID, specificationsmodel.orderID);
-                        savewaterlist.Add(water);
-                        positionindex++;
+                        savewaterlist.Add(NewWater(practice.FirstOrDefault(), specificationsmodel, system.Item1, SumCalc(project.Item2, project.Item3), positionindex++, StaticHelper.waterguids));
                     }
                 }
             }
