@@ -120,6 +120,8 @@ namespace ALRELIN._0._1
                     panel7.Controls.Add(lamp);
                     lampfrms.Add(key, lamp);
                 }
+                // The grid is unbound, so no table is kept under a lamp texture.
+                dgv_data.DataSource = null;
                 dgv_data.Visible = false;
                 lampfrms[key].Visible = true;
                 lampfrms[key].BringToFront();
