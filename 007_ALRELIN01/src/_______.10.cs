@@ -203,6 +203,19 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// Gives a blank row combo box the position at index, with its handlers detached so the
+        /// row is neither numbered nor saved; an index past the positions leaves it blank.
+        /// </summary>
+        private void InitValue(ComboBox cb, int index)
+        {
+            cb.SelectedIndexChanged -= 给排水计算窗口_SelectedValueChanged;
+            cb.TextChanged -= ComboBoxOrTextBox_TextChanged;
+            if (index < cb.Items.Count) cb.SelectedIndex = index;
+            cb.SelectedIndexChanged += 给排水计算窗口_SelectedValueChanged;
+            cb.TextChanged += ComboBoxOrTextBox_TextChanged;
+        }
+
+        /// <summary>
         /// The shared BasicCADFunc data is cleared and refilled only when both a texture and a
         /// specification are selected; a texture "A" with specification "B" sets "name" to "A:B".
         /// The clicked control is registered in every case.
@@ -484,7 +497,7 @@ namespace ALRELIN._0._1
         /// The text is always black. The background takes the given colour, or white when it is
         /// null, and an empty message forces white whatever colour is passed.
         /// </summary>
-        private void SetStripStatus(string msg, Color? color)
+        private void SetStripStatus(string msg = null, Color? color = null)
         {
             toolStripStatusLabel1.Text = msg;
             toolStripStatusLabel1.ForeColor = Color.Black;

@@ -514,6 +514,18 @@ namespace ALRELIN._0._1
 
         #region 消息事件响应函数
 
+        /// <summary>
+        /// Subscribes the handlers below: new systems, jumps from the big table and from the
+        /// copy/delete window, and the closing of this window's file.
+        /// </summary>
+        private void RegisterMessage()
+        {
+            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", OnBigSystemAdded);
+            messenger.Register<Message<object>>(this, "GoToLocation", OnLocateSelectedModel);
+            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", OnLocateModelByID);
+            messenger.Register<Message<string>>(this, "CloseFile", OnInstanceClosed);
+        }
+
         void OnBigSystemAdded(Message<SystemModel> bigSystem)
         {
             // A system joins the list only when its systemtype is "给排水" and its ID is not already

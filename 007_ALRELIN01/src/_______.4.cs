@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using NPOI.POIFS.FileSystem;
 using System.Data.SQLite;
@@ -30,17 +31,20 @@ namespace ALRELIN._0._1
         private List<TextureModel> list_texture;
         private TreeNode lastSelectedNode;
         private DataGridViewCell lastSelectedspecificationsCell;
-        private System.Drawing.Color Color_Selected;
-        private System.Drawing.Color Color_Exitst;
-        private System.Drawing.Color Color_Default;
+        private System.Drawing.Color Color_Selected = System.Drawing.Color.Magenta;
+        private System.Drawing.Color Color_Exitst = System.Drawing.Color.FromArgb(204, 255, 204);
+        private System.Drawing.Color Color_Default = System.Drawing.Color.White;
         private string lastname;
         private string quotatype;
         private readonly IMessenger messenger;
         private string instancePath;
-        private string[] OneForOnetexturetypes;
+        private string[] OneForOnetexturetypes = { "阀门", "洁具", "设备", "消防水", "附件" };
         private TextBox tempTx;
-        private string[] positions;
-        private List<string> keydownlist;
+        /// <summary>
+        /// Names offered in every row's combo box: the horizontal, then the vertical water positions.
+        /// </summary>
+        private string[] positions = "出外墙,埋地水平,楼层水平管,压槽水平管,支管水平,梁底下敷设,屋面层水平,自正负零起,垂直向上,垂直向下,垂直立管,接水表,垂直管,支管垂直,屋面层垂直".Split(',');
+        private List<string> keydownlist = new List<string>();
         private TextBox selectText;
         private DateTime ClickTime;
         private TreeNode thisNode;
@@ -117,6 +121,67 @@ namespace ALRELIN._0._1
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "CoRegisterMessageFilter")]
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
+
+        /// <summary>
+        /// Builds the controls, registers the form as the COM message filter and for its messages,
+        /// and reads the water materials once; only the public constructor chains to it.
+        /// </summary>
+        private 给排水计算窗口()
+        {
+            InitializeComponent();
+            StaticHelper.enc(this);
+            CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
+            // The title carries the file name without its extension, e.g. "给排水计算窗口 - 工程A".
+            var fi = new System.IO.FileInfo(SqliteHelper.Instance.path);
+            this.Text = string.Format("给排水计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            RegisterMessage();
+            list_texture = BllInstance.Texturebll.GetSet("给排水");
+            txt_Multiple.LostFocus += txt_Multiple_LostFocus;
+            com_Enam_Ele.LostFocus += com_Enam_Ele_LostFocus;
+        }
+
+        /// <summary>
+        /// Opens the window on the given water systems. A row is built for every key already used
+        /// by water records, and binding the systems selects the first one, which loads its
+        /// projects; Load then moves to model when one is given.
+        /// </summary>
+        public 给排水计算窗口(SystemModel[] systemarray, WaterModel.WaterViewModel model = null) : this()
+        {
+            SelectedModel = model;
+            var guids = BllInstance.Waterbll.GetGuids("给排水");
+            if (guids != null)
+            {
+                foreach (var item in guids)
+                {
+                    if (!StaticHelper.waterguids.Contains(item)) StaticHelper.waterguids.Add(item);
+                }
+            }
+            foreach (var guid in StaticHelper.waterguids)
+            {
+                AddPanel(guid);
+            }
+            com_St_Ele.DataSource = systemarray;
+            com_St_Ele.DisplayMember = "name";
+            com_St_Ele.ValueMember = "ID";
+            if (systemarray.Length > 0)
+                com_St_Ele.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Selects the system with the given ID; an unknown ID leaves the selection as it is.
+        /// </summary>
+        public void ToLocationBySystemID(string systemid)
+        {
+            for (int i = 0; i < com_St_Ele.Items.Count; i++)
+            {
+                if ((com_St_Ele.Items[i] as SystemModel).ID == systemid)
+                {
+                    com_St_Ele.SelectedIndex = i;
+                    return;
+                }
+            }
+        }
 
         private void com_Enam_Ele_Click(object sender, EventArgs e)
         {

@@ -13,6 +13,7 @@ using Jalrelio.Windows.Messaging;
 using MouseKeyboardActivityMonitor;
 using MouseKeyboardActivityMonitor.WinApi;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -218,7 +219,7 @@ namespace ALRELIN._0._1
             // allWaterList is loaded lazily when empty; it is used here only to see whether the
             // target material already has rows.
             if (allWaterList.Count == 0) allWaterList = BllInstance.Waterbll.GetSet((com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text);
-            var exist_Water_New = allWaterList.FirstOrDefault(predicate => predicate.texture_ID == newtexturemodel.ID);
+            var exist_Water_New = allWaterList.FirstOrDefault(predicate => predicate.TextureID == newtexturemodel.ID);
             if (exist_Water_New != null)
             {
                 DialogResult dr = NoticeBox.ShowBox(null, string.Format("检测材质\"{0}\"下有数据，是否继续追加？", newtexturemodel.name), MessageBoxButtons.YesNo);
@@ -381,6 +382,90 @@ namespace ALRELIN._0._1
             txt_Multiple.Text = txt_Multiple.Text.Replace('【', '[').Replace('】', ']');
             StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
             UpdateMultiple();
+        }
+
+        /// <summary>
+        /// Saves the multiplier box as the project record of the current system and project name;
+        /// a blank project name saves nothing.
+        /// </summary>
+        private void UpdateMultiple()
+        {
+            projectModel = new ProjectModel(Guid.NewGuid().ToString(), com_Enam_Ele.Text.Trim(), null, (com_St_Ele.SelectedItem as SystemModel).ID, "给排水", "倍", txt_Multiple.Text.Trim(), txt_Multiple.Tag);
+            if (!string.IsNullOrEmpty(projectModel.name.Trim())) BllInstance.Projectbll.Save(projectModel, false);
+        }
+
+        /// <summary>
+        /// Hands the enlarged multiplier box's text and recorded results back to txt_Multiple,
+        /// removes the enlarged box and saves the multiplier; nothing happens while the form is
+        /// hidden for a pick in the drawing.
+        /// </summary>
+        public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
+        {
+            if (!this.Visible) return;
+            txt_Multiple.Text = (sender as TextBox).Text;
+            txt_Multiple.Tag = (sender as TextBox).Tag;
+            StaticHelper.eni(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+            pnl_Ele.Controls.Remove(sender as TextBox);
+            UpdateMultiple();
+        }
+
+        /// <summary>
+        /// Rebuilds the material tree: one group per textureType of the 给排水 materials, holding the
+        /// materials listed in CommonTextureWater plus those the selected system already uses. An
+        /// empty list shows every material. The IDs shown are written back to CommonTextureWater.
+        /// </summary>
+        private void LoadTexture()
+        {
+            treeview_texture.Nodes.Clear();
+            string commonTextureIDs = BllInstance.Configbll.GetValue("CommonTextureWater") ?? string.Empty;
+            if (com_St_Ele.SelectedItem != null && !string.IsNullOrEmpty(commonTextureIDs.Trim()))
+            {
+                List<string> ids = commonTextureIDs.Split(',').ToList();
+                foreach (var id in BllInstance.Waterbll.GetTextureidsBySystemID((com_St_Ele.SelectedItem as SystemModel).ID))
+                {
+                    if (!ids.Contains(id)) ids.Add(id);
+                }
+                commonTextureIDs = string.Join(",", ids);
+            }
+            List<string> saveTextureIDs = new List<string>();
+            foreach (var group in list_texture.Where(predicate => predicate.systemName == "给排水").OrderBy(predicate => predicate.typeorderid).GroupBy(predicate => predicate.textureType))
+            {
+                TreeNode parentNode = treeview_texture.Nodes.Add(group.Key, group.Key);
+                parentNode.ImageKey = "dir1.png";
+                foreach (TextureModel model in group.OrderBy(predicate => predicate.orderID))
+                {
+                    if (!string.IsNullOrEmpty(commonTextureIDs.Trim()) && !commonTextureIDs.Split(',').Contains(model.ID)) continue;
+                    saveTextureIDs.Add(model.ID);
+                    // Materials that already hold records show the "2" icons, as in ChangeButton.
+                    bool used = allWaterList != null && allWaterList.Exists(predicate => predicate.TextureID == model.ID);
+                    parentNode.Nodes.Add(NewTextureNode(model, used ? "file2.png" : "file1.png"));
+                    if (used) parentNode.ImageKey = "dir2.png";
+                }
+            }
+            BllInstance.Configbll.Save("CommonTextureWater", string.Join(",", saveTextureIDs), "常用材质");
+        }
+
+        /// <summary>
+        /// A material node named after the material, with the same context menu AddTextureNode
+        /// gives: transfer, go-to and add carry the model, rename and copy carry the node.
+        /// </summary>
+        private TreeNode NewTextureNode(TextureModel model, string imageKey)
+        {
+            TreeNode node = new TreeNode();
+            node.Name = model.name;
+            node.Text = model.name;
+            node.ImageKey = imageKey;
+            node.Tag = model;
+            ContextMenu contextMenu = new ContextMenu();
+            contextMenu.MenuItems.Add(new MenuItem("迁移数据", TransferMenuItemClick) { Tag = model });
+            contextMenu.MenuItems.Add(new MenuItem("重命名", RenameItemClick) { Tag = node });
+            contextMenu.MenuItems.Add(new MenuItem("转到大表", LocationToMenuItemClick) { Tag = model });
+            contextMenu.MenuItems.Add(new MenuItem("复制该材质", CopyMenuItemClick) { Tag = node });
+            contextMenu.MenuItems.Add(new MenuItem("新增、查询材质", AddTextureMenuItemClick) { Tag = model });
+            contextMenu.MenuItems.Add(new MenuItem("展开所有节点", ExpandAllMenuItemClick));
+            contextMenu.MenuItems.Add(new MenuItem("折叠所有节点", CollapseAllMenuItemClick));
+            node.ContextMenu = contextMenu;
+            return node;
         }
     }
 }

@@ -228,7 +228,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                var select = projectList.Where(predicate => predicate.Type == systemID);
+                var select = projectList.Where(predicate => predicate.SystemID == systemID);
 
                 // Where never returns null, so this branch always runs whenever projects exist.
                 if (select != null)
@@ -456,6 +456,81 @@ namespace ALRELIN._0._1
             var selectNeed = true;
             var showDialog = true;
             var state = DBFunction.func_SendCommand(cmd, selectNeed, showDialog);
+        }
+
+        /// <summary>
+        /// 数据同步: drops the projects of the selected system that no longer hold records, and when
+        /// the system still has 给排水 projects resets the button colour and hands back to the main
+        /// window through action.
+        /// </summary>
+        private void btn_Frh_Click(object sender, EventArgs e)
+        {
+            BllInstance.Waterbll.DeleteProjectByWaterList((com_St_Ele.SelectedItem as SystemModel).ID);
+            if (BllInstance.Projectbll.GetSetByType((com_St_Ele.SelectedItem as SystemModel).ID, "给排水") != null)
+            {
+                btn_Frh.BackColor = Color_Default;
+                action();
+            }
+        }
+
+        /// <summary>
+        /// A new project reloads its records, multiplier and tree icons through ChangeButton, then
+        /// shows the material and size that were open for the previous project.
+        /// </summary>
+        private void com_Enam_Ele_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ChangeButton();
+            if (selectedTexture != null)
+                ToLocationAction(selectedTexture.ID, selectedSpecifications == null ? null : selectedSpecifications.name);
+        }
+
+        /// <summary>
+        /// A typed project name is taken up like a chosen one and its multiplier saved, so a new
+        /// name becomes a project; BasicCADFunc also calls this after text is read from the drawing.
+        /// </summary>
+        public void com_Enam_Ele_LostFocus(object sender, EventArgs e)
+        {
+            if (!ChangeButton()) return;
+            UpdateMultiple();
+        }
+
+        /// <summary>
+        /// Appends what the toolbox computed to the box held in tempTx and keeps its results in the
+        /// box's Tag: under "工具箱" for the multiplier box, under "工具箱数据" for a row box, where a
+        /// term already in the formula is appended only when the user agrees.
+        /// </summary>
+        private void toolsAction(string text, List<DBResult> dbresultlist)
+        {
+            if (tempTx == null) return;
+            Dictionary<string, List<DBResult>> dict = tempTx.Tag as Dictionary<string, List<DBResult>>;
+            if (dict == null) dict = new Dictionary<string, List<DBResult>>();
+            string key = tempTx.Name == txt_Multiple.Name ? "工具箱" : "工具箱数据";
+            if (key == "工具箱数据" && tempTx.Text.Split('+').Contains(text.Trim()))
+            {
+                DialogResult checkdialog = NoticeBox.ShowBox(null, string.Format("计算式中存在“{0}”,是否继续追加？", text), MessageBoxButtons.YesNo);
+                if (checkdialog == DialogResult.No) return;
+            }
+            if (dbresultlist != null)
+            {
+                if (!dict.ContainsKey(key)) dict.Add(key, new List<DBResult>());
+                dict[key].AddRange(dbresultlist);
+            }
+            tempTx.Tag = dict;
+            // "1+" and "+2" give "1+2"; an empty box takes the text alone.
+            if (string.IsNullOrEmpty(tempTx.Text.Trim())) tempTx.Text = text.Trim('+');
+            else tempTx.Text = tempTx.Text.Trim('+') + "+" + text.Trim('+');
+            tempTx.Focus();
+        }
+
+        /// <summary>
+        /// Runs when the pipe recognition window closes: this window, hidden while it was open,
+        /// comes back with the records reloaded, since the recognition may have saved new ones.
+        /// </summary>
+        private void 水管识别CloseAction()
+        {
+            this.Show();
+            ChangeButton();
+            SetForegroundWindow(this.Handle);
         }
     }
 }

@@ -127,6 +127,24 @@ namespace ALRELIN._0._1
             }
             return;
         }
+
+        /// <summary>
+        /// A left click on a material loads it as a double-click does; a click on a group only
+        /// selects it. The arrow keys and AddTextureNode reach this handler too.
+        /// </summary>
+        private void treeview_texture_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left || e.Node == null) return;
+            treeview_texture.SelectedNode = e.Node;
+            if (e.Node.Parent == null)
+            {
+                thisParentNode = e.Node;
+                return;
+            }
+            thisNode = e.Node;
+            thisParentNode = null;
+            treeview_texture_NodeMouseDoubleClick(treeview_texture, e);
+        }
         #endregion
         #region 键盘事件
 

@@ -96,6 +96,31 @@ namespace ALRELIN._0._1
             RemoveRichTextBox(sender);
         }
 
+        /// <summary>
+        /// Ends the editor laid over the size grid: the box leaves panel6 and its trimmed text
+        /// goes into the cell named by its Tag. A size already saved is renamed, and text in the
+        /// blank last row is handled as a typed size by dgv_Specific_CellEndEdit.
+        /// </summary>
+        private void RemoveRichTextBox(object sender)
+        {
+            RichTextBox richTextBox = sender as RichTextBox;
+            panel6.Controls.Remove(richTextBox);
+            int[] index = richTextBox.Tag as int[];
+            if (index == null || index[0] >= dgv_Specific.RowCount) return;
+            DataGridViewCell cell = dgv_Specific.Rows[index[0]].Cells[index[1]];
+            string text = richTextBox.Text.Trim();
+            if (string.IsNullOrEmpty(text) || (cell.Value != null && cell.Value.ToString() == text)) return;
+            cell.Value = text;
+            SpecificationsModel specification = cell.Tag as SpecificationsModel;
+            if (specification == null)
+            {
+                dgv_Specific_CellEndEdit(dgv_Specific, new DataGridViewCellEventArgs(index[1], index[0]));
+                return;
+            }
+            specification.name = text;
+            BllInstance.Specificationsbll.Save(specification);
+        }
+
         private void pic_AddRow_Click(object sender, EventArgs e)
         {
             AddPanel(null);
@@ -192,6 +217,57 @@ namespace ALRELIN._0._1
             btn_Frh.BackColor = Color.Red;
         }
 
+        /// <summary>
+        /// Writes value into a row's combo box or text box without running its change handlers;
+        /// they are attached again afterwards, once each.
+        /// </summary>
+        private void SetValue(Control con, string value)
+        {
+            con.TextChanged -= ComboBoxOrTextBox_TextChanged;
+            if (con is ComboBox)
+            {
+                (con as ComboBox).SelectedIndexChanged -= 给排水计算窗口_SelectedValueChanged;
+                con.Text = value;
+                (con as ComboBox).SelectedIndexChanged += 给排水计算窗口_SelectedValueChanged;
+            }
+            else
+            {
+                TextBox tx = con as TextBox;
+                tx.Text = value;
+                // The caret goes after the last character, so typing continues the value.
+                if (tx.TextLength > 0) tx.SelectionStart = tx.TextLength;
+            }
+            con.TextChanged += ComboBoxOrTextBox_TextChanged;
+        }
+
+        /// <summary>
+        /// A row combo box given a new item rewrites that item with the row's "(n)" number from its
+        /// Tag and saves the row. Example: Tag 3 and "(2)接水表" become "(3)接水表"; an item already
+        /// in that form returns without saving.
+        /// </summary>
+        private void 给排水计算窗口_SelectedValueChanged(object sender, EventArgs e)
+        {
+            ComboBox cmb = sender as ComboBox;
+            if (cmb.Tag == null) return;
+            for (int i = 0; i < cmb.Items.Count; i++)
+            {
+                if (cmb.Items[i].ToString().Trim() != cmb.Text) continue;
+                string item = cmb.Items[i].ToString();
+                if (item.IndexOf("(") > 0 && item.IndexOf(")") > 0)
+                {
+                    cmb.Items[i] = item.Replace(string.Format("({0})", item.Substring(item.IndexOf('('), item.IndexOf(')') - 1)), string.Format("({0})", cmb.Tag));
+                    continue;
+                }
+                if (item != cmb.Text) continue;
+                // The text after the first ")" is the bare position name: "(3)接水表" gives "接水表".
+                string str = cmb.Text;
+                if (str.IndexOf(')') > -1) str = str.Substring(str.IndexOf(')') + 1);
+                if (item == string.Format("({0}){1}", cmb.Tag, str)) return;
+                cmb.Items[i] = string.Format("({0}){1}", cmb.Tag, str);
+            }
+            Save(cmb.Parent.Controls[1] as TextBox);
+        }
+
         private void textbox_DoubleClick(object sender, EventArgs e)
         {
             selectText = sender as TextBox;
@@ -280,6 +356,23 @@ namespace ALRELIN._0._1
             }
         }
 
+        /// <summary>
+        /// Keys in the enlarged row editor act as in a row text box; Enter closes the editor. Its
+        /// LostFocus handler is detached while the form hides for a pick, so the editor stays open.
+        /// </summary>
+        private void txt_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (selectText == null) return;
+            if (e.KeyCode == Keys.Enter)
+            {
+                txt_LostFocus(sender, null);
+                return;
+            }
+            (sender as TextBox).LostFocus -= txt_LostFocus;
+            TextBox_KeyDown(sender, e);
+            (sender as TextBox).LostFocus += txt_LostFocus;
+        }
+
         private void panel4_SizeChanged(object sender, EventArgs e)
         {
             foreach (Control control in panel4.Controls)
@@ -355,9 +448,74 @@ namespace ALRELIN._0._1
             messenger.Send(new Jalrelio.Windows.Messaging.Message<List<string>>(ids), "TextureToLocation");
         }
 
+        /// <summary>
+        /// True when the record belongs to the material carried in the menu item's Tag.
+        /// </summary>
+        private static bool IsWaterOfMenuItem(WaterModel water, object sender)
+        {
+            return water.TextureID == ((sender as MenuItem).Tag as TextureModel).ID;
+        }
+
+        private static string GetWaterId(WaterModel water)
+        {
+            return water.ID;
+        }
+
         private void ExpandAllMenuItemClick(object sender, EventArgs e)
         {
             treeview_texture.ExpandAll();
+        }
+
+        private void CollapseAllMenuItemClick(object sender, EventArgs e)
+        {
+            treeview_texture.CollapseAll();
+        }
+
+        /// <summary>
+        /// Opens the material editor on the menu item's material type; a material it adds or finds
+        /// comes back through AddAndUpdateTextureAction or ToLocationAction.
+        /// </summary>
+        private void AddTextureMenuItemClick(object sender, EventArgs e)
+        {
+            TextureModel textureModel = (sender as MenuItem).Tag as TextureModel;
+            var form = new Frm_AddAndUpdateTexture(textureModel.textureType, textureModel.systemName);
+            form.action_Add = AddAndUpdateTextureAction;
+            form.action_ToLocation = ToLocationAction;
+            form.ShowDialog();
+        }
+
+        /// <summary>
+        /// Copies the node's material with all its sizes under new IDs (the old IDs kept as
+        /// ascriptionID), lists the copy in CommonTextureWater and adds it beside the source with
+        /// its name open for editing.
+        /// </summary>
+        private void CopyMenuItemClick(object sender, EventArgs e)
+        {
+            TreeNode node = (sender as MenuItem).Tag as TreeNode;
+            TextureModel model = node.Tag as TextureModel;
+            TextureModel newmodel = StaticHelper.CopyModel(model);
+            newmodel.ascriptionID = newmodel.ID;
+            newmodel.ID = Guid.NewGuid().ToString();
+            newmodel.name = string.Format("{0}-(新材质)", model.name);
+            BllInstance.Texturebll.Save(newmodel);
+            var specifications = BllInstance.Specificationsbll.GetSet(model.ID);
+            if (specifications != null)
+            {
+                foreach (var item in specifications)
+                {
+                    item.ascriptionID = item.ID;
+                    item.ID = Guid.NewGuid().ToString();
+                    item.TextureID = newmodel.ID;
+                }
+                BllInstance.Specificationsbll.BulkCopy(specifications);
+            }
+            var ids = (BllInstance.Configbll.GetValue("CommonTextureWater") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            ids.Add(newmodel.ID);
+            BllInstance.Configbll.Save("CommonTextureWater", string.Join(",", ids), "常用材质");
+            list_texture.Add(newmodel);
+            TreeNode newnode = NewTextureNode(newmodel, "file1.png");
+            node.Parent.Nodes.Add(newnode);
+            newnode.BeginEdit();
         }
 
         private void ToThisTextureMenuItemClick(object sender, EventArgs e)
