@@ -139,6 +139,8 @@ namespace ALRELIN._0._1
             list_texture = BllInstance.Texturebll.GetSet("给排水");
             txt_Multiple.LostFocus += txt_Multiple_LostFocus;
             com_Enam_Ele.LostFocus += com_Enam_Ele_LostFocus;
+            // The pin box keeps the window above the drawing while it is checked.
+            ck_fixed.CheckedChanged += (sender, e) => TopMost = ck_fixed.Checked;
         }
 
         /// <summary>
