@@ -115,12 +115,12 @@ namespace ALRELIN._0._1
                         // tempTx.Name and the list, instead of opening a second one.
                         if (frm.Name == "详细数据")
                         {
-                            (frm as 详细数据).update(new ALRELIN._0._1.BLL.RelevanceBll().GetRelevanceMsg(tempTx.Name), 1, list);
+                            (frm as 详细数据).update(new RelevanceBll().GetRelevanceMsg(tempTx.Name), 1, list);
                             frm.Focus();
                             return;
                         }
                     }
-                    详细数据 dataform = new 详细数据(new ALRELIN._0._1.BLL.RelevanceBll().GetRelevanceMsg(tempTx.Name), 1, list);
+                    详细数据 dataform = new 详细数据(new RelevanceBll().GetRelevanceMsg(tempTx.Name), 1, list);
                     dataform.Owner = this;
                     dataform.Show();
                 }

@@ -76,6 +76,51 @@ namespace ALRELIN._0._1
             // the item already carried the current Tag.
             Save((sender as ComboBox).Parent.Controls[1] as TextBox);
         }
+
+        /// <summary>
+        /// Saves the formula of the row holding sender for the current project, material and
+        /// size. The record is found by system, material, size and the row's key; an emptied
+        /// formula drops it from allWaterList. Returns false when a selection is missing or the
+        /// row is locked.
+        /// </summary>
+        private bool Save(object sender)
+        {
+            if (string.IsNullOrEmpty(com_Enam_Ele.Text.Trim())) { SetStripStatus("请输入工程名称！", Color.Red); return false; }
+            if (selectedTexture == null) { SetStripStatus("请选择材质！", Color.Red); return false; }
+            if (selectedSpecifications == null) { SetStripStatus("请输入规格参数！", Color.Red); return false; }
+            // AddPanel puts the combo box first and the text box second in every row.
+            TextBox textbox = (sender as Control).Parent.Controls[1] as TextBox;
+            ComboBox cmb = (sender as Control).Parent.Controls[0] as ComboBox;
+            if (textbox.ReadOnly) return false;
+            // A typed formula without a position takes the next number, as in ComboBoxOrTextBox_TextChanged.
+            if (string.IsNullOrEmpty(cmb.Text) && !string.IsNullOrEmpty(textbox.Text)) cmb.Tag = positionIndex + 1;
+            UpdateMultiple();
+            if (allWaterList == null) allWaterList = new List<WaterModel>();
+            TextBoxWaterFilter filter = new TextBoxWaterFilter() { textbox = textbox, form = this };
+            WaterModel model = allWaterList.FirstOrDefault(filter.MatchesTextBox);
+            if (model == null)
+            {
+                byte[] location = textbox.Tag == null ? null : StaticHelper.emv(textbox.Tag);
+                model = new WaterModel(projectModel.name, (com_St_Ele.SelectedItem as SystemModel).ID, selectedTexture.ID, selectedSpecifications.ID,
+                    textbox.Parent.Tag.ToString(), cmb.Text, StaticHelper.emt(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
+            }
+            else
+            {
+                model.name = cmb.Text;
+                model.calc = StaticHelper.emt(textbox.Text);
+                model.location = textbox.Tag == null ? null : StaticHelper.emv(textbox.Tag);
+            }
+            BllInstance.Waterbll.Save(model);
+            filter.waterModel = model;
+            WaterModel listed = allWaterList.FirstOrDefault(filter.MatchesId);
+            if (string.IsNullOrEmpty(model.calc.Trim()))
+            {
+                if (listed != null) allWaterList.Remove(listed);
+            }
+            else if (listed == null) allWaterList.Add(model);
+            messenger.Send(new Jalrelio.Windows.Messaging.Message<bool>(true), "ChangeRefreshColor");
+            return true;
+        }
         #endregion
         #region 材质节点修改事件
         /// <summary>
@@ -234,9 +279,9 @@ namespace ALRELIN._0._1
             panel4.Visible = true;
             foreach (Panel item in panel4.Controls)
             {
-                // Each panel's Tag names a location. The first record for this material at that
-                // location fills the panel, and panels with no record stay empty.
-                WaterModel firstModel = ret.FirstOrDefault(predicate => predicate.location == StaticHelper.emw(item.Tag as string));
+                // Each panel's Tag is its row key. The first record for this material with that
+                // key fills the panel, and panels with no record stay empty.
+                WaterModel firstModel = ret.FirstOrDefault(predicate => predicate.guid == item.Tag as string);
                 if (firstModel == null) continue;
                 item.Controls[0].Tag = firstModel.positionindex;
                 item.Controls[0].Text = firstModel.name;
@@ -344,6 +389,58 @@ namespace ALRELIN._0._1
             RemoveRichTextBox(sender);
         }
 
+        /// <summary>
+        /// Enter closes the editor over the size grid; F4 fills it with the first text picked in
+        /// the drawing, with the form hidden meanwhile.
+        /// </summary>
+        private void richTextBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            RichTextBox richTextBox = sender as RichTextBox;
+            if (e.KeyCode == Keys.Return)
+            {
+                panel6.Controls.Remove(richTextBox);
+                return;
+            }
+            if (e.KeyCode != Keys.F4 || dgv_Specific.SelectedCells.Count <= 0) return;
+            richTextBox.LostFocus -= richTextBox_LostFocus;
+            this.Hide();
+            DBFunction.func_GetText(this, DBSortMode.None, out List<string> texts, true);
+            if (texts != null && texts.Count > 0)
+            {
+                richTextBox.Text = texts[0].Trim();
+                richTextBox.SelectionStart = richTextBox.Text.Length;
+            }
+            this.Visible = true;
+            this.Focus();
+            SetForegroundWindow(this.Handle);
+            richTextBox.LostFocus += richTextBox_LostFocus;
+        }
+
+        /// <summary>
+        /// Ends the editor laid over the size grid: the box leaves panel6 and its trimmed text
+        /// goes into the cell named by its Tag. A size already saved is renamed, and text in the
+        /// blank last row is handled as a typed size by dgv_Specific_CellEndEdit.
+        /// </summary>
+        private void RemoveRichTextBox(object sender)
+        {
+            RichTextBox richTextBox = sender as RichTextBox;
+            panel6.Controls.Remove(richTextBox);
+            int[] index = richTextBox.Tag as int[];
+            if (index == null || index[0] >= dgv_Specific.RowCount) return;
+            DataGridViewCell cell = dgv_Specific.Rows[index[0]].Cells[index[1]];
+            string text = richTextBox.Text.Trim();
+            if (string.IsNullOrEmpty(text) || (cell.Value != null && cell.Value.ToString() == text)) return;
+            cell.Value = text;
+            SpecificationsModel specification = cell.Tag as SpecificationsModel;
+            if (specification == null)
+            {
+                dgv_Specific_CellEndEdit(dgv_Specific, new DataGridViewCellEventArgs(index[1], index[0]));
+                return;
+            }
+            specification.name = text;
+            BllInstance.Specificationsbll.Save(specification);
+        }
+
         #endregion
         #region 键盘事件鼠标单击
 
@@ -390,6 +487,54 @@ namespace ALRELIN._0._1
         {
             // Adds one more panel without changing any grid row.
             AddPanel();
+        }
+
+        /// <summary>
+        /// A row lost focus: typed digits go to the drawing first, then a row text box is saved.
+        /// </summary>
+        private void ComboBoxOrTextBox_LostFocus(object sender, EventArgs e)
+        {
+            tempTx = sender as TextBox;
+            Add_BlockToCenter(tempTx);
+            if (tempTx == null) return;
+            Save(sender);
+        }
+
+        /// <summary>
+        /// Adds a row (a position combo box and a formula text box) 25 pixels below the lowest
+        /// row. The row's key is guid, or a new one for null, and is kept in
+        /// StaticHelper.bridgeguids, whose order ties rows to size-grid rows; a key already shown
+        /// adds nothing.
+        /// </summary>
+        private void AddPanel(string guid = null)
+        {
+            int x = 0, y = -20;
+            foreach (Control control in panel4.Controls)
+            {
+                if (!(control is Panel)) continue;
+                if (control.Tag != null && control.Tag.ToString() == guid) return;
+                if (control.Location.X > x) x = control.Location.X;
+                if (control.Location.Y > y) y = control.Location.Y;
+            }
+            Panel newPanel = new Panel();
+            newPanel.Location = new Point(x, y + 25);
+            newPanel.Tag = string.IsNullOrEmpty(guid) ? Guid.NewGuid().ToString() : guid;
+            newPanel.Name = "pl_" + newPanel.Tag.ToString();
+            if (!StaticHelper.bridgeguids.Contains(newPanel.Tag.ToString())) StaticHelper.bridgeguids.Add(newPanel.Tag.ToString());
+            ComboBox com_Enam = new ComboBox() { Enabled = false, Location = new Point(0, 1), Size = new Size(74, 20) };
+            newPanel.Controls.Add(com_Enam);
+            TextBox textbox = new TextBox() { ReadOnly = true, Name = "textBox" + (panel4.Controls.Count + 1), Location = new Point(75, 1), Size = new Size(160, 20) };
+            newPanel.Controls.Add(textbox);
+            newPanel.Size = panel2.Size;
+            panel4.Controls.Add(newPanel);
+            com_Enam.Items.AddRange(specifications);
+            com_Enam.SelectedIndexChanged += 桥架和防雷接地计算窗口_SelectedValueChanged;
+            com_Enam.TextChanged += ComboBoxOrTextBox_TextChanged;
+            com_Enam.LostFocus += ComboBoxOrTextBox_LostFocus;
+            textbox.TextChanged += ComboBoxOrTextBox_TextChanged;
+            textbox.LostFocus += ComboBoxOrTextBox_LostFocus;
+            textbox.KeyDown += TextBox_KeyDown;
+            textbox.DoubleClick += textbox_DoubleClick;
         }
     }
 }

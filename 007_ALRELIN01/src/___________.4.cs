@@ -350,6 +350,44 @@ namespace ALRELIN._0._1
             }
         }
 
+        /// <summary>
+        /// Closes the enlarged editor: typed digits go to the drawing, the text and results go
+        /// back to the row's text box, and the row is saved.
+        /// </summary>
+        private void txt_LostFocus(object sender, EventArgs e)
+        {
+            if (selectText == null) return;
+            TextBox editor = sender as TextBox;
+            Add_BlockToCenter(editor);
+            selectText.Tag = editor.Tag;
+            selectText.Text = editor.Text.Trim();
+            panel4.Controls.Remove(editor);
+            Save(selectText);
+        }
+
+        /// <summary>
+        /// Sends the digits typed since the last other key (keydownlist, e.g. "1","2",".","5" gives
+        /// "12.5") to the drawing as a text block for the current material and size, and records
+        /// the result under "手动输入" in the box's Tag. Nothing is sent without a size selected.
+        /// </summary>
+        private void Add_BlockToCenter(TextBox textbox)
+        {
+            if (keydownlist == null || keydownlist.Count == 0) return;
+            var value = string.Join("", keydownlist);
+            keydownlist.Clear();
+            if (lastSelectedspecificationsCell == null) return;
+            DBResult result = DBFunction.func_AddBlockToCenter(com_Enam_Ele.Text, lastSelectedNode == null ? "" : lastSelectedNode.Text,
+                lastSelectedspecificationsCell.Value == null ? "" : lastSelectedspecificationsCell.Value.ToString(), value, "CCZA界面输入专用图层", step);
+            if (result != null && result.state == DBResultState.正常 && textbox != null)
+            {
+                Dictionary<string, List<DBResult>> dic = textbox.Tag as Dictionary<string, List<DBResult>>;
+                if (dic == null) dic = new Dictionary<string, List<DBResult>>();
+                if (!dic.ContainsKey("手动输入")) dic.Add("手动输入", new List<DBResult>());
+                dic["手动输入"].Add(result);
+                textbox.Tag = dic;
+            }
+        }
+
 
         /// <summary>
         /// 迁移数据
@@ -487,6 +525,24 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// Opens the material editor on the menu item's material type; a material it adds or finds
+        /// comes back through AddAndUpdateTextureAction or ToLocationAction.
+        /// </summary>
+        private void AddTextureMenuItemClick(object sender, EventArgs e)
+        {
+            TextureModel textureModel = (sender as MenuItem).Tag as TextureModel;
+            var form = new Frm_AddAndUpdateTexture(textureModel.textureType, textureModel.systemName);
+            form.action_Add = AddAndUpdateTextureAction;
+            form.action_ToLocation = ToLocationAction;
+            form.ShowDialog();
+        }
+
+        private void ExpandAllMenuItemClick(object sender, EventArgs e)
+        {
+            treeview_texture.ExpandAll();
+        }
+
+        /// <summary>
         /// 关闭所有节点
         /// </summary>
         /// <param name="sender"></param>
@@ -554,6 +610,38 @@ namespace ALRELIN._0._1
                 SetForegroundWindow(this.Handle);
                 this.BringToFront();
             }
+        }
+
+        /// <summary>
+        /// F1 on the multiplier: measures a length in the drawing for "倍数" and appends it with "+",
+        /// keeping the result under "倍数" in the box's Tag, as the F2 count does.
+        /// </summary>
+        private void 倍数量长度F1ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.Hide();
+            DBResult result = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, "倍数", null);
+            if (result.state == DBResultState.Success)
+            {
+                Dictionary<string, List<DBResult>> dbs = txt_Multiple.Tag as Dictionary<string, List<DBResult>>;
+                if (dbs == null) dbs = new Dictionary<string, List<DBResult>>();
+                if (!dbs.ContainsKey("倍数")) dbs.Add("倍数", new List<DBResult>());
+                dbs["倍数"].Add(result);
+                txt_Multiple.Text = string.Join("+", new List<string>() { txt_Multiple.Text, result.Result });
+                txt_Multiple.Tag = dbs;
+                StaticHelper.SetValue(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, step);
+                if (txt_Multiple.TextLength != 0) txt_Multiple.SelectionStart = txt_Multiple.TextLength;
+            }
+            this.Show();
+            SetForegroundWindow(this.Handle);
+            this.BringToFront();
+        }
+
+        /// <summary>
+        /// F6 on the multiplier opens the toolbox, as the toolbox button does.
+        /// </summary>
+        private void 倍数工具箱F6ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            bt_tools.PerformClick();
         }
     }
 }

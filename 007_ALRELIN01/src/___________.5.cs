@@ -402,7 +402,7 @@ namespace ALRELIN._0._1
         /// The text colour is always black. The background takes the given colour only when msg is
         /// non-empty, and falls back to white when msg is empty or no colour is given.
         /// </summary>
-        private void SetStripStatus(string msg, Color? color = null)
+        private void SetStripStatus(string msg = null, Color? color = null)
         {
             toolStripStatusLabel1.Text = msg;
             toolStripStatusLabel1.ForeColor = Color.Black;

@@ -61,13 +61,13 @@ namespace ALRELIN._0._1
                 if (!b)
                 {
                     //把常用材质后缀添加材质id
-                    string value = this.BllInstance.Configbll.GetValue("CommonTextureBridge");
+                    string value = BllInstance.Configbll.GetValue("CommonTextureBridge");
                     // For example, the stored value "a1,b2" with ID "c3" is saved as "a1,b2,c3".
                     // An ID already present is not added again.
                     List<string> list = value.Split(',').ToList();
                     if (!list.Contains(textureID))
                         list.Add(textureID);//添加id
-                    this.BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", list), "桥架的常用材质");
+                    BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", list), "桥架的常用材质");
                     // The tree is rebuilt so that the newly saved ID gets a node, and the loop
                     // below repeats the search on the new nodes.
                     LoadTexture();//销毁节点的所用材质
@@ -133,11 +133,11 @@ namespace ALRELIN._0._1
                 if (!b)
                 {
                     //把常用材质后缀添加材质id
-                    string value = this.BllInstance.Configbll.GetValue("CommonTextureBridge");
+                    string value = BllInstance.Configbll.GetValue("CommonTextureBridge");
                     List<string> list = value.Split(',').ToList();
                     if (!list.Contains(textureID))
                         list.Add(textureID);//添加id
-                    this.BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", list), "桥架的常用材质");
+                    BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", list), "桥架的常用材质");
                     LoadTexture();//销毁节点的所用材质
                     foreach (TreeNode node in this.treeview_texture.Nodes[modelA.textureType].Nodes)
                     {
@@ -157,6 +157,31 @@ namespace ALRELIN._0._1
                 break;
             }
         }
+
+        /// <summary>
+        /// Callback of the material editor: a 桥架 material with the same system and name is
+        /// reused, otherwise the new one is saved after the materials of its type. Either way it
+        /// is listed in CommonTextureBridge and opened in the tree.
+        /// </summary>
+        private void AddAndUpdateTextureAction(TextureModel model)
+        {
+            var textureModel = BllInstance.Texturebll.GetModel(model.systemName, model.name);
+            if (textureModel != null && textureModel.systemName == "桥架")
+                model = textureModel;
+            else
+            {
+                if (string.IsNullOrEmpty(model.name.Trim())) return;
+                var sametype = list_texture.Where(predicate => predicate.textureType == model.textureType).ToList();
+                model.ID = Guid.NewGuid().ToString();
+                model.systemName = "桥架";
+                // The new material goes after the others of its type: orders 1, 2 and 5 give 6.
+                model.orderID = sametype.Count == 0 ? 1 : sametype.Max(predicate => predicate.orderID) + 1;
+                if (sametype.Count > 0) model.typeorderid = sametype[0].typeorderid;
+                BllInstance.Texturebll.Save(model);
+                list_texture.Add(model);
+            }
+            findTextureAction(model.ID);
+        }
         /// <summary>
         /// 材质迁移
         /// </summary>
@@ -168,7 +193,7 @@ namespace ALRELIN._0._1
             // allWaterList is loaded from the selected system ID and project text only when it is
             // empty. The reload after the transfer runs every time.
             if (allWaterList.Count == 0)
-                this.allWaterList = this.BllInstance.Waterbll.GetSet(new[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
+                this.allWaterList = BllInstance.Waterbll.GetSet(new[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
             var model = allWaterList.FirstOrDefault(x => x.TextureID == newtexturemodel.ID);
             // The target already has rows, so the user is asked whether to append. Answering No
             // returns before anything is moved.
@@ -182,7 +207,7 @@ namespace ALRELIN._0._1
             // Moves the data from the old material ID to the new one within the current system and
             // project. The cache is then reloaded so that it reflects the move.
             BllInstance.Waterbll.TransferData((com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text, oldtexturemodel.ID, newtexturemodel.ID);
-            this.allWaterList = this.BllInstance.Waterbll.GetSet(new[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
+            this.allWaterList = BllInstance.Waterbll.GetSet(new[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
             bool isImport = false;
             // Searches every group for the target's node. On a match it collapses the tree,
             // expands that group and double-clicks the node, and isImport ends both loops.
@@ -210,7 +235,7 @@ namespace ALRELIN._0._1
             if (isImport == false)
             {
                 //迁移后，查看应该迁移到的所用常用材质不存在，则添加节点并且再次添加这些节点的右键菜单
-                string value = this.BllInstance.Configbll.GetValue("CommonTextureBridge");
+                string value = BllInstance.Configbll.GetValue("CommonTextureBridge");
                 // A null config value means no node is created and nothing is saved.
                 if (value != null)
                 {
@@ -389,6 +414,82 @@ namespace ALRELIN._0._1
             }
             // ChangeText runs only after the system and project selections are settled.
             ChangeText();
+        }
+
+        /// <summary>
+        /// Only colours btn_Frh red, marking that the big table needs 数据同步.
+        /// </summary>
+        private void ChangeText()
+        {
+            btn_Frh.BackColor = System.Drawing.Color.Red;
+        }
+
+        /// <summary>
+        /// Refills the project names of the selected system (sorted by orderID), selects the first
+        /// and rebuilds the material tree.
+        /// </summary>
+        private void com_St_Ele_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            com_Enam_Ele.Items.Clear();
+            com_Enam_Ele.Text = string.Empty;
+            string systemid = (com_St_Ele.SelectedItem as SystemModel).ID;
+            var projectList = BllInstance.Projectbll.GetSet();
+            if (projectList != null)
+            {
+                foreach (var item in projectList.Where(predicate => predicate.SystemID == systemid).OrderBy(predicate => predicate.orderID))
+                    com_Enam_Ele.Items.Add(item.name);
+            }
+            if (com_Enam_Ele.Items.Count > 0)
+                com_Enam_Ele.SelectedIndex = 0;
+            else
+                com_Enam_Ele_LostFocus(com_Enam_Ele, null);
+        }
+
+        /// <summary>
+        /// Takes up the project name in the box, chosen or typed: its records and multiplier are
+        /// loaded, the tree is rebuilt, and the multiplier is saved, so a new name becomes a
+        /// project. The selection change of the box runs this too.
+        /// </summary>
+        private void com_Enam_Ele_LostFocus(object sender, EventArgs e)
+        {
+            string name = com_Enam_Ele.Text.Trim();
+            string systemid = (com_St_Ele.SelectedItem as SystemModel).ID;
+            if (!string.IsNullOrEmpty(name) && !com_Enam_Ele.Items.Contains(name)) com_Enam_Ele.Items.Add(name);
+            allWaterList = BllInstance.Waterbll.GetSet(systemid, name);
+            positionIndex = BllInstance.Waterbll.GetMaxID(systemid, name);
+            ProjectModel project = BllInstance.Projectbll.GetModel(systemid, name);
+            txt_Multiple.Text = project == null ? "1" : project.Multiple.ToString();
+            txt_Multiple.Tag = project == null ? null : StaticHelper.emw(project.Multiplelocation);
+            LoadTexture();
+            UpdateMultiple();
+        }
+
+        /// <summary>
+        /// Enables the three input panels only while the shared database is still the file this
+        /// window was opened on, and says so in the status strip.
+        /// </summary>
+        private void Instance_AgainLoad()
+        {
+            bool state = this.instancePath == SqliteHelper.Instance.path;
+            panel5.Enabled = panel6.Enabled = panel7.Enabled = state;
+            if (!state)
+                SetStripStatus("当前选中的文件发生改变，无法提交，请选择到该小表所在的项目再重试！", System.Drawing.Color.Red);
+            else SetStripStatus();
+        }
+
+        /// <summary>
+        /// Hands the enlarged multiplier box's text and recorded results back to txt_Multiple,
+        /// removes the enlarged box and saves the multiplier; nothing happens while the form is
+        /// hidden for a pick in the drawing.
+        /// </summary>
+        private void txt_BigMultiple_LostFocus(object sender, EventArgs e)
+        {
+            if (!this.Visible) return;
+            txt_Multiple.Text = (sender as TextBox).Text;
+            txt_Multiple.Tag = (sender as TextBox).Tag;
+            StaticHelper.updateformulacell(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+            pnl_Ele.Controls.Remove(sender as TextBox);
+            UpdateMultiple();
         }
         #endregion
 

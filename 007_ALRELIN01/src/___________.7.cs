@@ -17,6 +17,10 @@ namespace ALRELIN._0._1
     {
         private sealed partial class afx
         {
+            public 桥架和防雷接地计算窗口 gkk;
+
+            public Panel panel;
+
             /// <summary>
             /// A record matches when its project name equals the trimmed project combo text, its
             /// material is gkk's selected texture, and its guid equals the panel Tag as a string. A
@@ -59,6 +63,19 @@ namespace ALRELIN._0._1
             public bool Matches(WaterModel predicate)
             {
                 return predicate.TextureID == (this.treenode.Tag as TextureModel).ID.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Used by LoadTexture to mark a material node whose material holds records.
+        /// </summary>
+        private sealed class NodeWaterMatcher
+        {
+            public TreeNode treenode;
+
+            public bool IsMatch(WaterModel predicate)
+            {
+                return predicate.TextureID == (this.treenode.Tag as TextureModel).ID;
             }
         }
 

@@ -15,6 +15,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using Calculator;
 using AutoCAD;
@@ -124,7 +125,10 @@ namespace ALRELIN._0._1
         /// StaticHelper.updateratio.
         /// </summary>
         TextBox tempTx = new TextBox();
-        string[] specifications;
+        /// <summary>
+        /// Position names offered in every row's combo box, also handed to 水平识别.
+        /// </summary>
+        string[] specifications = { "水平", "垂直" };
         /// <summary>
         /// Assigned only in Load, and only when a model to locate was supplied.
         /// </summary>
@@ -138,7 +142,7 @@ namespace ALRELIN._0._1
         [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
         public static extern bool SetForegroundWindow(IntPtr hWnd);
 
-        List<string> keydownlist;
+        List<string> keydownlist = new List<string>();
         TextBox selectText;
         DateTime ClickTime;
         TreeNode thisNode;
@@ -148,6 +152,59 @@ namespace ALRELIN._0._1
         #endregion 属性
 
         #region 构造函数
+        /// <summary>
+        /// Builds the controls, registers the form as the COM message filter and for its messages,
+        /// and reads the tray materials once; only the public constructor chains to it.
+        /// </summary>
+        private 桥架和防雷接地计算窗口()
+        {
+            InitializeComponent();
+            StaticHelper.enc(this);
+            CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
+            // The title carries the file name without its extension, e.g. "桥架和防雷接地计算窗口 - 工程A".
+            var fi = new System.IO.FileInfo(SqliteHelper.Instance.path);
+            this.Text = string.Format("桥架和防雷接地计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            RegisterMessage();
+            list_texture = BllInstance.Texturebll.GetSet("桥架");
+            // The pin box keeps the window above the drawing while it is checked.
+            ck_fixed.CheckedChanged += (sender, e) => TopMost = ck_fixed.Checked;
+        }
+
+        /// <summary>
+        /// Selects the system with the given ID; an unknown ID leaves the selection as it is.
+        /// </summary>
+        public void ToLocationBySystemID(string systemid)
+        {
+            for (int i = 0; i < com_St_Ele.Items.Count; i++)
+            {
+                if ((com_St_Ele.Items[i] as SystemModel).ID == systemid)
+                {
+                    com_St_Ele.SelectedIndex = i;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// COM message-filter answers, as in the other calculation windows: incoming calls are
+        /// handled, pending messages wait, and a rejected call is retried after a second.
+        /// </summary>
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
+        }
+
         /// <summary>
         /// Chains to this() first, so the designer-created controls exist before panels, handlers
         /// and data sources are set.
