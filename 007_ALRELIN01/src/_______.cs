@@ -172,6 +172,12 @@ namespace ALRELIN._0._1
         private void button3_Click(object sender, EventArgs e) => this.Close();
 
         /// <summary>
+        /// Binds every grid again to the tables of the current quota type, restoring the headers
+        /// and widths LoadDefaultData gives them.
+        /// </summary>
+        private void Initial() => this.LoadDefaultData();
+
+        /// <summary>
         /// Returns 0 for every incoming COM call, so each call is accepted.
         /// </summary>
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo) => 0;
@@ -181,5 +187,10 @@ namespace ALRELIN._0._1
         /// and the message is not dispatched.
         /// </summary>
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType) => 1;
+
+        /// <summary>
+        /// Returns 1000, so COM retries a rejected call after one second.
+        /// </summary>
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType) => 1000;
     }
 }
