@@ -33,6 +33,16 @@ public class 识别结果 : Form, IMessageFilter
 		private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
 
 		/// <summary>
+		/// Builds the context menu and registers the form as the thread's COM message filter; the
+		/// grid comes with the first AddData.
+		/// </summary>
+		public 识别结果()
+		{
+			InitializeComponent();
+			CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+		}
+
+		/// <summary>
 		/// Fills only the 回路编号, 回路名称 and 序号 cells, the first two blank and 序号 counting from 0, e.g.
 		/// three results give rows numbered 0, 1 and 2; length, route and formula stay empty.
 		/// </summary>
@@ -162,6 +172,15 @@ public class 识别结果 : Form, IMessageFilter
 		public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
 		{
 			return 0;
+		}
+
+		/// <summary>
+		/// Under the COM message-filter contract, 1 lets the outgoing call wait without dispatching
+		/// the pending message.
+		/// </summary>
+		public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+		{
+			return 1;
 		}
 
 		/// <summary>
