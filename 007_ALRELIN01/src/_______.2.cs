@@ -277,7 +277,7 @@ namespace ALRELIN._0._1
                 // a fresh three-slot array or the row's location passed through emw.
                 // Add_BlockToCenter later reads slot 1 as an object array whose slot 2 is the
                 // location dictionary.
-                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, wmodel.location == null ? new object[3] : (object)CADApplication.StaticHelper.emw(wmodel.location) };
+                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, wmodel.location == null ? new object[3] : (object)StaticHelper.emw(wmodel.location) };
 
                 textBox.Multiline = true;
                 textBox.Font = new Font("宋体", 12.5f);
