@@ -113,6 +113,21 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// Hooks the edit control of the riser-length column, so the keys typed into it are
+        /// filtered by edit_KeyPress and its value is written back by editControl_VisibleChanged.
+        /// </summary>
+        private void dgv_block_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            edit = e.Control as DataGridViewTextBoxEditingControl;
+            if (edit == null) return;
+            RowIndex = dgv_block.CurrentCell.RowIndex;
+            ColumnIndex = dgv_block.CurrentCell.ColumnIndex;
+            flag = ColumnIndex == 3;
+            edit.KeyPress += new KeyPressEventHandler(edit_KeyPress);
+            edit.VisibleChanged += new EventHandler(editControl_VisibleChanged);
+        }
+
+        /// <summary>
         /// Runs when the cell edit control hides, which ends an edit. A non-empty value goes to the
         /// cell and to the matching WaterBlockCollection's Length, while an empty value turns the
         /// cell red. Both handlers are detached so the same control is not handled again.
@@ -281,6 +296,15 @@ namespace ALRELIN._0._1
         #endregion
 
         #region 数据处理
+        /// <summary>
+        /// Orders the fittings of one Index group by name, then by specification.
+        /// </summary>
+        private int Sort(Fitting x, Fitting y)
+        {
+            int result = string.Compare(x.Name, y.Name, StringComparison.Ordinal);
+            return result != 0 ? result : string.Compare(x.Specific, y.Specific, StringComparison.Ordinal);
+        }
+
         /// <summary>
         /// 根据选中的图层组获取图层，再获取指示器，再从指示器获取数据。填充到DataGridView中。
         /// </summary>

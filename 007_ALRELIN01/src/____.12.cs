@@ -171,6 +171,33 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
+        /// Adds one row per line whose label differs from the detected diameter, showing SpeMark
+        /// as the labelled diameter. Both diameter cells are always coloured: errcolor when the
+        /// line's handle is in errorlines, diffcolor otherwise.
+        /// </summary>
+        public void SetLineValue_DiffMark(WIndicator win, List<WLine> lines, List<WLine> errorlines, string layername, string layerhandle, string winName, ref int rowIndex)
+        {
+            foreach (var item in lines)//异标
+            {
+                List<string> count = win.Points.SumBlock(item.EndGuid);
+                string texture = string.Empty;
+                if (!string.IsNullOrEmpty(item.TextureID))
+                {
+                    texture = alltexturelist.FirstOrDefault(c => c.Textureid == item.TextureID.ToInt32()).name;
+                }
+                rowIndex = dgv_WLine.Rows.Add(texture, item.DetectedMark, item.SpeMark, item.Length.ToString("0.###"), count.Count, winName, layername);
+                Color color = errorlines != null && errorlines.Exists(c => c.Handle == item.Handle) ? errcolor : diffcolor;
+                dgv_WLine.Rows[rowIndex].Cells["识别管径"].Style.BackColor = color;
+                dgv_WLine.Rows[rowIndex].Cells["标注管径"].Style.BackColor = color;
+                dgv_WLine.Rows[rowIndex].Cells["喷头数量"].Tag = count;
+                dgv_WLine.Rows[rowIndex].Cells[5].Tag = win.IndicatorHandle;
+                dgv_WLine.Rows[rowIndex].Cells[6].Tag = layerhandle;
+                dgv_WLine.Rows[rowIndex].Tag = item.Handle;
+                rowIndex++;
+            }
+        }
+
+        /// <summary>
         /// Adds one row per line with an empty label and leaves the labelled column blank. Both
         /// diameter cells are always coloured: errcolor when the line's handle is in errorlines,
         /// emptyColor otherwise, so empty labels stand out even without errors.

@@ -105,6 +105,43 @@ namespace ALRELIN._0._1
             }
         }
         /// <summary>
+        /// Reply of the ReplaceSpecific command sent by 使用标注管径: the drawing has rewritten the
+        /// detected marks of the differing lines to their annotated diameters, so each stored line
+        /// takes the new mark, and the grid of the selected diameter is rebuilt. Anything but a
+        /// List&lt;WResult&gt; is ignored.
+        /// </summary>
+        public void ReplaceSpecific(object obj)
+        {
+            List<WResult> newresults = obj as List<WResult>;
+            if (newresults == null || this.results == null) return;
+            foreach (WResult newresult in newresults)
+            {
+                WResult oldresult = this.results.Find(p => p.Guid.ToLower() == newresult.Guid.ToLower());
+                if (oldresult == null) continue;
+                foreach (WLayers newwlayers in newresult.Layers)
+                {
+                    WLayers oldwlayers = oldresult.Layers.Find(p => p.LayerName == newwlayers.LayerName);
+                    if (oldwlayers == null) continue;
+                    foreach (WIndicator newwindicator in newwlayers.windicators)
+                    {
+                        WIndicator oldwindicator = oldwlayers.windicators.Find(p => p.IndicatorHandle == newwindicator.IndicatorHandle);
+                        if (oldwindicator == null) continue;
+                        foreach (var item in newwindicator.Lines)
+                        {
+                            if (!oldwindicator.Lines.ContainsKey(item.Key)) continue;
+                            foreach (var newLine in item.Value.Lines_DiffMark)
+                            {
+                                WLine wline = oldwindicator.Lines[item.Key].Find(newLine.Handle);
+                                if (wline != null) wline.DetectedMark = newLine.DetectedMark;
+                            }
+                        }
+                    }
+                }
+            }
+            if (selectnode != null) treeView1_NodeMouseClick(null, new TreeNodeMouseClickEventArgs(selectnode, System.Windows.Forms.MouseButtons.Left, 1, 0, 0));
+        }
+
+        /// <summary>
         /// May be called off the UI thread. The work is handed to MarkWindicatorMethod on the
         /// form's thread.
         /// </summary>
@@ -114,6 +151,29 @@ namespace ALRELIN._0._1
             // BeginInvoke queues the call and returns at once, so the caller never waits for the
             // marking to finish.
             this.BeginInvoke(method, new object[] { obj });
+        }
+
+        /// <summary>
+        /// Reply of the MarkIndicator command: one ResultLayer per layout with the handles of the
+        /// flow indicators marked there. Each handle becomes a row of dataGridView3 (layout name,
+        /// handle), with the handle in the row Tag so a double-click locates it. Anything but a
+        /// List&lt;ResultLayer&gt; is ignored.
+        /// </summary>
+        private void MarkWindicatorMethod(object obj)
+        {
+            List<ResultLayer> resultlayers = obj as List<ResultLayer>;
+            if (resultlayers == null) return;
+            dataGridView3.Rows.Clear();
+            foreach (ResultLayer resultlayer in resultlayers)
+            {
+                foreach (string handle in resultlayer.Handles)
+                {
+                    int index = dataGridView3.Rows.Add(resultlayer.Handle, handle);
+                    dataGridView3.Rows[index].Tag = handle;
+                }
+            }
+            Show();
+            SetForegroundWindow(Handle);
         }
         /// <summary>
         /// Removes every line whose handle appears in the given list from all three mark lists of

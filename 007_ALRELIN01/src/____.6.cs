@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Data;
 using Transfer;
 using CADLocation;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using System.Drawing;
 using System.Windows.Forms;
@@ -353,6 +354,25 @@ namespace ALRELIN._0._1
         /// </summary>
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         public static extern bool SetForegroundWindow(IntPtr hWnd);
+        /// <summary>
+        /// Builds the controls, registers the form as the COM message filter, reads the 给排水
+        /// materials and their sizes and the spray catalogue (ds) for the menus, then loads the
+        /// rule and the results saved under 喷淋管识别数据.
+        /// </summary>
+        public 水管识别()
+        {
+            InitializeComponent();
+            StaticHelper.enc(this);
+            CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
+            alltexturelist = BllInstance.Texturebll.GetSet("给排水");
+            allspecificationlist = BllInstance.Specificationsbll.GetSet(alltexturelist.Select(predicate => predicate.ID).ToArray());
+            ds = BllInstance.Texturebll.GetSprayTables();
+            AddToolItem();
+            ReadRule();
+            UpdateData();
+        }
+
         #region 函数区
 
         /// <summary>

@@ -24,6 +24,14 @@ namespace ALRELIN._0._1
         #region 按钮功能
 
         /// <summary>
+        /// Returns 0 for every incoming call, so COM treats it as handled.
+        /// </summary>
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
+
+        /// <summary>
         /// Returns 1 for every pending message, whatever the arguments are.
         /// </summary>
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
@@ -77,6 +85,32 @@ namespace ALRELIN._0._1
             {
                 foreach (DataGridViewRow row in dgv_WLine.Rows)
                     row.Cells[0].Value = title;
+            }
+        }
+
+        /// <summary>
+        /// Assigns the clicked menu item's head type to every head group in every loaded result,
+        /// and shows it, with its id in the cell Tag, in every row of the head grid.
+        /// </summary>
+        private void item2_Click(object sender, EventArgs e)
+        {
+            string title = (sender as ToolStripMenuItem).Text, id = (sender as ToolStripMenuItem).Tag.ToString();
+            foreach (var item in results)
+            {
+                foreach (var layer in item.Layers)
+                {
+                    foreach (var indicator in layer.windicators)
+                    {
+                        if (indicator.Blocks == null) continue;
+                        foreach (var block in indicator.Blocks)
+                            block.SpecificationName = title;
+                    }
+                }
+            }
+            foreach (DataGridViewRow row in dgv_block.Rows)
+            {
+                row.Cells["喷头规格"].Value = title;
+                row.Cells["喷头规格"].Tag = id;
             }
         }
             #region 选择材质或规格
