@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
                 string texture = string.Empty;
                 if (!string.IsNullOrEmpty(item.TextureID))
                 {
-                    texture = alltexturelist.FirstOrDefault(c => c.Textureid == item.TextureID.ToInt32()).name;
+                    texture = alltexturelist.FirstOrDefault(c => c.ID == item.TextureID).name;
                 }
                 rowIndex = dgv_WLine.Rows.Add(texture, item.DetectedMark, item.SpeMark, item.Length.ToString("0.###"), count.Count, winName, layername);
                 Color color = errorlines != null && errorlines.Exists(c => c.Handle == item.Handle) ? errcolor : diffcolor;
@@ -210,11 +210,11 @@ namespace ALRELIN._0._1
                 List<string> count = win.Points.SumBlock(item.EndGuid);
                 //获取纹理
                 string texture = string.Empty;
-                // The texture name is found in alltexturelist by the numeric TextureID; with no
+                // The texture name is found in alltexturelist by the line's TextureID; with no
                 // TextureID the column stays empty.
                 if (!string.IsNullOrEmpty(item.TextureID))
                 {
-                    texture = alltexturelist.FirstOrDefault(c => c.Textureid == item.TextureID.ToInt32()).name;
+                    texture = alltexturelist.FirstOrDefault(c => c.ID == item.TextureID).name;
                 }
                 // Rows.Add returns the new row's index, which the style and tag writes below use.
                 // The length is shown with up to three decimals, so 12.34567 becomes 12.346 and 5
@@ -267,7 +267,7 @@ namespace ALRELIN._0._1
                 string texture = string.Empty;
                 if (!string.IsNullOrEmpty(item.TextureID))
                 {
-                    texture = alltexturelist.FirstOrDefault(c => c.Textureid == item.TextureID.ToInt32()).name;
+                    texture = alltexturelist.FirstOrDefault(c => c.ID == item.TextureID).name;
                 }
                 rowIndex = dgv_WLine.Rows.Add(texture, item.DetectedMark, item.SpeMark, item.Length.ToString("0.###"), count.Count, winName, layername);
                 if (errorlines != null)

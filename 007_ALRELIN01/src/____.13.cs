@@ -89,7 +89,7 @@ namespace ALRELIN._0._1
                         string texturename = string.Empty;
                         if (!string.IsNullOrEmpty(newline.TextureID))
                             texturename = alltexturelist.FirstOrDefault(
-      predicate => predicate.id == newline.TextureID).name;
+      predicate => predicate.ID == newline.TextureID).name;
                         //添加列表条目
                         var index = dgv_WLine.Rows.Add(new object[7]
                             {
