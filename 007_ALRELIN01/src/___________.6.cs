@@ -442,15 +442,14 @@ namespace ALRELIN._0._1
             if (com_Enam_Ele.Items.Count > 0)
                 com_Enam_Ele.SelectedIndex = 0;
             else
-                com_Enam_Ele_LostFocus(com_Enam_Ele, null);
+                com_Enam_Ele_SelectedIndexChanged(com_Enam_Ele, null);
         }
 
         /// <summary>
-        /// Takes up the project name in the box, chosen or typed: its records and multiplier are
-        /// loaded, the tree is rebuilt, and the multiplier is saved, so a new name becomes a
-        /// project. The selection change of the box runs this too.
+        /// Takes up the project name in the box: its records, next position number and multiplier
+        /// are loaded and the tree is rebuilt.
         /// </summary>
-        private void com_Enam_Ele_LostFocus(object sender, EventArgs e)
+        private void com_Enam_Ele_SelectedIndexChanged(object sender, EventArgs e)
         {
             string name = com_Enam_Ele.Text.Trim();
             string systemid = (com_St_Ele.SelectedItem as SystemModel).ID;
@@ -461,6 +460,15 @@ namespace ALRELIN._0._1
             txt_Multiple.Text = project == null ? "1" : project.Multiple.ToString();
             txt_Multiple.Tag = project == null ? null : StaticHelper.emw(project.Multiplelocation);
             LoadTexture();
+        }
+
+        /// <summary>
+        /// A typed project name is taken up like a chosen one and its multiplier saved, so a new
+        /// name becomes a project.
+        /// </summary>
+        private void com_Enam_Ele_LostFocus(object sender, EventArgs e)
+        {
+            com_Enam_Ele_SelectedIndexChanged(sender, e);
             UpdateMultiple();
         }
 

@@ -119,7 +119,7 @@ namespace ALRELIN._0._1
             this.com_Enam_Ele.Size = new System.Drawing.Size(200, 20);
             this.com_Enam_Ele.KeyDown += new System.Windows.Forms.KeyEventHandler(this.com_Enam_Ele_KeyDown);
             this.com_Enam_Ele.MouseClick += new System.Windows.Forms.MouseEventHandler(this.com_Enam_Ele_MouseClick);
-            this.com_Enam_Ele.SelectedIndexChanged += new System.EventHandler(this.com_Enam_Ele_LostFocus);
+            this.com_Enam_Ele.SelectedIndexChanged += new System.EventHandler(this.com_Enam_Ele_SelectedIndexChanged);
             // 
             // label6
             // 
