@@ -50,6 +50,76 @@ namespace ALRELIN._0._1
             AddType();
         }
 
+        /// <summary>
+        /// 每行的名称，顺序即"电线电缆"设置中值的位置：前17项对应CableType，后两项是矿物电缆的是/否选项。
+        /// </summary>
+        private static readonly string[] typeNames = { "电线", "铜芯电力电缆", "铝芯电力电缆", "分支电缆", "垂直电缆", "矿物绝缘电缆", "控制电缆", "电力电缆", "电线多回路", "穿线管明细", "线槽明细", "明配管", "吊顶内配管", "暗配管", "钢结构配管", "埋地及线内敷设热镀锌钢管", "总电缆类", "矿物电缆(按普通电缆计算)", "矿物电缆(区分水平和垂直)" };
+
+        /// <summary>
+        /// 列出每种电线电缆及其型号，型号取自当前CableType，矿物电缆的两项取自已保存的设置。
+        /// </summary>
+        private void AddType()
+        {
+            object[] saved = BllInstance.Settingbll.GetDataByName("电线电缆") as object[];
+            string[] values = { CableType.Electric_Wire, CableType.Copper_Cable, CableType.Aluminium_Cable, CableType.Branch_Cable, CableType.Vertical_Cable, CableType.Mineral_Insulated_Cable, CableType.Control_Cable, CableType.Cabtyre_Cable, CableType.Electric_MultiWire, CableType.PipeCodes, CableType.LoopCodes, CableType.Pipe_Bright, CableType.Pipe_Layingceiling, CableType.Pipe_Burying, CableType.Pipe_Steelstructurepiping, CableType.Pipe_Dark, CableType.Cable };
+            dataGridView1.Rows.Clear();
+            for (int i = 0; i < typeNames.Length; i++)
+            {
+                object value = i < values.Length ? values[i] : (saved != null && i < saved.Length ? saved[i] : null);
+                dataGridView1.Rows.Add(typeNames[i], value);
+            }
+        }
+
+        /// <summary>
+        /// 结束下拉框编辑：把选中的值写回单元格并移除下拉框。
+        /// </summary>
+        private void cmb_LostFocus(object sender, EventArgs e)
+        {
+            if (cmb == null)
+            {
+                return;
+            }
+            ComboBox box = cmb;
+            cmb = null;
+            cell.Value = box.Text;
+            cell = null;
+            this.Controls.Remove(box);
+            box.Dispose();
+        }
+
+        /// <summary>
+        /// 保存：型号写入CableType并连同矿物电缆的两项存入"电线电缆"设置。
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        {
+            cmb_LostFocus(null, null);
+            object[] values = new object[dataGridView1.RowCount];
+            for (int i = 0; i < values.Length; i++)
+            {
+                object value = dataGridView1.Rows[i].Cells[1].Value;
+                values[i] = value == null ? string.Empty : value.ToString().Trim();
+            }
+            CableType.Electric_Wire = values[0].ToString();
+            CableType.Copper_Cable = values[1].ToString();
+            CableType.Aluminium_Cable = values[2].ToString();
+            CableType.Branch_Cable = values[3].ToString();
+            CableType.Vertical_Cable = values[4].ToString();
+            CableType.Mineral_Insulated_Cable = values[5].ToString();
+            CableType.Control_Cable = values[6].ToString();
+            CableType.Cabtyre_Cable = values[7].ToString();
+            CableType.Electric_MultiWire = values[8].ToString();
+            CableType.PipeCodes = values[9].ToString();
+            CableType.LoopCodes = values[10].ToString();
+            CableType.Pipe_Bright = values[11].ToString();
+            CableType.Pipe_Layingceiling = values[12].ToString();
+            CableType.Pipe_Burying = values[13].ToString();
+            CableType.Pipe_Steelstructurepiping = values[14].ToString();
+            CableType.Pipe_Dark = values[15].ToString();
+            CableType.Cable = values[16].ToString();
+            BllInstance.Settingbll.Save("电线电缆", values);
+            this.Close();
+        }
+
         private void dgv_Data_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
             DataGridView dgv_Data = (DataGridView)sender;
