@@ -393,6 +393,24 @@ namespace ALRELIN._0._1
             NoticeBox.ShowBox("修改完成！") ;
         }
 
+        /// <summary>
+        /// 检查修改的条件：未选择工程，或单选时新名称为空，则提示并返回true。
+        /// </summary>
+        private bool CanSave()
+        {
+            if (SelectedProjectlist.Count == 0)
+            {
+                NoticeBox.ShowBox("请选择修改的工程名称！");
+                return true;
+            }
+            if (SelectedProjectlist.Count == 1 && string.IsNullOrEmpty(txt_newprojectname.Text.Trim()))
+            {
+                NoticeBox.ShowBox("请输入新的工程名称！");
+                return true;
+            }
+            return false;
+        }
+
         private void bt_delete_Click(object sender, EventArgs e)
         {
             //为空时

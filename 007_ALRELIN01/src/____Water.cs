@@ -232,6 +232,55 @@ namespace ALRELIN._0._1
             this.SelectedProjectlist.Clear(); BindingDataSource();
         }
 
+        /// <summary>
+        /// 用当前系统的工程填充下拉树，勾选打开时的工程，并按勾选刷新数据。
+        /// </summary>
+        private void com_oldprojectname_DataFill(object sender, UtilityLibrary.Combos.TreeCombo.EventArgsTreeDataFill e)
+        {
+            e.BindedControl.Nodes.Clear();
+            if (projectlist == null) return;
+            com_oldprojectname.CheckedItems.Clear();
+            foreach (var item in projectlist)
+            {
+                TreeNode node = new TreeNode(item.name);
+                node.Tag = item;
+                e.BindedControl.Nodes.Add(node);
+                if (item.name == oldprojectName) node.Checked = true;
+            }
+            com_oldprojectname_DropDownHided(com_oldprojectname, null);
+        }
+
+        /// <summary>
+        /// 按勾选的工程重建SelectedProjectlist，并在表格中列出这些工程的给排水数据。
+        /// </summary>
+        private void BindingDataSource()
+        {
+            foreach (var item in com_oldprojectname.CheckedItems)
+            {
+                SelectedProjectlist.Add((item as TreeNode).Tag as ProjectModel);
+            }
+            DataTable dataTable = new DataTable();
+            dataTable.Columns.Add("工程名称");
+            dataTable.Columns.Add("材质");
+            dataTable.Columns.Add("规格");
+            dataTable.Columns.Add("名称");
+            dataTable.Columns.Add("计算式");
+            dataTable.Columns.Add("model", typeof(WaterModel.WaterViewModel));
+            if (SelectedProjectlist.Count > 0)
+            {
+                var list = BllInstance.Waterbll.GetDetailSet(oldsystemID, SelectedProjectlist.Select(p => p.name).ToArray());
+                if (list != null)
+                {
+                    foreach (var item in list)
+                    {
+                        dataTable.Rows.Add(item.ProjectName, item.TextureName, item.SpecificationsName, item.name, item.ExtCalc, item);
+                    }
+                }
+            }
+            dataGridView1.DataSource = dataTable;
+            dataGridView1.Columns["model"].Visible = false;
+        }
+
 
         #region 消息过滤器
 
@@ -257,6 +306,13 @@ namespace ALRELIN._0._1
         {
             // One tells COM to wait for the pending call with default message processing.
             int result = 1;
+            return result;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            // A rejected call is retried after 1000 ms.
+            int result = 1000;
             return result;
         }
         #endregion
