@@ -286,7 +286,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Private holder for a name and three integer scale values. All four are set by the
-        /// constructor; `Scale_Inner` can only be written and is kept in `scaleInner`.
+        /// constructor; `Scale_Inner` is kept in `scaleInner`.
         /// </summary>
         private class CableHead
         {
@@ -300,6 +300,7 @@ namespace ALRELIN._0._1
 
             public int Scale_Inner
             {
+                get { return scaleInner; }
                 set { scaleInner = value; }
             }
 

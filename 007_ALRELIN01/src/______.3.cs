@@ -18,6 +18,7 @@ using EnumCollection;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using System.Collections.Generic;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using DataFormats = System.Windows.Forms.DataFormats;
 using System.Threading;
@@ -52,12 +53,11 @@ namespace ALRELIN._0._1
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
 
         /// <summary>
-        /// All three colors start as Color.Empty, the struct default, and hold no usable color
-        /// until assigned. Equality tests against an unassigned field match only other empty
-        /// colors, not Transparent or Black.
+        /// 已选择 (220, 233, 222) and 已存在 (249, 245, 243). Color_Default stays Color.Empty, the
+        /// struct default, which restores a control's default color.
         /// </summary>
-        Color Color_Selected;
-        Color Color_Exitst;
+        Color Color_Selected = Color.FromArgb(220, 233, 222);
+        Color Color_Exitst = Color.FromArgb(249, 245, 243);
         Color Color_Default;
         /// <summary>
         /// Ctrl下
@@ -87,7 +87,7 @@ namespace ALRELIN._0._1
         /// Being readonly, it can only be set in an initializer or a constructor, so the same
         /// messenger instance serves the form for its whole lifetime.
         /// </summary>
-        private readonly IMessenger messenger;
+        private readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
         /// <summary>
         /// Null when the form is constructed, so no model is selected until one is assigned.
         /// </summary>
@@ -147,11 +147,11 @@ namespace ALRELIN._0._1
         Dictionary<int, int> copydics = new Dictionary<int, int>();
 
         /// <summary>
-        /// Not created with the form, so it is null until assigned. Lookups compare
-        /// ElectricalBasicModel keys by that type's Equals and GetHashCode. The indexer throws
-        /// KeyNotFoundException for a model with no table, while TryGetValue returns false.
+        /// One table per loaded box until it is saved. Lookups compare ElectricalBasicModel keys
+        /// by that type's Equals and GetHashCode. The indexer throws KeyNotFoundException for a
+        /// model with no table, while TryGetValue returns false.
         /// </summary>
-        Dictionary<ElectricalBasicModel, DataTable> tables;
+        Dictionary<ElectricalBasicModel, DataTable> tables = new Dictionary<ElectricalBasicModel, DataTable>();
 
         /// <summary>
         /// DataGridViewTextBoxEditingControl is the TextBox-derived control that a text cell hosts

@@ -83,6 +83,7 @@ namespace ALRELIN._0._1
             com_System.DisplayMember = "name";
             com_System.ValueMember = "ID";
             if (com_System.Items.Count > 0) com_System.SelectedIndex = 0;            
+            if (model == null) return;
             List<ElectricalModel> arra = BllInstance.Electricalbll.GetList();
             // Picks the first ElectricalModel whose basicId equals the box's ID; when none
             // matches, SelectedModel keeps its previous value.
@@ -90,7 +91,6 @@ namespace ALRELIN._0._1
             {
                 SelectedModel = arra.FirstOrDefault(s => s.basicId == model.ID);
             }
-            if (model == null) return;
             ToLocationByViewModel();
         }
 
