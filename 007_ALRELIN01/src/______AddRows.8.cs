@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
                         {
                             continue;
                         }
-                        var em = value as CYMEVEL.Electric.Model.ElectricalModel;
+                        var em = value as ElectricalModel;
                         object[] v = null;
                         // v stays null when the cell holds something other than an
                         // ElectricalModel, and slot 0 is then null.
@@ -221,7 +221,7 @@ namespace ALRELIN._0._1
                 {
                     //赋值数据更新位置数据
                     //需要只替换排列方式。及文本显示内容。
-                    var em = electModel as CYMEVEL.Electric.Model.ElectricalModel;
+                    var em = electModel as ElectricalModel;
                     if (em != null)
                     {
                         var v = StaticHelper.emw(em.location);

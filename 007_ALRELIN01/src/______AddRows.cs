@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 
 namespace ALRELIN._0._1
@@ -93,7 +94,7 @@ namespace ALRELIN._0._1
         /// Because the field is readonly, it can only be set in its initializer or a constructor.
         /// Every later handler uses that same messenger instance.
         /// </summary>
-        private readonly IMessenger messenger;
+        private readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
         /// <summary>
         /// Starts null, so any code that reads it before a model is chosen must handle the null
         /// case.
@@ -153,10 +154,11 @@ namespace ALRELIN._0._1
         Dictionary<int, int> copydics = new Dictionary<int, int>();
 
         /// <summary>
-        /// Null until assigned. Lookups use ElectricalBasicModel's Equals and GetHashCode. Unless
-        /// that type overrides them, only the same instance finds an entry, not an equal copy.
+        /// Created empty along with the window. Lookups use ElectricalBasicModel's Equals and
+        /// GetHashCode. Unless that type overrides them, only the same instance finds an entry, not
+        /// an equal copy.
         /// </summary>
-        private Dictionary<ElectricalBasicModel, ElectricalModel[]> tables;
+        private Dictionary<ElectricalBasicModel, ElectricalModel[]> tables = new Dictionary<ElectricalBasicModel, ElectricalModel[]>();
         /// <summary>
         /// DataGridViewTextBoxEditingControl derives from TextBox. It is the control a DataGridView
         /// shows while a text cell is being edited, and it is exposed through the
@@ -164,9 +166,9 @@ namespace ALRELIN._0._1
         /// </summary>
         private DataGridViewTextBoxEditingControl edit;
         /// <summary>
-        /// Null until a list is assigned.
+        /// The digits typed into the pop-up editor, created empty along with the window.
         /// </summary>
-        private List<string> keydownlist;
+        private List<string> keydownlist = new List<string>();
         /// <summary>
         /// An enum field starts at the underlying value 0 of enum_CADCommandKey, whether or not
         /// that value has a named member.

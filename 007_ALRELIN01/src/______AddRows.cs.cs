@@ -78,6 +78,14 @@ namespace ALRELIN._0._1
             public int Scale_Basic { get => scale_Basic; set => scale_Basic = value; }
             public int Scale_Loop { get => scale_Loop; set => scale_Loop = value; }
             public int Scale_Inner { get => scale_Inner; set => scale_Inner = value; }
+
+            public CableHead(string name, int scale_basic, int scale_loop, int scale_inner)
+            {
+                Name = name;
+                Scale_Basic = scale_basic;
+                Scale_Loop = scale_loop;
+                Scale_Inner = scale_inner;
+            }
         }
     }
 }

@@ -369,7 +369,7 @@ namespace ALRELIN._0._1
         private void dgv_data_Scroll(object sender, ScrollEventArgs e)
         {
             if (textBox != null)
-                textBox_KeyDown(null, new KeyEventArgs(Keys.Enter));
+                textBox_KeyDown(textBox, new KeyEventArgs(Keys.Enter));
         }
 
         /// <summary>
