@@ -117,6 +117,7 @@ namespace ALRELIN._0._1
         {
             tree_EleBox.ExpandAll();
         }
+
         private void 删除系统图分部ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The menu item's Tag carries the node it was opened for; without one, nothing
@@ -167,7 +168,9 @@ namespace ALRELIN._0._1
             dictionary.value = StaticHelper.emv(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
-        }        private void 重命名配电箱ToolStripMenuItem_Click(object sender, EventArgs e)
+        }
+
+        private void 重命名配电箱ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ToolStripMenuItem item = sender as ToolStripMenuItem;
             TreeNode node = item.Tag as TreeNode;
@@ -175,7 +178,9 @@ namespace ALRELIN._0._1
             // skipped.
             if (node.Parent != null)
                 node.BeginEdit();
-        }        private void 删除配电箱ToolStripMenuItem_Click(object sender, EventArgs e)
+        }
+
+        private void 删除配电箱ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Only nodes whose Tag is an ElectricalBasicModel are treated as boxes; section nodes
             // created in this window carry a string Tag and are ignored.
@@ -222,7 +227,9 @@ namespace ALRELIN._0._1
             tables.Remove(basic);
             thisnode = null;
             tree_EleBox_NodeMouseClick(tree_EleBox, new TreeNodeMouseClickEventArgs(tree_EleBox.SelectedNode, MouseButtons.Left, 1, 0, 0));
-        }        private void 调整配电箱顺序ToolStripMenuItem_Click(object sender, EventArgs e)
+        }
+
+        private void 调整配电箱顺序ToolStripMenuItem_Click(object sender, EventArgs e)
         {
 
             Frm_OrderPowerDistributionBox f = new Frm_OrderPowerDistributionBox(this.com_System.SelectedItem as SystemModel);
@@ -244,7 +251,9 @@ namespace ALRELIN._0._1
                 if(nodes != null && nodes.Length != 0)
                    this.tree_EleBox.SelectedNode = nodes.FirstOrDefault();
             }
-        }        private void 转到大表ToolStripMenuItem_Click(object sender, EventArgs e)
+        }
+
+        private void 转到大表ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The menu item's Tag carries the tree node the menu was opened on. When it holds no
             // TreeNode, or the node has no Tag, no message is sent.
@@ -259,7 +268,9 @@ namespace ALRELIN._0._1
                 //跳转配电大表
                 messenger.Send(new Jalrelio.Windows.Messaging.Message<List<string>>(new List<string>() { (this.com_System.SelectedItem as SystemModel).ID, ebm.ID }), "TextureToLocation");
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// Renames a box in four places: the project record, the stored 强电/系统图分部 dictionary, the
         /// node's model and the node text. The old item.name is used to find the dictionary entry,
         /// so the model is renamed only after that search.
@@ -343,13 +354,16 @@ namespace ALRELIN._0._1
             if (pair.Key != null) tables.Remove(pair.Key);
             tables.Add(model, dgv_data.DataSource as DataTable);
         }
+
         private void dgv_data_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             // The mark column cannot be typed into. Its value is set only in code, for example by
             // the defaults in CellEndEdit.
             if (dgv_data.Columns[e.ColumnIndex].HeaderText == "标注")
                 e.Cancel = true;
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// The row and column are remembered for AddTextBox and for the F1 and F2 name lookup.
         /// </summary>
         private void dgv_data_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
@@ -363,6 +377,7 @@ namespace ALRELIN._0._1
                 AddTextBox();
             }
         }
+
         /// <summary>
         /// 表格滚动时按回车结束弹出的编辑框。
         /// </summary>
@@ -390,6 +405,7 @@ namespace ALRELIN._0._1
             int index = dgv_data.SelectedCells[0].RowIndex;
             for (int i = 0; i < count; i++) dt.Rows.InsertAt(dt.NewRow(), index);
         }
+
         private void toolStripMenuItemAddOrInsert_Click(object sender, EventArgs e)
         {
 
@@ -405,6 +421,7 @@ namespace ALRELIN._0._1
             int linecount = int.Parse(text);
             InsertRows(linecount);
         }
+
         /// <summary>
         /// 给选中行的标注加上或去掉mark对应的标记。
         /// </summary>
@@ -440,6 +457,7 @@ namespace ALRELIN._0._1
             if (dgv_data.GetCellCount(DataGridViewElementStates.Selected) == 0) return;
             Clipboard.SetText(dgv_data.GetClipboardContent().GetText());
         }
+
         /// <summary>
         /// 替换模板。
         /// </summary>
@@ -560,6 +578,7 @@ namespace ALRELIN._0._1
             }
 
         }
+
         /// <summary>
         /// 回路编号的下一个：末尾的数字加一，例如W3得W4，WL09得WL10；没有数字则补1。
         /// </summary>
@@ -570,6 +589,7 @@ namespace ALRELIN._0._1
             if (!match.Success) return text + "1";
             return text.Substring(0, match.Index) + (long.Parse(match.Value) + 1).ToString().PadLeft(match.Value.Length, '0');
         }
+
         /// <summary>
         /// Returns one {name, formula} pair per distinct head or terminal name found across all
         /// names; terminal names containing "无端子" get a plain sum, and every other name gets the
@@ -939,7 +959,9 @@ namespace ALRELIN._0._1
             textBox = null;
             dgv_data.Rows[info[0]].Cells[info[1]].Value = (sender as TextBox).Text;//更新datagreindview的值
             dgv_data_CellEndEdit(dgv_data, new DataGridViewCellEventArgs(info[1], info[0]));//更新datatable
-        }        private void textBox_KeyUp(object sender, KeyEventArgs e)
+        }
+
+        private void textBox_KeyUp(object sender, KeyEventArgs e)
         {
             // Shift with Left or Right changes the text selection from the keyboard, so the
             // highlight is refreshed the same way as after a mouse selection.
@@ -948,13 +970,17 @@ namespace ALRELIN._0._1
                 TextBox _t = sender as TextBox;
                 HighLight(_t);
             }
-        }        private void textBox_MouseCaptureChanged(object sender, EventArgs e)
+        }
+
+        private void textBox_MouseCaptureChanged(object sender, EventArgs e)
         {
             // Fires when mouse capture ends, e.g. after a drag selection, and refreshes the
             // highlight for that box.
             TextBox _t = sender as TextBox;
             HighLight(_t);
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// When the selection is exactly one bracket, this widens it to cover the bracket's
         /// partner, so the user can see the bracketed span.
         /// </summary>
@@ -1051,6 +1077,7 @@ namespace ALRELIN._0._1
                 }
             }
         }
+
         /// <summary>
         /// 把从CAD取到的文字交给界面线程写入编辑框。
         /// </summary>
@@ -1107,6 +1134,7 @@ namespace ALRELIN._0._1
             string text = box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.KeyChar.ToString());
             e.Handled = !Regex.IsMatch(text, @"^\d*(\.\d{0,2})?$");
         }
+
         /// <summary>
         /// 倍数工具箱
         /// </summary>
@@ -1129,6 +1157,7 @@ namespace ALRELIN._0._1
                     break;
             }
         }
+
         /// <summary>
         /// 倍数量长度：在CAD中量取长度，追加到倍数中。
         /// </summary>
@@ -1155,6 +1184,7 @@ namespace ALRELIN._0._1
             SetForegroundWindow(this.Handle);
             this.BringToFront();
         }
+
         private void 倍数点个数F2ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (tree_EleBox.SelectedNode.Parent == null)
@@ -1218,6 +1248,7 @@ namespace ALRELIN._0._1
             }
             timer.Start();
         }
+
         /// <summary>
         /// Saves pending tables before the system can be changed, because changing it clears the
         /// grid.
@@ -1229,14 +1260,18 @@ namespace ALRELIN._0._1
                 bt_Save.PerformClick();
                 tables.Clear();
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// 是否窗口置顶
         /// </summary>
         private void ck_TopMost_CheckedChanged(object sender, EventArgs e)
         {
             CheckBox checkbox = ck_TopMost;
             TopMost = checkbox.Checked;
-        }        public void ToLocationByViewModel()//楼层编号改变后对应的数据表格定位到对应的数据所在位置
+        }
+
+        public void ToLocationByViewModel()//楼层编号改变后对应的数据表格定位到对应的数据所在位置
         {
             {
                 // With no selected model, focus moves to the first row's second cell; that needs a
@@ -1352,6 +1387,7 @@ namespace ALRELIN._0._1
         {
             DBFunction.ReplaceDetected(this, dgv_data, "ElectricalModel");
         }
+
         /// <summary>
         /// 查询：根据tx_Search中的文本在CAD全图中寻找文字，结果列在dgv_Result中。
         /// </summary>
@@ -1430,7 +1466,9 @@ namespace ALRELIN._0._1
             // Brings this form back to the foreground after the drawing has been used to show the
             // matches.
             SetForegroundWindow(this.Handle);
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// 双击查询的结果对其进行定位
         /// </summary>
         /// <param name="sender"></param>
@@ -1489,7 +1527,9 @@ namespace ALRELIN._0._1
                     }
                 }
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// 获取选中节点的配电箱的选线数据，并设置到数据表相应的单元格
         /// </summary>
         private void SetEndEnt(bool isPoint)
@@ -1539,7 +1579,9 @@ namespace ALRELIN._0._1
                     bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, govalue, this, true, true, true, des);
                 }
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// Appends text to the selected row's formula and adds _dbresultlist to the row model's
         /// measured data under "工具箱量取". At least one grid cell must be selected.
         /// </summary>

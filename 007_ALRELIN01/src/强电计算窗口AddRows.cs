@@ -73,6 +73,7 @@ namespace ALRELIN._0._1
             }
             timer.Start();
         }
+
         private void Instance_AgainLoad()
         {
             // The submit panel stays usable only while the open database is the one this window
@@ -81,7 +82,9 @@ namespace ALRELIN._0._1
             this.panel8.Enabled = b;
             if(!b)SetStripStatus("当前选中的文件发生改变，无法提交，请选择到该小表所在的项目再重试！", Color.Red);
             else SetStripStatus(null);
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// Copies the editor's text and pick dictionary back to txt_Multiple, saves them through
         /// StaticHelper.eni, and removes the editor. It only acts while the form is visible, so the hidden
         /// state during a pick commits nothing.
@@ -100,7 +103,9 @@ namespace ALRELIN._0._1
                 StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
                 this.splitContainer1.Panel2.Controls.Remove((sender as TextBox));
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// 根据水暖项的ID加载配电箱。
         /// </summary>
         private void LoadTreeView()
@@ -219,6 +224,7 @@ namespace ALRELIN._0._1
                 StaticHelper.eoc("Line.408:【rootNode.Nodes.Clear(); 】" + error.Message);
             }
         }
+
         /// <summary>
         /// 点击节点：记下节点供右键菜单使用；左键选中并载入该节点。
         /// </summary>
@@ -232,6 +238,7 @@ namespace ALRELIN._0._1
             thisnode = e.Node;
             tree_EleBox_KeyDown(tree_EleBox, new KeyEventArgs(Keys.Enter));
         }
+
         /// <summary>
         /// 复制电气炕布局
         /// </summary>
@@ -275,6 +282,7 @@ namespace ALRELIN._0._1
             // stale rows.
             tables.Clear();//清除数据等待重新载入
         }
+
         #region 右键菜单
         /// <summary>
         /// 在parent下按names逐级添加（已有同名的则沿用）子菜单。
@@ -361,6 +369,7 @@ namespace ALRELIN._0._1
             if (!match.Success) return text + "1";
             return text.Substring(0, match.Index) + (long.Parse(match.Value) + 1).ToString().PadLeft(match.Value.Length, '0');
         }
+
         /// <summary>
         /// 同步位置
         /// </summary>
@@ -477,6 +486,7 @@ namespace ALRELIN._0._1
             model.sign = emnSign;
             row["标注"] = model.sign;
         }
+
         /// <summary>
         /// 按表格行对应的数据行同步位置。
         /// </summary>
@@ -484,6 +494,7 @@ namespace ALRELIN._0._1
         {
             MatchCableHead((row.DataBoundItem as DataRowView).Row, index, iscalcloopname);
         }
+
         /// <summary>
         /// Builds the pop-up editor for the selected cell (selectRowIndex, selectCellIndex); a
         /// second call does nothing while the field textBox is still set, so only one editor exists
@@ -590,7 +601,9 @@ namespace ALRELIN._0._1
                 textBox.Focus();
                 CheckBracket(textBox, toolStripStatusLabel1);
             }
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// Picks the control that receives drawing results. The order is the given control, then the
         /// temporary textBox, then edit, and finally the grid.
         /// </summary>
@@ -612,7 +625,9 @@ namespace ALRELIN._0._1
                 else
                     BasicCADFunc.SetControl(this.dgv_data);
             }
-        }        private void textBox_KeyDown(object sender, KeyEventArgs e)
+        }
+
+        private void textBox_KeyDown(object sender, KeyEventArgs e)
         {
             // A read-only box can only be dismissed: Return or Escape removes it and drops the
             // reference, and no other key is processed.
@@ -746,6 +761,7 @@ namespace ALRELIN._0._1
                 default: break;
             }
         }
+
         /// <summary>
         /// 把从CAD取到的文字交给界面线程写入编辑框。
         /// </summary>
@@ -753,6 +769,7 @@ namespace ALRELIN._0._1
         {
             this.BeginInvoke(new GetTextDelegate_Txt(GetTextMethod_Txt), new object[] { obj });
         }
+
         /// <summary>
         /// BeginInvoke queues SetValueMethod on the form's UI thread and returns without waiting,
         /// so this can be called from a worker thread.
@@ -765,7 +782,9 @@ namespace ALRELIN._0._1
             // argument.
             parameters[0] = obj;
             this.BeginInvoke(setValueDelegate, parameters);
-        }        public void SetValueMethod(object obj)
+        }
+
+        public void SetValueMethod(object obj)
         {
             // Anything other than a FinalResult is ignored. At least one grid cell must be
             // selected, because the result is written to the row of the first selected cell.
