@@ -441,6 +441,16 @@ namespace ALRELIN._0._1
             bt_Save.BackColor = Color.Red;
         }
 
+        /// <summary>
+        /// 替换为上翻（up）或下翻：模板列表选中上一个或下一个模板，由comboBox1_SelectedIndexChanged换到选中行。
+        /// </summary>
+        private void ChangeModel(bool up)
+        {
+            int index = comboBox1.SelectedIndex + (up ? -1 : 1);
+            if (index < 0 || index >= comboBox1.Items.Count) return;
+            comboBox1.SelectedIndex = index;
+        }
+
         private void 只计配线ToolStripMenuItem_Click(object sender, EventArgs e) => UpdateMark("只计配线");
 
         private void 取消只计配管和配线ToolStripMenuItem_Click(object sender, EventArgs e) => UpdateMark("取消只计配管和配线");
