@@ -213,29 +213,11 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
-    /// 给排水类的系统类型
-    /// </summary>
-    public enum WaterSystemType
-    {
-        桥架
-    }
-
-    /// <summary>
     /// 灯具类的系统类型
     /// </summary>
     public enum EmSystem
     {
         灯具
-    }
-
-    /// <summary>
-    /// 汇总表导出方式
-    /// </summary>
-    public enum OutType
-    {
-        Excel,
-        List,
-        Quota
     }
 
     /// <summary>
