@@ -173,6 +173,10 @@ namespace ALRELIN._0._1
             get { return name; }
             set { name = value; }
         }
+        public string Name
+        {
+            get { return name; }
+        }
 
         /// <summary>
         /// 复制一个工程

@@ -291,6 +291,13 @@ namespace ALRELIN._0._1
         public string patternSystemID { get { return systemID; } }
 
         /// <summary>
+        /// 类型、所属、系统名的另一组名字
+        /// </summary>
+        public string typecdID { get { return textureType; } }
+        public string refrence { get { return ascriptionID; } }
+        public string textureTypeName { get { return systemName; } }
+
+        /// <summary>
         /// 复制一个材质
         /// </summary>
         public TextureModel DeepCopy()

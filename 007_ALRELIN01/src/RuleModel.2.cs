@@ -425,6 +425,18 @@ namespace ALRELIN._0._1
                 this.calcs1 = value;
             }
         }
+
+        /// <summary>
+        /// 材质取自材质模型，规格同时作为 specificationname
+        /// </summary>
+        public RuleModel风口风阀扣减(TextureModel th, string sp)
+        {
+            textureid = th.ID;
+            材质 = th.name;
+            specificationname = 规格 = sp.Trim();
+            calcs = new List<string>();
+        }
+
         /// <summary>
         /// A non-empty first argument is appended to calcs and the last argument becomes systemid;
         /// 工程量 holds the "+"-joined list, e.g. picks "4" then "6" give "4+6".

@@ -18,6 +18,16 @@ namespace ALRELIN._0._1
             var list = new List<string>();
             calcs = list;
         }
+
+        /// <summary>
+        /// 材质取自材质模型，规格同时作为 specificationname
+        /// </summary>
+        public RuleModel桥架支架(TextureModel th, string sp) : this()
+        {
+            textureid = th.ID;
+            材质 = th.name;
+            specificationname = 规格 = sp.Trim();
+        }
         /// <summary>
         /// 材质
         /// </summary>

@@ -1,6 +1,6 @@
 /*
- * Holds the material, spec and quantity of a fire-damper commissioning item. All three start empty;
- * SetValue sets 工程量 to the "+"-joined picks, and Refresh does nothing.
+ * Holds the material, spec and quantity of a fire-damper commissioning item. The constructor stores
+ * the material and spec; SetValue sets 工程量 to the "+"-joined picks, and Refresh does nothing.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -38,6 +38,17 @@ namespace ALRELIN._0._1
         {
             get { return _calcs; }
             set { _calcs = value; }
+        }
+
+        /// <summary>
+        /// 材质取自材质模型，规格同时作为 specificationname
+        /// </summary>
+        public RuleModel防火阀调试(TextureModel th, string sp)
+        {
+            textureid = th.ID;
+            材质 = th.name;
+            specificationname = 规格 = sp.Trim();
+            calcs = new List<string>();
         }
 
         #endregion
