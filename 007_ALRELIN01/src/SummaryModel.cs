@@ -298,8 +298,9 @@ namespace ALRELIN._0._1
         public List<SumResultModel> sumresultlist { get { return this._sumresultlist; } set { this._sumresultlist = value; } }
 
         /// <summary>
-        /// 材质ID
+        /// 材质ID（不在表格中显示）
         /// </summary>
+        [System.ComponentModel.Browsable(false)]
         public string textureid { get; set; }
 
         public SummaryModel()
