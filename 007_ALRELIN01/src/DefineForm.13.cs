@@ -180,7 +180,7 @@ namespace ALRELIN._0._1
             List<WaterModel> groupby = new List<WaterModel>();
             //先过滤出能被通风导入表格选中的项,通风并为一个系统 排烟并为一个系统
             var newlist = list.Clone() as WaterModel[];
-            newlist = newlist.Where(predicate => predicate.EleWaterType == "通风排烟" && model.CalcType == "steelpipeOut"
+            newlist = newlist.Where(predicate => predicate.EleWaterType == "通风排烟"
             && (predicate.SpecificationsName.Contains("风管")
            || predicate.SpecificationsName.Contains("风口")
            || predicate.SpecificationsName.Contains("风盘")

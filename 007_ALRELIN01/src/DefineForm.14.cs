@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
 				summarymodellistall.Add(Tuple.Create(summarymodel.summaryname, summarymodel.datatype, updatecalc.Item2, updatecalc.Item3, summarymodel.datasourceidlist, summarymodel.sumresultlist));
 			}
 			//弹窗-操作 - 层级弹框 -准备好的数据作为参数传入
-			var form = new AuditForm.Frm_ConfigCalc(summarymodellistall);
+			var form = new Frm_ConfigCalc(summarymodellistall);
 			// The dialog is modal, so the refresh below waits until it closes.
 			var dialogresult = form.ShowDialog();
 			// Cancel or close skips RefreshSum, and the grid keeps the values filled in above.

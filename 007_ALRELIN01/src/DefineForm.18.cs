@@ -466,9 +466,9 @@ namespace ALRELIN._0._1
             {
                 var model = node.Tag as SystemModel;
                 // Nodes without a SystemModel tag are skipped, each remaining one is loaded in
-                // save mode, and null tables from LoadDGV are ignored.
+                // export mode, and null tables from LoadDGV are ignored.
                 if (model == null) { continue; }
-                DataTable[] loaddts = LoadDGV(model, save: true);
+                DataTable[] loaddts = LoadDGV(model, isExcel: true);
 
                 foreach (DataTable item in loaddts)
                 {

@@ -19,7 +19,6 @@ using System.Windows.Forms;
 using ALRELIN._0._1;
 using static ALRELIN._0._1.WaterModel;
 using EnumCollection;
-using NPOI.SS.UserModel;
 
 namespace ALRELIN._0._1
 {

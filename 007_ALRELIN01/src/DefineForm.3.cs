@@ -232,9 +232,9 @@ namespace ALRELIN._0._1
                 // Collects, per key, the partial expressions to be summed for this project only.
                 // It is created anew for each project.
                 Dictionary<string, TypeModel> diccalcs = new Dictionary<string, TypeModel>();
-                // The items taken are those whose parent, model and part all match this project.
+                // The items taken are those of this project.
                 foreach (var item in from predicate in electrical_all
-                                     where predicate.parentid == proper.ID && predicate.modelid == proper.modelid && predicate.partid == proper.partid
+                                     where predicate.ProjectID == proper.ID
                                      select predicate)
                 {
                     TypeModel typeModel;
