@@ -34,7 +34,7 @@ namespace ALRELIN._0._1
 			}
 			// Only the first entry matching dqt is removed, and the new entry goes at the end of
 			// the list.
-			string[] array = dictionary[quotatype].FirstOrDefault(dqt);
+			string[] array = dictionary[quotatype].FirstOrDefault(entry => dqt(entry, systemtype, systemid, name));
 			if (array != null)
 			{
 				dictionary[quotatype].Remove(array);

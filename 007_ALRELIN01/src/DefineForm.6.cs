@@ -171,7 +171,7 @@ namespace ALRELIN._0._1
             var nfname = string.Format(@"bak\{0}_{1}.et", filename.Name.Replace(filename.Extension, string.Empty), DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff"));
             if (ix > 0 && nx > 0)
             {
-                tsmsg = string.Format("检测到对账分析表中有{0}条B单位工程量的数据和{1}个新名称 已被还原，可在以下文件中找回！\n{2}", nx, ix, nfname);
+                tsmsg = string.Format("检测到对账分析表中有{0}条B单位工程量的数据和{1}个新名称 已被还原，可在以下文件中找回！\n{2}", ix, nx, nfname);
             }
             else if (ix > 0)
             {

@@ -1300,12 +1300,12 @@ namespace ALRELIN._0._1
         #region 字段
 
         /// <summary>
-        /// Every field here is a string; systemids is setter only, thissummaryname and
-        /// lastsummaryname can be read back.
+        /// Every field here is a string, and each can be read back.
         /// </summary>
         private string _systemids;
         public string systemids
         {
+            get { return _systemids; }
             set { _systemids = value; }
 
         }
