@@ -389,7 +389,7 @@ namespace ALRELIN._0._1
                   
                     // A texture named "A" of type "B" shows as "A(B)"; a set ID with no matching
                     // texture leaves TextureName unset, while an empty ID gives "".
-                    if (item.TextureID != null && item.TextureID != Guid.Empty)
+                    if (item.TextureID != null && item.TextureID != Guid.Empty.ToString())
                     { 
                         teleamodel = alltexturelist.FirstOrDefault(result => result.ID == item.TextureID);
                         if ( teleamodel != null )
@@ -405,7 +405,7 @@ namespace ALRELIN._0._1
                     SystemModel sysmodel1 = null;
                     // The name shown is the system's systemtype, or "" when the ID is empty or has
                     // no match.
-                    if(item.SystemID != null && item.SystemID != Guid.Empty)
+                    if(item.SystemID != null && item.SystemID != Guid.Empty.ToString())
                         sysmodel1 = allsystemlist.FirstOrDefault(result => result.ID == item.SystemID);
                      
                     if (sysmodel1 != null )
@@ -428,7 +428,7 @@ namespace ALRELIN._0._1
                     }
                     // The next-subsystem name is set only when the ID resolves to a project, and
                     // is left unset otherwise.
-                    if (item.outtonextsubsystem != null && item.outtonextsubsystem != Guid.Empty &&
+                    if (item.outtonextsubsystem != null && item.outtonextsubsystem != Guid.Empty.ToString() &&
                     allprojectlist.FirstOrDefault(result => result.ID == item.outtonextsubsystem) != null)
                     {
                         viewmodel.OutToNextSubsystemidName = allprojectlist.FirstOrDefault(result => result.ID == item.outtonextsubsystem).projectname;
@@ -445,7 +445,7 @@ namespace ALRELIN._0._1
                     (predicate) =>
                     {
                         string tempprojectid = "";
-                        if (predicate.ProjectID != Guid.Empty)
+                        if (predicate.ProjectID != Guid.Empty.ToString())
                         {
                             tempprojectid = predicate.ProjectID.ToString();
                         }
@@ -455,7 +455,7 @@ namespace ALRELIN._0._1
                 sortListView1.addColumnNamesSortType<WaterModel.WaterViewModel>("texture",
                    (predicate) =>
                    {
-                       if (predicate.TextureID != null && predicate.TextureID != Guid.Empty)
+                       if (predicate.TextureID != null && predicate.TextureID != Guid.Empty.ToString())
                        {
                            return predicate.TextureName;
                        }
@@ -468,7 +468,7 @@ namespace ALRELIN._0._1
                 sortListView1.addColumnNamesSortType<WaterModel.WaterViewModel>("specifications",
                   (predicate) =>
                   {
-                      if (predicate.SpecificationsID != null && predicate.SpecificationsID != Guid.Empty)
+                      if (predicate.SpecificationsID != null && predicate.SpecificationsID != Guid.Empty.ToString())
                       {
                           return predicate.SpecificationsName;
 
