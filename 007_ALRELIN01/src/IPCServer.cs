@@ -35,11 +35,15 @@ namespace ALRELIN._0._1
 
         public static bool isLeisure;
 
-        private static List<string> cadfiles;
+        private static List<string> cadfiles = new List<string>();
 
         // CAD文件列表
         public static List<string> cadfilelist
         {
+            get
+            {
+                return cadfiles;
+            }
             set
             {
                 cadfiles = value;

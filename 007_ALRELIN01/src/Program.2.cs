@@ -30,6 +30,39 @@ namespace ALRELIN._0._1
         public static extern Boolean Beep(Int32 dwFreq, Int32 dwDuration);
 
         /// <summary>
+        /// 应用程序的主入口点。命令行的第一个参数是要打开的工程文件；程序已在运行时，
+        /// 把文件交给已打开的主窗口（WM_COPYDATA）并退出。
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args)
+        {
+            CurrentDomain_AssemblyResolve_oldpro();
+            Application.ThreadException += Application_ThreadException;
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            string path = args.Length > 0 ? args[0] : null;
+            Process current = Process.GetCurrentProcess();
+            Process running = Process.GetProcessesByName(current.ProcessName)
+                .FirstOrDefault(predicate => predicate.Id != current.Id && predicate.MainWindowHandle != IntPtr.Zero);
+            if (running != null)
+            {
+                int hWnd = running.MainWindowHandle.ToInt32();
+                if (path != null)
+                {
+                    COPYDATASTRUCT copydata = new COPYDATASTRUCT();
+                    copydata.dwData = IntPtr.Zero;
+                    copydata.lpData = new FileInfo(path).FullName;
+                    copydata.cbData = Encoding.Default.GetBytes(copydata.lpData).Length + 1;
+                    SendMessage(hWnd, 0x004A, 0, ref copydata);//WM_COPYDATA
+                }
+                SetForegroundWindow(hWnd);
+                return;
+            }
+            // Jalrelio 的模块初始化在首次用到它时注册 IMessenger，FormParent 的构造函数取用之前已完成。
+            Application.Run(new FormParent(path));
+        }
+
+        /// <summary>
         /// Matches the Application.ThreadException signature. Any failure while writing the log is
         /// shown in a message box instead of being thrown again.
         /// </summary>

@@ -296,6 +296,25 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 刷新大表数据（F5）：左键重新加载当前系统并重新汇总，右键弹出汇总菜单
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public void pic_Refresh_Click(object sender, EventArgs e)
+        {
+            MouseEventArgs mouse = e as MouseEventArgs;
+            if (mouse == null || mouse.Button != MouseButtons.Left) return;
+            if (this.tabControl1.SelectedTab == null) return;
+            // 刷新后按钮恢复为"汇总计算"
+            pic_Refresh.Image = Resources.fresh_汇总计算;
+            foreach (DefineForm item in this.tabControl1.SelectedTab.Controls)
+            {
+                item.LoadNode();
+                item.RefreshSum();
+            }
+        }
+
+        /// <summary>
         /// 从大表定位到小表
         /// </summary>
         /// <param name="_model"></param>
@@ -310,6 +329,33 @@ namespace ALRELIN._0._1
             // BigTableLocationToSmallTable runs.
             this.path = this.tabControl1.SelectedTab.Tag.ToString();
             BigTableLocationToSmallTable(model);
+        }
+
+        /// <summary>
+        /// 打开数据所在系统的计算窗口并定位到该数据
+        /// </summary>
+        /// <param name="model"></param>
+        private void BigTableLocationToSmallTable(object model)
+        {
+            // 数据记着所在系统的取其系统，否则取大表当前选中的系统
+            string systemid = model is WaterModel ? (model as WaterModel).SystemID
+                : model is ElectricalModel ? (model as ElectricalModel).SystemID : null;
+            SystemModel node = null;
+            foreach (DefineForm define in tabControl1.SelectedTab.Controls)
+            {
+                node = string.IsNullOrEmpty(systemid) ? define.GetSelectedNode()
+                    : define.GetNodes().FirstOrDefault(predicate => predicate.ID == systemid);
+            }
+            if (node == null)
+            {
+                NoticeBox.ShowBox("未找到该数据所在的系统！");
+                return;
+            }
+            int count = Application.OpenForms.Count;
+            FormParent_ToLocation(new Message<SystemModel>(node));
+            // 刚打开的计算窗口没有收到这次定位消息，再发给它
+            if (Application.OpenForms.Count > count)
+                messenger.Send(new Message<object>(model), "GoToLocationSmallTable");
         }
 
         /// <summary>
@@ -433,6 +479,29 @@ namespace ALRELIN._0._1
         #region 菜单事件
 
         /// <summary>
+        /// 新建
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 新建NToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.文件ToolStripMenuItem.ShowShortcutKeys = false;
+            Frm_NewFile frm = new Frm_NewFile();
+            if (frm.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
+            // 新文件是所选定额类型的框架表（其中记着定额类型和全部系统）
+            byte[] template = frm.quotatype == "13" ? Resources.框架表13 : Resources.框架表18;
+            File.WriteAllBytes(frm.FileName, template);
+            this.Open(new FileInfo(frm.FileName));
+            if (frm.selectedsystems == null) return;
+            // 选中的专业系统加入系统树
+            foreach (DefineForm define in tabControl1.SelectedTab.Controls)
+            {
+                foreach (SystemModel system in frm.selectedsystems)
+                    define.AddSystem(system, false);
+            }
+        }
+
+        /// <summary>
         /// 打开
         /// </summary>
         /// <param name="sender"></param>
@@ -473,6 +542,35 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void 导出所有编码ToolStripMenuItem_Click(object sender, EventArgs e)
         {
+        }
+
+        /// <summary>
+        /// 由各专业的编码工作簿重新生成编码表
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void writeToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new test().UpdateAllTable();
+        }
+
+        /// <summary>
+        /// 计算编码
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 计算编码ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            foreach (Form form in OwnedForms)
+            {
+                if (form.Name == "Frm_ComputationalCoding")
+                {
+                    form.Focus();
+                    return;
+                }
+            }
+            var frm = new Frm_ComputationalCoding();
+            frm.Show();
         }
 
         /// <summary>
@@ -871,6 +969,16 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 关于
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void 关于ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            NoticeBox.ShowBox("关于", string.Format("{0}\n版本：{1}", this.Text, Application.ProductVersion));
+        }
+
+        /// <summary>
         /// 快捷键说明
         /// </summary>
         /// <param name="sender"></param>
@@ -1265,6 +1373,31 @@ namespace ALRELIN._0._1
                     break;
             }
         }
+
+        /// <summary>
+        /// 切换文件：选中的文件作为当前数据源
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (tabControl1.SelectedTab == null) return;
+            SqliteHelper.Instance.SetDataSourcePath(tabControl1.SelectedTab.Tag.ToString());
+        }
+
+        /// <summary>
+        /// 关闭文件：通知该文件的大表和计算窗口关闭
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void tabControl1_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            string path = e.Control.Tag.ToString();
+            // 大表只处理当前数据源上的文件
+            SqliteHelper.Instance.SetDataSourcePath(path);
+            messenger.Send(new Message<string>(path), "CloseFile");
+            tabControl1_SelectedIndexChanged(null, null);
+        }
         #endregion
         #region 关闭和托盘事件
 
@@ -1485,6 +1618,20 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 获取当前选中文件的汇总表
+        /// </summary>
+        /// <returns></returns>
+        private DataGridView GetSumDGV()
+        {
+            DataGridView dataGridView = null;
+            foreach (DefineForm define in this.tabControl1.SelectedTab.Controls)
+            {
+                dataGridView = define.GetSumDGV();
+            }
+            return dataGridView;
+        }
+
+        /// <summary>
         /// 获取平台表
         /// </summary>
         private void GetPublicTablic()
@@ -1655,6 +1802,87 @@ namespace ALRELIN._0._1
             }
         }
         #endregion
+        /// <summary>
+        /// 加载主菜单按钮
+        /// </summary>
+        private void ReadMenu()
+        {
+            AddMenuButton(MenuEnum.Water, Resources.给排水);
+            AddMenuButton(MenuEnum.Spray, Resources.管道附件);
+            AddMenuButton(MenuEnum.Spraypipe, Resources.喷淋);
+            AddMenuButton(MenuEnum.Wind, Resources.通风);
+            AddMenuButton(MenuEnum.Bridge, Resources.桥架);
+            AddMenuButton(MenuEnum.ExteriorWall, Resources.外墙保温);
+            AddMenuButton(MenuEnum.Cable, Resources.电气);
+            AddMenuButton(MenuEnum.Weak, Resources.弱电);
+            AddMenuButton(MenuEnum.Lamps, Resources.灯具);
+            AddMenuButton(MenuEnum.AncillaryWorks, Resources.附属工程);
+            AddMenuButton(MenuEnum.Conn, Resources.连接CAD);
+            AddMenuButton(MenuEnum.FindAndReplace, Resources.查找);
+            AddMenuButton(MenuEnum.BlockStorage, Resources.导入);
+            AddMenuButton(MenuEnum.Searcher, Resources.索引器);
+            AddMenuButton(MenuEnum.SetLayer, Resources.Layer);
+            AddMenuButton(MenuEnum.CalcTool, Resources.Calc);
+        }
+
+        /// <summary>
+        /// 文件标签的右键菜单
+        /// </summary>
+        /// <returns></returns>
+        private ContextMenuStrip GetContextMenuStrip()
+        {
+            ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
+            contextMenuStrip.Items.Add("关闭当前文件(&C)", Resources.Close, contextMenuStrip_Click);
+            contextMenuStrip.Items.Add("关闭非当前文件(&W)", null, contextMenuStrip_Click);
+            contextMenuStrip.Items.Add("关闭所有文件", null, contextMenuStrip_Click);
+            contextMenuStrip.Items.Add(new ToolStripSeparator());
+            contextMenuStrip.Items.Add("打开文件所在位置(&X)", Resources.OpenFile, contextMenuStrip_Click);
+            contextMenuStrip.Items.Add("展开/隐藏系统", null, contextMenuStrip_Click);
+            return contextMenuStrip;
+        }
+
+        /// <summary>
+        /// 加载图标
+        /// </summary>
+        private void LoadIcon()
+        {
+            this.Icon = Resources.thisicon;
+        }
+
+        /// <summary>
+        /// 读取13、18定额的编码表（Extension 下的编码、风管、风口风阀、导流叶片和电气编码价格表）
+        /// </summary>
+        private void SetAlltable()
+        {
+            foreach (string quotatype in new string[] { "13", "18" })
+            {
+                bool is13 = quotatype == "13";
+                CommunalTable table = new CommunalTable();
+                table.Alltable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.编码13 : ExtensionEnum.编码18)) as DataTable;
+                table.windtable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.通风排烟编码13 : ExtensionEnum.通风排烟编码18)) as WindTable;
+                table.valvetable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.风口风阀规格与编码表13 : ExtensionEnum.风口风阀规格与编码表18)) as ValveTable;
+                table.guidevanetable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.导流叶片设置13 : ExtensionEnum.导流叶片设置18)) as GuideVaneTable;
+                table.electricTable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.电气编码价格表13 : ExtensionEnum.电气编码价格表18)) as ElectricTable;
+                table.CodeMsgDics = new Dictionary<string, string>();
+                table.ElectricalMenuDics = new Dictionary<string, List<string>>();
+                if (table.Alltable != null)
+                {
+                    foreach (DataRow row in table.Alltable.Rows)
+                    {
+                        // 材质的提示信息
+                        if (!string.IsNullOrEmpty(row["信息提示"].ToString()))
+                            table.CodeMsgDics[row["材质ID"].ToString()] = row["信息提示"].ToString();
+                        // 电气的材质类型下列出"材质 规格"
+                        if (row["系统"].ToString() != "电气") continue;
+                        string key = row["材质类型"].ToString();
+                        if (!table.ElectricalMenuDics.ContainsKey(key)) table.ElectricalMenuDics.Add(key, new List<string>());
+                        table.ElectricalMenuDics[key].Add(string.Format("{0} {1}", row["材质"], row["规格"]).Trim());
+                    }
+                }
+                StaticHelper.CommunalTabledics[quotatype] = table;
+            }
+        }
+
         /// <summary>
         /// 创建一个主菜单按钮
         /// </summary>
@@ -1912,6 +2140,16 @@ namespace ALRELIN._0._1
         }
         #region 导出Excel报表2013、2008
 
+        private void 清单ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string rightname = "鄂";
+            string versionname = "2018";
+            string savename = "清单";
+            DataGridView dataGridView = GetSumDGV();
+            string name = this.tabControl1.SelectedTab.Text.Trim().Replace(".ccza", "");
+            PBFunc.ExportToExcel(rightname, versionname, savename, dataGridView, name);
+        }
+
         private void 清单ToolStripMenuItem1_Click(object sender, EventArgs e)
         {
             // Fixed region and version strings are passed to PBFunc.ExportToExcel together with
@@ -1919,6 +2157,36 @@ namespace ALRELIN._0._1
             string rightname = "鄂";
             string versionname = "2013";
             string savename = "清单";
+            DataGridView dataGridView = GetSumDGV();
+            string name = this.tabControl1.SelectedTab.Text.Trim().Replace(".ccza", "");
+            PBFunc.ExportToExcel(rightname, versionname, savename, dataGridView, name);
+        }
+
+        private void 清单ToolStripMenuItem2_Click(object sender, EventArgs e)
+        {
+            string rightname = "鄂";
+            string versionname = "2008";
+            string savename = "清单";
+            DataGridView dataGridView = GetSumDGV();
+            string name = this.tabControl1.SelectedTab.Text.Trim().Replace(".ccza", "");
+            PBFunc.ExportToExcel(rightname, versionname, savename, dataGridView, name);
+        }
+
+        private void 定额ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string rightname = "鄂";
+            string versionname = "2018";
+            string savename = "定额";
+            DataGridView dataGridView = GetSumDGV();
+            string name = this.tabControl1.SelectedTab.Text.Trim().Replace(".ccza", "");
+            PBFunc.ExportToExcel(rightname, versionname, savename, dataGridView, name);
+        }
+
+        private void 定额ToolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            string rightname = "鄂";
+            string versionname = "2013";
+            string savename = "定额";
             DataGridView dataGridView = GetSumDGV();
             string name = this.tabControl1.SelectedTab.Text.Trim().Replace(".ccza", "");
             PBFunc.ExportToExcel(rightname, versionname, savename, dataGridView, name);
