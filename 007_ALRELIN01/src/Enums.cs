@@ -203,4 +203,36 @@ namespace ALRELIN._0._1
     {
         Enable = 1
     }
+
+    /// <summary>
+    /// 系统类型（字典类型名）
+    /// </summary>
+    public enum SystemType
+    {
+        强电
+    }
+
+    /// <summary>
+    /// 灯具类的系统类型
+    /// </summary>
+    public enum EmSystem
+    {
+        灯具
+    }
+
+    /// <summary>
+    /// 详细数据窗口的打开方式
+    /// </summary>
+    public enum OpenType
+    {
+        定位 = 1
+    }
+
+    /// <summary>
+    /// 布置步骤的方向
+    /// </summary>
+    public enum Direction
+    {
+        Left
+    }
 }
