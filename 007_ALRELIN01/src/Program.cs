@@ -296,14 +296,14 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 刷新大表数据（F5）：左键重新加载当前系统并重新汇总，右键弹出汇总菜单
+        /// 刷新大表数据（F5）：左键点击重新加载当前系统并重新汇总，右键点击弹出汇总菜单
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
         public void pic_Refresh_Click(object sender, EventArgs e)
         {
             MouseEventArgs mouse = e as MouseEventArgs;
-            if (mouse == null || mouse.Button != MouseButtons.Left) return;
+            if (mouse != null && mouse.Button != MouseButtons.Left) return;
             if (this.tabControl1.SelectedTab == null) return;
             // 刷新后按钮恢复为"汇总计算"
             pic_Refresh.Image = Resources.fresh_汇总计算;
@@ -485,7 +485,6 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void 新建NToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.文件ToolStripMenuItem.ShowShortcutKeys = false;
             Frm_NewFile frm = new Frm_NewFile();
             if (frm.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
             // 新文件是所选定额类型的框架表（其中记着定额类型和全部系统）
