@@ -167,7 +167,6 @@ namespace ALRELIN._0._1
             this.toolStripMenuItem18 = new System.Windows.Forms.ToolStripMenuItem();
             this.标记为分标段3ToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem19 = new System.Windows.Forms.ToolStripMenuItem();
-            ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
             this.splitContainer1.SuspendLayout();
@@ -812,7 +811,6 @@ namespace ALRELIN._0._1
             this.Load += new System.EventHandler(this.DefineForm_Load);
             this.splitContainer1.Panel1.ResumeLayout(false);
             this.splitContainer1.Panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).EndInit();
             this.splitContainer1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.dgv_计算式表)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dgv_分系统明细表)).EndInit();

@@ -390,7 +390,9 @@ namespace ALRELIN._0._1
                 var model = list.FirstOrDefault(predicate => predicate.ID == null && predicate.datatype == saved.datatype && predicate.systemids == saved.systemids && predicate.originalname == saved.originalname);
                 if (model == null) continue;
                 model.ID = saved.ID;
-                if (!string.IsNullOrEmpty(saved.summaryname)) model.summaryname = saved.summaryname;
+                // A system row takes its name from the merges and renames; another row keeps the name
+                // it was given, e.g. the one picked when rows were merged.
+                if (saved.datatype != "SystemModel" && !string.IsNullOrEmpty(saved.summaryname)) model.summaryname = saved.summaryname;
                 model.remark = saved.remark;
                 model.reconciliationotherorderid = saved.reconciliationotherorderid;
                 model.reconciliationothername = saved.reconciliationothername;
