@@ -82,6 +82,22 @@ namespace ALRELIN._0._1
             datadics.Add(key, value);
         }
         /// <summary>
+        /// 设置对象值，多个值以数组存入该键
+        /// </summary>
+        /// <param name="key"></param>
+        /// <param name="values"></param>
+        public static void SetData(string key, params object[] values)
+        {
+            SetData(key, (object)values);
+        }
+        /// <summary>
+        /// 清空所有存储的对象值
+        /// </summary>
+        public static void CLearData()
+        {
+            datadics.Clear();
+        }
+        /// <summary>
         /// 获取传递对象值
         /// 没有参数获取全部
         /// </summary>
@@ -517,13 +533,13 @@ namespace ALRELIN._0._1
                                     // Each accepted result becomes one DBResult with state 计算式,
                                     // carrying its document name, tag, handles and result. This
                                     // object is what gets stored under its Guid.
-                                    DBResult model = new DBResult();
-                                    model.state = DBResultState.计算式;
-                                    model.DocTag = DocTag;
-                                    model.DocumentName = DocumentName;
-                                    model.Handles = t_par;
-                                    model.Result = result;
-                                    DBResult t_Result = model;
+                                    DBResult dbResult = new DBResult();
+                                    dbResult.state = DBResultState.计算式;
+                                    dbResult.DocTag = DocTag;
+                                    dbResult.DocumentName = DocumentName;
+                                    dbResult.Handles = t_par;
+                                    dbResult.Result = result;
+                                    DBResult t_Result = dbResult;
                                     //计算文本
                                     if (con is DataGridViewTextBoxEditingControl || con is TextBox)
                                     {

@@ -36,7 +36,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 量取长度
         /// </summary>
-        public static DBResult func_MesureLength(Form frm, object str线缆编号, object strX1, object strX2)
+        public static DBResult func_MesureLength(Form frm, object str线缆编号, object strX1 = null, object strX2 = null)
         {
             // Interactive cable measurement: picks points until the pick ends without an undo
             // request, and reports the scaled length as text in DBResult.Result. Without a CAD

@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
         /// blockName is given, the markers go on the block recognition layer and carry that name as
         /// extended data.
         /// </summary>
-        public static DBResult func_Click(Form thisf, object str1, object str2, object str3,int start,string blockName=null)
+        public static DBResult func_Click(Form thisf, object str1, object str2, object str3 = null, int start = 1, string blockName=null)
         {
             if (DBFunction.app != null)
             {
@@ -610,6 +610,14 @@ namespace ALRELIN._0._1
                 return null;
             }
 
+        }
+
+        /// <summary>
+        /// 用颜色标记已读取的图元
+        /// </summary>
+        static void MarkEntity(AcadEntity entity, AcadAcCmColor color)
+        {
+            entity.TrueColor = color;
         }
 
         /// <summary>

@@ -727,5 +727,13 @@ namespace ALRELIN._0._1
                 StaticHelper.eng(ex, "【CAD】", System.Diagnostics.EventLogEntryType.Information);
             }
         }
+
+        /// <summary>
+        /// 用文字颜色标记已读取的文字
+        /// </summary>
+        static void fcu(AcadEntity entity, AcadAcCmColor color)
+        {
+            MarkEntity(entity, color);
+        }
     }
 }

@@ -383,6 +383,14 @@ namespace ALRELIN._0._1
 
 
         /// <summary>
+        /// 布置点移到下一格（右边一格），下一个标记图块不与已放的重叠
+        /// </summary>
+        static void fcv(Step step)
+        {
+            step.Index_X++;
+        }
+
+        /// <summary>
         /// Lets the user pick one non-tray line or polyline to supplement the estimate. It returns
         /// the first entity in the selection, or null when the pick is empty, refused or
         /// unconnected.

@@ -306,7 +306,7 @@ namespace ALRELIN._0._1
                         result.DocumentName = dic;
                         result.state = DBResultState.获取到数量;
                         result.Handles = list;
-                        result.Result = set.Count.ToString();
+                        result.Result = list.Count.ToString();
                         return result;
                     }
                 }
@@ -314,6 +314,16 @@ namespace ALRELIN._0._1
             }
             else MessageBox.Show("未连接到CAD程序");
             return new DBResult { state = DBResultState.未获取到 };
+        }
+
+        /// <summary>
+        /// 图块识别：框选与参照图块同名同色的图块并计数(func_getBlockCount)，取到数量即为成功
+        /// </summary>
+        public static DBResult fcw()
+        {
+            DBResult result = func_getBlockCount() ?? new DBResult { state = DBResultState.Canclecommand };
+            if (result.state == DBResultState.获取到数量) result.state = DBResultState.Success;
+            return result;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using AutoCAD;
 using CADLocation;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
@@ -43,6 +44,13 @@ namespace ALRELIN._0._1
                     return value;
                 }
             }
+            double centery
+            {
+                get
+                {
+                    return (miny + maxy) / 2;
+                }
+            }
             public override string ToString()
             {
                 string strdd = "{0}\t{1}\t{2}";
@@ -75,6 +83,59 @@ namespace ALRELIN._0._1
                 frm.Show();
                 SetForegroundWindow(frm.Handle);
             }
+        }
+        /// <summary>
+        /// 重新识别：以CAD中的识别结果替换表格中的识别数据
+        /// </summary>
+        public static void ReplaceDetected(Form frm, DataGridView dgv, string modeltype)
+        {
+            if (app == null) { ShowNotConnected(); return; }
+            try
+            {
+                var isgo = CancleCommand(); if (!isgo) return;
+                var isQuiescent = app.GetAcadState().IsQuiescent; if (!isQuiescent) return;
+
+                AcadDocument doc = app.ActiveDocument;
+                IPCServer.transfer.SetInteropData(new DescribeData(new DfAttr("CCZA识别线段专用图层", DefineAttribute.colorattr.lineColor.GetRGB(), DefineAttribute.dfattr.Scale), null, null, null, null, null, null) { Dou_Other = DefineAttribute.dfattr.Precision });
+                IPCServer.frm = frm;
+                IPCServer.dgv = dgv;
+                IPCServer.modeltype = modeltype;
+                frm.Hide();
+                Microsoft.VisualBasic.Interaction.AppActivate(app.Caption);
+                doc.SendCommand("ReplaceDetected\n");
+            }
+            catch
+            {
+                frm.Show();
+                SetForegroundWindow(frm.Handle);
+            }
+        }
+        /// <summary>
+        /// 当前图纸中所有楼层基点(all为true)或跨层对应点的图块
+        /// </summary>
+        static List<string> GetCrossBlocks(bool all)
+        {
+            AcadSelectionSet set = app.ActiveDocument.SelectionSets.Add(Guid.NewGuid().ToString());
+            set.Select(AcSelect.acSelectionSetAll, null, null, new short[] { 0, 2 }, new object[] { "INSERT", all ? "CCZA楼层基点图块" : "CCZA跨层专用图块" });
+            List<string> handles = new List<string>();
+            foreach (AcadEntity item in set) handles.Add(item.Handle);
+            set.Delete();
+            return handles;
+        }
+        /// <summary>
+        /// 是否已设置楼层基点(设置跨层对应点的前提)
+        /// </summary>
+        public static bool func_CheckBasicCrossPoint()
+        {
+            return app != null && GetCrossBlocks(true).Count > 0;
+        }
+        /// <summary>
+        /// 在CAD中定位显示所有楼层基点(all为true)或跨层对应点
+        /// </summary>
+        public static void ShowCross(bool all)
+        {
+            if (app == null) { ShowNotConnected(); return; }
+            func_Location(GetCrossBlocks(all));
         }
         /// <summary>
         /// 拆分多段线实体,
@@ -190,7 +251,7 @@ namespace ALRELIN._0._1
         /// <param name="msgshow">是否显示消息,消息会被自动存入日志</param>
         /// <param name="param">传递给CAD程序的参数</param>
         /// <returns>是否执行成功</returns>
-        public static bool func_SendCommand(Action<object> handel, string command, Form frm, bool frmShow, bool activedoc, bool msgshow, object param)
+        public static bool func_SendCommand(Action<object> handel, string command, Form frm, bool frmShow, bool activedoc, bool msgshow = true, object param = null)
         {
             if (app != null)
             {
@@ -246,6 +307,37 @@ namespace ALRELIN._0._1
                     ShowNotConnected();
                 return false;
             }
+        }
+        /// <summary>
+        /// 给CAD发送命令，不指定窗体和回调函数
+        /// </summary>
+        /// <param name="command">命令语句</param>
+        /// <param name="activedoc">true:先将CAD窗体激活显示到最前面</param>
+        /// <param name="msgshow">是否显示消息</param>
+        public static bool func_SendCommand(string command, bool activedoc, bool msgshow)
+        {
+            return func_SendCommand(null, command, null, false, activedoc, msgshow, null);
+        }
+        /// <summary>
+        /// 给CAD发送命令，参数依次同func_SendCommand的frmShow、activedoc、msgshow
+        /// </summary>
+        public static bool func_SendCommand(Action<object> handel, string command, Form frm, bool useRoom, bool regen, bool isChildThread)
+        {
+            return func_SendCommand(handel, command, frm, useRoom, regen, isChildThread, null);
+        }
+        /// <summary>
+        /// 给CAD发送命令，参数依次同func_SendCommand的frmShow、activedoc、msgshow，param可逐个给出
+        /// </summary>
+        public static bool func_SendCommand(Action<object> handel, string command, Form frm, bool SpaceBar, bool isShowMessage, bool isSetLayer, params object[] param)
+        {
+            return func_SendCommand(handel, command, frm, SpaceBar, isShowMessage, isSetLayer, (object)param);
+        }
+        /// <summary>
+        /// 给CAD发送命令，参数依次同func_SendCommand的frmShow、activedoc、msgshow、param
+        /// </summary>
+        public static bool func_SendCommand<T>(Action<object> handel, string command, Form frm, bool autoselect, bool closeform, bool diatance, List<T> infos)
+        {
+            return func_SendCommand(handel, command, frm, autoselect, closeform, diatance, (object)infos);
         }
     }
     /// <summary>

@@ -12,6 +12,7 @@ using AutoCAD;
 using MouseKeyboardActivityMonitor;
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -113,9 +114,90 @@ namespace ALRELIN._0._1
 
         static bool bm_KeyboardHookManager_KeyDown, bm_KeyboardHookManager_KeyPress;
 
+        /// <summary>
+        /// 量取时按下了Ctrl键(fcj)、Z键(fck)，两者都按下时撤销上一点
+        /// </summary>
+        static bool fcj, fck;
+
         #endregion
 
         #region 自定义方法
+        /// <summary>
+        /// 连接CAD：取正在运行的CAD应用程序(配置项CADVersion给出其发布地址)，按其版本设置颜色版本，注册交互事件并启动键盘钩子
+        /// </summary>
+        /// <returns>连接结果，显示在状态栏</returns>
+        public static string func_Conn()
+        {
+            try
+            {
+                app = (AcadApplication)Activator.GetObject(typeof(AcadApplication), Helper.ReadConfig(CADVersion));
+                CADVersion_Major = int.Parse(app.Version.Split('.')[0]);
+                ColorVersion = "AutoCAD.AcCmColor." + CADVersion_Major;
+                RegEvent();
+                KHook.Hook_Start();
+                return "已连接到CAD程序:" + app.Caption;
+            }
+            catch (Exception e)
+            {
+                app = null;
+                StaticHelper.eng(e, "【CAD_Conn】", EventLogEntryType.Information);
+                return "未连接到CAD程序";
+            }
+        }
+        /// <summary>
+        /// 打开CAD备份文件：选择的.bak文件复制为同名的.bak.dwg后在CAD中打开
+        /// </summary>
+        public static void func_Open()
+        {
+            if (app == null)
+            {
+                NoticeBox.ShowBox("未连接到CAD程序");
+                return;
+            }
+            OpenFileDialog dialog = new OpenFileDialog { Title = "打开CAD备份文件", Filter = "CAD备份文件(*.bak)|*.bak" };
+            if (dialog.ShowDialog() != DialogResult.OK) return;
+            string dwg = dialog.FileName + ".dwg";
+            File.Copy(dialog.FileName, dwg, true);
+            app.Documents.Open(dwg);
+        }
+        /// <summary>
+        /// 设置当前图层，图层不存在时先新建
+        /// </summary>
+        /// <param name="layerName">图层名称</param>
+        public static void func_SetActiveLayer(string layerName)
+        {
+            AcadDocument doc = app.ActiveDocument;
+            doc.ActiveLayer = doc.Layers.Add(layerName);
+        }
+        /// <summary>
+        /// 提示用户（如未连接到CAD程序）
+        /// </summary>
+        static void fcx(string msg)
+        {
+            NoticeBox.ShowBox(msg);
+        }
+        /// <summary>
+        /// 提示用户激活CAD（如未连接到CAD程序）
+        /// </summary>
+        static void func_PromptActivateCAD(string msg)
+        {
+            NoticeBox.ShowBox(msg);
+        }
+        /// <summary>
+        /// 解压zip文件到目标文件夹，已有的文件被覆盖
+        /// </summary>
+        static void ExtractZip(string zipPath, string targetPath)
+        {
+            using (ZipArchive zip = ZipFile.OpenRead(zipPath))
+            {
+                foreach (ZipArchiveEntry entry in zip.Entries)
+                {
+                    string path = Path.Combine(targetPath, entry.FullName);
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    if (entry.Name.Length > 0) entry.ExtractToFile(path, true);
+                }
+            }
+        }
         /// <summary>
         /// 终止CAD命令
         /// </summary>

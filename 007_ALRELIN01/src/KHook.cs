@@ -74,6 +74,30 @@ namespace ALRELIN._0._1
         /// </summary>
         private static HookProc KeyBoardHookProcedure;
         /// <summary>
+        /// 安装全局键盘钩子(WH_KEYBOARD_LL)，在CAD中按F1~F4时转给当前计算窗口；已安装时不重复安装
+        /// </summary>
+        public static void Hook_Start()
+        {
+            if (hHook1 != 0) return;
+            KeyBoardHookProcedure = new HookProc(KeyBoardHookProc);
+            hHook1 = SetWindowsHookEx(13, KeyBoardHookProcedure, GetModuleHandle(System.Diagnostics.Process.GetCurrentProcess().MainModule.ModuleName), 0);
+        }
+        /// <summary>
+        /// 卸载键盘钩子
+        /// </summary>
+        public static void Hook_Clear()
+        {
+            if (hHook1 != 0) UnhookWindowsHookEx(hHook1);
+            hHook1 = 0;
+        }
+        /// <summary>
+        /// 主屏幕的范围
+        /// </summary>
+        static Rectangle GetScreenRes()
+        {
+            return Screen.PrimaryScreen.Bounds;
+        }
+        /// <summary>
         /// Returns 1 to keep a handled key from reaching its target window and 0 to let it through.
         /// Every path that does not claim the key ends in 0, including one that throws.
         /// </summary>

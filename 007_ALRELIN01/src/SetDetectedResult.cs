@@ -1487,6 +1487,34 @@ namespace ALRELIN._0._1
             setKey(hasH, height, key, ref formula);
         }
         /// <summary>
+        /// 引上/引下的垂直高度：dic以设备距地高度为键、设备图块句柄为值，引下每个设备计(层高pos-距地高度)，引上计距地高度；
+        /// 结果连同句柄记入dbresult的key项
+        /// </summary>
+        /// <param name="dic"></param>
+        /// <param name="dbresult"></param>
+        /// <param name="pos">层高</param>
+        /// <param name="key">引上或引下的标记</param>
+        /// <returns>高度计算式,如(3.5-1.3)*2+0.3</returns>
+        private static string GetHeightValue(Dictionary<string, List<string>> dic, Dictionary<string, List<DBResult>> dbresult, string pos, string key)
+        {
+            bool down = key.Contains("引下");
+            if (key.Length == 0 || down && string.IsNullOrEmpty(pos)) return "";
+            List<string> parts = new List<string>();
+            List<string> handles = new List<string>();
+            foreach (var item in dic)
+            {
+                int count = item.Value.Distinct().Count();
+                if (count == 0) continue;
+                string height = down ? string.Format("({0}-{1})", pos, item.Key) : item.Key;
+                parts.Add(count > 1 ? height + "*" + count : height);
+                handles.AddRange(item.Value.Distinct());
+            }
+            string value = string.Join("+", parts);
+            if (!dbresult.ContainsKey(key)) dbresult.Add(key, new List<DBResult>());
+            dbresult[key].Add(new DBResult { DocumentName = buf, state = DBResultState.macthSucceed, Handles = handles, Result = value });
+            return value;
+        }
+        /// <summary>
         /// 添加总引上及引下高度
         /// </summary>
         /// <param name="vd"></param>
