@@ -245,6 +245,43 @@ namespace ALRELIN._0._1
             }
         }
 
+        /// <summary>
+        /// 保存：控件中的属性和颜色写入DefineAttribute并存入path，下次连接CAD时交给CAD
+        /// </summary>
+        private void button2_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                DFAttr dfattr = new DFAttr(true);
+                dfattr.SetAttr(double.Parse(this.tx_LineScale.Text.Trim()), int.Parse(this.cmb_lineWeight.Text.Trim()), double.Parse(this.tx_Precision.Text.Trim()),
+                    double.Parse(this.tx_Height.Text.Trim()), double.Parse(this.tx_offset.Text.Trim()), double.Parse(this.tx_BlockSize.Text.Trim()),
+                    double.Parse(this.tx_Rotation.Text.Trim()), this.ckb_Msk.Checked, this.ckb_Show.Checked);
+                Func<PictureBox, DefineColor> color = p => new DefineColor(p.BackColor.R, p.BackColor.G, p.BackColor.B);
+                ColorAttr colorattr = new ColorAttr(true)
+                {
+                    lineColor = color(pic_MLength),
+                    areaColor = color(pic_MArer),
+                    cblockColor = color(pic_CBlock),
+                    dblockColor = color(pic_DBlock),
+                    textColor = color(pic_Text),
+                    opontColor = color(pic_OPont),
+                    xpontColor = color(pic_XPont),
+                    wpontColor = color(pic_WPont),
+                    gapColor = color(pic_Gap),
+                    pipeColor = color(pic_Pipe)
+                };
+                DefineAttribute.dfattr = dfattr;
+                DefineAttribute.colorattr = colorattr;
+                SerializableHelp.Write(path, new object[] { dfattr, colorattr });
+                this.Close();
+            }
+            catch (Exception ex)
+            {
+                ex.Data.Remove(ex.Data.Count - 1);
+                NoticeBox.ShowBox("提示", "输入的数据不合法,请重新输入!");
+            }
+        }
+
         private void btn_Back_Click(object sender
             , EventArgs e)
         {

@@ -25,7 +25,7 @@ namespace ALRELIN._0._1
     /// <summary>
     /// 技术交底Form类  DGV文件浏览类
     /// </summary>
-    public class Dwg文件管理 : Form
+    public partial class Dwg文件管理 : Form
     {
         #region 成员
 
@@ -48,6 +48,11 @@ namespace ALRELIN._0._1
         #endregion
 
         #region 方法
+        public Dwg文件管理()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// 更新数据
         /// </summary>
