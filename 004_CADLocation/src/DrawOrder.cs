@@ -15,8 +15,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 
-using dtmManager.TransAPI;
-using piping;
 using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace CADLocation

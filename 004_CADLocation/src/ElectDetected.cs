@@ -24,7 +24,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using System.Windows.Forms;
 using Transfer;
-using LayerTool.Resource;
 
 namespace CADLocation
 {

@@ -15,7 +15,6 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using System.Windows.Forms;
-using CADApplication;
 using Autodesk.AutoCAD.Colors;
 
 

@@ -12,7 +12,6 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.Runtime;
-using CommandLine.Model.Variable;
 using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
 using Autodesk.AutoCAD.ApplicationServices;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
-using WaterNetCore;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices.Filters;
