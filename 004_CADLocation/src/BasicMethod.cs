@@ -337,6 +337,14 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 记录异常
+        /// </summary>
+        public static void Log_e(System.Exception ex)
+        {
+            LogServer.Server.Error(ex);
+        }
+
+        /// <summary>
         /// When appName is absent, adds it to the RegApp table, which must already be open for
         /// write in the caller's transaction tr. Extended data can only be attached under a
         /// registered application name. Nothing is committed here.

@@ -749,5 +749,13 @@ namespace CADLocation
         private const string BlockFloorBase = "CCZA楼层基点图块";
         //喷淋管测试用图块
         private const string BlockSprayPipe = "喷淋管测试用图块";
+
+        /// <summary>
+        /// 需要维护的图块：CreateBlockDefinition所画的全部图块
+        /// </summary>
+        public string[] Blocks
+        {
+            get { return new string[] { BlockItemNumbers, BlockManual, BlockInnerTransform, BlockVerticalHeight, BlockElectricalBox, BlockFloorBase, BlockSprayPipe }; }
+        }
     }
 }

@@ -145,6 +145,28 @@ namespace CADLocation
             }
             return CallNextHookEx(Hook, nCode, wParam, lParam);
         }
+        /// <summary>
+        /// Installs the low-level keyboard hook once; the delegate is kept in KeyBoardHookProcedure.
+        /// </summary>
+        public void Hook_Start()
+        {
+            if (Hook == 0)
+            {
+                KeyBoardHookProcedure = new HookProc(KeyBoardHookProc);
+                Hook = SetWindowsHookEx(WH_KEYBOARD_LL, KeyBoardHookProcedure, GetModuleHandle(System.Diagnostics.Process.GetCurrentProcess().MainModule.ModuleName), 0);
+            }
+        }
+        /// <summary>
+        /// 卸载钩子
+        /// </summary>
+        public void Hook_Clear()
+        {
+            if (Hook != 0)
+            {
+                UnhookWindowsHookEx(Hook);
+                Hook = 0;
+            }
+        }
         [StructLayout(LayoutKind.Sequential)]
         public class KeyBoardHookStruct
         {

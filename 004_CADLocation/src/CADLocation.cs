@@ -523,6 +523,25 @@ namespace CADLocation
             }
         }
         /// <summary>
+        /// 图元删除时: an erased floor outline takes its floor out of the drawing's data.
+        /// </summary>
+        public void DatabaseObjectErased(object sender, ObjectErasedEventArgs e)
+        {
+            DwgData dwg = DwgCollection.Datas.Find(p => p.Doc.Database == sender);
+            if (dwg != null && e.Erased)
+            {
+                string handle = e.DBObject.Handle.ToString();
+                dwg.Datas.RemoveAll(p => p.Handle == handle);
+            }
+        }
+        /// <summary>
+        /// 关闭图纸时: the drawing leaves DwgCollection.
+        /// </summary>
+        public void DocumentManager_DocumentDestroyed(object sender, DocumentDestroyedEventArgs e)
+        {
+            DwgCollection.Datas.RemoveAll(p => p.name == e.FileName);
+        }
+        /// <summary>
         /// 切换图纸时操作
         /// </summary>
         /// <param name="sender"></param>

@@ -35,6 +35,27 @@ namespace CADLocation
         public Dictionary<DBObject, List<DBObject>> dics { get; set; }
         public double[] Max { get; set; }
         public double[] Min { get; set; }
+        /// <summary>
+        /// 楼层内的图元
+        /// </summary>
+        public ObjectIdCollection Ids { get; set; }
+
+        /// <summary>
+        /// max and min are the corners of the outline's box, max first.
+        /// </summary>
+        public Layer(string name, string handle, string height, string downHeight, string guid, string count, Point3dCollection pts, double[] max, double[] min)
+        {
+            Name = name;
+            Handle = handle;
+            Height = height;
+            DownHeight = downHeight;
+            Guid = guid;
+            Count = count;
+            Pts = pts;
+            Max = max;
+            Min = min;
+            Ids = new ObjectIdCollection();
+        }
     }
     /// <summary>
     /// Inherits the floor fields from Layer. The methods here only append to the block, water and
@@ -82,6 +103,43 @@ namespace CADLocation
         /// Filled one entry per call by AddText.
         /// </summary>
         public List<WaterText> Texts { get; set; }
+
+        /// <summary>
+        /// The floor's own values, with every list empty.
+        /// </summary>
+        public Data(Layer e) : base(e.Name, e.Handle, e.Height, e.DownHeight, e.Guid, e.Count, e.Pts, e.Max, e.Min)
+        {
+            dics = e.dics;
+            Ponts = new List<DPline>();
+            Gaps = new List<DPline>();
+            Borders = new List<GapBorder>();
+            Pipes = new List<DPipe>();
+            UsedPipes = new List<DPipe>();
+            DetectedPline = new List<Polyline>();
+            Blocks = new List<DefineBlock>();
+            CrossBlocks = new List<CrossBlock>();
+            UsedBlocks = new List<string>();
+            WaterBlocks = new List<DefineBlockCollection>();
+            Indicators = new List<DefineBlock>();
+            Texts = new List<WaterText>();
+        }
+
+        /// <summary>
+        /// Whether p lies in the floor's box, edges included; the placeholder floor holds every
+        /// point.
+        /// </summary>
+        public bool ContainsPoint(Point3d p)
+        {
+            return p.X <= Max[0] && p.X >= Min[0] && p.Y <= Max[1] && p.Y >= Min[1];
+        }
+
+        /// <summary>
+        /// 立管定位块: stored in Indicators as SetDefineBlocks stores blocks, i being the label.
+        /// </summary>
+        public void AddIndicators(List<BlockReference> e, string i, double m, double x)
+        {
+            SetDefineBlocks(e, Indicators, i, m, x);
+        }
         /// <param name="e">多义线</param>
         public void SetPontData(Polyline e)
         {

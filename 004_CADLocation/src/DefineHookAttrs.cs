@@ -80,10 +80,50 @@ namespace CADLocation
             Msk = msk;
             Show = show;
         }
+        /// <summary>
+        /// Takes all nine values from the program's settings.
+        /// </summary>
+        public void SetAttr(Transfer.DFAttr e)
+        {
+            SetAttr(e.Scale, e.LineWeight, e.Precision, e.Height, e.Offset, e.BlockScale, e.Roation, e.Msk, e.Show);
+        }
     }
     [Serializable]
     public class ColorAttr
     {
+        /// <summary>
+        /// Every colour starts as the grey 168,168,168 that DefineColor starts from, whichever the
+        /// flag; SetColor then takes the program's colours.
+        /// </summary>
+        public ColorAttr(bool AfterPath)
+        {
+            lineColor = new DefineColor(168, 168, 168);
+            areaColor = new DefineColor(168, 168, 168);
+            cblockColor = new DefineColor(168, 168, 168);
+            dblockColor = new DefineColor(168, 168, 168);
+            textColor = new DefineColor(168, 168, 168);
+            opontColor = new DefineColor(168, 168, 168);
+            xpontColor = new DefineColor(168, 168, 168);
+            wpontColor = new DefineColor(168, 168, 168);
+            gapColor = new DefineColor(168, 168, 168);
+            pipeColor = new DefineColor(168, 168, 168);
+        }
+        /// <summary>
+        /// Takes all ten colours from the program's settings.
+        /// </summary>
+        public void SetColor(Transfer.ColorAttr e)
+        {
+            lineColor = new DefineColor(e.lineColor);
+            areaColor = new DefineColor(e.areaColor);
+            cblockColor = new DefineColor(e.cblockColor);
+            dblockColor = new DefineColor(e.dblockColor);
+            textColor = new DefineColor(e.textColor);
+            opontColor = new DefineColor(e.opontColor);
+            xpontColor = new DefineColor(e.xpontColor);
+            wpontColor = new DefineColor(e.wpontColor);
+            gapColor = new DefineColor(e.gapColor);
+            pipeColor = new DefineColor(e.pipeColor);
+        }
         /// <summary>
         /// A new ColorAttr has all ten colours null until they are assigned, so readers must expect
         /// unset entries.
@@ -127,6 +167,13 @@ namespace CADLocation
             color_G = e.color_G;
             color_B = e.color_B;
         }
+        /// <summary>
+        /// R, G, B
+        /// </summary>
+        public int[] GetRGB()
+        {
+            return new int[] { color_R, color_G, color_B };
+        }
     }
     [Serializable]
     public class DefineCondition
@@ -143,6 +190,12 @@ namespace CADLocation
         public bool LineWeight_Condition;
         public bool Layer_Condition;
         public bool Use_Direct_Condition;
+        /// <summary>
+        /// All tolerances 0 and all flags off.
+        /// </summary>
+        public DefineCondition()
+        {
+        }
         /// <summary>
         /// Copies every tolerance and flag from the Transfer object. All of them are value types,
         /// so later edits to e don't reach this object.

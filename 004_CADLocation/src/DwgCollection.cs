@@ -14,7 +14,7 @@ namespace CADLocation
     {
         public static List<string> Codes;
 
-        public static List<DwgData> Datas;
+        public static List<DwgData> Datas = new List<DwgData>();
 
         /// <summary>
         /// Returns null both when Datas has not been created and when no drawing has that name; the

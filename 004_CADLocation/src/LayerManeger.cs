@@ -25,9 +25,9 @@ namespace CADLocation
     public partial class LayerManeger
     {
         /// <summary>
-        /// 需要维护的图层
+        /// 需要维护的图层: AddBasicLayer所建的全部图层
         /// </summary>
-        public static string[] Layers;
+        public static string[] Layers = { "CCZA量取长度专用图层", "CCZA量取面积专用图层", "CCZA拾取长度专用图层", "CCZA拾取面积专用图层", "CCZA点击个数专用图层", "CCZA普通桥架图层", "CCZA消防桥架图层", "CCZA弱电桥架图层", "CCZA电缆沟图层", "CCZA文字标记图层", "CCZA图块识别专用图层", "CCZA图块识别替换图层", "CCZA图元标记图层", "CCZA界面输入专用图层", "CCZA楼层专用图层", "CCZA跨层专用图层", "CCZA喷淋识别专用图层", "CCZA配电箱专用图层", "CCZA提取数据专用图层", "测试标记图层" };
 
 
         #region C#获取CAD对象   
@@ -73,7 +73,7 @@ namespace CADLocation
         /// <param name="color_R">红色R</param>
         /// <param name="color_G">绿色G</param>
         /// <param name="color_B">蓝色B</param>
-        public void Checklayer(string layername,int color_R,int color_G,int color_B,byte ifUnlock)
+        public void Checklayer(string layername,int color_R,int color_G,int color_B,byte ifUnlock = 0)
         {
             // Creates the layer only when it is missing, passing the RGB values and ifUnlock on to
             // AddLayer. An existing layer keeps its current colour and state.
@@ -91,6 +91,27 @@ namespace CADLocation
                 layerTb.DowngradeOpen();
                 trans.Diss();
             }
+        }
+        /// <summary>
+        /// 检查图层，颜色为RGB数组
+        /// </summary>
+        public void Checklayer(string layername, int[] rgb, byte ifUnlock = 0)
+        {
+            Checklayer(layername, rgb[0], rgb[1], rgb[2], ifUnlock);
+        }
+        /// <summary>
+        /// 添加图层。ifUnlock is the layer's transparency as the callers give it to their own
+        /// entities (80 beside a Transparency(80) polyline); 0 leaves the layer opaque.
+        /// </summary>
+        private static void AddLayer(string layername, LayerTable layerTb, Transaction trans, int color_R, int color_G, int color_B, byte ifUnlock)
+        {
+            LayerTableRecord layerTr = new LayerTableRecord();
+            layerTr.Name = layername;
+            layerTr.Color = Color.FromRgb((byte)color_R, (byte)color_G, (byte)color_B);
+            if (ifUnlock != 0)
+                layerTr.Transparency = new Transparency(ifUnlock);
+            layerTb.Add(layerTr);
+            trans.AddNewlyCreatedDBObject(layerTr, true);
         }
         /// <summary>
         /// 添加测试标记专用层

@@ -90,7 +90,7 @@ namespace CADLocation
             return null;
         }
 
-        public static List<string> GetXData(string appname, DBObject e)
+        public static List<string> GetXData(this string appname, DBObject e)
         {
             //获得一个Entity身上的XData chuanru  app的名字 和  idbobeject
             //返回 该App 挂在该 Idbojbjet身上的队友的string
@@ -139,6 +139,51 @@ namespace CADLocation
             }
         }
         
+        /// <summary>
+        /// 存储一个字符串
+        /// </summary>
+        public static void SetXData(this string appname, DBObject idbo, string value)
+        {
+            SetXData(appname, idbo, new List<string> { value });
+        }
+
+        /// <summary>
+        /// The application names the add-in and the program attach extended data under.
+        /// </summary>
+        public static readonly string[] AppNames = { "CCZA", "CCZA楼层数据", "CCZA垂直高度", "图块识别关联图元", "垂直高度标记", "图元类型标记" };
+
+        /// <summary>
+        /// 注册扩展数据应用程序名
+        /// </summary>
+        public static void CheckRegAppName(Database db)
+        {
+            foreach (string appname in AppNames)
+            {
+                CheckAppName(db, appname);
+            }
+        }
+
+        /// <summary>
+        /// Registers appname in db when it is missing, in a transaction of its own.
+        /// </summary>
+        public static void CheckAppName(Database db, string appname)
+        {
+            using (Transaction trans = db.TransactionManager.StartTransaction())
+            {
+                RegAppTable rat = trans.GetObject(db.RegAppTableId, OpenMode.ForWrite) as RegAppTable;
+                BasicMethod.CheckAppName(trans, rat, appname);
+                trans.Commit();
+            }
+        }
+
+        /// <summary>
+        /// 当前图纸的标记
+        /// </summary>
+        public static string DocTag
+        {
+            get { return GetDocTag(Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument); }
+        }
+
         public static Dictionary<string, List<DataCollection>> GetHandles(string appname, Entity e)
         {
             //把该对象身上的XDAata信息拿出来 用appname拿

@@ -132,6 +132,13 @@ void mouse_event(int32_t flags, int32_t dx, int32_t dy, int32_t data, int32_t ex
 {
 }
 
+/* Refused, as for a program without the shut-down privilege: the session is never ended. */
+BOOL ExitWindowsEx(uint32_t flags, uint32_t reason)
+{
+	win32_last_error = 1314; /* ERROR_PRIVILEGE_NOT_HELD */
+	return 0;
+}
+
 void keybd_event(uint8_t vk, uint8_t scan, uint32_t flags, uint32_t extra_info)
 {
 }
