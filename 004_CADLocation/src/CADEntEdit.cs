@@ -1197,6 +1197,16 @@ namespace CADLocation
 
 
         /// <summary>
+        /// The same corners as coordinate arrays.
+        /// </summary>
+        public static void GetMinMaxPt(Entity ent, out double[] minPoint, out double[] maxPoint)
+        {
+            GetMinMaxPt(ent, out Point3d min, out Point3d max);
+            minPoint = min.ToArray();
+            maxPoint = max.ToArray();
+        }
+
+        /// <summary>
         /// 获取实体集的包络对角点
         /// </summary>
         /// <param name="ents">实体集</param>

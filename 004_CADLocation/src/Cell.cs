@@ -15,6 +15,14 @@ namespace CADLocation
 
         public MyColor BackColor { get; set; }
 
+        /// <summary>
+        /// An empty cell at the given row and column.
+        /// </summary>
+        public Cell(int rowIndex, int columnIndex) : this(null)
+        {
+            RowIndex = rowIndex;
+            ColumnIndex = columnIndex;
+        }
         public Cell(object value)
         {
             Value = value;

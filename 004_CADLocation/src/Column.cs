@@ -20,6 +20,16 @@ namespace CADLocation
         /// Only this method writes ColumnIndex, and ColumnCollection calls it to keep it equal to
         /// the list position.
         /// </summary>
+        /// <summary>
+        /// A shown column with the default header colour and a GUID handle of its own.
+        /// </summary>
+        public Column(string name)
+        {
+            ColumnName = name;
+            Handle = Guid.NewGuid().ToString();
+            HeadColor = MyColor.DefaultColor();
+            Show = true;
+        }
         public void UpdateIndex(int index)
         {
             this.ColumnIndex = index;

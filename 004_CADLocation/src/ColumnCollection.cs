@@ -15,6 +15,10 @@ namespace CADLocation
     {
         public Table table { get; private set; }
 
+        public ColumnCollection(Table table)
+        {
+            this.table = table;
+        }
         public new void Add(string name)
         {
             // The new column's index is the current Count, taken before base.Add, so it matches

@@ -23,6 +23,16 @@ namespace CADLocation
     public partial class ConnCollection
     {
         /// <summary>
+        /// 约束点
+        /// </summary>
+        public Point3d BasicPoint { get; set; }
+
+        /// <summary>
+        /// 最近管线上的点
+        /// </summary>
+        public Point3d CrossPoint { get; set; }
+
+        /// <summary>
         /// 获取或设置对于管线的夹角
         /// </summary>
         public double Grade { get; set; }

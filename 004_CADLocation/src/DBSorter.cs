@@ -47,6 +47,14 @@ namespace CADLocation
     {
         public double Pt_y { get; set; }
         public List<DBSort> list { get; set; }
+        /// <summary>
+        /// An empty row at height y.
+        /// </summary>
+        public DBSortModel(double y)
+        {
+            Pt_y = y;
+            list = new List<DBSort>();
+        }
 
     }
     public partial class DBSortMethod
@@ -160,6 +168,22 @@ namespace CADLocation
         private static double GetSort(string _str)
         {
             return GetSpecific(_str)[0];
+        }
+        /// <summary>
+        /// The first number in the text, e.g. 100 for "DN100" and 12.5 for "φ12.5"; 0 when it has
+        /// none, so such texts come first.
+        /// </summary>
+        public static double Get_SortStr(string _str)
+        {
+            Match match = Regex.Match(_str, @"[0-9]+(\.[0-9]+)?");
+            return match.Success ? double.Parse(match.Value, System.Globalization.CultureInfo.InvariantCulture) : 0;
+        }
+        /// <summary>
+        /// Orders specification texts as ExMethod.func_OrderSpecifications does.
+        /// </summary>
+        public static List<string> func_SortText(List<string> list)
+        {
+            return ExMethod.func_OrderSpecifications(list);
         }
         private static double GetSortStr(string _str)
         {

@@ -10,6 +10,8 @@ namespace CADLocation
     {
         public string Layer { get; set; }
 
+        public List<Handle> Handles { get; set; }
+
         /// <summary>
         /// Starts with an empty handle list so that AddHandles can append right away.
         /// </summary>

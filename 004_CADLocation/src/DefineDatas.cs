@@ -89,6 +89,39 @@ namespace CADLocation
         public List<AttributeReference> dics { get; set; }
 
         /// <summary>
+        /// 基点
+        /// </summary>
+        public Point3d basicPoint { get; set; }
+
+        /// <summary>
+        /// Sorts the picked samples by kind (a kind with none stays null) and takes the basic
+        /// entity from them.
+        /// </summary>
+        public DefineDatas(List<Autodesk.AutoCAD.DatabaseServices.Entity> ents)
+        {
+            blocks = Of<BlockReference>(ents);
+            cirs = Of<Circle>(ents);
+            arcs = Of<Arc>(ents);
+            ellipses = Of<Ellipse>(ents);
+            solids = Of<Solid>(ents);
+            plines = Of<Polyline>(ents);
+            pline2ds = Of<Polyline2d>(ents);
+            lines = Of<Line>(ents);
+            attdefs = Of<AttributeDefinition>(ents);
+            texts = Of<DBText>(ents.FindAll(e => !(e is AttributeDefinition)));
+            mtexts = Of<MText>(ents);
+            GetBasicEnt();
+        }
+
+        private static List<T> Of<T>(List<Autodesk.AutoCAD.DatabaseServices.Entity> ents)
+        {
+            List<T> list = new List<T>();
+            foreach (var e in ents)
+                if (e is T t) list.Add(t);
+            return list.Count > 0 ? list : null;
+        }
+
+        /// <summary>
         /// 获取基本实体
         /// </summary>
         public void GetBasicEnt()

@@ -34,6 +34,14 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The same offset with the angle given by its sine and cosine.
+        /// </summary>
+        public static Point3d GetPoint(Point3d e, double i, double sin, double cos)
+        {
+            return new Point3d(i * sin + e.X, i * cos + e.Y, 0.0);
+        }
+
+        /// <summary>
         /// Uses the same offset rule as the array overload, with the base taken from e.X and e.Y.
         /// e.Z is dropped and the result lies at Z = 0.
         /// </summary>

@@ -342,6 +342,53 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The column that holds a point: for horizontal text the X interval of the ascending
+        /// listFirst, for rotated text the Y interval of listSec; 0 outside every interval, as in
+        /// GetIndex.
+        /// </summary>
+        static int GetColumnIndex(List<int> listFirst, double x1, List<int> listSec, double x2)
+        {
+            List<int> list = isY ? listSec : listFirst;
+            double x = isY ? x2 : x1;
+            for (int i = 0; i < list.Count - 1; i++)
+            {
+                if (x >= list[i] && x < list[i + 1])
+                {
+                    return i;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// 读取实体
+        /// </summary>
+        static List<Entity> GetEnts(Transaction tran, ObjectId[] ids)
+        {
+            List<Entity> ents = new List<Entity>();
+            foreach (ObjectId id in ids)
+            {
+                ents.Add(tran.GetObject(id, OpenMode.ForRead) as Entity);
+            }
+            return ents;
+        }
+
+        /// <summary>
+        /// Whether every vertex of the polyline lies in the picked area.
+        /// </summary>
+        static bool DetectPolyline(Polyline polyline, Point3d pt1, Point3d pt2)
+        {
+            for (int i = 0; i < polyline.NumberOfVertices; i++)
+            {
+                if (!CADDwg.IsPtInPL(polyline.GetPoint3dAt(i), pt1, pt2))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
         /// 判断表格文字是否竖直
         /// </summary>
         /// <param name="object"></param>

@@ -36,6 +36,24 @@ namespace CADLocation
         /// Inserts into Cells by list position; no cell's ColumnIndex is updated, and Cells must
         /// already be set.
         /// </summary>
+        /// <summary>
+        /// Places the row at index: a row without cells gets one empty cell per column.
+        /// </summary>
+        public void AddRow(int index, int columnCount)
+        {
+            if (Cells == null)
+                Cells = new CellCollection(columnCount);
+            UpdateIndex(index);
+        }
+        /// <summary>
+        /// The row and each of its cells take the new row index.
+        /// </summary>
+        public void UpdateIndex(int index)
+        {
+            RowIndex = index;
+            foreach (Cell cell in Cells)
+                cell.SetRowIndex(index);
+        }
         public void InsertCell(int ColumnIndex, Cell cell)
         {
             this.Cells.Insert(ColumnIndex, cell);

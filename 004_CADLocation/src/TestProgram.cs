@@ -975,6 +975,14 @@ namespace CADLocation
             /// </summary>
             public int R { get; set; }
 
+            public ColorTest(int r, int g, int b)
+            {
+                R = r;
+                G = g;
+                B = b;
+                ents = new List<Entity>();
+            }
+
             public int G { get; set; }
 
             public int B { get; set; }

@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 
@@ -1444,6 +1445,71 @@ namespace CADLocation
 			// on a smaller list.
 			BuildHull(start, far, left, hull);
 			BuildHull(far, end, right, hull);
+		}
+
+		/// <summary>
+		/// 凸包: the hull of the points in order round the boundary (anticlockwise from the point
+		/// with the smallest X); fewer than three points come back as given.
+		/// </summary>
+		public static List<Point3d> Get_Convex_Hull(List<Point3d> pts)
+		{
+			if (pts.Count < 3)
+			{
+				return new List<Point3d>(pts);
+			}
+			List<Point3d> points = pts.OrderBy(GetX).ToList();
+			Point3d min = points[0];
+			Point3d max = points[points.Count - 1];
+			points.RemoveAt(points.Count - 1);
+			points.RemoveAt(0);
+			List<Point3d> upper = new List<Point3d>();
+			List<Point3d> lower = new List<Point3d>();
+			List<Point3d> one = new List<Point3d>();
+			List<Point3d> other = new List<Point3d>();
+			foreach (Point3d p in points)
+			{
+				if (CrossProduct(p, min, max) > 0.0) one.Add(p);
+				else if (CrossProduct(p, max, min) > 0.0) other.Add(p);
+			}
+			BuildHull(min, max, one, upper);
+			BuildHull(max, min, other, lower);
+			List<Point3d> hull = new List<Point3d> { min, max };
+			hull.AddRange(upper);
+			hull.AddRange(lower);
+			double cx = hull.Average(GetXValue), cy = hull.Average(p => p.Y);
+			return hull.OrderBy(p => Math.Atan2(p.Y - cy, p.X - cx)).ToList();
+		}
+
+		/// <summary>
+		/// 二维叉积 a×b
+		/// </summary>
+		public static double CrossProduct(double[] a, double[] b)
+		{
+			return a[0] * b[1] - a[1] * b[0];
+		}
+
+		/// <summary>
+		/// 二维点积 a·b
+		/// </summary>
+		public static double DotProduct(double[] a, double[] b)
+		{
+			return a[0] * b[0] + a[1] * b[1];
+		}
+
+		/// <summary>
+		/// 平面距离的平方
+		/// </summary>
+		public static double Distance_Pow(double[] a, double[] b)
+		{
+			return (a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]);
+		}
+
+		/// <summary>
+		/// 点是否在块的外框内
+		/// </summary>
+		public static bool IsContainer(DefineBlock block, DefinePoint p)
+		{
+			return block.IsContainer(p);
 		}
 
 		public static bool InBound(double[] p, List<double[]> bound)

@@ -166,6 +166,39 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The entities of the active drawing, with a margin of j thousandths of their mean side;
+        /// e false leaves the selection to SetSelEnt.
+        /// </summary>
+        public static void ZoomEnt(bool e, List<Entity> i, int j)
+        {
+            var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            ZoomEnt(doc, doc.Editor, e, i, j);
+        }
+
+        /// <summary>
+        /// Shows the window from i (upper right) to j (lower left).
+        /// </summary>
+        private static void ww(Autodesk.AutoCAD.EditorInput.Editor e, Point2d i, Point2d j)
+        {
+            using (var m = new ViewTableRecord())
+            {
+                m.CenterPoint = new Point2d(j.X + ((i.X - j.X) / 2.0), j.Y + ((i.Y - j.Y) / 2.0));
+                m.Height = i.Y - j.Y;
+                m.Width = i.X - j.X;
+                e.SetCurrentView(m);
+            }
+        }
+
+        /// <summary>
+        /// Queued by ZoomEnt: selects the entities it was given.
+        /// </summary>
+        [Autodesk.AutoCAD.Runtime.CommandMethod("SetSelEnt", Autodesk.AutoCAD.Runtime.CommandFlags.NoHistory)]
+        public void SetSelEnt()
+        {
+            WvToScale(lstEntCopy);
+        }
+
+        /// <summary>
         /// Makes the entities the implied selection; exceptions are swallowed, leaving the
         /// selection unchanged.
         /// </summary>
