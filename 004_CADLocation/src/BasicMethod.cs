@@ -337,6 +337,16 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 沿方向拉伸曲线生成面
+        /// </summary>
+        public static ExtrudedSurface CreateExtrudedSurface(Entity profile, Vector3d direction)
+        {
+            ExtrudedSurface surface = new ExtrudedSurface();
+            surface.CreateExtrudedSurface(profile, direction, new SweepOptions());
+            return surface;
+        }
+
+        /// <summary>
         /// 记录异常
         /// </summary>
         public static void Log_e(System.Exception ex)

@@ -2026,7 +2026,7 @@ namespace CADLocation
                     lm.Checklayer(layerName, RGB[0], RGB[1], RGB[2], 0);
 
                     //计算  
-                    Help.Calc(RGB, layerName, strHandleBlock);
+                    Help.Calc(RGB, layerName);
                 }
                 catch (Exception ex)
                 {

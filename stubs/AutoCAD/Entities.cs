@@ -1278,7 +1278,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override string DxfName => "EXTRUDEDSURFACE";
         internal override List<Seg> Outline() => profile.Concat(profile.Select(s => s.Transform(Matrix3d.Displacement(sweep)))).ToList();
         internal override void Transform(Matrix3d m) { profile = profile.Select(s => s.Transform(m)).ToList(); sweep = m.Apply(sweep); }
+        /// <summary>Sweeps the profile curve along the direction.</summary>
+        public void CreateExtrudedSurface(Entity sweepEntity, Vector3d directionVec, SweepOptions sweepOptions)
+        {
+            profile = sweepEntity.Outline();
+            sweep = directionVec;
+        }
     }
+
+    /// <summary>Options of a sweep; the stand-in keeps none.</summary>
+    public class SweepOptions { }
 
     #endregion
 }
