@@ -39,6 +39,14 @@ namespace CADLocation
         //其他图层
         public List<Result> OtherLayers { get; set; }
 
+        /// <summary>
+        /// The kinds of the route's two ends; the layers are set afterwards.
+        /// </summary>
+        public DetectedResult(ConnectionType first, ConnectionType second)
+        {
+            typefirst = first;
+            typesecond = second;
+        }
     }
     [Serializable]
     public class Pipe
@@ -46,6 +54,15 @@ namespace CADLocation
         public PipeStruct Piperesult { get; set; }
         public PipeStruct Node { get; set; }
         public string Handle { get; set; }
+        public Pipe()
+        {
+        }
+        public Pipe(PipeStruct piperesult, PipeStruct node, string handle)
+        {
+            Piperesult = piperesult;
+            Node = node;
+            Handle = handle;
+        }
         /// <summary>
         /// 获取真实的管线（不是线段）组合
         /// </summary>
@@ -142,6 +159,23 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// A route through a gap and a pont: both lists at once.
+        /// </summary>
+        public void AddGapAndPont(List<DefinePoint> gap, List<DefinePoint> pont)
+        {
+            this.GapResult = gap;
+            this.PontResult = pont;
+        }
+
+        /// <summary>
+        /// The counterpart of AddSecondPipes for FirstPipes.
+        /// </summary>
+        public void AddFirstPipes(PipeStruct piperesult, PipeStruct node, string handle)
+        {
+            this.FirstPipes = new Pipe(piperesult, node, handle);
+        }
+
+        /// <summary>
         /// Only SeconsPipes is filled here; FirstPipes is set through its property.
         /// </summary>
         public void AddSecondPipes(PipeStruct piperesult, PipeStruct node, string handle)
@@ -191,6 +225,10 @@ namespace CADLocation
             }
             
         }
+        public PointConn(Autodesk.AutoCAD.Geometry.Point3d p, string handle, double len, ConnectType ty)
+            : this(new DefinePoint(p, handle), len, ty)
+        {
+        }
         public void SetMinLength(double len)
         {
             this.minLength = len;
@@ -208,6 +246,10 @@ namespace CADLocation
         public DPline pline { get; private set; }
 
         public List<DPline> plines { get; private set; }
+
+        public Autodesk.AutoCAD.Geometry.Point3d point { get; private set; }
+
+        public List<Autodesk.AutoCAD.Geometry.Point3d> points { get; private set; }
         /// <summary>
         /// Stores the line, a point, the lines next to it and a list of 3D points.
         /// </summary>
@@ -229,6 +271,8 @@ namespace CADLocation
         public List<DefinePoint> points { get; private set; }
 
         public List<DPline> plines { get; private set; }
+
+        public Autodesk.AutoCAD.Geometry.Point3d point { get; private set; }
 
         /// <summary>
         /// Same shape as LNext, except that the points are DefinePoint values instead of Point3d.

@@ -72,6 +72,14 @@ namespace CADLocation
         /// Every constructor takes the depth explicitly; AddSon passes the parent's Deep + 1, so a
         /// root started at 0 gives children 1, grandchildren 2, and so on.
         /// </summary>
+        /// <summary>
+        /// An empty root at depth 0, without a point.
+        /// </summary>
+        public PipeStruct()
+        {
+            IsBlockNode = false;
+        }
+
         public PipeStruct(DefinePoint define, bool isStart, int depth)
         {
             Self = define;
@@ -498,6 +506,82 @@ namespace CADLocation
             if (p2 != null && p3 != null)
                 return p2.InsertNode(points, isStart, p3, handle);
             return null;
+        }
+
+        /// <summary>
+        /// 复制: a copy of the tree's nodes, sharing their points and connections, so that ReRoot
+        /// and InsertNode on the copy leave this tree as it is.
+        /// </summary>
+        public PipeStruct Copy()
+        {
+            var copy = new PipeStruct(Self, IsStart, Deep)
+            {
+                Conn = Conn,
+                Connected = Connected,
+                BlockHandle = BlockHandle,
+                Height = Height,
+                Count = Count,
+                IsBlockNode = IsBlockNode
+            };
+            if (Son != null)
+            {
+                copy.Son = new List<PipeStruct>();
+                foreach (var item in Son)
+                    copy.Son.Add(item.Copy());
+            }
+            return copy;
+        }
+
+        /// <summary>
+        /// The edge (p2 to its child p3) of this tree nearest to point; both stay null in a tree
+        /// without edges.
+        /// </summary>
+        public void GetParentNode(double[] point, ref PipeStruct p2, ref PipeStruct p3)
+        {
+            double min = double.MaxValue;
+            GetParentNode(point, ref p2, ref p3, ref min);
+        }
+
+        private void GetParentNode(double[] point, ref PipeStruct p2, ref PipeStruct p3, ref double min)
+        {
+            if (Son == null)
+                return;
+            foreach (var item in Son)
+            {
+                double dist = WMMath.Dist_PointToLine(point, (double[])Self, (double[])item.Self);
+                if (dist < min)
+                {
+                    min = dist;
+                    p2 = this;
+                    p3 = item;
+                }
+                item.GetParentNode(point, ref p2, ref p3, ref min);
+            }
+        }
+
+        /// <summary>
+        /// The edges from the root down to node, each given from the node end upwards: the pipe
+        /// that leads back from node to the start of the tree. Returns whether node lies below
+        /// current.
+        /// </summary>
+        private static bool qc(PipeStruct current, PipeStruct node, List<RealPipe> lines, PipeStruct parent, Dictionary<string, List<string>> blockAddr, bool createBlock)
+        {
+            if (current == node)
+                return true;
+            if (current.Son == null)
+                return false;
+            foreach (var item in current.Son)
+            {
+                if (qc(item, node, lines, current, blockAddr, createBlock))
+                {
+                    var dc = new RealPipe();
+                    dc.LineHandle = current.Self.Handle.Split(new[] { '_' })[0];
+                    dc.Coor = new List<double> { item.Self.X, item.Self.Y, current.Self.X, current.Self.Y };
+                    lines.Add(dc);
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void GetHandles(PipeStruct node, List<string> list)

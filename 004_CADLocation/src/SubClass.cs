@@ -134,6 +134,14 @@ namespace CADLocation
             set;
         }
         ///<summary>
+        ///块定义
+        ///</summary>
+        public static ObjectId BlockID
+        {
+            get;
+            set;
+        }
+        ///<summary>
         ///块图层
         ///</summary>
         public static string BlockLayer
