@@ -29,21 +29,14 @@ namespace CADLocation
         {
         }
 
-        public DPline(Line line)
-        {
-            Pline = new Line(line.StartPoint, line.EndPoint);
-            Layer = line.Layer;
-            Parent = Guid = line.Handle.ToString();
-        }
-
         /// <summary>
-        /// A polyline of two vertices, from its first to its last point.
+        /// A line, a polyline of two vertices or an arc, taken from its start to its end point.
         /// </summary>
-        public DPline(Polyline pline)
+        public DPline(Curve curve)
         {
-            Pline = new Line(pline.StartPoint, pline.EndPoint);
-            Layer = pline.Layer;
-            Parent = Guid = pline.Handle.ToString();
+            Pline = new Line(curve.StartPoint, curve.EndPoint);
+            Layer = curve.Layer;
+            Parent = Guid = curve.Handle.ToString();
         }
 
         public DPline(DefinePoint start, DefinePoint end, string layer, string parent, string guid, int index)
@@ -61,21 +54,30 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// The handle of the node at the start of this piece: the entity's own.
+        /// Whether p lies within tolerance of either end.
+        /// </summary>
+        public bool IsEndPoint(double[] p, double tolerance)
+        {
+            return Pline.IsEndPoint(p, tolerance);
+        }
+
+        /// <summary>
+        /// The names of the tree nodes at the start, end and a point between of this piece: its
+        /// Guid marked _S, _E and _C, as the route searches mark them.
         /// </summary>
         public string GetStartdHandle()
         {
-            return Parent;
+            return Guid + "_S";
         }
 
         public string GetEndHandle()
         {
-            return Parent;
+            return Guid + "_E";
         }
 
         public string GetCenterdHandle()
         {
-            return Parent;
+            return Guid + "_C";
         }
     }
 

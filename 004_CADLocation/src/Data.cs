@@ -470,6 +470,10 @@ namespace CADLocation
             WaterText text = new WaterText(e);
             texts.Add(text);
         }
+        public void AddText(MText e)
+        {
+            Texts.Add(new WaterText(e));
+        }
     }
     /// <summary>
     /// Pairs a block reference with a string tag, both set by the constructor and still settable

@@ -562,6 +562,31 @@ namespace CADLocation
         /// <summary>
         /// Indicator filter: block references on the CCZAIndicator layer.
         /// </summary>
+        private void AddDefaultFilter(List<TypedValue> tv)
+        {
+            tv.Clear();
+            tv.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
+            tv.Add(new TypedValue((int)DxfCode.LayerName, "CCZA电缆沟图层"));
+        }
+        /// <summary>
+        /// Pipe filter: the drawing's own lines, arcs and lightweight polylines, on any layer that
+        /// is not one of the add-in's CCZA layers.
+        /// </summary>
+        private void AddPipeFilter(List<TypedValue> tv)
+        {
+            tv.Clear();
+            tv.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            tv.Add(new TypedValue((int)DxfCode.Start, "LINE"));
+            tv.Add(new TypedValue((int)DxfCode.Start, "ARC"));
+            tv.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
+            tv.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            tv.Add(new TypedValue((int)DxfCode.Operator, "<NOT"));
+            tv.Add(new TypedValue((int)DxfCode.LayerName, "*CCZA*"));
+            tv.Add(new TypedValue((int)DxfCode.Operator, "NOT>"));
+        }
+        /// <summary>
+        /// Jump-floor filter: block references on the CCZAIndicator layer.
+        /// </summary>
         private void AddShiftFilter(List<TypedValue> tv)
         {
             tv.Clear();

@@ -439,6 +439,14 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The same for a coordinate array: X and Y, with Z 0.
+        /// </summary>
+        public static Point3d ToP3d(this double[] e)
+        {
+            return new Point3d(e[0], e[1], 0);
+        }
+
+        /// <summary>
         /// 比较两个Point3d是否相等
         /// </summary>
         /// <param name="e"></param>

@@ -307,6 +307,49 @@ namespace CADLocation
             return paths;
         }
         /// <summary>
+        /// 打断并加入线: line joins plines0 split at every line it crosses (GetCrossPoint); the
+        /// pieces it is split into join through this method again one level deeper. With a gap
+        /// list, the gap borders of the added line are recorded in borders.
+        /// </summary>
+        public static void DePartLine(int index, DPline line, List<DPline> plines0, double CHECK, List<GapBorder> borders, List<DPline> gaps, bool withGaps)
+        {
+            foreach (DPline iPline0 in plines0.ToList())
+            {
+                if (GetCrossPoint(ref index, line, iPline0, plines0, CHECK))
+                    return;
+            }
+            plines0.Add(line);
+            if (withGaps && gaps != null && borders != null)
+                GetPontBorderOfGap(line, gaps, CHECK, borders);
+        }
+
+        public static void DePartLine(int index, DPline line, List<DPline> plines0, double CHECK)
+        {
+            DePartLine(index, line, plines0, CHECK, null, null, false);
+        }
+
+        /// <summary>
+        /// The line of lines nearest pt within distance: distance then holds its distance and point
+        /// the nearest point on it; null, with both left as they were, when none is that near.
+        /// </summary>
+        public static DPline GetCloseLine(Point3d pt, List<DPline> lines, ref double distance, ref double[] point)
+        {
+            DPline result = null;
+            foreach (DPline line in lines)
+            {
+                double[] closest = null;
+                double dist = WMMath.Dist_PointToLine(pt, line, ref closest);
+                if (dist < distance)
+                {
+                    distance = dist;
+                    point = closest;
+                    result = line;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// 打断线.
         /// </summary>
         /// <param name="index">当前线的层级.</param>

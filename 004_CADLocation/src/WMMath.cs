@@ -110,6 +110,16 @@ namespace CADLocation
 			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
 		}
 
+		public static double Distance(this double[] a, double[] b)
+		{
+			return Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]));
+		}
+
+		public static double Distance(this double[] a, DefinePoint b)
+		{
+			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
+		}
+
 		public static double Distance(this DefinePoint a, DefinePoint b)
 		{
 			return Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
@@ -746,6 +756,11 @@ namespace CADLocation
 			double ox = x - p[0];
 			double oy = y - p[1];
 			return Math.Sqrt(ox * ox + oy * oy);
+		}
+
+		public static double Dist_PointToLine(this double[] p, DPline line)
+		{
+			return Dist_PointToLine(p, line.Pline);
 		}
 
 		/// <summary>

@@ -36,6 +36,65 @@ namespace CADLocation
         public List<WaterStruct> Sons { get; set; }
 
         /// <summary>
+        /// A node without children and without a drawing entity (Handle null).
+        /// </summary>
+        public WaterStruct(string g, double[] p)
+        {
+            Guid = g;
+            Point = p;
+            Sons = new List<WaterStruct>();
+        }
+
+        public WaterStruct(string g, Point3d p) : this(g, p.ToArray())
+        {
+        }
+
+        public WaterStruct AddSon(string g, Point3d p)
+        {
+            return AddSon(g, p.ToArray());
+        }
+
+        /// <summary>
+        /// 管线总长: the planar length of every segment below this node.
+        /// </summary>
+        public double GetLength()
+        {
+            double length = 0;
+            foreach (WaterStruct son in Sons)
+            {
+                length += WMMath.Distance(Point, son.Point) + son.GetLength();
+            }
+            return length;
+        }
+
+        /// <summary>
+        /// Puts a new node at p into the segment from this node to the child whose segment passes
+        /// nearest p, so that child hangs from the new node; without children the new node is
+        /// simply a child.
+        /// </summary>
+        public WaterStruct InsertNode(string g, double[] p)
+        {
+            WaterStruct nearest = null;
+            double min = double.MaxValue;
+            foreach (WaterStruct son in Sons)
+            {
+                double dist = WMMath.Dist_PointToLine(p, Point, son.Point);
+                if (dist < min)
+                {
+                    min = dist;
+                    nearest = son;
+                }
+            }
+            WaterStruct node = AddSon(g, p);
+            if (nearest != null)
+            {
+                Sons.Remove(nearest);
+                node.Sons.Add(nearest);
+            }
+            return node;
+        }
+
+        /// <summary>
         /// Returns the new child so the caller can keep building the tree beneath it.
         /// </summary>
         public WaterStruct AddSon(string g, double[] p)
