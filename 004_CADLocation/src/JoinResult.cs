@@ -355,6 +355,30 @@ namespace CADLocation
             return result;
         }
         /// <summary>
+        /// 单层长度: the drawing length of the layer's tray, trench and shaft runs and of its
+        /// conduit runs, measured as PutBlockAndLine draws them but without drawing anything.
+        /// </summary>
+        private static double getLength(Result e)
+        {
+            double length = 0;
+            foreach (var points in new[] { e.PontResult, e.GapResult, e.WellResult })
+            {
+                if (points == null) continue;
+                for (int i = 1; i < points.Count; i++)
+                    length += points[i - 1].DistanceToOther(points[i]);
+            }
+            foreach (var pipe in new[] { e.FirstPipes, e.SeconsPipes })
+            {
+                if (pipe == null) continue;
+                var runs = pipe.GetRealPipe(new Dictionary<string, List<string>>(), false);
+                if (runs == null) continue;
+                foreach (var run in runs)
+                    for (int i = 1; i < run.Coor.Count / 2; i++)
+                        length += Math.Sqrt(Math.Pow(run.Coor[i * 2] - run.Coor[i * 2 - 2], 2) + Math.Pow(run.Coor[i * 2 + 1] - run.Coor[i * 2 - 1], 2));
+            }
+            return length;
+        }
+        /// <summary>
         /// 将检测结果的各层线段绘制到对应图纸
         /// </summary>
         /// <param name="e"></param>

@@ -50,6 +50,21 @@ namespace CADLocation
         public string DownHeight { get; set; }
         public string DocGuid { get; set; }
         public string Height { get; set; }
+
+        public BasicResult()
+        {
+        }
+
+        /// <summary>
+        /// The floor the results are drawn on; the runs are set as they are drawn.
+        /// </summary>
+        public BasicResult(string name, string height, string downHeight, string docGuid)
+        {
+            Name = name;
+            Height = height;
+            DownHeight = downHeight;
+            DocGuid = docGuid;
+        }
     }
     [Serializable]
     public class DetectedKeyValue
@@ -61,10 +76,16 @@ namespace CADLocation
         /// </summary>
         public List<string> Handles { get; set; }
 
+        public DetectedKeyValue(string key, string value, List<string> handles)
+        {
+            Key = key;
+            Value = value;
+            Handles = handles;
+        }
     }
 
     [Serializable]
-    public class AppendResult
+    public class AppendResult : BasicResult
     {
         public DetectedKeyValue Pipe { get; set; }
         public Dictionary<string, List<string>> Height { get; set; }
