@@ -71,6 +71,52 @@ namespace CADLocation
         }
         #endregion
 
+        #region 由图元创建图块
+        /// <summary>
+        /// Turns the picked entities into a block: a new definition holding them, based at the
+        /// middle of their extents, and one reference to it in their place on the indicator layer
+        /// CCZAIndicator. Returns the reference's id.
+        /// </summary>
+        public static ObjectId CreateBlock(Database db, ObjectId[] ids)
+        {
+            new LayerManeger().Checklayer("CCZAIndicator", 128, 128, 128);
+            using (Transaction tran = db.TransactionManager.StartTransaction())
+            {
+                Extents3d ext = new Extents3d();
+                List<Entity> ents = new List<Entity>();
+                foreach (ObjectId id in ids)
+                {
+                    Entity ent = tran.GetObject(id, OpenMode.ForWrite) as Entity;
+                    if (ent == null) continue;
+                    if (ents.Count == 0) ext = ent.GeometricExtents;
+                    else ext.AddExtents(ent.GeometricExtents);
+                    ents.Add(ent);
+                }
+                Point3d basePoint = new Point3d((ext.MinPoint.X + ext.MaxPoint.X) / 2, (ext.MinPoint.Y + ext.MaxPoint.Y) / 2, 0);
+                BlockTable bt = tran.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                BlockTableRecord btr = new BlockTableRecord();
+                btr.Name = "CCZAIndicator" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                btr.Origin = basePoint;
+                bt.Add(btr);
+                tran.AddNewlyCreatedDBObject(btr, true);
+                foreach (Entity ent in ents)
+                {
+                    Entity copy = ent.GetTransformedCopy(Matrix3d.Identity);
+                    btr.AppendEntity(copy);
+                    tran.AddNewlyCreatedDBObject(copy, true);
+                    ent.Erase();
+                }
+                BlockReference bref = new BlockReference(basePoint, btr.ObjectId);
+                bref.Layer = "CCZAIndicator";
+                BlockTableRecord space = tran.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
+                ObjectId refId = space.AppendEntity(bref);
+                tran.AddNewlyCreatedDBObject(bref, true);
+                tran.Commit();
+                return refId;
+            }
+        }
+        #endregion
+
         #region 插入图块,包括属性
         /// <summary>
         /// 由事务对象

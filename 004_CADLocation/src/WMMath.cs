@@ -147,6 +147,11 @@ namespace CADLocation
 			return array;
 		}
 
+		public static double[] GetVector(this Point3d a, double[] b)
+		{
+			return new double[2] { a.X - b[0], a.Y - b[1] };
+		}
+
 		public static double[] GetVector(this double[] a, double[] b)
 		{
 			double[] array = new double[2];
@@ -198,6 +203,20 @@ namespace CADLocation
 		/// Passes the vectors a−A and a−C to the two-argument DotProduct; the Point3d and mixed
 		/// overloads below do the same with their own coordinate types.
 		/// </summary>
+		public static double CrossProduct(double[] A, double[] B, double[] C)
+		{
+			double[] first = new double[2] { A[0] - B[0], A[1] - B[1] };
+			double[] second = new double[2] { A[0] - C[0], A[1] - C[1] };
+			return CrossProduct(first, second);
+		}
+
+		public static double CrossProduct(double[] A, Point3d B, Point3d C)
+		{
+			double[] first = new double[2] { A[0] - B.X, A[1] - B.Y };
+			double[] second = new double[2] { A[0] - C.X, A[1] - C.Y };
+			return CrossProduct(first, second);
+		}
+
 		public static double DotProduct(double[] a, double[] A, double[] C)
 		{
 			double[] first = new double[2] { a[0] - A[0], a[1] - A[1] };
@@ -761,6 +780,11 @@ namespace CADLocation
 		public static double Dist_PointToLine(this double[] p, DPline line)
 		{
 			return Dist_PointToLine(p, line.Pline);
+		}
+
+		public static double Dist_PointToLine(this double[] p, DPline line, ref double[] closest)
+		{
+			return Dist_PointToLine(p.ToP3d(), line, ref closest);
 		}
 
 		/// <summary>

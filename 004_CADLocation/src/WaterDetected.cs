@@ -475,6 +475,60 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// Starts the walk at the root: each labelled child segment is walked as the segment
+        /// entering its child; the root itself gets no fitting.
+        /// </summary>
+        void CreateFitting(WaterStruct wstr, List<WLine> diffMarksLines, Transfer.WaterRule rule, List<Fitting> fits, Transaction txnTemp, BlockTableRecord btrTemp, ObjectId spId, string handle, Scale3d _scale3d, Color color)
+        {
+            foreach (var son in wstr.Sons)
+            {
+                WLine line = diffMarksLines.Find(e => e.StartGuid == wstr.Guid && e.EndGuid == son.Guid);
+                if (line == null)
+                    continue;
+                diffMarksLines.Remove(line);
+                CreateFitting(new BasicGroup(wstr.Point, son.Point, line.Length, line.DetectedMark, line.Handle), son, diffMarksLines, rule, fits, txnTemp, btrTemp, spId, handle, _scale3d, color);
+            }
+        }
+
+        /// <summary>
+        /// DN size to count limit: the first, second or third level of the rule as its selectLevel
+        /// says (1, 2 or 3; any other value takes the second).
+        /// </summary>
+        public Dictionary<int, double> GetRule(Transfer.WaterRule rule)
+        {
+            switch (rule.selectLevel)
+            {
+                case 1: return rule.firstlevel;
+                case 3: return rule.thirdlevel;
+                default: return rule.secondlevel;
+            }
+        }
+
+        /// <summary>
+        /// After two sides were traced from one indicator: the segments the kept side consumed
+        /// join pipedata, and those of the dropped side return to their groups in _pipes.
+        /// </summary>
+        void UpdateUsePipe(List<DPipe> _pipes, List<DPipe> pipedata, List<DPipe> used, List<DPipe> unused)
+        {
+            MovePipes(used, pipedata);
+            MovePipes(unused, _pipes);
+        }
+
+        static void MovePipes(List<DPipe> from, List<DPipe> to)
+        {
+            foreach (var pipe in from)
+            {
+                var group = to.Find(e => e.Layer == pipe.Layer && e.Color == pipe.Color && e.Linetype == pipe.Linetype && e.LineWeight == pipe.LineWeight);
+                if (group == null)
+                {
+                    group = new DPipe(pipe.Layer, pipe.Color, pipe.Linetype, pipe.LineWeight);
+                    to.Add(group);
+                }
+                group.Pipes.AddRange(pipe.Pipes);
+            }
+        }
+
+        /// <summary>
         /// Walks the WaterStruct tree depth first, where basic is the segment entering wstr. It
         /// records couplings on long segments, recurses into each child segment, and then
         /// classifies wstr from the number and sizes of its child segments. One block is inserted
@@ -1026,7 +1080,6 @@ namespace CADLocation
             WResult wresult = new WResult(doc.Name, doctag);
             Transfer.Transfer module = IPC.GetTransfer();
             object data = module.GetData(Transfer.Result.HaveData);
-            data = null;
             if (data == null)
             {
                 module.SetData(Transfer.Result.NoData, wresult);
@@ -1084,6 +1137,7 @@ namespace CADLocation
                     {
                         trans = db.StartTransaction();
                         BlockManager.CreateBlock(db, ids);
+                        trans.Commit();
                         trans.Dispose();
                     }
                 }
@@ -1093,7 +1147,7 @@ namespace CADLocation
                 values.Add(new TypedValue((int)DxfCode.Start, "LINE"));
                 values.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
                 values.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
-                ed.GetSelection(new SelectionFilter(values.ToArray()));
+                result = ed.GetSelection(new SelectionFilter(values.ToArray()));
                 ids = result.Value.GetObjectIds();
                 List<string> layers = new List<string>();
                 string indicatorhandle = "";

@@ -154,6 +154,35 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// Of the blocks, the one that the tree's nearest segment (by Check) passes closest,
+        /// while nearer than shortestpipelen: shortestpipelen then holds that measure, node the
+        /// upper node of the segment and bind the block.
+        /// </summary>
+        public void Check(List<DefineBlock> blocks, ref double shortestpipelen, ref WaterStruct node, ref DefineBlock bind)
+        {
+            foreach (DefineBlock block in blocks)
+            {
+                WaterStruct node1 = null, node2 = null;
+                double shortest = shortestpipelen;
+                Check(block, ref node1, ref node2, ref shortest);
+                if (node1 != null && shortest < shortestpipelen)
+                {
+                    shortestpipelen = shortest;
+                    node = node1;
+                    bind = block;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Hangs an existing node, with its subtree, below this one.
+        /// </summary>
+        public void AddSon(WaterStruct son)
+        {
+            Sons.Add(son);
+        }
+
+        /// <summary>
         /// Adds the number of all descendants onto whatever count already holds; this node is not
         /// counted.
         /// </summary>
@@ -189,7 +218,7 @@ namespace CADLocation
         /// Returns true only for a leaf with a handle, and an inner node always returns false. A
         /// DBLine is therefore made only for a segment whose end is such a leaf.
         /// </summary>
-        public bool GetRoot(List<DBLine> infolist, bool dellong)
+        public bool GetRoot(List<DBLine> infolist, bool dellong = false)
         {
             bool flag = this.Sons.Count != 0;//雨水管线不为空
             bool result;

@@ -20,6 +20,16 @@ namespace CADLocation
         public string Name { get; set; }
         public string Guid { get; set; }
         public List<WLayers> Layers { get; set; }
+
+        /// <summary>
+        /// The drawing's name and tag, with no layer yet.
+        /// </summary>
+        public WResult(string name, string guid)
+        {
+            Name = name;
+            Guid = guid;
+            Layers = new List<WLayers>();
+        }
     }
 
     /// <summary>
@@ -229,5 +239,21 @@ namespace CADLocation
         public double[] Right { get; set; }
         public double[] Up { get; set; }
         public double[] Insert { get; private set; }
+
+        /// <summary>
+        /// The block's handle, name, insertion point, centre and the middles of its four edges.
+        /// </summary>
+        public WaterBlock(DefineBlock block)
+        {
+            Handle = block.handle;
+            BlockName = block.name;
+            Insert = block.position;
+            Center = block.center;
+            double[][] c = block.corners;
+            Bottom = new double[] { (c[0][0] + c[1][0]) / 2, (c[0][1] + c[1][1]) / 2 };
+            Right = new double[] { (c[1][0] + c[2][0]) / 2, (c[1][1] + c[2][1]) / 2 };
+            Up = block.Up;
+            Left = new double[] { (c[3][0] + c[0][0]) / 2, (c[3][1] + c[0][1]) / 2 };
+        }
     }
 }

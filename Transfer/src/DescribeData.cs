@@ -146,6 +146,16 @@ namespace Transfer
         /// 井深规则
         public Dictionary<double, double> heights { get; set; }
         /// <summary>
+        /// 三个管材类型的DN最大直径浮动
+        /// </summary>
+        public Dictionary<int, double> firstlevel { get; set; }
+        public Dictionary<int, double> secondlevel { get; set; }
+        public Dictionary<int, double> thirdlevel { get; set; }
+        /// <summary>
+        /// DN增大要求
+        /// </summary>
+        public int sizechange { get; set; }
+        /// <summary>
         /// 做法兰要求
         /// </summary>
         public double lengthchange { get; set; }
@@ -153,15 +163,21 @@ namespace Transfer
         /// 管井改线范围判定
         /// </summary>
         public int selectchange { get; set; }
-
         /// <summary>
-        /// The add-in reads only heights, lengthchange and selectchange of these.
+        /// 水表+、-级数: which of the three levels sizes the pipes
         /// </summary>
+        public int selectLevel { get; set; }
+
         public WaterRule(Dictionary<double, double> heights, Dictionary<int, double> firstlevel, Dictionary<int, double> secondlevel, Dictionary<int, double> thirdlevel, int sizechange, double lengthchange, int selectchange, int selectLevel)
         {
             this.heights = heights;
+            this.firstlevel = firstlevel;
+            this.secondlevel = secondlevel;
+            this.thirdlevel = thirdlevel;
+            this.sizechange = sizechange;
             this.lengthchange = lengthchange;
             this.selectchange = selectchange;
+            this.selectLevel = selectLevel;
         }
     }
 }
