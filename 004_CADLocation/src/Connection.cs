@@ -81,6 +81,13 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The route reached its end point: son, the node below parent, lies length away from it.
+        /// </summary>
+        public void SetEdPoint(PipeStruct parent, PipeStruct son, DefinePoint endpoint, double length)
+        {
+            this.EndPoint = new Connection { Parent = parent, Son = son, Type = ConnectType.EndPoint, CrossPoint = endpoint, EntendPoint = endpoint, Length = length };
+        }
+        /// <summary>
         /// Each case checks its slot and child for null before dereferencing them. If they are
         /// missing, it only sets the slot to null. An unlisted type does nothing.
         /// </summary>

@@ -554,6 +554,46 @@ namespace CADLocation
             GetGap(m_Start, m_End);
         }
 
+        /// <summary>
+        /// The traced pipe ends here: it is checked against the route's end point.
+        /// </summary>
+        static void ls(PipeStruct m_Start, PipeStruct m_End, double minBound)
+        {
+            MergeStartPoint(m_Start, m_End, minBound);
+        }
+
+        /// <summary>
+        /// No block at the segment's end: a tray line within 50 * Check of the end is kept as the
+        /// route's tray join when nearer than the one kept so far, and the search goes on from the
+        /// end through GetBlockPipeEnd.
+        /// </summary>
+        static void GetPont(PipeStruct m_Start, PipeStruct m_End, double dis, double ratio)
+        {
+            double distance = dis * ratio * 0.25;
+            double[] cross = null;
+            DPline pont = LineHelp.GetCloseLine(m_End.Self, SubClass.Ponts, ref distance, ref cross);
+            if (pont != null && (SubClass.resultLines.Pont == null || distance < SubClass.resultLines.Pont.Length))
+            {
+                SubClass.resultLines.SetPont(m_Start, m_End, pont, cross, m_End.Self, distance);
+            }
+            GetBlockPipeEnd(m_Start, m_End);
+        }
+
+        /// <summary>
+        /// The same for the trench lines at the route's last end: the nearest within 50 * Check is
+        /// kept as its gap join.
+        /// </summary>
+        static void GetGap(PipeStruct m_Start, PipeStruct m_End)
+        {
+            double distance = 50 * SubClass.Check;
+            double[] cross = null;
+            DPline gap = LineHelp.GetCloseLine(m_End.Self, SubClass.Gaps, ref distance, ref cross);
+            if (gap != null && (SubClass.resultLines.Gap == null || distance < SubClass.resultLines.Gap.Length))
+            {
+                SubClass.resultLines.SetGap(m_Start, m_End, gap, cross, m_End.Self, distance);
+            }
+        }
+
         static string GetBlockHeight(BlockReference blockRef)
         {
             // Returns the first string value that follows the height application's name marker in

@@ -282,7 +282,7 @@ namespace CADLocation
             // Any other payload type is ignored and no reply is sent.
             if (dicback_Dbstorge != null)
             {
-                bool flag = db.DeleteBlock(dicback_Dbstorge);
+                bool flag = db.DelearHandle(dicback_Dbstorge);
                 // The outcome of DeleteBlock goes back under Result.Log with State 0.
                 transfer.SetData(Transfer.Result.Log, new DefineBool
                 {

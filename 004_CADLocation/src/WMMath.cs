@@ -147,7 +147,7 @@ namespace CADLocation
 			return array;
 		}
 
-		public static double[] GetVector(this Point3d a, double[] b)
+		public static double[] GetVector(DefinePoint a, double[] b)
 		{
 			return new double[2] { a.X - b[0], a.Y - b[1] };
 		}
@@ -782,7 +782,7 @@ namespace CADLocation
 			return Dist_PointToLine(p, line.Pline);
 		}
 
-		public static double Dist_PointToLine(this double[] p, DPline line, ref double[] closest)
+		public static double Dist_PointToLine(this DefinePoint p, DPline line, ref double[] closest)
 		{
 			return Dist_PointToLine(p.ToP3d(), line, ref closest);
 		}
@@ -1048,7 +1048,7 @@ namespace CADLocation
 		/// Returns the smallest distance found from the curve's end point to the pieces of the
 		/// exploded block, or 1E+16 if no piece gives one. An error from Explode isn't caught here.
 		/// </summary>
-		public static double GetDistance(BlockReference block, Curve curve, double minDistance)
+		public static double GetDistance(this BlockReference block, Curve curve, double minDistance)
 		{
 			DBObjectCollection objects = new DBObjectCollection();
 			block.Explode(objects);
@@ -1063,7 +1063,7 @@ namespace CADLocation
 		/// For a curve, the distance from point to its nearest point on the curve; for a block
 		/// reference, the nearest distance to its exploded pieces; for any other object, 1E+16.
 		/// </summary>
-		public static double GetDistance(DBObject obj, Point3d point)
+		public static double GetDistance(this DBObject obj, Point3d point)
 		{
 			double distance = 1E+16;
 			if (obj is Curve)
