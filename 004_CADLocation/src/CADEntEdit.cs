@@ -655,10 +655,10 @@ namespace CADLocation
                 // item of the array.
                 for (int k = 0; k < count - 1; k++) // 阵列 
                 {
-                    // Copy k is rotated by angle·(k+1)/count about basePt. With count 4 and angle
-                    // 2π the copies sit at π/2, π and 3π/2. With count 4 and angle π/2 they sit at
-                    // π/8, π/4 and 3π/8, so the last copy never reaches the full angle.
-                    Matrix3d m3d = Matrix3d.Rotation(angle * (k + 1) / count, Vector3d.ZAxis, basePt);
+                    // Copy k is rotated by k+1 steps about basePt. A full circle is split into
+                    // count steps (count 4 and 2π: π/2, π, 3π/2); a partial arc into count − 1, so
+                    // the last copy sits at the full angle (count 4 and π/2: π/6, π/3, π/2).
+                    Matrix3d m3d = Matrix3d.Rotation(angle * (k + 1) / (Math.Abs(angle) >= 2 * Math.PI ? count : count - 1), Vector3d.ZAxis, basePt);
                     Entity ent = entity.GetTransformedCopy(m3d);
                     AppendToModelSpace(ent);
                 }
@@ -692,7 +692,7 @@ namespace CADLocation
                 // one of the count items.
                 for (int k = 0; k < count - 1; k++) // 阵列 
                 {
-                    Matrix3d m3d = Matrix3d.Rotation(angle * (k + 1) / count, Vector3d.ZAxis, basePt);
+                    Matrix3d m3d = Matrix3d.Rotation(angle * (k + 1) / (Math.Abs(angle) >= 2 * Math.PI ? count : count - 1), Vector3d.ZAxis, basePt);
                     Entity newEnt = ent.GetTransformedCopy(m3d);
                     AppendToModelSpace(newEnt);
                 }

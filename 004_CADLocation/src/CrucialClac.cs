@@ -29,7 +29,7 @@ namespace CADLocation
         [DllImport("wgMinBound.arx", CallingConvention = CallingConvention.Cdecl, EntryPoint = "?disToEnts@@YANQEAPEAXHPEAVAcDbCurve@@AEA_N@Z",
             CharSet = CharSet.Auto)]
         private static extern double disToEnts(IntPtr[] entList, int n, IntPtr curveIn, out bool bOut);
-        [DllImport("aced.exe", CallingConvention = CallingConvention.Cdecl, EntryPoint = "acedCmd",
+        [DllImport("accore.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "acedCmd",
             CharSet = CharSet.Auto)]
         private static extern int acedCmd(IntPtr rbp);
 

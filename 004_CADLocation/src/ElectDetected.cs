@@ -434,8 +434,6 @@ namespace CADLocation
         [CommandMethod("TestMark")]
         public void MarkPont()
         {
-            // Sets Check to 1, overwriting whatever GetEndPoint derived from the drawing scale.
-            SubClass.Check = 1;
             if (DwgCollection.Datas == null)
             {
                 doc.Editor.WriteMessage("数据集为空\n");
