@@ -28,6 +28,15 @@ namespace CADLocation
         /// <summary>
         /// MText.Text gives the text without formatting codes, and Location is its insertion point.
         /// </summary>
+        /// <summary>
+        /// A text with its insertion point's X and Y.
+        /// </summary>
+        public DBSort(string text, double x, double y)
+        {
+            this.Text = text;
+            this.Pt_x = x;
+            this.Pt_y = y;
+        }
         public DBSort(MText text)
         {
             this.Text = text.Text;
@@ -47,6 +56,10 @@ namespace CADLocation
     {
         public double Pt_y { get; set; }
         public List<DBSort> list { get; set; }
+        /// <summary>
+        /// The row's Y under the name the program reads it by.
+        /// </summary>
+        public double y { get { return Pt_y; } set { Pt_y = value; } }
         /// <summary>
         /// An empty row at height y.
         /// </summary>
@@ -177,6 +190,16 @@ namespace CADLocation
         {
             Match match = Regex.Match(_str, @"[0-9]+(\.[0-9]+)?");
             return match.Success ? double.Parse(match.Value, System.Globalization.CultureInfo.InvariantCulture) : 0;
+        }
+        /// <summary>
+        /// Adds every match of reg in text to texts.
+        /// </summary>
+        public static void func_GetNumb(Regex reg, string text, List<string> texts)
+        {
+            foreach (Match match in reg.Matches(text))
+            {
+                texts.Add(match.Value);
+            }
         }
         /// <summary>
         /// Orders specification texts as ExMethod.func_OrderSpecifications does.

@@ -17,6 +17,10 @@ namespace CADLocation
         public string Handle { get; set; }
         public List<string> Handles { get; set; }
         public string BlockName { get; set; }
+        /// <summary>
+        /// 标记物名称: what the program's column of this layer counts
+        /// </summary>
+        public string TaggingThingsString { get; set; }
         public ResultLayer(string docname,string doctag,string handle,string blockname)
         {
             DocTag = doctag;

@@ -1267,6 +1267,8 @@ namespace CADLocation
                         size = rules.LastOrDefault().Key;
                     line.Handle = pline.Handle.ToString();
                     line.DetectedMark = "DN" + size;
+                    line.Coord = son.Coord;
+                    son.MarkValue = line.DetectedMark;
                     double rotation = 0;
                     // The label is five times the configured height, placed at zero offset from
                     // the edge and rotated along it.

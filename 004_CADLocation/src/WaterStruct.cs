@@ -36,6 +36,45 @@ namespace CADLocation
         public List<WaterStruct> Sons { get; set; }
 
         /// <summary>
+        /// 管径标记 of the segment that ends at this node, set when the tree is labelled.
+        /// </summary>
+        public string MarkValue { get; set; }
+
+        /// <summary>
+        /// The node's point with its Guid.
+        /// </summary>
+        public DefinePoint Coord
+        {
+            get { return new DefinePoint(Point, Guid); }
+        }
+
+        /// <summary>
+        /// The handles of the drawing entities (blocks) at the node with the Guid and below it;
+        /// empty when no node has it.
+        /// </summary>
+        public List<string> SumBlock(string guid)
+        {
+            List<string> handles = new List<string>();
+            WaterStruct node = Find(guid);
+            if (node != null)
+                node.CollectHandles(handles);
+            return handles;
+        }
+
+        private WaterStruct Find(string guid)
+        {
+            if (Guid == guid)
+                return this;
+            foreach (WaterStruct son in Sons)
+            {
+                WaterStruct found = son.Find(guid);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// A node without children and without a drawing entity (Handle null).
         /// </summary>
         public WaterStruct(string g, double[] p)

@@ -20,6 +20,11 @@ namespace CADLocation
         public string Name { get; set; }
         public string Guid { get; set; }
         public List<WLayers> Layers { get; set; }
+        /// <summary>
+        /// The drawing's tag, under the names the program reads it by.
+        /// </summary>
+        public string DocTag { get { return Guid; } }
+        public string DwgHandle { get { return Guid; } }
 
         /// <summary>
         /// The drawing's name and tag, with no layer yet.
@@ -43,6 +48,10 @@ namespace CADLocation
         public string LayerHandle { get; set; }
         public List<WIndicator> windicators { get; set; }
         public string Height { get; set; }
+        /// <summary>
+        /// The layer's name, under the name the program reads it by.
+        /// </summary>
+        public string Name { get { return LayerName; } }
         /// <summary>
         /// The argument order is name, handle, scale, height, which differs from the property
         /// order, so callers must pass them positionally in that order. The indicator list starts
@@ -68,11 +77,29 @@ namespace CADLocation
         public List<WLine> Lines_DiffMark { get; set; }//异常线
         public List<WLine> Lines_SameMark { get; set; }//相同线
         /// <summary>
-        /// Leaves all three lists null; Pop checks each for null before searching.
+        /// All three lists start empty, as GetResult adds to them at once; Pop still checks each
+        /// for null, since a deserialized collection may lack one.
         /// </summary>
         public LinesCollection()
         {
+            Lines_NullMark = new List<WLine>();
+            Lines_DiffMark = new List<WLine>();
+            Lines_SameMark = new List<WLine>();
+        }
 
+        /// <summary>
+        /// The line with the handle, from whichever list holds it, left in its list; null when
+        /// none does.
+        /// </summary>
+        public WLine Find(string handle)
+        {
+            foreach (var list in new[] { Lines_NullMark, Lines_DiffMark, Lines_SameMark })
+            {
+                var res = list?.Find(e => e.Handle == handle);
+                if (res != null)
+                    return res;
+            }
+            return null;
         }
 
         /// <summary>
@@ -130,6 +157,10 @@ namespace CADLocation
         public string DetectedMarkHandle{get;set;}
         public string SpeMark { get; set; }//特殊垝线标记
         public string SpeMarkHandle { get; set; }
+        /// <summary>
+        /// 终点坐标: where the line ends, the point of the node it leads to
+        /// </summary>
+        public DefinePoint Coord { get; set; }
     }
 
     [Serializable]
@@ -147,6 +178,13 @@ namespace CADLocation
         /// first appearance, and gives every collection the same length string. A null block list
         /// leaves Blocks empty. Fits is never set here and stays null.
         /// </summary>
+        /// <summary>
+        /// An indicator without a count or length: "水流指示器0", blocks grouped with an empty
+        /// length.
+        /// </summary>
+        public WIndicator(WaterStruct ws, List<WaterBlock> wb, string handle) : this(ws, wb, handle, 0, "")
+        {
+        }
         public WIndicator(WaterStruct ws,List<WaterBlock>wb,string handle,int geshu,string length)
         {
             Points = ws;

@@ -28,6 +28,18 @@ namespace CADLocation
         /// 操作ID
         /// </summary>
         public string OperaID { get; set; }
+
+        /// <summary>
+        /// CAD中的名称
+        /// </summary>
+        public string CADName { get; set; }
+
+        /// <summary>
+        /// 数量; IsDefaultNumber says it was not counted but left at its default
+        /// </summary>
+        public int Number { get; set; }
+
+        public bool IsDefaultNumber { get; set; }
     }
 
     [Serializable]
