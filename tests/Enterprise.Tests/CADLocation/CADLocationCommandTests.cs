@@ -190,6 +190,24 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void A_polar_array_over_a_partial_arc_ends_at_the_full_angle()
+        {
+            HostApplicationServices.WorkingDatabase = Db;
+            var seed = new DBPoint(new Point3d(100, 0, 0));
+            CadFixture.Add(seed);
+
+            CADEntEdit.ArrayPolar(seed, Point3d.Origin, 4, Math.PI / 2);
+
+            using (Transaction tr = Db.StartTransaction())
+            {
+                var space = (BlockTableRecord)tr.GetObject(Db.CurrentSpaceId, OpenMode.ForRead);
+                var angles = space.Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<DBPoint>()
+                    .Select(p => Math.Round(Math.Atan2(p.Position.Y, p.Position.X) * 180 / Math.PI, 6)).OrderBy(a => a);
+                Assert.Equal(new double[] { 0, 30, 60, 90 }, angles);
+            }
+        }
+
+        [Fact]
         public void PrintColor_lists_the_colour_of_each_picked_entity()
         {
             ObjectId[] ids = CadFixture.Add(new Circle(new Point3d(9000, 9000, 0), Vector3d.ZAxis, 10) { ColorIndex = 3 });
