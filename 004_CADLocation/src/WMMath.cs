@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 
@@ -109,6 +110,16 @@ namespace CADLocation
 			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
 		}
 
+		public static double Distance(this double[] a, double[] b)
+		{
+			return Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]));
+		}
+
+		public static double Distance(this double[] a, DefinePoint b)
+		{
+			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
+		}
+
 		public static double Distance(this DefinePoint a, DefinePoint b)
 		{
 			return Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
@@ -134,6 +145,11 @@ namespace CADLocation
 			array[0] = a.X - b.X;
 			array[1] = a.Y - b.Y;
 			return array;
+		}
+
+		public static double[] GetVector(DefinePoint a, double[] b)
+		{
+			return new double[2] { a.X - b[0], a.Y - b[1] };
 		}
 
 		public static double[] GetVector(this double[] a, double[] b)
@@ -187,6 +203,20 @@ namespace CADLocation
 		/// Passes the vectors a−A and a−C to the two-argument DotProduct; the Point3d and mixed
 		/// overloads below do the same with their own coordinate types.
 		/// </summary>
+		public static double CrossProduct(double[] A, double[] B, double[] C)
+		{
+			double[] first = new double[2] { A[0] - B[0], A[1] - B[1] };
+			double[] second = new double[2] { A[0] - C[0], A[1] - C[1] };
+			return CrossProduct(first, second);
+		}
+
+		public static double CrossProduct(double[] A, Point3d B, Point3d C)
+		{
+			double[] first = new double[2] { A[0] - B.X, A[1] - B.Y };
+			double[] second = new double[2] { A[0] - C.X, A[1] - C.Y };
+			return CrossProduct(first, second);
+		}
+
 		public static double DotProduct(double[] a, double[] A, double[] C)
 		{
 			double[] first = new double[2] { a[0] - A[0], a[1] - A[1] };
@@ -747,6 +777,16 @@ namespace CADLocation
 			return Math.Sqrt(ox * ox + oy * oy);
 		}
 
+		public static double Dist_PointToLine(this double[] p, DPline line)
+		{
+			return Dist_PointToLine(p, line.Pline);
+		}
+
+		public static double Dist_PointToLine(this DefinePoint p, DPline line, ref double[] closest)
+		{
+			return Dist_PointToLine(p.ToP3d(), line, ref closest);
+		}
+
 		/// <summary>
 		/// The Line and Polyline overloads here also use only the start and end points.
 		/// </summary>
@@ -1008,7 +1048,7 @@ namespace CADLocation
 		/// Returns the smallest distance found from the curve's end point to the pieces of the
 		/// exploded block, or 1E+16 if no piece gives one. An error from Explode isn't caught here.
 		/// </summary>
-		public static double GetDistance(BlockReference block, Curve curve, double minDistance)
+		public static double GetDistance(this BlockReference block, Curve curve, double minDistance)
 		{
 			DBObjectCollection objects = new DBObjectCollection();
 			block.Explode(objects);
@@ -1023,7 +1063,7 @@ namespace CADLocation
 		/// For a curve, the distance from point to its nearest point on the curve; for a block
 		/// reference, the nearest distance to its exploded pieces; for any other object, 1E+16.
 		/// </summary>
-		public static double GetDistance(DBObject obj, Point3d point)
+		public static double GetDistance(this DBObject obj, Point3d point)
 		{
 			double distance = 1E+16;
 			if (obj is Curve)
@@ -1444,6 +1484,71 @@ namespace CADLocation
 			// on a smaller list.
 			BuildHull(start, far, left, hull);
 			BuildHull(far, end, right, hull);
+		}
+
+		/// <summary>
+		/// 凸包: the hull of the points in order round the boundary (anticlockwise from the point
+		/// with the smallest X); fewer than three points come back as given.
+		/// </summary>
+		public static List<Point3d> Get_Convex_Hull(List<Point3d> pts)
+		{
+			if (pts.Count < 3)
+			{
+				return new List<Point3d>(pts);
+			}
+			List<Point3d> points = pts.OrderBy(GetX).ToList();
+			Point3d min = points[0];
+			Point3d max = points[points.Count - 1];
+			points.RemoveAt(points.Count - 1);
+			points.RemoveAt(0);
+			List<Point3d> upper = new List<Point3d>();
+			List<Point3d> lower = new List<Point3d>();
+			List<Point3d> one = new List<Point3d>();
+			List<Point3d> other = new List<Point3d>();
+			foreach (Point3d p in points)
+			{
+				if (CrossProduct(p, min, max) > 0.0) one.Add(p);
+				else if (CrossProduct(p, max, min) > 0.0) other.Add(p);
+			}
+			BuildHull(min, max, one, upper);
+			BuildHull(max, min, other, lower);
+			List<Point3d> hull = new List<Point3d> { min, max };
+			hull.AddRange(upper);
+			hull.AddRange(lower);
+			double cx = hull.Average(GetXValue), cy = hull.Average(p => p.Y);
+			return hull.OrderBy(p => Math.Atan2(p.Y - cy, p.X - cx)).ToList();
+		}
+
+		/// <summary>
+		/// 二维叉积 a×b
+		/// </summary>
+		public static double CrossProduct(double[] a, double[] b)
+		{
+			return a[0] * b[1] - a[1] * b[0];
+		}
+
+		/// <summary>
+		/// 二维点积 a·b
+		/// </summary>
+		public static double DotProduct(double[] a, double[] b)
+		{
+			return a[0] * b[0] + a[1] * b[1];
+		}
+
+		/// <summary>
+		/// 平面距离的平方
+		/// </summary>
+		public static double Distance_Pow(double[] a, double[] b)
+		{
+			return (a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]);
+		}
+
+		/// <summary>
+		/// 点是否在块的外框内
+		/// </summary>
+		public static bool IsContainer(DefineBlock block, DefinePoint p)
+		{
+			return block.IsContainer(p);
 		}
 
 		public static bool InBound(double[] p, List<double[]> bound)

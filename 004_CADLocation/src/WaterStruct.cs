@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
-using WaterNetCore;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.DatabaseServices.Filters;
@@ -35,6 +34,104 @@ namespace CADLocation
         public double[] Point { get; set; }
 
         public List<WaterStruct> Sons { get; set; }
+
+        /// <summary>
+        /// 管径标记 of the segment that ends at this node, set when the tree is labelled.
+        /// </summary>
+        public string MarkValue { get; set; }
+
+        /// <summary>
+        /// The node's point with its Guid.
+        /// </summary>
+        public DefinePoint Coord
+        {
+            get { return new DefinePoint(Point, Guid); }
+        }
+
+        /// <summary>
+        /// The handles of the drawing entities (blocks) at the node with the Guid and below it;
+        /// empty when no node has it.
+        /// </summary>
+        public List<string> SumBlock(string guid)
+        {
+            List<string> handles = new List<string>();
+            WaterStruct node = Find(guid);
+            if (node != null)
+                node.CollectHandles(handles);
+            return handles;
+        }
+
+        private WaterStruct Find(string guid)
+        {
+            if (Guid == guid)
+                return this;
+            foreach (WaterStruct son in Sons)
+            {
+                WaterStruct found = son.Find(guid);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A node without children and without a drawing entity (Handle null).
+        /// </summary>
+        public WaterStruct(string g, double[] p)
+        {
+            Guid = g;
+            Point = p;
+            Sons = new List<WaterStruct>();
+        }
+
+        public WaterStruct(string g, Point3d p) : this(g, p.ToArray())
+        {
+        }
+
+        public WaterStruct AddSon(string g, Point3d p)
+        {
+            return AddSon(g, p.ToArray());
+        }
+
+        /// <summary>
+        /// 管线总长: the planar length of every segment below this node.
+        /// </summary>
+        public double GetLength()
+        {
+            double length = 0;
+            foreach (WaterStruct son in Sons)
+            {
+                length += WMMath.Distance(Point, son.Point) + son.GetLength();
+            }
+            return length;
+        }
+
+        /// <summary>
+        /// Puts a new node at p into the segment from this node to the child whose segment passes
+        /// nearest p, so that child hangs from the new node; without children the new node is
+        /// simply a child.
+        /// </summary>
+        public WaterStruct InsertNode(string g, double[] p)
+        {
+            WaterStruct nearest = null;
+            double min = double.MaxValue;
+            foreach (WaterStruct son in Sons)
+            {
+                double dist = WMMath.Dist_PointToLine(p, Point, son.Point);
+                if (dist < min)
+                {
+                    min = dist;
+                    nearest = son;
+                }
+            }
+            WaterStruct node = AddSon(g, p);
+            if (nearest != null)
+            {
+                Sons.Remove(nearest);
+                node.Sons.Add(nearest);
+            }
+            return node;
+        }
 
         /// <summary>
         /// Returns the new child so the caller can keep building the tree beneath it.
@@ -96,6 +193,35 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// Of the blocks, the one that the tree's nearest segment (by Check) passes closest,
+        /// while nearer than shortestpipelen: shortestpipelen then holds that measure, node the
+        /// upper node of the segment and bind the block.
+        /// </summary>
+        public void Check(List<DefineBlock> blocks, ref double shortestpipelen, ref WaterStruct node, ref DefineBlock bind)
+        {
+            foreach (DefineBlock block in blocks)
+            {
+                WaterStruct node1 = null, node2 = null;
+                double shortest = shortestpipelen;
+                Check(block, ref node1, ref node2, ref shortest);
+                if (node1 != null && shortest < shortestpipelen)
+                {
+                    shortestpipelen = shortest;
+                    node = node1;
+                    bind = block;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Hangs an existing node, with its subtree, below this one.
+        /// </summary>
+        public void AddSon(WaterStruct son)
+        {
+            Sons.Add(son);
+        }
+
+        /// <summary>
         /// Adds the number of all descendants onto whatever count already holds; this node is not
         /// counted.
         /// </summary>
@@ -131,7 +257,7 @@ namespace CADLocation
         /// Returns true only for a leaf with a handle, and an inner node always returns false. A
         /// DBLine is therefore made only for a segment whose end is such a leaf.
         /// </summary>
-        public bool GetRoot(List<DBLine> infolist, bool dellong)
+        public bool GetRoot(List<DBLine> infolist, bool dellong = false)
         {
             bool flag = this.Sons.Count != 0;//雨水管线不为空
             bool result;
