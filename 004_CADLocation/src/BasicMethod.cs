@@ -337,6 +337,24 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 沿方向拉伸曲线生成面
+        /// </summary>
+        public static ExtrudedSurface CreateExtrudedSurface(Entity profile, Vector3d direction)
+        {
+            ExtrudedSurface surface = new ExtrudedSurface();
+            surface.CreateExtrudedSurface(profile, direction, new SweepOptions());
+            return surface;
+        }
+
+        /// <summary>
+        /// 记录异常
+        /// </summary>
+        public static void Log_e(System.Exception ex)
+        {
+            LogServer.Server.Error(ex);
+        }
+
+        /// <summary>
         /// When appName is absent, adds it to the RegApp table, which must already be open for
         /// write in the caller's transaction tr. Extended data can only be attached under a
         /// registered application name. Nothing is committed here.
