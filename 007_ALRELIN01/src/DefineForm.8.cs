@@ -77,11 +77,11 @@ namespace ALRELIN._0._1
 
                                     // 是否重名
                                     // 虚拟与现有重名
-                                    var xRepeat = list.FirstOrDefault(predicate => predicate.summaryname == model.summaryname);
+                                    var xRepeat = list.FirstOrDefault(predicate => predicate != model && predicate.summaryname == model.summaryname);
                                     if (xRepeat == null)
                                     {
                                         //虚拟对现有
-                                        var xxRepeat = list.FirstOrDefault(predicate => predicate.originalname == model.summaryname);
+                                        var xxRepeat = list.FirstOrDefault(predicate => predicate != model && predicate.originalname == model.summaryname);
                                         // A row whose original name equals the new name is
                                         // absorbed: its data source IDs, join names plus its own
                                         // original name, calc entries and any sum results are
