@@ -260,11 +260,12 @@ namespace ALRELIN._0._1
         private void SetDataGridViewRowXh(DataGridViewRowPostPaintEventArgs e, DataGridView dataGridView)
         {
             // Draws the 1-based row number with the header fore colour and the row font, offset 3
-            // right and 4 down from the row bounds.
+            // right and 4 down from the row bounds. Mono hands over the row's own style, whose font
+            // is unset until a row gets one, so the grid's font stands in for it.
             SolidBrush bv = new SolidBrush(dataGridView.RowHeadersDefaultCellStyle.ForeColor);
             int rowNumber = e.RowIndex + 1;
             e.Graphics.DrawString(rowNumber.ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                e.InheritedRowStyle.Font, bv, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
+                e.InheritedRowStyle.Font ?? dataGridView.Font, bv, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
         }
 
         // 加载dgv

@@ -310,7 +310,7 @@ namespace ALRELIN._0._1
             this.dgv_计算式表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_计算式表.Name = "dgv_计算式表";
             this.dgv_计算式表.RowHeadersWidth = 50;
-            this.dgv_计算式表.RowTemplate.Height = 23;
+            this.dgv_计算式表.RowTemplate.Height = 28;
             this.dgv_计算式表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_计算式表.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dgv_CellBeginEdit);
             this.dgv_计算式表.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgv_计算式表_KeyDown);
@@ -324,7 +324,7 @@ namespace ALRELIN._0._1
             this.dgv_分系统明细表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_分系统明细表.Name = "dgv_分系统明细表";
             this.dgv_分系统明细表.RowHeadersWidth = 50;
-            this.dgv_分系统明细表.RowTemplate.Height = 23;
+            this.dgv_分系统明细表.RowTemplate.Height = 28;
             this.dgv_分系统明细表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_分系统明细表.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dgv_CellBeginEdit);
             this.dgv_分系统明细表.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgv_计算式表_KeyDown);
@@ -338,7 +338,7 @@ namespace ALRELIN._0._1
             this.dgv_汇总表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_汇总表.Name = "dgv_汇总表";
             this.dgv_汇总表.RowHeadersWidth = 50;
-            this.dgv_汇总表.RowTemplate.Height = 23;
+            this.dgv_汇总表.RowTemplate.Height = 28;
             this.dgv_汇总表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_汇总表.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_汇总表And对账分析表_CellValueChanged);
             this.dgv_汇总表.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.BRARAVIKGrid1_EditingControlShowing);
@@ -352,7 +352,7 @@ namespace ALRELIN._0._1
             this.dgv_对账分析表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_对账分析表.Name = "dgv_对账分析表";
             this.dgv_对账分析表.RowHeadersWidth = 50;
-            this.dgv_对账分析表.RowTemplate.Height = 23;
+            this.dgv_对账分析表.RowTemplate.Height = 28;
             this.dgv_对账分析表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_对账分析表.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_汇总表And对账分析表_CellValueChanged);
             this.dgv_对账分析表.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.BRARAVIKGrid1_EditingControlShowing);
@@ -366,7 +366,7 @@ namespace ALRELIN._0._1
             this.dgv_未计部分汇总表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_未计部分汇总表.Name = "dgv_未计部分汇总表";
             this.dgv_未计部分汇总表.RowHeadersWidth = 50;
-            this.dgv_未计部分汇总表.RowTemplate.Height = 23;
+            this.dgv_未计部分汇总表.RowTemplate.Height = 28;
             this.dgv_未计部分汇总表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_未计部分汇总表.ReadOnly = true;
             // 
@@ -378,7 +378,7 @@ namespace ALRELIN._0._1
             this.dgv_分标段1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_分标段1.Name = "dgv_分标段1";
             this.dgv_分标段1.RowHeadersWidth = 50;
-            this.dgv_分标段1.RowTemplate.Height = 23;
+            this.dgv_分标段1.RowTemplate.Height = 28;
             this.dgv_分标段1.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_分标段1.ReadOnly = true;
             // 
@@ -390,7 +390,7 @@ namespace ALRELIN._0._1
             this.dgv_分标段2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_分标段2.Name = "dgv_分标段2";
             this.dgv_分标段2.RowHeadersWidth = 50;
-            this.dgv_分标段2.RowTemplate.Height = 23;
+            this.dgv_分标段2.RowTemplate.Height = 28;
             this.dgv_分标段2.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_分标段2.ReadOnly = true;
             // 
@@ -402,7 +402,7 @@ namespace ALRELIN._0._1
             this.dgv_分标段3.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_分标段3.Name = "dgv_分标段3";
             this.dgv_分标段3.RowHeadersWidth = 50;
-            this.dgv_分标段3.RowTemplate.Height = 23;
+            this.dgv_分标段3.RowTemplate.Height = 28;
             this.dgv_分标段3.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_分标段3.ReadOnly = true;
             // 
@@ -414,7 +414,7 @@ namespace ALRELIN._0._1
             this.dgv_分标段汇总表.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgv_分标段汇总表.Name = "dgv_分标段汇总表";
             this.dgv_分标段汇总表.RowHeadersWidth = 50;
-            this.dgv_分标段汇总表.RowTemplate.Height = 23;
+            this.dgv_分标段汇总表.RowTemplate.Height = 28;
             this.dgv_分标段汇总表.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.dgv_计算式表_RowPostPaint);
             this.dgv_分标段汇总表.ReadOnly = true;
             // 
