@@ -24,14 +24,14 @@ namespace DetectedCollection
     {
         /// <summary>
         /// The pontLayer and gapLayer arguments name the drawing layers that are read for pont and
-        /// gap outlines on the level found from startPoint.
+        /// gap outlines on the level found from startPoint. Returns the routes found.
         /// </summary>
-        public static void Detected(double[] startPoint, List<AcadLine> ends, List<LayerData> datas, string pontLayer, string gapLayer)
+        public static List<DetectedResult> Detected(double[] startPoint, List<AcadLine> ends, List<LayerData> datas, string pontLayer, string gapLayer)
         {
-            // Picks the level whose data holds startPoint; when no level holds it, the method ends
-            // without doing anything.
+            // Picks the level whose data holds startPoint; when no level holds it, the method
+            // returns null without doing anything.
             LayerData data = BasicMethod.GetLayerData(startPoint, datas);
-            if (data == null) return;
+            if (data == null) return null;
             List<DefinePolyline> ponts = BasicMethod.GetPontData(data, pontLayer);
             List<DefinePolyline> gaps = BasicMethod.GetGapData(data, gapLayer);
             
@@ -54,16 +54,19 @@ namespace DetectedCollection
                 // Matches by prefix: the first pipe whose handle starts with the end line's handle
                 // is taken, and endPipe is null when none does.
                 DefinePipeLine endPipe = plines.FirstOrDefault(predicate => predicate.Handle.IndexOf(line.Handle) == 0);
+                // The walks below read the start point, the ponts, gaps, these pipes and the level's
+                // cross points and blocks from Detected_Combine.
+                Detected_Combine.SetBasicData(startPoint, null, ponts, gaps, plines, BasicMethod.GetCross(data), BasicMethod.GetBlock(data));
 
                 // Wraps the end pipe as the starting step of the reverse walk that runs when no
                 // direct route is found.
                 Next endNext = new Next(endPipe);
                 double[] dbl = line.StartPoint as double[];
                 // The level of the end line's start point decides between the same-level and
-                // other-level branches; a null level returns from the whole method, so any end
-                // lines left in the list are not processed.
+                // other-level branches; a null level returns from the whole method with the routes
+                // found so far, so any end lines left in the list are not processed.
                 LayerData _Data = BasicMethod.GetLayerData(dbl, datas);
-                if (_Data == null) return;
+                if (_Data == null) return results;
                 // Same level needs both the name and the height to match, because two levels may
                 // share a name at different heights.
                 if (_Data.LayerName == data.LayerName && _Data.LayerHeight == data.LayerHeight)
@@ -78,7 +81,8 @@ namespace DetectedCollection
                         // A fresh TempResult is needed here because GetPipeByPipe fills the shared
                         // static field; without it, the pipes of the previous walk would be mixed
                         // into this one.
-                        Detected_Combine.resultLines = new TempResult();
+                        Detected_Combine.resultLines = new TempResult() { StartPoint = new DefinePoint(startPoint, "") };
+                        Detected_Combine.resultLines.Nexts.Add(next);
                         Detected_Combine.GetPipeByPipe(next);
                         // A walk counts as reaching the end when any visited pipe's handle starts
                         // with the end pipe's handle, the same prefix rule used for endPipe.
@@ -155,6 +159,7 @@ namespace DetectedCollection
                     List<DefinePipeLine> _gaps = BasicMethod.GetPipeData(_Data, ppp, color, lw);
                 }
             }
+            return results;
         }
         /// <summary>
         /// Builds routes from chains that begin at the start point, each a list of DefinePoint

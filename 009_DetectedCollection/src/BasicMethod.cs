@@ -895,9 +895,9 @@ namespace DetectedCollection
                     continue;
                 }
             }
+            resultPoints.Add(point);
             if (lines.Count > 0)
             {
-                resultPoints.Add(point);
                 foreach (LNext l in lines)
                 {
                     GetCloseLine(l.plines, l.point, condition, l.points, ref results);
@@ -905,8 +905,8 @@ namespace DetectedCollection
             }
             else
             {
-                // A dead end stores resultPoints by reference. The list was copied for this branch
-                // at the level above, and no other branch writes to it.
+                // A dead end stores resultPoints, with point as its far end, by reference. The list
+                // was copied for this branch at the level above, and no other branch writes to it.
                 results.Add(resultPoints);
             }
         }

@@ -65,9 +65,9 @@ namespace DetectedCollection
         /// </summary>
         public static List<DefinePolyline> ponts;
         /// <summary>
-        /// Candidate gap lines searched by GetGap; CalcPontByPoint, CalcGapByPoint and the two
-        /// ByPline methods remove the line they start from, so a later search does not pick it
-        /// again.
+        /// Candidate gap lines searched by GetGap. CalcPontByPoint, CalcGapByPoint and the two
+        /// ByPline methods remove the line they start from out of the list they are given, so a
+        /// later search does not pick it again.
         /// </summary>
         public static List<DefinePolyline> gaps;
         /// <summary>
@@ -281,8 +281,8 @@ namespace DetectedCollection
                         }
 
                         // The foot point of the free end on the line is written into endPoint.
-                        // Each closer line is recorded on next at once, so next ends up holding
-                        // the nearest one.
+                        // Each closer line is recorded on next and on the run at once, so both end
+                        // up holding the nearest one.
                         double distance = BasicMethod.PointToStraightlineDistance(next.pipe.EndPoint, line, ref endPoint);
                         if (distance < minDis)
                         {
@@ -290,6 +290,7 @@ namespace DetectedCollection
                             minDis = distance;
                             pline = line;
                             next.SetStartPt(minDis, endPoint);
+                            resultLines.Pont = new ConnectionLine(line, endPoint, next.pipe.EndPoint);
                             startPoint = endPoint;
                         }
                     }
@@ -321,6 +322,7 @@ namespace DetectedCollection
                             minDis = distance;
                             pline = line;
                             next.SetEndPt(minDis, endPoint);
+                            resultLines.Pont = new ConnectionLine(line, endPoint, next.pipe.StartPoint);
                             startPoint = endPoint;
                         }
                     }
@@ -349,7 +351,7 @@ namespace DetectedCollection
 
                         double[] X1 = null;
                         double dis0 = BasicMethod.PointToStraightlineDistance(next.pipe.StartPoint, line, ref endPoint);
-                        double dis1 = BasicMethod.PointToStraightlineDistance(next.pipe.StartPoint, line, ref X1);
+                        double dis1 = BasicMethod.PointToStraightlineDistance(next.pipe.EndPoint, line, ref X1);
                         if (dis0 < dis1)
                         {
                             if (dis0 < minDis)
@@ -390,7 +392,7 @@ namespace DetectedCollection
             if (line != null)
             {
                 //最外圈的轴测
-                gaps.Remove(line);
+                ponts.Remove(line);
                 List<DefinePoint> pointList1 = new List<DefinePoint>() { new DefinePoint(startPoint, ""), new DefinePoint(endPoint1, "") };
                 List<List<DefinePoint>> pointList2 = new List<List<DefinePoint>>();
                 BasicMethod.FindPath(ponts, line, tolerance, pointList1, ref pointList2);
@@ -409,7 +411,7 @@ namespace DetectedCollection
             double distance1 = 100000, tolerance = 100;
             if (conn.Pline != null)
             {
-                gaps.Remove(conn.Pline);
+                ponts.Remove(conn.Pline);
                 List<DefinePoint> pointList1 = new List<DefinePoint>() { conn.EntendPoint, conn.CrossPoint };
                 List<List<DefinePoint>> pointList2 = new List<List<DefinePoint>>();
                 BasicMethod.FindPath(ponts, conn.Pline, tolerance, pointList1, ref pointList2);
@@ -458,6 +460,7 @@ namespace DetectedCollection
                             minDis = distance;
                             pline = line;
                             next.SetStartPt(minDis, endPoint);
+                            resultLines.Gap = new ConnectionLine(line, endPoint, next.pipe.EndPoint);
                             startPoint = endPoint;
                         }
                     }
@@ -486,6 +489,7 @@ namespace DetectedCollection
                             minDis = distance;
                             pline = line;
                             next.SetEndPt(minDis, endPoint);
+                            resultLines.Gap = new ConnectionLine(line, endPoint, next.pipe.StartPoint);
                             startPoint = endPoint;
                         }
                     }
@@ -510,8 +514,8 @@ namespace DetectedCollection
 
                         double[] X1 = null;
                         double dis0 = BasicMethod.PointToStraightlineDistance(next.pipe.StartPoint, line, ref endPoint);
-                        // Unlike GetPont, both pipe ends are measured here: StartPoint into
-                        // endPoint and EndPoint into X1.
+                        // Both pipe ends are measured: StartPoint into endPoint and EndPoint into
+                        // X1.
                         double dis1 = BasicMethod.PointToStraightlineDistance(next.pipe.EndPoint, line, ref X1);
                         if (dis0 > dis1)
                         {
@@ -555,7 +559,7 @@ namespace DetectedCollection
                 //最外圈的轴测
                 gaps.Remove(line);
 
-                List<DefinePoint> pointList1 = new List<DefinePoint>() { new DefinePoint(startPoint, ""), new DefinePoint(endPoint1, "") };
+                List<DefinePoint> pointList1 = new List<DefinePoint>() { new DefinePoint(point, ""), new DefinePoint(endPoint1, "") };
                 List<List<DefinePoint>> pointList2 = new List<List<DefinePoint>>();
                 BasicMethod.FindPath(gaps, line, tolerance, pointList1, ref pointList2);
 
@@ -577,7 +581,7 @@ namespace DetectedCollection
                 gaps.Remove(conn.Pline);
                 List<DefinePoint> pointList1 = new List<DefinePoint>() { conn.EntendPoint, conn.CrossPoint };
                 List<List<DefinePoint>> pointList2 = new List<List<DefinePoint>>();
-                BasicMethod.FindPath(ponts, conn.Pline, tolerance, pointList1, ref pointList2);
+                BasicMethod.FindPath(gaps, conn.Pline, tolerance, pointList1, ref pointList2);
                 return pointList2;
             }
             return null;
@@ -696,14 +700,15 @@ namespace DetectedCollection
                     double distance = 100000;
                     for (int i = 0; i < blocks.Count; i++)
                     {
-                        // Any block within 100000 of the free end replaces block, so after the
-                        // loop block is the last accepted one in list order.
+                        // Each block nearer to the free end than the best so far replaces block,
+                        // so after the loop block is the nearest one.
                         if (blocks[i].Container(startPoint, tolerance, extra, scale))
                         {
                             double currdis = startPoint.DistanceToOther(blocks[i].center);
                             if (distance > currdis)
                             {
                                 block = blocks[i];
+                                distance = currdis;
                                 // Removing at i and stepping i back keeps the next block from
                                 // being skipped. It also takes the block out of the shared pool
                                 // for the rest of the trace.
@@ -740,6 +745,7 @@ namespace DetectedCollection
                             if (distance > currdis)
                             {
                                 block = blocks[i];
+                                distance = currdis;
                                 blocks.RemoveAt(i);
                                 i--;
                                 type = "照明配线";//现在只认定为照明配线 之后还会出现照明配线和电力配线
@@ -881,7 +887,7 @@ namespace DetectedCollection
             // Gap lines are always taken unfiltered.
             gaps.AddRange(layer.pline_Gap);
 
-            if (pipeLayer != null && !string.IsNullOrEmpty(pipeLayer))
+            if (string.IsNullOrEmpty(pipeLayer))
             {
                 foreach (DefinePipeLines pipe in layer.pline_Pipes)
                 {

@@ -131,7 +131,8 @@ namespace DetectedCollection
         }
     }
     /// <summary>
-    /// Plain holder with no logic; every property is null until a caller assigns it.
+    /// Plain holder with no logic; Nexts starts empty and every other property is null until a
+    /// caller assigns it.
     /// </summary>
     public class TempResult
     {
@@ -141,6 +142,6 @@ namespace DetectedCollection
         public DefinePoint StartPoint { get; set; }
         public DefinePoint EndPoint { get; set; }
         public DefinePoint CrossPoint { get; set; }
-        public TempResult() { }
+        public TempResult() { Nexts = new List<Next>(); }
     }
 }
