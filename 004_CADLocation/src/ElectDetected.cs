@@ -282,7 +282,7 @@ namespace CADLocation
             // Any other payload type is ignored and no reply is sent.
             if (dicback_Dbstorge != null)
             {
-                bool flag = db.DeleteBlock(dicback_Dbstorge);
+                bool flag = db.DelearHandle(dicback_Dbstorge);
                 // The outcome of DeleteBlock goes back under Result.Log with State 0.
                 transfer.SetData(Transfer.Result.Log, new DefineBool
                 {
@@ -434,8 +434,6 @@ namespace CADLocation
         [CommandMethod("TestMark")]
         public void MarkPont()
         {
-            // Sets Check to 1, overwriting whatever GetEndPoint derived from the drawing scale.
-            SubClass.Check = 1;
             if (DwgCollection.Datas == null)
             {
                 doc.Editor.WriteMessage("数据集为空\n");

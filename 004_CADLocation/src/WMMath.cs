@@ -110,6 +110,16 @@ namespace CADLocation
 			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
 		}
 
+		public static double Distance(this double[] a, double[] b)
+		{
+			return Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]));
+		}
+
+		public static double Distance(this double[] a, DefinePoint b)
+		{
+			return Math.Sqrt((a[0] - b.X) * (a[0] - b.X) + (a[1] - b.Y) * (a[1] - b.Y));
+		}
+
 		public static double Distance(this DefinePoint a, DefinePoint b)
 		{
 			return Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
@@ -135,6 +145,11 @@ namespace CADLocation
 			array[0] = a.X - b.X;
 			array[1] = a.Y - b.Y;
 			return array;
+		}
+
+		public static double[] GetVector(DefinePoint a, double[] b)
+		{
+			return new double[2] { a.X - b[0], a.Y - b[1] };
 		}
 
 		public static double[] GetVector(this double[] a, double[] b)
@@ -188,6 +203,20 @@ namespace CADLocation
 		/// Passes the vectors a−A and a−C to the two-argument DotProduct; the Point3d and mixed
 		/// overloads below do the same with their own coordinate types.
 		/// </summary>
+		public static double CrossProduct(double[] A, double[] B, double[] C)
+		{
+			double[] first = new double[2] { A[0] - B[0], A[1] - B[1] };
+			double[] second = new double[2] { A[0] - C[0], A[1] - C[1] };
+			return CrossProduct(first, second);
+		}
+
+		public static double CrossProduct(double[] A, Point3d B, Point3d C)
+		{
+			double[] first = new double[2] { A[0] - B.X, A[1] - B.Y };
+			double[] second = new double[2] { A[0] - C.X, A[1] - C.Y };
+			return CrossProduct(first, second);
+		}
+
 		public static double DotProduct(double[] a, double[] A, double[] C)
 		{
 			double[] first = new double[2] { a[0] - A[0], a[1] - A[1] };
@@ -748,6 +777,16 @@ namespace CADLocation
 			return Math.Sqrt(ox * ox + oy * oy);
 		}
 
+		public static double Dist_PointToLine(this double[] p, DPline line)
+		{
+			return Dist_PointToLine(p, line.Pline);
+		}
+
+		public static double Dist_PointToLine(this DefinePoint p, DPline line, ref double[] closest)
+		{
+			return Dist_PointToLine(p.ToP3d(), line, ref closest);
+		}
+
 		/// <summary>
 		/// The Line and Polyline overloads here also use only the start and end points.
 		/// </summary>
@@ -1009,7 +1048,7 @@ namespace CADLocation
 		/// Returns the smallest distance found from the curve's end point to the pieces of the
 		/// exploded block, or 1E+16 if no piece gives one. An error from Explode isn't caught here.
 		/// </summary>
-		public static double GetDistance(BlockReference block, Curve curve, double minDistance)
+		public static double GetDistance(this BlockReference block, Curve curve, double minDistance)
 		{
 			DBObjectCollection objects = new DBObjectCollection();
 			block.Explode(objects);
@@ -1024,7 +1063,7 @@ namespace CADLocation
 		/// For a curve, the distance from point to its nearest point on the curve; for a block
 		/// reference, the nearest distance to its exploded pieces; for any other object, 1E+16.
 		/// </summary>
-		public static double GetDistance(DBObject obj, Point3d point)
+		public static double GetDistance(this DBObject obj, Point3d point)
 		{
 			double distance = 1E+16;
 			if (obj is Curve)
