@@ -112,6 +112,18 @@ namespace ALRELIN._0._1
                 this.treeView1.NodeMouseClick += this.treeView1_NodeMouseClick;
             }
         }
+        /// <summary>
+        /// A click on a material leaf keeps its TextureModel and closes the dialog with OK; system
+        /// and type nodes carry no Tag and do nothing.
+        /// </summary>
+        private void treeView1_NodeMouseClick(object sender, System.Windows.Forms.TreeNodeMouseClickEventArgs e)
+        {
+            var model = e.Node.Tag as TextureModel;
+            if (model == null) return;
+            this.textureModel = model;
+            this.DialogResult = System.Windows.Forms.DialogResult.OK;
+        }
+
         [DllImport("ole32.dll")]
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
 
@@ -130,6 +142,20 @@ namespace ALRELIN._0._1
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             return 1;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -62,5 +62,15 @@ namespace ALRELIN._0._1
         {
             return 0;
         }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
+        }
     }
 }

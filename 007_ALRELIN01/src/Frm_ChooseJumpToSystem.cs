@@ -34,6 +34,11 @@ namespace ALRELIN._0._1
             this.TopMost = true;
         }
 
+        public Frm_ChooseJumpToSystem(string[] systemids) : this()
+        {
+            this.systemids = systemids;
+        }
+
         private void Frm_ChooseJumpToSystem_Load(object sender, EventArgs e)
         {
             var systemlist = BllInstance.Systembll.GetSet();
@@ -81,6 +86,11 @@ namespace ALRELIN._0._1
             int result = 0;
 
             return result;
+        }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
         }
 
         // 解决在AutoCAD对象上打线程等待的问题

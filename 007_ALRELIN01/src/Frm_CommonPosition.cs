@@ -73,6 +73,18 @@ namespace ALRELIN._0._1
             }
             y = y + 30;
         }
+        /// <summary>
+        /// Adds one checked node per saved position name; empty names are skipped.
+        /// </summary>
+        private void AddPosition(string[] pns)
+        {
+            foreach (var pn in pns)
+            {
+                if (string.IsNullOrEmpty(pn.Trim()) || treeView1.Nodes.ContainsKey(pn)) continue;
+                TreeNode node = treeView1.Nodes.Add(pn, pn);
+                SetChildNodeImageIndex(node, 1);
+            }
+        }
         #endregion
 
         #region event

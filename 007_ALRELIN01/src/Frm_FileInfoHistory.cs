@@ -11,11 +11,16 @@ using System.Windows.Forms;
 
 namespace ALRELIN._0._1
 {
-	public class Frm_FileInfoHistory : Form
+	public partial class Frm_FileInfoHistory : Form
 	{
 		private IContainer components;
 
 		private DataGridView dataGridView1;
+
+		public Frm_FileInfoHistory()
+		{
+			InitializeComponent();
+		}
 
 		private void Frm_FileInfoHistory_Load(object sender, EventArgs e)
 		{

@@ -25,6 +25,16 @@ namespace ALRELIN._0._1
             InitializeComponent();
         }
 
+        /// <summary>
+        /// count is the number of rows; the box starts at the current row (1-based).
+        /// </summary>
+        public Frm_GotoLine(int count, int rowindex) : this()
+        {
+            this.count = count;
+            textBox1.Text = rowindex.ToString();
+            textBox1.SelectAll();
+        }
+
         private void textBox1_TextChanged(object sender, EventArgs e)
         {
             int a = 0;

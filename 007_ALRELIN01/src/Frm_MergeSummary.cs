@@ -67,6 +67,12 @@ namespace ALRELIN._0._1
             this.Size = new System.Drawing.Size(360, namesandcode.Length * 30 + 100);
         }
 
+        private void radio_CheckedChanged(object sender, EventArgs e)
+        {
+            var rbt = sender as RadioButton;
+            if (rbt.Checked) this.selectRadioButton = rbt;
+        }
+
         private void bt_OK_Click(object sender, EventArgs e)
         {
             // True means nothing is chosen; the notice shows and the dialog stays open.
@@ -88,6 +94,16 @@ namespace ALRELIN._0._1
         private void bt_Canel_Click(object sender, EventArgs e)
         {
             this.Close();
+        }
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)

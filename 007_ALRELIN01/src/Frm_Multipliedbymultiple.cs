@@ -24,6 +24,11 @@ namespace ALRELIN._0._1
             MaximizeBox = MinimizeBox = false;
             numericUpDown1.Value = 1;
         }
+        private void bt_OK_Click(object sender, EventArgs e)
+        {
+            multiple = (int)numericUpDown1.Value;
+            DialogResult = DialogResult.OK;
+        }
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -31,6 +31,10 @@ namespace ALRELIN._0._1 {
             SqliteHelper.Instance.hcx += Instance_AgainLoad;
         }
 
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo) {
+            return 0;
+        }
+
         /// <summary>
         /// Returning 1 tells COM to keep waiting for the outgoing call without dispatching the
         /// pending message.
