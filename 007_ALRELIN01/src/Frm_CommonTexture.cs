@@ -46,6 +46,12 @@ namespace ALRELIN._0._1
 			textureids = new List<string>();
 		}
 
+		public Frm_CommonTexture(string systemName) : this()
+		{
+			this.systemName = systemName;
+			this.Text = string.Format("常用材质 - {0}", systemName);
+		}
+
 		#region 属性
 		/// <summary>
 		/// Tag values of the nodes whose image is 1, maintained by treeView1_AfterCheck and joined
@@ -442,6 +448,47 @@ namespace ALRELIN._0._1
 
 		#endregion
 		#region 方法
+		/// <summary>
+		/// Builds the tree of the trade: the root is named after the trade, under it one node per
+		/// material type and under that one node per material (Name the material's name, Tag its
+		/// ID); the materials whose IDs are in ids start ticked. clear empties the tree first.
+		/// </summary>
+		private void AddTexture(bool clear, string[] ids)
+		{
+			if (clear) treeView1.Nodes.Clear();
+			var textures = (BllInstance.Texturebll.GetSet(null) as List<TextureModel>).Where(predicate => predicate.systemName == systemName);
+			TreeNode root = treeView1.Nodes[systemName] ?? treeView1.Nodes.Add(systemName, systemName, 0, 0);
+			foreach (var texture in textures.OrderBy(predicate => predicate.typeorderid).ThenBy(predicate => predicate.orderID))
+			{
+				TreeNode typenode = root.Nodes[texture.textureType] ?? root.Nodes.Add(texture.textureType, texture.textureType, 0, 0);
+				TreeNode node = typenode.Nodes.Add(texture.name, texture.name, 0, 0);
+				node.Tag = texture.ID;
+				SetChildNodeImageIndex(node, ids.Contains(texture.ID) ? 1 : 0);
+			}
+			root.Expand();
+		}
+
+		/// <summary>
+		/// One button per preset, under each other in panel1; a click ticks the preset's
+		/// materials (its Tag is the preset's category lists).
+		/// </summary>
+		private void AddButtons(Dictionary<string, Dictionary<string, string>> dics)
+		{
+			foreach (var dic in dics)
+			{
+				// Placed by count: while Load runs the form is not shown yet, so no button counts
+				// as visible for GetNextButtonLocation.
+				var newbutton = new Button();
+				newbutton.Text = dic.Key;
+				newbutton.Tag = dic.Value;
+				newbutton.Location = new Point(10, 10 + 30 * this.panel1.Controls.Count);
+				newbutton.Size = new Size(90, 25);
+				newbutton.Click += newbutton_Click;
+				this.panel1.Controls.Add(newbutton);
+				ShowButton(newbutton);
+			}
+		}
+
 		private void ShowButton(Button button)
 		{
 			button.Show();
