@@ -47,6 +47,9 @@ namespace ALRELIN._0._1
             // 
             this.imageList1.ColorDepth = ColorDepth.Depth32Bit;
             this.imageList1.ImageSize = new Size(16, 16);
+            this.imageList1.Images.Add(Frm_CommonTexture.NewStateImage(0));
+            this.imageList1.Images.Add(Frm_CommonTexture.NewStateImage(1));
+            this.imageList1.Images.Add(Frm_CommonTexture.NewStateImage(2));
             this.treeView1.Dock = DockStyle.Fill;
             this.treeView1.ImageList = this.imageList1;
             this.treeView1.Name = "treeView1";

@@ -8,7 +8,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// The tick images the tree shows: 0 empty box, 1 ticked box, 2 partly ticked box.
         /// </summary>
-        private static Bitmap NewStateImage(int state)
+        internal static Bitmap NewStateImage(int state)
         {
             var bmp = new Bitmap(16, 16);
             using (var g = Graphics.FromImage(bmp))

@@ -143,6 +143,25 @@ namespace ALRELIN._0._1
             DialogResult = DialogResult.OK;
         }
         /// <summary>
+        /// 向下移动
+        /// </summary>
+        private void bt_MoveDown_Click(object sender, System.EventArgs e)
+        {
+            if (listBox1.SelectedItem != null && listBox1.SelectedIndex < listBox1.Items.Count - 1)
+            {
+                int index = listBox1.SelectedIndex;
+                object selectedItem = listBox1.SelectedItem;
+                listBox1.Items.Insert(index + 2, selectedItem);
+                listBox1.Items.RemoveAt(index);
+                this.listBox1.SelectedItem = selectedItem;
+            }
+        }
+        private void Frm_OrderSystem_Load(object sender, System.EventArgs e)
+        {
+            listBox1.DisplayMember = "name";
+            foreach (var system in systemlist) listBox1.Items.Add(system);
+        }
+        /// <summary>
         /// 关闭
         /// </summary>
         /// <param name="sender"></param>
@@ -153,5 +172,20 @@ namespace ALRELIN._0._1
             DialogResult = DialogResult.Cancel;
         }
         #endregion
+        /// <summary>
+        /// The reconciliation table (对账分析表) as it stands, for the backup written before the
+        /// summary is cleared.
+        /// </summary>
+        private System.Data.DataTable[] GetExcelData()
+        {
+            List<SummaryModel> summarylist = BllInstance.Summarybll.GetList();
+            var dt = new System.Data.DataTable("对账分析表");
+            foreach (var column in "序号,工程名称,工程量,B单位序号,B单位工程名称,B单位工程量,差量,差量百分比,确认工程量,备注,展示信息".Split(','))
+                dt.Columns.Add(column);
+            foreach (var item in summarylist)
+                dt.Rows.Add(item.orderid, item.summaryname, item.summaryquantity, item.reconciliationotherorderid, item.reconciliationothername,
+                    item.reconciliationothersquantity, item.differencesquantity, item.differencesquantitypercentage, item.confirmationsquantity, item.remark, item.showmsg);
+            return new System.Data.DataTable[] { dt };
+        }
     }
 }

@@ -176,6 +176,74 @@ namespace ALRELIN._0._1
                 item["显示名称"] = thismergename;//更改系统的显示名称
             }
         }
+        /// <summary>
+        /// One tab per system type, its grid listing the (merged) systems: the stored merges
+        /// (dictionary 汇总/大系统合并: system type → {显示名称, 系统ID,…}) first, then every
+        /// system no merge holds on its own row. 显示名称 can be edited in the grid.
+        /// </summary>
+        private void Frm_SystemMergeSettings_Load(object sender, EventArgs e)
+        {
+            allsystemlist = BllInstance.Systembll.GetSet();
+            Dictionary<string, List<string[]>> merges = null;
+            var dictionary = BllInstance.Dictionarybll.GetModel("汇总", "大系统合并");
+            if (dictionary != null) merges = StaticHelper.emw(dictionary.value) as Dictionary<string, List<string[]>>;
+            if (merges == null) merges = new Dictionary<string, List<string[]>>();
+            foreach (var group in allsystemlist.GroupBy(predicate => predicate.systemtype))
+            {
+                var models = new BindingList<Model>();
+                if (merges.ContainsKey(group.Key))
+                {
+                    foreach (var merge in merges[group.Key])
+                    {
+                        var model = new Model();
+                        foreach (var id in merge[1].Split(','))
+                        {
+                            var system = group.FirstOrDefault(predicate => predicate.ID == id);
+                            if (system != null) model.Merge(system.ID, system.name);
+                        }
+                        if (model.idlist.Count == 0) continue;
+                        model.name = merge[0];
+                        models.Add(model);
+                    }
+                }
+                foreach (var system in group)
+                    if (!models.Any(predicate => predicate.idlist.Contains(system.ID))) models.Add(new Model(system.ID, system.name));
+                var dgv = new DataGridView();
+                dgv.Dock = DockStyle.Fill;
+                dgv.AllowUserToAddRows = false;
+                dgv.AllowUserToDeleteRows = false;
+                dgv.RowHeadersWidth = 50;
+                dgv.RowPostPaint += dgv_RowPostPaint;
+                dgv.DataBindingComplete += (o, args) =>
+                {
+                    dgv.Columns["name"].HeaderText = "显示名称";
+                    dgv.Columns["ids"].HeaderText = "系统ID";
+                    dgv.Columns["ids"].ReadOnly = true;
+                };
+                var page = new TabPage(group.Key);
+                page.Controls.Add(dgv);
+                tabControl1.TabPages.Add(page);
+                dgv.DataSource = models;
+            }
+        }
+
+        /// <summary>
+        /// Stores every grid row that holds more than one system as {显示名称, ids} under its system
+        /// type and closes with OK, so the summary is worked out again.
+        /// </summary>
+        private void bt_Save_Click(object sender, EventArgs e)
+        {
+            var merges = new Dictionary<string, List<string[]>>();
+            foreach (TabPage page in tabControl1.TabPages)
+            {
+                var models = (page.Controls[0] as DataGridView).DataSource as BindingList<Model>;
+                merges.Add(page.Text, models.Where(predicate => predicate.idlist.Count > 1).Select(predicate => new[] { predicate.name, predicate.ids }).ToList());
+            }
+            BllInstance.Dictionarybll.Save("汇总", "大系统合并", StaticHelper.emv(merges), "大系统合并设置");
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
         #region 编辑系统合并信息
         /// <summary>
         /// 获取init信息
@@ -349,6 +417,17 @@ namespace ALRELIN._0._1
             {
                 namelist = new List<string>();
                 idlist = new List<string>();
+            }
+
+            public Model(string id, string name) : this()
+            {
+                Merge(id, name);
+            }
+
+            public void Merge(List<string> ids, List<string> names)
+            {
+                // Two systems of one name keep one name, so names can be shorter than ids.
+                for (int i = 0; i < ids.Count; i++) Merge(ids[i], names[Math.Min(i, names.Count - 1)]);
             }
 
             public void Merge(string id, string name)
