@@ -48,6 +48,29 @@ namespace ALRELIN._0._1
         DialogResult thisdialogresult;
         #endregion
         #region 前端
+        public Frm_UpdateSystemData(SystemModel systemmodel)
+        {
+            InitializeComponent();
+            this.systemmodel = systemmodel;
+            this.Text = string.Format("修改 {0} 的数据到其他系统", systemmodel.name);
+        }
+        /// <summary>
+        /// Reads the records the trees count: the water-style records and the low-voltage basic
+        /// and detail records.
+        /// </summary>
+        private void GetData()
+        {
+            waterlist = BllInstance.Waterbll.GetSet();
+            weakcurrentbasiclist = BllInstance.Weakcurrentbasicbll.GetSet();
+            weakcurrentlist = BllInstance.Weakcurrentbll.GetSet();
+        }
+        /// <summary>
+        /// The caller refreshes its tree only on OK, which a finished transfer sets.
+        /// </summary>
+        private void Frm_UpdateSystemData_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            this.DialogResult = thisdialogresult == DialogResult.OK ? DialogResult.OK : DialogResult.Cancel;
+        }
         private void Frm_UpdateSystemData_Load(object sender, EventArgs e)
         {
             tree_thissystem.Nodes.Clear();
@@ -271,7 +294,7 @@ namespace ALRELIN._0._1
                                     break;
                                 case DialogResult.OK: break;
                                 case DialogResult.Retry: break;
-                                case DialogResult.Yes: foreach (KeyValuePair<string, string> item in updateprojectnamedics) BllInstance.Projectbll.Update(item.Key, item.Value); break;//更新后端数据表项目名称
+                                case DialogResult.Yes: foreach (KeyValuePair<string, string> item in updateprojectnamedics) BllInstance.Projectbll.UpdateNameByID(item.Key, item.Value); break;//更新后端数据表项目名称
                                 default: break;
                             }
                         }
@@ -373,6 +396,14 @@ namespace ALRELIN._0._1
             /// instance built by this constructor is marked AutoMatic, which the 电气 and 弱电智能化 loops
             /// filter on.
             /// </summary>
+            /// <summary>
+            /// Tag of the handwritten-data node: it stands for no project and is marked Manual.
+            /// </summary>
+            public ThisClassModel()
+            {
+                this.oprationtype = OprationType.Manual;
+            }
+
             public ThisClassModel(string systemtype,string id, string name)
             {
                 this.projectid = id;
