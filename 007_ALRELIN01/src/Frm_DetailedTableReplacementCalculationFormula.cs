@@ -21,6 +21,88 @@ namespace ALRELIN._0._1
     public partial class Frm_DetailedTableReplacementCalculationFormula : Form
     {
         /// <summary>
+        /// Opened from 明细表 with the data-source IDs of a summary row: keychars are the keywords
+        /// (positions, or the remarks of electrical formulas) ticked in the tree, all at first.
+        /// </summary>
+        public Frm_DetailedTableReplacementCalculationFormula(string systemtype, List<string> ids, List<string> keychars)
+        {
+            InitializeComponent();
+            this.systemtype = systemtype;
+            this.ids = ids;
+            this.keychars = keychars ?? new List<string>();
+            this.savedics = new Dictionary<string, string>();
+        }
+
+        private void Frm_DetailedTableReplacementCalculationFormula_Load(object sender, EventArgs e)
+        {
+            GetData();
+            treeView1.AfterCheck -= treeView1_AfterCheck;
+            TreeNode root = treeView1.Nodes.Add("全选");
+            foreach (string keychar in keychars) root.Nodes.Add(keychar).Checked = true;
+            root.Checked = true;
+            root.ExpandAll();
+            treeView1.AfterCheck += treeView1_AfterCheck;
+            SetRowFilter();
+        }
+
+        /// <summary>
+        /// Writes savedics to the table of systemtype, empties it and returns how many were written.
+        /// </summary>
+        private int SaveToSqlite()
+        {
+            foreach (var item in savedics)
+            {
+                switch (systemtype)
+                {
+                    case "给排水":
+                    case "桥架":
+                    case "通风排烟":
+                    case "外墙保温":
+                        BllInstance.Waterbll.UpdateCalc(item.Key, item.Value);
+                        break;
+                    case "电气":
+                        BllInstance.Electricalbll.UpdateCalcByID(item.Key, item.Value);
+                        break;
+                    case "弱电智能化":
+                        BllInstance.Weakcurrentbll.UpdateCalcByID(item.Key, item.Value);
+                        break;
+                }
+            }
+            int count = savedics.Count;
+            savedics.Clear();
+            issave = true;
+            return count;
+        }
+
+        /// <summary>
+        /// Splits a formula into its remarks: [A]100+50+[B]20 gives A = 100+50 and B = 20; a [YL]+
+        /// marker goes back in front of 预留.
+        /// </summary>
+        private Dictionary<string, string> GetKeyAndValue(string calc)
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            bool flagYL = calc.Contains("[YL]");
+            calc = calc.Replace("[YL]+", string.Empty);
+            foreach (string item in calc.Split('+'))
+            {
+                int s = item.LastIndexOf('[');
+                int e = item.LastIndexOf(']');
+                if (s == -1 || e == -1)
+                {
+                    if (dic.Count == 0) continue;
+                    dic[dic.LastOrDefault().Key] = dic.LastOrDefault().Value + "+" + item;
+                    continue;
+                }
+                string key = item.Substring(s + 1, e - s - 1);
+                string value = item.Substring(e + 1, item.Length - e - 1);
+                if (!dic.ContainsKey(key)) dic.Add(key, string.Empty);
+                dic[key] = (dic[key].Trim('+') + "+" + value.Trim('+')).Trim('+');
+                if (key == "预留" && flagYL) dic[key] = "[YL]+" + dic[key];
+            }
+            return dic;
+        }
+
+        /// <summary>
         /// Asks only when savedics holds entries: Cancel keeps the form open, No closes without
         /// writing, and Yes calls SaveToSqlite first. In every closing case the caller gets OK or
         /// Cancel according to issave.

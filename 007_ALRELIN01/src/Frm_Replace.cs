@@ -60,6 +60,21 @@ namespace ALRELIN._0._1
             TopMost = true;
         }
 
+        public Frm_Replace(System.Data.DataView dataview) : this()
+        {
+            this.dataview = dataview;
+        }
+
+        /// <summary>
+        /// Leading and trailing blanks typed into the find or replace box are dropped when it
+        /// loses the focus.
+        /// </summary>
+        private void combobox_LostFocus(object sender, EventArgs e)
+        {
+            var combobox = sender as ComboBox;
+            if (combobox.Text != combobox.Text.Trim()) combobox.Text = combobox.Text.Trim();
+        }
+
         /// <summary>
         /// Offers every distinct whole formula and every '+'-separated piece as a find choice. For
         /// "1+2.5" the list gets "1+2.5", "1" and "2.5".
@@ -386,6 +401,11 @@ namespace ALRELIN._0._1
         /// Returns 1, which under the OLE message-filter contract waits for the call without
         /// processing the pending message.
         /// </summary>
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
+
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             return 1;

@@ -70,6 +70,14 @@ namespace ALRELIN._0._1
         private Button bt_QueryExplain;
         private ComboBox com_QueryMethod;
 
+        private Frm_ReplacementCalculationFormula()
+        {
+            InitializeComponent();
+            this.savedics = new Dictionary<string, string>();
+            this.actiondics = new Dictionary<string, string>();
+            com_QueryMethod.SelectedIndex = 0;
+        }
+
         /// <summary>
         /// A null keychars collapses the tree panel and leaves the keyword list empty. Otherwise
         /// the 全选 entry is removed from the caller's own list before it is kept, so it is never
@@ -82,6 +90,93 @@ namespace ALRELIN._0._1
             if (keychars == null) { this.keychars = new List<string>(); splitContainer1.Panel1Collapsed = true; return; }
             keychars.Remove("全选");
             this.keychars = keychars;
+        }
+
+        /// <summary>
+        /// Loads the rows, then the keyword tree (全选 over one ticked node per keyword) and the
+        /// filter.
+        /// </summary>
+        private void Frm_ReplacementCalculationFormula_Load(object sender, EventArgs e)
+        {
+            GetData();
+            treeView1.AfterCheck -= treeView1_AfterCheck;
+            TreeNode root = treeView1.Nodes.Add("全选");
+            foreach (string keychar in keychars) root.Nodes.Add(keychar).Checked = true;
+            root.Checked = true;
+            root.ExpandAll();
+            treeView1.AfterCheck += treeView1_AfterCheck;
+            SetRowFilter();
+        }
+
+        /// <summary>
+        /// Narrows the grid to the rows of the ticked keywords (部位 for the water-style types; for
+        /// 电气 and 弱电智能化 the remarks of 原计算式, whose parts under ticked remarks become
+        /// 计算式) and, when a search text is given, to the rows with a matching number, the whole
+        /// number for query method 0, a part of it otherwise. 通风排烟 has no keywords.
+        /// </summary>
+        private void SetRowFilter()
+        {
+            if (allview == null) return;
+            var conditions = new List<string>();
+            string filter = string.Empty;
+            var ticked = treeView1.Nodes.Count == 0 ? new List<string>() : treeView1.Nodes[0].Nodes.Cast<TreeNode>().Where(node => node.Checked).Select(node => node.Text).ToList();
+            switch (systemtype)
+            {
+                case "给排水":
+                case "桥架":
+                case "外墙保温":
+                    conditions.Add(string.Format("部位 = '{0}'", Guid.NewGuid()));
+                    foreach (string text in ticked) conditions.Add(string.Format("部位 like '%{0}%'", text.Replace("'", "''")));
+                    filter = string.Format("({0})", string.Join(" or ", conditions));
+                    break;
+                case "电气":
+                case "弱电智能化":
+                    conditions.Add(string.Format("原计算式 = '{0}'", Guid.NewGuid()));
+                    foreach (string text in ticked) conditions.Add(string.Format("原计算式 like '%{0}%'", text.Replace("'", "''")));
+                    filter = string.Format("({0})", string.Join(" or ", conditions));
+                    foreach (DataRow row in allview.Table.Rows)
+                    {
+                        var parts = GetKeyAndValue(row["原计算式"].ToString()).Where(pair => ticked.Contains(pair.Key)).Select(pair => string.Format("[{0}]{1}", pair.Key, pair.Value));
+                        row["计算式"] = string.Join("+", parts);
+                    }
+                    break;
+            }
+            string find = txt_UpdateBeforeText.Text.Trim();
+            if (!string.IsNullOrEmpty(find))
+            {
+                conditions = new List<string>() { string.Format("ID = '{0}'", Guid.NewGuid()) };
+                foreach (DataRow row in allview.Table.Rows)
+                    if (GetNumRowfilter(row["计算式"].ToString(), find, com_QueryMethod.SelectedIndex == 0).Count > 0)
+                        conditions.Add(string.Format("ID = '{0}'", row["ID"]));
+                filter = (filter.Length > 0 ? filter + " and " : string.Empty) + string.Format("({0})", string.Join(" or ", conditions));
+            }
+            allview.RowFilter = filter;
+        }
+
+        /// <summary>
+        /// Gives every node under tn the state isChecked, with handler detached meanwhile.
+        /// </summary>
+        private void FolderCheck(TreeNode tn, bool isChecked, TreeViewEventHandler handler)
+        {
+            treeView1.AfterCheck -= handler;
+            foreach (TreeNode node in tn.Nodes)
+            {
+                node.Checked = isChecked;
+                FolderCheck(node, isChecked, handler);
+            }
+            treeView1.AfterCheck += handler;
+        }
+
+        /// <summary>
+        /// Ticks each ancestor of tn whose children are all ticked and unticks the others, with
+        /// handler detached meanwhile.
+        /// </summary>
+        private void UpCheck(TreeNode tn, TreeViewEventHandler handler)
+        {
+            treeView1.AfterCheck -= handler;
+            for (TreeNode parent = tn.Parent; parent != null; parent = parent.Parent)
+                parent.Checked = parent.Nodes.Cast<TreeNode>().All(node => node.Checked);
+            treeView1.AfterCheck += handler;
         }
 
         private void Frm_ReplacementCalculationFormula_FormClosing(object sender, FormClosingEventArgs e)
