@@ -68,9 +68,121 @@ namespace ALRELIN._0._1
         private Panel panel2;
         private Button button1;
 
+        public BigTableFind()
+        {
+            messenger = Jalrelio.ServiceLocation.ServiceLocator.Default.GetService<IMessenger>();
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+        }
+
         private void BigTableFind_Load(object sender, EventArgs e)
         {
             Init();
+        }
+
+        /// <summary>
+        /// Lists the file's systems in the system box (each a TreeNode whose Tag is its
+        /// SystemModel) and remembers the file the form was opened on.
+        /// </summary>
+        private void Init()
+        {
+            instancePath = SqliteHelper.Instance.path;
+            foreach (var system in BllInstance.Systembll.GetSet())
+                com_systemname.Items.Add(new TreeNode(string.Format("{0}（{1}）", system.name, system.systemtype)) { Tag = system });
+            toolStripStatusLabel1.Text = "请选择系统";
+        }
+
+        /// <summary>
+        /// Builds the result rows of the chosen systems whose material (water-style types) or name
+        /// (电气) contains the find text. Each row's obj holds {type, source row}; the source rows
+        /// sit in waterTable or electricalTable. The project and keyword boxes are rebuilt for the
+        /// rows, then FilterDGV applies them.
+        /// </summary>
+        private void GetSet()
+        {
+            dgv_result.DataSource = null;
+            pl_projectname.Controls.Clear();
+            pl_keyword.Controls.Clear();
+            if (systemModels == null || systemModels.Count == 0) return;
+            var ids = systemModels.Select(predicate => predicate.ID).ToList();
+            string find = txt_name.Text.Trim();
+            var dt = new DataTable();
+            foreach (var column in "系统,项目,名称,材质,部位,计算式".Split(',')) dt.Columns.Add(column);
+            dt.Columns.Add("obj", typeof(object));
+            if (systemModels.First().systemtype == "电气")
+            {
+                electricalTable = new DataTable();
+                foreach (var column in "ProjectID,OrderID,ExtName,ExtCalc,SystemID".Split(',')) electricalTable.Columns.Add(column);
+                var projects = BllInstance.Projectbll.GetSet();
+                foreach (var model in BllInstance.Electricalbll.GetList().Where(predicate => ids.Contains(predicate.SystemID) && (predicate.ExtName ?? string.Empty).Contains(find)))
+                {
+                    var row = electricalTable.Rows.Add(model.TextureID, model.OrderID, model.ExtName, model.ExtCalc, model.SystemID);
+                    var project = projects.FirstOrDefault(predicate => predicate.ID == model.TextureID);
+                    dt.Rows.Add(systemModels.First(predicate => predicate.ID == model.SystemID).name, project == null ? string.Empty : project.name, model.ExtName, string.Empty, string.Empty, model.ExtCalc, new object[] { typeof(ElectricalModel), row });
+                }
+            }
+            else
+            {
+                waterTable = new DataTable();
+                foreach (var column in "ID,name,calc,textureID,texturename,SpecificationsID,SpecificationsName,projectName,systemid".Split(',')) waterTable.Columns.Add(column);
+                foreach (var model in BllInstance.Waterbll.GetSet().Where(predicate => ids.Contains(predicate.SystemID) && (predicate.TextureName ?? string.Empty).Contains(find)))
+                {
+                    var row = waterTable.Rows.Add(model.ID, model.name, model.calc, model.TextureID, model.TextureName, model.SpecificationsID, model.SpecificationsName, model.ProjectName, model.SystemID);
+                    dt.Rows.Add(model.SystemName, model.ProjectName, string.Format("{0}:{1}", model.TextureName, model.SpecificationsName), model.TextureName, model.name, model.calc, new object[] { typeof(WaterModel), row });
+                }
+            }
+            foreach (var projectname in dt.AsEnumerable().Select(predicate => predicate["项目"].ToString()).Distinct())
+                AddCheckBox(pl_projectname, projectname, null, true);
+            var dics = new Dictionary<string, List<string>>();
+            GetKeyWord(dics);
+            foreach (var dic in dics)
+                foreach (var keyword in dic.Value) AddCheckBox(pl_keyword, keyword, dic.Key, false);
+            AddCheckBox(pl_keyword, "预留", "预留", false);
+            dgv_result.DataSource = dt;
+            dgv_result.Columns["材质"].Visible = false;
+            dgv_result.Columns["obj"].Visible = false;
+            FilterDGV();
+        }
+
+        private void AddCheckBox(Panel panel, string text, string tag, bool isChecked)
+        {
+            var ch = new CheckBox() { Text = text, Tag = tag, Checked = isChecked, AutoSize = true, Dock = DockStyle.Top };
+            ch.CheckedChanged += checkBox_CheckedChanged;
+            panel.Controls.Add(ch);
+            ch.BringToFront();
+        }
+
+        /// <summary>
+        /// Shows the rows of the ticked projects; when keywords are ticked, only the rows whose
+        /// position (electrical: formula) holds one of them. The status bar gives the count.
+        /// </summary>
+        private void FilterDGV()
+        {
+            var dt = dgv_result.DataSource as DataTable;
+            if (dt == null) return;
+            var projects = pl_projectname.Controls.OfType<CheckBox>().Where(ch => ch.Checked).Select(ch => string.Format("项目 = '{0}'", ch.Text.Replace("'", "''"))).ToList();
+            projects.Add(string.Format("项目 = '{0}'", Guid.NewGuid()));
+            string filter = string.Format("({0})", string.Join(" or ", projects));
+            string column = systemModels.First().systemtype == "电气" ? "计算式" : "部位";
+            var keywords = pl_keyword.Controls.OfType<CheckBox>().Where(ch => ch.Checked).Select(ch => string.Format("{0} like '%{1}%'", column, ch.Text.Replace("'", "''").Replace("[", "[[]").Replace("%", "[%]").Replace("*", "[*]"))).ToList();
+            if (keywords.Count > 0) filter += string.Format(" and ({0})", string.Join(" or ", keywords));
+            dt.DefaultView.RowFilter = filter;
+            toolStripStatusLabel1.Text = string.Format("共{0}条", dt.DefaultView.Count);
+        }
+
+        /// <summary>
+        /// Picks the material that replaces the found one, among the chosen systems' materials.
+        /// </summary>
+        private void bt_choosereplacename_Click(object sender, EventArgs e)
+        {
+            if (systemModels == null) { NoticeBox.ShowBox("请选择系统！", null); return; }
+            BigTableFindDialog dlg = new BigTableFindDialog(systemModels);
+            dlg.ShowDialog();
+            if (dlg.textureModel != null)
+            {
+                txt_replace.Text = dlg.textureModel.name;
+                txt_replace.Tag = dlg.textureModel;
+            }
         }
         /// <summary>
         /// Invoked on close with a prompt text, and only when a replacement happened during this
@@ -498,6 +610,11 @@ namespace ALRELIN._0._1
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             return 1;
+        }
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
         }
 
         /// <summary>
