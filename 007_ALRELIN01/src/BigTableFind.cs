@@ -13,6 +13,7 @@ using System.Data;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 using UtilityLibrary.Combos;
 
@@ -70,7 +71,7 @@ namespace ALRELIN._0._1
 
         public BigTableFind()
         {
-            messenger = Jalrelio.ServiceLocation.ServiceLocator.Default.GetService<IMessenger>();
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
         }

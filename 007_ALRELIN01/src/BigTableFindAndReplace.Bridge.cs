@@ -75,6 +75,48 @@ namespace ALRELIN._0._1
 
         #endregion
 
+        /// <summary>
+        /// Checking materials (water or tray, by the tree's Tag) sets the Texture condition and
+        /// lists the specifications and positions of those materials' rows, all checked.
+        /// </summary>
+        private void tree_watertexture_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            string systemtype = (sender as TreeView).Tag.ToString();
+            TreeView textures = systemtype == "给排水" ? tree_watertexture : tree_bridgetexture;
+            TreeView specifications = systemtype == "给排水" ? tree_waterspecification : tree_bridgespecification;
+            TreeView positions = systemtype == "给排水" ? tree_waterposition : tree_bridgeposition;
+
+            StaticHelper.DoWithNoEvent(e.Node, e.Node.Checked, tree_watertexture_AfterCheck);
+            StaticHelper.DoWithNoAllParentNode(e.Node, tree_watertexture_AfterCheck);
+
+            List<string> textureids = new List<string>();
+            foreach (TreeNode rootnode in textures.Nodes) textureids.AddRange(GetAllSelectedKeys(rootnode));
+            conditiondics[systemtype][operationenum.Texture] = textureids;
+
+            var rows = ((systemtype == "给排水" ? dgv_water : dgv_bridge).DataSource as DataView).Table.AsEnumerable().Where(row => textureids.Contains(row["textureid"].ToString()));
+            conditiondics[systemtype][operationenum.Specification] = FillValueTree(specifications, rows.Select(row => row["规格"].ToString()), tree_waterspecification_AfterCheck);
+            conditiondics[systemtype][operationenum.Position] = FillValueTree(positions, rows.Select(row => row["部位"].ToString()), tree_waterposition_AfterCheck);
+
+            SetWaterRowFilter(systemtype);
+        }
+
+        private void tree_waterspecification_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            string systemtype = (sender as TreeView).Tag.ToString();
+            List<string> specificationids = new List<string>();
+            foreach (TreeNode rootnode in (sender as TreeView).Nodes) specificationids.AddRange(GetAllSelectedKeys(rootnode));
+            conditiondics[systemtype][operationenum.Specification] = specificationids;
+            SetWaterRowFilter(systemtype);
+        }
+
+        /// <summary>
+        /// The lookup field, condition and text of the water and tray tabs (Tag the system type).
+        /// </summary>
+        private void waterlookup_Changed(object sender, EventArgs e)
+        {
+            SetWaterRowFilter((sender as Control).Tag.ToString());
+        }
+
         #region 选择表格中的对象时查询定位
 
         //选择后发送信息给SumToLocation窗体显示统计

@@ -152,6 +152,29 @@ namespace ALRELIN._0._1
 
         #endregion
 
+        /// <summary>
+        /// Loads the circuits of the checked distribution boxes (the power projects) and lists the
+        /// remarks ([…]) of their formulas as keywords, all checked.
+        /// </summary>
+        private void InitElectricalUI()
+        {
+            string systemtype = "电气";
+            if (com_Electricallookupfield.SelectedIndex < 0) com_Electricallookupfield.SelectedIndex = 0;
+            if (com_Electricallookupcondition.SelectedIndex < 0) com_Electricallookupcondition.SelectedIndex = 0;
+
+            DataTable dt = BllInstance.Electricalbll.GetTableByProjectIDs(conditiondics[systemtype][operationenum.Project].ToArray());
+            AddTotals(dt, new Dictionary<string, string>() { { "systemname", "系统名称" }, { "projectname", "配电箱" }, { "loop", "回路" }, { "name", "名称" }, { "catheterspecification", "导管规格" }, { "endload", "末端负荷" }, { "calc", "计算式" } });
+            dgv_Electrical.DataSource = dt.DefaultView;
+            foreach (DataGridViewColumn item in dgv_Electrical.Columns)
+            {
+                item.SortMode = DataGridViewColumnSortMode.NotSortable;
+                if (new string[] { "eleid", "systemid", "projectid", "iscalc" }.Contains(item.Name.ToLower())) item.Visible = false;
+            }
+            var remarks = dt.AsEnumerable().SelectMany(row => System.Text.RegularExpressions.Regex.Matches(row["计算式"].ToString(), @"\[([^\[\]]+)\]").Cast<System.Text.RegularExpressions.Match>().Select(match => match.Groups[1].Value));
+            conditiondics[systemtype][operationenum.Keyword] = FillValueTree(tree_ElectricalKeyword, remarks, tree_ElectricalKeyword_AfterCheck);
+            SetElectricalRowFilter();
+        }
+
         #region 设置筛选条件
         private void SetElectricalRowFilter()
         {

@@ -50,6 +50,55 @@ namespace ALRELIN._0._1
 
         #endregion
 
+        /// <summary>
+        /// Loads the exterior-wall rows of the checked projects and lists their materials; the
+        /// positions of the rows are what the formula window lists.
+        /// </summary>
+        private void InitExteriorWallUI()
+        {
+            string systemtype = "外墙保温";
+            if (com_ExteriorWalllookupfield.SelectedIndex < 0) com_ExteriorWalllookupfield.SelectedIndex = 0;
+            if (com_ExteriorWalllookupcondition.SelectedIndex < 0) com_ExteriorWalllookupcondition.SelectedIndex = 0;
+
+            DataTable dt = BllInstance.Waterbll.GetTableByProjectIDs(conditiondics[systemtype][operationenum.Project].ToArray());
+            AddTotals(dt, new Dictionary<string, string>() { { "systemname", "系统名称" }, { "projectname", "项目名称" }, { "texturename", "材质" }, { "specificationname", "规格" }, { "positionname", "部位" }, { "calc", "计算式" } });
+            dgv_ExteriorWall.DataSource = dt.DefaultView;
+            foreach (DataGridViewColumn item in dgv_ExteriorWall.Columns)
+            {
+                item.SortMode = DataGridViewColumnSortMode.NotSortable;
+                if (new string[] { "waterid", "systemid", "projectid", "textureid", "specificationsid", "iscalc" }.Contains(item.Name.ToLower())) item.Visible = false;
+            }
+            conditiondics[systemtype][operationenum.Position] = dt.AsEnumerable().Select(row => row["部位"].ToString()).Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
+
+            tree_ExteriorWalltexture.AfterCheck -= tree_ExteriorWalltexture_AfterCheck;
+            tree_ExteriorWalltexture.Nodes.Clear();
+            foreach (var texture in dt.AsEnumerable().GroupBy(row => row["textureid"].ToString()))
+            {
+                TreeNode node = tree_ExteriorWalltexture.Nodes.Add(texture.Key, texture.First()["材质"].ToString());
+                node.Checked = conditiondics[systemtype][operationenum.Texture].Contains(texture.Key);
+            }
+            tree_ExteriorWalltexture.AfterCheck += tree_ExteriorWalltexture_AfterCheck;
+            SetExteriorWallRowFilter();
+        }
+
+        /// <summary>
+        /// Shows the exterior-wall rows of the checked projects and materials that match the
+        /// lookup; rows whose formula cannot be worked out are red.
+        /// </summary>
+        private void SetExteriorWallRowFilter()
+        {
+            string systemtype = "外墙保温";
+            DataView dv = dgv_ExteriorWall.DataSource as DataView;
+            if (dv == null) return;
+            dv.RowFilter = string.Format("系统名称='{0}'", Guid.NewGuid());
+            if (!conditiondics.ContainsKey(systemtype)) return;
+            var conditions = conditiondics[systemtype];
+            dv.RowFilter = string.Format("projectid in ('{0}','{1}') and textureid in ('{0}','{2}')", Guid.NewGuid(), string.Join("','", conditions[operationenum.Project]), string.Join("','", conditions[operationenum.Texture]))
+                + GetLookupFilter(com_ExteriorWalllookupfield, com_ExteriorWalllookupcondition, txt_ExteriorWalllookuptext);
+            foreach (DataGridViewRow row in dgv_ExteriorWall.Rows)
+                if (!(bool)row.Cells["iscalc"].Value) row.DefaultCellStyle.BackColor = System.Drawing.Color.Red;
+        }
+
         #region 过滤查找条件 修改查找条件会改变setExteriorWallRowFilter() 即dv.rowfilter的值
 
         //修改Position的对象(前塔展示的内容)

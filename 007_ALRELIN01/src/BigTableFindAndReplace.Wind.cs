@@ -57,6 +57,61 @@ namespace ALRELIN._0._1
 
         #endregion
 
+        /// <summary>
+        /// Checking ventilation materials sets the Texture condition and lists the specifications
+        /// of their rows, all checked.
+        /// </summary>
+        private void tree_windtexture_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            string systemtype = "通风排烟";
+            StaticHelper.DoWithNoEvent(e.Node, e.Node.Checked, tree_windtexture_AfterCheck);
+            StaticHelper.DoWithNoAllParentNode(e.Node, tree_windtexture_AfterCheck);
+
+            List<string> textureids = new List<string>();
+            foreach (TreeNode rootnode in tree_windtexture.Nodes) textureids.AddRange(GetAllSelectedKeys(rootnode));
+            conditiondics[systemtype][operationenum.Texture] = textureids;
+
+            var rows = (dgv_wind.DataSource as DataView).Table.AsEnumerable().Where(row => textureids.Contains(row["textureid"].ToString()));
+            conditiondics[systemtype][operationenum.Specification] = FillValueTree(tree_windspecification, rows.Select(row => row["规格"].ToString()), tree_windspecification_AfterCheck);
+
+            SetwindRowFilter();
+        }
+
+        /// <summary>
+        /// Shows the ventilation rows of the checked projects, materials and specifications that
+        /// match the lookup; rows whose formula cannot be worked out are red.
+        /// </summary>
+        private void SetwindRowFilter()
+        {
+            string systemtype = "通风排烟";
+            DataView dv = dgv_wind.DataSource as DataView;
+            if (dv == null) return;
+            dv.RowFilter = string.Format("系统名称='{0}'", Guid.NewGuid());
+            if (!conditiondics.ContainsKey(systemtype)) return;
+            var conditions = conditiondics[systemtype];
+            string filter = string.Format("projectid in ('{0}','{1}') and textureid in ('{0}','{2}') and 规格 in ('{0}','{3}')", Guid.NewGuid(),
+                string.Join("','", conditions[operationenum.Project]), string.Join("','", conditions[operationenum.Texture]),
+                string.Join("','", conditions[operationenum.Specification].Select(value => value.Replace("'", "''"))));
+            dv.RowFilter = filter + GetLookupFilter(com_windlookupfield, com_windlookupcondition, txt_windlookuptext);
+            foreach (DataGridViewRow row in dgv_wind.Rows)
+                if (!(bool)row.Cells["iscalc"].Value) row.DefaultCellStyle.BackColor = System.Drawing.Color.Red;
+        }
+
+        /// <summary>
+        /// " and …" for the lookup text in one field (or any, 所有), as a part (模糊查找) or the
+        /// whole value (精确查找); empty when no text is given.
+        /// </summary>
+        private string GetLookupFilter(ComboBox field, ComboBox condition, TextBox txtext)
+        {
+            string text = txtext.Text.Trim();
+            if (string.IsNullOrEmpty(text)) return string.Empty;
+            bool like = condition.Text == "模糊查找";
+            string format = like ? "{0} like '%{1}%'" : "{0} = '{1}'";
+            string value = StaticHelper.Strtolikablestr(text, like);
+            var fields = field.Text == "所有" ? field.Items.Cast<object>().Select(item => item.ToString()).Where(item => item != "所有") : new[] { field.Text };
+            return string.Format(" and ({0})", string.Join(" or ", fields.Select(item => string.Format(format, item, value))));
+        }
+
         #region 过滤查找条件 修改查找条件会改变setwindRowFilter() 即dv.rowfilter的值
 
         /// <summary>

@@ -177,6 +177,111 @@ namespace ALRELIN._0._1
 
         #region 修改材质和规格的查找条件及筛选项目系统树状列表触发的事件
 
+        /// <summary>
+        /// Checking systems and projects: the checked projects of each system type become that
+        /// type's Project condition, its tab is shown (with its rows loaded again) while it has
+        /// checked projects and is taken away when it has none.
+        /// </summary>
+        private void tree_systemandproject_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            StaticHelper.DoWithNoEvent(e.Node, e.Node.Checked, tree_systemandproject_AfterCheck);
+            StaticHelper.DoWithNoAllParentNode(e.Node, tree_systemandproject_AfterCheck);
+
+            string systemtype = GetRootTextByTreeNodeName(e.Node.Name);
+            TreeNode rootnode = tree_systemandproject.Nodes[systemtype];
+            List<string> projectids = new List<string>();
+            foreach (TreeNode systemnode in rootnode.Nodes)
+                foreach (TreeNode projectnode in systemnode.Nodes)
+                    if (projectnode.Checked) projectids.Add(projectnode.Name);
+
+            if (!conditiondics.ContainsKey(systemtype))
+            {
+                conditiondics.Add(systemtype, new Dictionary<operationenum, List<string>>());
+                foreach (operationenum operation in new[] { operationenum.Texture, operationenum.Specification, operationenum.Position, operationenum.Keyword })
+                    conditiondics[systemtype].Add(operation, new List<string>());
+            }
+            conditiondics[systemtype][operationenum.Project] = projectids;
+
+            TabPage tabpage = null;
+            foreach (TabPage page in new[] { 给排水, 通风排烟, 桥架, 外墙保温, 电气, 弱电智能化, 灯具 })
+                if (page.Text == systemtype) tabpage = page;
+            if (tabpage == null) return;
+            if (projectids.Count == 0)
+            {
+                tabControl1.TabPages.Remove(tabpage);
+                return;
+            }
+            if (!tabControl1.TabPages.Contains(tabpage)) tabControl1.TabPages.Add(tabpage);
+            tabControl1.SelectedTab = tabpage;
+            switch (systemtype)
+            {
+                case "给排水":
+                case "桥架":
+                    InitWaterUI(systemtype);
+                    break;
+                case "通风排烟":
+                    InitWindUI();
+                    break;
+                case "外墙保温":
+                    InitExteriorWallUI();
+                    break;
+                case "电气":
+                    InitElectricalUI();
+                    break;
+            }
+            tabControl1_SelectedIndexChanged(tabControl1, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 加载所有材质和规格
+        /// </summary>
+        private void InitTextureAandSpecification()
+        {
+            alltexturelist = BllInstance.Texturebll.GetSet(null) as List<TextureModel>;
+            allspecificationslist = BllInstance.Specificationsbll.GetSet() as List<SpecificationsModel>;
+        }
+
+        /// <summary>
+        /// The window works on the file it was opened on; when another file is opened it is
+        /// disabled until that file is the current one again.
+        /// </summary>
+        private void Instance_AgainLoad()
+        {
+            bool isthisfile = SqliteHelper.Instance.path == sqlitefilepath;
+            tabControl1.Enabled = gb_SystemAndProject.Enabled = isthisfile;
+            toolStripStatusLabel1.Text = isthisfile ? string.Empty : "当前选中的文件发生改变，请选择到该文件再操作！";
+        }
+
+        /// <summary>
+        /// The formula total, the evaluation flag and the Chinese column names the filters use.
+        /// </summary>
+        private void AddTotals(DataTable dt, Dictionary<string, string> names)
+        {
+            dt.Columns.Add("总量");
+            dt.Columns.Add("iscalc", typeof(bool));
+            bool isnumeric = false;
+            foreach (DataRow row in dt.Rows)
+            {
+                row["总量"] = Calculator.Calculator.GetCalc(row["calc"].ToString(), ref isnumeric);
+                row["iscalc"] = isnumeric;
+            }
+            foreach (var name in names) dt.Columns[name.Key].ColumnName = name.Value;
+        }
+
+        /// <summary>
+        /// Fills treeview with one checked node per distinct value of column (name and text the
+        /// value) and returns the values.
+        /// </summary>
+        private List<string> FillValueTree(TreeView treeview, IEnumerable<string> values, TreeViewEventHandler handler)
+        {
+            List<string> list = values.Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
+            treeview.AfterCheck -= handler;
+            treeview.Nodes.Clear();
+            foreach (string value in list) treeview.Nodes.Add(value, value).Checked = true;
+            treeview.AfterCheck += handler;
+            return list;
+        }
+
         #region tree比对，获得选择的key值
         /// <summary>
         /// 获得树的所有选择的key值
@@ -272,6 +377,11 @@ namespace ALRELIN._0._1
                 // 合计 0, 平均值 0, 有效数据 0. Example: counted results 6 and 4 give 合计 10, 平均值 5, 有效数据 2.
                 toolStripStatusLabel1.Text = string.Format("合计：{0},平均值:{1},有效数据:{2}条", total, total / (count == 0 ? 1 : count), count);
             }
+        }
+
+        private void dgv_SelectionChanged(object sender, EventArgs e)
+        {
+            SetToolStripStatusLabelText((sender as DataGridView).SelectedCells);
         }
 
         #endregion
