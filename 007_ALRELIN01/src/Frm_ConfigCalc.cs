@@ -35,6 +35,28 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
         }
+        /// <summary>
+        /// tuplelist: per summary row its name, data type, quantity difference, confirmed quantity,
+        /// data-source IDs and sum results.
+        /// </summary>
+        public Frm_ConfigCalc(List<Tuple<string, string, double, double, List<string>, List<SumResultModel>>> tuplelist) : this()
+        {
+            this.tuplelist = tuplelist;
+        }
+        /// <summary>
+        /// Reads the systems, projects, materials and specifications the builders look up, then
+        /// shows the ventilation/water and the electrical tables.
+        /// </summary>
+        private void Frm_ConfigCalc_Load(object sender, EventArgs e)
+        {
+            allsystemlist = BllInstance.Systembll.GetSet();
+            allprojectlist = BllInstance.Projectbll.GetSet();
+            alltexturelist = BllInstance.Texturebll.GetSet(null) as List<TextureModel>;
+            allspecificationslist = BllInstance.Specificationsbll.GetSet() as List<SpecificationsModel>;
+            InitUI(GetShowTupleDics_Wind());
+            InitUI(GetShowTupleDics_Electrical());
+            SetCss(dgvs.Select(dgv => dgv.Name).ToArray());
+        }
         #endregion
         #region //变量及属性
         /// <summary>
@@ -175,8 +197,69 @@ namespace ALRELIN._0._1
             }
             return addsquare;
         }
+        /// <summary>
+        /// Inverse of the two-argument GetWindSquare: the formula difference that gives the
+        /// quantity difference calc, d*PI/1000 per unit for a round duct of diameter d and
+        /// (a+b)*2/1000 for a rectangular a×b one; 0 for other names.
+        /// </summary>
+        private double GetWindDiffrentCalc(SpecificationsModel specificationsmodel, string calc)
+        {
+            Regex variableregex = new Regex("[0-9]{2,5}");
+            bool flag = false;
+            string result = string.Empty;
+            MatchCollection matchcollection_variable = variableregex.Matches(specificationsmodel.name);
+            if (matchcollection_variable.Count == 1)
+                result = Calculator.Calculator.GetCalc(string.Format("({0})/({1}*PI/1000)", calc, matchcollection_variable[0].Value), ref flag);
+            else if (matchcollection_variable.Count == 2)
+                result = Calculator.Calculator.GetCalc(string.Format("({0})*1000/(({1}+{2})*2)", calc, matchcollection_variable[0].Value, matchcollection_variable[1].Value), ref flag);
+            if (flag && result.ToLower() != "true" && result.ToLower() != "false") return double.Parse(result);
+            return 0;
+        }
         #endregion
         #region//差量计算
+        /// <summary>
+        /// 电气差量调整: the electrical tables have the same 系数 and 原计算式 columns as the low-voltage
+        /// ones and are spread the same way.
+        /// </summary>
+        private void CalcDiffrent_Electrical(DataBindingModel databindingmodel, DataGridView dgv)
+        {
+            CalcDiffrent_WeakCurrent(databindingmodel, dgv);
+        }
+        /// <summary>
+        /// A new confirmed quantity typed for a grid spreads the difference over its unlocked rows.
+        /// </summary>
+        private void databindingmodel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var databindingmodel = sender as DataBindingModel;
+            var dgv = dgvs.FirstOrDefault(predicate => predicate.Name == databindingmodel.dgvname);
+            if (dgv == null) return;
+            switch (databindingmodel.modeltype)
+            {
+                case "给排水": CalcDiffrent_Water(databindingmodel, dgv); break;
+                case "通风排烟": CalcDiffrent_Wind(databindingmodel, dgv); break;
+                case "电气": CalcDiffrent_Electrical(databindingmodel, dgv); break;
+                case "弱电智能化": CalcDiffrent_WeakCurrent(databindingmodel, dgv); break;
+                case "灯具": CalcDiffrent_Lamps(databindingmodel, dgv); break;
+            }
+        }
+        /// <summary>
+        /// Applies the display settings of the named grids: Hide columns are hidden, Disable ones
+        /// read-only, ColumnsWidth ones get their width.
+        /// </summary>
+        private void SetCss(string[] dgvnames)
+        {
+            foreach (var dgv in dgvs.Where(predicate => dgvnames.Contains(predicate.Name)))
+            {
+                var config = configdics[dgv.Name];
+                foreach (DataGridViewColumn column in dgv.Columns)
+                {
+                    if (config.ContainsKey("Hide") && (config["Hide"] as List<string>).Contains(column.Name)) column.Visible = false;
+                    if (config.ContainsKey("Disable") && (config["Disable"] as List<string>).Contains(column.Name)) column.ReadOnly = true;
+                    var widths = config.ContainsKey("ColumnsWidth") ? config["ColumnsWidth"] as Dictionary<string, int> : null;
+                    if (widths != null && widths.ContainsKey(column.Name)) column.Width = widths[column.Name];
+                }
+            }
+        }
         /// <summary>
         /// 给排水差量调整
         /// </summary>
@@ -1298,6 +1381,25 @@ namespace ALRELIN._0._1
             /// </summary>
             private double configcalc;
             private double sum;
+            public DataBindingModel(string modeltype, string dgvname, double sum, double configcalc)
+            {
+                this.modeltype = modeltype;
+                this.dgvname = dgvname;
+                this.sum = sum;
+                this.configcalc = configcalc;
+            }
+            /// <summary>
+            /// 确认工程量; setting it raises PropertyChanged.
+            /// </summary>
+            public double Configcalc
+            {
+                get { return configcalc; }
+                set
+                {
+                    configcalc = value;
+                    if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs("Configcalc"));
+                }
+            }
             public string modeltype { get; set; }
             public string dgvname { get; set; }
             public double Sum
