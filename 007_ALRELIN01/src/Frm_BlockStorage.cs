@@ -106,6 +106,14 @@ namespace ALRELIN._0._1
 
         }
 
+        /// <summary>
+        /// path is the open file, the one data is imported into.
+        /// </summary>
+        public Frm_BlockStorage(string path) : this()
+        {
+            this.thispath = path;
+        }
+
         private void Frm_BlockStorage_Load(object sender, EventArgs e)
         {
             var fileinfo = new FileInfo(thispath);
@@ -408,6 +416,185 @@ namespace ALRELIN._0._1
                 }
             }
         }
+        /// <summary>
+        /// The trades whose data (projects and their rows of tb_Water with materials and
+        /// specifications) can be imported.
+        /// </summary>
+        private static readonly string[] importtypes = new string[] { "给排水", "通风排烟", "桥架", "外墙保温" };
+
+        /// <summary>
+        /// Shows the projects of the current data source under one root node per importable trade.
+        /// </summary>
+        private void AddAllNodes(TreeView treeview)
+        {
+            treeview.Nodes.Clear();
+            var projects = BllInstance.Projectbll.GetSet();
+            foreach (var systemtype in importtypes)
+            {
+                var typeprojects = projects.Where(predicate => predicate.systemType == systemtype).ToList();
+                if (typeprojects.Count == 0) continue;
+                treeview.Nodes.Add(systemtype, systemtype);
+                AddAllNodes(treeview, systemtype, typeprojects);
+            }
+        }
+
+        /// <summary>
+        /// 加载当前文件
+        /// </summary>
+        private void Loadthisfile()
+        {
+            OutPut("开始加载当前文件：");
+            SqliteHelper.Instance.SetDataSourcePath(thispath);
+            var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
+            if (dictionaryModel != null)
+            {
+                var value = StaticHelper.emw(dictionaryModel.value);
+                if (value != null) thisfilequotatype = value.ToString();
+            }
+            AddAllNodes(treeview_this);
+            treeview_this.ExpandAll();
+            OutPut("当前文件加载完毕！");
+        }
+
+        /// <summary>
+        /// Adds a timed line to the output box (from any thread).
+        /// </summary>
+        private void OutPut(string msg)
+        {
+            if (rich_output.InvokeRequired) { rich_output.Invoke(new Action<string>(OutPut), msg); return; }
+            rich_output.AppendText(string.Format("{0:HH:mm:ss} {1}\n", DateTime.Now, msg));
+            rich_output.ScrollToCaret();
+        }
+
+        private void SetProgress(int value, int maximum, string state)
+        {
+            if (progressBar1.InvokeRequired) { progressBar1.Invoke(new Action<int, int, string>(SetProgress), value, maximum, state); return; }
+            progressBar1.Maximum = maximum;
+            progressBar1.Value = value;
+            progressbarstatelabel.Text = state;
+        }
+
+        /// <summary>
+        /// Copies the checked projects of the other file into this one (on the copy thread): the
+        /// systems (matched by name and trade, else added), the projects (added when this file has
+        /// none of that name in the system) and their rows, whose materials and specifications are
+        /// matched by name or added. A checked 手写数据 node copies the system's handwritten rows.
+        /// </summary>
+        private void ThreadCopy()
+        {
+            var projects = new List<ProjectModel>();
+            Invoke(new Action(() => { foreach (TreeNode node in treeview_that.Nodes) projects.AddRange(GetSelectedNodes(node)); }));
+            if (projects.Count == 0) { OutPut("请勾选要导入的项目！"); return; }
+            OutPut("开始导入数据：");
+
+            SqliteHelper.Instance.SetDataSourcePath(thatpath);
+            var thatsystems = BllInstance.Systembll.GetSet();
+            var thattextures = BllInstance.Texturebll.GetSet(null) as List<TextureModel>;
+            var thatspecifications = BllInstance.Specificationsbll.GetSet() as List<SpecificationsModel>;
+            var thatwaters = BllInstance.Waterbll.GetSet();
+            var copies = new List<Tuple<ProjectModel, List<WaterModel>>>();
+            foreach (var project in projects)
+            {
+                var waters = project.ID == null
+                    ? thatwaters.Where(predicate => predicate.SystemID == project.SystemID && predicate.oprationType == OprationType.Manual.ToString()).ToList()
+                    : thatwaters.Where(predicate => predicate.SystemID == project.SystemID && predicate.ProjectName == project.name).ToList();
+                copies.Add(Tuple.Create(project, waters));
+            }
+
+            SqliteHelper.Instance.SetDataSourcePath(thispath);
+            var thissystems = BllInstance.Systembll.GetSet();
+            var textureids = new Dictionary<string, string>();
+            var specificationids = new Dictionary<string, string>();
+            for (int i = 0; i < copies.Count; i++)
+            {
+                var project = copies[i].Item1;
+                SetProgress(i, copies.Count, string.Format("正在导入：{0}", project.name ?? "手写数据"));
+                var thatsystem = thatsystems.First(predicate => predicate.ID == project.SystemID);
+                var system = thissystems.FirstOrDefault(predicate => predicate.name == thatsystem.name && predicate.systemtype == thatsystem.systemtype);
+                if (system == null)
+                {
+                    system = thatsystem;
+                    system.ID = Guid.NewGuid().ToString();
+                    BllInstance.Systembll.Save(system);
+                    thissystems.Add(system);
+                    OutPut(string.Format("新建系统：{0}", system.name));
+                }
+                if (project.ID != null && !BllInstance.Projectbll.Exists(system.ID, project.name))
+                {
+                    project.ID = Guid.NewGuid().ToString();
+                    project.SystemID = system.ID;
+                    BllInstance.Projectbll.Insert(project);
+                }
+                foreach (var water in copies[i].Item2)
+                {
+                    water.TextureID = MapTexture(water.TextureID, thattextures, textureids);
+                    water.SpecificationsID = MapSpecification(water.SpecificationsID, water.TextureID, thatspecifications, specificationids);
+                    water.ID = Guid.NewGuid().ToString();
+                    water.SystemID = system.ID;
+                    BllInstance.Waterbll.Insert(water);
+                }
+                OutPut(string.Format("已导入：{0}/{1}（{2}条）", system.name, project.name ?? "手写数据", copies[i].Item2.Count));
+            }
+            SetProgress(copies.Count, copies.Count, "导入完毕");
+            OutPut("导入完毕！");
+            messenger.Send(new Message<bool>(true), "ChangeRefreshColor");
+            Invoke(new Action(Loadthisfile));
+        }
+
+        /// <summary>
+        /// The ID in this file of the other file's material thatid, added when missing.
+        /// </summary>
+        private string MapTexture(string thatid, List<TextureModel> thattextures, Dictionary<string, string> ids)
+        {
+            if (thatid == null || ids.ContainsKey(thatid)) return thatid == null ? null : ids[thatid];
+            var texture = thattextures.FirstOrDefault(predicate => predicate.ID == thatid);
+            if (texture == null) return thatid;
+            var thistexture = BllInstance.Texturebll.GetModel(texture.systemName, texture.textureType, texture.name);
+            if (thistexture == null)
+            {
+                texture.ID = Guid.NewGuid().ToString();
+                BllInstance.Texturebll.Save(texture);
+                thistexture = texture;
+            }
+            ids.Add(thatid, thistexture.ID);
+            return thistexture.ID;
+        }
+
+        /// <summary>
+        /// The ID in this file of the other file's specification thatid, under the material
+        /// textureid of this file; added when missing.
+        /// </summary>
+        private string MapSpecification(string thatid, string textureid, List<SpecificationsModel> thatspecifications, Dictionary<string, string> ids)
+        {
+            if (thatid == null || ids.ContainsKey(thatid)) return thatid == null ? null : ids[thatid];
+            var specification = thatspecifications.FirstOrDefault(predicate => predicate.ID == thatid);
+            if (specification == null) return thatid;
+            var thisspecification = BllInstance.Specificationsbll.GetModel(specification.name, textureid);
+            if (thisspecification == null)
+            {
+                specification.ID = Guid.NewGuid().ToString();
+                specification.TextureID = textureid;
+                BllInstance.Specificationsbll.Save(specification);
+                thisspecification = specification;
+            }
+            ids.Add(thatid, thisspecification.ID);
+            return thisspecification.ID;
+        }
+
+        /// <summary>
+        /// Closing while the copy runs is refused; the data source goes back to the current file.
+        /// </summary>
+        private void Frm_BlockStorage_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (thread != null && thread.IsAlive)
+            {
+                NoticeBox.ShowBox("正在导入数据，请稍候！");
+                e.Cancel = true;
+                return;
+            }
+            SqliteHelper.Instance.SetDataSourcePath(thispath);
+        }
+
         #region DLL
 
 
@@ -422,6 +609,11 @@ namespace ALRELIN._0._1
 
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
             => 1;
+
+        public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
+        {
+            return 1000;
+        }
         #endregion
 
         /// <summary>
