@@ -1,0 +1,106 @@
+/*
+ * The data source of a summary row (查询数据源): the records its quantity was summed from (the
+ * source IDs), each with its formula and worked-out quantity, and the total. A double click goes
+ * to the record in the formula table ("SumToLocation"). 替换计算式 opens the detail-table formula
+ * replacement for these records, with their positions (water-style trades) or formula remarks
+ * (power and low voltage) as keywords, and shows the records again when it has saved.
+ */
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Jalrelio.ServiceLocation;
+using Jalrelio.Windows.Messaging;
+
+namespace ALRELIN._0._1
+{
+    public partial class 明细表 : Form
+    {
+        private readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
+        private string systemtype;
+        private List<string> datasourceidlist;
+        private List<SumResultModel> sumresultlist;
+        private List<string> keywords = new List<string>();
+
+        public 明细表(string systemtype, string summaryname, List<string> datasourceidlist, List<SumResultModel> sumresultlist)
+        {
+            InitializeComponent();
+            this.systemtype = systemtype == "点位" ? "弱电智能化" : systemtype;
+            this.datasourceidlist = datasourceidlist ?? new List<string>();
+            this.sumresultlist = sumresultlist ?? new List<SumResultModel>();
+            this.Text = string.Format("明细表 - {0}", summaryname);
+            LoadData();
+        }
+
+        /// <summary>
+        /// Shows the source records of the row; trades without records by ID show the sum
+        /// results.
+        /// </summary>
+        private void LoadData()
+        {
+            var dt = new DataTable();
+            foreach (var column in "ID,SystemID,系统,项目,名称,部位,计算式,工程量".Split(',')) dt.Columns.Add(column);
+            var ids = datasourceidlist.ToArray();
+            switch (systemtype)
+            {
+                case "给排水":
+                case "通风排烟":
+                case "桥架":
+                case "外墙保温":
+                    foreach (var model in BllInstance.Waterbll.GetSetByIDs(ids))
+                        dt.Rows.Add(model.ID, model.SystemID, model.SystemName, model.ProjectName, string.Format("{0} {1}", model.TextureName, model.SpecificationsName), model.name, model.calc);
+                    keywords = dt.AsEnumerable().Select(row => row["部位"].ToString()).Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
+                    break;
+                case "电气":
+                    foreach (var model in BllInstance.Electricalbll.GetSetByDatasourceids(ids))
+                        dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, model.ExtCalc);
+                    break;
+                case "弱电智能化":
+                    foreach (var model in BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids))
+                        dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, model.ExtCalc);
+                    break;
+                default:
+                    foreach (var result in sumresultlist)
+                        foreach (var item in result.Results ?? new List<SumResultBaseModel>())
+                            dt.Rows.Add(null, result.SystemID, null, result.Code, result.Name, null, item.Calc);
+                    break;
+            }
+            if (systemtype == "电气" || systemtype == "弱电智能化")
+                keywords = dt.AsEnumerable().SelectMany(row => Regex.Matches(row["计算式"].ToString(), @"\[([^\[\]]+)\]").Cast<Match>().Select(match => match.Groups[1].Value)).Distinct().ToList();
+            double total = 0;
+            bool ok = false;
+            foreach (DataRow row in dt.Rows)
+            {
+                string value = Calculator.Calculator.GetCalc(row["计算式"].ToString(), ref ok);
+                double number;
+                row["工程量"] = ok ? value : string.Empty;
+                if (ok && double.TryParse(value, out number)) total += number;
+            }
+            dataGridView1.DataSource = dt;
+            toolStripStatusLabel1.Text = string.Format("共{0}条，合计：{1}", dt.Rows.Count, total);
+            bt_Replace.Enabled = dt.Rows.Count > 0 && systemtype != null && new[] { "给排水", "通风排烟", "桥架", "外墙保温", "电气", "弱电智能化" }.Contains(systemtype);
+        }
+
+        private void dataGridView1_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            dataGridView1.Columns["ID"].Visible = false;
+            dataGridView1.Columns["SystemID"].Visible = false;
+        }
+
+        private void dataGridView1_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0) return;
+            var row = dataGridView1.Rows[e.RowIndex];
+            if (row.Cells["ID"].Value == null || row.Cells["ID"].Value == DBNull.Value) return;
+            messenger.Send(new Message<List<string>>(new List<string>() { row.Cells["SystemID"].Value.ToString(), row.Cells["ID"].Value.ToString() }), "SumToLocation");
+        }
+
+        private void bt_Replace_Click(object sender, EventArgs e)
+        {
+            var frm = new Frm_DetailedTableReplacementCalculationFormula(systemtype, datasourceidlist, keywords);
+            if (frm.ShowDialog() == DialogResult.OK) LoadData();
+        }
+    }
+}
