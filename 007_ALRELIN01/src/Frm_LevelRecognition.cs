@@ -38,6 +38,13 @@ namespace ALRELIN._0._1
         private System.Windows.Forms.Button bt_Recognition;
         private System.Windows.Forms.Button bt_Cut;
 
+        private Frm_LevelRecognition()
+        {
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+            this.Load += Frm_LevelRecognition_Load;
+        }
+
         /// <summary>
         /// Chaining to this() runs the parameterless constructor before the fields are stored, and
         /// that constructor is what builds the controls.
@@ -107,6 +114,38 @@ namespace ALRELIN._0._1
             string msg = new NotImplementedException().Message;
             Dictionary <DialogResult, string > keyValues= null;
             DialogResult result = NoticeBox.ShowBox(msg, keyValues);
+        }
+
+        /// <summary>
+        /// Breaking and committing work on recognised items, and recognition is not implemented,
+        /// so they give the same notice as 识别图元.
+        /// </summary>
+        private void bt_Cut_Click(object sender, EventArgs e)
+        {
+            bt_Recognition_Click(sender, e);
+        }
+
+        private void bt_Commit_Click(object sender, EventArgs e)
+        {
+            bt_Recognition_Click(sender, e);
+        }
+
+        /// <summary>
+        /// The chosen specification is what recognised items would take; with recognition not
+        /// implemented there are none to give it to.
+        /// </summary>
+        private void listBox_specifications_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void dgv_RecognitionMsg_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
+        {
+            SetDataGridViewRowXh(e, sender as DataGridView);
+        }
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
         }
 
         /// <summary>

@@ -8,8 +8,6 @@
  * specification is written through UpdateWaterSpecifications, and action is then invoked if a drop
  * set isSave.
  */
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
 using System;
 using System.Data;
 using System.Diagnostics;
@@ -59,6 +57,163 @@ namespace ALRELIN._0._1
             this.systemmodel = BllInstance.Systembll.GetModel(systemID);
         }
 
+        private Frm_ReadEquipment()
+        {
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+            this.Load += Frm_ReadEquipment_Load;
+        }
+
+        /// <summary>
+        /// Lists the fans of the system (rows whose material is of type 风机), one grid row per
+        /// project, material and specification, with the specification as 新规格 and the rows
+        /// behind it in modellist.
+        /// </summary>
+        private void Frm_ReadEquipment_Load(object sender, EventArgs e)
+        {
+            var fans = BllInstance.Waterbll.GetSetBySystemID(systemID).Where(predicate => predicate.TextureType == "风机");
+            datalist = fans.Select(predicate => new Model(predicate.ID, predicate.ProjectName, predicate.TextureID, predicate.TextureName, predicate.SpecificationsID, predicate.SpecificationsName, predicate.calc)).ToList();
+            var dt = new DataTable();
+            foreach (var column in "项目,材质,规格,新规格".Split(',')) dt.Columns.Add(column);
+            dt.Columns.Add("modellist", typeof(object));
+            foreach (var group in datalist.GroupBy(predicate => new { predicate.projectName, predicate.textureName, predicate.oldspecificationsname }))
+                dt.Rows.Add(group.Key.projectName, group.Key.textureName, group.Key.oldspecificationsname, group.Key.oldspecificationsname, group.ToList());
+            dgv_wind.DataSource = dt;
+            dgv_wind.Columns["modellist"].Visible = false;
+        }
+
+        /// <summary>
+        /// Writes the new specification of every row behind the grid and tells the window when
+        /// something was changed.
+        /// </summary>
+        private void Save()
+        {
+            DataTable dt = dgv_wind.DataSource as DataTable;
+            if (dt == null) return;
+            foreach (DataRow item in dt.Rows)
+                foreach (Model data in item["modellist"] as List<Model>)
+                    BllInstance.Waterbll.UpdateWaterSpecifications(systemID, data.projectName, data.textureID, data.specificationsID, data.newspecificationsname, "读取的设备");
+            if (isSave && action != null) action();
+        }
+
+        /// <summary>
+        /// Shows the table read from the drawing (called back from the CAD side, so it may come
+        /// on another thread).
+        /// </summary>
+        private void GetTable(object obj)
+        {
+            if (InvokeRequired) { Invoke(new GetTableDelegate(GetTable), obj); return; }
+            Show();
+            var dt = obj as DataTable;
+            if (dt != null) dgv_CAD.DataSource = dt;
+        }
+
+        /// <summary>
+        /// Only 新规格 can be edited.
+        /// </summary>
+        private void dgv_wind_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            if (dgv_wind.Columns[e.ColumnIndex].Name != "新规格") e.Cancel = true;
+        }
+
+        /// <summary>
+        /// An edited 新规格 goes to every record behind the row, as a drop does.
+        /// </summary>
+        private void dgv_wind_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            DataRow dr = (dgv_wind.DataSource as DataTable).Rows[e.RowIndex];
+            foreach (var item in dr["modellist"] as List<Model>) item.newspecificationsname = dr["新规格"].ToString();
+            isSave = true;
+        }
+
+        /// <summary>
+        /// A double click on 新规格 opens the large editor over the cell.
+        /// </summary>
+        private void dgv_wind_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || dgv_wind.Columns[e.ColumnIndex].Name != "新规格") return;
+            AddTextBox(dgv_wind, e.ColumnIndex, e.RowIndex, false);
+        }
+
+        /// <summary>
+        /// The cell editor takes F4 (append text read from the drawing).
+        /// </summary>
+        private void dgv_wind_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+        {
+            e.Control.KeyDown -= datagridviewtextboxeditingcontrol_KeyDown;
+            e.Control.KeyDown += datagridviewtextboxeditingcontrol_KeyDown;
+        }
+
+        /// <summary>
+        /// The large editor writes its text back into its cell when it loses the focus, then goes.
+        /// </summary>
+        private void textBox_LostFocus(object sender, EventArgs e)
+        {
+            var txt = sender as TextBox;
+            var tag = txt.Tag as object[];
+            if (tag == null) return;
+            var dgv = tag[0] as DataGridView;
+            int columnindex = (int)tag[1], rowindex = (int)tag[2];
+            if (!txt.ReadOnly)
+            {
+                dgv.Rows[rowindex].Cells[columnindex].Value = txt.Text;
+                if (dgv == dgv_wind) dgv_wind_CellEndEdit(dgv, new DataGridViewCellEventArgs(columnindex, rowindex));
+            }
+            txt.Tag = null;
+            this.Controls.Remove(txt);
+            txt.Dispose();
+        }
+
+        /// <summary>
+        /// Escape drops the large editor without writing; Ctrl+Enter writes and closes it.
+        /// </summary>
+        private void textBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            var txt = sender as TextBox;
+            if (e.KeyCode == Keys.Escape) { txt.ReadOnly = true; dgv_wind.Focus(); }
+            else if (e.KeyCode == Keys.Enter && e.Control) { e.SuppressKeyPress = true; dgv_wind.Focus(); }
+        }
+
+        /// <summary>
+        /// Deletes the columns of the selected cells of the table read from the drawing.
+        /// </summary>
+        private void 删除选中列ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            var dt = dgv_CAD.DataSource as DataTable;
+            if (dt == null) return;
+            var names = dgv_CAD.SelectedCells.Cast<DataGridViewCell>().Select(cell => dgv_CAD.Columns[cell.ColumnIndex].DataPropertyName).Distinct().ToList();
+            foreach (var name in names) if (dt.Columns.Contains(name)) dt.Columns.Remove(name);
+        }
+
+        /// <summary>
+        /// Joins the selected cells of each row, left to right with spaces, into the leftmost of
+        /// them and empties the others.
+        /// </summary>
+        private void 合并选中单元格ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            foreach (var row in dgv_CAD.SelectedCells.Cast<DataGridViewCell>().GroupBy(cell => cell.RowIndex))
+            {
+                var cells = row.OrderBy(cell => cell.ColumnIndex).ToList();
+                var texts = cells.Where(cell => cell.Value != null && cell.Value != DBNull.Value && cell.Value.ToString().Length > 0).Select(cell => cell.Value.ToString()).ToList();
+                foreach (var cell in cells.Skip(1)) cell.Value = DBNull.Value;
+                cells[0].Value = string.Join(" ", texts);
+            }
+        }
+
+        /// <summary>
+        /// Sorts the table read from the drawing by the column of the selected cell.
+        /// </summary>
+        private void 排序ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (dgv_CAD.DataSource == null || dgv_CAD.SelectedCells.Count == 0) return;
+            dgv_CAD.Sort(dgv_CAD.Columns[dgv_CAD.SelectedCells[0].ColumnIndex], System.ComponentModel.ListSortDirection.Ascending);
+        }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
+        }
+
         /// <summary>
         /// The prompt appears only when dgv_wind is bound to a DataTable with at least one row and
         /// DialogResult is not OK; bt_OK sets OK before closing, so closing through it never
@@ -72,7 +227,7 @@ namespace ALRELIN._0._1
                 if (dt != null && dt.Rows.Count > 0 && this.DialogResult != DialogResult.OK)
                 {
                     DialogResult dialogResult = NoticeBox.ShowBox("关闭提示", "是否保存数据？", MessageBoxButtons.YesNoCancel);
-                    if (dialogResult == DialogResult.OK)
+                    if (dialogResult == DialogResult.Yes)
                     {
                         foreach (DataRow item in dt.Rows)
                         {
@@ -846,13 +1001,11 @@ namespace ALRELIN._0._1
             this.dgv_wind.Size = new System.Drawing.Size(409, 454);
             this.dgv_wind.TabIndex = 1;
             this.dgv_wind.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dgv_wind_CellBeginEdit);
-            this.dgv_wind.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_wind_CellClick);
             this.dgv_wind.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_wind_CellDoubleClick);
             this.dgv_wind.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.dgv_wind_CellEndEdit);
             this.dgv_wind.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dgv_wind_EditingControlShowing);
             this.dgv_wind.DragDrop += new System.Windows.Forms.DragEventHandler(this.dgv_wind_DragDrop);
             this.dgv_wind.DragEnter += new System.Windows.Forms.DragEventHandler(this.dgv_wind_DragEnter);
-            this.dgv_wind.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgv_wind_KeyDown);
             // 
             // dgv_CAD
             // 
@@ -869,7 +1022,6 @@ namespace ALRELIN._0._1
             this.dgv_CAD.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgv_CAD_CellMouseDown);
             this.dgv_CAD.DragDrop += new System.Windows.Forms.DragEventHandler(this.dgv_CAD_DragDrop);
             this.dgv_CAD.DragEnter += new System.Windows.Forms.DragEventHandler(this.dgv_CAD_DragEnter);
-            this.dgv_CAD.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dgv_CAD_KeyDown);
             // 
             // Frm_ReadEquipment
             // 
