@@ -26,6 +26,7 @@ using NPOI.SS.Util;
 using NPOI.SS;
 using NPOI.SS.UserModel;
 using NPOI.Util;
+using Jalrelio.ServiceLocation;
 using Jalrelio.Windows.Messaging;
 
 namespace ALRELIN._0._1
@@ -68,6 +69,16 @@ namespace ALRELIN._0._1
         /// </summary>
         string instancePath;
         private readonly IMessenger messenger;
+
+        private Frm_FloorToOtherSystems()
+        {
+            messenger = ServiceLocator.Default.GetService<IMessenger>();
+            InitializeComponent();
+            instancePath = SqliteHelper.Instance.path;
+            updatesystemlist = new List<SystemModel>();
+            newsystemlist = new List<SystemModel>();
+            savelampslist = new List<LampsModel>();
+        }
 
         public Frm_FloorToOtherSystems(string systemid, string sysName)
             : this()
@@ -189,6 +200,126 @@ namespace ALRELIN._0._1
 
             Action<object> action = BlockExtract;
             DBFunction.func_SendCommand(action, "提取图块", this, true, true, true, null);
+        }
+
+        /// <summary>
+        /// The picked blocks come back from the CAD side, maybe on another thread.
+        /// </summary>
+        void BlockExtract(object obj)
+        {
+            if (InvokeRequired) { Invoke(new BlockExtractDelegate(BlockExtract), obj); return; }
+            Show();
+            BlockExtractMethod(obj);
+        }
+
+        /// <summary>
+        /// Loads the source lighting table and lists the other lighting systems as targets.
+        /// </summary>
+        private void Frm_FloorToOtherSystems_Load(object sender, EventArgs e)
+        {
+            Instance_AgainLoad();
+            allsystemlist = BllInstance.Systembll.GetSet("灯具");
+            lampslist = BllInstance.Lampsbll.GetSetBySystemID(systemid);
+            foreach (var system in allsystemlist.Where(predicate => predicate.ID != systemid))
+                tree_System.Nodes.Add(new TreeNode(system.name) { Tag = system });
+            GetSysData(allsystemlist.FirstOrDefault(predicate => predicate.ID == systemid));
+        }
+
+        private void Frm_FloorToOtherSystems_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            SqliteHelper.Instance.AgainLoad -= Instance_AgainLoad;
+            if (action != null) action();
+        }
+
+        /// <summary>
+        /// The source system's name shows the source table again.
+        /// </summary>
+        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            GetSysData(allsystemlist.FirstOrDefault(predicate => predicate.ID == systemid));
+        }
+
+        /// <summary>
+        /// Shows a system's table: the source table, or the table built for a target, which starts
+        /// from what the target already holds.
+        /// </summary>
+        private void GetSysData(SystemModel system)
+        {
+            if (system == null) return;
+            if (system.ID == systemid) { ShowData(lampslist); return; }
+            if (!savelampslist.Exists(predicate => predicate.SystemID == system.ID) && !newsystemlist.Contains(system))
+                savelampslist.AddRange(BllInstance.Lampsbll.GetSetBySystemID(system.ID));
+            ShowData(savelampslist.FindAll(predicate => predicate.SystemID == system.ID));
+        }
+
+        /// <summary>
+        /// Gives every extracted column of the selected target back to the source.
+        /// </summary>
+        private void DeleteAllColumn()
+        {
+            var selectsystem = tree_System.SelectedNode == null ? null : tree_System.SelectedNode.Tag as SystemModel;
+            if (selectsystem == null) return;
+            var columns = savelampslist.FindAll(pre => pre.modeltype == "column" && pre.SystemID == selectsystem.ID && StaticHelper.TagConvert(pre.columnTag) is InteropLayer);
+            foreach (var column in columns.OrderByDescending(pre => pre.columnIndex)) BackData(selectsystem, column.columnIndex);
+        }
+
+        /// <summary>
+        /// Gives the blocks of one extracted column of a target system back to the source cells
+        /// they were taken from (matched by the source column's layer and the operation of each
+        /// pick), then drops the column from the target.
+        /// </summary>
+        void BackData(SystemModel system, int columnIndex)
+        {
+            var column = savelampslist.Find(pre => pre.modeltype == "column" && pre.SystemID == system.ID && pre.columnIndex == columnIndex);
+            var layer = column == null ? null : StaticHelper.TagConvert(column.columnTag) as InteropLayer;
+            if (layer == null) return;
+            var sourcecolumn = lampslist.Find(pre => pre.modeltype == "column" && StaticHelper.TagConvert(pre.columnTag) is InteropLayer
+                && (StaticHelper.TagConvert(pre.columnTag) as InteropLayer).Handle == layer.Handle && (StaticHelper.TagConvert(pre.columnTag) as InteropLayer).DocGuid == layer.DocGuid);
+            foreach (var cell in savelampslist.FindAll(pre => pre.modeltype == "cell" && pre.SystemID == system.ID && pre.columnIndex == columnIndex))
+            {
+                var cdic = cell.cellTag == null ? null : StaticHelper.TagConvert(cell.cellTag) as Dictionary<string, List<DBResult>>;
+                var refcell = sourcecolumn == null ? null : lampslist.Find(pre => pre.modeltype == "cell" && pre.columnIndex == sourcecolumn.columnIndex && pre.rowindex == cell.rowindex);
+                var sdic = refcell == null || refcell.cellTag == null ? null : StaticHelper.TagConvert(refcell.cellTag) as Dictionary<string, List<DBResult>>;
+                if (cdic != null && cdic.ContainsKey("图块提取") && sdic != null && sdic.ContainsKey("图块识别"))
+                {
+                    string result = refcell.cellValue == null || refcell.cellValue == DBNull.Value ? string.Empty : refcell.cellValue.ToString();
+                    foreach (var back in cdic["图块提取"])
+                    {
+                        var item = sdic["图块识别"].Find(pre => pre.OperaID == back.OperaID);
+                        if (item == null || back.Handles == null) continue;
+                        item.Handles.AddRange(back.Handles);
+                        item.Result = string.Format("{0}+{1}", item.Result, back.Handles.Count);
+                        result = string.Format("{0}+{1}", result, back.Handles.Count);
+                    }
+                    refcell.cellValue = result;
+                    refcell.cellTag = StaticHelper.TagConvert(sdic);
+                }
+                savelampslist.Remove(cell);
+            }
+            savelampslist.Remove(column);
+            foreach (var model in savelampslist.FindAll(pre => pre.SystemID == system.ID && pre.modeltype != "row" && pre.columnIndex > columnIndex))
+                model.columnIndex--;
+            GetSysData(system);
+        }
+
+        /// <summary>
+        /// Locates in the drawing the blocks behind the selected cell.
+        /// </summary>
+        private void 反查ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (dataGridView1.SelectedCells.Count == 0) return;
+            var dic = dataGridView1.SelectedCells[0].Tag as Dictionary<string, List<DBResult>>;
+            if (dic == null) return;
+            DBFunction.func_Location(dic.Values.SelectMany(list => list).ToList());
+        }
+
+        /// <summary>
+        /// Gives the selected column of the target back to the source.
+        /// </summary>
+        private void 清空当前范围数据ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (tree_System.SelectedNode == null) return;
+            DeleteSelectColumn();
         }
 
         delegate void BlockExtractDelegate(object obj);
