@@ -321,14 +321,14 @@ namespace ALRELIN._0._1
         {
             // Sends the "提取图块" command; its result comes back through BlockExtract, which then
             // reduces the counts in the matching layer column.
-            DBFunction.func_SendCommand(BlockExtract, "提取图块", this, true, true, true);
+            DBFunction.func_SendCommand(BlockExtract, "提取图块", this, true, true, true, null);
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
             // Sends "GetSelectLayer"; the chosen layers come back through GetLayers and are added
             // as new columns.
-            DBFunction.func_SendCommand(GetLayers, "GetSelectLayer", this, true, true, true);
+            DBFunction.func_SendCommand(GetLayers, "GetSelectLayer", this, true, true, true, null);
         }
 
         private void 设置倍数ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -376,6 +376,54 @@ namespace ALRELIN._0._1
             }
         }
 
+
+        private void btn_Hide_Click(object sender, EventArgs e)
+        {
+            DBFunction.func_HideLayer();
+        }
+
+        /// <summary>
+        /// Hands the counts back to the field F3 was pressed in: each counted cell as
+        /// (count)*multiple of its layer column, joined with "+", with the picked blocks under
+        /// "F3提取工程量".
+        /// </summary>
+        private void btn_update_Click(object sender, EventArgs e)
+        {
+            var terms = new List<string>();
+            var dics = new Dictionary<string, List<DBResult>>() { { "F3提取工程量", new List<DBResult>() } };
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+                foreach (DataGridViewColumn column in dataGridView1.Columns)
+                {
+                    var layer = column.Tag as InteropLayer;
+                    var value = row.Cells[column.Index].Value;
+                    if (layer == null || value == null || string.IsNullOrEmpty(value.ToString().Trim())) continue;
+                    terms.Add(layer.Count == "1" ? string.Format("({0})", value) : string.Format("({0})*{1}", value, layer.Count));
+                    var tag = row.Cells[column.Index].Tag as Dictionary<string, List<DBResult>>;
+                    if (tag != null) foreach (var list in tag.Values) dics["F3提取工程量"].AddRange(list);
+                }
+            this.btn_update.BackColor = SystemColors.Control;
+            if (action != null) action(Tuple.Create(string.Join("+", terms), dics, (Form)null));
+            Close();
+        }
+
+        /// <summary>
+        /// The CAD side has set the block heights by row (back on its thread).
+        /// </summary>
+        private void ChangeBlockHeight(object obj)
+        {
+            if (InvokeRequired) { BeginInvoke(new Action<object>(ChangeBlockHeight), obj); return; }
+            SetStripStatus("已按距地高度修改图块！", null);
+        }
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
+
+        public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
+        {
+            return 1;
+        }
 
         private void Instance_AgainLoad()
         {
