@@ -46,6 +46,42 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// obj is {type, mode, results by data source}.
+        /// </summary>
+        public 详细数据(object[] obj) : this()
+        {
+            this.obj = obj;
+        }
+
+        /// <summary>
+        /// data is either the results by data source or one list of results.
+        /// </summary>
+        public 详细数据(object type, object mode, object data) : this()
+        {
+            if (data is List<DBResult>) this.list = data as List<DBResult>;
+            else this.obj = new object[] { type, mode, data };
+        }
+
+        /// <summary>
+        /// One list of results is shown as a single data source.
+        /// </summary>
+        internal void update(List<DBResult> list)
+        {
+            update(new object[] { null, null, new Dictionary<string, List<DBResult>>() { { "数据", list } } });
+        }
+
+        /// <summary>
+        /// Locates in the drawing the results behind the selected rows.
+        /// </summary>
+        private void 查询所选ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            var results = new List<DBResult>();
+            foreach (var row in dataGridView1.SelectedCells.Cast<DataGridViewCell>().Select(cell => dataGridView1.Rows[cell.RowIndex]).Distinct())
+                if (row.Tag is List<DBResult>) results.AddRange(row.Tag as List<DBResult>);
+            if (results.Count > 0) DBFunction.func_Location(results);
+        }
+
+        /// <summary>
         /// Calls the update overload that matches whichever single field is set; if both fields or
         /// neither are set, the grid is left as it is.
         /// </summary>
