@@ -90,6 +90,160 @@ namespace ALRELIN._0._1
 
         private DataGridViewTextBoxEditingControl edit;
 
+        public 划分楼层()
+        {
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+            this.clr_Forbid = Color.LightGray;
+            this.Load += 划分楼层_Load;
+        }
+
+        /// <summary>
+        /// Prepares the lists of floor codes and names; nothing reads them yet.
+        /// </summary>
+        private void InitLayerCode()
+        {
+            this.codes = new List<string>();
+            this.list = new List<string>();
+        }
+
+        /// <summary>
+        /// The edited column (height, base or count) changes the elevations around the row the
+        /// same way.
+        /// </summary>
+        public void UpdateHeight(int columnIndex, int rowIndex)
+        {
+            this.UpdateHeight(rowIndex);
+        }
+
+        /// <summary>
+        /// Writes each floor's data (as the '…' button gives it: name, count, height, base) into
+        /// the drawing items of its range.
+        /// </summary>
+        private void UpdateXdata()
+        {
+            foreach (DataGridViewRow row in this.dataGridView1.Rows)
+            {
+                var handles = row.Cells[0].Tag as List<string>;
+                if (handles == null || handles.Count == 0) continue;
+                DBFunction.func_UpdateLayerData(Convert.ToString(row.Cells["楼层名"].Value), Convert.ToString(row.Cells["相同层数"].Value),
+                    Convert.ToString(row.Cells["层高"].Value), Convert.ToString(row.Cells["层底标高"].Value), handles);
+            }
+        }
+
+        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        {
+            this.TopMost = this.checkBox1.Checked;
+        }
+
+        /// <summary>
+        /// 删除楼层: the selected floor's row and its '…' button go, the buttons below move up and
+        /// the elevations are recalculated from the row now in its place.
+        /// </summary>
+        private void toolStripButton2_Click(object sender, EventArgs e)
+        {
+            if (this.dataGridView1.SelectedCells.Count == 0) return;
+            int index = this.dataGridView1.SelectedCells[0].RowIndex;
+            Button button = this.btns.FirstOrDefault(predicate => (int)predicate.Tag == index);
+            if (button != null)
+            {
+                this.btns.Remove(button);
+                this.Controls.Remove(button);
+                button.Dispose();
+            }
+            this.DeleteLayer(index);
+            this.RemoveBtn(index);
+            if (index < this.dataGridView1.RowCount) this.UpdateHeight(index);
+        }
+
+        /// <summary>
+        /// 读取楼层: floor names picked from the drawing's texts (such as 5F, 4~32层) that the grid
+        /// does not have yet are added in floor order, above the first floor numbered lower.
+        /// </summary>
+        private void toolStripButton5_Click(object sender, EventArgs e)
+        {
+            this.Hide();
+            List<string> texts = null;
+            DBFunction.func_GetText(this, EnumCollection.DBSortMode.none, out texts);
+            this.Show();
+            if (texts == null) return;
+            Regex regex = new Regex("(\\d+~\\d+|\\d+)(F|层|楼)", RegexOptions.IgnoreCase);
+            foreach (string text in texts)
+            {
+                Match match = regex.Match(text);
+                if (!match.Success) continue;
+                string code = match.Groups[1].Value;
+                string name = string.Format("第{0}层", code);
+                if (this.dataGridView1.Rows.Cast<DataGridViewRow>().Any(row => Convert.ToString(row.Cells["楼层名"].Value) == name)) continue;
+                int low = int.Parse(code.Split('~')[0]);
+                int count = code.Contains("~") ? int.Parse(code.Split('~')[1]) - low + 1 : 1;
+                int index = 0;
+                while (index < this.dataGridView1.RowCount && !this.IsLower(index, low)) index++;
+                this.dataGridView1.Rows.Insert(index, 1);
+                this.dataGridView1.Rows[index].Cells["楼层名"].Value = name;
+                this.dataGridView1.Rows[index].Cells["相同层数"].Value = count;
+                this.dataGridView1.Rows[index].Tag = Guid.NewGuid().ToString();
+                this.AddBtn(index);
+            }
+        }
+
+        /// <summary>
+        /// Whether the floor in row index lies below floor number low (basements and 首层 always
+        /// do).
+        /// </summary>
+        private bool IsLower(int index, int low)
+        {
+            string name = Convert.ToString(this.dataGridView1.Rows[index].Cells["楼层名"].Value);
+            if (name.Contains("地下") || name.Contains("首层")) return true;
+            string code = this.reg_int.Match(name).Value;
+            int number;
+            return int.TryParse(code.Split('~').Last(), out number) && number < low;
+        }
+
+        /// <summary>
+        /// 添加楼层对应点: the base point of each floor is picked in the drawing.
+        /// </summary>
+        private void toolStripButton8_Click(object sender, EventArgs e)
+        {
+            this.toolStripButton8.BackColor = SystemColors.Control;
+            DBFunction.func_SendCommand(null, "SetBasicCrossPoint", this, true, true, true, null);
+        }
+
+        /// <summary>
+        /// 添加跨层点: a cross-floor point is picked on one floor; the others follow from the base
+        /// points.
+        /// </summary>
+        private void toolStripButton7_Click(object sender, EventArgs e)
+        {
+            DBFunction.func_SendCommand(null, "SetCrossPoint", this, true, true, true, null);
+        }
+
+        /// <summary>
+        /// The floors are stored in the file when the window closes.
+        /// </summary>
+        private void 划分楼层_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            this.dataGridView1.EndEdit();
+            var floors = new List<DivisionFloorModel>();
+            foreach (DataGridViewRow row in this.dataGridView1.Rows)
+            {
+                var handles = row.Cells[0].Tag as List<string>;
+                floors.Add(new DivisionFloorModel()
+                {
+                    ID = Convert.ToString(row.Tag),
+                    name = Convert.ToString(row.Cells["楼层名"].Value),
+                    layerheight = Convert.ToString(row.Cells["层高"].Value),
+                    bottomlevation = Convert.ToString(row.Cells["层底标高"].Value),
+                    samenumberoflayers = Convert.ToString(row.Cells["相同层数"].Value),
+                    divisionscope = Convert.ToString(row.Cells["划分范围"].Value),
+                    areaofibuilding = Convert.ToString(row.Cells["建筑面积"].Value),
+                    remark = Convert.ToString(row.Cells["备注"].Value),
+                    Handles = handles == null ? null : string.Join("-", handles)
+                });
+            }
+            BllInstance.Divisionfloorbll.BulkCopy(floors);
+        }
+
         private void 划分楼层_Load(object sender, EventArgs e)
         {
 
@@ -993,7 +1147,7 @@ namespace ALRELIN._0._1
         /// give the 地下 form with the number as passed. Height, base and count are written
         /// unchanged.
         /// </summary>
-        private void SetValue(int rowIndex, int layerCode, double layerheight, double downlayerheight, int layercount)
+        private void SetValue(int rowIndex, int layerCode, double layerheight, double downlayerheight = 0, int layercount = 1)
         {
             if (layerCode < 0)
             {
