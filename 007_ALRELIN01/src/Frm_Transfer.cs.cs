@@ -17,7 +17,7 @@ using System.Windows.Forms;
 
 namespace ALRELIN._0._1
 {
-    public class Frm_Transfer : Form, IMessageFilter
+    public partial class Frm_Transfer : Form, IMessageFilter
     {
         [DllImport("ole32.dll")]
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
@@ -46,9 +46,20 @@ namespace ALRELIN._0._1
 
         private Button button1;
 
+        /// <summary>
+        /// title is 迁移数据 (move) or 复制数据 (copy); the click handler reads it back from Text.
+        /// </summary>
+        public Frm_Transfer(TextureModel texturemodel, string title)
+        {
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+            this.texturemodel = texturemodel;
+            this.Text = title;
+        }
+
         private void Frm_Transfer_Load(object sender, EventArgs e)
         {
-            this.Text = string.Format("迁移数据 - {0}", this.texturemodel.name);
+            this.Text = string.Format("{0} - {1}", this.Text, this.texturemodel.name);
             this.AddTexture();
         }
 
@@ -114,6 +125,14 @@ namespace ALRELIN._0._1
         {
             int result = 1000;
             return result;
+        }
+
+        /// <summary>
+        /// A material node chosen in the tree is the target; a type node is none.
+        /// </summary>
+        private void treeView_texture_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.thistexturemodel = e.Node.Tag as TextureModel;
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -188,6 +207,33 @@ namespace ALRELIN._0._1
         {
             this.weakcurrentswitchbasicmodel = weakCurrentSwitchBasicModel;
             this.weakcurrentswitchbasiclist = weakcurrentswitchbasiclist;
+        }
+
+        private Frm_UpdateSwitchboardProjectName()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The new name must be given and must not be the name of another project of the list;
+        /// the project takes it, it is kept in newprojectname and OK returned.
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        {
+            string name = this.textBox1.Text.Trim();
+            if (string.IsNullOrEmpty(name))
+            {
+                NoticeBox.ShowBox("请输入新名称！");
+                return;
+            }
+            if (this.weakcurrentswitchbasiclist.Where(ConvertWeakcurrentlist).Any(predicate => predicate != this.weakcurrentswitchbasicmodel))
+            {
+                NoticeBox.ShowBox(string.Format("名称“{0}”已存在！", name));
+                return;
+            }
+            this.weakcurrentswitchbasicmodel.projectname = name;
+            this.newprojectname = name;
+            this.DialogResult = DialogResult.OK;
         }
 
         private void Frm_UpdateSwitchboardProjectName_Load(object sender, EventArgs e)
