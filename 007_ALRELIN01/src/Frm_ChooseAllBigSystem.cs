@@ -121,6 +121,20 @@ namespace ALRELIN._0._1
             }
         }
 
+        /// <summary>
+        /// The marked systems (ImageIndex 1) of all trades become selectedsystems and the dialog
+        /// returns OK.
+        /// </summary>
+        private void button1_Click(object sender, EventArgs e)
+        {
+            selectedsystems = new List<SystemModel>();
+            foreach (TreeView treeview in panel2.Controls.OfType<TreeView>())
+                foreach (TreeNode root in treeview.Nodes)
+                    foreach (TreeNode node in root.Nodes)
+                        if (node.ImageIndex == 1 && node.Tag is SystemModel) selectedsystems.Add(node.Tag as SystemModel);
+            this.DialogResult = DialogResult.OK;
+        }
+
         private void button2_Click(object sender, EventArgs e)
         {
             // Setting DialogResult on a modal form closes it.

@@ -40,6 +40,12 @@ namespace ALRELIN._0._1
         /// display regroups them by release key first. If DateTime.Parse rejects a date string, the
         /// Model constructor throws and ends the handler before any tab or footer text is set.
         /// </summary>
+        public Frm_Update()
+        {
+            InitializeComponent();
+            CoRegisterMessageFilter(this, out IMessageFilter mf);
+        }
+
         private void Frm_Update_Load(object sender, EventArgs e)
         {
             // There is no de-duplication: two identical entries with the same key and category
@@ -767,6 +773,14 @@ namespace ALRELIN._0._1
             {
 
             }
+            public Model(string versionnum, DateTime date, typeenum type, string text)
+            {
+                this.versionnum = versionnum;
+                this.date = date;
+                this.type = type;
+                this.text = text;
+            }
+
             /// <summary>
             /// Chains to the overload that takes a DateTime, passing default(DateTime) for the
             /// date. This body runs after that call finishes, so the date parsed below is the value
@@ -801,6 +815,11 @@ namespace ALRELIN._0._1
         /// </summary>
         [DllImport("ole32.dll")]
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
+
+        public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
+        {
+            return 0;
+        }
 
         /// <summary>
         /// Under the OLE message-filter contract, this runs when a message arrives while an
