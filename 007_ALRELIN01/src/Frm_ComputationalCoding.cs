@@ -37,6 +37,82 @@ namespace ALRELIN._0._1
         /// selected cell. Each insert goes in at the same index, so the selected row and everything
         /// below it move down by ten. Nothing happens when no cell is selected.
         /// </summary>
+        /// <summary>
+        /// One outer tab per trade and one inner tab per sheet of that trade's code workbook
+        /// (Code\编码\&lt;quota type&gt;\&lt;trade&gt;&lt;quota type&gt;.et); each grid's Tag is {trade, sheet}, and the
+        /// 材质ID and 规格ID columns are added where a sheet lacks them. The material and
+        /// specification catalogue of the open file is read for matching.
+        /// </summary>
+        private void Frm_ComputationalCoding_Load(object sender, EventArgs e)
+        {
+            texturelist = BllInstance.Texturebll.GetSet(null) as List<TextureModel>;
+            specificationslist = BllInstance.Specificationsbll.GetSet() as List<SpecificationsModel>;
+            string quotatype = "13";
+            var dictionary = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
+            if (dictionary != null)
+            {
+                var value = StaticHelper.emw(dictionary.value);
+                if (value != null) quotatype = value.ToString();
+            }
+            var menu = new ContextMenuStrip();
+            menu.Items.Add("插入10行", null, AddTenLine);
+            menu.Items.Add("生成ID", null, CreateID);
+            foreach (var trade in new string[] { "给排水", "电气", "桥架", "弱电智能化", "通风排烟", "外墙保温", "灯具" })
+            {
+                string file = string.Format(@"{0}\Code\编码\{1}\{2}{1}.et", Application.StartupPath, quotatype, trade);
+                if (!System.IO.File.Exists(file)) continue;
+                var tradepage = new TabPage(trade);
+                var sheets = new TabControl() { Dock = DockStyle.Fill };
+                tradepage.Controls.Add(sheets);
+                tabControl1.TabPages.Add(tradepage);
+                foreach (DataTable table in ExcelOperation.ReadExcel(file).Tables)
+                {
+                    foreach (var column in new[] { "材质ID", "规格ID" })
+                        if (!table.Columns.Contains(column)) table.Columns.Add(column);
+                    string sheet = table.TableName.Trim('[', ']');
+                    var page = new TabPage(sheet) { Name = sheet };
+                    var dgv = new DataGridView() { Dock = DockStyle.Fill, DataSource = table, Tag = new string[] { trade, table.TableName }, ContextMenuStrip = menu };
+                    dgv.RowPostPaint += dgv_RowPostPaint;
+                    dgv.KeyDown += dgv_KeyDown;
+                    dgv.CellEndEdit += dgv_CellEndEdit;
+                    page.Controls.Add(dgv);
+                    sheets.TabPages.Add(page);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A changed material drops the row's material and specification IDs, a changed
+        /// specification its specification ID, so they are matched again.
+        /// </summary>
+        private void dgv_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridView dgv = sender as DataGridView;
+            DataTable table = dgv.DataSource as DataTable;
+            if (e.RowIndex < 0 || e.RowIndex >= table.Rows.Count) return;
+            string column = dgv.Columns[e.ColumnIndex].Name;
+            if (column == "材质") table.Rows[e.RowIndex]["材质ID"] = string.Empty;
+            if (column == "材质" || column == "规格") table.Rows[e.RowIndex]["规格ID"] = string.Empty;
+        }
+
+        private void SetDataGridViewRowXh(DataGridViewRowPostPaintEventArgs e, DataGridView dataGridView)
+        {
+            using (var b = new System.Drawing.SolidBrush(dataGridView.RowHeadersDefaultCellStyle.ForeColor))
+            {
+                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
+            }
+        }
+
+        /// <summary>
+        /// One checked row: its material, its specification and the specification's ID.
+        /// </summary>
+        private class TExtureAndSpecifications
+        {
+            public TextureModel texturemodel;
+            public SpecificationsModel specificationsmodel;
+            public string specificationsID;
+        }
+
         private void AddTenLine(object sender, EventArgs e)
         {
             DataGridView dgv = GetCurrentDGV();
