@@ -667,6 +667,17 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// The IDs of the row's material (by sheet name and the material column) and of its
+        /// specification under that material (by the specification column); a null list or
+        /// column gives no specification ID.
+        /// </summary>
+        private void SetTyp(List<TextureModel> texturelist, List<SpecificationsModel> Specificationslist, string tableName, string texturecolumnname, string specificationscolumnname, DataRow row, out string textureid, out string specificationsid)
+        {
+            textureid = GetTextureID(texturelist, tableName, texturecolumnname, row);
+            specificationsid = Specificationslist == null || specificationscolumnname == null ? null : GetSpecificationsID(Specificationslist, textureid, texturecolumnname, specificationscolumnname, row);
+        }
+
+        /// <summary>
         /// 获取特定材质
         /// </summary>
         /// <param name="texturelist"></param>
