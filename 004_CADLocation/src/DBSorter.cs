@@ -28,6 +28,15 @@ namespace CADLocation
         /// <summary>
         /// MText.Text gives the text without formatting codes, and Location is its insertion point.
         /// </summary>
+        /// <summary>
+        /// A text with its insertion point's X and Y.
+        /// </summary>
+        public DBSort(string text, double x, double y)
+        {
+            this.Text = text;
+            this.Pt_x = x;
+            this.Pt_y = y;
+        }
         public DBSort(MText text)
         {
             this.Text = text.Text;
@@ -47,6 +56,18 @@ namespace CADLocation
     {
         public double Pt_y { get; set; }
         public List<DBSort> list { get; set; }
+        /// <summary>
+        /// The row's Y under the name the program reads it by.
+        /// </summary>
+        public double y { get { return Pt_y; } set { Pt_y = value; } }
+        /// <summary>
+        /// An empty row at height y.
+        /// </summary>
+        public DBSortModel(double y)
+        {
+            Pt_y = y;
+            list = new List<DBSort>();
+        }
 
     }
     public partial class DBSortMethod
@@ -160,6 +181,32 @@ namespace CADLocation
         private static double GetSort(string _str)
         {
             return GetSpecific(_str)[0];
+        }
+        /// <summary>
+        /// The first number in the text, e.g. 100 for "DN100" and 12.5 for "φ12.5"; 0 when it has
+        /// none, so such texts come first.
+        /// </summary>
+        public static double Get_SortStr(string _str)
+        {
+            Match match = Regex.Match(_str, @"[0-9]+(\.[0-9]+)?");
+            return match.Success ? double.Parse(match.Value, System.Globalization.CultureInfo.InvariantCulture) : 0;
+        }
+        /// <summary>
+        /// Adds every match of reg in text to texts.
+        /// </summary>
+        public static void func_GetNumb(Regex reg, string text, List<string> texts)
+        {
+            foreach (Match match in reg.Matches(text))
+            {
+                texts.Add(match.Value);
+            }
+        }
+        /// <summary>
+        /// Orders specification texts as ExMethod.func_OrderSpecifications does.
+        /// </summary>
+        public static List<string> func_SortText(List<string> list)
+        {
+            return ExMethod.func_OrderSpecifications(list);
         }
         private static double GetSortStr(string _str)
         {
