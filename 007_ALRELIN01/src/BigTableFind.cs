@@ -88,8 +88,12 @@ namespace ALRELIN._0._1
         private void Init()
         {
             instancePath = SqliteHelper.Instance.path;
-            foreach (var system in BllInstance.Systembll.GetSet())
-                com_systemname.Items.Add(new TreeNode(string.Format("{0}（{1}）", system.name, system.systemtype)) { Tag = system });
+            com_systemname.DataFill += (s, e) =>
+            {
+                foreach (var system in BllInstance.Systembll.GetSet())
+                    e.BindedControl.Nodes.Add(new TreeNode(string.Format("{0}（{1}）", system.name, system.systemtype)) { Tag = system });
+            };
+            com_systemname.OnDataFill(new CustomCombo.EventArgsBindDropDownControl(com_systemname, this));
             toolStripStatusLabel1.Text = "请选择系统";
         }
 
