@@ -54,6 +54,10 @@ namespace ALRELIN._0._1
 
 		public string quotatype
 		{
+			get
+			{
+				return _quotatype;
+			}
 			set
 			{
 				_quotatype = value;
