@@ -63,6 +63,15 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// Shows other results in the open window, given as the constructor takes them.
+        /// </summary>
+        internal void update(object type, object mode, object data)
+        {
+            if (data is List<DBResult>) update(data as List<DBResult>);
+            else update(new object[] { type, mode, data });
+        }
+
+        /// <summary>
         /// One list of results is shown as a single data source.
         /// </summary>
         internal void update(List<DBResult> list)
