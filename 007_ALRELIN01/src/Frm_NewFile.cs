@@ -79,6 +79,12 @@ namespace ALRELIN._0._1
 		[DllImport("ole32.dll")]
 		private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
 
+		public Frm_NewFile()
+		{
+			InitializeComponent();
+			CoRegisterMessageFilter(this, out IMessageFilter lplpMessageFilter);
+		}
+
 		private void Frm_NewFile_Load(object sender, EventArgs e)
 		{
 			NameValueCollection appSettings = ConfigurationManager.AppSettings;

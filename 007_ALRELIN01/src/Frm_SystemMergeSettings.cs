@@ -47,6 +47,11 @@ namespace ALRELIN._0._1
         private Button bt_merge;
         private Button bt_split;
 
+        public Frm_SystemMergeSettings()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// 合并系统
         /// </summary>
