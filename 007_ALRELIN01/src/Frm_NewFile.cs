@@ -82,7 +82,6 @@ namespace ALRELIN._0._1
 		public Frm_NewFile()
 		{
 			InitializeComponent();
-			CoRegisterMessageFilter(this, out IMessageFilter lplpMessageFilter);
 		}
 
 		private void Frm_NewFile_Load(object sender, EventArgs e)
