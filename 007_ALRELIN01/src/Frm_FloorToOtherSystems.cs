@@ -714,7 +714,7 @@ namespace ALRELIN._0._1
                 // digit: row 9 at X+10, row 10 at X+7, row 100 at X+4.
                 e.Graphics.DrawString(
                     Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture),
-                    e.InheritedRowStyle.Font,
+                    (e.InheritedRowStyle.Font ?? vDataGridView.Font),
                     vBrush,
                     e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3,
                     e.RowBounds.Location.Y + 5

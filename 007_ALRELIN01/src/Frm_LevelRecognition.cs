@@ -102,7 +102,7 @@ namespace ALRELIN._0._1
             int value = e.RowIndex + 1;
             string rowIdx = (value).ToString(CultureInfo.CurrentUICulture);
             Graphics graphics = e.Graphics;
-            Font gridFont = e.InheritedRowStyle.Font;
+            Font gridFont = (e.InheritedRowStyle.Font ?? dataGridView.Font);
             SolidBrush penPen = solidBrush;
             int xpos = e.RowBounds.Location.X + 3;
             int ypos = e.RowBounds.Location.Y + 4;

@@ -140,7 +140,7 @@ namespace ALRELIN._0._1
             // below the row's top-left corner.
             int xh = e.RowIndex + 1;//行号赋值
             //添加行号
-            e.Graphics.DrawString(xh.ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
+            e.Graphics.DrawString(xh.ToString(System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dataGridView.Font), b, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
         }
         #endregion
 

@@ -215,7 +215,7 @@ namespace ALRELIN._0._1
             SolidBrush crBrush = new SolidBrush(gridView.RowHeadersDefaultCellStyle.ForeColor);
             try
             {
-                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, global::System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, crBrush, (float)(e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3), (float)(e.RowBounds.Location.Y + 5));
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, global::System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? gridView.Font), crBrush, (float)(e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3), (float)(e.RowBounds.Location.Y + 5));
             }
             finally
             {

@@ -617,7 +617,7 @@ namespace ALRELIN._0._1
             using (SolidBrush solidBrush = new SolidBrush(dataGridView.RowHeadersDefaultCellStyle.ForeColor))
             {
                 string s = Convert.ToString(e.RowIndex + 1, CultureInfo.CurrentUICulture);
-                e.Graphics.DrawString(s, e.InheritedRowStyle.Font, solidBrush, (float)e.RowBounds.Location.X + 10f - (float)(((e.RowIndex + 1).ToString().Length - 1) * 3), (float)(e.RowBounds.Location.Y + 5));
+                e.Graphics.DrawString(s, (e.InheritedRowStyle.Font ?? dataGridView.Font), solidBrush, (float)e.RowBounds.Location.X + 10f - (float)(((e.RowIndex + 1).ToString().Length - 1) * 3), (float)(e.RowBounds.Location.Y + 5));
             }
         }
 
