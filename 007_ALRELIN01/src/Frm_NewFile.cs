@@ -54,6 +54,10 @@ namespace ALRELIN._0._1
 
 		public string quotatype
 		{
+			get
+			{
+				return _quotatype;
+			}
 			set
 			{
 				_quotatype = value;
@@ -74,6 +78,11 @@ namespace ALRELIN._0._1
 
 		[DllImport("ole32.dll")]
 		private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
+
+		public Frm_NewFile()
+		{
+			InitializeComponent();
+		}
 
 		private void Frm_NewFile_Load(object sender, EventArgs e)
 		{
