@@ -355,7 +355,7 @@ namespace ALRELIN._0._1
             try
             {
                 var temp = path;
-                var filename = temp.Substring(0, path.LastIndexOf('\\'));
+                var filename = temp.Substring(0, path.LastIndexOfAny(new[] { '\\', '/' }));
                 if (!Directory.Exists(filename))
                     Directory.CreateDirectory(filename);
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -417,6 +417,46 @@ namespace ALRELIN._0._1
                 }
             byte[] buffer = null;
             return buffer;
+        }
+        /// <summary>
+        /// 写入与CAD交换的文件（Interop 目录），由随后发送的CAD命令读取
+        /// </summary>
+        public static void Write(object value)
+        {
+            Write(Path.Combine(Application.StartupPath, "Interop", "{096CA11C-3A87-4B6E-9C5D-702C2C771D45}"), value);
+        }
+        /// <summary>
+        /// 对象序列化为字节
+        /// </summary>
+        public static byte[] Save(object value)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, value);
+                return stream.ToArray();
+            }
+        }
+        /// <summary>
+        /// 字节反序列化为对象
+        /// </summary>
+        public static object Read(byte[] values)
+        {
+            using (MemoryStream stream = new MemoryStream(values))
+                return new BinaryFormatter().Deserialize(stream);
+        }
+        /// <summary>
+        /// 按当前文件的定额类型写出框架表数据库
+        /// </summary>
+        public static void ReadFrameworkSqlData(string path)
+        {
+            var dictionary = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
+            var quotatype = dictionary == null ? null : StaticHelper.emw(dictionary.value);
+            Write(path, "18".Equals(quotatype) ? Properties.Resources.框架表18 : Properties.Resources.框架表13);
+        }
+        public static void DeleteFile(string path)
+        {
+            if (File.Exists(path))
+                File.Delete(path);
         }
         public static void Write(string path, byte[] values)
         {

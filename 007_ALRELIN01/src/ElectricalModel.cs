@@ -42,6 +42,13 @@ namespace ALRELIN._0._1
         public string ProjectID { get => ID; set => ID = value; }
 
         /// <summary>
+        /// 强电计算窗口AddRows 查找上级回路用的来源与上级编号、名称（不存入文件）
+        /// </summary>
+        public string SourceID { get; set; }
+        public string ParentNumber { get; set; }
+        public string ParentName { get; set; }
+
+        /// <summary>
         /// 用另一个配电箱的信息更新本配电箱
         /// </summary>
         public void UpdateModel(ElectricalBasicModel model)
@@ -134,6 +141,13 @@ namespace ALRELIN._0._1
         /// </summary>
         public string ProjectID { get => TextureID; set => TextureID = value; }
         public string basicId { get => TextureID; set => TextureID = value; }
+
+        /// <summary>
+        /// 强电计算窗口AddRows 查找上级回路用的来源、编号与名称（不存入文件）
+        /// </summary>
+        public string SourceID { get; set; }
+        public string Number { get; set; }
+        public string Name { get; set; }
 
         /// <summary>
         /// 临时计算的行不进汇总

@@ -235,4 +235,12 @@ namespace ALRELIN._0._1
     {
         Left
     }
+
+    /// <summary>
+    /// 点选方式：其值为 func_Click 标记块编号的起始数
+    /// </summary>
+    public enum PickType
+    {
+        MultiplePoints = 1
+    }
 }

@@ -69,10 +69,9 @@ namespace ALRELIN._0._1
             foreach (var item in WaterModellist)
             {
 
-                // The match is looked up by RuleId first and by name only if that finds nothing,
-                // so a RuleId match wins even when the names differ.
-                RuleModel管道刷油 copymodel = drlist.FirstOrDefault(predicate => predicate.RuleId == item.RuleId)
-                    ?? drlist.FirstOrDefault(predicate => predicate.name == item.name);
+                // The base row is the one of this record's material whose size (DN and digits)
+                // appears in the record's specification name.
+                RuleModel管道刷油 copymodel = drlist.FirstOrDefault(predicate => predicate.textureid == item.TextureID && item.SpecificationsName.Contains(predicate.specificationname));
                 // The matched row is copied before it is changed, so the base row for that size
                 // stays as it was while the copy takes this record's project, value and multiple.
                 copymodel = copymodel.Copy();

@@ -138,7 +138,7 @@ namespace ALRELIN._0._1
                 .Where(predicate => predicate.name.Contains("检查接线")))
             {
                 var texturemodel = textureitem as TextureModel;
-                var spemodel = allspecificationslist.FirstOrDefault(predicate => predicate.ID == texturemodel.specificationID);
+                var spemodel = allspecificationslist.FirstOrDefault(predicate => predicate.TextureID == texturemodel.ID);
 
 
                 var treenode = new TreeNode();

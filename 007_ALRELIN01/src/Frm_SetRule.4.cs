@@ -142,7 +142,7 @@ namespace ALRELIN._0._1
                         // most once.
                         foreach (var item in waterList)
                         {
-                            var model = alltexturelist.FirstOrDefault(x => x.code == item.code);
+                            var model = alltexturelist.FirstOrDefault(x => x.ID == item.TextureID);
                             if (!textureModels.Contains(model.textureType))
                                 textureModels.Add(model.textureType);
                         }

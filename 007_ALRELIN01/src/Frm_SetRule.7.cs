@@ -249,19 +249,18 @@ namespace ALRELIN._0._1
                             {
                                 SpecificationsModel tempspecification = null;
                                 // A specification matches when its TextureID equals the texture
-                                // and its SpecificationModel equals the project-name entry's
-                                // Item1. When nothing matches, a new specification named after the
-                                // specification entry is created.
-                                tempspecification = allspecificationslist.FirstOrDefault(predicate => predicate.TextureID == textureid && predicate.SpecificationModel == tuple_projectname.Item1);
+                                // and its name equals the specification entry's Item1. When nothing
+                                // matches, a new specification named after that entry is created.
+                                tempspecification = allspecificationslist.FirstOrDefault(predicate => predicate.TextureID == textureid && predicate.name == tuple_specification.Item1);
                                 if (tempspecification == null)
                                 {
                                     tempspecification = new SpecificationsModel(Guid.NewGuid().ToString(), tuple_specification.Item1, null, textureid, "附属工程-风口风阀扣减-自动新建规格");
-                                    // A new orderID is one past the highest among non-deleted
+                                    // A new orderID is one past the highest among the
                                     // specifications, or 1 when none exist; a highest value of 7
                                     // gives 8. Adding the specification to allspecificationslist
                                     // makes it visible to later searches of that list. The
                                     // separate list collects it so it can be saved at the end.
-                                    tempspecification.orderID = allspecificationslist.Exists(predicate => predicate.isdelete != true) ? allspecificationslist.Where(predicate => predicate.isdelete != true).Max(predicate => predicate.orderID) + 1 : 1;
+                                    tempspecification.orderID = allspecificationslist.Count > 0 ? allspecificationslist.Max(predicate => predicate.orderID) + 1 : 1;
                                     allspecificationslist.Add(tempspecification);
                                     hbcczasave_hmmpmodel.Add(tempspecification);
                                 }

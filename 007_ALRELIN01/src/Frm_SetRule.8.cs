@@ -136,9 +136,9 @@ namespace ALRELIN._0._1
                     }
                     foreach (var textureid in textureidlist_firedamperdebugging)//遍历施工做法
                     {
-                        // Takes the first specification whose textureids list contains this
-                        // practice id; each practice id is expected to have such a specification.
-                        var specificationsmodel = allspecificationslist.FirstOrDefault(predicate => predicate.textureids.Contains(textureid));
+                        // Takes the first specification of this practice id (its TextureID); each
+                        // practice id is expected to have such a specification.
+                        var specificationsmodel = allspecificationslist.FirstOrDefault(predicate => predicate.TextureID == textureid);
                         var left3 = new WaterModel
                         {
                             ID = Guid.NewGuid().ToString(),

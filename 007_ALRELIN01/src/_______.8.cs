@@ -438,7 +438,7 @@ namespace ALRELIN._0._1
                                 // SetForegroundWindow, even when no text comes back.
                                 this.Hide();
                                 List<string> result = new List<string>();
-                                DBFunction.func_GetText(this, EnumCollection.DBSortMode.Equipment, out result, calcu: true);
+                                DBFunction.func_GetText(this, EnumCollection.DBSortMode.Equipment, out result, clearInfo: true);
                                 if (result != null)
                                     if (result.Count > 0)
                                     {

@@ -203,12 +203,12 @@ namespace ALRELIN._0._1
             if (ctt == null)
             {
                 ctt = StaticHelper.CloneObject(model);
-                // The new texture's order comes from the "弱电智能化" textures with isDefault 0. At
+                // The new texture's order comes from the "弱电智能化" textures. At
                 // least one must exist, because Max throws on an empty sequence. For example,
                 // orderIDs 1, 3 and 7 give 8.
                 var tts = BllInstance.Texturebll.GetSet("弱电智能化");
                 if (tts == null) throw new NullReferenceException("没有材质");
-                var re = tts.Where(predicate => predicate.isDefault == 0);
+                var re = tts;
                 //设置初始的值
                 ctt.ID = Guid.NewGuid().ToString();
                 ctt.orderID = re.Max(predicate => predicate.orderID) + 1;

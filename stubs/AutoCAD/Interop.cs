@@ -279,14 +279,16 @@ namespace AutoCAD
         /// <summary>Queues text on the command line, as if typed.</summary>
         public void SendCommand(string Command) => AcadStub.CommandLine.Send(Command, false);
 
-        public AcadObject HandleToObject(string Handle)
+        // As the embedded COM interop types do, the object comes back untyped (dynamic), so callers assign it to
+        // the interface they expect.
+        public dynamic HandleToObject(string Handle)
         {
             if (!long.TryParse(Handle, System.Globalization.NumberStyles.HexNumber, null, out long h) || !Db.TryGetObjectId(new Handle(h), out ObjectId id) || id.IsErased)
                 throw Fail("Invalid object handle");
             return Wrap(id.Target);
         }
 
-        public AcadObject ObjectIdToObject(long ObjectID) => HandleToObject(ObjectID.ToString("X"));
+        public AcadObject ObjectIdToObject(long ObjectID) => (AcadObject)HandleToObject(ObjectID.ToString("X"));
         public void Activate() => Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument = doc;
         public void Regen(int WhichViewports) { }
         public void Save() { }
@@ -545,7 +547,7 @@ namespace AutoCAD
         public bool HasAttributes => B.AttributeCollection.Count > 0;
 
         /// <summary>The attribute references, as an array of objects.</summary>
-        public object GetAttributes() => B.AttributeCollection.Cast<ObjectId>().Select(id => (object)AcadDocument.Wrap(id.Target)).ToArray();
+        public dynamic GetAttributes() => B.AttributeCollection.Cast<ObjectId>().Select(id => (object)AcadDocument.Wrap(id.Target)).ToArray();
 
         public object GetConstantAttributes() =>
             ((BlockTableRecord)B.BlockTableRecord.Target).Cast<ObjectId>().Select(id => id.Target).OfType<AttributeDefinition>()
