@@ -5,6 +5,7 @@
  * posts with message 96.
  */
 using System;
+using System.ComponentModel;
 
 namespace ALRELIN._0._1
 {
@@ -61,42 +62,42 @@ namespace ALRELIN._0._1
 
     /// <summary>
     /// 主窗口工具栏按钮。SystemName is the systemtype a project must hold before the window opens;
-    /// Remark is the button's tooltip.
+    /// Remark is the button's tooltip; Description is the Name of the window the button opens (or of none).
     /// </summary>
     public enum MenuEnum
     {
         Unknow,
-        [Remark("给排水")]
+        [Remark("给排水"), Description("给排水计算窗口")]
         Water,
-        [Remark(SystemName = "给排水", Remark = "水管识别")]
+        [Remark(SystemName = "给排水", Remark = "水管识别"), Description("水管识别")]
         Spray,
-        [Remark(SystemName = "给排水", Remark = "喷淋管道")]
+        [Remark(SystemName = "给排水", Remark = "喷淋管道"), Description("喷淋管道")]
         Spraypipe,
-        [Remark("通风排烟")]
+        [Remark("通风排烟"), Description("通风排烟计算窗口")]
         Wind,
-        [Remark(SystemName = "桥架", Remark = "桥架和防雷接地")]
+        [Remark(SystemName = "桥架", Remark = "桥架和防雷接地"), Description("桥架和防雷接地计算窗口")]
         Bridge,
-        [Remark("外墙保温")]
+        [Remark("外墙保温"), Description("外墙保温计算窗口")]
         ExteriorWall,
-        [Remark(SystemName = "电气", Remark = "强电")]
+        [Remark(SystemName = "电气", Remark = "强电"), Description("强电计算窗口")]
         Cable,
-        [Remark("弱电智能化")]
+        [Remark("弱电智能化"), Description("弱电智能化计算窗口")]
         Weak,
-        [Remark("灯具")]
+        [Remark("灯具"), Description("灯具计算窗口")]
         Lamps,
-        [Remark("附属工程")]
+        [Remark("附属工程"), Description("附属工程")]
         AncillaryWorks,
-        [Remark("连接CAD")]
+        [Remark("连接CAD"), Description("连接CAD")]
         Conn,
-        [Remark("查找和替换")]
+        [Remark("查找和替换"), Description("BigTableFindAndReplace")]
         FindAndReplace,
-        [Remark("导入文件数据")]
+        [Remark("导入文件数据"), Description("Frm_BlockStorage")]
         BlockStorage,
-        [Remark("搜索")]
+        [Remark("搜索"), Description("Frm_Searcher")]
         Searcher,
-        [Remark("划分楼层")]
+        [Remark("划分楼层"), Description("划分楼层")]
         SetLayer,
-        [Remark("计算工具")]
+        [Remark("计算工具"), Description("Frm_CalcTool")]
         CalcTool
     }
 
