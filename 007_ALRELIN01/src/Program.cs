@@ -92,7 +92,7 @@ namespace ALRELIN._0._1
             messenger = ((IServiceProvider)ServiceLocator.Default).GetService<IMessenger>();
             // Resolved before InitializeComponent so that ReadAttribute, called from Load, has a
             // path to read.
-            attrPath = StaticHelper.ens(ExtensionEnum.ccpro);
+            attrPath = StaticHelper.ens(ExtensionEnum.CAD属性设置);
             InitializeComponent();
             //加载夜间模式
             StaticHelper.enc(this);

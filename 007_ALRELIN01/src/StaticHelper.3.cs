@@ -47,6 +47,7 @@ namespace ALRELIN._0._1
                 case ExtensionEnum.附属工程计算规则:
                     name = "{E354FCDE-C644-4BC8-8710-3F19FAF091BC}";
                     break;
+                case ExtensionEnum.WaterRule:
                 case ExtensionEnum.喷淋规则:
                     name = "{618E2C91-BFB6-459D-A8ED-F6E4FFFC486A}";
                     break;
