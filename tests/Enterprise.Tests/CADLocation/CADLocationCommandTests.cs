@@ -1,12 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Ipc;
-using System.Runtime.Serialization.Formatters;
+using ALRELIN._0._1;
 using AcadStub;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -17,25 +13,22 @@ using Xunit;
 namespace Enterprise.Tests.CADLocationTests
 {
     /// <summary>
-    /// Plays the program's part as 007's IPCServer.Load does, in an app domain of its own (each
-    /// holds its own remoting channels, and the add-in registers its client channel in this one):
-    /// one Transfer published on ipc://TestChannel/RemoteObject.rem, the input staged before each
-    /// command and the replies caught.
+    /// The program's side, in an app domain of its own (each holds its own remoting channels, and
+    /// the add-in registers its client channel in this one): 007's IPCServer.Load publishes the
+    /// Transfer on ipc://TestChannel/RemoteObject.rem, the input is staged through IPCServer.transfer
+    /// before each command and the replies reach IPCServer.action.
     /// </summary>
     public class Companion : MarshalByRefObject
     {
-        readonly Transfer.Transfer transfer = new Transfer.Transfer();
         readonly List<object> replies = new List<object>();
 
         public Companion()
         {
-            ChannelServices.RegisterChannel(new IpcServerChannel(new Hashtable { ["portName"] = "TestChannel" },
-                new BinaryServerFormatterSinkProvider { TypeFilterLevel = TypeFilterLevel.Full }), false);
-            RemotingServices.Marshal(transfer, "RemoteObject.rem");
-            transfer.Replied += o => { lock (replies) replies.Add(o); };
+            IPCServer.Load();
+            IPCServer.action = o => { lock (replies) replies.Add(o); };
         }
 
-        public void Stage(object input) { lock (replies) replies.Clear(); transfer.SetInteropData(input); }
+        public void Stage(object input) { lock (replies) replies.Clear(); IPCServer.transfer.SetInteropData(input); }
 
         public object LastReply() { lock (replies) return replies.LastOrDefault(); }
     }
