@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ALRELIN._0._1;
 using AcadStub;
+using Enterprise.Tests.ALRELIN01;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -13,22 +14,21 @@ using Xunit;
 namespace Enterprise.Tests.CADLocationTests
 {
     /// <summary>
-    /// The program's side, in an app domain of its own (each holds its own remoting channels, and
-    /// the add-in registers its client channel in this one): 007's IPCServer.Load publishes the
-    /// Transfer on ipc://TestChannel/RemoteObject.rem, the input is staged through IPCServer.transfer
-    /// before each command and the replies reach IPCServer.action.
+    /// The program's side, in the program's app domain (each domain holds its own remoting channels, and the add-in
+    /// registers its client channel in this one): the program's IPCServer.Load has published the Transfer on
+    /// ipc://TestChannel/RemoteObject.rem; the input is staged through IPCServer.transfer before each command and
+    /// the replies reach IPCServer.action.
     /// </summary>
     public class Companion : MarshalByRefObject
     {
         readonly List<object> replies = new List<object>();
 
-        public Companion()
+        public void Stage(object input)
         {
-            IPCServer.Load();
+            lock (replies) replies.Clear();
             IPCServer.action = o => { lock (replies) replies.Add(o); };
+            IPCServer.transfer.SetInteropData(input);
         }
-
-        public void Stage(object input) { lock (replies) replies.Clear(); IPCServer.transfer.SetInteropData(input); }
 
         public object LastReply() { lock (replies) return replies.LastOrDefault(); }
     }
@@ -44,8 +44,7 @@ namespace Enterprise.Tests.CADLocationTests
 
         public CadFixture()
         {
-            AppDomain program = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
-            companion = (Companion)program.CreateInstanceAndUnwrap(typeof(Companion).Assembly.FullName, typeof(Companion).FullName);
+            companion = ProgramFixture.Create<Companion>();
 
             Plan = Open("plan.dwg");
             Add(new Line(new Point3d(0, 0, 0), new Point3d(5000, 0, 0)), new Line(new Point3d(5000, 0, 0), new Point3d(5000, 3000, 0)));
@@ -93,14 +92,12 @@ namespace Enterprise.Tests.CADLocationTests
         public static T Open<T>(ObjectId id) where T : DBObject => (T)id.GetObject(OpenMode.ForRead);
     }
 
-    [CollectionDefinition("CADLocation")]
-    public class CadCollection : ICollectionFixture<CadFixture> { }
-
-    [Collection("CADLocation")]
+    [Collection("Program")]
     public class CADLocationCommandTests
     {
-        readonly CadFixture cad;
-        public CADLocationCommandTests(CadFixture cad) { this.cad = cad; Application.DocumentManager.MdiActiveDocument = cad.Plan; }
+        static readonly CadFixture fixture = new CadFixture();
+        readonly CadFixture cad = fixture;
+        public CADLocationCommandTests() { Application.DocumentManager.MdiActiveDocument = cad.Plan; }
 
         Database Db => cad.Plan.Database;
 
