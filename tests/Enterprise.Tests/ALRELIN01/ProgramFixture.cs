@@ -38,20 +38,29 @@ namespace Enterprise.Tests.ALRELIN01
             // Application.StartupPath, which Mono takes from the process's first argument: it is pointed at the
             // program's exe in the test's output folder, as if the program had been started from there.
             mono_runtime_set_main_args(1, new[] { typeof(FormParent).Assembly.Location });
+            // Mono runs a module initializer once per process, in the first domain that uses the module: Jalrelio's
+            // (it registers the messenger FormParent asks for) is run here as the program's own start runs it.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunModuleConstructor(typeof(Jalrelio.ServiceLocation.ServiceLocator).Module.ModuleHandle);
             var started = new ManualResetEvent(false);
+            Exception failed = null;
             var thread = new Thread(() =>
             {
-                ui = new Control();
-                ui.CreateControl();
-                Main = new FormParent();
-                Main.Show();
+                try
+                {
+                    ui = new Control();
+                    ui.CreateControl();
+                    Main = new FormParent();
+                    Main.Show();
+                }
+                catch (Exception e) { failed = e; }
                 started.Set();
-                Application.Run();
+                if (failed == null) Application.Run();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
             started.WaitOne();
+            if (failed != null) ExceptionDispatchInfo.Capture(failed).Throw();
         }
 
         /// <summary>Runs a step of a test on the program's UI thread.</summary>
