@@ -133,8 +133,6 @@ namespace ALRELIN._0._1
 					return;
 				}
 			}
-			System.Configuration.ConfigurationManager.AppSettings["filepath"] = txt_filepath.Text;
-			System.Configuration.ConfigurationManager.AppSettings["lastfilename"] = txt_filename.Text;
 			Helper.UpdateConfig("filepath", txt_filepath.Text);
 			Helper.UpdateConfig("lastfilename", txt_filename.Text);
 			base.DialogResult = DialogResult.OK;

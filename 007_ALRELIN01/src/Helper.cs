@@ -145,9 +145,9 @@ namespace ALRELIN._0._1
             xElem1 = (XmlElement)xNode;
             xElem1.SetAttribute("value", value);
             xDoc.Save(Application.ExecutablePath + ".config");
-            // The in-process AppSettings collection is updated too, so ReadConfig returns the new
-            // value without a reload.
-            ConfigurationManager.AppSettings.Set(key, value);
+            // The in-process AppSettings are read again from the saved file, so ReadConfig returns
+            // the new value (Mono's AppSettings collection is read-only, so it is not set directly).
+            ConfigurationManager.RefreshSection("appSettings");
         }
         /// <summary>
         /// 获取某个键的配置参数

@@ -495,13 +495,17 @@ namespace ALRELIN._0._1
             // 新文件是所选定额类型的框架表（其中记着定额类型和全部系统）
             byte[] template = frm.quotatype == "13" ? Resources.框架表13 : Resources.框架表18;
             File.WriteAllBytes(frm.FileName, template);
+            // 新文件出自本版本的框架表，记为已是本版本（打开时不提示升级）
+            SqliteHelper.Instance.SetDataSourcePath(frm.FileName);
+            BllInstance.Fileinfobll.Add(new FileInfoModel("文件版本升级"));
             this.Open(new FileInfo(frm.FileName));
             if (frm.selectedsystems == null) return;
-            // 选中的专业系统加入系统树
+            // 选中的专业系统加入系统树，并记入系统树顺序（还没有数据的系统再打开时由它列出）
             foreach (DefineForm define in tabControl1.SelectedTab.Controls)
             {
                 foreach (SystemModel system in frm.selectedsystems)
                     define.AddSystem(system, false);
+                BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(define.GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
             }
         }
 

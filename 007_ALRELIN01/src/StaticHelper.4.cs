@@ -459,7 +459,11 @@ namespace ALRELIN._0._1
             var obj = ConvertToObjectData(bytes);
             // The bytes are turned back into an object by ConvertToObjectData. If that object is
             // not a Dictionary<int, FileInfo>, as yields null and an empty dictionary is returned.
-            return obj as Dictionary<int, FileInfo> ?? new Dictionary<int, FileInfo>();
+            var files = obj as Dictionary<int, FileInfo> ?? new Dictionary<int, FileInfo>();
+            // Mono hands back a deserialized FileInfo whose file state is unread (Exists false,
+            // Length 0), so each one reads it afresh.
+            foreach (FileInfo file in files.Values) file.Refresh();
+            return files;
         }
 
         /// <summary>

@@ -188,6 +188,8 @@ namespace ALRELIN._0._1
             // filter built below. The "s.name is not null" condition drops items whose system ID
             // matches no system row. Results are sorted by project orderid, then project name,
             // then positionindex.
+            // The project is joined on the item's own system ID: SQLite (3.39 on) refuses an ON
+            // clause that names a table joined after it.
             string sql = @"select w.ID,w.systemid,s.name systemname,
                         w.projectname,p.id projectid,p.Multiple,p.systemtype,
                         w.textureid,t.name texturename,
@@ -195,7 +197,7 @@ namespace ALRELIN._0._1
                         w.name,w.calc,w.positionindex,w.sign,
                         t.orderid texturetypeorderid,t.typeorderid textureorderid
                         from {0} w
-                        left join {1} p on s.id=p.systemid and w.projectname=p.name
+                        left join {1} p on w.systemid=p.systemid and w.projectname=p.name
                         left join {2} s on s.id = w.systemid
                         left join {3} t on w.textureid=t.id
                         left join {4} spe on w.specificationsid=spe.id
