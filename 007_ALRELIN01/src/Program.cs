@@ -1366,7 +1366,8 @@ namespace ALRELIN._0._1
                     // selected one.
                     if (e.Shift)
                     {
-                        foreach (TabPage page in tabControl1.TabPages)
+                        // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                        foreach (TabPage page in tabControl1.TabPages.Cast<TabPage>().ToList())
                         {
                             if (page == tabControl1.SelectedTab) continue;
                             tabControl1.TabPages.Remove(page);
@@ -1389,7 +1390,9 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (tabControl1.SelectedTab == null) return;
+            // 关闭文件时 Mono 在 ControlRemoved 里给的还是删除前的 SelectedIndex，超出时等删完后的
+            // SelectedIndexChanged 再切换
+            if (tabControl1.SelectedIndex < 0 || tabControl1.SelectedIndex >= tabControl1.TabCount) return;
             SqliteHelper.Instance.SetDataSourcePath(tabControl1.SelectedTab.Tag.ToString());
         }
 
@@ -1772,20 +1775,24 @@ namespace ALRELIN._0._1
         {
             // sender.ToString() returns the ToolStripItem's Text, so these labels, including their
             // & mnemonics, must match the item texts exactly.
+            // 焦点先交给 TabControl：Mono 删除含焦点的页时，会用删除前的 SelectedIndex 进入 TabControl 而抛异常
+            tabControl1.Focus();
             switch (sender.ToString())
             {
                 case "关闭当前文件(&C)":
                     this.tabControl1.TabPages.Remove(this.tabControl1.SelectedTab);
                     break;
                 case "关闭非当前文件(&W)":
-                    foreach (TabPage item in tabControl1.TabPages)
+                    // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                    foreach (TabPage item in tabControl1.TabPages.Cast<TabPage>().ToList())
                     {
                         if (item == tabControl1.SelectedTab) continue;
                         tabControl1.TabPages.Remove(item);
                     }
                     break;
                 case "关闭所有文件":
-                    foreach (TabPage page in this.tabControl1.TabPages)
+                    // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                    foreach (TabPage page in this.tabControl1.TabPages.Cast<TabPage>().ToList())
                         this.tabControl1.TabPages.Remove(page);
                     break;
                 case "打开文件所在位置(&X)":
