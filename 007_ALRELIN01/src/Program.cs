@@ -495,13 +495,17 @@ namespace ALRELIN._0._1
             // 新文件是所选定额类型的框架表（其中记着定额类型和全部系统）
             byte[] template = frm.quotatype == "13" ? Resources.框架表13 : Resources.框架表18;
             File.WriteAllBytes(frm.FileName, template);
+            // 新文件出自本版本的框架表，记为已是本版本（打开时不提示升级）
+            SqliteHelper.Instance.SetDataSourcePath(frm.FileName);
+            BllInstance.Fileinfobll.Add(new FileInfoModel("文件版本升级"));
             this.Open(new FileInfo(frm.FileName));
             if (frm.selectedsystems == null) return;
-            // 选中的专业系统加入系统树
+            // 选中的专业系统加入系统树，并记入系统树顺序（还没有数据的系统再打开时由它列出）
             foreach (DefineForm define in tabControl1.SelectedTab.Controls)
             {
                 foreach (SystemModel system in frm.selectedsystems)
                     define.AddSystem(system, false);
+                BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(define.GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
             }
         }
 
@@ -1362,7 +1366,8 @@ namespace ALRELIN._0._1
                     // selected one.
                     if (e.Shift)
                     {
-                        foreach (TabPage page in tabControl1.TabPages)
+                        // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                        foreach (TabPage page in tabControl1.TabPages.Cast<TabPage>().ToList())
                         {
                             if (page == tabControl1.SelectedTab) continue;
                             tabControl1.TabPages.Remove(page);
@@ -1385,7 +1390,9 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (tabControl1.SelectedTab == null) return;
+            // 关闭文件时 Mono 在 ControlRemoved 里给的还是删除前的 SelectedIndex，超出时等删完后的
+            // SelectedIndexChanged 再切换
+            if (tabControl1.SelectedIndex < 0 || tabControl1.SelectedIndex >= tabControl1.TabCount) return;
             SqliteHelper.Instance.SetDataSourcePath(tabControl1.SelectedTab.Tag.ToString());
         }
 
@@ -1768,20 +1775,24 @@ namespace ALRELIN._0._1
         {
             // sender.ToString() returns the ToolStripItem's Text, so these labels, including their
             // & mnemonics, must match the item texts exactly.
+            // 焦点先交给 TabControl：Mono 删除含焦点的页时，会用删除前的 SelectedIndex 进入 TabControl 而抛异常
+            tabControl1.Focus();
             switch (sender.ToString())
             {
                 case "关闭当前文件(&C)":
                     this.tabControl1.TabPages.Remove(this.tabControl1.SelectedTab);
                     break;
                 case "关闭非当前文件(&W)":
-                    foreach (TabPage item in tabControl1.TabPages)
+                    // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                    foreach (TabPage item in tabControl1.TabPages.Cast<TabPage>().ToList())
                     {
                         if (item == tabControl1.SelectedTab) continue;
                         tabControl1.TabPages.Remove(item);
                     }
                     break;
                 case "关闭所有文件":
-                    foreach (TabPage page in this.tabControl1.TabPages)
+                    // 先取出各页再删（Mono 的 TabPages 边删边枚举会跳过页）
+                    foreach (TabPage page in this.tabControl1.TabPages.Cast<TabPage>().ToList())
                         this.tabControl1.TabPages.Remove(page);
                     break;
                 case "打开文件所在位置(&X)":
