@@ -824,6 +824,7 @@ namespace ALRELIN._0._1
                 model.Remark = dr["Remark"].ToString();
                 model.location = string.IsNullOrEmpty(dr["location"].ToString()) ? null : (byte[])dr["location"];
                 model.oprationType = dr["oprationType"].ToString();
+                if (dt.Columns.Contains("sign")) model.sign = dr["sign"] == DBNull.Value ? Sign.分标段1 : StaticHelper.enm(string.Empty, dr["sign"].ToString());
                 models.Add(model);
             }
             return models;

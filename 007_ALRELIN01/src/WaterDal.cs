@@ -1,4 +1,4 @@
-/*
+﻿/*
  * Stores and reads quantity item rows in one SQLite table through SqliteHelper. Every statement is
  * built as parameterised SQL text, with the table name from TableName formatted in. Read methods
  * left-join the texture, specification, project and system tables and turn the reader into a
@@ -195,8 +195,8 @@ namespace ALRELIN._0._1
                         w.name,w.calc,w.positionindex,w.sign,
                         t.orderid texturetypeorderid,t.typeorderid textureorderid
                         from {0} w
-                        left join {1} p on s.id=p.systemid and w.projectname=p.name
                         left join {2} s on s.id = w.systemid
+                        left join {1} p on s.id=p.systemid and w.projectname=p.name
                         left join {3} t on w.textureid=t.id
                         left join {4} spe on w.specificationsid=spe.id
                         where w.systemid=@systemid and w.oprationtype=@oprationtype and s.name is not null {5}
