@@ -291,10 +291,16 @@ namespace ALRELIN._0._1
 			GetSpecificationsList();
 
 			// Selects every tab page once before returning to the first, so each page has been
-			// shown once.
+			// shown once; so are the bid-section pages while their tab shows.
 			foreach (TabPage item in tabControl1.TabPages)
 				tabControl1.SelectedTab = item;
+			foreach (TabPage item in tabControl_分标段.TabPages)
+				tabControl_分标段.SelectedTab = item;
+			tabControl_分标段.SelectedIndex = 0;
 			tabControl1.SelectedIndex = 0;
+			// A tree loaded before the pages were first shown (a file opened at start) loads its
+			// grids again, as the first showing makes the grids build their columns anew.
+			LoadNode();
 			LoadToolStripMenuItem();
 			//注册大系统名称关联更改通知
 			RegisterMessage();

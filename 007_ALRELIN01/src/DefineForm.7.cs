@@ -42,11 +42,11 @@ namespace ALRELIN._0._1
                         for (int i = 0; i < lastmodel.Count; i++)
                         {
                             SummaryModel model = lastmodel[i];
-                            // A row matches when CheckInclusionOf holds for its data source ids
-                            // against any of the given id arrays; only whether a match exists is
+                            // A row matches when CheckInclusionOf holds for its systems and name
+                            // against any of the given pairs; only whether a match exists is
                             // used, not which one.
                             string[] selectsubsectionstrs = subsectionlist.FirstOrDefault(str =>
-                                   StaticHelper.CheckInclusionOf(str, model.datasourceidlist.ToArray()));
+                                   StaticHelper.CheckInclusionOf(str, new[] { model.systemids, model.originalname }));
                             if (selectsubsectionstrs != null)
                             {
                                 indexs.Add(i);
@@ -73,9 +73,9 @@ namespace ALRELIN._0._1
                 //找到本列标识的最后一位
                 SummaryModel lastitem =
                        lastmodel.LastOrDefault(model =>
-                       StaticHelper.CheckInclusionOf(subsectionstrs, model.datasourceidlist.ToArray()));
-                // Ids with no remaining related row in the chosen grid, or no matching summary
-                // row, are skipped silently here, unlike in the section summary step below.
+                       model.systemids == subsectionstrs[0]);
+                // A pair with no row of its systems in the chosen grid, or no matching summary
+                // row, is skipped silently here, unlike in the section summary step below.
                 if (lastitem == null)
                 {
                     continue;
@@ -85,7 +85,7 @@ namespace ALRELIN._0._1
                 //找到该节点的记录
                 SummaryModel sumitem =
                        sumlastmodel.FirstOrDefault(model =>
-                       StaticHelper.CheckInclusionOf(subsectionstrs, model.datasourceidlist.ToArray()));
+                       StaticHelper.CheckInclusionOf(subsectionstrs, new[] { model.systemids, model.originalname }));
                 if (sumitem == null)
                 {
                     continue;
@@ -107,7 +107,7 @@ namespace ALRELIN._0._1
                 //找到本列标识的最后一位
                 SummaryModel lastitem =
                        lastmodel.LastOrDefault(model =>
-                       StaticHelper.CheckInclusionOf(subsectionstrs, model.datasourceidlist.ToArray()));
+                       model.systemids == subsectionstrs[0]);
                 // Here a missing related row aborts the method before any store is saved, and rows
                 // already moved or marked in memory stay that way.
                 if (lastitem == null)
@@ -118,7 +118,7 @@ namespace ALRELIN._0._1
                 int index = lastmodel.IndexOf(lastitem);
                 //找到该节点的记录
                 SummaryModel sumitem =
-                     sumlastmodel.FirstOrDefault(model => model.sign.HasValue && StaticHelper.CheckInclusionOf(subsectionstrs, model.datasourceidlist.ToArray()));
+                     sumlastmodel.FirstOrDefault(model => model.sign.HasValue && StaticHelper.CheckInclusionOf(subsectionstrs, new[] { model.systemids, model.originalname }));
                 // Only summary rows that already carry a sign qualify, because sign.Value is read
                 // next.
                 if (sumitem == null)
@@ -196,7 +196,7 @@ namespace ALRELIN._0._1
                         {
                             SummaryModel model = lastmodel[i];
                             string[] selectsubsectionstrs = subsectionlist.FirstOrDefault(str =>
-                                   StaticHelper.CheckInclusionOf(str, model.datasourceidlist.ToArray()));
+                                   StaticHelper.CheckInclusionOf(str, new[] { model.systemids, model.originalname }));
                             if (selectsubsectionstrs != null)
                             {
                                 indexs.Add(i);
