@@ -236,6 +236,7 @@ namespace ALRELIN._0._1
 			}
 			if (!have)
 				treeView1.Nodes["分部系统"].Nodes.Add(node);
+			SaveSystemOrder();
 			// Unbinding comes first, because WinForms throws InvalidOperationException when rows
 			// are cleared on a data-bound grid.
 			if (dgv_计算式表.DataSource != null) dgv_计算式表.DataSource = null;

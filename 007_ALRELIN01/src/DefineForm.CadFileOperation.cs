@@ -69,7 +69,10 @@ namespace ALRELIN._0._1
                     BllInstance.Systembll.Clear(model);
                     // The summary is cleared with no argument, not just for this system.
                     BllInstance.Summarybll.Clear();
-                    this.treeView1.Nodes.Remove(node);
+                    // The node is a child of the root, so it removes itself (Mono's root collection
+                    // would leave it in place).
+                    node.Remove();
+                    SaveSystemOrder();
                     // The three grids are detached so they no longer show rows from before the
                     // deletion. LoadNode then repopulates the tree.
                     this.dgv_计算式表.DataSource = null;

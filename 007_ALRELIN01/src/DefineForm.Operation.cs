@@ -85,6 +85,14 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 系统树中的系统（包括没有数据的）保存为系统树顺序
+        /// </summary>
+        private void SaveSystemOrder()
+        {
+            BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
+        }
+
+        /// <summary>
         /// 展开/隐藏系统树
         /// </summary>
         public void SetSystemTreeVisible()

@@ -149,7 +149,7 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 删除体系及其全部数据
+        /// 删除体系的全部数据
         /// </summary>
         public void Clear(SystemModel model)
         {

@@ -150,7 +150,7 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 删除系统及其全部数据（构件、电气、弱电、灯具、工程），只处理文件中已有的表
+        /// 删除系统的全部数据（构件、电气、弱电、灯具、工程），系统本身仍可再添加；只处理文件中已有的表
         /// </summary>
         public void Clear(string systemid)
         {
@@ -168,7 +168,6 @@ namespace ALRELIN._0._1
                 new[] { "tb_LampsColumn", "delete from tb_LampsColumn where SystemID=@systemid" },
                 new[] { "tb_LampsCells", "delete from tb_LampsCells where SystemID=@systemid" },
                 new[] { "tb_Project", "delete from tb_Project where SystemID=@systemid" },
-                new[] { "tb_System", "delete from tb_System where ID=@systemid" },
             };
             var transaction = new List<SqliteHelper.SqlAndParameter>();
             foreach (var statement in statements.Where(s => tables.Contains(s[0], System.StringComparer.OrdinalIgnoreCase)))
