@@ -862,7 +862,7 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 把所列工程（ID）及其构件从旧系统移到新系统
+        /// 把所列工程（ID）及其构件从旧系统移到新系统；重名时工程名已加了“'”，构件随之改名
         /// </summary>
         public void UpdateSystemID(string oldSystemID, string newSystemID, params string[] projectIDs)
         {
@@ -871,7 +871,10 @@ namespace ALRELIN._0._1
             string inList = GetInParameters(projectIDs, pars);
             pars.Add(new SQLiteParameter("@oldSystemID", oldSystemID));
             pars.Add(new SQLiteParameter("@newSystemID", newSystemID));
-            transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set SystemID=@newSystemID where SystemID=@oldSystemID and ProjectName in(select name from {1} where SystemID=@oldSystemID and id in({2}))", TableName, SqliteHelper.enum_TableName.tb_Project, inList), pars));
+            // A row belongs to a listed project whose name is its own, or its own with the "'"s
+            // the move appended; a row named after an unlisted project of the system stays.
+            string project = string.Format("from {0} p where p.SystemID=@oldSystemID and p.id in({1}) and rtrim(p.name,'''')=rtrim({2}.ProjectName,'''') and {2}.ProjectName not in(select name from {0} where SystemID=@oldSystemID and id not in({1}))", SqliteHelper.enum_TableName.tb_Project, inList, TableName);
+            transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set SystemID=@newSystemID,ProjectName=(select coalesce(max(case when p.name={0}.ProjectName then p.name end),min(p.name)) {1}) where SystemID=@oldSystemID and exists(select 1 {1})", TableName, project), pars));
             transaction.Add(new SqliteHelper.SqlAndParameter(string.Format("update {0} set SystemID=@newSystemID where SystemID=@oldSystemID and id in({1})", SqliteHelper.enum_TableName.tb_Project, inList), pars.Select(p => (SQLiteParameter)p.Clone()).ToList()));
             sqliteHelper.SqlBulkCopy(transaction);
         }
