@@ -26,6 +26,7 @@ namespace ALRELIN._0._1
             this.treeView1.Name = "treeView1";
             this.treeView1.Size = new System.Drawing.Size(378, 283);
             this.treeView1.TabIndex = 0;
+            this.treeView1.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeView1_NodeMouseDoubleClick);
             // 
             // Frm_AddBigSystem
             // 
@@ -36,6 +37,7 @@ namespace ALRELIN._0._1
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "Frm_AddBigSystem";
             this.Text = "系统";
+            this.Load += new System.EventHandler(this.Frm_AddBigSystem_Load);
             this.ResumeLayout(false);
 
         }

@@ -52,6 +52,13 @@ namespace ALRELIN._0._1
 
         }
 
+        private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            // The double-clicked system is handed back to the caller, which adds it to the project.
+            systemmodel = e.Node.Tag as SystemModel;
+            DialogResult = DialogResult.OK;
+        }
+
         [DllImport("ole32.dll")]
         private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
 

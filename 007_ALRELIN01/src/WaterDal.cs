@@ -187,7 +187,7 @@ namespace ALRELIN._0._1
             // Placeholders {0} to {4} take the table names, and {5} takes the optional project
             // filter built below. The "s.name is not null" condition drops items whose system ID
             // matches no system row. Results are sorted by project orderid, then project name,
-            // then positionindex.
+            // then positionindex. The system joins before the project, whose ON clause reads it.
             string sql = @"select w.ID,w.systemid,s.name systemname,
                         w.projectname,p.id projectid,p.Multiple,p.systemtype,
                         w.textureid,t.name texturename,
@@ -195,8 +195,8 @@ namespace ALRELIN._0._1
                         w.name,w.calc,w.positionindex,w.sign,
                         t.orderid texturetypeorderid,t.typeorderid textureorderid
                         from {0} w
-                        left join {1} p on s.id=p.systemid and w.projectname=p.name
                         left join {2} s on s.id = w.systemid
+                        left join {1} p on s.id=p.systemid and w.projectname=p.name
                         left join {3} t on w.textureid=t.id
                         left join {4} spe on w.specificationsid=spe.id
                         where w.systemid=@systemid and w.oprationtype=@oprationtype and s.name is not null {5}

@@ -204,7 +204,9 @@ namespace ALRELIN._0._1
                             comboBox.Text = "(" + comboBox.Tag.ToString() + ")" + comboBox.Text;
                             comboBox.SelectionStart = comboBox.Text.Length;
                         }
-                        comboBox.SelectedItem = comboBox.Text;
+                        // Only a text that is one of the items is selected, as Windows does; Mono would clear a
+                        // text that is not.
+                        if (comboBox.Items.Contains(comboBox.Text)) comboBox.SelectedItem = comboBox.Text;
                     }
                 }
             }

@@ -1039,7 +1039,9 @@ namespace ALRELIN._0._1
                     cmb.SelectionStart = cmb.Text.Length;
                 }
 
-                cmb.SelectedItem = cmb.Text;
+                // Only a text that is one of the items is selected, as Windows does; Mono would clear a
+                // text that is not.
+                if (cmb.Items.Contains(cmb.Text)) cmb.SelectedItem = cmb.Text;
 
 
             }
