@@ -413,10 +413,12 @@ namespace ALRELIN._0._1
         /// Rebuilds the material tree: one group per textureType of the 给排水 materials, holding the
         /// materials listed in CommonTextureWater plus those the selected system already uses. An
         /// empty list shows every material. The IDs shown are written back to CommonTextureWater.
+        /// The materials are read again, so those added since the window opened are shown too.
         /// </summary>
         private void LoadTexture()
         {
             treeview_texture.Nodes.Clear();
+            list_texture = BllInstance.Texturebll.GetSet("给排水");
             string commonTextureIDs = BllInstance.Configbll.GetValue("CommonTextureWater") ?? string.Empty;
             if (com_St_Ele.SelectedItem != null && !string.IsNullOrEmpty(commonTextureIDs.Trim()))
             {
