@@ -187,7 +187,7 @@ namespace ALRELIN._0._1
             // Placeholders {0} to {4} take the table names, and {5} takes the optional project
             // filter built below. The "s.name is not null" condition drops items whose system ID
             // matches no system row. Results are sorted by project orderid, then project name,
-            // then positionindex.
+            // then positionindex. The system joins before the project, whose ON clause reads it.
             string sql = @"select w.ID,w.systemid,s.name systemname,
                         w.projectname,p.id projectid,p.Multiple,p.systemtype,
                         w.textureid,t.name texturename,
