@@ -185,7 +185,7 @@ namespace ALRELIN._0._1
             {
                 // 根据序号的位数设置序号的位置
                 int digits = (e.RowIndex + 1).ToString().Length;
-                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, drawBrush, e.RowBounds.Location.X + 10 - (digits - 1) * 3, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? grid.Font), drawBrush, e.RowBounds.Location.X + 10 - (digits - 1) * 3, e.RowBounds.Location.Y + 5);
             }
             finally
             {

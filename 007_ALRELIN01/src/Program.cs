@@ -1078,6 +1078,7 @@ namespace ALRELIN._0._1
                 case MenuEnum.Bridge://桥架和防雷接地计算窗口
                 case MenuEnum.ExteriorWall://外墙保温计算窗口
                 case MenuEnum.Lamps://灯具计算窗
+                case MenuEnum.Weak://弱电智能化计算窗口
                     systemlist = getSysTem();
                     // When the project already has a system of this type nothing is added;
                     // otherwise Frm_AddBigSystem asks for one, and cancelling it ends the click

@@ -130,7 +130,7 @@ namespace ALRELIN._0._1
                 // Draws the 1-based row number in the row header, moving left 3 px for each extra
                 // digit. For example, row index 8 prints "9" at X+10, and row index 9 prints "10"
                 // at X+7.
-                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, solidBrush,
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dgv_Data.Font), solidBrush,
                 e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3, e.RowBounds.Location.Y + 5);
             }
             finally

@@ -80,6 +80,9 @@ namespace ALRELIN._0._1
                 foreach (DataRow dr in t.Rows)
                 {
                     var model = dr["model"] as ElectricalModel;
+                    // The grid's spare blank rows carry no model and are not circuits: they stay
+                    // without one, so ElectricBulk skips them.
+                    if (model == null && dr.ItemArray.All(v => string.IsNullOrWhiteSpace(v.ToString()))) continue;
                     // A row added by hand carries no model, so a new one is tied to the circuit
                     // through TextureID.
                     if (model == null)

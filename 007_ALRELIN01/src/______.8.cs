@@ -61,10 +61,10 @@ namespace ALRELIN._0._1
                 input.Add(cell.Value.ToString().Trim());
             }
             bool iserr = false;
-            // GetCalc sets iserr when the joined expression cannot be evaluated; the status then
+            // GetCalc sets iserr when the joined expression evaluates; otherwise the status
             // stays empty.
             string calc = Calculator.Calculator.GetCalc(String.Join("+", input), ref iserr);
-            if (!iserr)
+            if (iserr)
             {
                 // The average divides by the number of non-blank formula cells, not by the number
                 // of selected cells.

@@ -470,7 +470,7 @@ namespace ALRELIN._0._1
                 // at X+4.
                 graph.DrawString(
                     Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture),
-                    e.InheritedRowStyle.Font,
+                    (e.InheritedRowStyle.Font ?? view.Font),
                     brush,
                     e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3,
                     e.RowBounds.Location.Y + 5);

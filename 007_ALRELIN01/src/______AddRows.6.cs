@@ -492,7 +492,7 @@ namespace ALRELIN._0._1
                 // The x position shifts left by 3 pixels for each extra digit. For example, row 9
                 // is drawn at offset 10, row 10 at offset 7, and row 100 at offset 4, which keeps
                 // longer numbers roughly centred.
-                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? rowsc.Font), b, e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3, e.RowBounds.Location.Y + 5);
             }
         }
 

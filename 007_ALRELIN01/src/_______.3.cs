@@ -1378,7 +1378,7 @@ namespace ALRELIN._0._1
 			{
 				// Draws the 1-based row number in the row header, moving it left 3 pixels for each
 				// extra digit: row 9 at X+10, row 10 at X+7, row 100 at X+4.
-				e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, acBrush, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString()).Length - 1) * 3, e.RowBounds.Location.Y + 5);
+				e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dgv.Font), acBrush, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString()).Length - 1) * 3, e.RowBounds.Location.Y + 5);
 			}
 			finally
 			{
