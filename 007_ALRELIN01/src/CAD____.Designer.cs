@@ -93,7 +93,7 @@ namespace ALRELIN._0._1
             this.label15.AutoSize = this.label16.AutoSize = this.label17.AutoSize = true;
             this.groupBox1.Text = "绘图属性";
             this.groupBox1.Dock = DockStyle.Top;
-            this.groupBox1.AutoSize = true;
+            this.groupBox1.Height = 250;
             this.groupBox1.Controls.Add(attrs);
 
             // groupBox2 颜色
@@ -110,7 +110,7 @@ namespace ALRELIN._0._1
             AddRow(colors, this.label14, "管线", this.pic_Pipe);
             this.groupBox2.Text = "颜色";
             this.groupBox2.Dock = DockStyle.Top;
-            this.groupBox2.AutoSize = true;
+            this.groupBox2.Height = 150;
             this.groupBox2.Controls.Add(colors);
 
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
@@ -120,7 +120,7 @@ namespace ALRELIN._0._1
 
             // CAD属性设置
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new Size(460, 420);
+            this.ClientSize = new Size(460, 440);
             this.Controls.Add(this.groupBox2);
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(buttons);
