@@ -1391,7 +1391,6 @@ namespace ALRELIN._0._1
                     button.Size = new Size(cellDisplayRectangle.Width - 1, cellDisplayRectangle.Height - 1);
                     button.Location = new Point(location.X + cellDisplayRectangle.X, location.Y + cellDisplayRectangle.Y);
                     button.Tag = num;
-                    this.dataGridView1.Rows[num].Cells[5].Value = button.Tag;
                 }
             }
         }
