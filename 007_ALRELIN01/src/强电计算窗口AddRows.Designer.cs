@@ -862,6 +862,7 @@ namespace ALRELIN._0._1
             // 强电计算窗口AddRows
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(746, 606);
             this.Controls.Add(this.panel8);
             this.Controls.Add(this.panel2);
             this.Name = "强电计算窗口AddRows";
