@@ -195,7 +195,7 @@ namespace ALRELIN._0._1
                         w.name,w.calc,w.positionindex,w.sign,
                         t.orderid texturetypeorderid,t.typeorderid textureorderid
                         from {0} w
-                        left join {1} p on s.id=p.systemid and w.projectname=p.name
+                        left join {1} p on w.systemid=p.systemid and w.projectname=p.name
                         left join {2} s on s.id = w.systemid
                         left join {3} t on w.textureid=t.id
                         left join {4} spe on w.specificationsid=spe.id
