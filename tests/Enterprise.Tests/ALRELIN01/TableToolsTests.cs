@@ -42,6 +42,31 @@ namespace Enterprise.Tests.ALRELIN01
             return define;
         }
 
+        /// <summary>A water row of 镀锌钢管 in the named system's project, saved as the water window saves one.</summary>
+        static string Water(string system, string spec, string calc)
+        {
+            var systemid = BllInstance.Systembll.GetSet().First(s => s.name == system).ID;
+            var texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "镀锌钢管", systemName = "给排水", textureType = "管道" });
+            var specification = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = spec, TextureID = texture });
+            var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "[一层]", calc = calc };
+            BllInstance.Waterbll.Save(water);
+            return water.ID;
+        }
+
+        static void RefreshSum(DefineForm define)
+        {
+            using (ProgramFixture.AnswerNotices())
+                typeof(DefineForm).GetMethod("RefreshSum", Any, null, Type.EmptyTypes, null).Invoke(define, null);
+        }
+
+        static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)F<DataGridView>(define, "dgv_汇总表").DataSource;
+
+        static void Select(DataGridView grid, params int[] rows)
+        {
+            grid.ClearSelection();
+            foreach (int row in rows) grid.Rows[row].Cells[0].Selected = true;
+        }
+
         static string[] Tree(DefineForm define) => define.GetNodes().Select(s => s.name).ToArray();
 
         [Fact]
@@ -138,6 +163,92 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.True(tabs.Length > 10);
             Assert.Equal("18.09.14.1525", tabs[1]);
             Assert.Equal("Bug修复:", first[0]);
+        }
+    
+        [Fact]
+        public void Update_system_data_moves_the_checked_projects_and_their_rows_into_another_system()
+        {
+            var (tree, rows) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew("给水系统", "排水系统");
+                Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                var tv = F<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
+                bool busy = false;
+                using (ProgramFixture.AnswerNotices(DialogResult.OK))
+                using (ProgramFixture.Answer<Frm_UpdateSystemData>(f =>
+                {
+                    if (busy) return null;
+                    busy = true;
+                    var target = F<TreeView>(f, "tree_thatsystem").Nodes.Cast<TreeNode>().First(n => n.Text == "排水系统");
+                    Call(f, "tree_thatsystem_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(target, MouseButtons.Left, 1, 0, 0));
+                    F<Button>(f, "bt_transfer").PerformClick();
+                    return DialogResult.OK;
+                }))
+                    F<ToolStripMenuItem>(define, "修改该系统的数据到ToolStripMenuItem").PerformClick();
+                var drain = BllInstance.Systembll.GetSet().First(s => s.name == "排水系统").ID;
+                return (Tree(define), BllInstance.Waterbll.GetSet().Concat<BaseModel>(BllInstance.Projectbll.GetSet()).Select(m => (m as WaterModel)?.SystemID ?? (m as ProjectModel).SystemID).Count(id => id == drain));
+            });
+            Assert.Equal(new[] { "排水系统" }, tree);
+            Assert.Equal(3, rows);
+        }
+
+        [Fact]
+        public void Merge_summary_keeps_the_chosen_name_with_the_sum_of_the_merged_rows()
+        {
+            var (names, quantity, renamed) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                Water("给水系统", "DN25", "5");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1, 2);
+                using (ProgramFixture.Answer<Frm_MergeSummary>(f =>
+                {
+                    f.Controls.OfType<RadioButton>().First(r => r.Text == "镀锌钢管 DN25").Checked = true;
+                    F<Button>(f, "bt_OK").PerformClick();
+                    return f.DialogResult;
+                }))
+                    F<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
+                var dic = (Dictionary<string, Dictionary<string, string>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "重命名").value);
+                var list = Summary(define);
+                return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity, dic.Values.Single().Single().ToString());
+            });
+            Assert.Equal(new[] { "给水系统", "镀锌钢管 DN25" }, names);
+            Assert.Equal("12", quantity);
+            Assert.Equal("[镀锌钢管 DN20, 镀锌钢管 DN25]", renamed);
+        }
+
+        [Fact]
+        public void Jump_from_a_summary_row_of_merged_systems_asks_which_system_and_shows_its_formulas()
+        {
+            var (offered, selected, tab) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                Water("排水系统", "DN20", "5");
+                var ids = BllInstance.Systembll.GetSet().Where(s => s.name == "给水系统" || s.name == "排水系统").Select(s => s.ID);
+                BllInstance.Dictionarybll.Save("汇总", "大系统合并", (byte[])Static("StaticHelper", "emv", new Dictionary<string, List<string[]>> { { "给排水", new List<string[]> { new[] { "给排水", string.Join(",", ids) } } } }));
+                define.AddNodes();
+                RefreshSum(define);
+                F<TabControl>(define, "tabControl1").SelectedIndex = 2;
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                string[] systems = null;
+                using (ProgramFixture.Answer<Frm_ChooseJumpToSystem>(f =>
+                {
+                    var nodes = F<TreeView>(f, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().ToArray();
+                    systems = nodes.Select(n => n.Text).OrderBy(n => n).ToArray();
+                    Call(f, "treeView1_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(nodes.First(n => n.Text == "排水系统"), MouseButtons.Left, 2, 0, 0));
+                    return f.DialogResult;
+                }))
+                    F<ToolStripMenuItem>(define, "汇总定位到计算式表ToolStripMenuItem").PerformClick();
+                return (systems, F<TreeView>(define, "treeView1").SelectedNode.Text, F<TabControl>(define, "tabControl1").SelectedIndex);
+            });
+            Assert.Equal(new[] { "排水系统", "给水系统" }.OrderBy(n => n), offered);
+            Assert.Equal("排水系统", selected);
+            Assert.Equal(0, tab);
         }
     }
 }
