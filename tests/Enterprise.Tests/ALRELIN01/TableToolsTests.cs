@@ -33,22 +33,25 @@ namespace Enterprise.Tests.ALRELIN01
             using (ProgramFixture.AnswerNotices(DialogResult.No))
                 typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(file) });
             var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
-            foreach (var name in systems)
-            {
-                var system = BllInstance.Systembll.GetSet().First(s => s.name == name);
-                BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = name + "项目", SystemID = system.ID, Unit = "m", Multiple = "1" });
-            }
+            foreach (var name in systems) Project(name);
             define.AddNodes();
             return define;
+        }
+
+        static string Project(string system)
+        {
+            var systemid = BllInstance.Systembll.GetSet().First(s => s.name == system).ID;
+            BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = system + "项目", SystemID = systemid, Unit = "m", Multiple = "1" }, false);
+            return systemid;
         }
 
         /// <summary>A water row of 镀锌钢管 in the named system's project, saved as the water window saves one.</summary>
         static string Water(string system, string spec, string calc)
         {
-            var systemid = BllInstance.Systembll.GetSet().First(s => s.name == system).ID;
+            var systemid = Project(system);
             var texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "镀锌钢管", systemName = "给排水", textureType = "管道" });
             var specification = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = spec, TextureID = texture });
-            var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "[一层]", calc = calc };
+            var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "埋地水平", calc = calc };
             BllInstance.Waterbll.Save(water);
             return water.ID;
         }
@@ -249,6 +252,71 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "排水系统", "给水系统" }.OrderBy(n => n), offered);
             Assert.Equal("排水系统", selected);
             Assert.Equal(0, tab);
+        }
+    
+        [Fact]
+        public void Detail_table_of_a_summary_row_replaces_a_number_in_its_formulas_and_shows_the_new_quantity()
+        {
+            var (before, after, saved) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                F<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                var detail = Application.OpenForms.OfType<明细表>().Single();
+                string total = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_DetailedTableReplacementCalculationFormula>(f =>
+                {
+                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    F<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    F<Button>(detail, "bt_Replace").PerformClick();
+                string shown = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                detail.Close();
+                return (total, shown, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal("共1条，合计：7", before);
+            Assert.Equal("共1条，合计：9", after);
+            Assert.Equal("3+6", saved);
+        }
+    
+        [Fact]
+        public void Find_and_replace_rewrites_a_number_in_the_selected_water_formulas()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                Call(define, "FindAndReplace");
+                var find = Application.OpenForms.OfType<BigTableFindAndReplace>().Single();
+                F<TreeView>(find, "tree_systemandproject").Nodes["给排水"].Checked = true;
+                foreach (var tree in new[] { "tree_watertexture", "tree_waterspecification", "tree_waterposition" })
+                    foreach (TreeNode node in F<TreeView>(find, tree).Nodes) node.Checked = true;
+                var grid = F<DataGridView>(find, "dgv_water");
+                grid.SelectAll();
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
+                {
+                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    F<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    F<Button>(find, "bt_WaterReplaceCalc").PerformClick();
+                var calcs = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["计算式"].Value?.ToString()).ToArray();
+                find.Close();
+                return (calcs, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal(new[] { "3+6" }, shown);
+            Assert.Equal("3+6", saved);
         }
     }
 }
