@@ -60,9 +60,15 @@ namespace ALRELIN._0._1
             TopMost = true;
         }
 
+        /// <summary>
+        /// The rows come ticked for replacing: the view's table gets the 是否替换此项 column that
+        /// the replace step reads, true in every row.
+        /// </summary>
         public Frm_Replace(System.Data.DataView dataview) : this()
         {
             this.dataview = dataview;
+            if (!dataview.Table.Columns.Contains("是否替换此项"))
+                dataview.Table.Columns.Add(new DataColumn("是否替换此项", typeof(bool)) { DefaultValue = true });
         }
 
         /// <summary>

@@ -318,5 +318,59 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "3+6" }, shown);
             Assert.Equal("3+6", saved);
         }
+    
+        [Fact]
+        public void Replace_window_replaces_a_whole_number_in_the_ticked_formulas_and_reports_each_change()
+        {
+            var (reported, saved, id) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string water = Water("给水系统", "DN20", "14+4");
+                var source = new System.Data.DataTable();
+                foreach (var column in "ID,calc".Split(',')) source.Columns.Add(column);
+                var view = new System.Data.DataTable();
+                view.Columns.Add("计算式");
+                view.Columns.Add("obj", typeof(object));
+                view.Rows.Add("14+4", new object[] { typeof(WaterModel), source.Rows.Add(water, "14+4") });
+                var replace = new Frm_Replace(view.DefaultView);
+                var changes = new List<string>();
+                replace.action = list => changes.AddRange(list.Select(change => string.Join(" ", change.Skip(1))));
+                replace.Show();
+                F<CheckBox>(replace, "ch_FullWordReplacement").Checked = true;
+                F<ComboBox>(replace, "com_find").Text = "4";
+                F<ComboBox>(replace, "com_replace").Text = "6";
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    F<Button>(replace, "bt_replace").PerformClick();
+                replace.Close();
+                return (changes.ToArray(), BllInstance.Waterbll.GetModel(water).calc, water);
+            });
+            Assert.Equal("14+6", saved);
+            Assert.Equal(new[] { id + " 14+6" }, reported);
+        }
+
+        [Fact]
+        public void Replacement_formula_window_saves_the_replaced_formulas_and_shows_them_again()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string id = Water("给水系统", "DN20", "14+4");
+                string[] rows = null;
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementFormula>(f =>
+                {
+                    F<CheckBox>(f, "ch_FullWordReplacement").Checked = true;
+                    F<ComboBox>(f, "com_find").Text = "4";
+                    F<ComboBox>(f, "com_replace").Text = "6";
+                    F<Button>(f, "bt_replace").PerformClick();
+                    rows = ((System.Data.DataView)F<DataGridView>(f, "dataGridView1").DataSource).Cast<System.Data.DataRowView>().Select(r => r["汇总计算式"].ToString()).ToArray();
+                    return DialogResult.OK;
+                }))
+                    new Frm_ReplacementFormula("给排水", id) { action = () => { } }.ShowDialog();
+                return (rows, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal("14+6", saved);
+            Assert.Equal(new[] { "[埋地水平]14+6" }, shown);
+        }
     }
 }
