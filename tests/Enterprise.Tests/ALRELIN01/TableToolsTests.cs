@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ALRELIN._0._1;
+using Xunit;
+
+namespace Enterprise.Tests.ALRELIN01
+{
+    /// <summary>
+    /// The table tools of the big table and the menus, each opened as the program opens it, on a project file of
+    /// its own opened in the main window.
+    /// </summary>
+    [Collection("Program")]
+    public class TableToolsTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
+
+        static object Static(string type, string name, params object[] args) =>
+            typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + type).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(null, args);
+
+        /// <summary>A new project file opened in the main window, with a project in each named system; its big table.</summary>
+        static DefineForm OpenNew(params string[] systems)
+        {
+            string file = ProgramFixture.NewProjectFile();
+            using (ProgramFixture.AnswerNotices(DialogResult.No))
+                typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(file) });
+            var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+            foreach (var name in systems) Project(name);
+            define.AddNodes();
+            return define;
+        }
+
+        static string Project(string system)
+        {
+            var systemid = BllInstance.Systembll.GetSet().First(s => s.name == system).ID;
+            BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = system + "项目", SystemID = systemid, Unit = "m", Multiple = "1" }, false);
+            return systemid;
+        }
+
+        /// <summary>A water row of 镀锌钢管 in the named system's project, saved as the water window saves one.</summary>
+        static string Water(string system, string spec, string calc)
+        {
+            var systemid = Project(system);
+            var texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "镀锌钢管", systemName = "给排水", textureType = "管道" });
+            var specification = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = spec, TextureID = texture });
+            var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "埋地水平", calc = calc };
+            BllInstance.Waterbll.Save(water);
+            return water.ID;
+        }
+
+        static void RefreshSum(DefineForm define)
+        {
+            using (ProgramFixture.AnswerNotices())
+                typeof(DefineForm).GetMethod("RefreshSum", Any, null, Type.EmptyTypes, null).Invoke(define, null);
+        }
+
+        static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)F<DataGridView>(define, "dgv_汇总表").DataSource;
+
+        static void Select(DataGridView grid, params int[] rows)
+        {
+            grid.ClearSelection();
+            foreach (int row in rows) grid.Rows[row].Cells[0].Selected = true;
+        }
+
+        static string[] Tree(DefineForm define) => define.GetNodes().Select(s => s.name).ToArray();
+
+        [Fact]
+        public void Order_systems_moves_a_system_up_and_the_tree_takes_the_saved_order()
+        {
+            var (before, after, saved) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew("给水系统", "排水系统", "通风系统");
+                string[] tree = Tree(define);
+                using (ProgramFixture.Answer<Frm_OrderSystem>(f =>
+                {
+                    var list = F<ListBox>(f, "listBox1");
+                    list.SelectedIndex = list.Items.Count - 1;
+                    F<Button>(f, "bt_MoveUp").PerformClick();
+                    F<Button>(f, "bt_Save").PerformClick();
+                    return f.DialogResult;
+                }))
+                    F<ToolStripMenuItem>(define, "调整系统顺序ToolStripMenuItem").PerformClick();
+                var order = (List<string>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("系统树", "系统树顺序").value);
+                return (tree, Tree(define), order.Select(id => BllInstance.Systembll.GetModel(id).name).ToArray());
+            });
+            Assert.Equal(new[] { "给水系统", "排水系统", "通风系统" }, before);
+            Assert.Equal(new[] { "给水系统", "通风系统", "排水系统" }, after);
+            Assert.Equal(after, saved);
+        }
+
+        [Fact]
+        public void System_merge_settings_merge_two_systems_under_one_name_and_split_them_again()
+        {
+            var (merged, split) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew("给水系统");
+                string Edit(bool merge)
+                {
+                    using (ProgramFixture.Answer<Frm_SystemMergeSettings>(f =>
+                    {
+                        var grid = (DataGridView)F<TabControl>(f, "tabControl1").SelectedTab.Controls[0];
+                        grid.ClearSelection();
+                        grid.Rows[0].Cells[0].Selected = grid.Rows[1].Cells[0].Selected = true;
+                        F<Button>(f, merge ? "bt_merge" : "bt_split").PerformClick();
+                        if (merge) grid.Rows[0].Cells["name"].Value = "给排水合并";
+                        F<Button>(f, "bt_Save").PerformClick();
+                        return f.DialogResult;
+                    }))
+                        F<ToolStripMenuItem>(define, "合并大系统汇总ToolStripMenuItem").PerformClick();
+                    var merges = (Dictionary<string, List<string[]>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "大系统合并").value);
+                    return string.Join(";", merges["给排水"].Select(m => m[0] + "=" + string.Join(",", m[1].Split(',').Select(id => BllInstance.Systembll.GetModel(id).name))));
+                }
+                return (Edit(true), Edit(false));
+            });
+            Assert.Equal("给排水合并=给水系统,排水系统", merged);
+            Assert.Equal("", split);
+        }
+
+        [Fact]
+        public void Calculator_of_the_toolbar_works_out_a_typed_formula_and_says_when_it_cannot()
+        {
+            var results = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.CalcTool);
+                typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
+                var tool = Application.OpenForms.OfType<Frm_CalcTool>().Single();
+                var box = F<TextBox>(tool, "txt_Calc");
+                var shown = new List<string>();
+                foreach (var formula in new[] { "([一层]3.5+2*1.2)*2[倍]", "3+" })
+                {
+                    box.Text = formula;
+                    shown.Add(F<TextBox>(tool, "txt_Result").Text);
+                }
+                tool.Close();
+                return shown.ToArray();
+            });
+            Assert.Equal(new[] { "11.8", "计算式有误" }, results);
+        }
+
+        [Fact]
+        public void Release_notes_show_one_tab_per_release_newest_first()
+        {
+            var (tabs, first) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string[] pages = null, lines = null;
+                using (ProgramFixture.Answer<Frm_Update>(f =>
+                {
+                    var tabcontrol = F<TabControl>(f, "tabControl1");
+                    pages = tabcontrol.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
+                    lines = tabcontrol.TabPages[1].Controls.OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                    return DialogResult.OK;
+                }))
+                    Call(ProgramFixture.Main, "更新说明ToolStripMenuItem_Click", null, EventArgs.Empty);
+                return (pages, lines);
+            });
+            Assert.True(tabs.Length > 10);
+            Assert.Equal("18.09.14.1525", tabs[1]);
+            Assert.Equal("Bug修复:", first[0]);
+        }
+    
+        [Fact]
+        public void Update_system_data_moves_the_checked_projects_and_their_rows_into_another_system()
+        {
+            var (tree, rows) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew("给水系统", "排水系统");
+                Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                var tv = F<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
+                bool busy = false;
+                using (ProgramFixture.AnswerNotices(DialogResult.OK))
+                using (ProgramFixture.Answer<Frm_UpdateSystemData>(f =>
+                {
+                    if (busy) return null;
+                    busy = true;
+                    var target = F<TreeView>(f, "tree_thatsystem").Nodes.Cast<TreeNode>().First(n => n.Text == "排水系统");
+                    Call(f, "tree_thatsystem_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(target, MouseButtons.Left, 1, 0, 0));
+                    F<Button>(f, "bt_transfer").PerformClick();
+                    return DialogResult.OK;
+                }))
+                    F<ToolStripMenuItem>(define, "修改该系统的数据到ToolStripMenuItem").PerformClick();
+                var drain = BllInstance.Systembll.GetSet().First(s => s.name == "排水系统").ID;
+                return (Tree(define), BllInstance.Waterbll.GetSet().Concat<BaseModel>(BllInstance.Projectbll.GetSet()).Select(m => (m as WaterModel)?.SystemID ?? (m as ProjectModel).SystemID).Count(id => id == drain));
+            });
+            Assert.Equal(new[] { "排水系统" }, tree);
+            Assert.Equal(3, rows);
+        }
+
+        [Fact]
+        public void Merge_summary_keeps_the_chosen_name_with_the_sum_of_the_merged_rows()
+        {
+            var (names, quantity, renamed) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                Water("给水系统", "DN25", "5");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1, 2);
+                using (ProgramFixture.Answer<Frm_MergeSummary>(f =>
+                {
+                    f.Controls.OfType<RadioButton>().First(r => r.Text == "镀锌钢管 DN25").Checked = true;
+                    F<Button>(f, "bt_OK").PerformClick();
+                    return f.DialogResult;
+                }))
+                    F<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
+                var dic = (Dictionary<string, Dictionary<string, string>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "重命名").value);
+                var list = Summary(define);
+                return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity, dic.Values.Single().Single().ToString());
+            });
+            Assert.Equal(new[] { "给水系统", "镀锌钢管 DN25" }, names);
+            Assert.Equal("12", quantity);
+            Assert.Equal("[镀锌钢管 DN20, 镀锌钢管 DN25]", renamed);
+        }
+
+        [Fact]
+        public void Jump_from_a_summary_row_of_merged_systems_asks_which_system_and_shows_its_formulas()
+        {
+            var (offered, selected, tab) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                Water("排水系统", "DN20", "5");
+                var ids = BllInstance.Systembll.GetSet().Where(s => s.name == "给水系统" || s.name == "排水系统").Select(s => s.ID);
+                BllInstance.Dictionarybll.Save("汇总", "大系统合并", (byte[])Static("StaticHelper", "emv", new Dictionary<string, List<string[]>> { { "给排水", new List<string[]> { new[] { "给排水", string.Join(",", ids) } } } }));
+                define.AddNodes();
+                RefreshSum(define);
+                F<TabControl>(define, "tabControl1").SelectedIndex = 2;
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                string[] systems = null;
+                using (ProgramFixture.Answer<Frm_ChooseJumpToSystem>(f =>
+                {
+                    var nodes = F<TreeView>(f, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().ToArray();
+                    systems = nodes.Select(n => n.Text).OrderBy(n => n).ToArray();
+                    Call(f, "treeView1_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(nodes.First(n => n.Text == "排水系统"), MouseButtons.Left, 2, 0, 0));
+                    return f.DialogResult;
+                }))
+                    F<ToolStripMenuItem>(define, "汇总定位到计算式表ToolStripMenuItem").PerformClick();
+                return (systems, F<TreeView>(define, "treeView1").SelectedNode.Text, F<TabControl>(define, "tabControl1").SelectedIndex);
+            });
+            Assert.Equal(new[] { "排水系统", "给水系统" }.OrderBy(n => n), offered);
+            Assert.Equal("排水系统", selected);
+            Assert.Equal(0, tab);
+        }
+    
+        [Fact]
+        public void Detail_table_of_a_summary_row_replaces_a_number_in_its_formulas_and_shows_the_new_quantity()
+        {
+            var (before, after, saved) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                F<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                var detail = Application.OpenForms.OfType<明细表>().Single();
+                string total = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_DetailedTableReplacementCalculationFormula>(f =>
+                {
+                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    F<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    F<Button>(detail, "bt_Replace").PerformClick();
+                string shown = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                detail.Close();
+                return (total, shown, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal("共1条，合计：7", before);
+            Assert.Equal("共1条，合计：9", after);
+            Assert.Equal("3+6", saved);
+        }
+    
+        [Fact]
+        public void Find_and_replace_rewrites_a_number_in_the_selected_water_formulas()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                Call(define, "FindAndReplace");
+                var find = Application.OpenForms.OfType<BigTableFindAndReplace>().Single();
+                F<TreeView>(find, "tree_systemandproject").Nodes["给排水"].Checked = true;
+                foreach (var tree in new[] { "tree_watertexture", "tree_waterspecification", "tree_waterposition" })
+                    foreach (TreeNode node in F<TreeView>(find, tree).Nodes) node.Checked = true;
+                var grid = F<DataGridView>(find, "dgv_water");
+                grid.SelectAll();
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
+                {
+                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    F<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    F<Button>(find, "bt_WaterReplaceCalc").PerformClick();
+                var calcs = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["计算式"].Value?.ToString()).ToArray();
+                find.Close();
+                return (calcs, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal(new[] { "3+6" }, shown);
+            Assert.Equal("3+6", saved);
+        }
+    
+        [Fact]
+        public void Replace_window_replaces_a_whole_number_in_the_ticked_formulas_and_reports_each_change()
+        {
+            var (reported, saved, id) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string water = Water("给水系统", "DN20", "14+4");
+                var source = new System.Data.DataTable();
+                foreach (var column in "ID,calc".Split(',')) source.Columns.Add(column);
+                var view = new System.Data.DataTable();
+                view.Columns.Add("计算式");
+                view.Columns.Add("obj", typeof(object));
+                view.Rows.Add("14+4", new object[] { typeof(WaterModel), source.Rows.Add(water, "14+4") });
+                var replace = new Frm_Replace(view.DefaultView);
+                var changes = new List<string>();
+                replace.action = list => changes.AddRange(list.Select(change => string.Join(" ", change.Skip(1))));
+                replace.Show();
+                F<CheckBox>(replace, "ch_FullWordReplacement").Checked = true;
+                F<ComboBox>(replace, "com_find").Text = "4";
+                F<ComboBox>(replace, "com_replace").Text = "6";
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    F<Button>(replace, "bt_replace").PerformClick();
+                replace.Close();
+                return (changes.ToArray(), BllInstance.Waterbll.GetModel(water).calc, water);
+            });
+            Assert.Equal("14+6", saved);
+            Assert.Equal(new[] { id + " 14+6" }, reported);
+        }
+
+        [Fact]
+        public void Replacement_formula_window_saves_the_replaced_formulas_and_shows_them_again()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string id = Water("给水系统", "DN20", "14+4");
+                string[] rows = null;
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementFormula>(f =>
+                {
+                    F<CheckBox>(f, "ch_FullWordReplacement").Checked = true;
+                    F<ComboBox>(f, "com_find").Text = "4";
+                    F<ComboBox>(f, "com_replace").Text = "6";
+                    F<Button>(f, "bt_replace").PerformClick();
+                    rows = ((System.Data.DataView)F<DataGridView>(f, "dataGridView1").DataSource).Cast<System.Data.DataRowView>().Select(r => r["汇总计算式"].ToString()).ToArray();
+                    return DialogResult.OK;
+                }))
+                    new Frm_ReplacementFormula("给排水", id) { action = () => { } }.ShowDialog();
+                return (rows, BllInstance.Waterbll.GetModel(id).calc);
+            });
+            Assert.Equal("14+6", saved);
+            Assert.Equal(new[] { "[埋地水平]14+6" }, shown);
+        }
+    }
+}
