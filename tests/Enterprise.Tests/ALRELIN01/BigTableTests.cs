@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ALRELIN._0._1;
+using Xunit;
+
+namespace Enterprise.Tests.ALRELIN01
+{
+    /// <summary>The big table's jobs (systems, formula and detail tables, summary, reconciliation, bid sections), each on a project file of its own opened in the main window.</summary>
+    [Collection("Program")]
+    public class BigTableTests
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+
+        /// <summary>A new 18 file with two water systems (给水: 1F ×1 and 2F ×2, DN20 3.5+2 and DN25 4*2; 排水: 1F DN25 10+5), opened in a tab; returns its DefineForm.</summary>
+        static DefineForm OpenWaterFile()
+        {
+            string path = ProgramFixture.NewProjectFile();
+            SqliteHelper.Instance.SetDataSourcePath(path);
+            var systems = BllInstance.Systembll.GetSet();
+            var pipe = new TextureModel { ID = Guid.NewGuid().ToString(), name = "PPR给水管", textureType = "管道", systemName = "给排水", orderID = 1, typeorderid = 1 };
+            BllInstance.Texturebll.Save(pipe);
+            var specs = BllInstance.Specificationsbll.Save(pipe.ID, "DN20", "DN25");
+            foreach (var (system, project, multiple, spec, calc) in new[] { ("给水系统", "1F", "1", 0, "3.5+2"), ("给水系统", "1F", "1", 1, "4*2"), ("给水系统", "2F", "2", 0, "3.5+2"), ("给水系统", "2F", "2", 1, "4*2"), ("排水系统", "1F", "1", 1, "10+5") })
+            {
+                string systemid = systems.First(s => s.name == system).ID;
+                BllInstance.Projectbll.Save(new ProjectModel(Guid.NewGuid().ToString(), project, null, systemid, "给排水", "倍", multiple), false);
+                BllInstance.Waterbll.Save(new WaterModel(project, systemid, pipe.ID, specs[spec].ID, Guid.NewGuid().ToString(), "水平管", calc, null, "1.1." + (spec + 1) + ".0", null, Sign.Default) { ID = Guid.NewGuid().ToString(), oprationType = OprationType.AutoMatic.ToString() });
+            }
+            using (ProgramFixture.AnswerNotices(DialogResult.No))
+                typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(path) });
+            return (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+        }
+
+        static DataGridView Grid(DefineForm define, string name) => F<DataGridView>(define, name);
+
+        static string Rows(DataGridView dgv) => dgv.DataSource is BindingList<SummaryModel> list ? string.Join("|", list.Select(m => m.summaryname + "=" + m.summaryquantity)) : null;
+
+        static void Select(DataGridView grid, params int[] rows)
+        {
+            grid.ClearSelection();
+            foreach (int row in rows) grid.Rows[row].Cells[1].Selected = true;
+        }
+
+        static string[] Tree(DefineForm define) => F<TreeView>(define, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+
+        [Fact]
+        public void A_system_added_from_the_menu_stays_empty_on_reopen_and_a_deleted_system_goes_with_its_data()
+        {
+            var (added, reopened, deleted, left) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var water = F<ToolStripMenuItem>(define, "添加系统ToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>().First(m => m.Text == "给排水");
+                water.DropDownItems.Cast<ToolStripItem>().First(m => m.Text == "消火栓系统").PerformClick();
+                var shown = Tree(define);
+                foreach (var form in Application.OpenForms.OfType<给排水计算窗口>().ToList()) form.Close();
+                define.AddNodes();
+                var again = Tree(define);
+                var tv = F<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
+                using (ProgramFixture.AnswerNotices(DialogResult.OK))
+                    F<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
+                var gone = Tree(define);
+                define.AddNodes();
+                return (shown, again, gone, string.Join(",", Tree(define).Concat(BllInstance.Waterbll.GetSet().Select(w => w.calc)).Concat(BllInstance.Projectbll.GetSet().Select(p => p.name))));
+            });
+            Assert.Equal(new[] { "给水系统", "排水系统", "消火栓系统" }, added);
+            Assert.Equal(added, reopened);
+            Assert.Equal(new[] { "排水系统", "消火栓系统" }, deleted);
+            Assert.Equal("排水系统,消火栓系统,10+5,1F", left);
+        }
+
+        [Fact]
+        public void Formula_table_and_detail_table_of_a_water_system_show_its_typed_rows()
+        {
+            var (formulas, details) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var tv = F<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
+                define.LoadNode();
+                string Shown(string grid) => string.Join("|", Grid(define, grid).Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != ""));
+                return (Shown("dgv_计算式表"), Shown("dgv_分系统明细表"));
+            });
+            Assert.Equal("给水系统|PPR给水管:DN20 3.5+2 5.50|PPR给水管:DN20 3.5+2 5.50|PPR给水管:DN25 4*2 8.00|PPR给水管:DN25 4*2 8.00", formulas);
+            Assert.Equal("给水系统|PPR给水管 DN20 [1F][水平管]3.5+2 5.5|PPR给水管 DN25 [1F][水平管]4*2 8|PPR给水管 DN20 [2F]([水平管]3.5+2)*2 11|PPR给水管 DN25 [2F]([水平管]4*2)*2 16", details);
+        }
+
+        [Fact]
+        public void Summary_menu_gets_regenerates_and_clears_the_summary_of_the_open_file()
+        {
+            var (got, tab, regenerated, saved, cleared, notices) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var main = ProgramFixture.Main;
+                int Action(string item) { Call(main, "刷新汇总数据ToolStripMenuItem_Click", F<ToolStripMenuItem>(main, item), EventArgs.Empty); return BllInstance.Summarybll.GetSet().Rows.Count; }
+                using (var answer = ProgramFixture.AnswerNotices())
+                {
+                    Action("获取汇总数据ToolStripMenuItem");
+                    var get = Rows(Grid(define, "dgv_汇总表"));
+                    BllInstance.Summarybll.Clear();
+                    int rows = Action("重新生成汇总数据ToolStripMenuItem");
+                    var regen = Rows(Grid(define, "dgv_汇总表"));
+                    int left = Action("清空对账分析表数据ToolStripMenuItem");
+                    return (get, F<TabControl>(define, "tabControl1").SelectedIndex, regen, rows, Rows(Grid(define, "dgv_汇总表")) + left, answer.Texts.ToArray());
+                }
+            });
+            Assert.Equal("给水系统=|PPR给水管 DN20=16.5|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", got);
+            Assert.Equal(2, tab);
+            Assert.Equal(got, regenerated);
+            Assert.Equal(5, saved);
+            Assert.Equal("0", cleared);
+            Assert.Equal(new[] { "生成完毕，请获取汇总数据！", "清空完毕，请重新生成汇总数据！" }, notices.Select(t => t.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]));
+        }
+
+        [Fact]
+        public void Summary_rows_marked_for_bid_sections_1_to_3_show_on_their_pages_and_stay_after_a_refresh()
+        {
+            var pages = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                define.RefreshSum();
+                foreach (var (row, item) in new[] { (1, "分标段1ToolStripMenuItem"), (2, "分标段2ToolStripMenuItem"), (4, "分标段3ToolStripMenuItem") })
+                {
+                    Select(Grid(define, "dgv_汇总表"), row);
+                    F<ToolStripMenuItem>(define, item).PerformClick();
+                }
+                define.RefreshSum();
+                return new[] { "dgv_分标段1", "dgv_分标段2", "dgv_分标段3" }.Select(g => Rows(Grid(define, g))).ToArray();
+            });
+            Assert.Equal(new[] { "给水系统=|PPR给水管 DN20=16.5|排水系统=", "给水系统=|PPR给水管 DN25=24|排水系统=", "给水系统=|排水系统=|PPR给水管 DN25=15" }, pages);
+        }
+    }
+}
