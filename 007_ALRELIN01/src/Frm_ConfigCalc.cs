@@ -1306,7 +1306,6 @@ namespace ALRELIN._0._1
                 foreach (var tuple in showwatertupledic.Value)//对Tuple数据绑定，Tuple的对象里面有已经设置好的DataTable
                 {
                     TabPage tempTabpage = new TabPage();
-                    tabpagecontrol.TabPages.Add(tempTabpage);
                     tempTabpage.Text = tuple.Item1;
                     DataGridView dgv = new DataGridView();
                     tempTabpage.Tag = dgv;
@@ -1356,6 +1355,9 @@ namespace ALRELIN._0._1
                     // the grid fills the space below it.
                     tempTabpage.Controls.Add(dgv);
                     tempTabpage.Controls.Add(panel);
+                    // The page joins the inner TabControl once its grid is set up: Mono selects the first
+                    // page as it is added, and the selection handler reads the page's grid.
+                    tabpagecontrol.TabPages.Add(tempTabpage);
                 }
             }
             // Handlers are attached only after every binding exists, so no change notification

@@ -138,5 +138,42 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "给水系统=|PPR给水管 DN20=16.5|排水系统=", "给水系统=|PPR给水管 DN25=24|排水系统=", "给水系统=|排水系统=|PPR给水管 DN25=15" }, pages);
         }
+            [Fact]
+        public void Reconciliation_one_click_spreads_the_confirmed_quantity_over_the_formulas_of_the_row()
+        {
+            var (summary, calcs) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                define.RefreshSum();
+                var grid = Grid(define, "dgv_对账分析表");
+                ((BindingList<SummaryModel>)grid.DataSource)[1].confirmationsquantity = "18";
+                Select(grid, 1);
+                using (ProgramFixture.AnswerNotices())
+                using (ProgramFixture.Answer<Frm_ConfigCalc>(f => { F<Button>(f, "bt_Save").PerformClick(); return f.DialogResult; }))
+                    F<ToolStripMenuItem>(define, "确认工程量一键调整到计算式ToolStripMenuItem").PerformClick();
+                return (Rows(Grid(define, "dgv_汇总表")), string.Join(",", BllInstance.Waterbll.GetSet().Select(w => w.calc)));
+            });
+            Assert.Equal("给水系统=|PPR给水管 DN20=18.01|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", summary);
+            Assert.Equal("3.5+2+0.75,4*2,3.5+2+0.38,4*2,10+5", calcs);
+        }
+
+        [Fact]
+        public void Go_to_line_selects_the_typed_row_of_the_formula_table()
+        {
+            var selected = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var grid = Grid(define, "dgv_计算式表");
+                using (ProgramFixture.Answer<Frm_GotoLine>(f =>
+                {
+                    F<TextBox>(f, "textBox1").Text = "5";
+                    F<Button>(f, "button1").PerformClick();
+                    return f.DialogResult;
+                }))
+                    Call(define, "dgv_计算式表_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.G));
+                return grid.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).ToArray();
+            });
+            Assert.Equal(new[] { 4 }, selected);
+        }
     }
 }
