@@ -175,5 +175,27 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { 4 }, selected);
         }
+    
+        [Fact]
+        public void Summary_rows_renamed_in_the_grid_and_moved_up_keep_name_and_place_after_a_refresh()
+        {
+            var (shown, refreshed) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                define.RefreshSum();
+                var grid = Grid(define, "dgv_汇总表");
+                grid.CurrentCell = grid.Rows[1].Cells["summaryname"];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = " 给水管DN20 ";
+                grid.EndEdit();
+                Select(grid, 2);
+                Call(define, "bt_ToUp_Click", F<Button>(define, "bt_ToUp"), EventArgs.Empty);
+                var rows = Rows(grid);
+                define.RefreshSum();
+                return (rows, Rows(grid));
+            });
+            Assert.Equal("给水系统=|PPR给水管 DN25=24|给水管DN20=16.5|排水系统=|PPR给水管 DN25=15", shown);
+            Assert.Equal(shown, refreshed);
+        }
     }
 }
