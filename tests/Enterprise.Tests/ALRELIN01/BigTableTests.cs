@@ -197,5 +197,45 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("给水系统=|PPR给水管 DN25=24|给水管DN20=16.5|排水系统=|PPR给水管 DN25=15", shown);
             Assert.Equal(shown, refreshed);
         }
+    
+        [Fact]
+        public void Hand_picked_codes_stay_after_a_refresh_until_deleted_or_cleared()
+        {
+            var (chosen, codes) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                define.RefreshSum();
+                var grid = Grid(define, "dgv_汇总表");
+                string Codes() { define.RefreshSum(); return string.Join(",", ((BindingList<SummaryModel>)grid.DataSource).Select(m => m.code)); }
+                var stages = new List<string>();
+                // The shipped code table is empty (and has no 属系统类型 column the code matching reads): two codes of the water trade stand in for it during the test.
+                var table = ((Dictionary<string, CommunalTable>)typeof(FormParent).Assembly.GetType("ALRELIN._0._1.StaticHelper").GetField("CommunalTabledics").GetValue(null))["18"].Alltable;
+                var column = table.Columns.Add("属系统类型");
+                var rows = new[] { "031001006001", "031001006002" }.Select(code => { var r = table.NewRow(); r["编码"] = code; r["系统"] = "给排水"; table.Rows.Add(r); return r; }).ToArray();
+                var picked = new List<string>();
+                foreach (int row in new[] { 1, 2 })
+                {
+                    Select(grid, row);
+                    F<ToolStripMenuItem>(define, "选择编码ToolStripMenuItem").PerformClick();
+                    var choose = Application.OpenForms.OfType<Frm_ChooseCode>().Single();
+                    var codes = F<DataGridView>(choose, "dataGridView1");
+                    codes.CurrentCell = codes.Rows[row - 1].Cells["编码"];
+                    picked.Add(codes.CurrentCell.Value.ToString());
+                    Call(choose, "bt_OK_Click", null, EventArgs.Empty);
+                    choose.Close();
+                }
+                stages.Add(Codes());
+                Select(grid, 1);
+                F<ToolStripMenuItem>(define, "删除选中编码ToolStripMenuItem").PerformClick();
+                stages.Add(Codes());
+                F<ToolStripMenuItem>(define, "清空所有手选编码ToolStripMenuItem").PerformClick();
+                stages.Add(Codes());
+                foreach (var r in rows) table.Rows.Remove(r);
+                table.Columns.Remove(column);
+                return (picked.ToArray(), stages.ToArray());
+            });
+            Assert.Equal(new[] { "031001006001", "031001006002" }, chosen);
+            Assert.Equal(new[] { ",031001006001,031001006002,,", ",,031001006002,,", ",,,," }, codes);
+        }
     }
 }
