@@ -237,5 +237,21 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "031001006001", "031001006002" }, chosen);
             Assert.Equal(new[] { ",031001006001,031001006002,,", ",,031001006002,,", ",,,," }, codes);
         }
+    
+        [Fact]
+        public void Selected_formulas_of_the_formula_table_show_their_sum_in_the_status_bar_without_the_result_column()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var grid = Grid(define, "dgv_计算式表");
+                grid.ClearSelection();
+                foreach (int row in new[] { 1, 2, 4 }) grid.Rows[row].Cells["计算式"].Selected = true;
+                grid.Rows[5].Cells["结果"].Selected = true;
+                Call(define, "dgv_Calc_MouseUp", grid, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                return F<ToolStripLabel>(ProgramFixture.Main, "toolStripLabel1").Text;
+            });
+            Assert.Equal("合计：19,平均值:6.333333,有效数据:3条", shown);
+        }
     }
 }
