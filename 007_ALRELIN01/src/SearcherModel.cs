@@ -28,6 +28,8 @@ namespace ALRELIN._0._1
         public SearcherModel()
         {
             this.searcherlist = new List<SearcherModel>();
+            // Each node gets its own key: the searcher's tree finds a node's parent by it.
+            this.guid = System.Guid.NewGuid().ToString();
         }
 
         public SearcherModel(string _systemtype) : this()

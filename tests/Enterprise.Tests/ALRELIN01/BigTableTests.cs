@@ -253,5 +253,26 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal("合计：19,平均值:6.333333,有效数据:3条", shown);
         }
+    
+        [Fact]
+        public void Index_search_lists_the_projects_by_system_and_narrows_them_to_the_typed_text()
+        {
+            var (all, found) = ProgramFixture.Run(() =>
+            {
+                OpenWaterFile();
+                var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.Searcher);
+                typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
+                var searcher = Application.OpenForms.OfType<Frm_Searcher>().Single();
+                var tree = F<TreeView>(searcher, "treeView1");
+                IEnumerable<string> Paths(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { new string('-', n.Level) + n.Text }.Concat(Paths(n.Nodes)));
+                var before = string.Join("|", Paths(tree.Nodes));
+                F<TextBox>(searcher, "txt_Search").Text = " 2F ";
+                var after = string.Join("|", Paths(tree.Nodes));
+                searcher.Close();
+                return (before, after);
+            });
+            Assert.Equal("给排水|-给水系统|--1F|--2F|-排水系统|--1F", all);
+            Assert.Equal("给排水|-给水系统|--2F|-排水系统", found);
+        }
     }
 }
