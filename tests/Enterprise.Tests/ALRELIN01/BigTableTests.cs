@@ -53,7 +53,7 @@ namespace Enterprise.Tests.ALRELIN01
         static string[] Tree(DefineForm define) => F<TreeView>(define, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
 
         [Fact]
-        public void A_system_added_from_the_menu_stays_empty_on_reopen_and_a_deleted_system_goes_with_its_data()
+        public void A_system_added_from_the_menu_stays_empty_on_reopen_and_a_deleted_system_goes_with_its_data_once_its_window_is_closed()
         {
             var (added, reopened, deleted, left) = ProgramFixture.Run(() =>
             {
@@ -61,10 +61,16 @@ namespace Enterprise.Tests.ALRELIN01
                 var water = F<ToolStripMenuItem>(define, "添加系统ToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>().First(m => m.Text == "给排水");
                 water.DropDownItems.Cast<ToolStripItem>().First(m => m.Text == "消火栓系统").PerformClick();
                 var shown = Tree(define);
+                var tv = F<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
+                using (var refused = ProgramFixture.AnswerNotices(DialogResult.OK))
+                {
+                    F<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
+                    Assert.Contains("请先关闭 给排水计算窗口！", refused.Texts.Single());
+                }
                 foreach (var form in Application.OpenForms.OfType<给排水计算窗口>().ToList()) form.Close();
                 define.AddNodes();
                 var again = Tree(define);
-                var tv = F<TreeView>(define, "treeView1");
                 tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
                 using (ProgramFixture.AnswerNotices(DialogResult.OK))
                     F<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
@@ -273,6 +279,23 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal("给排水|-给水系统|--1F|--2F|-排水系统|--1F", all);
             Assert.Equal("给排水|-给水系统|--2F|-排水系统", found);
+        }
+    
+        [Fact]
+        public void Regenerating_the_summary_of_a_file_without_systems_says_so_and_not_that_it_is_done()
+        {
+            var notices = ProgramFixture.Run(() =>
+            {
+                string path = ProgramFixture.NewProjectFile();
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(path) });
+                using (var answer = ProgramFixture.AnswerNotices())
+                {
+                    Call(ProgramFixture.Main, "刷新汇总数据ToolStripMenuItem_Click", F<ToolStripMenuItem>(ProgramFixture.Main, "重新生成汇总数据ToolStripMenuItem"), EventArgs.Empty);
+                    return answer.Texts.ToArray();
+                }
+            });
+            Assert.Contains("没有可以汇总的系统！", notices.Single());
         }
     }
 }
