@@ -128,9 +128,9 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void Summary_rows_marked_for_bid_sections_1_to_3_show_on_their_pages_and_stay_after_a_refresh()
+        public void Summary_rows_marked_for_bid_sections_1_to_3_show_on_their_pages_stay_after_a_refresh_and_leave_them_when_cancelled()
         {
-            var pages = ProgramFixture.Run(() =>
+            var (pages, cancelled) = ProgramFixture.Run(() =>
             {
                 var define = OpenWaterFile();
                 define.RefreshSum();
@@ -140,9 +140,13 @@ namespace Enterprise.Tests.ALRELIN01
                     F<ToolStripMenuItem>(define, item).PerformClick();
                 }
                 define.RefreshSum();
-                return new[] { "dgv_分标段1", "dgv_分标段2", "dgv_分标段3" }.Select(g => Rows(Grid(define, g))).ToArray();
+                var marked = new[] { "dgv_分标段1", "dgv_分标段2", "dgv_分标段3" }.Select(g => Rows(Grid(define, g))).ToArray();
+                Select(Grid(define, "dgv_汇总表"), 1);
+                F<ToolStripMenuItem>(define, "取消分标段ToolStripMenuItem").PerformClick();
+                return (marked, Rows(Grid(define, "dgv_分标段1")));
             });
             Assert.Equal(new[] { "给水系统=|PPR给水管 DN20=16.5|排水系统=", "给水系统=|PPR给水管 DN25=24|排水系统=", "给水系统=|排水系统=|PPR给水管 DN25=15" }, pages);
+            Assert.Equal("给水系统=|排水系统=", cancelled);
         }
             [Fact]
         public void Reconciliation_one_click_spreads_the_confirmed_quantity_over_the_formulas_of_the_row()
