@@ -19,15 +19,15 @@ namespace Enterprise.Tests.ALRELIN01
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+        internal static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
 
-        static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
+        internal static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
 
         static object Static(string type, string name, params object[] args) =>
             typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + type).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(null, args);
 
         /// <summary>A new project file opened in the main window, with a project in each named system; its big table.</summary>
-        static DefineForm OpenNew(params string[] systems)
+        internal static DefineForm OpenNew(params string[] systems)
         {
             string file = ProgramFixture.NewProjectFile();
             using (ProgramFixture.AnswerNotices(DialogResult.No))

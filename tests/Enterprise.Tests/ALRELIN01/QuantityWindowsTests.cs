@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using ALRELIN._0._1;
+using Xunit;
+using static Enterprise.Tests.ALRELIN01.TableToolsTests;
+
+namespace Enterprise.Tests.ALRELIN01
+{
+    /// <summary>
+    /// The quantity windows (water, ventilation, tray, exterior wall, ancillary works), each opened from its toolbar
+    /// button on a project file of its own, with the materials the test puts in the file's library.
+    /// </summary>
+    [Collection("Program")]
+    public class QuantityWindowsTests
+    {
+        /// <summary>A material of the library with its sizes; its id.</summary>
+        static string Material(string system, string type, string name, params string[] sizes)
+        {
+            var texture = new TextureModel { ID = Guid.NewGuid().ToString(), name = name, textureType = type, systemName = system, orderID = 1, typeorderid = 1 };
+            BllInstance.Texturebll.Save(texture);
+            for (int i = 0; i < sizes.Length; i++) BllInstance.Specificationsbll.Save(new SpecificationsModel(Guid.NewGuid().ToString(), sizes[i], i, texture.ID, null));
+            return texture.ID;
+        }
+
+        /// <summary>Clicks the toolbar button; a missing trade is added by double-clicking the first system offered.</summary>
+        static Form Button(MenuEnum menu, string window)
+        {
+            var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
+            using (ProgramFixture.Answer<Frm_AddBigSystem>(f =>
+            {
+                var tree = F<TreeView>(f, "treeView1");
+                Call(f, "treeView1_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Left, 2, 0, 0));
+                return null;
+            }))
+                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
+            return Application.OpenForms.Cast<Form>().Single(f => f.Name == window);
+        }
+
+        /// <summary>The window of a new file with the project 1#楼 typed in (the named handler takes it).</summary>
+        static Form Window(MenuEnum menu, string window, string projectHandler = "com_Enam_Ele_LostFocus")
+        {
+            var form = Button(menu, window);
+            var project = F<ComboBox>(form, "com_Enam_Ele");
+            project.Text = "1#楼";
+            Call(form, projectHandler, project, EventArgs.Empty);
+            return form;
+        }
+
+        /// <summary>Double-clicks the first material, which lists its sizes and the position rows of the first size.</summary>
+        static void Pick(Form window)
+        {
+            var tree = F<TreeView>(window, "treeview_texture");
+            Call(window, "treeview_texture_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 2, 0, 0));
+        }
+
+        /// <summary>Types a formula in a position row (its entry box loses focus); the row's position.</summary>
+        static string Enter(Form window, int row, string formula)
+        {
+            var panel = (Panel)F<Panel>(window, "panel4").Controls[row];
+            var box = panel.Controls.OfType<TextBox>().First();
+            box.Text = formula;
+            Call(window, "ComboBoxOrTextBox_LostFocus", box, EventArgs.Empty);
+            return panel.Controls[0].Text;
+        }
+
+        /// <summary>A water window on a new file: 镀锌钢管 DN15/DN20 and PPR管 DN25 in the library, 1#楼 typed, 镀锌钢管 picked.</summary>
+        static Form Water()
+        {
+            OpenNew();
+            Material("给排水", "供水", "镀锌钢管", "DN15", "DN20");
+            Material("给排水", "供水", "PPR管", "DN25");
+            var window = Window(MenuEnum.Water, "给排水计算窗口");
+            Pick(window);
+            return window;
+        }
+
+        static string[] Rows(string sql)
+        {
+            var reader = SqliteHelper.Instance.GetDataReader(sql, null);
+            var rows = new List<string>();
+            while (reader.Read())
+            {
+                var values = new object[reader.FieldCount];
+                reader.GetValues(values);
+                rows.Add(string.Join("|", values));
+            }
+            reader.Close();
+            return rows.ToArray();
+        }
+
+        /// <summary>The rows of the big table's formula table, refreshed by the window's 刷新 and shown as text.</summary>
+        static string[] Formulas(Form window)
+        {
+            Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+            window.Close();
+            var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+            return F<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>()
+                .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Take(7).Select(c => c.Value))).Where(r => r.Trim('|') != string.Empty).ToArray();
+        }
+
+        static void CloseWindows()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f is FormParent)).ToList()) form.Close();
+        }
+
+        [Fact]
+        public void Each_toolbar_button_opens_its_window_on_the_project_file()
+        {
+            var opened = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var names = new List<string>();
+                foreach (var (menu, name) in new[] { (MenuEnum.Water, "给排水计算窗口"), (MenuEnum.Spray, "水管识别"), (MenuEnum.Wind, "通风排烟计算窗口"),
+                    (MenuEnum.Bridge, "桥架和防雷接地计算窗口"), (MenuEnum.ExteriorWall, "外墙保温计算窗口"), (MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks") })
+                {
+                    names.Add(Button(menu, name).Name);
+                    CloseWindows();
+                }
+                return names.ToArray();
+            });
+            Assert.Equal(new[] { "给排水计算窗口", "水管识别", "通风排烟计算窗口", "桥架和防雷接地计算窗口", "外墙保温计算窗口", "Frm_SubsidiaryWorks" }, opened);
+        }
+
+        [Fact]
+        public void A_water_row_typed_as_a_formula_is_saved_and_shown_in_the_formula_table_and_the_multiple_on_the_project()
+        {
+            var (saved, multiple, table) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "1+2*3");
+                var box = F<TextBox>(window, "txt_Multiple");
+                box.Text = "2";
+                Call(window, "txt_Multiple_LostFocus", box, EventArgs.Empty);
+                return (Rows("select name, calc from tb_Water"), Rows("select name, Multiple from tb_Project"), Formulas(window));
+            });
+            Assert.Equal(new[] { "(1)出外墙|1+2*3" }, saved);
+            Assert.Equal(new[] { "1#楼|2" }, multiple);
+            Assert.Contains(table, r => r.Contains("镀锌钢管:DN15") && r.Contains("1+2*3") && r.Contains("7.00"));
+        }
+
+        [Fact]
+        public void The_material_tree_adds_copies_and_renames_materials_and_the_size_grid_adds_a_size()
+        {
+            var (tree, sizes) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                var tree = F<TreeView>(window, "treeview_texture");
+                TreeNode Node(string name) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+                using (ProgramFixture.Answer<Frm_AddAndUpdateTexture>(f =>
+                {
+                    F<TextBox>(f, "txt_Name").Text = "铸铁管";
+                    Call(f, "bt_OK_Click", null, EventArgs.Empty);
+                    return null;
+                }))
+                    Call(window, "AddTextureMenuItemClick", Node("镀锌钢管").ContextMenu.MenuItems[4], EventArgs.Empty);
+                Call(window, "CopyMenuItemClick", Node("镀锌钢管").ContextMenu.MenuItems[3], EventArgs.Empty);
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    Call(window, "treeview_texture_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node("PPR管"), "PP-R给水管"));
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node("镀锌钢管"), MouseButtons.Left, 1, 0, 0));
+                var grid = F<DataGridView>(window, "dgv_Specific");
+                int last = grid.RowCount - 1;
+                grid.CurrentCell = grid.Rows[last].Cells[0];
+                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+                grid.CurrentCell.Value = "DN25";
+                Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, last));
+                CloseWindows();
+                return (Rows("select t.name, count(s.ID) from tb_Texture t left join tb_Specifications s on s.TextureID = t.ID group by t.ID order by t.name"),
+                    Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '镀锌钢管'"));
+            });
+            Assert.Equal(new[] { "PP-R给水管|1", "铸铁管|23", "镀锌钢管|3", "镀锌钢管-(新材质)|2" }, tree);
+            Assert.Contains("DN25|手动添加的规格", sizes);
+        }
+
+        [Fact]
+        public void Common_materials_leave_out_of_the_tree_a_material_unticked()
+        {
+            var (common, tree) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                using (ProgramFixture.Answer<Frm_CommonTexture>(f =>
+                {
+                    var node = F<TreeView>(f, "treeView1").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢管");
+                    Call(f, "treeView1_NodeMouseClick", node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, node.Bounds.X, 0));
+                    Call(f, "bt_OK_Click", null, EventArgs.Empty);
+                    return null;
+                }))
+                    Call(window, "bt_CommonTexture_Click", null, EventArgs.Empty);
+                var names = F<TreeView>(window, "treeview_texture").Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Select(n => n.Text).ToArray();
+                CloseWindows();
+                return (BllInstance.Configbll.GetValue("CommonTextureWater").Split(',').Select(id => BllInstance.Texturebll.GetSet().First(t => t.ID == id).name).ToArray(), names);
+            });
+            Assert.Equal(new[] { "PPR管" }, common);
+            Assert.Equal(new[] { "PPR管" }, tree);
+        }
+
+        [Fact]
+        public void Transfer_moves_the_rows_of_a_material_to_another_after_asking()
+        {
+            var (rows, asked) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "5");
+                var tree = F<TreeView>(window, "treeview_texture");
+                Call(window, "TransferMenuItemClick", tree.Nodes[0].Nodes[0].ContextMenu.MenuItems[0], EventArgs.Empty);
+                var transfer = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_Transfer");
+                var target = F<TreeView>(transfer, "treeView_texture");
+                target.SelectedNode = target.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "PPR管");
+                using (var notices = ProgramFixture.AnswerNotices(DialogResult.OK))
+                {
+                    Call(transfer, "button1_Click", null, EventArgs.Empty);
+                    CloseWindows();
+                    return (Rows("select w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid"), notices.Texts.ToArray());
+                }
+            });
+            Assert.Equal(new[] { "5|PPR管" }, rows);
+            Assert.Contains(asked, t => t.Contains("镀锌钢管") && t.Contains("PPR管"));
+        }
+
+        [Fact]
+        public void The_toolbox_puts_its_value_in_the_row_and_its_drawing_buttons_say_there_is_no_cad()
+        {
+            var (box, saved, said) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                var entry = ((Panel)F<Panel>(window, "panel4").Controls[0]).Controls.OfType<TextBox>().First();
+                Call(window, "ComboBoxOrTextBox_LostFocus", entry, EventArgs.Empty);
+                Call(window, "bt_tools_Click", null, EventArgs.Empty);
+                var tools = Application.OpenForms.Cast<Form>().Single(f => f.Name == "工具箱");
+                F<TextBox>(tools, "txt_Value").Text = "4.5";
+                Call(tools, "bt_Commit_Click", null, EventArgs.Empty);
+                Call(window, "ComboBoxOrTextBox_LostFocus", entry, EventArgs.Empty);
+                using (var notices = ProgramFixture.AnswerNotices())
+                {
+                    Call(tools, "bt_Length_Click", null, EventArgs.Empty);
+                    CloseWindows();
+                    return (entry.Text, Rows("select calc from tb_Water"), notices.Texts.ToArray());
+                }
+            });
+            Assert.Equal("4.5", box);
+            Assert.Equal(new[] { "4.5" }, saved);
+            Assert.Contains(said, t => t.Contains("未连接到CAD程序"));
+        }
+
+        [Fact]
+        public void The_edit_window_lists_the_project_rows_and_deletes_them_after_asking()
+        {
+            var (listed, left) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "10");
+                Call(window, "btn_Cop_Del_Click", null, EventArgs.Empty);
+                var edit = Application.OpenForms.Cast<Form>().Single(f => f.Name == "增删改_Water");
+                var grid = F<DataGridView>(edit, "dataGridView1");
+                var rows = grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+                using (ProgramFixture.AnswerNotices(DialogResult.OK))
+                    Call(edit, "bt_delete_Click", null, EventArgs.Empty);
+                CloseWindows();
+                return (rows, Rows("select count(*) from tb_Water union all select count(*) from tb_Project"));
+            });
+            Assert.Equal(new[] { "1#楼|镀锌钢管|DN15|(1)出外墙|10|材质：镀锌钢管，规格：DN15" }, listed);
+            Assert.Equal(new[] { "0", "0" }, left);
+        }
+
+        [Fact]
+        public void A_duct_row_takes_its_size_and_formula_in_the_ventilation_grid_and_shows_in_the_formula_table()
+        {
+            var (saved, table) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                Material("通风排烟", "风管", "镀锌钢板风管", "500*320", "630*400");
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                var tree = F<TreeView>(window, "treeview_texture");
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                var grid = F<DataGridView>(window, "dgv_Calc");
+                foreach (var (column, value) in new[] { (0, "500x320"), (2, "2*(0.5+0.32)*3") })
+                {
+                    Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, 0));
+                    grid.Rows[0].Cells[column].Value = value;
+                    Call(window, "dgv_Calc_CellEndEdit", grid, new DataGridViewCellEventArgs(column, 0));
+                }
+                var table = Formulas(window);
+                return (Rows("select w.projectname, w.calc, s.name from tb_Water w join tb_Specifications s on s.ID = w.specificationsid"), table);
+            });
+            Assert.Equal(new[] { "1#楼|2*(0.5+0.32)*3|500*320" }, saved);
+            Assert.Contains(table, r => r.Contains("镀锌钢板风管:500*320") && r.Contains("4.92"));
+        }
+
+        [Fact]
+        public void A_tray_row_is_saved_under_its_numbered_position_and_shown_in_the_formula_table()
+        {
+            var (saved, table) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                Material("桥架", "桥架类型", "槽式桥架", "200*100", "300*100");
+                var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(window);
+                Enter(window, 0, "12.5+3");
+                return (Rows("select projectname, name, calc from tb_Water"), Formulas(window));
+            });
+            Assert.Equal(new[] { "1#楼|(1)|12.5+3" }, saved);
+            Assert.Contains(table, r => r.Contains("槽式桥架:200*100") && r.Contains("15.50"));
+        }
+
+        [Fact]
+        public void An_exterior_wall_deducts_its_window_row_in_the_detail_table()
+        {
+            var (saved, detail) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                Material("外墙保温", "保温", "岩棉板", "50mm");
+                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = F<TreeView>(window, "treeview_texture");
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                Enter(window, 0, "10*3");
+                Enter(window, 1, "1.5*1.2");
+                Formulas(window);
+                var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                return (Rows("select name, calc from tb_Water order by name"), F<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>()
+                    .Select(r => r.Cells[5].Value + "=" + r.Cells[6].Value).Where(r => r != "=").ToArray());
+            });
+            Assert.Equal(new[] { "(1)大面墙面|10*3", "(2)扣减窗|1.5*1.2" }, saved);
+            Assert.Equal(new[] { "[1#楼][(1)大面墙面]10*3=30", "[1#楼][(2)扣减窗]-(1.5*1.2)=-1.8" }, detail);
+        }
+    }
+}
