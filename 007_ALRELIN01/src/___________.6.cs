@@ -547,11 +547,14 @@ namespace ALRELIN._0._1
         protected override void Dispose(bool disposing)
         {
             // Disposes the designer components only when disposing is true, then lets the base
-            // Form release its own resources.
+            // Form release its own resources. A closed window takes no more messages (its
+            // AddBigSystem handler would reload its old file's materials into the current file's
+            // common list).
             if (disposing && (components != null))
             {
                 components.Dispose();
             }
+            messenger.Unregister(this);
             base.Dispose(disposing);
         }
         #endregion

@@ -264,6 +264,32 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Locating_rows_in_cad_lists_in_the_detail_window_the_drawing_results_of_those_picked_from_a_drawing()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "3.5+2");
+                var picked = new Dictionary<string, List<CADLocation.DBResult>> { { "管道", new List<CADLocation.DBResult> {
+                    new CADLocation.DBResult { DocumentName = "一层.dwg", Result = "3.5" }, new CADLocation.DBResult { DocumentName = "一层.dwg", Result = "+2" } } } };
+                var stream = new System.IO.MemoryStream();
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, picked);
+                SqliteHelper.Instance.ExecuteNonQuery("update tb_Water set location = @location", new System.Data.SQLite.SQLiteParameter("@location", stream.ToArray()));
+                var ids = Rows("select systemid, textureid, specificationsid from tb_Water")[0].Split('|');
+                BllInstance.Waterbll.Save(new WaterModel("1#楼", ids[0], ids[1], ids[2]) { name = "(2)埋地", calc = "4" });
+                Call(window, "btn_Cop_Del_Click", null, EventArgs.Empty);
+                var edit = Application.OpenForms.Cast<Form>().Single(f => f.Name == "增删改_Water");
+                foreach (DataGridViewRow row in F<DataGridView>(edit, "dataGridView1").Rows) row.Cells[1].Selected = true;
+                Call(edit, "反查到CADToolStripMenuItem_Click", null, EventArgs.Empty);
+                var detail = Application.OpenForms.Cast<Form>().Single(f => f.Name == "详细数据");
+                var rows = F<DataGridView>(detail, "dataGridView1").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["图纸名"].Value + "|" + r.Cells["数据源"].Value + "|" + r.Cells["数据"].Value).ToArray();
+                CloseWindows();
+                return rows;
+            });
+            Assert.Equal(new[] { "一层.dwg|所有数据|3.5,+2", "一层.dwg|管道|3.5", "一层.dwg|管道|2" }, shown);
+        }
+
+        [Fact]
         public void A_duct_row_takes_its_size_and_formula_in_the_ventilation_grid_and_shows_in_the_formula_table()
         {
             var (saved, table) = ProgramFixture.Run(() =>
@@ -323,6 +349,44 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "(1)大面墙面|10*3", "(2)扣减窗|1.5*1.2" }, saved);
             Assert.Equal(new[] { "[1#楼][(1)大面墙面]10*3=30", "[1#楼][(2)扣减窗]-(1.5*1.2)=-1.8" }, detail);
+        }
+        static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
+
+        [Fact]
+        public void Ancillary_works_build_the_tray_support_table_from_the_ticked_trays_and_save_its_weight_as_a_support_row()
+        {
+            var (table, rows, said) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                Material("桥架", "桥架类型", "槽式桥架", "200*100");
+                Material("桥架", "桥架类型", "桥架支架", "角钢L40");
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray);
+                Enter(tray, 0, "20");
+                Formulas(tray);
+                var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
+                F<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
+                F<TreeView>(works, "tree_bridgetextureandspecification").Nodes[0].Checked = true;
+                var load = F<Button>(works, "bt_LoadData_Bridge");
+                var tabs = F<TabControl>(works, "tabControl1");
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
+                Call(works, "bt_LoadData", load, EventArgs.Empty);
+                var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];
+                All(page).OfType<TreeView>().Single().Nodes[0].Checked = true;
+                var row = All(page).OfType<DataGridView>().Single().Rows[0];
+                foreach (var (column, value) in new[] { ("结构梁高", "500"), ("距梁高度", "200"), ("支架间距", "1.5"), ("吊杆个数", "2"), ("吊架圆钢比重", "0.888"), ("横担角钢比重", "2.422") })
+                    row.Cells[column].Value = value;
+                var shown = new[] { "桥架长度", "单吊长度", "支架单支重量", "支架总重" }.Select(c => Math.Round(Convert.ToDouble(row.Cells[c].Value), 2) + "").ToArray();
+                using (var notices = ProgramFixture.AnswerNotices())
+                {
+                    All(page).OfType<Button>().Single().PerformClick();
+                    CloseWindows();
+                    return (shown, Rows("select w.projectname, w.calc, t.name, s.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid order by t.name"), notices.Texts.ToArray());
+                }
+            });
+            Assert.Equal(new[] { "20", "800", "2.15", "28.63" }, table);
+            Assert.Equal(new[] { "附属工程|28.63|桥架支架|角钢L40", "1#楼|20|槽式桥架|200*100" }, rows);
+            Assert.Contains(said, t => t.Contains("保存桥架-桥架支架数据完毕"));
         }
     }
 }
