@@ -1,0 +1,319 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ALRELIN._0._1;
+using Xunit;
+
+namespace Enterprise.Tests.ALRELIN01
+{
+    /// <summary>
+    /// Steps of the calculation windows as a user takes them, on the program's UI thread (call inside ProgramFixture.Run).
+    /// </summary>
+    static class CalcWindowSteps
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+        public static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
+        public static object Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, Any).Invoke(o, args);
+
+        public static void Click(object o, string handler, object sender = null) => Call(o, handler, sender, EventArgs.Empty);
+
+        public static T Window<T>() where T : Form => Application.OpenForms.OfType<T>().Last();
+
+        /// <summary>文件→打开 on a new project file.</summary>
+        public static void OpenNewFile(string quota = "18")
+        {
+            string file = ProgramFixture.NewProjectFile(quota);
+            typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(file) });
+        }
+
+        public static DefineForm Table() => (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+
+        /// <summary>The big table's root menu 添加系统 → type → system; it opens that type's calculation window.</summary>
+        public static void AddSystem(string type, string name)
+        {
+            var menu = Field<ToolStripMenuItem>(Table(), "添加系统ToolStripMenuItem");
+            menu.DropDownItems.Cast<ToolStripMenuItem>().First(i => i.Text == type).DropDownItems.Cast<ToolStripItem>().First(i => i.Text == name).PerformClick();
+        }
+
+        /// <summary>A toolbar button of the main window.</summary>
+        public static void Toolbar(MenuEnum button) => Click(ProgramFixture.Main, "pictureBox_Click", new PictureBox { Tag = button });
+
+        /// <summary>Types text into a grid cell and leaves it.</summary>
+        public static void Type(DataGridView grid, int row, string column, string text)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        public static void CloseWindows()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => !(f is FormParent)).Reverse().ToList()) form.Close();
+        }
+    }
+
+    [Collection("Program")]
+    public class ElectricalWindowsTests
+    {
+        [Fact]
+        public void A_power_box_with_a_circuit_typed_as_a_formula_is_saved_read_back_and_summed()
+        {
+            var (sum, circuits, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        var power = CalcWindowSteps.Window<强电计算窗口>();
+                        var tree = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
+                        var grid = CalcWindowSteps.Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "WL1");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4*2");
+                        grid.CurrentCell = grid.Rows[0].Cells["回路"];
+                        grid.CurrentCell = grid.Rows[0].Cells["计算式"];
+                        string status = CalcWindowSteps.Field<ToolStripStatusLabel>(power, "toolStripStatusLabel1").Text;
+                        var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        power.Close();
+                        CalcWindowSteps.Toolbar(MenuEnum.Cable);
+                        power = CalcWindowSteps.Window<强电计算窗口>();
+                        tree = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
+                        CalcWindowSteps.Call(power, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                        var row = CalcWindowSteps.Field<DataGridView>(power, "dgv_data").Rows[0];
+                        return (status, BllInstance.Electricalbll.GetList(new[] { box.ID }).Select(c => c.ExtCalc).ToArray(), row.Cells["回路"].Value + " " + row.Cells["计算式"].Value);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.StartsWith("合计：11，", sum);
+            Assert.Equal(new[] { "3+4*2" }, circuits);
+            Assert.Equal("WL1 3+4*2", shown);
+        }
+
+        [Fact]
+        public void Reading_a_box_from_the_drawing_without_AutoCAD_says_so()
+        {
+            var texts = ProgramFixture.Run(() =>
+            {
+                using (var notices = ProgramFixture.AnswerNotices())
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        CalcWindowSteps.Click(CalcWindowSteps.Window<强电计算窗口>(), "btn_GetEleName_Click");
+                        return notices.Texts.ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Contains(texts, t => t.Contains("未连接到CAD程序"));
+        }
+
+        [Fact]
+        public void Cable_types_set_in_电线电缆设置_are_saved_in_the_file_and_shown_again()
+        {
+            var (wire, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices())
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.Click(ProgramFixture.Main, "电缆头合计设置ToolStripMenuItem_Click");
+                        var grid = CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1");
+                        grid.Rows[0].Cells[1].Value = "BV电线";
+                        CalcWindowSteps.Click(CalcWindowSteps.Window<电线电缆设置>(), "button1_Click");
+                        CalcWindowSteps.Click(ProgramFixture.Main, "电缆头合计设置ToolStripMenuItem_Click");
+                        return (CableType.Electric_Wire + " " + ((object[])BllInstance.Settingbll.GetDataByName("电线电缆"))[0],
+                            CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1").Rows[0].Cells[1].Value);
+                    }
+                    finally { CableType.Electric_Wire = "电线"; CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("BV电线 BV电线", wire);
+            Assert.Equal("BV电线", shown);
+        }
+
+        [Fact]
+        public void A_box_renamed_and_moved_in_增删改_Electrical_shows_under_the_other_system()
+        {
+            var (lighting, power) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices())
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "动力系统");
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        var window = CalcWindowSteps.Window<强电计算窗口>();
+                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        CalcWindowSteps.Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", CalcWindowSteps.Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
+                        var edit = CalcWindowSteps.Window<增删改_Electrical>();
+                        CalcWindowSteps.Field<TextBox>(edit, "txt_newprojectname").Text = "AL1";
+                        var target = CalcWindowSteps.Field<ComboBox>(edit, "com_newsystemname");
+                        target.SelectedItem = target.Items.Cast<SystemModel>().First(s => s.name == "动力系统");
+                        CalcWindowSteps.Click(edit, "bt_update_Click");
+                        string before = tree.Nodes[0].Nodes.Count.ToString();
+                        var systems = CalcWindowSteps.Field<ComboBox>(window, "com_System");
+                        systems.SelectedItem = systems.Items.Cast<SystemModel>().First(s => s.name == "动力系统");
+                        return (before, string.Join(",", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text)));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("0", lighting);
+            Assert.Equal("AL1", power);
+        }
+
+        [Fact]
+        public void A_box_deleted_in_增删改_Electrical_goes_with_its_circuits()
+        {
+            var (projects, circuits) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.OK))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        var window = CalcWindowSteps.Window<强电计算窗口>();
+                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
+                        CalcWindowSteps.Type(CalcWindowSteps.Field<DataGridView>(window, "dgv_data"), 0, "计算式", "5");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
+                        CalcWindowSteps.Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", CalcWindowSteps.Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
+                        CalcWindowSteps.Click(CalcWindowSteps.Window<增删改_Electrical>(), "bt_delete_Click");
+                        return (BllInstance.Projectbll.GetSetByIDs(box.ID).Count, BllInstance.Electricalbll.GetList(new[] { box.ID }).Count);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(0, projects);
+            Assert.Equal(0, circuits);
+        }
+
+        [Fact]
+        public void Low_voltage_quantities_typed_under_a_material_are_saved_and_read_back_and_a_lamp_material_opens_its_own_table()
+        {
+            var (wire, device, lampPanel) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        // The file's material library (the template ships none): a wire-stock, a lamp and a device material.
+                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "SC20", textureType = "电力金具", systemName = "弱电智能化" });
+                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "PC20", textureType = "塑料管", systemName = "弱电智能化" });
+                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "摄像机", textureType = "安防设备", systemName = "弱电智能化" });
+                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        void Pick(string material)
+                        {
+                            var tree = CalcWindowSteps.Field<TreeView>(weak, "tree_Texture");
+                            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == material);
+                            CalcWindowSteps.Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                        }
+                        var grid = CalcWindowSteps.Field<DataGridView>(weak, "dgv_data");
+                        Pick("SC20");
+                        CalcWindowSteps.Type(grid, 0, "名称", "网线");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        Pick("摄像机");
+                        CalcWindowSteps.Type(grid, 0, "规格", "半球");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "6");
+                        Pick("PC20");
+                        var panel = CalcWindowSteps.Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        bool shown = panel.Visible && !grid.Visible;
+                        CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        weak.Close();
+                        CalcWindowSteps.Toolbar(MenuEnum.Weak);
+                        weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        grid = CalcWindowSteps.Field<DataGridView>(weak, "dgv_data");
+                        Pick("SC20");
+                        string w = grid.Rows[0].Cells["名称"].Value + " " + grid.Rows[0].Cells["计算式"].Value;
+                        Pick("摄像机");
+                        return (w, grid.Rows[0].Cells["规格"].Value + " " + grid.Rows[0].Cells["计算式"].Value, shown);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("网线 3+4", wire);
+            Assert.Equal("半球 6", device);
+            Assert.True(lampPanel);
+        }
+
+        [Fact]
+        public void Switch_counts_follow_the_network_ports_and_are_saved_into_the_low_voltage_quantities()
+        {
+            var (counts, quantities, reloaded) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        string switches = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "交换机", textureType = "楼层机柜", systemName = "弱电智能化" });
+                        BllInstance.Specificationsbll.Save(switches, "交换机 24口", "交换机 48口");
+                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        CalcWindowSteps.Click(weak, "button4_Click");
+                        var form = CalcWindowSteps.Window<Frm_弱电交换机计算窗口>();
+                        CalcWindowSteps.Field<ComboBox>(form, "comboBox1").Text = "1#楼";
+                        CalcWindowSteps.Click(form, "comboBox1_LostFocus");
+                        var multiple = CalcWindowSteps.Field<TextBox>(form, "txt_Multiple");
+                        multiple.Text = "2";
+                        CalcWindowSteps.Click(form, "txt_Multiple_LostFocus", multiple);
+                        CalcWindowSteps.Field<TextBox>(form, "textBox6").Text = "60";
+                        string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)CalcWindowSteps.Field<DataGridView>(f, "dgv_交换机").DataSource).Select(s => s.name1 + "=" + s.count1));
+                        string typed = Counts(form);
+                        CalcWindowSteps.Click(form, "button2_Click");
+                        form.Close();
+                        CalcWindowSteps.Click(weak, "button4_Click");
+                        var system = CalcWindowSteps.Field<SystemModel>(form, "systemmodel");
+                        return (typed, BllInstance.Weakcurrentbll.GetWeakCurrentSetBySystemID(system.ID).Select(q => q.specifications + "=" + q.ExtCalc).OrderBy(q => q).ToArray(), Counts(CalcWindowSteps.Window<Frm_弱电交换机计算窗口>()));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("交换机 24口=1;交换机 48口=1", counts);
+            Assert.Equal(new[] { "交换机 24口=([1#楼]1)*2", "交换机 48口=([1#楼]1)*2" }, quantities);
+            Assert.Equal(counts, reloaded);
+        }
+
+        [Fact]
+        public void A_lamps_table_built_by_hand_is_saved_and_read_back()
+        {
+            var (saved, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("灯具", "灯具");
+                        var lamps = CalcWindowSteps.Window<灯具计算窗口>();
+                        void Add(string menu, string count) => CalcWindowSteps.Click(lamps, count == "1" ? "toolStripMenuItemOne_Click" : "toolStripMenuItemFive_Click",
+                            CalcWindowSteps.Field<ToolStripMenuItem>(lamps, menu).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == count));
+                        Add("添加列ToolStripMenuItem", "1");
+                        Add("添加列ToolStripMenuItem", "1");
+                        Add("添加行ToolStripMenuItem", "5");
+                        var grid = CalcWindowSteps.Field<DataGridView>(lamps, "dataGridView1");
+                        CalcWindowSteps.Type(grid, 0, grid.Columns[0].Name, "筒灯");
+                        CalcWindowSteps.Type(grid, 0, grid.Columns[1].Name, "3+2");
+                        string Table(DataGridView g) => g.RowCount + ":" + string.Join(",", g.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                        string typed = Table(grid);
+                        CalcWindowSteps.Click(lamps, "btn_update_Click");
+                        lamps.Close();
+                        CalcWindowSteps.Toolbar(MenuEnum.Lamps);
+                        return (typed, Table(CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<灯具计算窗口>(), "dataGridView1")));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("5:筒灯,3+2", saved);
+            Assert.Equal(saved, shown);
+        }
+    }
+}
