@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
+using CADLocation;
 using Xunit;
 
 namespace Enterprise.Tests.ALRELIN01
@@ -314,6 +315,83 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal("5:筒灯,3+2", saved);
             Assert.Equal(saved, shown);
+        }
+
+        [Fact]
+        public void A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window()
+        {
+            var (added, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        CalcWindowSteps.CloseWindows();
+                        // Nothing in the program opens this window: it is opened as the toolbar opens the power window.
+                        var window = new 强电计算窗口AddRows(CalcWindowSteps.Table().GetNodes().Where(n => n.systemtype == "电气").ToArray(), (ElectricalBasicModel)null);
+                        window.action = (Action)Delegate.CreateDelegate(typeof(Action), ProgramFixture.Main, "PipeAction");
+                        window.Show();
+                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        string box = tree.Nodes[0].Nodes[0].Text;
+                        window.Close();
+                        CalcWindowSteps.Toolbar(MenuEnum.Cable);
+                        tree = CalcWindowSteps.Field<TreeView>(CalcWindowSteps.Window<强电计算窗口>(), "tree_EleBox");
+                        return (box, string.Join(",", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text)));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(added, shown);
+        }
+
+        [Fact]
+        public void CAD属性设置_restores_the_default_attributes_and_saves_them()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                try
+                {
+                    CalcWindowSteps.Click(ProgramFixture.Main, "CAD属性设置ToolStripMenuItem_Click");
+                    var window = CalcWindowSteps.Window<CAD属性设置>();
+                    CalcWindowSteps.Field<TextBox>(window, "tx_LineScale").Text = "500";
+                    CalcWindowSteps.Field<TextBox>(window, "tx_BlockSize").Text = "3";
+                    CalcWindowSteps.Click(window, "btn_Back_Click");
+                    CalcWindowSteps.Click(window, "button2_Click");
+                    var file = (DFAttr)((object[])ALRELIN._0._1.SerializableHelp.Read(CalcWindowSteps.Field<string>(window, "path")))[0];
+                    return (DefineAttribute.dfattr.Scale + " " + DefineAttribute.dfattr.BlockScale, file.Scale + " " + file.BlockScale);
+                }
+                finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("1000 0.8", shown);
+            Assert.Equal(shown, saved);
+        }
+
+        [Fact]
+        public void Deleting_a_floor_in_划分楼层_keeps_the_areas_of_the_floors_below()
+        {
+            var floors = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices())
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                        var window = CalcWindowSteps.Window<划分楼层>();
+                        var grid = CalcWindowSteps.Field<DataGridView>(window, "dataGridView1");
+                        CalcWindowSteps.Type(grid, 3, "建筑面积", "120");
+                        grid.CurrentCell = grid.Rows[1].Cells[0];
+                        CalcWindowSteps.Click(window, "toolStripButton2_Click");
+                        window.Close();
+                        CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                        grid = CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<划分楼层>(), "dataGridView1");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["楼层名"].Value + ":" + r.Cells["建筑面积"].Value).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "第33层:", "第3层:", "第2层:120", "首层:" }, floors);
         }
     }
 }
