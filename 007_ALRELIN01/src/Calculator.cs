@@ -4,7 +4,9 @@
  * dropped, blanks are ignored, and what is left must be an arithmetic expression of numbers, PI,
  * + - * /, unary signs and round brackets, with the usual precedence. A comparison (= == <> != < >
  * <= >=) between two such expressions gives "True" or "False". The result is written with up to
- * 15 significant digits, so "2*4" gives "8" and "0.1+0.2" gives "0.3". On any error (unknown text,
+ * 15 significant digits and no exponent, so "2*4" gives "8", "0.1+0.2" gives "0.3", "0.3-0.1-0.2"
+ * gives "0" and "1/100000" gives "0.00001": a result can be read back as a formula (sums join
+ * results with "+") or parsed as a decimal. On any error (unknown text,
  * unbalanced brackets, division by zero, empty input) ok is false and the input is returned as it
  * was.
  */
@@ -36,7 +38,7 @@ namespace Calculator
             if (double.IsNaN(number) || double.IsInfinity(number)) return expression;
             ok = true;
             // Adding 0 turns a negative zero into 0.
-            return (number + 0d).ToString("G15", CultureInfo.InvariantCulture);
+            return (number + 0d).ToString("0.###############", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
