@@ -318,6 +318,44 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_table_edited_in_the_low_voltage_lamp_panel_is_saved_and_read_back()
+        {
+            var (saved, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        string texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "PC20", textureType = "塑料管", systemName = "弱电智能化" });
+                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        DataGridView Panel()
+                        {
+                            var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                            var tree = CalcWindowSteps.Field<TreeView>(weak, "tree_Texture");
+                            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "PC20");
+                            CalcWindowSteps.Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                            return CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single(), "dataGridView1");
+                        }
+                        // The panel's table comes from the drawing (读取表单); here it is stored as that read stores it.
+                        string key = ((SystemModel)CalcWindowSteps.Field<ComboBox>(CalcWindowSteps.Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
+                        BllInstance.Lampsbll.Fill(new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "1F[1层]", "string", 1, null),
+                            new LampsModel(key, 0, null), new LampsModel(key, 0, 0, "筒灯", null, null), new LampsModel(key, 0, 1, "1", null, null) });
+                        var grid = Panel();
+                        CalcWindowSteps.Type(grid, 0, grid.Columns[1].Name, "3+2");
+                        string Table(DataGridView g) => string.Join(",", g.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText + "=" + g.Rows[0].Cells[c.Index].Value));
+                        string typed = Table(grid);
+                        CalcWindowSteps.Click(grid.Parent, "btn_update_Click");
+                        CalcWindowSteps.CloseWindows();
+                        CalcWindowSteps.Toolbar(MenuEnum.Weak);
+                        return (typed, Table(Panel()));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("设备名称=筒灯,1F[1层]=3+2", saved);
+            Assert.Equal(saved, shown);
+        }
+
+        [Fact]
         public void A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window()
         {
             var (added, shown) = ProgramFixture.Run(() =>
