@@ -907,7 +907,7 @@ namespace ALRELIN._0._1
             foreach (DataRow dr in dt.Rows)
             {
                 object locationobj = dr["location"];
-                if (locationobj == null) continue;
+                if (locationobj == DBNull.Value) continue;
                 object obj = StaticHelper.emw((byte[])locationobj);
                 if (null == obj) continue;
                 Dictionary<string, List<DBResult>> dic = obj as Dictionary<string, List<DBResult>>;

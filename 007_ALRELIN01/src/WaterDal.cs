@@ -1263,9 +1263,8 @@ namespace ALRELIN._0._1
         internal DataTable GetLocationsByIDs(params string[] ids)
         {
             var pars = new List<SQLiteParameter>();
-            // Returns only the location blobs of the given items, one row per matched ID that has one
-            // (a row typed by hand has none; its caller skips a missing location).
-            string sql = string.Format("select location from {0} where id in({1}) and location is not null", TableName, GetInParameters(ids, pars));
+            // Returns only the location blobs of the given items, one row per matched ID.
+            string sql = string.Format("select location from {0} where id in({1})", TableName, GetInParameters(ids, pars));
             var reader = sqliteHelper.GetDataReader(sql, pars.ToArray());
             var dt1 = StaticHelper.ConvertTableFromDataReader(reader);
             return dt1;
