@@ -45,6 +45,9 @@ namespace Enterprise.Tests.ALRELIN01
             Exception failed = null;
             var thread = new Thread(() =>
             {
+                // Errors in the program's message handling are logged as Main has them logged (Program.Application_ThreadException).
+                Application.ThreadException += (ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(ThreadExceptionEventHandler),
+                    typeof(FormParent).Assembly.GetType("ALRELIN._0._1.Program").GetMethod("Application_ThreadException", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
                 try
                 {
                     ui = new Control();
