@@ -209,23 +209,23 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Builds one row per ElectricalModel with the default value "2.50%". The project name is
-        /// looked up by SystemID, multiple1 comes from the electrical basic set matched on item.ID,
+        /// that of the item's box (ProjectID), multiple1 comes from the box's electrical basic set,
         /// and multiple2 comes from the item itself; those multiples and type are hidden columns.
         /// </summary>
         private void AddControl_电缆松弛度()
         {
             if (!DataDics.ContainsKey("电缆松弛度")) DataDics.Add("电缆松弛度", null);
             var electrical = obj as List<ElectricalModel>;
-            // The basic set is fetched once before the loop, and each item is then matched against
-            // it by ID.
+            // The basic set is fetched once before the loop, and each item's box is then matched
+            // against it by ID.
             var allElectricalBasicModel = BllInstance.Electricalbasicbll.GetSet();
             var electricalsource = new List<RuleModel电缆松弛度>();
             foreach (var item in electrical)
             {
                 var tmp = new RuleModel电缆松弛度(item.ExtName, "2.50%");
                 tmp.SetValue(new string[] { item.ExtCalc, item.SystemID });
-                tmp.projectName = allprojectlist.FirstOrDefault(p => p.ID == item.SystemID).name;
-                tmp.multiple1 = allElectricalBasicModel.FirstOrDefault(p => p.ID == item.ID).Multiple;
+                tmp.projectName = allprojectlist.FirstOrDefault(p => p.ID == item.ProjectID).name;
+                tmp.multiple1 = allElectricalBasicModel.FirstOrDefault(p => p.ID == item.ProjectID).Multiple;
                 tmp.multiple2 = item.Multiple;
                 tmp.type = item.type;
                 electricalsource.Add(tmp);
@@ -276,6 +276,46 @@ namespace ALRELIN._0._1
 
             SetCss(dgv);
             AddDGVEvent(dgv);
+        }
+
+        /// <summary>
+        /// Saves each ticked row that has a quantity as a power row of its system's "附属工程"
+        /// project (system type 电气): named as the cable, its formula the slack quantity, its
+        /// multiple the box's times the circuit's, since the project's own multiple is 1. The rows
+        /// an earlier save put under those projects are cleared first.
+        /// </summary>
+        void Save_Electrical_电缆松弛度()
+        {
+            Control[] dgv_电缆松弛度 = this.Controls.Find("dgv_强电-电缆松弛度", true);
+            var dataGridView = dgv_电缆松弛度.FirstOrDefault() as DataGridView;
+            List<RuleModel电缆松弛度> allmodel = dataGridView.DataSource as List<RuleModel电缆松弛度>;
+            // Read fresh, as Save reads the specifications, so a second save from this page finds
+            // the project the first one made.
+            var allprojectlist = BllInstance.Projectbll.GetSet();
+            var saveprojectlist = new List<ProjectModel>();
+            var saveelectricallist = new List<ElectricalModel>();
+            foreach (var item in allmodel.Where(predicate => predicate.勾选 && !string.IsNullOrEmpty(predicate.工程量)))
+            {
+                var firstprojectmodel = allprojectlist.FirstOrDefault(x => x.SystemID == item.systemid && x.name == "附属工程");
+                if (firstprojectmodel == null)
+                {
+                    firstprojectmodel = saveprojectlist.FirstOrDefault(x => x.SystemID == item.systemid && x.name == "附属工程");
+                    if (firstprojectmodel == null)
+                    {
+                        firstprojectmodel = new ProjectModel { ID = Guid.NewGuid().ToString(), name = "附属工程", SystemID = item.systemid, systemType = "电气", Unit = "倍" };
+                        saveprojectlist.Add(firstprojectmodel);
+                    }
+                }
+                saveelectricallist.Add(new ElectricalModel { ID = Guid.NewGuid().ToString(), TextureID = firstprojectmodel.ID, SystemID = item.systemid, ExtName = item.名称, ExtCalc = StaticHelper.enh(item.工程量, 2), Multiple = item.blz(string.Format("({0})*({1})", item.multiple1, item.multiple2)), type = item.type, OrderID = string.Format("{0}.0", saveelectricallist.Count + 1), oprationType = OprationType.AutoMatic.ToString() });
+            }
+            if (!IsSave(saveelectricallist)) return;
+            foreach (var projectmodel in allprojectlist.Where(x => x.name == "附属工程" && allmodel.Exists(p => p.systemid == x.SystemID)))
+                BllInstance.Electricalbll.Delete(projectmodel.ID);
+            foreach (var projectmodel in saveprojectlist) projectmodel.Multiple = "1";
+            BllInstance.Projectbll.BulkCopy(saveprojectlist);
+            foreach (var group in saveelectricallist.GroupBy(predicate => predicate.TextureID))
+                BllInstance.Electricalbll.cgn(group.Key, group.ToList(), group.First().SystemID);
+            NoticeBox.ShowBox("保存强电-电缆松弛度数据完毕！");
         }
 
         /// <summary>

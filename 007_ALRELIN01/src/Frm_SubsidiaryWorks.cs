@@ -275,7 +275,7 @@ namespace ALRELIN._0._1
             allwaterlist = GetWaterList(projectids, "给排水");
             allwindlist = GetWaterList(projectids, "通风排烟");
             allbridgelist = GetWaterList(projectids, "桥架");
-            allelectricallist = projectids.ContainsKey("强电") && projectids["强电"].Count > 0 ? BllInstance.Electricalbll.GetSetByProjectIDs(projectids["强电"].ToArray()) : new List<ElectricalModel>();
+            allelectricallist = projectids.ContainsKey("电气") && projectids["电气"].Count > 0 ? BllInstance.Electricalbll.GetSetByProjectIDs(projectids["电气"].ToArray()) : new List<ElectricalModel>();
 
             InitWaterUI();
             InitWindUI();

@@ -388,5 +388,46 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "附属工程|28.63|桥架支架|角钢L40", "1#楼|20|槽式桥架|200*100" }, rows);
             Assert.Contains(said, t => t.Contains("保存桥架-桥架支架数据完毕"));
         }
+
+        [Fact]
+        public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
+        {
+            var (shown, rows, said) = ProgramFixture.Run(() =>
+            {
+                using (var notices = ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        var power = CalcWindowSteps.Window<强电计算窗口>();
+                        var boxes = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
+                        boxes.SelectedNode = boxes.Nodes[0];
+                        CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
+                        var grid = CalcWindowSteps.Field<DataGridView>(power, "dgv_data");
+                        foreach (var (column, value) in new[] { ("回路", "WL1"), ("名称", "YJV-4*25"), ("计算式", "100+20") })
+                            CalcWindowSteps.Type(grid, 0, column, value);
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        CalcWindowSteps.CloseWindows();
+                        var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
+                        F<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
+                        F<TreeView>(works, "tree_ElectricalKeyword").Nodes[0].Checked = true;
+                        var load = F<Button>(works, "bt_LoadData_Electrical");
+                        var tabs = F<TabControl>(works, "tabControl1");
+                        tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
+                        Call(works, "bt_LoadData", load, EventArgs.Empty);
+                        var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];
+                        var row = All(page).OfType<DataGridView>().Single().Rows[0];
+                        var table = new[] { "项目名称", "名称", "计算式", "电缆松弛度", "工程量" }.Select(c => row.Cells[c].Value + "").ToArray();
+                        var save = All(page).OfType<Button>().Single();
+                        save.PerformClick();
+                        save.PerformClick(); // the second save replaces the first one's row
+                        return (table, Rows("select p.name, p.Multiple, e.ExtName, e.ExtCalc, e.Multiple from tb_Electrical e join tb_Project p on p.ID = e.ProjectID order by p.name"), notices.Texts.ToArray());
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "请输入配电箱名1", "YJV-4*25", "100+20", "2.50%", "3" }, shown);
+            Assert.Equal(new[] { "请输入配电箱名1|1|YJV-4*25|100+20|1", "附属工程|1|YJV-4*25|3|1" }, rows);
+            Assert.Contains(said, t => t.Contains("保存强电-电缆松弛度数据完毕"));
+        }
     }
 }
