@@ -70,6 +70,14 @@ namespace Enterprise.Tests.ALRELIN01
             foreach (int row in rows) grid.Rows[row].Cells[0].Selected = true;
         }
 
+        /// <summary>Opens a calculation window from its toolbar button; returns it.</summary>
+        static Form Toolbar<T>(MenuEnum menu) where T : Form
+        {
+            var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
+            typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
+            return Application.OpenForms.OfType<T>().Single();
+        }
+
         static string[] Tree(DefineForm define) => define.GetNodes().Select(s => s.name).ToArray();
 
         [Fact]
@@ -371,6 +379,38 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal("14+6", saved);
             Assert.Equal(new[] { "[埋地水平]14+6" }, shown);
+        }
+
+        [Fact]
+        public void Multiply_by_a_factor_wraps_the_selected_low_voltage_formulas_and_then_swaps_the_factor()
+        {
+            var formulas = ProgramFixture.Run(() =>
+            {
+                OpenNew("安防系统");
+                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
+                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
+                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
+                Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                var grid = F<DataGridView>(window, "dgv_data");
+                grid.Rows[0].Cells["计算式"].Value = "3+4";
+                var shown = new List<string>();
+                foreach (int factor in new[] { 3, 5 })
+                {
+                    grid.ClearSelection();
+                    grid.Rows[0].Cells["计算式"].Selected = true;
+                    using (ProgramFixture.Answer<Frm_Multipliedbymultiple>(f =>
+                    {
+                        F<NumericUpDown>(f, "numericUpDown1").Value = factor;
+                        F<Button>(f, "bt_OK").PerformClick();
+                        return f.DialogResult;
+                    }))
+                        F<ToolStripMenuItem>(window, "乘倍数ToolStripMenuItem").PerformClick();
+                    shown.Add(grid.Rows[0].Cells["计算式"].Value.ToString());
+                }
+                window.Close();
+                return shown.ToArray();
+            });
+            Assert.Equal(new[] { "(3+4)*3", "(3+4)*5" }, formulas);
         }
     }
 }
