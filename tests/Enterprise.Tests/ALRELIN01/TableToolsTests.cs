@@ -412,5 +412,33 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "(3+4)*3", "(3+4)*5" }, formulas);
         }
+
+        [Fact]
+        public void Common_materials_keep_only_the_ticked_material_in_the_low_voltage_tree()
+        {
+            var (saved, id, tree) = ProgramFixture.Run(() =>
+            {
+                OpenNew("安防系统");
+                var ids = new[] { "超五类网线", "六类网线" }.Select(name => BllInstance.Texturebll.SaveTexture(new TextureModel { name = name, systemName = "弱电智能化", textureType = "线缆" })).ToArray();
+                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
+                using (ProgramFixture.Answer<Frm_CommonTexture>(f =>
+                {
+                    var tv = F<TreeView>(f, "treeView1");
+                    void Click(TreeNode n) => Call(f, "treeView1_NodeMouseClick", tv, new TreeNodeMouseClickEventArgs(n, MouseButtons.Left, 1, n.Bounds.X, 0));
+                    var root = tv.Nodes["弱电智能化"];
+                    Click(root);
+                    if (root.ImageIndex == 1) Click(root);
+                    Click(root.Nodes["线缆"].Nodes["超五类网线"]);
+                    F<Button>(f, "bt_OK").PerformClick();
+                    return f.DialogResult;
+                }))
+                    Call(window, "bt_CommonTexture_Click", null, EventArgs.Empty); // its button is hidden here since the first commit
+                var nodes = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                window.Close();
+                return (BllInstance.Configbll.GetValue("CommonTextureWeakCurrent"), ids[0], nodes);
+            });
+            Assert.Equal(id, saved);
+            Assert.Equal(new[] { "超五类网线" }, tree);
+        }
     }
 }
