@@ -440,5 +440,35 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(id, saved);
             Assert.Equal(new[] { "超五类网线" }, tree);
         }
+
+        [Fact]
+        public void Sprinkler_rule_table_saves_the_rule_that_the_pipe_window_reads_back()
+        {
+            string level = new Random().Next(2, 99).ToString();
+            var (shown, heights) = ProgramFixture.Run(level =>
+            {
+                OpenNew("给水系统");
+                喷淋管道统计计算规则表 Rules()
+                {
+                    var window = Toolbar<水管识别>(MenuEnum.Spray);
+                    F<ToolStripButton>(window, "toolStripButton8").PerformClick();
+                    return Application.OpenForms.OfType<喷淋管道统计计算规则表>().Single();
+                }
+                var table = Rules();
+                F<TextBox>(table, "txt_selectLevel").Text = level;
+                var grid = F<DataGridView>(table, "dgv_heights");
+                grid.Rows.Clear();
+                grid.Rows.Add("2.5", "1.2");
+                F<Button>(table, "bt_OK").PerformClick();
+                Application.OpenForms.OfType<水管识别>().Single().Close();
+                table = Rules();
+                var read = (F<TextBox>(table, "txt_selectLevel").Text, F<DataGridView>(table, "dgv_heights").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray());
+                table.Close();
+                Application.OpenForms.OfType<水管识别>().Single().Close();
+                return read;
+            }, level);
+            Assert.Equal(level, shown);
+            Assert.Equal(new[] { "2.5=1.2" }, heights);
+        }
     }
 }
