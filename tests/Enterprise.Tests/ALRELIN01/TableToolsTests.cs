@@ -470,5 +470,34 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(level, shown);
             Assert.Equal(new[] { "2.5=1.2" }, heights);
         }
+
+        [Fact]
+        public void A_hand_picked_code_goes_to_the_summary_row_and_stays_after_a_refresh()
+        {
+            var (picked, shown, kept) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                F<ToolStripMenuItem>(define, "选择编码ToolStripMenuItem").PerformClick();
+                var choose = Application.OpenForms.OfType<Frm_ChooseCode>().Single();
+                // The code tables are not shipped (Extension 编码13/18 hold no rows): one code of the trade stands in.
+                var code = F<System.Data.DataView>(choose, "view").Table.Rows.Add();
+                code["系统"] = "给排水";
+                code["编码"] = "031001001";
+                var grid = F<DataGridView>(choose, "dataGridView1");
+                grid.CurrentCell = grid.Rows[grid.RowCount - 1].Cells["编码"];
+                F<Button>(choose, "bt_OK").PerformClick();
+                choose.Close();
+                code.Table.Rows.Remove(code);
+                string shown = Summary(define)[1].code;
+                RefreshSum(define);
+                return ("031001001", shown, Summary(define)[1].code);
+            });
+            Assert.Equal(picked, shown);
+            Assert.Equal(picked, kept);
+        }
     }
 }
