@@ -499,5 +499,38 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(picked, shown);
             Assert.Equal(picked, kept);
         }
+
+        [Fact]
+        public void The_toolbox_appends_a_typed_quantity_to_the_formula_and_asks_before_repeating_a_term()
+        {
+            var (formula, asked) = ProgramFixture.Run(() =>
+            {
+                OpenNew("安防系统");
+                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
+                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
+                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
+                Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                var grid = F<DataGridView>(window, "dgv_data");
+                grid.Rows[0].Cells["计算式"].Value = "3+4";
+                grid.ClearSelection();
+                grid.Rows[0].Cells["计算式"].Selected = true;
+                F<Button>(window, "bt_tools").PerformClick();
+                var tool = window.OwnedForms.OfType<工具箱>().Single();
+                using (var notices = ProgramFixture.AnswerNotices(DialogResult.No))
+                {
+                    foreach (var text in new[] { "12", "4" })
+                    {
+                        F<TextBox>(tool, "txt_Value").Text = text;
+                        F<Button>(tool, "bt_Commit").PerformClick();
+                    }
+                    var formula = grid.Rows[0].Cells["计算式"].Value.ToString();
+                    tool.Close();
+                    window.Close();
+                    return (formula, notices.Texts.Count);
+                }
+            });
+            Assert.Equal("3+4+12", formula);
+            Assert.Equal(1, asked);
+        }
     }
 }
