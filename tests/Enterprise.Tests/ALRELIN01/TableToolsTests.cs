@@ -78,6 +78,18 @@ namespace Enterprise.Tests.ALRELIN01
             return Application.OpenForms.OfType<T>().Single();
         }
 
+        /// <summary>The low-voltage window of a new file, showing a cable material whose first formula is 3+4.</summary>
+        static Form Weak()
+        {
+            OpenNew("安防系统");
+            BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
+            var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
+            var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
+            Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+            F<DataGridView>(window, "dgv_data").Rows[0].Cells["计算式"].Value = "3+4";
+            return window;
+        }
+
         static string[] Tree(DefineForm define) => define.GetNodes().Select(s => s.name).ToArray();
 
         [Fact]
@@ -386,13 +398,8 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var formulas = ProgramFixture.Run(() =>
             {
-                OpenNew("安防系统");
-                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
-                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
-                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
-                Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                var window = Weak();
                 var grid = F<DataGridView>(window, "dgv_data");
-                grid.Rows[0].Cells["计算式"].Value = "3+4";
                 var shown = new List<string>();
                 foreach (int factor in new[] { 3, 5 })
                 {
@@ -505,13 +512,8 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var (formula, asked) = ProgramFixture.Run(() =>
             {
-                OpenNew("安防系统");
-                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
-                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
-                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
-                Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                var window = Weak();
                 var grid = F<DataGridView>(window, "dgv_data");
-                grid.Rows[0].Cells["计算式"].Value = "3+4";
                 grid.ClearSelection();
                 grid.Rows[0].Cells["计算式"].Selected = true;
                 F<Button>(window, "bt_tools").PerformClick();
