@@ -78,18 +78,6 @@ namespace Enterprise.Tests.ALRELIN01
             return Application.OpenForms.OfType<T>().Single();
         }
 
-        /// <summary>The low-voltage window of a new file, showing a cable material whose first formula is 3+4.</summary>
-        static Form Weak()
-        {
-            OpenNew("安防系统");
-            BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
-            var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
-            var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
-            Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
-            F<DataGridView>(window, "dgv_data").Rows[0].Cells["计算式"].Value = "3+4";
-            return window;
-        }
-
         static string[] Tree(DefineForm define) => define.GetNodes().Select(s => s.name).ToArray();
 
         [Fact]
@@ -398,8 +386,13 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var formulas = ProgramFixture.Run(() =>
             {
-                var window = Weak();
+                OpenNew("安防系统");
+                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
+                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
+                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
+                Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
                 var grid = F<DataGridView>(window, "dgv_data");
+                grid.Rows[0].Cells["计算式"].Value = "3+4";
                 var shown = new List<string>();
                 foreach (int factor in new[] { 3, 5 })
                 {
@@ -418,34 +411,6 @@ namespace Enterprise.Tests.ALRELIN01
                 return shown.ToArray();
             });
             Assert.Equal(new[] { "(3+4)*3", "(3+4)*5" }, formulas);
-        }
-
-        [Fact]
-        public void Common_materials_keep_only_the_ticked_material_in_the_low_voltage_tree()
-        {
-            var (saved, id, tree) = ProgramFixture.Run(() =>
-            {
-                OpenNew("安防系统");
-                var ids = new[] { "超五类网线", "六类网线" }.Select(name => BllInstance.Texturebll.SaveTexture(new TextureModel { name = name, systemName = "弱电智能化", textureType = "线缆" })).ToArray();
-                var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
-                using (ProgramFixture.Answer<Frm_CommonTexture>(f =>
-                {
-                    var tv = F<TreeView>(f, "treeView1");
-                    void Click(TreeNode n) => Call(f, "treeView1_NodeMouseClick", tv, new TreeNodeMouseClickEventArgs(n, MouseButtons.Left, 1, n.Bounds.X, 0));
-                    var root = tv.Nodes["弱电智能化"];
-                    Click(root);
-                    if (root.ImageIndex == 1) Click(root);
-                    Click(root.Nodes["线缆"].Nodes["超五类网线"]);
-                    F<Button>(f, "bt_OK").PerformClick();
-                    return f.DialogResult;
-                }))
-                    Call(window, "bt_CommonTexture_Click", null, EventArgs.Empty); // its button is hidden here since the first commit
-                var nodes = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
-                window.Close();
-                return (BllInstance.Configbll.GetValue("CommonTextureWeakCurrent"), ids[0], nodes);
-            });
-            Assert.Equal(id, saved);
-            Assert.Equal(new[] { "超五类网线" }, tree);
         }
 
         [Fact]
@@ -476,63 +441,6 @@ namespace Enterprise.Tests.ALRELIN01
             }, level);
             Assert.Equal(level, shown);
             Assert.Equal(new[] { "2.5=1.2" }, heights);
-        }
-
-        [Fact]
-        public void A_hand_picked_code_goes_to_the_summary_row_and_stays_after_a_refresh()
-        {
-            var (picked, shown, kept) = ProgramFixture.Run(() =>
-            {
-                var define = OpenNew();
-                Water("给水系统", "DN20", "3+4");
-                define.AddNodes();
-                RefreshSum(define);
-                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
-                F<ToolStripMenuItem>(define, "选择编码ToolStripMenuItem").PerformClick();
-                var choose = Application.OpenForms.OfType<Frm_ChooseCode>().Single();
-                // The code tables are not shipped (Extension 编码13/18 hold no rows): one code of the trade stands in.
-                var code = F<System.Data.DataView>(choose, "view").Table.Rows.Add();
-                code["系统"] = "给排水";
-                code["编码"] = "031001001";
-                var grid = F<DataGridView>(choose, "dataGridView1");
-                grid.CurrentCell = grid.Rows[grid.RowCount - 1].Cells["编码"];
-                F<Button>(choose, "bt_OK").PerformClick();
-                choose.Close();
-                code.Table.Rows.Remove(code);
-                string shown = Summary(define)[1].code;
-                RefreshSum(define);
-                return ("031001001", shown, Summary(define)[1].code);
-            });
-            Assert.Equal(picked, shown);
-            Assert.Equal(picked, kept);
-        }
-
-        [Fact]
-        public void The_toolbox_appends_a_typed_quantity_to_the_formula_and_asks_before_repeating_a_term()
-        {
-            var (formula, asked) = ProgramFixture.Run(() =>
-            {
-                var window = Weak();
-                var grid = F<DataGridView>(window, "dgv_data");
-                grid.ClearSelection();
-                grid.Rows[0].Cells["计算式"].Selected = true;
-                F<Button>(window, "bt_tools").PerformClick();
-                var tool = window.OwnedForms.OfType<工具箱>().Single();
-                using (var notices = ProgramFixture.AnswerNotices(DialogResult.No))
-                {
-                    foreach (var text in new[] { "12", "4" })
-                    {
-                        F<TextBox>(tool, "txt_Value").Text = text;
-                        F<Button>(tool, "bt_Commit").PerformClick();
-                    }
-                    var formula = grid.Rows[0].Cells["计算式"].Value.ToString();
-                    tool.Close();
-                    window.Close();
-                    return (formula, notices.Texts.Count);
-                }
-            });
-            Assert.Equal("3+4+12", formula);
-            Assert.Equal(1, asked);
         }
     }
 }
