@@ -218,9 +218,8 @@ namespace Enterprise.Tests.ALRELIN01
                 var grid = Grid(define, "dgv_汇总表");
                 string Codes() { define.RefreshSum(); return string.Join(",", ((BindingList<SummaryModel>)grid.DataSource).Select(m => m.code)); }
                 var stages = new List<string>();
-                // The shipped code table is empty (and has no 属系统类型 column the code matching reads): two codes of the water trade stand in for it during the test.
+                // The shipped code table is empty: two codes of the water trade stand in for it during the test.
                 var table = ((Dictionary<string, CommunalTable>)typeof(FormParent).Assembly.GetType("ALRELIN._0._1.StaticHelper").GetField("CommunalTabledics").GetValue(null))["18"].Alltable;
-                var column = table.Columns.Add("属系统类型");
                 var rows = new[] { "031001006001", "031001006002" }.Select(code => { var r = table.NewRow(); r["编码"] = code; r["系统"] = "给排水"; table.Rows.Add(r); return r; }).ToArray();
                 var picked = new List<string>();
                 foreach (int row in new[] { 1, 2 })
@@ -241,7 +240,6 @@ namespace Enterprise.Tests.ALRELIN01
                 F<ToolStripMenuItem>(define, "清空所有手选编码ToolStripMenuItem").PerformClick();
                 stages.Add(Codes());
                 foreach (var r in rows) table.Rows.Remove(r);
-                table.Columns.Remove(column);
                 return (picked.ToArray(), stages.ToArray());
             });
             Assert.Equal(new[] { "031001006001", "031001006002" }, chosen);
