@@ -500,12 +500,11 @@ namespace ALRELIN._0._1
             BllInstance.Fileinfobll.Add(new FileInfoModel("文件版本升级"));
             this.Open(new FileInfo(frm.FileName));
             if (frm.selectedsystems == null) return;
-            // 选中的专业系统加入系统树，并记入系统树顺序（还没有数据的系统再打开时由它列出）
+            // 选中的专业系统加入系统树（AddSystem 把它们记入系统树顺序）
             foreach (DefineForm define in tabControl1.SelectedTab.Controls)
             {
                 foreach (SystemModel system in frm.selectedsystems)
                     define.AddSystem(system, false);
-                BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(define.GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
             }
         }
 
