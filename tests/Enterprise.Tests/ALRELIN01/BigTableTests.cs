@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
@@ -15,10 +16,6 @@ namespace Enterprise.Tests.ALRELIN01
     public class BigTableTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-
-        static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
 
         /// <summary>A new 18 file with two water systems (给水: 1F ×1 and 2F ×2, DN20 3.5+2 and DN25 4*2; 排水: 1F DN25 10+5), opened in a tab; returns its DefineForm.</summary>
         static DefineForm OpenWaterFile()
@@ -36,11 +33,11 @@ namespace Enterprise.Tests.ALRELIN01
                 BllInstance.Waterbll.Save(new WaterModel(project, systemid, pipe.ID, specs[spec].ID, Guid.NewGuid().ToString(), "水平管", calc, null, "1.1." + (spec + 1) + ".0", null, Sign.Default) { ID = Guid.NewGuid().ToString(), oprationType = OprationType.AutoMatic.ToString() });
             }
             using (ProgramFixture.AnswerNotices(DialogResult.No))
-                typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(path) });
-            return (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                Call(ProgramFixture.Main, "Open", new FileInfo(path));
+            return (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
         }
 
-        static DataGridView Grid(DefineForm define, string name) => F<DataGridView>(define, name);
+        static DataGridView Grid(DefineForm define, string name) => Field<DataGridView>(define, name);
 
         static string Rows(DataGridView dgv) => dgv.DataSource is BindingList<SummaryModel> list ? string.Join("|", list.Select(m => m.summaryname + "=" + m.summaryquantity)) : null;
 
@@ -50,7 +47,7 @@ namespace Enterprise.Tests.ALRELIN01
             foreach (int row in rows) grid.Rows[row].Cells[1].Selected = true;
         }
 
-        static string[] Tree(DefineForm define) => F<TreeView>(define, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        static string[] Tree(DefineForm define) => Field<TreeView>(define, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
 
         [Fact]
         public void A_system_added_from_the_menu_stays_empty_on_reopen_and_a_deleted_system_goes_with_its_data_once_its_window_is_closed()
@@ -58,14 +55,14 @@ namespace Enterprise.Tests.ALRELIN01
             var (added, reopened, deleted, left) = ProgramFixture.Run(() =>
             {
                 var define = OpenWaterFile();
-                var water = F<ToolStripMenuItem>(define, "添加系统ToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>().First(m => m.Text == "给排水");
+                var water = Field<ToolStripMenuItem>(define, "添加系统ToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>().First(m => m.Text == "给排水");
                 water.DropDownItems.Cast<ToolStripItem>().First(m => m.Text == "消火栓系统").PerformClick();
                 var shown = Tree(define);
-                var tv = F<TreeView>(define, "treeView1");
+                var tv = Field<TreeView>(define, "treeView1");
                 tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
                 using (var refused = ProgramFixture.AnswerNotices(DialogResult.OK))
                 {
-                    F<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
                     Assert.Contains("请先关闭 给排水计算窗口！", refused.Texts.Single());
                 }
                 foreach (var form in Application.OpenForms.OfType<给排水计算窗口>().ToList()) form.Close();
@@ -73,7 +70,7 @@ namespace Enterprise.Tests.ALRELIN01
                 var again = Tree(define);
                 tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
                 using (ProgramFixture.AnswerNotices(DialogResult.OK))
-                    F<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "删除系统ToolStripMenuItem").PerformClick();
                 var gone = Tree(define);
                 define.AddNodes();
                 return (shown, again, gone, string.Join(",", Tree(define).Concat(BllInstance.Waterbll.GetSet().Select(w => w.calc)).Concat(BllInstance.Projectbll.GetSet().Select(p => p.name))));
@@ -90,7 +87,7 @@ namespace Enterprise.Tests.ALRELIN01
             var (formulas, details) = ProgramFixture.Run(() =>
             {
                 var define = OpenWaterFile();
-                var tv = F<TreeView>(define, "treeView1");
+                var tv = Field<TreeView>(define, "treeView1");
                 tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
                 define.LoadNode();
                 string Shown(string grid) => string.Join("|", Grid(define, grid).Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != ""));
@@ -107,7 +104,7 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 var define = OpenWaterFile();
                 var main = ProgramFixture.Main;
-                int Action(string item) { Call(main, "刷新汇总数据ToolStripMenuItem_Click", F<ToolStripMenuItem>(main, item), EventArgs.Empty); return BllInstance.Summarybll.GetSet().Rows.Count; }
+                int Action(string item) { Call(main, "刷新汇总数据ToolStripMenuItem_Click", Field<ToolStripMenuItem>(main, item), EventArgs.Empty); return BllInstance.Summarybll.GetSet().Rows.Count; }
                 using (var answer = ProgramFixture.AnswerNotices())
                 {
                     Action("获取汇总数据ToolStripMenuItem");
@@ -116,7 +113,7 @@ namespace Enterprise.Tests.ALRELIN01
                     int rows = Action("重新生成汇总数据ToolStripMenuItem");
                     var regen = Rows(Grid(define, "dgv_汇总表"));
                     int left = Action("清空对账分析表数据ToolStripMenuItem");
-                    return (get, F<TabControl>(define, "tabControl1").SelectedIndex, regen, rows, Rows(Grid(define, "dgv_汇总表")) + left, answer.Texts.ToArray());
+                    return (get, Field<TabControl>(define, "tabControl1").SelectedIndex, regen, rows, Rows(Grid(define, "dgv_汇总表")) + left, answer.Texts.ToArray());
                 }
             });
             Assert.Equal("给水系统=|PPR给水管 DN20=16.5|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", got);
@@ -137,12 +134,12 @@ namespace Enterprise.Tests.ALRELIN01
                 foreach (var (row, item) in new[] { (1, "分标段1ToolStripMenuItem"), (2, "分标段2ToolStripMenuItem"), (4, "分标段3ToolStripMenuItem") })
                 {
                     Select(Grid(define, "dgv_汇总表"), row);
-                    F<ToolStripMenuItem>(define, item).PerformClick();
+                    Field<ToolStripMenuItem>(define, item).PerformClick();
                 }
                 define.RefreshSum();
                 var marked = new[] { "dgv_分标段1", "dgv_分标段2", "dgv_分标段3" }.Select(g => Rows(Grid(define, g))).ToArray();
                 Select(Grid(define, "dgv_汇总表"), 1);
-                F<ToolStripMenuItem>(define, "取消分标段ToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(define, "取消分标段ToolStripMenuItem").PerformClick();
                 return (marked, Rows(Grid(define, "dgv_分标段1")));
             });
             Assert.Equal(new[] { "给水系统=|PPR给水管 DN20=16.5|排水系统=", "给水系统=|PPR给水管 DN25=24|排水系统=", "给水系统=|排水系统=|PPR给水管 DN25=15" }, pages);
@@ -159,8 +156,8 @@ namespace Enterprise.Tests.ALRELIN01
                 ((BindingList<SummaryModel>)grid.DataSource)[1].confirmationsquantity = "18";
                 Select(grid, 1);
                 using (ProgramFixture.AnswerNotices())
-                using (ProgramFixture.Answer<Frm_ConfigCalc>(f => { F<Button>(f, "bt_Save").PerformClick(); return f.DialogResult; }))
-                    F<ToolStripMenuItem>(define, "确认工程量一键调整到计算式ToolStripMenuItem").PerformClick();
+                using (ProgramFixture.Answer<Frm_ConfigCalc>(f => { Field<Button>(f, "bt_Save").PerformClick(); return f.DialogResult; }))
+                    Field<ToolStripMenuItem>(define, "确认工程量一键调整到计算式ToolStripMenuItem").PerformClick();
                 return (Rows(Grid(define, "dgv_汇总表")), string.Join(",", BllInstance.Waterbll.GetSet().Select(w => w.calc)));
             });
             Assert.Equal("给水系统=|PPR给水管 DN20=18.01|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", summary);
@@ -176,8 +173,8 @@ namespace Enterprise.Tests.ALRELIN01
                 var grid = Grid(define, "dgv_计算式表");
                 using (ProgramFixture.Answer<Frm_GotoLine>(f =>
                 {
-                    F<TextBox>(f, "textBox1").Text = "5";
-                    F<Button>(f, "button1").PerformClick();
+                    Field<TextBox>(f, "textBox1").Text = "5";
+                    Field<Button>(f, "button1").PerformClick();
                     return f.DialogResult;
                 }))
                     Call(define, "dgv_计算式表_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.G));
@@ -199,7 +196,7 @@ namespace Enterprise.Tests.ALRELIN01
                 grid.EditingControl.Text = " 给水管DN20 ";
                 grid.EndEdit();
                 Select(grid, 2);
-                Call(define, "bt_ToUp_Click", F<Button>(define, "bt_ToUp"), EventArgs.Empty);
+                Call(define, "bt_ToUp_Click", Field<Button>(define, "bt_ToUp"), EventArgs.Empty);
                 var rows = Rows(grid);
                 define.RefreshSum();
                 return (rows, Rows(grid));
@@ -225,9 +222,9 @@ namespace Enterprise.Tests.ALRELIN01
                 foreach (int row in new[] { 1, 2 })
                 {
                     Select(grid, row);
-                    F<ToolStripMenuItem>(define, "选择编码ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "选择编码ToolStripMenuItem").PerformClick();
                     var choose = Application.OpenForms.OfType<Frm_ChooseCode>().Single();
-                    var codes = F<DataGridView>(choose, "dataGridView1");
+                    var codes = Field<DataGridView>(choose, "dataGridView1");
                     codes.CurrentCell = codes.Rows[row - 1].Cells["编码"];
                     picked.Add(codes.CurrentCell.Value.ToString());
                     Call(choose, "bt_OK_Click", null, EventArgs.Empty);
@@ -235,9 +232,9 @@ namespace Enterprise.Tests.ALRELIN01
                 }
                 stages.Add(Codes());
                 Select(grid, 1);
-                F<ToolStripMenuItem>(define, "删除选中编码ToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(define, "删除选中编码ToolStripMenuItem").PerformClick();
                 stages.Add(Codes());
-                F<ToolStripMenuItem>(define, "清空所有手选编码ToolStripMenuItem").PerformClick();
+                Field<ToolStripMenuItem>(define, "清空所有手选编码ToolStripMenuItem").PerformClick();
                 stages.Add(Codes());
                 foreach (var r in rows) table.Rows.Remove(r);
                 return (picked.ToArray(), stages.ToArray());
@@ -257,7 +254,7 @@ namespace Enterprise.Tests.ALRELIN01
                 foreach (int row in new[] { 1, 2, 4 }) grid.Rows[row].Cells["计算式"].Selected = true;
                 grid.Rows[5].Cells["结果"].Selected = true;
                 Call(define, "dgv_Calc_MouseUp", grid, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
-                return F<ToolStripLabel>(ProgramFixture.Main, "toolStripLabel1").Text;
+                return Field<ToolStripLabel>(ProgramFixture.Main, "toolStripLabel1").Text;
             });
             Assert.Equal("合计：19,平均值:6.333333,有效数据:3条", shown);
         }
@@ -268,13 +265,13 @@ namespace Enterprise.Tests.ALRELIN01
             var (all, found) = ProgramFixture.Run(() =>
             {
                 OpenWaterFile();
-                var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.Searcher);
+                var button = Field<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.Searcher);
                 typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
                 var searcher = Application.OpenForms.OfType<Frm_Searcher>().Single();
-                var tree = F<TreeView>(searcher, "treeView1");
+                var tree = Field<TreeView>(searcher, "treeView1");
                 IEnumerable<string> Paths(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { new string('-', n.Level) + n.Text }.Concat(Paths(n.Nodes)));
                 var before = string.Join("|", Paths(tree.Nodes));
-                F<TextBox>(searcher, "txt_Search").Text = " 2F ";
+                Field<TextBox>(searcher, "txt_Search").Text = " 2F ";
                 var after = string.Join("|", Paths(tree.Nodes));
                 searcher.Close();
                 return (before, after);
@@ -290,10 +287,10 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 string path = ProgramFixture.NewProjectFile();
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
-                    typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(path) });
+                    Call(ProgramFixture.Main, "Open", new FileInfo(path));
                 using (var answer = ProgramFixture.AnswerNotices())
                 {
-                    Call(ProgramFixture.Main, "刷新汇总数据ToolStripMenuItem_Click", F<ToolStripMenuItem>(ProgramFixture.Main, "重新生成汇总数据ToolStripMenuItem"), EventArgs.Empty);
+                    Call(ProgramFixture.Main, "刷新汇总数据ToolStripMenuItem_Click", Field<ToolStripMenuItem>(ProgramFixture.Main, "重新生成汇总数据ToolStripMenuItem"), EventArgs.Empty);
                     return answer.Texts.ToArray();
                 }
             });

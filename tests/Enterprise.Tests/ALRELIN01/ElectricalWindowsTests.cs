@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using CADLocation;
 using Xunit;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
@@ -14,12 +14,6 @@ namespace Enterprise.Tests.ALRELIN01
     /// </summary>
     static class CalcWindowSteps
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-        public static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-
-        public static object Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, Any).Invoke(o, args);
-
         public static void Click(object o, string handler, object sender = null) => Call(o, handler, sender, EventArgs.Empty);
 
         public static T Window<T>() where T : Form => Application.OpenForms.OfType<T>().Last();
@@ -28,7 +22,7 @@ namespace Enterprise.Tests.ALRELIN01
         public static void OpenNewFile(string quota = "18")
         {
             string file = ProgramFixture.NewProjectFile(quota);
-            typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(file) });
+            Call(ProgramFixture.Main, "Open", new FileInfo(file));
         }
 
         public static DefineForm Table() => (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
@@ -72,23 +66,23 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.OpenNewFile();
                         CalcWindowSteps.AddSystem("电气", "照明系统");
                         var power = CalcWindowSteps.Window<强电计算窗口>();
-                        var tree = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
+                        var tree = Field<TreeView>(power, "tree_EleBox");
                         tree.SelectedNode = tree.Nodes[0];
                         CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
-                        var grid = CalcWindowSteps.Field<DataGridView>(power, "dgv_data");
+                        var grid = Field<DataGridView>(power, "dgv_data");
                         CalcWindowSteps.Type(grid, 0, "回路", "WL1");
                         CalcWindowSteps.Type(grid, 0, "计算式", "3+4*2");
                         grid.CurrentCell = grid.Rows[0].Cells["回路"];
                         grid.CurrentCell = grid.Rows[0].Cells["计算式"];
-                        string status = CalcWindowSteps.Field<ToolStripStatusLabel>(power, "toolStripStatusLabel1").Text;
+                        string status = Field<ToolStripStatusLabel>(power, "toolStripStatusLabel1").Text;
                         var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
                         CalcWindowSteps.Click(power, "bt_Save_Click");
                         power.Close();
                         CalcWindowSteps.Toolbar(MenuEnum.Cable);
                         power = CalcWindowSteps.Window<强电计算窗口>();
-                        tree = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
-                        CalcWindowSteps.Call(power, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                        var row = CalcWindowSteps.Field<DataGridView>(power, "dgv_data").Rows[0];
+                        tree = Field<TreeView>(power, "tree_EleBox");
+                        Call(power, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                        var row = Field<DataGridView>(power, "dgv_data").Rows[0];
                         return (status, BllInstance.Electricalbll.GetList(new[] { box.ID }).Select(c => c.ExtCalc).ToArray(), row.Cells["回路"].Value + " " + row.Cells["计算式"].Value);
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
@@ -126,12 +120,12 @@ namespace Enterprise.Tests.ALRELIN01
                     {
                         CalcWindowSteps.OpenNewFile();
                         CalcWindowSteps.Click(ProgramFixture.Main, "电缆头合计设置ToolStripMenuItem_Click");
-                        var grid = CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1");
+                        var grid = Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1");
                         grid.Rows[0].Cells[1].Value = "BV电线";
                         CalcWindowSteps.Click(CalcWindowSteps.Window<电线电缆设置>(), "button1_Click");
                         CalcWindowSteps.Click(ProgramFixture.Main, "电缆头合计设置ToolStripMenuItem_Click");
                         return (CableType.Electric_Wire + " " + ((object[])BllInstance.Settingbll.GetDataByName("电线电缆"))[0],
-                            CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1").Rows[0].Cells[1].Value);
+                            Field<DataGridView>(CalcWindowSteps.Window<电线电缆设置>(), "dataGridView1").Rows[0].Cells[1].Value);
                     }
                     finally { CableType.Electric_Wire = "电线"; CalcWindowSteps.CloseWindows(); }
             });
@@ -151,19 +145,19 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.AddSystem("电气", "动力系统");
                         CalcWindowSteps.AddSystem("电气", "照明系统");
                         var window = CalcWindowSteps.Window<强电计算窗口>();
-                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        var tree = Field<TreeView>(window, "tree_EleBox");
                         tree.SelectedNode = tree.Nodes[0];
                         CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
                         CalcWindowSteps.Click(window, "bt_Save_Click");
-                        CalcWindowSteps.Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
-                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", CalcWindowSteps.Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
                         var edit = CalcWindowSteps.Window<增删改_Electrical>();
-                        CalcWindowSteps.Field<TextBox>(edit, "txt_newprojectname").Text = "AL1";
-                        var target = CalcWindowSteps.Field<ComboBox>(edit, "com_newsystemname");
+                        Field<TextBox>(edit, "txt_newprojectname").Text = "AL1";
+                        var target = Field<ComboBox>(edit, "com_newsystemname");
                         target.SelectedItem = target.Items.Cast<SystemModel>().First(s => s.name == "动力系统");
                         CalcWindowSteps.Click(edit, "bt_update_Click");
                         string before = tree.Nodes[0].Nodes.Count.ToString();
-                        var systems = CalcWindowSteps.Field<ComboBox>(window, "com_System");
+                        var systems = Field<ComboBox>(window, "com_System");
                         systems.SelectedItem = systems.Items.Cast<SystemModel>().First(s => s.name == "动力系统");
                         return (before, string.Join(",", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text)));
                     }
@@ -184,14 +178,14 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.OpenNewFile();
                         CalcWindowSteps.AddSystem("电气", "照明系统");
                         var window = CalcWindowSteps.Window<强电计算窗口>();
-                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        var tree = Field<TreeView>(window, "tree_EleBox");
                         tree.SelectedNode = tree.Nodes[0];
                         CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
-                        CalcWindowSteps.Type(CalcWindowSteps.Field<DataGridView>(window, "dgv_data"), 0, "计算式", "5");
+                        CalcWindowSteps.Type(Field<DataGridView>(window, "dgv_data"), 0, "计算式", "5");
                         CalcWindowSteps.Click(window, "bt_Save_Click");
                         var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
-                        CalcWindowSteps.Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
-                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", CalcWindowSteps.Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
                         CalcWindowSteps.Click(CalcWindowSteps.Window<增删改_Electrical>(), "bt_delete_Click");
                         return (BllInstance.Projectbll.GetSetByIDs(box.ID).Count, BllInstance.Electricalbll.GetList(new[] { box.ID }).Count);
                     }
@@ -218,11 +212,11 @@ namespace Enterprise.Tests.ALRELIN01
                         var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
                         void Pick(string material)
                         {
-                            var tree = CalcWindowSteps.Field<TreeView>(weak, "tree_Texture");
+                            var tree = Field<TreeView>(weak, "tree_Texture");
                             var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == material);
-                            CalcWindowSteps.Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                            Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
                         }
-                        var grid = CalcWindowSteps.Field<DataGridView>(weak, "dgv_data");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
                         Pick("SC20");
                         CalcWindowSteps.Type(grid, 0, "名称", "网线");
                         CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
@@ -230,13 +224,13 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.Type(grid, 0, "规格", "半球");
                         CalcWindowSteps.Type(grid, 0, "计算式", "6");
                         Pick("PC20");
-                        var panel = CalcWindowSteps.Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
                         bool shown = panel.Visible && !grid.Visible;
                         CalcWindowSteps.Click(weak, "bt_Save_Click");
                         weak.Close();
                         CalcWindowSteps.Toolbar(MenuEnum.Weak);
                         weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
-                        grid = CalcWindowSteps.Field<DataGridView>(weak, "dgv_data");
+                        grid = Field<DataGridView>(weak, "dgv_data");
                         Pick("SC20");
                         string w = grid.Rows[0].Cells["名称"].Value + " " + grid.Rows[0].Cells["计算式"].Value;
                         Pick("摄像机");
@@ -264,18 +258,18 @@ namespace Enterprise.Tests.ALRELIN01
                         var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
                         CalcWindowSteps.Click(weak, "button4_Click");
                         var form = CalcWindowSteps.Window<Frm_弱电交换机计算窗口>();
-                        CalcWindowSteps.Field<ComboBox>(form, "comboBox1").Text = "1#楼";
+                        Field<ComboBox>(form, "comboBox1").Text = "1#楼";
                         CalcWindowSteps.Click(form, "comboBox1_LostFocus");
-                        var multiple = CalcWindowSteps.Field<TextBox>(form, "txt_Multiple");
+                        var multiple = Field<TextBox>(form, "txt_Multiple");
                         multiple.Text = "2";
                         CalcWindowSteps.Click(form, "txt_Multiple_LostFocus", multiple);
-                        CalcWindowSteps.Field<TextBox>(form, "textBox6").Text = "60";
-                        string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)CalcWindowSteps.Field<DataGridView>(f, "dgv_交换机").DataSource).Select(s => s.name1 + "=" + s.count1));
+                        Field<TextBox>(form, "textBox6").Text = "60";
+                        string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)Field<DataGridView>(f, "dgv_交换机").DataSource).Select(s => s.name1 + "=" + s.count1));
                         string typed = Counts(form);
                         CalcWindowSteps.Click(form, "button2_Click");
                         form.Close();
                         CalcWindowSteps.Click(weak, "button4_Click");
-                        var system = CalcWindowSteps.Field<SystemModel>(form, "systemmodel");
+                        var system = Field<SystemModel>(form, "systemmodel");
                         return (typed, BllInstance.Weakcurrentbll.GetWeakCurrentSetBySystemID(system.ID).Select(q => q.specifications + "=" + q.ExtCalc).OrderBy(q => q).ToArray(), Counts(CalcWindowSteps.Window<Frm_弱电交换机计算窗口>()));
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
@@ -297,11 +291,11 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.AddSystem("灯具", "灯具");
                         var lamps = CalcWindowSteps.Window<灯具计算窗口>();
                         void Add(string menu, string count) => CalcWindowSteps.Click(lamps, count == "1" ? "toolStripMenuItemOne_Click" : "toolStripMenuItemFive_Click",
-                            CalcWindowSteps.Field<ToolStripMenuItem>(lamps, menu).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == count));
+                            Field<ToolStripMenuItem>(lamps, menu).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == count));
                         Add("添加列ToolStripMenuItem", "1");
                         Add("添加列ToolStripMenuItem", "1");
                         Add("添加行ToolStripMenuItem", "5");
-                        var grid = CalcWindowSteps.Field<DataGridView>(lamps, "dataGridView1");
+                        var grid = Field<DataGridView>(lamps, "dataGridView1");
                         CalcWindowSteps.Type(grid, 0, grid.Columns[0].Name, "筒灯");
                         CalcWindowSteps.Type(grid, 0, grid.Columns[1].Name, "3+2");
                         string Table(DataGridView g) => g.RowCount + ":" + string.Join(",", g.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
@@ -309,7 +303,7 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.Click(lamps, "btn_update_Click");
                         lamps.Close();
                         CalcWindowSteps.Toolbar(MenuEnum.Lamps);
-                        return (typed, Table(CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<灯具计算窗口>(), "dataGridView1")));
+                        return (typed, Table(Field<DataGridView>(CalcWindowSteps.Window<灯具计算窗口>(), "dataGridView1")));
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
@@ -331,13 +325,13 @@ namespace Enterprise.Tests.ALRELIN01
                         DataGridView Panel()
                         {
                             var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
-                            var tree = CalcWindowSteps.Field<TreeView>(weak, "tree_Texture");
+                            var tree = Field<TreeView>(weak, "tree_Texture");
                             var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "PC20");
-                            CalcWindowSteps.Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
-                            return CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single(), "dataGridView1");
+                            Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                            return Field<DataGridView>(Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single(), "dataGridView1");
                         }
                         // The panel's table comes from the drawing (读取表单); here it is stored as that read stores it.
-                        string key = ((SystemModel)CalcWindowSteps.Field<ComboBox>(CalcWindowSteps.Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
+                        string key = ((SystemModel)Field<ComboBox>(CalcWindowSteps.Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
                         BllInstance.Lampsbll.Fill(new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "1F[1层]", "string", 1, null),
                             new LampsModel(key, 0, null), new LampsModel(key, 0, 0, "筒灯", null, null), new LampsModel(key, 0, 1, "1", null, null) });
                         var grid = Panel();
@@ -370,14 +364,14 @@ namespace Enterprise.Tests.ALRELIN01
                         var window = new 强电计算窗口AddRows(CalcWindowSteps.Table().GetNodes().Where(n => n.systemtype == "电气").ToArray(), (ElectricalBasicModel)null);
                         window.action = (Action)Delegate.CreateDelegate(typeof(Action), ProgramFixture.Main, "PipeAction");
                         window.Show();
-                        var tree = CalcWindowSteps.Field<TreeView>(window, "tree_EleBox");
+                        var tree = Field<TreeView>(window, "tree_EleBox");
                         tree.SelectedNode = tree.Nodes[0];
                         CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
                         CalcWindowSteps.Click(window, "bt_Save_Click");
                         string box = tree.Nodes[0].Nodes[0].Text;
                         window.Close();
                         CalcWindowSteps.Toolbar(MenuEnum.Cable);
-                        tree = CalcWindowSteps.Field<TreeView>(CalcWindowSteps.Window<强电计算窗口>(), "tree_EleBox");
+                        tree = Field<TreeView>(CalcWindowSteps.Window<强电计算窗口>(), "tree_EleBox");
                         return (box, string.Join(",", tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text)));
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
@@ -394,11 +388,11 @@ namespace Enterprise.Tests.ALRELIN01
                 {
                     CalcWindowSteps.Click(ProgramFixture.Main, "CAD属性设置ToolStripMenuItem_Click");
                     var window = CalcWindowSteps.Window<CAD属性设置>();
-                    CalcWindowSteps.Field<TextBox>(window, "tx_LineScale").Text = "500";
-                    CalcWindowSteps.Field<TextBox>(window, "tx_BlockSize").Text = "3";
+                    Field<TextBox>(window, "tx_LineScale").Text = "500";
+                    Field<TextBox>(window, "tx_BlockSize").Text = "3";
                     CalcWindowSteps.Click(window, "btn_Back_Click");
                     CalcWindowSteps.Click(window, "button2_Click");
-                    var file = (DFAttr)((object[])ALRELIN._0._1.SerializableHelp.Read(CalcWindowSteps.Field<string>(window, "path")))[0];
+                    var file = (DFAttr)((object[])ALRELIN._0._1.SerializableHelp.Read(Field<string>(window, "path")))[0];
                     return (DefineAttribute.dfattr.Scale + " " + DefineAttribute.dfattr.BlockScale, file.Scale + " " + file.BlockScale);
                 }
                 finally { CalcWindowSteps.CloseWindows(); }
@@ -418,13 +412,13 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.OpenNewFile();
                         CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
                         var window = CalcWindowSteps.Window<划分楼层>();
-                        var grid = CalcWindowSteps.Field<DataGridView>(window, "dataGridView1");
+                        var grid = Field<DataGridView>(window, "dataGridView1");
                         CalcWindowSteps.Type(grid, 3, "建筑面积", "120");
                         grid.CurrentCell = grid.Rows[1].Cells[0];
                         CalcWindowSteps.Click(window, "toolStripButton2_Click");
                         window.Close();
                         CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
-                        grid = CalcWindowSteps.Field<DataGridView>(CalcWindowSteps.Window<划分楼层>(), "dataGridView1");
+                        grid = Field<DataGridView>(CalcWindowSteps.Window<划分楼层>(), "dataGridView1");
                         return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["楼层名"].Value + ":" + r.Cells["建筑面积"].Value).ToArray();
                     }
                     finally { CalcWindowSteps.CloseWindows(); }

@@ -1,16 +1,14 @@
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
     [Collection("Program")]
     public class FormParentTests
     {
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-
         [Fact]
         public void Open_puts_the_project_file_in_a_tab_with_its_big_table_and_makes_it_the_data_source()
         {
@@ -18,8 +16,7 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 string file = ProgramFixture.NewProjectFile();
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
-                    typeof(FormParent).GetMethod("Open", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(System.IO.FileInfo) }, null)
-                        .Invoke(ProgramFixture.Main, new object[] { new System.IO.FileInfo(file) });
+                    Call(ProgramFixture.Main, "Open", new System.IO.FileInfo(file));
                 var tabs = Field<TabControl>(ProgramFixture.Main, "tabControl1");
                 return (tabs.SelectedTab.Tag.ToString(), tabs.SelectedTab.Controls.Cast<Control>().Single().GetType().Name, SqliteHelper.Instance.path, file);
             });

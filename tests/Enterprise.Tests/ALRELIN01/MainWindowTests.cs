@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using ALRELIN._0._1;
 using NPOI.HSSF.UserModel;
 using Xunit;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
@@ -16,14 +17,6 @@ namespace Enterprise.Tests.ALRELIN01
     public class MainWindowTests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-        static T Field<T>(object o, string name)
-        {
-            for (var type = o.GetType(); ; type = type.BaseType)
-                if (type.GetField(name, Any) is FieldInfo field) return (T)field.GetValue(o);
-        }
-
-        static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(Any).Single(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
 
         static FormParent Main => ProgramFixture.Main;
 

@@ -141,6 +141,22 @@ namespace Enterprise.Tests.ALRELIN01
         }
     }
 
+    /// <summary>The program's non-public members, reached as the tests' steps reach them.</summary>
+    static class Members
+    {
+        const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+
+        /// <summary>The field of that name, declared by the object's type or a base type.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            for (var type = o.GetType(); ; type = type.BaseType)
+                if (type.GetField(name, Any) is System.Reflection.FieldInfo field) return (T)field.GetValue(o);
+        }
+
+        /// <summary>Calls the method of that name that takes as many arguments as given.</summary>
+        public static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(Any).Single(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+    }
+
     /// <summary>Every test that uses the program (or its IPC channel) runs in this one collection, one at a time.</summary>
     [CollectionDefinition("Program")]
     public class ProgramCollection { }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
 using static Enterprise.Tests.ALRELIN01.TableToolsTests;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
@@ -27,10 +28,10 @@ namespace Enterprise.Tests.ALRELIN01
         /// <summary>Clicks the toolbar button; a missing trade is added by double-clicking the first system offered.</summary>
         static Form Button(MenuEnum menu, string window)
         {
-            var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
+            var button = Field<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
             using (ProgramFixture.Answer<Frm_AddBigSystem>(f =>
             {
-                var tree = F<TreeView>(f, "treeView1");
+                var tree = Field<TreeView>(f, "treeView1");
                 Call(f, "treeView1_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Left, 2, 0, 0));
                 return null;
             }))
@@ -42,7 +43,7 @@ namespace Enterprise.Tests.ALRELIN01
         static Form Window(MenuEnum menu, string window, string projectHandler = "com_Enam_Ele_LostFocus")
         {
             var form = Button(menu, window);
-            var project = F<ComboBox>(form, "com_Enam_Ele");
+            var project = Field<ComboBox>(form, "com_Enam_Ele");
             project.Text = "1#楼";
             Call(form, projectHandler, project, EventArgs.Empty);
             return form;
@@ -51,14 +52,14 @@ namespace Enterprise.Tests.ALRELIN01
         /// <summary>Double-clicks the first material, which lists its sizes and the position rows of the first size.</summary>
         static void Pick(Form window)
         {
-            var tree = F<TreeView>(window, "treeview_texture");
+            var tree = Field<TreeView>(window, "treeview_texture");
             Call(window, "treeview_texture_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 2, 0, 0));
         }
 
         /// <summary>Types a formula in a position row (its entry box loses focus); the row's position.</summary>
         static string Enter(Form window, int row, string formula)
         {
-            var panel = (Panel)F<Panel>(window, "panel4").Controls[row];
+            var panel = (Panel)Field<Panel>(window, "panel4").Controls[row];
             var box = panel.Controls.OfType<TextBox>().First();
             box.Text = formula;
             Call(window, "ComboBoxOrTextBox_LostFocus", box, EventArgs.Empty);
@@ -95,14 +96,9 @@ namespace Enterprise.Tests.ALRELIN01
         {
             Call(window, "btn_Frh_Click", null, EventArgs.Empty);
             window.Close();
-            var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
-            return F<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>()
+            var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+            return Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>()
                 .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Take(7).Select(c => c.Value))).Where(r => r.Trim('|') != string.Empty).ToArray();
-        }
-
-        static void CloseWindows()
-        {
-            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !(f is FormParent)).ToList()) form.Close();
         }
 
         [Fact]
@@ -116,7 +112,7 @@ namespace Enterprise.Tests.ALRELIN01
                     (MenuEnum.Bridge, "桥架和防雷接地计算窗口"), (MenuEnum.ExteriorWall, "外墙保温计算窗口"), (MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks") })
                 {
                     names.Add(Button(menu, name).Name);
-                    CloseWindows();
+                    CalcWindowSteps.CloseWindows();
                 }
                 return names.ToArray();
             });
@@ -130,7 +126,7 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 var window = Water();
                 Enter(window, 0, "1+2*3");
-                var box = F<TextBox>(window, "txt_Multiple");
+                var box = Field<TextBox>(window, "txt_Multiple");
                 box.Text = "2";
                 Call(window, "txt_Multiple_LostFocus", box, EventArgs.Empty);
                 return (Rows("select name, calc from tb_Water"), Rows("select name, Multiple from tb_Project"), Formulas(window));
@@ -146,11 +142,11 @@ namespace Enterprise.Tests.ALRELIN01
             var (tree, sizes) = ProgramFixture.Run(() =>
             {
                 var window = Water();
-                var tree = F<TreeView>(window, "treeview_texture");
+                var tree = Field<TreeView>(window, "treeview_texture");
                 TreeNode Node(string name) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
                 using (ProgramFixture.Answer<Frm_AddAndUpdateTexture>(f =>
                 {
-                    F<TextBox>(f, "txt_Name").Text = "铸铁管";
+                    Field<TextBox>(f, "txt_Name").Text = "铸铁管";
                     Call(f, "bt_OK_Click", null, EventArgs.Empty);
                     return null;
                 }))
@@ -159,13 +155,13 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
                     Call(window, "treeview_texture_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node("PPR管"), "PP-R给水管"));
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node("镀锌钢管"), MouseButtons.Left, 1, 0, 0));
-                var grid = F<DataGridView>(window, "dgv_Specific");
+                var grid = Field<DataGridView>(window, "dgv_Specific");
                 int last = grid.RowCount - 1;
                 grid.CurrentCell = grid.Rows[last].Cells[0];
                 Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
                 grid.CurrentCell.Value = "DN25";
                 Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, last));
-                CloseWindows();
+                CalcWindowSteps.CloseWindows();
                 return (Rows("select t.name, count(s.ID) from tb_Texture t left join tb_Specifications s on s.TextureID = t.ID group by t.ID order by t.name"),
                     Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '镀锌钢管'"));
             });
@@ -181,14 +177,14 @@ namespace Enterprise.Tests.ALRELIN01
                 var window = Water();
                 using (ProgramFixture.Answer<Frm_CommonTexture>(f =>
                 {
-                    var node = F<TreeView>(f, "treeView1").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢管");
+                    var node = Field<TreeView>(f, "treeView1").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢管");
                     Call(f, "treeView1_NodeMouseClick", node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, node.Bounds.X, 0));
                     Call(f, "bt_OK_Click", null, EventArgs.Empty);
                     return null;
                 }))
                     Call(window, "bt_CommonTexture_Click", null, EventArgs.Empty);
-                var names = F<TreeView>(window, "treeview_texture").Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Select(n => n.Text).ToArray();
-                CloseWindows();
+                var names = Field<TreeView>(window, "treeview_texture").Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Select(n => n.Text).ToArray();
+                CalcWindowSteps.CloseWindows();
                 return (BllInstance.Configbll.GetValue("CommonTextureWater").Split(',').Select(id => BllInstance.Texturebll.GetSet().First(t => t.ID == id).name).ToArray(), names);
             });
             Assert.Equal(new[] { "PPR管" }, common);
@@ -202,15 +198,15 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 var window = Water();
                 Enter(window, 0, "5");
-                var tree = F<TreeView>(window, "treeview_texture");
+                var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "TransferMenuItemClick", tree.Nodes[0].Nodes[0].ContextMenu.MenuItems[0], EventArgs.Empty);
                 var transfer = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_Transfer");
-                var target = F<TreeView>(transfer, "treeView_texture");
+                var target = Field<TreeView>(transfer, "treeView_texture");
                 target.SelectedNode = target.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "PPR管");
                 using (var notices = ProgramFixture.AnswerNotices(DialogResult.OK))
                 {
                     Call(transfer, "button1_Click", null, EventArgs.Empty);
-                    CloseWindows();
+                    CalcWindowSteps.CloseWindows();
                     return (Rows("select w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid"), notices.Texts.ToArray());
                 }
             });
@@ -224,17 +220,17 @@ namespace Enterprise.Tests.ALRELIN01
             var (box, saved, said) = ProgramFixture.Run(() =>
             {
                 var window = Water();
-                var entry = ((Panel)F<Panel>(window, "panel4").Controls[0]).Controls.OfType<TextBox>().First();
+                var entry = ((Panel)Field<Panel>(window, "panel4").Controls[0]).Controls.OfType<TextBox>().First();
                 Call(window, "ComboBoxOrTextBox_LostFocus", entry, EventArgs.Empty);
                 Call(window, "bt_tools_Click", null, EventArgs.Empty);
                 var tools = Application.OpenForms.Cast<Form>().Single(f => f.Name == "工具箱");
-                F<TextBox>(tools, "txt_Value").Text = "4.5";
+                Field<TextBox>(tools, "txt_Value").Text = "4.5";
                 Call(tools, "bt_Commit_Click", null, EventArgs.Empty);
                 Call(window, "ComboBoxOrTextBox_LostFocus", entry, EventArgs.Empty);
                 using (var notices = ProgramFixture.AnswerNotices())
                 {
                     Call(tools, "bt_Length_Click", null, EventArgs.Empty);
-                    CloseWindows();
+                    CalcWindowSteps.CloseWindows();
                     return (entry.Text, Rows("select calc from tb_Water"), notices.Texts.ToArray());
                 }
             });
@@ -252,11 +248,11 @@ namespace Enterprise.Tests.ALRELIN01
                 Enter(window, 0, "10");
                 Call(window, "btn_Cop_Del_Click", null, EventArgs.Empty);
                 var edit = Application.OpenForms.Cast<Form>().Single(f => f.Name == "增删改_Water");
-                var grid = F<DataGridView>(edit, "dataGridView1");
+                var grid = Field<DataGridView>(edit, "dataGridView1");
                 var rows = grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
                 using (ProgramFixture.AnswerNotices(DialogResult.OK))
                     Call(edit, "bt_delete_Click", null, EventArgs.Empty);
-                CloseWindows();
+                CalcWindowSteps.CloseWindows();
                 return (rows, Rows("select count(*) from tb_Water union all select count(*) from tb_Project"));
             });
             Assert.Equal(new[] { "1#楼|镀锌钢管|DN15|(1)出外墙|10|材质：镀锌钢管，规格：DN15" }, listed);
@@ -279,11 +275,11 @@ namespace Enterprise.Tests.ALRELIN01
                 BllInstance.Waterbll.Save(new WaterModel("1#楼", ids[0], ids[1], ids[2]) { name = "(2)埋地", calc = "4" });
                 Call(window, "btn_Cop_Del_Click", null, EventArgs.Empty);
                 var edit = Application.OpenForms.Cast<Form>().Single(f => f.Name == "增删改_Water");
-                foreach (DataGridViewRow row in F<DataGridView>(edit, "dataGridView1").Rows) row.Cells[1].Selected = true;
+                foreach (DataGridViewRow row in Field<DataGridView>(edit, "dataGridView1").Rows) row.Cells[1].Selected = true;
                 Call(edit, "反查到CADToolStripMenuItem_Click", null, EventArgs.Empty);
                 var detail = Application.OpenForms.Cast<Form>().Single(f => f.Name == "详细数据");
-                var rows = F<DataGridView>(detail, "dataGridView1").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["图纸名"].Value + "|" + r.Cells["数据源"].Value + "|" + r.Cells["数据"].Value).ToArray();
-                CloseWindows();
+                var rows = Field<DataGridView>(detail, "dataGridView1").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["图纸名"].Value + "|" + r.Cells["数据源"].Value + "|" + r.Cells["数据"].Value).ToArray();
+                CalcWindowSteps.CloseWindows();
                 return rows;
             });
             Assert.Equal(new[] { "一层.dwg|所有数据|3.5,+2", "一层.dwg|管道|3.5", "一层.dwg|管道|2" }, shown);
@@ -297,9 +293,9 @@ namespace Enterprise.Tests.ALRELIN01
                 OpenNew();
                 Material("通风排烟", "风管", "镀锌钢板风管", "500*320", "630*400");
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                var tree = F<TreeView>(window, "treeview_texture");
+                var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                var grid = F<DataGridView>(window, "dgv_Calc");
+                var grid = Field<DataGridView>(window, "dgv_Calc");
                 foreach (var (column, value) in new[] { (0, "500x320"), (2, "2*(0.5+0.32)*3") })
                 {
                     Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, 0));
@@ -337,14 +333,14 @@ namespace Enterprise.Tests.ALRELIN01
                 OpenNew();
                 Material("外墙保温", "保温", "岩棉板", "50mm");
                 var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = F<TreeView>(window, "treeview_texture");
+                var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
                 Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
                 Enter(window, 0, "10*3");
                 Enter(window, 1, "1.5*1.2");
                 Formulas(window);
-                var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
-                return (Rows("select name, calc from tb_Water order by name"), F<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>()
+                var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                return (Rows("select name, calc from tb_Water order by name"), Field<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>()
                     .Select(r => r.Cells[5].Value + "=" + r.Cells[6].Value).Where(r => r != "=").ToArray());
             });
             Assert.Equal(new[] { "(1)大面墙面|10*3", "(2)扣减窗|1.5*1.2" }, saved);
@@ -365,10 +361,10 @@ namespace Enterprise.Tests.ALRELIN01
                 Enter(tray, 0, "20");
                 Formulas(tray);
                 var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
-                F<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
-                F<TreeView>(works, "tree_bridgetextureandspecification").Nodes[0].Checked = true;
-                var load = F<Button>(works, "bt_LoadData_Bridge");
-                var tabs = F<TabControl>(works, "tabControl1");
+                Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
+                Field<TreeView>(works, "tree_bridgetextureandspecification").Nodes[0].Checked = true;
+                var load = Field<Button>(works, "bt_LoadData_Bridge");
+                var tabs = Field<TabControl>(works, "tabControl1");
                 tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
                 Call(works, "bt_LoadData", load, EventArgs.Empty);
                 var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];
@@ -380,7 +376,7 @@ namespace Enterprise.Tests.ALRELIN01
                 using (var notices = ProgramFixture.AnswerNotices())
                 {
                     All(page).OfType<Button>().Single().PerformClick();
-                    CloseWindows();
+                    CalcWindowSteps.CloseWindows();
                     return (shown, Rows("select w.projectname, w.calc, t.name, s.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid order by t.name"), notices.Texts.ToArray());
                 }
             });
@@ -400,19 +396,19 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.OpenNewFile();
                         CalcWindowSteps.AddSystem("电气", "照明系统");
                         var power = CalcWindowSteps.Window<强电计算窗口>();
-                        var boxes = CalcWindowSteps.Field<TreeView>(power, "tree_EleBox");
+                        var boxes = Field<TreeView>(power, "tree_EleBox");
                         boxes.SelectedNode = boxes.Nodes[0];
                         CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
-                        var grid = CalcWindowSteps.Field<DataGridView>(power, "dgv_data");
+                        var grid = Field<DataGridView>(power, "dgv_data");
                         foreach (var (column, value) in new[] { ("回路", "WL1"), ("名称", "YJV-4*25"), ("计算式", "100+20") })
                             CalcWindowSteps.Type(grid, 0, column, value);
                         CalcWindowSteps.Click(power, "bt_Save_Click");
                         CalcWindowSteps.CloseWindows();
                         var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
-                        F<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
-                        F<TreeView>(works, "tree_ElectricalKeyword").Nodes[0].Checked = true;
-                        var load = F<Button>(works, "bt_LoadData_Electrical");
-                        var tabs = F<TabControl>(works, "tabControl1");
+                        Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
+                        Field<TreeView>(works, "tree_ElectricalKeyword").Nodes[0].Checked = true;
+                        var load = Field<Button>(works, "bt_LoadData_Electrical");
+                        var tabs = Field<TabControl>(works, "tabControl1");
                         tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
                         Call(works, "bt_LoadData", load, EventArgs.Empty);
                         var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
+using static Enterprise.Tests.ALRELIN01.Members;
 
 namespace Enterprise.Tests.ALRELIN01
 {
@@ -19,10 +20,6 @@ namespace Enterprise.Tests.ALRELIN01
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        internal static T F<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
-
-        internal static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
-
         static object Static(string type, string name, params object[] args) =>
             typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + type).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(null, args);
 
@@ -31,8 +28,8 @@ namespace Enterprise.Tests.ALRELIN01
         {
             string file = ProgramFixture.NewProjectFile();
             using (ProgramFixture.AnswerNotices(DialogResult.No))
-                typeof(FormParent).GetMethod("Open", Any, null, new[] { typeof(FileInfo) }, null).Invoke(ProgramFixture.Main, new object[] { new FileInfo(file) });
-            var define = (DefineForm)F<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                Call(ProgramFixture.Main, "Open", new FileInfo(file));
+            var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
             foreach (var name in systems) Project(name);
             define.AddNodes();
             return define;
@@ -62,7 +59,7 @@ namespace Enterprise.Tests.ALRELIN01
                 typeof(DefineForm).GetMethod("RefreshSum", Any, null, Type.EmptyTypes, null).Invoke(define, null);
         }
 
-        static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)F<DataGridView>(define, "dgv_汇总表").DataSource;
+        static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)Field<DataGridView>(define, "dgv_汇总表").DataSource;
 
         static void Select(DataGridView grid, params int[] rows)
         {
@@ -73,7 +70,7 @@ namespace Enterprise.Tests.ALRELIN01
         /// <summary>Opens a calculation window from its toolbar button; returns it.</summary>
         static Form Toolbar<T>(MenuEnum menu) where T : Form
         {
-            var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
+            var button = Field<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == menu);
             typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
             return Application.OpenForms.OfType<T>().Single();
         }
@@ -89,13 +86,13 @@ namespace Enterprise.Tests.ALRELIN01
                 string[] tree = Tree(define);
                 using (ProgramFixture.Answer<Frm_OrderSystem>(f =>
                 {
-                    var list = F<ListBox>(f, "listBox1");
+                    var list = Field<ListBox>(f, "listBox1");
                     list.SelectedIndex = list.Items.Count - 1;
-                    F<Button>(f, "bt_MoveUp").PerformClick();
-                    F<Button>(f, "bt_Save").PerformClick();
+                    Field<Button>(f, "bt_MoveUp").PerformClick();
+                    Field<Button>(f, "bt_Save").PerformClick();
                     return f.DialogResult;
                 }))
-                    F<ToolStripMenuItem>(define, "调整系统顺序ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "调整系统顺序ToolStripMenuItem").PerformClick();
                 var order = (List<string>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("系统树", "系统树顺序").value);
                 return (tree, Tree(define), order.Select(id => BllInstance.Systembll.GetModel(id).name).ToArray());
             });
@@ -114,15 +111,15 @@ namespace Enterprise.Tests.ALRELIN01
                 {
                     using (ProgramFixture.Answer<Frm_SystemMergeSettings>(f =>
                     {
-                        var grid = (DataGridView)F<TabControl>(f, "tabControl1").SelectedTab.Controls[0];
+                        var grid = (DataGridView)Field<TabControl>(f, "tabControl1").SelectedTab.Controls[0];
                         grid.ClearSelection();
                         grid.Rows[0].Cells[0].Selected = grid.Rows[1].Cells[0].Selected = true;
-                        F<Button>(f, merge ? "bt_merge" : "bt_split").PerformClick();
+                        Field<Button>(f, merge ? "bt_merge" : "bt_split").PerformClick();
                         if (merge) grid.Rows[0].Cells["name"].Value = "给排水合并";
-                        F<Button>(f, "bt_Save").PerformClick();
+                        Field<Button>(f, "bt_Save").PerformClick();
                         return f.DialogResult;
                     }))
-                        F<ToolStripMenuItem>(define, "合并大系统汇总ToolStripMenuItem").PerformClick();
+                        Field<ToolStripMenuItem>(define, "合并大系统汇总ToolStripMenuItem").PerformClick();
                     var merges = (Dictionary<string, List<string[]>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "大系统合并").value);
                     return string.Join(";", merges["给排水"].Select(m => m[0] + "=" + string.Join(",", m[1].Split(',').Select(id => BllInstance.Systembll.GetModel(id).name))));
                 }
@@ -138,15 +135,15 @@ namespace Enterprise.Tests.ALRELIN01
             var results = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                var button = F<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.CalcTool);
+                var button = Field<Control>(ProgramFixture.Main, "panel1").Controls.Cast<Control>().First(c => c.Tag is MenuEnum m && m == MenuEnum.CalcTool);
                 typeof(Control).GetMethod("OnClick", Any).Invoke(button, new object[] { EventArgs.Empty });
                 var tool = Application.OpenForms.OfType<Frm_CalcTool>().Single();
-                var box = F<TextBox>(tool, "txt_Calc");
+                var box = Field<TextBox>(tool, "txt_Calc");
                 var shown = new List<string>();
                 foreach (var formula in new[] { "([一层]3.5+2*1.2)*2[倍]", "3+" })
                 {
                     box.Text = formula;
-                    shown.Add(F<TextBox>(tool, "txt_Result").Text);
+                    shown.Add(Field<TextBox>(tool, "txt_Result").Text);
                 }
                 tool.Close();
                 return shown.ToArray();
@@ -163,7 +160,7 @@ namespace Enterprise.Tests.ALRELIN01
                 string[] pages = null, lines = null;
                 using (ProgramFixture.Answer<Frm_Update>(f =>
                 {
-                    var tabcontrol = F<TabControl>(f, "tabControl1");
+                    var tabcontrol = Field<TabControl>(f, "tabControl1");
                     pages = tabcontrol.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
                     lines = tabcontrol.TabPages[1].Controls.OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString()).ToArray();
                     return DialogResult.OK;
@@ -184,7 +181,7 @@ namespace Enterprise.Tests.ALRELIN01
                 var define = OpenNew("给水系统", "排水系统");
                 Water("给水系统", "DN20", "3+4");
                 define.AddNodes();
-                var tv = F<TreeView>(define, "treeView1");
+                var tv = Field<TreeView>(define, "treeView1");
                 tv.SelectedNode = tv.Nodes[0].Nodes["给水系统"];
                 bool busy = false;
                 using (ProgramFixture.AnswerNotices(DialogResult.OK))
@@ -192,12 +189,12 @@ namespace Enterprise.Tests.ALRELIN01
                 {
                     if (busy) return null;
                     busy = true;
-                    var target = F<TreeView>(f, "tree_thatsystem").Nodes.Cast<TreeNode>().First(n => n.Text == "排水系统");
+                    var target = Field<TreeView>(f, "tree_thatsystem").Nodes.Cast<TreeNode>().First(n => n.Text == "排水系统");
                     Call(f, "tree_thatsystem_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(target, MouseButtons.Left, 1, 0, 0));
-                    F<Button>(f, "bt_transfer").PerformClick();
+                    Field<Button>(f, "bt_transfer").PerformClick();
                     return DialogResult.OK;
                 }))
-                    F<ToolStripMenuItem>(define, "修改该系统的数据到ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "修改该系统的数据到ToolStripMenuItem").PerformClick();
                 var drain = BllInstance.Systembll.GetSet().First(s => s.name == "排水系统").ID;
                 return (Tree(define), BllInstance.Waterbll.GetSet().Concat<BaseModel>(BllInstance.Projectbll.GetSet()).Select(m => (m as WaterModel)?.SystemID ?? (m as ProjectModel).SystemID).Count(id => id == drain));
             });
@@ -215,14 +212,14 @@ namespace Enterprise.Tests.ALRELIN01
                 Water("给水系统", "DN25", "5");
                 define.AddNodes();
                 RefreshSum(define);
-                Select(F<DataGridView>(define, "dgv_汇总表"), 1, 2);
+                Select(Field<DataGridView>(define, "dgv_汇总表"), 1, 2);
                 using (ProgramFixture.Answer<Frm_MergeSummary>(f =>
                 {
                     f.Controls.OfType<RadioButton>().First(r => r.Text == "镀锌钢管 DN25").Checked = true;
-                    F<Button>(f, "bt_OK").PerformClick();
+                    Field<Button>(f, "bt_OK").PerformClick();
                     return f.DialogResult;
                 }))
-                    F<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
+                    Field<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
                 var dic = (Dictionary<string, Dictionary<string, string>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "重命名").value);
                 var list = Summary(define);
                 return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity, dic.Values.Single().Single().ToString());
@@ -244,18 +241,18 @@ namespace Enterprise.Tests.ALRELIN01
                 BllInstance.Dictionarybll.Save("汇总", "大系统合并", (byte[])Static("StaticHelper", "emv", new Dictionary<string, List<string[]>> { { "给排水", new List<string[]> { new[] { "给排水", string.Join(",", ids) } } } }));
                 define.AddNodes();
                 RefreshSum(define);
-                F<TabControl>(define, "tabControl1").SelectedIndex = 2;
-                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
+                Field<TabControl>(define, "tabControl1").SelectedIndex = 2;
+                Select(Field<DataGridView>(define, "dgv_汇总表"), 1);
                 string[] systems = null;
                 using (ProgramFixture.Answer<Frm_ChooseJumpToSystem>(f =>
                 {
-                    var nodes = F<TreeView>(f, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().ToArray();
+                    var nodes = Field<TreeView>(f, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().ToArray();
                     systems = nodes.Select(n => n.Text).OrderBy(n => n).ToArray();
                     Call(f, "treeView1_NodeMouseDoubleClick", null, new TreeNodeMouseClickEventArgs(nodes.First(n => n.Text == "排水系统"), MouseButtons.Left, 2, 0, 0));
                     return f.DialogResult;
                 }))
-                    F<ToolStripMenuItem>(define, "汇总定位到计算式表ToolStripMenuItem").PerformClick();
-                return (systems, F<TreeView>(define, "treeView1").SelectedNode.Text, F<TabControl>(define, "tabControl1").SelectedIndex);
+                    Field<ToolStripMenuItem>(define, "汇总定位到计算式表ToolStripMenuItem").PerformClick();
+                return (systems, Field<TreeView>(define, "treeView1").SelectedNode.Text, Field<TabControl>(define, "tabControl1").SelectedIndex);
             });
             Assert.Equal(new[] { "排水系统", "给水系统" }.OrderBy(n => n), offered);
             Assert.Equal("排水系统", selected);
@@ -271,21 +268,21 @@ namespace Enterprise.Tests.ALRELIN01
                 string id = Water("给水系统", "DN20", "3+4");
                 define.AddNodes();
                 RefreshSum(define);
-                Select(F<DataGridView>(define, "dgv_汇总表"), 1);
-                F<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                Select(Field<DataGridView>(define, "dgv_汇总表"), 1);
+                Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
                 var detail = Application.OpenForms.OfType<明细表>().Single();
-                string total = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                string total = Field<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
                 using (ProgramFixture.Answer<Frm_DetailedTableReplacementCalculationFormula>(f =>
                 {
-                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
-                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
-                    F<Button>(f, "bt_Replace").PerformClick();
+                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    Field<Button>(f, "bt_Replace").PerformClick();
                     f.Close();
                     return f.DialogResult;
                 }))
-                    F<Button>(detail, "bt_Replace").PerformClick();
-                string shown = F<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
+                    Field<Button>(detail, "bt_Replace").PerformClick();
+                string shown = Field<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text;
                 detail.Close();
                 return (total, shown, BllInstance.Waterbll.GetModel(id).calc);
             });
@@ -304,21 +301,21 @@ namespace Enterprise.Tests.ALRELIN01
                 define.AddNodes();
                 Call(define, "FindAndReplace");
                 var find = Application.OpenForms.OfType<BigTableFindAndReplace>().Single();
-                F<TreeView>(find, "tree_systemandproject").Nodes["给排水"].Checked = true;
+                Field<TreeView>(find, "tree_systemandproject").Nodes["给排水"].Checked = true;
                 foreach (var tree in new[] { "tree_watertexture", "tree_waterspecification", "tree_waterposition" })
-                    foreach (TreeNode node in F<TreeView>(find, tree).Nodes) node.Checked = true;
-                var grid = F<DataGridView>(find, "dgv_water");
+                    foreach (TreeNode node in Field<TreeView>(find, tree).Nodes) node.Checked = true;
+                var grid = Field<DataGridView>(find, "dgv_water");
                 grid.SelectAll();
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
                 using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
                 {
-                    F<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
-                    F<TextBox>(f, "txt_UpdateAfterText").Text = "6";
-                    F<Button>(f, "bt_Replace").PerformClick();
+                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "6";
+                    Field<Button>(f, "bt_Replace").PerformClick();
                     f.Close();
                     return f.DialogResult;
                 }))
-                    F<Button>(find, "bt_WaterReplaceCalc").PerformClick();
+                    Field<Button>(find, "bt_WaterReplaceCalc").PerformClick();
                 var calcs = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["计算式"].Value?.ToString()).ToArray();
                 find.Close();
                 return (calcs, BllInstance.Waterbll.GetModel(id).calc);
@@ -344,11 +341,11 @@ namespace Enterprise.Tests.ALRELIN01
                 var changes = new List<string>();
                 replace.action = list => changes.AddRange(list.Select(change => string.Join(" ", change.Skip(1))));
                 replace.Show();
-                F<CheckBox>(replace, "ch_FullWordReplacement").Checked = true;
-                F<ComboBox>(replace, "com_find").Text = "4";
-                F<ComboBox>(replace, "com_replace").Text = "6";
+                Field<CheckBox>(replace, "ch_FullWordReplacement").Checked = true;
+                Field<ComboBox>(replace, "com_find").Text = "4";
+                Field<ComboBox>(replace, "com_replace").Text = "6";
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
-                    F<Button>(replace, "bt_replace").PerformClick();
+                    Field<Button>(replace, "bt_replace").PerformClick();
                 replace.Close();
                 return (changes.ToArray(), BllInstance.Waterbll.GetModel(water).calc, water);
             });
@@ -367,11 +364,11 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
                 using (ProgramFixture.Answer<Frm_ReplacementFormula>(f =>
                 {
-                    F<CheckBox>(f, "ch_FullWordReplacement").Checked = true;
-                    F<ComboBox>(f, "com_find").Text = "4";
-                    F<ComboBox>(f, "com_replace").Text = "6";
-                    F<Button>(f, "bt_replace").PerformClick();
-                    rows = ((System.Data.DataView)F<DataGridView>(f, "dataGridView1").DataSource).Cast<System.Data.DataRowView>().Select(r => r["汇总计算式"].ToString()).ToArray();
+                    Field<CheckBox>(f, "ch_FullWordReplacement").Checked = true;
+                    Field<ComboBox>(f, "com_find").Text = "4";
+                    Field<ComboBox>(f, "com_replace").Text = "6";
+                    Field<Button>(f, "bt_replace").PerformClick();
+                    rows = ((System.Data.DataView)Field<DataGridView>(f, "dataGridView1").DataSource).Cast<System.Data.DataRowView>().Select(r => r["汇总计算式"].ToString()).ToArray();
                     return DialogResult.OK;
                 }))
                     new Frm_ReplacementFormula("给排水", id) { action = () => { } }.ShowDialog();
@@ -389,9 +386,9 @@ namespace Enterprise.Tests.ALRELIN01
                 OpenNew("安防系统");
                 BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "超五类网线", systemName = "弱电智能化", textureType = "线缆" });
                 var window = Toolbar<弱电智能化计算窗口>(MenuEnum.Weak);
-                var node = F<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
+                var node = Field<TreeView>(window, "tree_Texture").Nodes["线缆"].Nodes[0];
                 Call(window, "tree_Texture_NodeMouseClick", null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
-                var grid = F<DataGridView>(window, "dgv_data");
+                var grid = Field<DataGridView>(window, "dgv_data");
                 grid.Rows[0].Cells["计算式"].Value = "3+4";
                 var shown = new List<string>();
                 foreach (int factor in new[] { 3, 5 })
@@ -400,11 +397,11 @@ namespace Enterprise.Tests.ALRELIN01
                     grid.Rows[0].Cells["计算式"].Selected = true;
                     using (ProgramFixture.Answer<Frm_Multipliedbymultiple>(f =>
                     {
-                        F<NumericUpDown>(f, "numericUpDown1").Value = factor;
-                        F<Button>(f, "bt_OK").PerformClick();
+                        Field<NumericUpDown>(f, "numericUpDown1").Value = factor;
+                        Field<Button>(f, "bt_OK").PerformClick();
                         return f.DialogResult;
                     }))
-                        F<ToolStripMenuItem>(window, "乘倍数ToolStripMenuItem").PerformClick();
+                        Field<ToolStripMenuItem>(window, "乘倍数ToolStripMenuItem").PerformClick();
                     shown.Add(grid.Rows[0].Cells["计算式"].Value.ToString());
                 }
                 window.Close();
@@ -423,18 +420,18 @@ namespace Enterprise.Tests.ALRELIN01
                 喷淋管道统计计算规则表 Rules()
                 {
                     var window = Toolbar<水管识别>(MenuEnum.Spray);
-                    F<ToolStripButton>(window, "toolStripButton8").PerformClick();
+                    Field<ToolStripButton>(window, "toolStripButton8").PerformClick();
                     return Application.OpenForms.OfType<喷淋管道统计计算规则表>().Single();
                 }
                 var table = Rules();
-                F<TextBox>(table, "txt_selectLevel").Text = level;
-                var grid = F<DataGridView>(table, "dgv_heights");
+                Field<TextBox>(table, "txt_selectLevel").Text = level;
+                var grid = Field<DataGridView>(table, "dgv_heights");
                 grid.Rows.Clear();
                 grid.Rows.Add("2.5", "1.2");
-                F<Button>(table, "bt_OK").PerformClick();
+                Field<Button>(table, "bt_OK").PerformClick();
                 Application.OpenForms.OfType<水管识别>().Single().Close();
                 table = Rules();
-                var read = (F<TextBox>(table, "txt_selectLevel").Text, F<DataGridView>(table, "dgv_heights").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray());
+                var read = (Field<TextBox>(table, "txt_selectLevel").Text, Field<DataGridView>(table, "dgv_heights").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray());
                 table.Close();
                 Application.OpenForms.OfType<水管识别>().Single().Close();
                 return read;
