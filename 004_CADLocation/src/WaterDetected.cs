@@ -1150,13 +1150,13 @@ namespace CADLocation
                 result = ed.GetSelection(new SelectionFilter(values.ToArray()));
                 ids = result.Value.GetObjectIds();
                 List<string> layers = new List<string>();
-                string indicatorhandle = "";
+                string indicatorhandle = handle;
                 trans = db.StartTransaction();
                 using (trans)
                 {
                     // Every Curve contributes its layer, so the trace later follows only segments
-                    // on those layers; duplicates do no harm. The last block reference seen
-                    // supplies the indicator handle, replacing any found earlier.
+                    // on those layers; duplicates do no harm. The trace starts from the indicator
+                    // the first pick found; a block reference seen here would replace it.
                     foreach (var id in ids)
                     {
                         DBObject obj = id.GetObject(OpenMode.ForRead);

@@ -264,6 +264,8 @@ namespace Autodesk.AutoCAD.EditorInput
         internal SelectedObject(ObjectId id, SelectionMethod method) { ObjectId = id; SelectionMethod = method; }
         public ObjectId ObjectId { get; }
         public SelectionMethod SelectionMethod { get; }
+        /// <summary>The object and how it was picked, e.g. ((93),PickPoint): TextManager's mode 256 reads the second field.</summary>
+        public override string ToString() => "(" + ObjectId + "," + SelectionMethod + ")";
     }
 
     public class SelectionSet : IEnumerable, IDisposable
@@ -276,6 +278,8 @@ namespace Autodesk.AutoCAD.EditorInput
         public IEnumerator GetEnumerator() => items.GetEnumerator();
         public void Dispose() { }
         public static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids, SelectionMethod.NonGraphical);
+        /// <summary>The picked objects in pick order, each after a "((" as TextManager's mode 256 cuts them.</summary>
+        public override string ToString() => "(" + string.Concat(items) + ")";
     }
 
     #endregion

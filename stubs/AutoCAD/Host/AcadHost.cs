@@ -48,7 +48,7 @@ namespace AcadStub.Host
 
             if (ipc)
             {
-                ChannelServices.RegisterChannel(new IpcServerChannel(IpcPort), false);
+                ChannelServices.RegisterChannel(new IpcServerChannel(IpcPort, IpcPort), false);   // its own name: the add-in's client channel takes the default one
                 RemotingServices.Marshal((MarshalByRefObject)Application.AcadApplication, IpcObject);
                 CommandLine.Write("Application published at ipc://" + IpcPort + "/" + IpcObject + "\n");
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using ALRELIN._0._1;
@@ -206,6 +207,65 @@ namespace Enterprise.Tests.CADLocationTests
             var (text, _) = cad.Run(new global::CADLocation.CADLocation().PrintColor, null, handle);
 
             Assert.Contains("Index:3", text);
+        }
+
+        [Fact]
+        public void GetText_in_mode_256_joins_the_texts_picked_one_by_one_in_pick_order_and_recolours_them()
+        {
+            ObjectId[] ids = CadFixture.Add(new DBText { TextString = "DN", Position = new Point3d(20000, 0, 0) },
+                new DBText { TextString = "50", Position = new Point3d(20500, 0, 0) }, new DBText { TextString = "给水", Position = new Point3d(19000, 0, 0) });
+            string picks = string.Join(" ", new[] { 2, 0, 1 }.Select(i => CadFixture.Open<DBText>(ids[i]).Handle.ToString()));
+
+            var (_, reply) = cad.Run(new TextManager().GetText, new object[] { new[] { 0, 0, 255 }, true, 256 }, picks);
+
+            Assert.Equal(new[] { "给水DN50" }, (List<string>)reply);
+            Assert.All(ids, id => Assert.Equal(255, CadFixture.Open<DBText>(id).Color.ColorValue.B));
+        }
+
+        [Fact]
+        public void MarkSelectIndicator_traces_the_pipes_from_the_picked_indicator_and_replies_its_floor()
+        {
+            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "W1", "1", "3.0", "0" }, XDataName = "CCZA楼层数据" };
+            ObjectId circle = CadFixture.Add(new Circle(new Point3d(30000, 1000, 0), Vector3d.ZAxis, 100))[0];
+            ObjectId indicator = BlockManager.CreateBlock(Db, new[] { circle });
+            ObjectId[] pipes = CadFixture.Add(new Line(new Point3d(30000, 1000, 0), new Point3d(33000, 1000, 0)),
+                new Line(new Point3d(33000, 1000, 0), new Point3d(33000, 4000, 0)));
+            cad.Run(new global::CADLocation.CADLocation().SplitLayer, floor, "29000,0", "35000,5000", "");
+            var rule = new Transfer.WaterRule(new Dictionary<double, double> { [10] = 0.5 }, null, new Dictionary<int, double> { [25] = 1, [32] = 3 }, null, 80, 6, 80, 2);
+            string Handles(params ObjectId[] of) => string.Join(" ", of.Select(id => CadFixture.Open<Entity>(id).Handle.ToString()));
+
+            var (_, reply) = cad.Run(new WaterDetected().MarkSelectIndicator, rule, Handles(indicator), Handles(pipes));
+
+            WLayers layer = Assert.IsType<WResult>(reply).Layers.Single();
+            Assert.Equal("W1", layer.LayerName);
+            List<WLine> lines = layer.windicators.Single().Lines.Values.SelectMany(c => c.Lines_NullMark).ToList();
+            Assert.Equal(new[] { 3.0, 3.0 }, lines.Select(l => l.Length));
+            Assert.All(lines, l => Assert.Equal(l.DetectedMark, CadFixture.Open<DBText>(Db.GetObjectId(false, new Handle(Convert.ToInt64(l.DetectedMarkHandle, 16)), 0)).TextString));
+        }
+
+        [Fact]
+        public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_replies_to_it()
+        {
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AutoCAD/Host/bin/Debug/net48/AcadHost.exe"));
+            var host = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --ipc --dwg plan.dwg \"{typeof(WResult).Assembly.Location}\"")
+                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            try
+            {
+                while (!host.StandardOutput.ReadLine().StartsWith("Application published")) { }
+                var (status, reply) = ProgramFixture.Run(() =>
+                {
+                    var replied = new System.Threading.ManualResetEvent(false);
+                    object got = null;
+                    IPCServer.action = o => { got = o; replied.Set(); };
+                    string connected = DBFunction.func_Conn();
+                    replied.WaitOne(30000);
+                    DBFunction.app = null;   // the host quits below; later tests find the program unconnected, as they began
+                    return (connected, got);
+                });
+                Assert.Equal("已连接到CAD程序:AutoCAD - [plan.dwg]", status);
+                Assert.Equal(new[] { "plan.dwg" }, (List<string>)reply);
+            }
+            finally { host.StandardInput.WriteLine("QUIT"); host.WaitForExit(10000); }
         }
     }
 }
