@@ -1610,6 +1610,65 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 在量取长度专用图层上画线并标注,将长度(除以比例)发送到主程序
+        /// </summary>
+        [CommandMethod("GetLength", CommandFlags.NoHistory)]
+        public void GetLength()
+        {
+            Transfer.Transfer wsData = IPC.GetTransfer();
+            object[] vs = wsData.GetData((Transfer.Result)(-4)) as object[];
+            List<string> lstHandles = new List<string>();
+            string length = "0";
+            if (vs != null && vs.Length == 4)
+            {
+                string layerName = "CCZA量取长度专用图层";
+                LayerManeger lm = new LayerManeger();
+                lm.Checklayer(layerName, DefineAttribute.colorattr.lineColor.GetRGB(), 0);
+                Polyline pline = BasicMethod.DrawPolyline(layerName, false, doc);
+                if (pline != null)
+                {
+                    length = (pline.Length / DefineAttribute.dfattr.Scale).ToString("0.##");
+                    using (Transaction trans = db.StartTransaction())
+                    {
+                        double rotation = 0;
+                        DBText txt = new DBText();
+                        //标注:主程序传来的非空文字各带一个空格,其后是长度
+                        txt.TextString = string.Concat(vs.Where(v => v != null && v.ToString() != "").Select(v => v + " ")) + length;
+                        txt.Position = WMMath.GetInsertPoint(pline.GetPoint3dAt(0), pline.GetPoint3dAt(1), DefineAttribute.dfattr.Scale, DefineAttribute.dfattr.Offset, out rotation);
+                        txt.Rotation = rotation;
+                        txt.Height = DefineAttribute.dfattr.Height;
+                        txt.Layer = "CCZA文字标记图层";
+                        BlockTableRecord record = trans.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
+                        record.AppendEntity(txt);
+                        trans.AddNewlyCreatedDBObject(txt, true);
+                        lstHandles.Add(pline.Handle.ToString());
+                        lstHandles.Add(txt.Handle.ToString());
+                        trans.Commit();
+                    }
+                }
+            }
+            wsData.SetData((Transfer.Result)15, new object[] { "量取长度", doc.Name, XDataHelp.DocTag, length, lstHandles });
+        }
+
+        /// <summary>
+        /// 打开线宽显示(点击计数结束后)
+        /// </summary>
+        [CommandMethod("OpenLineWeight", CommandFlags.NoHistory)]
+        public void OpenLineWeight()
+        {
+            db.LineWeightDisplay = true;
+        }
+
+        /// <summary>
+        /// 关闭线宽显示(点击计数开始前)
+        /// </summary>
+        [CommandMethod("CloseLineWeight", CommandFlags.NoHistory)]
+        public void CloseLineWeight()
+        {
+            db.LineWeightDisplay = false;
+        }
+
+        /// <summary>
         /// 实时显示所画的线长度
         /// </summary>
         [CommandMethod("MeasureLength", CommandFlags.NoHistory)]
@@ -2206,6 +2265,49 @@ namespace CADLocation
             catch (Autodesk.AutoCAD.Runtime.Exception ex)
             {
                 Console.WriteLine(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 修改图块高度
+        /// 主程序传来 距地高度-图块句柄集合,改写各图块的垂直高度扩展数据
+        /// </summary>
+        [CommandMethod("ChangeBlockHeight")]
+        public void ChangeBlockHeight()
+        {
+            Transfer.Transfer transfer = IPC.GetTransfer();
+            Dictionary<string, List<string>> heights = transfer.GetData((Transfer.Result)(-4)) as Dictionary<string, List<string>>;
+            if (heights != null)
+            {
+                XDataHelp.CheckAppName(db, "CCZA垂直高度");
+                using (Transaction trans = db.StartTransaction())
+                {
+                    foreach (var item in heights)
+                    {
+                        foreach (string handle in item.Value)
+                        {
+                            ObjectId id = db.GetObjectId(false, new Handle(Convert.ToInt64(handle, 16)), 0);
+                            if (!id.IsErased)
+                                XDataHelp.SetXData("CCZA垂直高度", trans.GetObject(id, OpenMode.ForWrite), item.Key);
+                        }
+                    }
+                    trans.Commit();
+                }
+            }
+            transfer.SetData((Transfer.Result)0, true);
+        }
+
+        /// <summary>
+        /// 定位
+        /// 选中主程序传来的句柄对应的实体,并缩放到其范围
+        /// </summary>
+        [CommandMethod("LocationMethod")]
+        public void LocationMethod()
+        {
+            List<string> handles = IPC.GetTransfer().GetData((Transfer.Result)(-4)) as List<string>;
+            if (handles != null)
+            {
+                Zoom.ZoomEnt(doc, ed, false, db.HandleToObj(handles.ToArray()).OfType<Entity>().ToList(), 500);
             }
         }
 

@@ -933,7 +933,7 @@ namespace ALRELIN._0._1
 		/// </summary>
 		private void btn_SetAera_Click(object sender, EventArgs e)
 		{
-			DBFunction.func_SendCommand(new Action<object>(this.GetLayers), "GetLayers", this.ParentForm, false, false, true, null);
+			DBFunction.func_SendCommand(new Action<object>(this.GetLayers), "GetSelectLayer", this.ParentForm, false, false, true, null);
 		}
 
 		private void btn_GetBasicBlock_Click(object sender, EventArgs e)

@@ -10,6 +10,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using CADLocation;
 using Xunit;
+using Forms = System.Windows.Forms;
 
 namespace Enterprise.Tests.CADLocationTests
 {
@@ -206,6 +207,121 @@ namespace Enterprise.Tests.CADLocationTests
             var (text, _) = cad.Run(new global::CADLocation.CADLocation().PrintColor, null, handle);
 
             Assert.Contains("Index:3", text);
+        }
+
+        /// <summary>007's side of the tests below, in the program's domain: the low-voltage lamp panel in a window of its own.</summary>
+        static class Program007
+        {
+            public static 弱电的灯具部分 Lamps;
+            public static Forms.DataGridView Grid => Members.Field<Forms.DataGridView>(Lamps, "dataGridView1");
+
+            public static void ShowLamps()
+            {
+                Lamps?.FindForm().Dispose();
+                Lamps = new 弱电的灯具部分 { Dock = Forms.DockStyle.Fill };
+                var form = new Forms.Form();
+                form.Controls.Add(Lamps);
+                form.Show();
+            }
+        }
+
+        /// <summary>Runs the command with 007's own callback, set in the program as 007 sets it when it sends the command.</summary>
+        (string Text, object Reply) RunTo(Action callback, Action command, object input, params string[] answers) =>
+            cad.Run(() => { ProgramFixture.Run(callback); command(); }, input, answers);
+
+        static ObjectId IdOf(Database db, string handle) => db.GetObjectId(false, new Handle(Convert.ToInt64(handle, 16)), 0);
+
+        [Fact]
+        public void GetLength_labels_the_drawn_route_and_its_length_lands_in_the_picked_cell()
+        {
+            ProgramFixture.Run(() =>
+            {
+                Program007.ShowLamps();
+                Program007.Grid.Columns.Add("一层", "一层");
+                Program007.Grid.CurrentCell = Program007.Grid[0, Program007.Grid.Rows.Add()];
+                BasicCADFunc.SetForm(Program007.Lamps.ParentForm);
+                BasicCADFunc.SetControl(Program007.Grid);
+            });
+
+            RunTo(() => IPCServer.action = BasicCADFunc.GetDBResult, new global::CADLocation.CADLocation().GetLength,
+                new object[] { "1#楼", "YJV-5x10", null, null }, "0,0", "4000,0", "4000,3000", "");
+
+            string[] cell = ProgramFixture.Run(() => new[] { (string)Program007.Grid[0, 0].Value }
+                .Concat(((Dictionary<string, List<DBResult>>)Program007.Grid[0, 0].Tag)["量取长度"].Single().Handles).ToArray());
+            Assert.Equal("7", cell[0]);
+            Assert.Equal("CCZA量取长度专用图层", CadFixture.Open<Polyline>(IdOf(Db, cell[1])).Layer);
+            Assert.Equal("1#楼 YJV-5x10 7", CadFixture.Open<DBText>(IdOf(Db, cell[2])).TextString);
+        }
+
+        [Fact]
+        public void ChangeBlockHeight_writes_each_height_into_its_blocks_data()
+        {
+            ObjectId block = BlockManager.CheckBlock(Db, "CCZA点个数专用图块");
+            ObjectId[] ids = CadFixture.Add(new BlockReference(new Point3d(20000, 0, 0), block), new BlockReference(new Point3d(20500, 0, 0), block));
+            var heights = new Dictionary<string, List<string>> { ["2.5"] = new List<string> { ids[0].Handle.ToString() }, ["3.0"] = new List<string> { ids[1].Handle.ToString() } };
+
+            var (_, reply) = cad.Run(new global::CADLocation.CADLocation().ChangeBlockHeight, heights);
+
+            Assert.Equal(true, reply);
+            DwgData data = DwgCollection.FindByName("plan.dwg");
+            Assert.Equal(new[] { "2.5", "3.0" }, ids.Select(id => data.GetHeight(CadFixture.Open<BlockReference>(id))));
+        }
+
+        [Fact]
+        public void LocationMethod_zooms_to_the_handles_and_selects_them()
+        {
+            ObjectId[] ids = CadFixture.Add(new Circle(new Point3d(30000, 30000, 0), Vector3d.ZAxis, 100));
+
+            cad.Run(new global::CADLocation.CADLocation().LocationMethod, new List<string> { ids[0].Handle.ToString() });
+
+            Assert.Equal(new Point2d(30000, 30000), cad.Plan.Editor.GetCurrentView().CenterPoint);
+            CommandLine.Feed("end");
+            var queued = new List<string>();
+            for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+            Assert.Equal(new[] { CommandLine.CancelWord, "SetSelEnt" }, queued);
+            new Zoom().SetSelEnt();
+            Assert.Equal(ids, cad.Plan.Editor.SelectImplied().Value.GetObjectIds());
+        }
+
+        [Fact]
+        public void ReadCADTable_reads_the_picked_table_into_the_lamp_grid()
+        {
+            var table = new List<Entity>();
+            foreach (int y in new[] { 0, 500, 1000 }) table.Add(new Line(new Point3d(40000, y, 0), new Point3d(43000, y, 0)));
+            foreach (int x in new[] { 40000, 41500, 43000 }) table.Add(new Line(new Point3d(x, 0, 0), new Point3d(x, 1000, 0)));
+            foreach (var (x, y, text) in new[] { (40200, 700, "名称"), (41700, 700, "数量"), (40200, 200, "筒灯"), (41700, 200, "12") })
+                table.Add(new DBText { Position = new Point3d(x, y, 0), Height = 100, TextString = text });
+            CadFixture.Add(table.ToArray());
+            ProgramFixture.Run(Program007.ShowLamps);
+
+            RunTo(() => IPCServer.action = o => Members.Call(Program007.Lamps, "GetTable", o), new ReadTable().ReadCADTable, null, "39900,1100", "43100,-100");
+
+            string[] rows = ProgramFixture.Run(() => Program007.Grid.Rows.Cast<Forms.DataGridViewRow>().Where(r => !r.IsNewRow)
+                .Select(r => string.Join("|", r.Cells.Cast<Forms.DataGridViewCell>().Select(c => c.Value))).ToArray());
+            Assert.Equal(new[] { "名称|数量", "筒灯|12" }, rows);
+        }
+
+        [Fact]
+        public void CloseLineWeight_and_OpenLineWeight_turn_the_line_weight_display_off_and_on()
+        {
+            cad.Run(new global::CADLocation.CADLocation().CloseLineWeight, null);
+            Assert.False(Db.LineWeightDisplay);
+            cad.Run(new global::CADLocation.CADLocation().OpenLineWeight, null);
+            Assert.True(Db.LineWeightDisplay);
+        }
+
+        [Fact]
+        public void The_lamp_panels_area_setting_adds_the_picked_floors_as_columns()
+        {
+            var outline = new Polyline { Layer = "CCZA楼层专用图层" };
+            foreach (var (x, y) in new[] { (50000, 0), (60000, 0), (60000, 8000) }) outline.AddVertexAt(outline.NumberOfVertices, new Point2d(x, y), 0, 0, 0);
+            XDataHelp.SetXData("CCZA楼层数据", outline, new List<string> { "2F", "2", "3.0", "0" });
+            string handle = CadFixture.Open<Polyline>(CadFixture.Add(outline)[0]).Handle.ToString();
+            ProgramFixture.Run(Program007.ShowLamps);
+
+            RunTo(() => IPCServer.action = Program007.Lamps.GetLayers, new global::CADLocation.CADLocation().GetSelectLayer, null, handle);
+
+            Assert.Equal(new[] { "2F[2倍]" }, ProgramFixture.Run(() => Program007.Grid.Columns.Cast<Forms.DataGridViewColumn>().Select(c => c.HeaderText).ToArray()));
         }
     }
 }
