@@ -65,6 +65,51 @@ namespace CADLocation
             }
         }
         /// <summary>
+        /// 多段线打断: a polyline with more than two vertices is cut into one DPline per
+        /// consecutive vertex pair, each carrying the polyline handle as its parent and its index,
+        /// so the pieces can later be traced back to their source (four vertices give segments
+        /// 0–1, 1–2 and 2–3); a shorter one becomes a single DPline. Each joins lines through
+        /// DePartLine at 100 drawing units times SubClass.Check.
+        /// </summary>
+        public static void AddPolyline(Polyline pl, List<DPline> lines)
+        {
+            var scale = 100 * SubClass.Check;
+            if (pl.NumberOfVertices > 2)
+            {
+                string handle = pl.Handle.ToString();
+                for (int s = 0; s < pl.NumberOfVertices - 1; s++)
+                {
+                    DPline dp = new DPline(pl.GetPoint3dAt(s), pl.GetPoint3dAt(s + 1), pl.Layer, handle, handle, s);
+                    LineHelp.DePartLine(0, dp, lines, scale);
+                }
+            }
+            else
+            {
+                DPline dp = new DPline(pl);
+                LineHelp.DePartLine(0, dp, lines, scale);
+            }
+        }
+
+        /// <summary>
+        /// 间隙线边界: the floor's gaps from index first on, tested against its tray segments.
+        /// </summary>
+        public static void AddGapBorders(Data e, int first)
+        {
+            // g_p is the gap-to-tray distance threshold, scaled by the same SubClass.Check factor
+            // that was used for splitting.
+            var g_p = SubClass.condition.Gap_Pont_Condition * (SubClass.Check);
+            for (int j = first; j < e.Gaps.Count; j++)
+            {
+                // Each gap is tested against the tray segments and may add entries to e.Borders.
+                // When the test returns true, the extra j++ skips the next gap. For example, if
+                // gap 0 returns true, the following iteration examines gap 2, so gap 1 is never
+                // tested.
+                var contain = LineHelp.GetGapBorderOfPont(e.Gaps[j], e.Ponts, g_p, e.Borders, j);
+                if (contain) j++;//舍弃一个
+            }
+        }
+
+        /// <summary>
         /// 追加图层信息
         /// </summary>
         /// <param name="e"></param>
@@ -96,25 +141,7 @@ namespace CADLocation
                     }
                     else
                     {
-                        var pl = dbobj as Polyline;
-                        // A polyline with more than two vertices is cut into one DPline per
-                        // consecutive vertex pair. Each piece carries the polyline handle as its
-                        // parent and s as its index, so the pieces can later be traced back to
-                        // their source. For example, four vertices give segments 0–1, 1–2 and 2–3.
-                        if (pl.NumberOfVertices > 2)
-                        {
-                            string handle = pl.Handle.ToString();
-                            for (int s = 0; s < pl.NumberOfVertices - 1; s++)
-                            {
-                                DPline dp = new DPline(pl.GetPoint3dAt(s), pl.GetPoint3dAt(s + 1), pl.Layer, handle, handle, s);
-                                LineHelp.DePartLine(0, dp, e.Ponts, scale);
-                            }
-                        }
-                        else
-                        {
-                            DPline dp = new DPline(pl);
-                            LineHelp.DePartLine(0, dp, e.Ponts, scale);
-                        }
+                        AddPolyline(dbobj as Polyline, e.Ponts);
                     }
                 }
             }
@@ -124,40 +151,14 @@ namespace CADLocation
             ids = SelectionHelp.SelectEntitys(edt, db, filter.ToArray(), e.Pts, true);//处理间隙线
             if (ids != null)
             {
-                var scale = 100 * SubClass.Check;
                 foreach (var id in ids)
                 {
                     // Every selected id is cast straight to Polyline here, so this step depends on
                     // the gap filter admitting only polylines.
-                    var pl = id.GetObject(OpenMode.ForRead) as Polyline;
-                    if (pl.NumberOfVertices > 2)
-                    {
-                        string handle = pl.Handle.ToString();
-                        for (int s = 0; s < pl.NumberOfVertices - 1; s++)
-                        {
-                            DPline dp = new DPline(pl.GetPoint3dAt(s), pl.GetPoint3dAt(s + 1), pl.Layer, handle, handle, s);
-                            LineHelp.DePartLine(0, dp, e.Gaps, scale);
-                        }
-                    }
-                    else
-                    {
-                        DPline dp = new DPline(pl);
-                        LineHelp.DePartLine(0, dp, e.Gaps, scale);
-                    }
+                    AddPolyline(id.GetObject(OpenMode.ForRead) as Polyline, e.Gaps);
                 }
             }
-            // g_p is the gap-to-tray distance threshold, scaled by the same SubClass.Check factor
-            // that was used for splitting.
-            var g_p = SubClass.condition.Gap_Pont_Condition * (SubClass.Check);
-            for (int j = 0; j < e.Gaps.Count; j++)
-            {
-                // Each gap is tested against the tray segments and may add entries to e.Borders.
-                // When the test returns true, the extra j++ skips the next gap. For example, if
-                // gap 0 returns true, the following iteration examines gap 2, so gap 1 is never
-                // tested.
-                var contain = LineHelp.GetGapBorderOfPont(e.Gaps[j], e.Ponts, g_p, e.Borders, j);
-                if (contain) j++;//舍弃一个
-            }
+            AddGapBorders(e, 0);
             // Pipe entities are sorted by type: lines and open polylines are checked for overlap
             // with tray segments, while arcs are always kept.
             AddPipeFilter(filter);

@@ -429,6 +429,159 @@ namespace CADLocation
         #endregion
 
         /// <summary>
+        /// 获取终线
+        /// </summary>
+        [CommandMethod("GetEndLine", CommandFlags.Session | CommandFlags.NoHistory)]
+        public void GetEndLine()
+        {
+            // GetEndPoint's route, with its end a picked line instead of a new end box: the picked
+            // point chooses the polyline segment the route ends at.
+            Transfer.Transfer transfer = IPC.GetInstance();
+            var latestFrame = transfer.GetData(Transfer.Result.Null) as Transfer.DescribeData;
+            FinalResult finlaresult = null;
+            if (latestFrame != null)
+            {
+                SubClass.BasicCalc = latestFrame.Str_Other;
+                SubClass.Check = latestFrame.Line.Scale / 1000.0;
+                PromptEntityResult per = ed.GetEntity("\n请选择终线");
+                if (per.Status == PromptStatus.OK)
+                {
+                    string fail = "";
+                    List<DetectedResult> lastresult = DetectConnection(latestFrame.Obj_Other as SearchObject, ref fail, per.ObjectId, latestFrame.Line.Scale, latestFrame.Dou_Other, new DBPoint(per.PickedPoint));
+                    if (lastresult != null && lastresult.Count > 0)
+                    {
+                        var file = doc.Name.Split('\\').LastOrDefault();
+                        finlaresult = JoinResult.AppendEntity(JoinResult.getMinLengthResult(lastresult), "CCZA量取长度专用图层", latestFrame.Line.Scale, file, DefineAttribute.colorattr.lineColor.GetColor());
+                        if (finlaresult != null)
+                        {
+                            finlaresult.EndObj = new SearchObject { handles = new List<string> { fail } };
+                        }
+                    }
+                }
+            }
+            transfer.SetData(Transfer.Result.Handle, finlaresult);
+        }
+
+        /// <summary>
+        /// 补充识别
+        /// </summary>
+        [CommandMethod("AppendDetected")]
+        public void AppendDetected()
+        {
+            // The program stages the layer and colour to draw on in Line. The picked line is
+            // routed from every start box of its floor (FindClosefromAllBoxAndDoc), and the
+            // shortest route is drawn on that layer and sent back as an AppendResult, or null.
+            Transfer.Transfer transfer = IPC.GetInstance();
+            var latestFrame = transfer.GetData(Transfer.Result.Null) as Transfer.DescribeData;
+            AppendResult append = null;
+            PromptEntityResult per = latestFrame == null ? null : ed.GetEntity("\n请选择补充线");
+            if (per != null && per.Status == PromptStatus.OK)
+            {
+                // No formula is staged, so no kind of run is asked of the route.
+                SubClass.BasicCalc = null;
+                DetectedResult minresult = JoinResult.getMinLengthResult(FindClosefromAllBoxAndDoc(per.ObjectId, new DBPoint(per.PickedPoint)));
+                if (minresult != null)
+                {
+                    DocumentLock loc = doc.LockDocument();
+                    new LayerManeger().Checklayer(latestFrame.Line.Layer, latestFrame.Line.Color);
+                    Color color = Color.FromRgb((byte)latestFrame.Line.Color[0], (byte)latestFrame.Line.Color[1], (byte)latestFrame.Line.Color[2]);
+                    append = JoinResult.AppendEntity(minresult.BasicLayer, latestFrame.Line.Layer, db, latestFrame.Line.Scale, doc.Name.Split('\\').LastOrDefault(), color);
+                    loc.Dispose();
+                }
+            }
+            transfer.SetData(Transfer.Result.Handle, append);
+        }
+
+        /// <summary>
+        /// 电缆沟数据
+        /// </summary>
+        [CommandMethod("SetGapData")]
+        public void SetGapData()
+        {
+            // The program has drawn a trench polyline and stages its handle in Str_Other. It joins
+            // the gaps of the floor that holds its start, as DwgData.AddLayerData reads the
+            // trenches, and its new gaps are tested against the floor's trays. Nothing is sent
+            // back.
+            Transfer.Transfer transfer = IPC.GetInstance();
+            var latestFrame = transfer.GetData(Transfer.Result.Null) as Transfer.DescribeData;
+            var dwg = DwgCollection.Datas.Find(p => p.Guid == XDataHelp.GetDocTag(doc));
+            if (latestFrame == null || dwg == null) return;
+            using (Transaction trans = db.StartTransaction())
+            {
+                var pline = db.HandleToObj(latestFrame.Str_Other, true) as Polyline;
+                var layer = pline == null ? null : dwg.Datas.Find(p => p.ContainsPoint(pline.StartPoint));
+                if (layer != null)
+                {
+                    int first = layer.Gaps.Count;
+                    DwgData.AddPolyline(pline, layer.Gaps);
+                    DwgData.AddGapBorders(layer, first);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 绘制桥架
+        /// </summary>
+        [CommandMethod("PontJig")]
+        public void DrawPont()
+        {
+            // The program stages the tray's layer and colour in Line, its label in Str_Other and
+            // its width in millimetres (the first number of a size such as 200*100) in Dou_Other.
+            // Two points give the tray's start edge, whose middle starts the route; PontJig then
+            // takes a point a step and marks the boxes the route's vertices fall in. Nothing is
+            // sent back.
+            Transfer.Transfer transfer = IPC.GetInstance();
+            var latestFrame = transfer.GetData(Transfer.Result.Null) as Transfer.DescribeData;
+            if (latestFrame == null) return;
+            DocumentLock loc = doc.LockDocument();
+            new LayerManeger().Checklayer(latestFrame.Line.Layer, latestFrame.Line.Color);
+            PromptPointResult beg = ed.GetPoint("\n请选择桥架起点");
+            PromptPointResult end = beg.Status != PromptStatus.OK ? beg : ed.GetPoint(new PromptPointOptions("\n请选择桥架起点的另一侧") { BasePoint = beg.Value, UseBasePoint = true });
+            if (end.Status == PromptStatus.OK)
+            {
+                // The width goes into drawing units as lengths come out of them (Scale per metre);
+                // it also sizes the square searched for boxes around each vertex.
+                double width = latestFrame.Dou_Other * latestFrame.Line.Scale / 1000;
+                var pont = new DBPontResult { HeightCount = new Dictionary<double, int>(), Height_Handles = new List<string>() };
+                Color color = Color.FromRgb((byte)latestFrame.Line.Color[0], (byte)latestFrame.Line.Color[1], (byte)latestFrame.Line.Color[2]);
+                // The height marks are the 垂直 marks PutBlockAndLine inserts, at half the block scale.
+                PontJig jig = new PontJig(db, ed, beg.Value, end.Value, width, width, pont, new Scale3d(DefineAttribute.dfattr.BlockScale * 0.5), BlockManager.CheckBlock(db, "CCZA垂直高度标记"), color, "");
+                int counter = 0;
+                jig.setPromptCounter(counter);
+                // The sampler ends the jig on any answer that is not a point, Esc included, and
+                // that ends the route; the step begun for the next point is taken back.
+                while (ed.Drag(jig).Status == PromptStatus.OK)
+                {
+                    jig.setPromptCounter(++counter);
+                }
+                jig.RemoveLastVertices();
+                if (jig.GetPoints().Count > 1)
+                {
+                    Polyline route = new Polyline { Layer = latestFrame.Line.Layer };
+                    foreach (Point2d pt in jig.GetPoints())
+                    {
+                        route.AddVertexAt(route.NumberOfVertices, pt, 0, 0, 0);
+                    }
+                    BasicMethod.AddEntityToModelSpace(route, db);
+                    // The outline is marked 桥架边界线, which DwgData's tray filter leaves out, so
+                    // only the route counts as the tray.
+                    Entity outline = jig.GetEntity();
+                    outline.Layer = latestFrame.Line.Layer;
+                    XDataHelp.CheckAppName(db, "桥架边界线");
+                    "桥架边界线".SetXData(outline, route.Handle.ToString());
+                    BasicMethod.AddEntityToModelSpace(outline, db);
+                    double rotation;
+                    DBText txt = new DBText { TextString = latestFrame.Str_Other ?? "", Height = DefineAttribute.dfattr.Height * 2.5, Layer = latestFrame.Line.Layer };
+                    txt.Position = WMMath.GetInsertPoint(route.GetPoint3dAt(0), route.GetPoint3dAt(1), DefineAttribute.dfattr.Scale, DefineAttribute.dfattr.Offset, out rotation);
+                    BasicMethod.AddEntityToModelSpace(txt, db);
+                    var dwg = DwgCollection.Datas.Find(p => p.Guid == XDataHelp.GetDocTag(doc));
+                    dwg?.Datas.Find(p => p.ContainsPoint(route.StartPoint))?.SetPontData(route);
+                }
+            }
+            loc.Dispose();
+        }
+
+        /// <summary>
         /// 标点
         /// </summary>
         [CommandMethod("TestMark")]

@@ -474,6 +474,9 @@ namespace CADLocation
                 // lengths land in the inherited fields next to the DocName and LayerHeight set
                 // above.
                 PutBlockAndLine(e,layerName, trans, db,btrModel_layer1,result,scale,color);
+                // The conduit run and its heights are what the program reads, as Pipe and Height.
+                result.Pipe = result.FirstPipe;
+                result.Height = result.FirstHeight;
                 btrModel_layer1.DowngradeOpen();
                 trans.Commit();
             }

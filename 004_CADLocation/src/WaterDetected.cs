@@ -421,6 +421,45 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 管件统计: takes object[]{List&lt;WResult&gt;, WaterRule}. As ReplaceSpecific, each result
+        /// whose Guid names a cached drawing works on that drawing: CreateFittings counts every
+        /// indicator's fittings anew and inserts a block for each. The results go back, or null
+        /// when the input lacks either part.
+        /// </summary>
+        [CommandMethod("GetFittings")]
+        public void GetFittings()
+        {
+            List<WResult> results = null;
+            Transfer.Transfer module = IPC.GetTransfer();
+            object[] data = module.GetData(Transfer.Result.HaveData) as object[];
+            Transfer.WaterRule rule = data?[1] as Transfer.WaterRule;
+            if (rule != null && data[0] is List<WResult>)
+            {
+                results = data[0] as List<WResult>;
+                foreach (var result in results)
+                {
+                    DwgData dt = DwgCollection.Datas.Find(e => e.Guid == result.Guid);
+                    if (dt == null)
+                        continue;
+                    Application.DocumentManager.MdiActiveDocument = dt.Doc;
+                    HostApplicationServices.WorkingDatabase = dt.Doc.Database;
+                    // The fittings are drawn with the sprinkler marker block on the sprinkler layer.
+                    ObjectId spId = BlockManager.CheckBlock(db, "喷淋管测试用图块");
+                    using (Transaction trans = db.StartTransaction())
+                    {
+                        BlockTableRecord btr = trans.GetObject(db.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
+                        foreach (var windicator in result.Layers.SelectMany(e => e.windicators))
+                        {
+                            CreateFittings(windicator, rule, trans, btr, spId, "CCZA喷淋识别专用图层", new Scale3d(DefineAttribute.dfattr.BlockScale), DefineAttribute.colorattr.dblockColor.GetColor());
+                        }
+                        trans.Commit();
+                    }
+                }
+            }
+            module.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
+        }
+
+        /// <summary>
         /// Recounts the fittings of one indicator. The lines of all diameter buckets are pooled,
         /// Fits is replaced by a new list that CreateFitting fills, and every fitting name then
         /// gets a prefix chosen from the sizes in its Specific.
@@ -1190,6 +1229,52 @@ namespace CADLocation
             doclock.Dispose();
             // The filled WResult goes back as WaterResult; when the pick was cancelled it is sent
             // empty.
+            module.SetData(Transfer.Result.WaterResult, wresult);
+        }
+
+        /// <summary>
+        /// 标注全部闭包: MarkSelectIndicator's trace for every flow indicator the drawing's data
+        /// holds, each through CalcSelect into one WResult. The picked lines give the pipe layers,
+        /// as MarkSelectIndicator's second pick does.
+        /// </summary>
+        [CommandMethod("MarkAllIndicator")]
+        public void MarkAllIndicator()
+        {
+            string doctag = XDataHelp.GetDocTag(doc);
+            WResult wresult = new WResult(doc.Name, doctag);
+            Transfer.Transfer module = IPC.GetTransfer();
+            // Without a WaterRule the empty result goes back as NoData, as MarkSelectIndicator
+            // answers.
+            Transfer.WaterRule rule = module.GetData(Transfer.Result.HaveData) as Transfer.WaterRule;
+            if (rule == null)
+            {
+                module.SetData(Transfer.Result.NoData, wresult);
+                return;
+            }
+            DocumentLock doclock = doc.LockDocument();
+            PromptSelectionResult result = ed.GetSelection(new SelectionFilter(new TypedValue[] {
+                new TypedValue((int)DxfCode.Operator, "<OR"), new TypedValue((int)DxfCode.Start, "LINE"),
+                new TypedValue((int)DxfCode.Start, "LWPOLYLINE"), new TypedValue((int)DxfCode.Operator, "OR>") }));
+            DwgData dwg = DwgCollection.Datas.Find(e => e.Guid == doctag);
+            if (result.Status == PromptStatus.OK && dwg != null)
+            {
+                using (Transaction trans = db.StartTransaction())
+                {
+                    List<string> layers = result.Value.GetObjectIds().Select(id => ((Curve)id.GetObject(OpenMode.ForRead)).Layer).ToList();
+                    LayerManeger manager = new LayerManeger();
+                    manager.Checklayer("CCZA文字标记图层", DefineAttribute.colorattr.textColor.GetRGB());
+                    manager.Checklayer("CCZA量取长度专用图层", DefineAttribute.colorattr.lineColor.GetRGB());
+                    ha = hb = DefineAttribute.dfattr.Scale / 1000 * 30.5;
+                    // The indicators are listed first: a trace takes its indicator out of the
+                    // floor's list and puts it back.
+                    foreach (DefineBlock indicator in dwg.Datas.SelectMany(e => e.Indicators).ToList())
+                    {
+                        CalcSelect(doctag, layers, wresult, trans, db, rule, indicator.handle);
+                    }
+                    trans.Commit();
+                }
+            }
+            doclock.Dispose();
             module.SetData(Transfer.Result.WaterResult, wresult);
         }
 

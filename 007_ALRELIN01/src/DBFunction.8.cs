@@ -74,6 +74,10 @@ namespace ALRELIN._0._1
                 IPCServer.frm = frm;
                 IPCServer.dgv = dgv;
                 IPCServer.modeltype = modeltype;
+                // The AppendResult fills the row of the first selected cell, on the window's thread;
+                // static_ is false as every end-point reply passes it to SetCalc.
+                IPCServer.action = obj => frm.BeginInvoke(new Action(() => SetDetectedResult.AppendCalc(obj as AppendResult, IPCServer.modeltype,
+                    IPCServer.dgv.Rows[IPCServer.dgv.SelectedCells[0].RowIndex], false, (obj as AppendResult)?.DocName)));
                 frm.Hide();
                 Microsoft.VisualBasic.Interaction.AppActivate(app.Caption);
                 doc.SendCommand("AppendDetected\n");

@@ -207,5 +207,130 @@ namespace Enterprise.Tests.CADLocationTests
 
             Assert.Contains("Index:3", text);
         }
+
+        static readonly Transfer.WaterRule Rule = new Transfer.WaterRule(new Dictionary<double, double> { [3] = 0.5 },
+            new Dictionary<int, double> { [25] = 1, [32] = 3, [40] = 5 }, null, null, 0, 6, 50, 1);
+
+        static Point3d P(double x, double y) => new Point3d(x, y, 0);
+
+        static Polyline Pline(string layer, params double[] xy)
+        {
+            var pl = new Polyline { Layer = layer };
+            for (int i = 0; i < xy.Length; i += 2) pl.AddVertexAt(i / 2, new Point2d(xy[i], xy[i + 1]), 0, 0, 0);
+            return pl;
+        }
+
+        /// <summary>
+        /// A drawing of its own, prepared as the add-in prepares a drawing that opens (layers,
+        /// blocks, tag), holding the entities made then; its floor data read as RegistEvent reads
+        /// each drawing's.
+        /// </summary>
+        static ObjectId[] Drawing(string name, Func<Entity[]> entities)
+        {
+            Document doc = CadFixture.Open(name);
+            new global::CADLocation.CADLocation().DocumentManager_DocumentCreated(null, new DocumentCollectionEventArgs(doc));
+            ObjectId[] ids = CadFixture.Add(entities());
+            DwgCollection.AddDwgData(doc);
+            return ids;
+        }
+
+        /// <summary>
+        /// Pipes from two flow indicators, the circles MarkIndicator marks: the first branches at
+        /// (3000,0), the second runs straight.
+        /// </summary>
+        void WaterPlan(string name)
+        {
+            ObjectId[] ids = Drawing(name, () => new Entity[] { new Circle(P(0, 0), Vector3d.ZAxis, 100), new Line(P(0, 0), P(3000, 0)), new Line(P(3000, 0), P(6000, 0)),
+                new Line(P(3000, 0), P(3000, 2000)), new Circle(P(10000, 0), Vector3d.ZAxis, 100), new Line(P(10000, 0), P(13000, 0)) });
+            cad.Run(new WaterDetected().MarkIndicator, null, CadFixture.Open<Circle>(ids[0]).Handle.ToString());
+        }
+
+        /// <summary>The handle of plan.dwg's pipe from (5000,0) to (5000,3000).</summary>
+        string Riser()
+        {
+            using (Transaction tr = Db.StartTransaction())
+                return ((BlockTableRecord)tr.GetObject(Db.CurrentSpaceId, OpenMode.ForRead)).Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead))
+                    .OfType<Line>().First(l => l.StartPoint == P(5000, 0) && l.EndPoint == P(5000, 3000)).Handle.ToString();
+        }
+
+        [Fact]
+        public void MarkAllIndicator_traces_the_pipes_of_every_flow_indicator()
+        {
+            WaterPlan("water.dwg");
+
+            var (_, reply) = cad.Run(new WaterDetected().MarkAllIndicator, Rule, "ALL");
+
+            var traced = Assert.IsType<WResult>(reply).Layers.SelectMany(l => l.windicators);
+            Assert.Equal(new[] { 3, 1 }, traced.Select(w => w.Lines["DN25"].Lines_NullMark.Count));
+        }
+
+        [Fact]
+        public void GetFittings_counts_a_tee_where_the_traced_pipe_branches()
+        {
+            WaterPlan("fittings.dwg");
+            var (_, traced) = cad.Run(new WaterDetected().MarkAllIndicator, Rule, "ALL");
+
+            var (_, reply) = cad.Run(new WaterDetected().GetFittings, new object[] { new List<WResult> { (WResult)traced }, Rule });
+
+            var fits = Assert.IsType<List<WResult>>(reply).Single().Layers.SelectMany(l => l.windicators).SelectMany(w => w.Fits);
+            Assert.Equal(new[] { "玛钢管件--正三通 DN25*DN25*DN25 x1" }, fits.Select(f => f.Name + " " + f.Specific + " x" + f.Handles.Count));
+        }
+
+        [Fact]
+        public void GetEndLine_measures_the_pipe_route_from_the_start_box_to_a_picked_line()
+        {
+            var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA量取长度专用图层", new[] { 255, 0, 0 }, 1000), null) { Obj_Other = start, Dou_Other = 1 };
+
+            var (_, end) = cad.Run(new ElectDetected().GetEndLine, input, Riser());
+
+            Assert.Equal("8", Assert.IsType<FinalResult>(end).Basic.FirstPipe.Value);
+        }
+
+        [Fact]
+        public void AppendDetected_draws_the_route_from_the_start_boxes_to_a_picked_line()
+        {
+            cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA识别线段专用图层", new[] { 255, 0, 0 }, 1000), null) { Dou_Other = 0.2 };
+
+            var (_, reply) = cad.Run(new ElectDetected().AppendDetected, input, Riser());
+
+            var append = Assert.IsType<AppendResult>(reply);
+            Assert.Equal("8", append.Pipe.Value);
+            Assert.Equal("CCZA识别线段专用图层", CadFixture.Open<Polyline>(Db.GetObjectId(false, new Handle(Convert.ToInt64(append.Pipe.Handles[0], 16)), 0)).Layer);
+        }
+
+        [Fact]
+        public void SetGapData_adds_the_drawn_trench_to_its_floors_gaps_and_borders()
+        {
+            Drawing("trench.dwg", () => new Entity[] { Pline("CCZA普通桥架图层", 0, 0, 1000, 0) });
+            string handle = CadFixture.Open<Polyline>(CadFixture.Add(Pline("CCZA电缆沟图层", 1000, 0, 4000, 0, 4000, 3000))[0]).Handle.ToString();
+
+            cad.Run(new ElectDetected().SetGapData, new Transfer.DescribeData { Str_Other = handle });
+
+            Data floor = DwgCollection.FindByName("trench.dwg").Datas.Single();
+            Assert.Equal(new[] { handle, handle }, floor.Gaps.Select(g => g.Parent));
+            Assert.Single(floor.Borders);
+        }
+
+        [Fact]
+        public void PontJig_draws_a_tray_of_the_given_width_and_adds_its_route_to_the_floors_trays()
+        {
+            Drawing("tray.dwg", () => new Entity[0]);
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA普通桥架图层", new[] { 0, 160, 0 }, 1000), null, null, "图元类型标记", "配电箱", "CCZA图元标记图层", "")
+            { Str_Other = "WL1 ", Dou_Other = 200 };
+
+            cad.Run(new ElectDetected().DrawPont, input, "1000,-100", "1000,100", "3000,0", "3000,2000", "^C");
+
+            Data floor = DwgCollection.FindByName("tray.dwg").Datas.Single();
+            Assert.Equal(new[] { P(1000, 0), P(3000, 0), P(3000, 2000) }, floor.Ponts.Select(p => p.Pline.StartPoint).Concat(new[] { floor.Ponts.Last().Pline.EndPoint }));
+            Database tray = Application.DocumentManager.MdiActiveDocument.Database;
+            using (Transaction tr = tray.StartTransaction())
+            {
+                var outline = ((BlockTableRecord)tr.GetObject(tray.CurrentSpaceId, OpenMode.ForRead)).Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead))
+                    .OfType<Polyline>().Single(p => p.GetXDataForApplication("桥架边界线") != null);
+                Assert.Equal(new[] { P(1000, -100), P(3100, 2000) }, new[] { outline.Bounds.Value.MinPoint, outline.Bounds.Value.MaxPoint });
+            }
+        }
     }
 }
