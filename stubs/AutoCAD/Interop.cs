@@ -320,6 +320,9 @@ namespace AutoCAD
         {
             var codes = ((Array)XDataType).Cast<object>().Select(Convert.ToInt32).ToArray();
             var vals = ((Array)XDataValue).Cast<object>().ToArray();
+            // The program registers no application name over COM (it names its XData by a handle or "CCZA"): a 1001 name is registered here.
+            var apps = (RegAppTable)Db.RegAppTableId.Target;
+            foreach (string app in codes.Select((c, i) => c == 1001 ? Convert.ToString(vals[i]) : null).Where(a => a != null && !apps.Has(a))) apps.Add(new RegAppTableRecord { Name = app });
             try
             {
                 Obj.XData = new ResultBuffer(codes.Select((c, i) => new TypedValue(c, c >= 1010 && c <= 1033 && !(vals[i] is Point3d) ? Pt(vals[i]) : vals[i])).ToArray());
