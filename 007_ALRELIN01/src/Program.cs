@@ -488,10 +488,12 @@ namespace ALRELIN._0._1
             Frm_NewFile frm = new Frm_NewFile();
             if (frm.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
+                frm.Dispose();
                 // 选专业时数据源指向了模板的临时文件，切回选中的文件
                 tabControl1_SelectedIndexChanged(null, null);
                 return;
             }
+            frm.Dispose();
             // 新文件是所选定额类型的框架表（其中记着定额类型和全部系统）
             byte[] template = frm.quotatype == "13" ? Resources.框架表13 : Resources.框架表18;
             File.WriteAllBytes(frm.FileName, template);

@@ -104,6 +104,19 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_cancelled_new_file_dialog_is_disposed_so_the_collector_does_not_finalize_it()
+        {
+            bool disposed = ProgramFixture.Run(() =>
+            {
+                Frm_NewFile dialog = null;
+                using (ProgramFixture.Answer<Frm_NewFile>(n => { dialog = n; return DialogResult.Cancel; }))
+                    Menu("新建NToolStripMenuItem").PerformClick();
+                return dialog.IsDisposed;
+            });
+            Assert.True(disposed);
+        }
+
+        [Fact]
         public void Started_with_a_path_the_main_window_opens_that_file()
         {
             var (file, tag, source) = ProgramFixture.Run(() =>
