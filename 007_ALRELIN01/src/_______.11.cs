@@ -86,9 +86,9 @@ namespace ALRELIN._0._1
 
             #region 获取唯一水模型，替代计算式
             UpdateMultiple();
-            // An entry is keyed by trimmed project name, texture ID and specification ID; only the
-            // first match is used.
-            var model = allWaterList.FirstOrDefault(predicate => predicate.ProjectName == com_Enam_Ele.Text.Trim() && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID);
+            // An entry is keyed by trimmed project name, texture ID, specification ID and the row's
+            // key (its panel's guid); only the first match is used.
+            var model = allWaterList.FirstOrDefault(predicate => predicate.ProjectName == com_Enam_Ele.Text.Trim() && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID && predicate.guid == textbox.Parent.Tag.ToString());
             WaterModel newModel = null;
             // The found entry is the same object held in allWaterList, so assigning its name, calc
             // and location here also changes the list entry before anything is persisted.
@@ -126,9 +126,9 @@ namespace ALRELIN._0._1
             // For an entry already in the list, an empty formula removes it, otherwise its name
             // and calc are refreshed and the textbox shows the stored calc. This branch returns
             // true without sending the refresh message.
-            if (allWaterList.Exists(predicate => predicate.ProjectName == com_Enam_Ele.Text && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID))
+            if (allWaterList.Exists(predicate => predicate.ProjectName == com_Enam_Ele.Text && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID && predicate.guid == textbox.Parent.Tag.ToString()))
             {
-                var rep = allWaterList.FirstOrDefault(predicate => predicate.ProjectName == com_Enam_Ele.Text && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID);
+                var rep = allWaterList.FirstOrDefault(predicate => predicate.ProjectName == com_Enam_Ele.Text && predicate.TextureID == selectedTexture.ID && predicate.SpecificationsID == selectedSpecifications.ID && predicate.guid == textbox.Parent.Tag.ToString());
                 if (string.IsNullOrEmpty(newModel.calc.Trim()))
                 { allWaterList.Remove(rep); }
                 else

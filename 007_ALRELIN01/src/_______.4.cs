@@ -212,11 +212,13 @@ namespace ALRELIN._0._1
         protected override void Dispose(bool disposing)
         {
             // The components are released only on an explicit dispose, not during finalization,
-            // and only if they were created.
+            // and only if they were created. A closed window takes no more messages (its
+            // AddBigSystem handler would locate in its disposed material tree).
             if (disposing && (components != null))
             {
                 components.Dispose();
             }
+            messenger.Unregister(this);
             base.Dispose(disposing);
         }
     }
