@@ -23,8 +23,7 @@ namespace Enterprise.Tests.ALRELIN01
             string path = ProgramFixture.NewProjectFile();
             SqliteHelper.Instance.SetDataSourcePath(path);
             var systems = BllInstance.Systembll.GetSet();
-            var pipe = new TextureModel { ID = Guid.NewGuid().ToString(), name = "PPR给水管", textureType = "管道", systemName = "给排水", orderID = 1, typeorderid = 1 };
-            BllInstance.Texturebll.Save(pipe);
+            var pipe = BllInstance.Texturebll.GetModel("给排水", "供水", "PP-R管(冷水)");   // shipped in the template
             var specs = BllInstance.Specificationsbll.Save(pipe.ID, "DN20", "DN25");
             foreach (var (system, project, multiple, spec, calc) in new[] { ("给水系统", "1F", "1", 0, "3.5+2"), ("给水系统", "1F", "1", 1, "4*2"), ("给水系统", "2F", "2", 0, "3.5+2"), ("给水系统", "2F", "2", 1, "4*2"), ("排水系统", "1F", "1", 1, "10+5") })
             {
@@ -93,8 +92,8 @@ namespace Enterprise.Tests.ALRELIN01
                 string Shown(string grid) => string.Join("|", Grid(define, grid).Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != ""));
                 return (Shown("dgv_计算式表"), Shown("dgv_分系统明细表"));
             });
-            Assert.Equal("给水系统|PPR给水管:DN20 3.5+2 5.50|PPR给水管:DN20 3.5+2 5.50|PPR给水管:DN25 4*2 8.00|PPR给水管:DN25 4*2 8.00", formulas);
-            Assert.Equal("给水系统|PPR给水管 DN20 [1F][水平管]3.5+2 5.5|PPR给水管 DN25 [1F][水平管]4*2 8|PPR给水管 DN20 [2F]([水平管]3.5+2)*2 11|PPR给水管 DN25 [2F]([水平管]4*2)*2 16", details);
+            Assert.Equal("给水系统|PP-R管(冷水):DN20 3.5+2 5.50|PP-R管(冷水):DN20 3.5+2 5.50|PP-R管(冷水):DN25 4*2 8.00|PP-R管(冷水):DN25 4*2 8.00", formulas);
+            Assert.Equal("给水系统|PP-R管(冷水) DN20 [1F][水平管]3.5+2 5.5|PP-R管(冷水) DN25 [1F][水平管]4*2 8|PP-R管(冷水) DN20 [2F]([水平管]3.5+2)*2 11|PP-R管(冷水) DN25 [2F]([水平管]4*2)*2 16", details);
         }
 
         [Fact]
@@ -116,7 +115,7 @@ namespace Enterprise.Tests.ALRELIN01
                     return (get, Field<TabControl>(define, "tabControl1").SelectedIndex, regen, rows, Rows(Grid(define, "dgv_汇总表")) + left, answer.Texts.ToArray());
                 }
             });
-            Assert.Equal("给水系统=|PPR给水管 DN20=16.5|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", got);
+            Assert.Equal("给水系统=|PP-R管(冷水) DN20=16.5|PP-R管(冷水) DN25=24|排水系统=|PP-R管(冷水) DN25=15", got);
             Assert.Equal(2, tab);
             Assert.Equal(got, regenerated);
             Assert.Equal(5, saved);
@@ -142,7 +141,7 @@ namespace Enterprise.Tests.ALRELIN01
                 Field<ToolStripMenuItem>(define, "取消分标段ToolStripMenuItem").PerformClick();
                 return (marked, Rows(Grid(define, "dgv_分标段1")));
             });
-            Assert.Equal(new[] { "给水系统=|PPR给水管 DN20=16.5|排水系统=", "给水系统=|PPR给水管 DN25=24|排水系统=", "给水系统=|排水系统=|PPR给水管 DN25=15" }, pages);
+            Assert.Equal(new[] { "给水系统=|PP-R管(冷水) DN20=16.5|排水系统=", "给水系统=|PP-R管(冷水) DN25=24|排水系统=", "给水系统=|排水系统=|PP-R管(冷水) DN25=15" }, pages);
             Assert.Equal("给水系统=|排水系统=", cancelled);
         }
             [Fact]
@@ -160,7 +159,7 @@ namespace Enterprise.Tests.ALRELIN01
                     Field<ToolStripMenuItem>(define, "确认工程量一键调整到计算式ToolStripMenuItem").PerformClick();
                 return (Rows(Grid(define, "dgv_汇总表")), string.Join(",", BllInstance.Waterbll.GetSet().Select(w => w.calc)));
             });
-            Assert.Equal("给水系统=|PPR给水管 DN20=18.01|PPR给水管 DN25=24|排水系统=|PPR给水管 DN25=15", summary);
+            Assert.Equal("给水系统=|PP-R管(冷水) DN20=18.01|PP-R管(冷水) DN25=24|排水系统=|PP-R管(冷水) DN25=15", summary);
             Assert.Equal("3.5+2+0.75,4*2,3.5+2+0.38,4*2,10+5", calcs);
         }
 
@@ -201,7 +200,7 @@ namespace Enterprise.Tests.ALRELIN01
                 define.RefreshSum();
                 return (rows, Rows(grid));
             });
-            Assert.Equal("给水系统=|PPR给水管 DN25=24|给水管DN20=16.5|排水系统=|PPR给水管 DN25=15", shown);
+            Assert.Equal("给水系统=|PP-R管(冷水) DN25=24|给水管DN20=16.5|排水系统=|PP-R管(冷水) DN25=15", shown);
             Assert.Equal(shown, refreshed);
         }
     

@@ -252,7 +252,7 @@ namespace Enterprise.Tests.ALRELIN01
                     try
                     {
                         CalcWindowSteps.OpenNewFile();
-                        string switches = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "交换机", textureType = "楼层机柜", systemName = "弱电智能化" });
+                        string switches = BllInstance.Texturebll.GetModel("弱电智能化", "楼层机柜", "交换机").ID;   // shipped in the template
                         BllInstance.Specificationsbll.Save(switches, "交换机 24口", "交换机 48口");
                         CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
                         var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
@@ -264,7 +264,7 @@ namespace Enterprise.Tests.ALRELIN01
                         multiple.Text = "2";
                         CalcWindowSteps.Click(form, "txt_Multiple_LostFocus", multiple);
                         Field<TextBox>(form, "textBox6").Text = "60";
-                        string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)Field<DataGridView>(f, "dgv_交换机").DataSource).Select(s => s.name1 + "=" + s.count1));
+                        string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)Field<DataGridView>(f, "dgv_交换机").DataSource).Where(s => s.name1 != "").Select(s => s.name1 + "=" + s.count1));   // the other rows hold the shipped positions
                         string typed = Counts(form);
                         CalcWindowSteps.Click(form, "button2_Click");
                         form.Close();

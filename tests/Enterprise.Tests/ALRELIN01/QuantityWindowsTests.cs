@@ -11,20 +11,11 @@ namespace Enterprise.Tests.ALRELIN01
 {
     /// <summary>
     /// The quantity windows (water, ventilation, tray, exterior wall, ancillary works), each opened from its toolbar
-    /// button on a project file of its own, with the materials the test puts in the file's library.
+    /// button on a new project file of its own, with the materials the template ships and the sizes typed in the window.
     /// </summary>
     [Collection("Program")]
     public class QuantityWindowsTests
     {
-        /// <summary>A material of the library with its sizes; its id.</summary>
-        static string Material(string system, string type, string name, params string[] sizes)
-        {
-            var texture = new TextureModel { ID = Guid.NewGuid().ToString(), name = name, textureType = type, systemName = system, orderID = 1, typeorderid = 1 };
-            BllInstance.Texturebll.Save(texture);
-            for (int i = 0; i < sizes.Length; i++) BllInstance.Specificationsbll.Save(new SpecificationsModel(Guid.NewGuid().ToString(), sizes[i], i, texture.ID, null));
-            return texture.ID;
-        }
-
         /// <summary>Clicks the toolbar button; a missing trade is added by double-clicking the first system offered.</summary>
         static Form Button(MenuEnum menu, string window)
         {
@@ -49,11 +40,25 @@ namespace Enterprise.Tests.ALRELIN01
             return form;
         }
 
-        /// <summary>Double-clicks the first material, which lists its sizes and the position rows of the first size.</summary>
-        static void Pick(Form window)
+        static TreeNode Node(TreeView tree, string type, string name) => tree.Nodes[type].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+
+        /// <summary>Clicks a material of the tree, which lists its sizes and the position rows of the first size.</summary>
+        static void Pick(Form window, string type, string name)
         {
             var tree = Field<TreeView>(window, "treeview_texture");
-            Call(window, "treeview_texture_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 2, 0, 0));
+            Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node(tree, type, name), MouseButtons.Left, 1, 0, 0));
+        }
+
+        /// <summary>Types a size into the blank size row (the window saves it) and clicks it, which shows its position rows.</summary>
+        static void Size(Form window, int row, string size)
+        {
+            var grid = Field<DataGridView>(window, "dgv_Specific");
+            grid.CurrentCell = grid.Rows[row].Cells[0];
+            Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+            grid.CurrentCell.Value = size;
+            Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, row));
+            grid.CurrentCell = grid.Rows[row].Cells[0];
+            Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
         }
 
         /// <summary>Types a formula in a position row (its entry box loses focus); the row's position.</summary>
@@ -66,14 +71,13 @@ namespace Enterprise.Tests.ALRELIN01
             return panel.Controls[0].Text;
         }
 
-        /// <summary>A water window on a new file: 镀锌钢管 DN15/DN20 and PPR管 DN25 in the library, 1#楼 typed, 镀锌钢管 picked.</summary>
+        /// <summary>A water window on a new file: 1#楼 typed, the shipped 钢塑复合管 picked and the size DN15 added to it.</summary>
         static Form Water()
         {
             OpenNew();
-            Material("给排水", "供水", "镀锌钢管", "DN15", "DN20");
-            Material("给排水", "供水", "PPR管", "DN25");
             var window = Window(MenuEnum.Water, "给排水计算窗口");
-            Pick(window);
+            Pick(window, "供水", "钢塑复合管");
+            Size(window, 1, "DN15");
             return window;
         }
 
@@ -120,20 +124,24 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void A_water_row_typed_as_a_formula_is_saved_and_shown_in_the_formula_table_and_the_multiple_on_the_project()
+        public void Water_rows_typed_as_formulas_are_saved_and_summed_in_the_summary_with_the_multiple_on_the_project()
         {
-            var (saved, multiple, table) = ProgramFixture.Run(() =>
+            var (saved, multiple, summary) = ProgramFixture.Run(() =>
             {
                 var window = Water();
                 Enter(window, 0, "1+2*3");
+                Enter(window, 1, "3.5+2*2");
                 var box = Field<TextBox>(window, "txt_Multiple");
                 box.Text = "2";
                 Call(window, "txt_Multiple_LostFocus", box, EventArgs.Empty);
-                return (Rows("select name, calc from tb_Water"), Rows("select name, Multiple from tb_Project"), Formulas(window));
+                Formulas(window);
+                var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                RefreshSum(define);
+                return (Rows("select name, calc from tb_Water order by name"), Rows("select name, Multiple from tb_Project"), Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
             });
-            Assert.Equal(new[] { "(1)出外墙|1+2*3" }, saved);
+            Assert.Equal(new[] { "(1)出外墙|1+2*3", "(2)埋地水平|3.5+2*2" }, saved);
             Assert.Equal(new[] { "1#楼|2" }, multiple);
-            Assert.Contains(table, r => r.Contains("镀锌钢管:DN15") && r.Contains("1+2*3") && r.Contains("7.00"));
+            Assert.Contains("钢塑复合管 DN15=29", summary);
         }
 
         [Fact]
@@ -143,41 +151,37 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 var window = Water();
                 var tree = Field<TreeView>(window, "treeview_texture");
-                TreeNode Node(string name) => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+                TreeNode Node(string name) => tree.Nodes["供水"].Nodes[name];
                 using (ProgramFixture.Answer<Frm_AddAndUpdateTexture>(f =>
                 {
                     Field<TextBox>(f, "txt_Name").Text = "铸铁管";
                     Call(f, "bt_OK_Click", null, EventArgs.Empty);
                     return null;
                 }))
-                    Call(window, "AddTextureMenuItemClick", Node("镀锌钢管").ContextMenu.MenuItems[4], EventArgs.Empty);
-                Call(window, "CopyMenuItemClick", Node("镀锌钢管").ContextMenu.MenuItems[3], EventArgs.Empty);
+                    Call(window, "AddTextureMenuItemClick", Node("钢塑复合管").ContextMenu.MenuItems[4], EventArgs.Empty);
+                Call(window, "CopyMenuItemClick", Node("钢塑复合管").ContextMenu.MenuItems[3], EventArgs.Empty);
                 using (ProgramFixture.AnswerNotices(DialogResult.Yes))
-                    Call(window, "treeview_texture_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node("PPR管"), "PP-R给水管"));
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node("镀锌钢管"), MouseButtons.Left, 1, 0, 0));
-                var grid = Field<DataGridView>(window, "dgv_Specific");
-                int last = grid.RowCount - 1;
-                grid.CurrentCell = grid.Rows[last].Cells[0];
-                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
-                grid.CurrentCell.Value = "DN25";
-                Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, last));
+                    Call(window, "treeview_texture_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node("PSP钢塑复合管"), "PSP管"));
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node("钢塑复合管"), MouseButtons.Left, 1, 0, 0));
+                Size(window, Field<DataGridView>(window, "dgv_Specific").RowCount - 1, "DN25");
                 CalcWindowSteps.CloseWindows();
-                return (Rows("select t.name, count(s.ID) from tb_Texture t left join tb_Specifications s on s.TextureID = t.ID group by t.ID order by t.name"),
-                    Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '镀锌钢管'"));
+                return (Rows("select t.name, count(s.ID) from tb_Texture t left join tb_Specifications s on s.TextureID = t.ID where t.textureType = '供水' and t.name in ('PSP管', '铸铁管', '钢塑复合管', '钢塑复合管-(新材质)') group by t.ID order by t.name"),
+                    Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '钢塑复合管' and t.textureType = '供水'"));
             });
-            Assert.Equal(new[] { "PP-R给水管|1", "铸铁管|23", "镀锌钢管|3", "镀锌钢管-(新材质)|2" }, tree);
+            Assert.Equal(new[] { "PSP管|0", "钢塑复合管|2", "钢塑复合管-(新材质)|1", "铸铁管|23" }, tree);
             Assert.Contains("DN25|手动添加的规格", sizes);
         }
 
         [Fact]
-        public void Common_materials_leave_out_of_the_tree_a_material_unticked()
+        public void Common_materials_take_a_preset_and_leave_out_of_the_tree_a_material_unticked()
         {
             var (common, tree) = ProgramFixture.Run(() =>
             {
                 var window = Water();
                 using (ProgramFixture.Answer<Frm_CommonTexture>(f =>
                 {
-                    var node = Field<TreeView>(f, "treeView1").Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢管");
+                    Field<Panel>(f, "panel1").Controls.OfType<Button>().First(b => b.Text == "消防水").PerformClick();
+                    var node = Field<TreeView>(f, "treeView1").Nodes["给排水"].Nodes["消防水"].Nodes["喷头末端"];
                     Call(f, "treeView1_NodeMouseClick", node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, node.Bounds.X, 0));
                     Call(f, "bt_OK_Click", null, EventArgs.Empty);
                     return null;
@@ -187,8 +191,11 @@ namespace Enterprise.Tests.ALRELIN01
                 CalcWindowSteps.CloseWindows();
                 return (BllInstance.Configbll.GetValue("CommonTextureWater").Split(',').Select(id => BllInstance.Texturebll.GetSet().First(t => t.ID == id).name).ToArray(), names);
             });
-            Assert.Equal(new[] { "PPR管" }, common);
-            Assert.Equal(new[] { "PPR管" }, tree);
+            Assert.Contains("镀锌钢管(喷淋)", common);   // the 18 quota's preset
+            Assert.Contains("消火栓", common);
+            Assert.DoesNotContain("喷头末端", common);
+            Assert.DoesNotContain("钢塑复合管", common);
+            Assert.Equal(common.OrderBy(n => n), tree.OrderBy(n => n));
         }
 
         [Fact]
@@ -199,10 +206,10 @@ namespace Enterprise.Tests.ALRELIN01
                 var window = Water();
                 Enter(window, 0, "5");
                 var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "TransferMenuItemClick", tree.Nodes[0].Nodes[0].ContextMenu.MenuItems[0], EventArgs.Empty);
+                Call(window, "TransferMenuItemClick", tree.Nodes["供水"].Nodes["钢塑复合管"].ContextMenu.MenuItems[0], EventArgs.Empty);
                 var transfer = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_Transfer");
                 var target = Field<TreeView>(transfer, "treeView_texture");
-                target.SelectedNode = target.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "PPR管");
+                target.SelectedNode = target.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "PP-R管(冷水)");
                 using (var notices = ProgramFixture.AnswerNotices(DialogResult.OK))
                 {
                     Call(transfer, "button1_Click", null, EventArgs.Empty);
@@ -210,8 +217,8 @@ namespace Enterprise.Tests.ALRELIN01
                     return (Rows("select w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid"), notices.Texts.ToArray());
                 }
             });
-            Assert.Equal(new[] { "5|PPR管" }, rows);
-            Assert.Contains(asked, t => t.Contains("镀锌钢管") && t.Contains("PPR管"));
+            Assert.Equal(new[] { "5|PP-R管(冷水)" }, rows);
+            Assert.Contains(asked, t => t.Contains("钢塑复合管") && t.Contains("PP-R管(冷水)"));
         }
 
         [Fact]
@@ -255,7 +262,7 @@ namespace Enterprise.Tests.ALRELIN01
                 CalcWindowSteps.CloseWindows();
                 return (rows, Rows("select count(*) from tb_Water union all select count(*) from tb_Project"));
             });
-            Assert.Equal(new[] { "1#楼|镀锌钢管|DN15|(1)出外墙|10|材质：镀锌钢管，规格：DN15" }, listed);
+            Assert.Equal(new[] { "1#楼|钢塑复合管|DN15|(1)出外墙|10|材质：钢塑复合管，规格：DN15" }, listed);
             Assert.Equal(new[] { "0", "0" }, left);
         }
 
@@ -291,10 +298,9 @@ namespace Enterprise.Tests.ALRELIN01
             var (saved, table) = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                Material("通风排烟", "风管", "镀锌钢板风管", "500*320", "630*400");
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
                 var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node(tree, "风管", "镀锌钢板"), MouseButtons.Left, 1, 0, 0));
                 var grid = Field<DataGridView>(window, "dgv_Calc");
                 foreach (var (column, value) in new[] { (0, "500x320"), (2, "2*(0.5+0.32)*3") })
                 {
@@ -306,7 +312,7 @@ namespace Enterprise.Tests.ALRELIN01
                 return (Rows("select w.projectname, w.calc, s.name from tb_Water w join tb_Specifications s on s.ID = w.specificationsid"), table);
             });
             Assert.Equal(new[] { "1#楼|2*(0.5+0.32)*3|500*320" }, saved);
-            Assert.Contains(table, r => r.Contains("镀锌钢板风管:500*320") && r.Contains("4.92"));
+            Assert.Contains(table, r => r.Contains("镀锌钢板:500*320") && r.Contains("4.92"));
         }
 
         [Fact]
@@ -315,14 +321,14 @@ namespace Enterprise.Tests.ALRELIN01
             var (saved, table) = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                Material("桥架", "桥架类型", "槽式桥架", "200*100", "300*100");
                 var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
-                Pick(window);
+                Pick(window, "桥架类型", "普通桥架");
+                Size(window, 0, "200*100");
                 Enter(window, 0, "12.5+3");
                 return (Rows("select projectname, name, calc from tb_Water"), Formulas(window));
             });
             Assert.Equal(new[] { "1#楼|(1)|12.5+3" }, saved);
-            Assert.Contains(table, r => r.Contains("槽式桥架:200*100") && r.Contains("15.50"));
+            Assert.Contains(table, r => r.Contains("普通桥架:200*100") && r.Contains("15.50"));
         }
 
         [Fact]
@@ -331,7 +337,8 @@ namespace Enterprise.Tests.ALRELIN01
             var (saved, detail) = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                Material("外墙保温", "保温", "岩棉板", "50mm");
+                // The code names no exterior-wall material, so the template ships none and no window adds the first one.
+                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "岩棉板", textureType = "保温", systemName = "外墙保温", orderID = 1, typeorderid = 1 });
                 var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
                 var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
@@ -354,10 +361,11 @@ namespace Enterprise.Tests.ALRELIN01
             var (table, rows, said) = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                Material("桥架", "桥架类型", "槽式桥架", "200*100");
-                Material("桥架", "桥架类型", "桥架支架", "角钢L40");
                 var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
-                Pick(tray);
+                Pick(tray, "桥架类型", "桥架支架");
+                Size(tray, 0, "角钢L40");
+                Pick(tray, "桥架类型", "普通桥架");
+                Size(tray, 0, "200*100");
                 Enter(tray, 0, "20");
                 Formulas(tray);
                 var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
@@ -381,8 +389,37 @@ namespace Enterprise.Tests.ALRELIN01
                 }
             });
             Assert.Equal(new[] { "20", "800", "2.15", "28.63" }, table);
-            Assert.Equal(new[] { "附属工程|28.63|桥架支架|角钢L40", "1#楼|20|槽式桥架|200*100" }, rows);
+            Assert.Equal(new[] { "1#楼|20|普通桥架|200*100", "附属工程|28.63|桥架支架|角钢L40" }, rows);
             Assert.Contains(said, t => t.Contains("保存桥架-桥架支架数据完毕"));
+        }
+
+        [Fact]
+        public void Ancillary_works_open_the_water_rule_pages_on_the_shipped_earthwork_painting_support_and_insulation_materials()
+        {
+            var (pages, roots, insulation) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                Formulas(window);
+                var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
+                Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
+                var sizes = Field<TreeView>(works, "tree_watertextureandspecification");
+                sizes.Nodes[0].Checked = true;   // lists the positions under 全选 …
+                sizes.Nodes[0].Checked = false;   // … which, ticked with no size, give the rule tables with no water rows
+                Field<TreeView>(works, "tree_waterposition").Nodes[0].Checked = true;
+                var load = Field<Button>(works, "bt_LoadData_Water");
+                var tabs = Field<TabControl>(works, "tabControl1");
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
+                Call(works, "bt_LoadData", load, EventArgs.Empty);
+                var rules = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().ToArray();
+                string Tree(TabPage page) => string.Join(",", All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text));
+                var shown = (rules.Select(p => p.Text).ToArray(), rules.Length > 0 ? Tree(rules[0]) : null, rules.Length > 3 ? Tree(rules[3]) : null);
+                CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new[] { "挖土方、回填土方、管道防腐", "管道刷油", "水平、管道支架", "管道保温" }, pages);
+            Assert.Equal("挖土方,回填土方,管道防腐", roots);
+            Assert.Equal("玻璃棉保温(外包铁皮),橡塑保温", insulation);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Enterprise.Tests.ALRELIN01
             var system = BllInstance.Systembll.GetSet().First(s => s.name == "给水系统");
             var project = new ProjectModel { ID = Guid.NewGuid().ToString(), name = "一层", SystemID = system.ID, Unit = "m", Multiple = "2+1" };
             BllInstance.Projectbll.Save(project, false);
-            string texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "镀锌钢管", systemName = "给排水", textureType = "管道" });
+            string texture = BllInstance.Texturebll.GetModel("给排水", "供水", "镀锌钢管(螺纹)").ID;   // shipped in the template
             string dn25 = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = "DN25", TextureID = texture });
             string dn32 = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = "DN32", TextureID = texture });
             var a = new WaterModel("一层", system.ID, texture, dn25, "g1", "埋地水平", "[埋地水平]14+6", null, "1.1.1.0", new byte[] { 1, 2, 3 }, Sign.分标段2);
@@ -61,9 +61,9 @@ namespace Enterprise.Tests.ALRELIN01
 
             var saved = BllInstance.Waterbll.GetSet(system.ID, "一层").OrderBy(w => w.positionindex).ToList();
             Assert.Equal(new[] { (a.ID, 1, "[埋地水平]14+8", "DN25"), (b.ID, 2, "3.5", "DN32") }, saved.Select(w => (w.ID, w.positionindex.Value, w.calc, w.SpecificationsName)));
-            Assert.Equal(("埋地水平", "镀锌钢管", project.ID, "2+1", Sign.分标段2, "1,2,3"), (saved[0].name, saved[0].TextureName, saved[0].ProjectID, saved[0].Multiple, saved[0].sign, string.Join(",", saved[0].location)));
+            Assert.Equal(("埋地水平", "镀锌钢管(螺纹)", project.ID, "2+1", Sign.分标段2, "1,2,3"), (saved[0].name, saved[0].TextureName, saved[0].ProjectID, saved[0].Multiple, saved[0].sign, string.Join(",", saved[0].location)));
             var detail = BllInstance.Waterbll.GetDetailSet(system.ID, "一层");
-            Assert.Equal(new[] { (a.ID, "给水系统", "一层", "镀锌钢管", "DN25", "[埋地水平]14+8", "(2+1)", Sign.分标段2), (b.ID, "给水系统", "一层", "镀锌钢管", "DN32", "3.5", "(2+1)", Sign.分标段1) },
+            Assert.Equal(new[] { (a.ID, "给水系统", "一层", "镀锌钢管(螺纹)", "DN25", "[埋地水平]14+8", "(2+1)", Sign.分标段2), (b.ID, "给水系统", "一层", "镀锌钢管(螺纹)", "DN32", "3.5", "(2+1)", Sign.分标段1) },
                 detail.Select(d => (d.ID, d.SystemName, d.ProjectName, d.TextureName, d.SpecificationsName, d.ExtCalc, d.multiple, d.sign)));
 
             b.calc = " ";

@@ -42,24 +42,24 @@ namespace Enterprise.Tests.ALRELIN01
             return systemid;
         }
 
-        /// <summary>A water row of 镀锌钢管 in the named system's project, saved as the water window saves one.</summary>
+        /// <summary>A water row of the shipped 镀锌钢管(螺纹) in the named system's project, its size added and the row saved as the water window does.</summary>
         static string Water(string system, string spec, string calc)
         {
             var systemid = Project(system);
-            var texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "镀锌钢管", systemName = "给排水", textureType = "管道" });
+            var texture = BllInstance.Texturebll.GetModel("给排水", "供水", "镀锌钢管(螺纹)").ID;
             var specification = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = spec, TextureID = texture });
             var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "埋地水平", calc = calc };
             BllInstance.Waterbll.Save(water);
             return water.ID;
         }
 
-        static void RefreshSum(DefineForm define)
+        internal static void RefreshSum(DefineForm define)
         {
             using (ProgramFixture.AnswerNotices())
                 typeof(DefineForm).GetMethod("RefreshSum", Any, null, Type.EmptyTypes, null).Invoke(define, null);
         }
 
-        static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)Field<DataGridView>(define, "dgv_汇总表").DataSource;
+        internal static BindingList<SummaryModel> Summary(DefineForm define) => (BindingList<SummaryModel>)Field<DataGridView>(define, "dgv_汇总表").DataSource;
 
         static void Select(DataGridView grid, params int[] rows)
         {
@@ -215,7 +215,7 @@ namespace Enterprise.Tests.ALRELIN01
                 Select(Field<DataGridView>(define, "dgv_汇总表"), 1, 2);
                 using (ProgramFixture.Answer<Frm_MergeSummary>(f =>
                 {
-                    f.Controls.OfType<RadioButton>().First(r => r.Text == "镀锌钢管 DN25").Checked = true;
+                    f.Controls.OfType<RadioButton>().First(r => r.Text == "镀锌钢管(螺纹) DN25").Checked = true;
                     Field<Button>(f, "bt_OK").PerformClick();
                     return f.DialogResult;
                 }))
@@ -224,9 +224,9 @@ namespace Enterprise.Tests.ALRELIN01
                 var list = Summary(define);
                 return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity, dic.Values.Single().Single().ToString());
             });
-            Assert.Equal(new[] { "给水系统", "镀锌钢管 DN25" }, names);
+            Assert.Equal(new[] { "给水系统", "镀锌钢管(螺纹) DN25" }, names);
             Assert.Equal("12", quantity);
-            Assert.Equal("[镀锌钢管 DN20, 镀锌钢管 DN25]", renamed);
+            Assert.Equal("[镀锌钢管(螺纹) DN20, 镀锌钢管(螺纹) DN25]", renamed);
         }
 
         [Fact]
