@@ -108,12 +108,12 @@ namespace ALRELIN._0._1
             var watershowrulelist = obj as List<WaterModel>;
             foreach (var watermodel in watershowrulelist)
             {
-                // Looks first for a template with the same 管道长度, material and size. If none
-                // exists, it falls back to any template with the same 管道长度 and material, so an
-                // unlisted size takes that material's first template in list order.
-                RuleModel土方And回填And管道防腐 subshowrule = allshowrulelist.FirstOrDefault(r => r.管道长度 == watermodel.calc && r.材质 == watermodel.textureName && r.规格 == watermodel.specificationName);
+                // Looks first for a template with the same material and size. If none exists, it
+                // falls back to any template with the same material, so an unlisted size takes that
+                // material's first template in list order.
+                RuleModel土方And回填And管道防腐 subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName && r.规格 == watermodel.specificationName);
                 if (subshowrule == null)
-                    subshowrule = allshowrulelist.FirstOrDefault(r => r.管道长度 == watermodel.calc && r.材质 == watermodel.textureName);
+                    subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName);
                 // Works on a copy, so the template in allshowrulelist keeps its defaults and one
                 // template can serve several records.
                 var copymodel = subshowrule.GetCopyModel();

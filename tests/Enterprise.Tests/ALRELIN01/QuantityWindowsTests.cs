@@ -396,7 +396,7 @@ namespace Enterprise.Tests.ALRELIN01
         [Fact]
         public void Ancillary_works_open_the_water_rule_pages_on_the_shipped_earthwork_painting_support_and_insulation_materials()
         {
-            var (pages, roots, insulation) = ProgramFixture.Run(() =>
+            var (pages, roots, insulation, earthwork) = ProgramFixture.Run(() =>
             {
                 var window = Water();
                 Enter(window, 0, "20");
@@ -404,8 +404,7 @@ namespace Enterprise.Tests.ALRELIN01
                 var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
                 Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
                 var sizes = Field<TreeView>(works, "tree_watertextureandspecification");
-                sizes.Nodes[0].Checked = true;   // lists the positions under 全选 …
-                sizes.Nodes[0].Checked = false;   // … which, ticked with no size, give the rule tables with no water rows
+                sizes.Nodes[0].Checked = true;   // lists the positions under 全选
                 Field<TreeView>(works, "tree_waterposition").Nodes[0].Checked = true;
                 var load = Field<Button>(works, "bt_LoadData_Water");
                 var tabs = Field<TabControl>(works, "tabControl1");
@@ -413,13 +412,15 @@ namespace Enterprise.Tests.ALRELIN01
                 Call(works, "bt_LoadData", load, EventArgs.Empty);
                 var rules = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().ToArray();
                 string Tree(TabPage page) => string.Join(",", All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text));
-                var shown = (rules.Select(p => p.Text).ToArray(), rules.Length > 0 ? Tree(rules[0]) : null, rules.Length > 3 ? Tree(rules[3]) : null);
+                var rows = All(rules[0]).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["材质"].Value + "|" + r.Cells["管道长度"].Value);
+                var shown = (rules.Select(p => p.Text).ToArray(), rules.Length > 0 ? Tree(rules[0]) : null, rules.Length > 3 ? Tree(rules[3]) : null, rows.ToArray());
                 CalcWindowSteps.CloseWindows();
                 return shown;
             });
             Assert.Equal(new[] { "挖土方、回填土方、管道防腐", "管道刷油", "水平、管道支架", "管道保温" }, pages);
             Assert.Equal("挖土方,回填土方,管道防腐", roots);
             Assert.Equal("玻璃棉保温(外包铁皮),橡塑保温", insulation);
+            Assert.Equal(new[] { "钢塑复合管|20" }, earthwork);
         }
 
         [Fact]
