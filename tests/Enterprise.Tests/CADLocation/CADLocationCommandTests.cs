@@ -373,8 +373,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void The_lamp_panels_area_setting_adds_the_picked_floors_as_columns()
         {
-            var outline = new Polyline { Layer = "CCZA楼层专用图层" };
-            foreach (var (x, y) in new[] { (50000, 0), (60000, 0), (60000, 8000) }) outline.AddVertexAt(outline.NumberOfVertices, new Point2d(x, y), 0, 0, 0);
+            var outline = Pline("CCZA楼层专用图层", 50000, 0, 60000, 0, 60000, 8000);
             XDataHelp.SetXData("CCZA楼层数据", outline, new List<string> { "2F", "2", "3.0", "0" });
             string handle = CadFixture.Open<Polyline>(CadFixture.Add(outline)[0]).Handle.ToString();
             ProgramFixture.Run(Program007.ShowLamps);
@@ -473,7 +472,7 @@ namespace Enterprise.Tests.CADLocationTests
 
             var append = Assert.IsType<AppendResult>(reply);
             Assert.Equal("8", append.Pipe.Value);
-            Assert.Equal("CCZA识别线段专用图层", CadFixture.Open<Polyline>(Db.GetObjectId(false, new Handle(Convert.ToInt64(append.Pipe.Handles[0], 16)), 0)).Layer);
+            Assert.Equal("CCZA识别线段专用图层", CadFixture.Open<Polyline>(IdOf(Db, append.Pipe.Handles[0])).Layer);
         }
 
         [Fact]
