@@ -397,36 +397,46 @@ namespace CADLocation
                         // DetectConnection routes to.
                         boxid = block.Id;
                         ExMethod.Diss(trans);
-                        string fail = "";
-                        // Obj_Other is expected to hold the SearchObject produced by
-                        // GetStartPoint; fail is filled by reference with the end object's handle
-                        // string, not with an error text.
-                        List<DetectedResult> lastresult = DetectConnection(latestFrame.Obj_Other as SearchObject, ref fail, boxid, latestFrame.Line.Scale, latestFrame.Dou_Other);
-                        if (lastresult != null && lastresult.Count > 0)
-                        {
-                            // Picks the shortest of all candidate routes before drawing it.
-                            DetectedResult minresult = JoinResult.getMinLengthResult(lastresult);
-                            // Keeps only the file name, so "D:\proj\f1.dwg" becomes "f1.dwg".
-                            var file = doc.Name.Split('\\').LastOrDefault();
-                            finlaresult = JoinResult.AppendEntity(minresult, "CCZA量取长度专用图层", latestFrame.Line.Scale, file, DefineAttribute.colorattr.lineColor.GetColor());
-                            if (finlaresult != null)
-                            {
-                                // The end marker's handle is sent back in EndObj so the companion
-                                // can refer to the end block.
-                                finlaresult.EndObj = new SearchObject();
-                                finlaresult.EndObj.handles = new List<string>();
-                                finlaresult.EndObj.handles.Add(fail);
-                            }
-                            // Keeps every candidate and the end handle in static fields, so later
-                            // commands can reach them.
-                            SubClass.LastResults = lastresult;
-                            SubClass.LastEndHandle = fail;
-                        }
+                        finlaresult = EndRoute(latestFrame, boxid);
                     }
                 }
                 transfer.SetData(Transfer.Result.Handle, finlaresult);
         }
         #endregion
+
+        /// <summary>
+        /// The shortest route from the start box that frame.Obj_Other holds to the end object id
+        /// (a picked point on it narrows a curve), drawn on the length layer; null when none.
+        /// </summary>
+        private FinalResult EndRoute(Transfer.DescribeData frame, ObjectId id, DBPoint dbpoint = null)
+        {
+            FinalResult finlaresult = null;
+            string fail = "";
+            // Obj_Other is expected to hold the SearchObject produced by GetStartPoint; fail is
+            // filled by reference with the end object's handle string, not with an error text.
+            List<DetectedResult> lastresult = DetectConnection(frame.Obj_Other as SearchObject, ref fail, id, frame.Line.Scale, frame.Dou_Other, dbpoint);
+            if (lastresult != null && lastresult.Count > 0)
+            {
+                // Picks the shortest of all candidate routes before drawing it.
+                DetectedResult minresult = JoinResult.getMinLengthResult(lastresult);
+                // Keeps only the file name, so "D:\proj\f1.dwg" becomes "f1.dwg".
+                var file = doc.Name.Split('\\').LastOrDefault();
+                finlaresult = JoinResult.AppendEntity(minresult, "CCZA量取长度专用图层", frame.Line.Scale, file, DefineAttribute.colorattr.lineColor.GetColor());
+                if (finlaresult != null)
+                {
+                    // The end object's handle is sent back in EndObj so the companion can refer
+                    // to it.
+                    finlaresult.EndObj = new SearchObject();
+                    finlaresult.EndObj.handles = new List<string>();
+                    finlaresult.EndObj.handles.Add(fail);
+                }
+                // Keeps every candidate and the end handle in static fields, so later commands
+                // can reach them.
+                SubClass.LastResults = lastresult;
+                SubClass.LastEndHandle = fail;
+            }
+            return finlaresult;
+        }
 
         /// <summary>
         /// 获取终线
@@ -446,17 +456,7 @@ namespace CADLocation
                 PromptEntityResult per = ed.GetEntity("\n请选择终线");
                 if (per.Status == PromptStatus.OK)
                 {
-                    string fail = "";
-                    List<DetectedResult> lastresult = DetectConnection(latestFrame.Obj_Other as SearchObject, ref fail, per.ObjectId, latestFrame.Line.Scale, latestFrame.Dou_Other, new DBPoint(per.PickedPoint));
-                    if (lastresult != null && lastresult.Count > 0)
-                    {
-                        var file = doc.Name.Split('\\').LastOrDefault();
-                        finlaresult = JoinResult.AppendEntity(JoinResult.getMinLengthResult(lastresult), "CCZA量取长度专用图层", latestFrame.Line.Scale, file, DefineAttribute.colorattr.lineColor.GetColor());
-                        if (finlaresult != null)
-                        {
-                            finlaresult.EndObj = new SearchObject { handles = new List<string> { fail } };
-                        }
-                    }
+                    finlaresult = EndRoute(latestFrame, per.ObjectId, new DBPoint(per.PickedPoint));
                 }
             }
             transfer.SetData(Transfer.Result.Handle, finlaresult);
