@@ -181,11 +181,11 @@ namespace ALRELIN._0._1
             //先过滤出能被通风导入表格选中的项,通风并为一个系统 排烟并为一个系统
             var newlist = list.Clone() as WaterModel[];
             newlist = newlist.Where(predicate => predicate.EleWaterType == "通风排烟"
-            && (predicate.SpecificationsName.Contains("风管")
-           || predicate.SpecificationsName.Contains("风口")
-           || predicate.SpecificationsName.Contains("风盘")
-           || predicate.SpecificationsName.Contains("风机")
-           || predicate.SpecificationsName.Contains("阀") || predicate.SpecificationsName.Contains("导流叶片"))).ToArray();
+            && (predicate.TextureType.Contains("风管")
+           || predicate.TextureType.Contains("风口")
+           || predicate.TextureType.Contains("风盘")
+           || predicate.TextureType.Contains("风机")
+           || predicate.TextureType.Contains("阀") || predicate.TextureType.Contains("导流叶片"))).ToArray();
 
             var aftergroupby = newlist.OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[3]))
                 .OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[2])).OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[1])).OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[0])).ToArray();
@@ -277,11 +277,11 @@ namespace ALRELIN._0._1
                     }
                     else
                     {
-                        // Later occurrences add their evaluated total to a group that is not yet
-                        // in error, and switch it to "Error" if their own expression failed.
+                        // Later occurrences gathered the same rows, whose total the group already
+                        // holds; they switch a group not yet in error to "Error" if their own
+                        // expression failed.
                         if (temp.oprationType != "Error")
                         {
-                            temp.ExtCalc = (double.Parse(temp.ExtCalc) + double.Parse(calc)).ToString();
                             temp.oprationType = !isSuccess && !string.IsNullOrEmpty(string.Join("+", L_Calc)) ? "Error" : temp.oprationType;
                         }
                         // Data IDs are merged without duplicates.

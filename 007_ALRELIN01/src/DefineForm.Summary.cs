@@ -70,15 +70,18 @@ namespace ALRELIN._0._1
             allsystemlist = BllInstance.Systembll.GetSet();
             allprojectlist = BllInstance.Projectbll.GetSet();
             allwaterlist = BllInstance.Waterbll.GetSet();
-            // The water rows carry their system's type, which the ventilation sum filters on.
+            alltexturelist = BllInstance.Texturebll.GetSet();
+            // The water rows carry their system's type and their material's type, which the ventilation sum filters on.
             foreach (var water in allwaterlist)
+            {
                 water.systemtype = allsystemlist.Where(predicate => predicate.ID == water.SystemID).Select(predicate => predicate.systemtype).FirstOrDefault();
+                water.TextureType = alltexturelist.Where(predicate => predicate.ID == water.TextureID).Select(predicate => predicate.textureType).FirstOrDefault();
+            }
             allelectricalbasiclist = BllInstance.Electricalbasicbll.GetSet();
             allelectricallist = BllInstance.Electricalbll.GetList();
             allweakcurrentbasiclist = BllInstance.Weakcurrentbasicbll.GetSet();
             allweakcurrentlist = BllInstance.Weakcurrentbll.GetSet();
             alllampslist = BllInstance.Lampsbll.GetSet();
-            alltexturelist = BllInstance.Texturebll.GetSet();
             allspecificationslist = BllInstance.Specificationsbll.GetSet();
             texturelist = alltexturelist;
             specificationslist = allspecificationslist;

@@ -293,26 +293,30 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void A_duct_row_takes_its_size_and_formula_in_the_ventilation_grid_and_shows_in_the_formula_table()
+        public void Duct_rows_take_their_size_and_formula_in_the_ventilation_grid_and_are_summed_by_the_duct_perimeter()
         {
-            var (saved, table) = ProgramFixture.Run(() =>
+            var (saved, table, summary) = ProgramFixture.Run(() =>
             {
                 OpenNew();
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
                 var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node(tree, "风管", "镀锌钢板"), MouseButtons.Left, 1, 0, 0));
                 var grid = Field<DataGridView>(window, "dgv_Calc");
-                foreach (var (column, value) in new[] { (0, "500x320"), (2, "2*(0.5+0.32)*3") })
+                foreach (var (row, column, value) in new[] { (0, 0, "500x320"), (0, 2, "3.5+2*2"), (1, 0, "500x320"), (1, 2, "1+2") })
                 {
-                    Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, 0));
-                    grid.Rows[0].Cells[column].Value = value;
-                    Call(window, "dgv_Calc_CellEndEdit", grid, new DataGridViewCellEventArgs(column, 0));
+                    Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, row));
+                    grid.Rows[row].Cells[column].Value = value;
+                    Call(window, "dgv_Calc_CellEndEdit", grid, new DataGridViewCellEventArgs(column, row));
                 }
                 var table = Formulas(window);
-                return (Rows("select w.projectname, w.calc, s.name from tb_Water w join tb_Specifications s on s.ID = w.specificationsid"), table);
+                var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                RefreshSum(define);
+                return (Rows("select w.projectname, w.calc, s.name from tb_Water w join tb_Specifications s on s.ID = w.specificationsid order by w.name"), table,
+                    Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
             });
-            Assert.Equal(new[] { "1#楼|2*(0.5+0.32)*3|500*320" }, saved);
-            Assert.Contains(table, r => r.Contains("镀锌钢板:500*320") && r.Contains("4.92"));
+            Assert.Equal(new[] { "1#楼|3.5+2*2|500*320", "1#楼|1+2|500*320" }, saved);
+            Assert.Contains(table, r => r.Contains("镀锌钢板:500*320") && r.Contains("7.50"));
+            Assert.Contains("镀锌钢板 500*320=17.22", summary);   // (7.5 + 3) m times the perimeter 2*(0.5+0.32) m
         }
 
         [Fact]
