@@ -63,6 +63,14 @@ namespace CADLocation
             BasicSysId = basicsysid;
             SysId = sysid;
         }
+
+        /// <summary>
+        /// The handle of the layer's outline, which the program hands on as the column's handle.
+        /// </summary>
+        public override string ToString()
+        {
+            return Handle;
+        }
     }
 
     [Serializable]

@@ -423,11 +423,11 @@ namespace ALRELIN._0._1
             return buffer;
         }
         /// <summary>
-        /// 写入与CAD交换的文件（Interop 目录），由随后发送的CAD命令读取
+        /// 交给CAD的数据，由随后发送的CAD命令从 Transfer 读取
         /// </summary>
         public static void Write(object value)
         {
-            Write(Path.Combine(Application.StartupPath, "Interop", "{096CA11C-3A87-4B6E-9C5D-702C2C771D45}"), value);
+            IPCServer.transfer.SetInteropData(value);
         }
         /// <summary>
         /// 对象序列化为字节

@@ -383,6 +383,28 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new[] { "2F[2倍]" }, ProgramFixture.Run(() => Program007.Grid.Columns.Cast<Forms.DataGridViewColumn>().Select(c => c.HeaderText).ToArray()));
         }
 
+        [Fact]
+        public void The_lamp_panels_column_range_hands_the_floor_outline_to_LocationMethod()
+        {
+            var outline = Pline("CCZA楼层专用图层", 70000, 0, 80000, 0, 80000, 8000, 70000, 8000);
+            XDataHelp.SetXData("CCZA楼层数据", outline, new List<string> { "3F", "1", "3.0", "0" });
+            string handle = CadFixture.Open<Polyline>(CadFixture.Add(outline)[0]).Handle.ToString();
+            ProgramFixture.Run(Program007.ShowLamps);
+            RunTo(() => IPCServer.action = Program007.Lamps.GetLayers, new global::CADLocation.CADLocation().GetSelectLayer, null, handle);
+
+            ProgramFixture.Run(() =>
+            {
+                Program007.Grid.CurrentCell = Program007.Grid[0, Program007.Grid.Rows.Add()];
+                using (ProgramFixture.AnswerNotices())
+                    Members.Call(Program007.Lamps, "查看列范围ToolStripMenuItem_Click", null, EventArgs.Empty);
+            });
+            new global::CADLocation.CADLocation().LocationMethod();
+            CommandLine.Feed("end");
+            while (CommandLine.NextCommand() != "end") { }   // the selection it queues
+
+            Assert.Equal(new Point2d(75000, 4000), cad.Plan.Editor.GetCurrentView().CenterPoint);
+        }
+
         static readonly Transfer.WaterRule Rule = new Transfer.WaterRule(new Dictionary<double, double> { [3] = 0.5 },
             new Dictionary<int, double> { [25] = 1, [32] = 3, [40] = 5 }, null, null, 0, 6, 50, 1);
 
