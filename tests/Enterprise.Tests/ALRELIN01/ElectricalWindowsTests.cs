@@ -27,6 +27,18 @@ namespace Enterprise.Tests.ALRELIN01
 
         public static DefineForm Table() => (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
 
+        /// <summary>A new file's 照明系统 in the power window, one box added to it; the window.</summary>
+        public static 强电计算窗口 LightingBox()
+        {
+            OpenNewFile();
+            AddSystem("电气", "照明系统");
+            var window = Window<强电计算窗口>();
+            var tree = Field<TreeView>(window, "tree_EleBox");
+            tree.SelectedNode = tree.Nodes[0];
+            Click(window, "添加配电箱ToolStripMenuItem_Click");
+            return window;
+        }
+
         /// <summary>The big table's root menu 添加系统 → type → system; it opens that type's calculation window.</summary>
         public static void AddSystem(string type, string name)
         {
@@ -63,12 +75,8 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        CalcWindowSteps.OpenNewFile();
-                        CalcWindowSteps.AddSystem("电气", "照明系统");
-                        var power = CalcWindowSteps.Window<强电计算窗口>();
+                        var power = CalcWindowSteps.LightingBox();
                         var tree = Field<TreeView>(power, "tree_EleBox");
-                        tree.SelectedNode = tree.Nodes[0];
-                        CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
                         var grid = Field<DataGridView>(power, "dgv_data");
                         CalcWindowSteps.Type(grid, 0, "回路", "WL1");
                         CalcWindowSteps.Type(grid, 0, "计算式", "3+4*2");
@@ -175,12 +183,8 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.OK))
                     try
                     {
-                        CalcWindowSteps.OpenNewFile();
-                        CalcWindowSteps.AddSystem("电气", "照明系统");
-                        var window = CalcWindowSteps.Window<强电计算窗口>();
+                        var window = CalcWindowSteps.LightingBox();
                         var tree = Field<TreeView>(window, "tree_EleBox");
-                        tree.SelectedNode = tree.Nodes[0];
-                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
                         CalcWindowSteps.Type(Field<DataGridView>(window, "dgv_data"), 0, "计算式", "5");
                         CalcWindowSteps.Click(window, "bt_Save_Click");
                         var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;

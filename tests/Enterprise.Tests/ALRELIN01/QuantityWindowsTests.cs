@@ -359,6 +359,21 @@ namespace Enterprise.Tests.ALRELIN01
         }
         static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
+        /// <summary>
+        /// 附属工程 with its first system and the first node of each tree named ticked, in order, and the data loaded by
+        /// the load button named, from its tab; the rule pages it shows.
+        /// </summary>
+        static TabPage[] Ancillary(string button, params string[] trees)
+        {
+            var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
+            foreach (string tree in new[] { "tree_systemandproject" }.Concat(trees)) Field<TreeView>(works, tree).Nodes[0].Checked = true;
+            var load = Field<Button>(works, button);
+            var tabs = Field<TabControl>(works, "tabControl1");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
+            Call(works, "bt_LoadData", load, EventArgs.Empty);
+            return All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().ToArray();
+        }
+
         [Fact]
         public void Ancillary_works_build_the_tray_support_table_from_the_ticked_trays_and_save_its_weight_as_a_support_row()
         {
@@ -372,14 +387,7 @@ namespace Enterprise.Tests.ALRELIN01
                 Size(tray, 0, "200*100");
                 Enter(tray, 0, "20");
                 Formulas(tray);
-                var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
-                Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
-                Field<TreeView>(works, "tree_bridgetextureandspecification").Nodes[0].Checked = true;
-                var load = Field<Button>(works, "bt_LoadData_Bridge");
-                var tabs = Field<TabControl>(works, "tabControl1");
-                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
-                Call(works, "bt_LoadData", load, EventArgs.Empty);
-                var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];
+                var page = Ancillary("bt_LoadData_Bridge", "tree_bridgetextureandspecification")[0];
                 All(page).OfType<TreeView>().Single().Nodes[0].Checked = true;
                 var row = All(page).OfType<DataGridView>().Single().Rows[0];
                 foreach (var (column, value) in new[] { ("结构梁高", "500"), ("距梁高度", "200"), ("支架间距", "1.5"), ("吊杆个数", "2"), ("吊架圆钢比重", "0.888"), ("横担角钢比重", "2.422") })
@@ -405,16 +413,8 @@ namespace Enterprise.Tests.ALRELIN01
                 var window = Water();
                 Enter(window, 0, "20");
                 Formulas(window);
-                var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
-                Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
-                var sizes = Field<TreeView>(works, "tree_watertextureandspecification");
-                sizes.Nodes[0].Checked = true;   // lists the positions under 全选
-                Field<TreeView>(works, "tree_waterposition").Nodes[0].Checked = true;
-                var load = Field<Button>(works, "bt_LoadData_Water");
-                var tabs = Field<TabControl>(works, "tabControl1");
-                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
-                Call(works, "bt_LoadData", load, EventArgs.Empty);
-                var rules = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().ToArray();
+                // ticking the size lists its positions under 全选, which are ticked next
+                var rules = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition");
                 string Tree(TabPage page) => string.Join(",", All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text));
                 var rows = All(rules[0]).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["材质"].Value + "|" + r.Cells["管道长度"].Value);
                 var shown = (rules.Select(p => p.Text).ToArray(), rules.Length > 0 ? Tree(rules[0]) : null, rules.Length > 3 ? Tree(rules[3]) : null, rows.ToArray());
@@ -435,25 +435,13 @@ namespace Enterprise.Tests.ALRELIN01
                 using (var notices = ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        CalcWindowSteps.OpenNewFile();
-                        CalcWindowSteps.AddSystem("电气", "照明系统");
-                        var power = CalcWindowSteps.Window<强电计算窗口>();
-                        var boxes = Field<TreeView>(power, "tree_EleBox");
-                        boxes.SelectedNode = boxes.Nodes[0];
-                        CalcWindowSteps.Click(power, "添加配电箱ToolStripMenuItem_Click");
+                        var power = CalcWindowSteps.LightingBox();
                         var grid = Field<DataGridView>(power, "dgv_data");
                         foreach (var (column, value) in new[] { ("回路", "WL1"), ("名称", "YJV-4*25"), ("计算式", "100+20") })
                             CalcWindowSteps.Type(grid, 0, column, value);
                         CalcWindowSteps.Click(power, "bt_Save_Click");
                         CalcWindowSteps.CloseWindows();
-                        var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
-                        Field<TreeView>(works, "tree_systemandproject").Nodes[0].Checked = true;
-                        Field<TreeView>(works, "tree_ElectricalKeyword").Nodes[0].Checked = true;
-                        var load = Field<Button>(works, "bt_LoadData_Electrical");
-                        var tabs = Field<TabControl>(works, "tabControl1");
-                        tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
-                        Call(works, "bt_LoadData", load, EventArgs.Empty);
-                        var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages[0];
+                        var page = Ancillary("bt_LoadData_Electrical", "tree_ElectricalKeyword")[0];
                         var row = All(page).OfType<DataGridView>().Single().Rows[0];
                         var table = new[] { "项目名称", "名称", "计算式", "电缆松弛度", "工程量" }.Select(c => row.Cells[c].Value + "").ToArray();
                         var save = All(page).OfType<Button>().Single();
