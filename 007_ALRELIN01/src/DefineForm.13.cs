@@ -275,23 +275,8 @@ namespace ALRELIN._0._1
                             Remark = aftergroupby[i].sign.ToString()
                         });
                     }
-                    else
-                    {
-                        // Later occurrences gathered the same rows, whose total the group already
-                        // holds; they switch a group not yet in error to "Error" if their own
-                        // expression failed.
-                        if (temp.oprationType != "Error")
-                        {
-                            temp.oprationType = !isSuccess && !string.IsNullOrEmpty(string.Join("+", L_Calc)) ? "Error" : temp.oprationType;
-                        }
-                        // Data IDs are merged without duplicates.
-                        foreach (string item in dataIDs)
-                        {
-                            if (!temp.datasourceids.Contains(item))
-                                temp.datasourceids.Add(item);
-                        }
-
-                    }
+                    // A later row of the same key gathered the same rows, which its group already
+                    // holds.
                     #endregion
                 }
             }
