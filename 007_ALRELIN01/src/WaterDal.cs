@@ -1,4 +1,4 @@
-/*
+﻿/*
  * Stores and reads quantity item rows in one SQLite table through SqliteHelper. Every statement is
  * built as parameterised SQL text, with the table name from TableName formatted in. Read methods
  * left-join the texture, specification, project and system tables and turn the reader into a
