@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
@@ -15,8 +14,6 @@ namespace Enterprise.Tests.ALRELIN01
     [Collection("Program")]
     public class BigTableTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
         /// <summary>A new 18 file with two water systems (给水: 1F ×1 and 2F ×2, DN20 3.5+2 and DN25 4*2; 排水: 1F DN25 10+5), opened in a tab; returns its DefineForm.</summary>
         static DefineForm OpenWaterFile()
         {

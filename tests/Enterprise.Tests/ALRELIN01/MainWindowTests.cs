@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ALRELIN._0._1;
@@ -16,8 +15,6 @@ namespace Enterprise.Tests.ALRELIN01
     [Collection("Program")]
     public class MainWindowTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
         static FormParent Main => ProgramFixture.Main;
 
         static TabControl Tabs => Field<TabControl>(Main, "tabControl1");

@@ -144,7 +144,7 @@ namespace Enterprise.Tests.ALRELIN01
     /// <summary>The program's non-public members, reached as the tests' steps reach them.</summary>
     static class Members
     {
-        const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+        public const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
 
         /// <summary>The field of that name, declared by the object's type or a base type.</summary>
         public static T Field<T>(object o, string name)

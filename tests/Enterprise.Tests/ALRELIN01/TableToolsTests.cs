@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ALRELIN._0._1;
 using Xunit;
@@ -18,8 +17,6 @@ namespace Enterprise.Tests.ALRELIN01
     [Collection("Program")]
     public class TableToolsTests
     {
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
         static object Static(string type, string name, params object[] args) =>
             typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + type).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(null, args);
 
