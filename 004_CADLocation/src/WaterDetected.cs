@@ -1187,6 +1187,13 @@ namespace CADLocation
                 values.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
                 values.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
                 result = ed.GetSelection(new SelectionFilter(values.ToArray()));
+                if (result.Status != PromptStatus.OK)
+                {
+                    // Esc at the pipes ends the command as Esc at the indicator does.
+                    doclock.Dispose();
+                    module.SetData(Transfer.Result.WaterResult, wresult);
+                    return;
+                }
                 ids = result.Value.GetObjectIds();
                 List<string> layers = new List<string>();
                 string indicatorhandle = handle;

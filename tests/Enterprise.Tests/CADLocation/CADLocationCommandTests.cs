@@ -245,6 +245,17 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void MarkSelectIndicator_ends_on_Esc_at_the_pipes_with_an_empty_reply_and_the_drawing_unlocked()
+        {
+            ObjectId circle = CadFixture.Add(new Circle(new Point3d(36000, 1000, 0), Vector3d.ZAxis, 100))[0];
+
+            var (_, reply) = cad.Run(new WaterDetected().MarkSelectIndicator, Rule, CadFixture.Open<Circle>(circle).Handle.ToString(), "^C");
+
+            Assert.Empty(Assert.IsType<WResult>(reply).Layers);
+            Assert.Equal(DocumentLockMode.NotLocked, cad.Plan.LockMode());
+        }
+
+        [Fact]
         public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_replies_to_it()
         {
             string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AutoCAD/Host/bin/Debug/net48/AcadHost.exe"));
