@@ -2286,9 +2286,10 @@ namespace CADLocation
                     {
                         foreach (string handle in item.Value)
                         {
-                            ObjectId id = db.GetObjectId(false, new Handle(Convert.ToInt64(handle, 16)), 0);
-                            if (!id.IsErased)
-                                XDataHelp.SetXData("CCZA垂直高度", trans.GetObject(id, OpenMode.ForWrite), item.Key);
+                            // A handle that is erased or not in the drawing is skipped.
+                            DBObject block = db.HandleToObj(handle, true);
+                            if (block != null)
+                                XDataHelp.SetXData("CCZA垂直高度", trans.GetObject(block.ObjectId, OpenMode.ForWrite), item.Key);
                         }
                     }
                     trans.Commit();
@@ -2305,9 +2306,11 @@ namespace CADLocation
         public void LocationMethod()
         {
             List<string> handles = IPC.GetTransfer().GetData((Transfer.Result)(-4)) as List<string>;
-            if (handles != null)
+            List<Entity> ents = handles == null ? null : db.HandleToObj(handles.ToArray()).OfType<Entity>().ToList();
+            // Handles that no longer resolve leave nothing to locate, and the view stays as it is.
+            if (ents != null && ents.Count > 0)
             {
-                Zoom.ZoomEnt(doc, ed, false, db.HandleToObj(handles.ToArray()).OfType<Entity>().ToList(), 500);
+                Zoom.ZoomEnt(doc, ed, false, ents, 500);
             }
         }
 

@@ -325,11 +325,11 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
-        public void ChangeBlockHeight_writes_each_height_into_its_blocks_data()
+        public void ChangeBlockHeight_writes_each_height_into_its_blocks_data_and_skips_a_handle_not_in_the_drawing()
         {
             ObjectId block = BlockManager.CheckBlock(Db, "CCZA点个数专用图块");
             ObjectId[] ids = CadFixture.Add(new BlockReference(new Point3d(20000, 0, 0), block), new BlockReference(new Point3d(20500, 0, 0), block));
-            var heights = new Dictionary<string, List<string>> { ["2.5"] = new List<string> { ids[0].Handle.ToString() }, ["3.0"] = new List<string> { ids[1].Handle.ToString() } };
+            var heights = new Dictionary<string, List<string>> { ["2.5"] = new List<string> { ids[0].Handle.ToString(), "FFFFF" }, ["3.0"] = new List<string> { ids[1].Handle.ToString() } };
 
             var (_, reply) = cad.Run(new global::CADLocation.CADLocation().ChangeBlockHeight, heights);
 
@@ -352,6 +352,19 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new[] { CommandLine.CancelWord, "SetSelEnt" }, queued);
             new Zoom().SetSelEnt();
             Assert.Equal(ids, cad.Plan.Editor.SelectImplied().Value.GetObjectIds());
+        }
+
+        [Fact]
+        public void LocationMethod_leaves_the_view_as_it_is_when_the_handles_entity_is_erased()
+        {
+            ObjectId id = CadFixture.Add(new Circle(new Point3d(31000, 31000, 0), Vector3d.ZAxis, 100))[0];
+            using (Transaction tr = Db.StartTransaction()) { tr.GetObject(id, OpenMode.ForWrite).Erase(); tr.Commit(); }
+            ViewTableRecord view = cad.Plan.Editor.GetCurrentView();
+
+            cad.Run(new global::CADLocation.CADLocation().LocationMethod, new List<string> { id.Handle.ToString() });
+
+            ViewTableRecord after = cad.Plan.Editor.GetCurrentView();
+            Assert.Equal((view.CenterPoint, view.Width, view.Height), (after.CenterPoint, after.Width, after.Height));
         }
 
         [Fact]
