@@ -70,6 +70,19 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// Cuts the tree down to the route from node to end, without the branches beside it or
+        /// below end; whether end lies below node.
+        /// </summary>
+        private static bool KeepRoute(PipeStruct node, PipeStruct end)
+        {
+            if (node == end)
+                node.Son = null;
+            else
+                node.Son?.RemoveAll(son => !KeepRoute(son, end));
+            return node == end || node.Son?.Count > 0;
+        }
+
+        /// <summary>
         /// Routes from the start box to a picked line: the line counts as reached when the trace
         /// takes one of its pieces into the tree; the line's own kind (colour, layer, line weight as
         /// the conditions ask) picks the pipes traced.
@@ -88,11 +101,15 @@ namespace CADLocation
             var results = new List<DetectedResult>();
             List<DPline> pipes = GetOtherLines(layer.Pipes, color, basiclayer, line.Pline.Linetype, lineweight);
             PipeStruct root = Trace(layer, new List<DPline>(layer.Ponts), new List<DPline>(layer.Gaps), pipes, startBlock, null);
-            PipeStruct reached = root.Search(line.Guid + "_S", null) ?? root.Search(line.Guid + "_E", null);
-            if (reached != null)
+            // The picked segment is the tree's edge through its middle (a polyline's segments all
+            // carry the polyline's handle); the route ends where that edge ends.
+            PipeStruct from = null, reached = null;
+            root.GetParentNode(line.Pline.GetPointAtDist(line.Pline.Length / 2).ToArray(), ref from, ref reached);
+            if (reached != null && reached.Self.Handle.StartsWith(line.Guid + "_"))
             {
+                KeepRoute(root, reached);
                 Result result = new Result(layer.Height, layer.Guid, layer.DownHeight, layer.Name, guid);
-                result.AddFirstPipes(root, null, reached.Self.Handle);
+                result.AddFirstPipes(root, null, null);
                 results.Add(new DetectedResult(ConnectionType.Box, SubClass.EndType) { BasicLayer = result });
             }
             return results;
