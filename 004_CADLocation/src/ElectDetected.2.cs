@@ -39,7 +39,8 @@ namespace CADLocation
             if (end != null)
             {
                 Result result = new Result(layer.Height, layer.Guid, layer.DownHeight, layer.Name, guid);
-                result.AddFirstPipes(root, null, end.Son.Self.Handle);
+                KeepRoute(root, end.Son);
+                result.AddFirstPipes(root, null, null);
                 results.Add(result);
             }
             return results;

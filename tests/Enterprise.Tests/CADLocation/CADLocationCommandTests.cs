@@ -523,9 +523,10 @@ namespace Enterprise.Tests.CADLocationTests
 
         /// <summary>
         /// The conduit routes from a start box at (100000,0), over the lines of a drawing with one
-        /// floor, to the line GetEndLine is given at each point picked: their lengths and drawn runs.
+        /// floor, to the end (GetEndLine's line, GetEndPoint's point) picked at each point given:
+        /// their lengths and drawn runs.
         /// </summary>
-        (string Length, Polyline[] Runs)[] EndLine(string name, Func<Entity[]> lines, params string[] picks)
+        (string Length, Polyline[] Runs)[] Routes(string name, Func<Entity[]> lines, Func<ElectDetected, Action> end, params string[] picks)
         {
             Drawing(name, () =>
             {
@@ -536,18 +537,20 @@ namespace Enterprise.Tests.CADLocationTests
             var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, "100000,0", "");
             var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA量取长度专用图层", new[] { 255, 0, 0 }, 1000), null) { Obj_Other = start, Dou_Other = 1 };
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
-            return picks.Select(pick => Assert.IsType<FinalResult>(cad.Run(new ElectDetected().GetEndLine, input, pick).Reply).Basic.FirstPipe)
+            return picks.Select(pick => Assert.IsType<FinalResult>(cad.Run(end(new ElectDetected()), input, pick).Reply).Basic.FirstPipe)
                 .Select(route => (route.Value, route.Handles.Select(h => CadFixture.Open<Polyline>(IdOf(db, h))).ToArray())).ToArray();
         }
+
+        /// <summary>A (2 m) from the start box, B (1.5 m) on from A's end, C (0.8 m) branching off A's end.</summary>
+        static Entity[] Branch() => new Entity[] { new Line(P(100000, 0), P(102000, 0)), new Line(P(102000, 0), P(103500, 0)), new Line(P(102000, 0), P(102000, 800)) };
 
         [Fact]
         public void GetEndLine_and_AppendDetected_route_to_the_picked_line_without_the_branch_beside_it()
         {
-            // A (2 m) from the box, B (1.5 m) on from A's end, C (0.8 m) branching off A's end.
-            var a = new Line(P(100000, 0), P(102000, 0));
+            Entity[] lines = null;
 
-            var (length, runs) = EndLine("branch.dwg", () => new Entity[] { a, new Line(P(102000, 0), P(103500, 0)), new Line(P(102000, 0), P(102000, 800)) }, "103000,0").Single();
-            var (_, append) = cad.Run(new ElectDetected().AppendDetected, new Transfer.DescribeData(new Transfer.DfAttr("CCZA识别线段专用图层", new[] { 255, 0, 0 }, 1000), null), a.Handle.ToString());
+            var (length, runs) = Routes("branch.dwg", () => lines = Branch(), e => e.GetEndLine, "103000,0").Single();
+            var (_, append) = cad.Run(new ElectDetected().AppendDetected, new Transfer.DescribeData(new Transfer.DfAttr("CCZA识别线段专用图层", new[] { 255, 0, 0 }, 1000), null), lines[0].Handle.ToString());
 
             Assert.Equal("3.5", length);
             Assert.All(runs, run => Assert.Equal(0, run.Bounds.Value.MaxPoint.Y));
@@ -557,9 +560,18 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void GetEndLine_ends_the_route_with_the_picked_segment_of_a_polyline()
         {
-            var routes = EndLine("segment.dwg", () => new Entity[] { new Line(P(100000, 0), P(102000, 0)), Pline("0", 102000, 0, 103500, 0, 103500, 1500) }, "102700,0", "103500,700");
+            var routes = Routes("segment.dwg", () => new Entity[] { new Line(P(100000, 0), P(102000, 0)), Pline("0", 102000, 0, 103500, 0, 103500, 1500) }, e => e.GetEndLine, "102700,0", "103500,700");
 
             Assert.Equal(new[] { "3.5", "5" }, routes.Select(r => r.Length));
+        }
+
+        [Fact]
+        public void GetEndPoint_routes_to_the_end_point_without_the_branch_beside_it()
+        {
+            var (length, runs) = Routes("endpoint.dwg", Branch, e => e.GetEndPoint, "103500,0").Single();
+
+            Assert.Equal("3.5", length);
+            Assert.All(runs, run => Assert.Equal(0, run.Bounds.Value.MaxPoint.Y));
         }
 
         [Fact]
