@@ -812,7 +812,8 @@ namespace ALRELIN._0._1
                                     var s = new List<string>();
 
                                     // Gathers the drawing handles from every cell in the edited
-                                    // row whose Tag is a list of DBResult, across all columns.
+                                    // row whose Tag is a list of DBResult or, as the picks keep
+                                    // them, a dictionary of such lists, across all columns.
                                     foreach (DataGridViewColumn col in dataGridView1.Columns)
 
                                     {
@@ -843,6 +844,12 @@ namespace ALRELIN._0._1
 
                                             }
 
+                                            else if (item.Tag is Dictionary<string, List<DBResult>>)
+
+                                                foreach (var dbres in (item.Tag as Dictionary<string, List<DBResult>>).Values)
+
+                                                    s.AddRange(dbres.Where(dbert => dbert != null && dbert.Handles != null).SelectMany(dbert => dbert.Handles));
+
                                         }
 
                                     }
@@ -855,7 +862,7 @@ namespace ALRELIN._0._1
 
                                         var bitmap = text.ToString();
 
-                                        DBFunction.app.ActiveDocument.SendCommand("ChangeBlockHeight ");
+                                        DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this, false, false, true, new Dictionary<string, List<string>> { { bitmap, s } });
 
                                     }
 

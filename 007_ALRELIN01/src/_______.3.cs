@@ -1010,7 +1010,7 @@ namespace ALRELIN._0._1
 							if (handles.Count > 0)
 							{
 								string heigth = value.ToString();
-								DBFunction.app.ActiveDocument.SendCommand("ChangeBlockHeight ");
+								DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this.ParentForm, false, false, true, new Dictionary<string, List<string>> { { heigth, handles } });
 							}
 
 						}

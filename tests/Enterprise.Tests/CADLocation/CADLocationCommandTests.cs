@@ -277,7 +277,7 @@ namespace Enterprise.Tests.CADLocationTests
 
             public static void ShowLamps()
             {
-                Lamps?.FindForm().Dispose();
+                Lamps?.FindForm()?.Dispose();   // none once CloseWindows has closed it
                 Lamps = new 弱电的灯具部分 { Dock = Forms.DockStyle.Fill };
                 var form = new Forms.Form();
                 form.Controls.Add(Lamps);
@@ -325,6 +325,72 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(true, reply);
             DwgData data = DwgCollection.FindByName("plan.dwg");
             Assert.Equal(new[] { "2.5", "3.0" }, ids.Select(id => data.GetHeight(CadFixture.Open<BlockReference>(id))));
+        }
+
+        /// <summary>
+        /// A block standing at 2.5; 007, connected to this drawing's application, types 3.5 as the 距地高度 of a row of
+        /// the grid that show opens, a row whose cell holds the block as the picks keep it; the command it queued is
+        /// run. The block's height.
+        /// </summary>
+        string HeightAfterTyping(Func<Forms.DataGridView> show)
+        {
+            ObjectId block = CadFixture.Add(new BlockReference(new Point3d(21000, 0, 0), BlockManager.CheckBlock(Db, "CCZA点个数专用图块")))[0];
+            cad.Run(new global::CADLocation.CADLocation().ChangeBlockHeight, new Dictionary<string, List<string>> { ["2.5"] = new List<string> { block.Handle.ToString() } });
+            var picked = new Dictionary<string, List<DBResult>> { ["点个数"] = new List<DBResult> { new DBResult { Handles = new List<string> { block.Handle.ToString() } } } };
+            var queued = new List<string>();
+            try
+            {
+                ProgramFixture.Run(given =>
+                {
+                    DBFunction.app = given.app;
+                    using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                        try
+                        {
+                            var grid = given.show();
+                            grid.Columns.Add("距地高度", "距地高度");
+                            grid.Columns.Add("一层", "一层");
+                            int row = grid.Rows.Add("2.5", "1");
+                            grid[1, row].Tag = given.picked;
+                            CalcWindowSteps.Type(grid, row, "距地高度", "3.5");
+                        }
+                        finally { DBFunction.app = null; }
+                    return 0;
+                }, (app: (AutoCAD.AcadApplication)Application.AcadApplication, show, picked));
+                CommandLine.Feed("end");
+                for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+                new global::CADLocation.CADLocation().ChangeBlockHeight();   // its reply goes to the window's callback
+            }
+            finally
+            {
+                ProgramFixture.Run(() =>
+                {
+                    using (ProgramFixture.AnswerNotices(Forms.DialogResult.No)) CalcWindowSteps.CloseWindows();
+                });
+            }
+
+            Assert.Equal(new[] { "ChangeBlockHeight" }, queued);
+            return DwgCollection.FindByName("plan.dwg").GetHeight(CadFixture.Open<BlockReference>(block));
+        }
+
+        [Fact]
+        public void A_height_typed_in_the_lamp_panel_reaches_ChangeBlockHeight_with_its_rows_blocks()
+        {
+            Assert.Equal("3.5", HeightAfterTyping(() =>
+            {
+                Program007.ShowLamps();
+                return Program007.Grid;
+            }));
+        }
+
+        [Fact]
+        public void A_height_typed_in_the_lighting_window_reaches_ChangeBlockHeight_with_its_rows_blocks()
+        {
+            Assert.Equal("3.5", HeightAfterTyping(() =>
+            {
+                CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.AddSystem("灯具", "灯具");
+                return Members.Field<Forms.DataGridView>(CalcWindowSteps.Window<灯具计算窗口>(), "dataGridView1");
+            }));
         }
 
         [Fact]
