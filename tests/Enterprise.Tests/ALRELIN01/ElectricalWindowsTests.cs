@@ -208,10 +208,6 @@ namespace Enterprise.Tests.ALRELIN01
                     try
                     {
                         CalcWindowSteps.OpenNewFile();
-                        // The file's material library (the template ships none): a wire-stock, a lamp and a device material.
-                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "SC20", textureType = "电力金具", systemName = "弱电智能化" });
-                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "PC20", textureType = "塑料管", systemName = "弱电智能化" });
-                        BllInstance.Texturebll.SaveTexture(new TextureModel { name = "摄像机", textureType = "安防设备", systemName = "弱电智能化" });
                         CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
                         var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
                         void Pick(string material)
@@ -221,13 +217,13 @@ namespace Enterprise.Tests.ALRELIN01
                             Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
                         }
                         var grid = Field<DataGridView>(weak, "dgv_data");
-                        Pick("SC20");
+                        Pick("电力金具");
                         CalcWindowSteps.Type(grid, 0, "名称", "网线");
                         CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
-                        Pick("摄像机");
+                        Pick("机房设备");
                         CalcWindowSteps.Type(grid, 0, "规格", "半球");
                         CalcWindowSteps.Type(grid, 0, "计算式", "6");
-                        Pick("PC20");
+                        Pick("塑料管");
                         var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
                         bool shown = panel.Visible && !grid.Visible;
                         CalcWindowSteps.Click(weak, "bt_Save_Click");
@@ -235,9 +231,9 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.Toolbar(MenuEnum.Weak);
                         weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
                         grid = Field<DataGridView>(weak, "dgv_data");
-                        Pick("SC20");
+                        Pick("电力金具");
                         string w = grid.Rows[0].Cells["名称"].Value + " " + grid.Rows[0].Cells["计算式"].Value;
-                        Pick("摄像机");
+                        Pick("机房设备");
                         return (w, grid.Rows[0].Cells["规格"].Value + " " + grid.Rows[0].Cells["计算式"].Value, shown);
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
@@ -324,13 +320,13 @@ namespace Enterprise.Tests.ALRELIN01
                     try
                     {
                         CalcWindowSteps.OpenNewFile();
-                        string texture = BllInstance.Texturebll.SaveTexture(new TextureModel { name = "PC20", textureType = "塑料管", systemName = "弱电智能化" });
+                        string texture = BllInstance.Texturebll.GetModel("弱电智能化", "塑料管", "塑料管").ID;   // shipped in the template
                         CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
                         DataGridView Panel()
                         {
                             var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
                             var tree = Field<TreeView>(weak, "tree_Texture");
-                            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "PC20");
+                            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "塑料管");
                             Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
                             return Field<DataGridView>(Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single(), "dataGridView1");
                         }

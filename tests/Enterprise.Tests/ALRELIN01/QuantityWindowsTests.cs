@@ -336,13 +336,11 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void An_exterior_wall_deducts_its_window_row_in_the_detail_table()
+        public void An_exterior_wall_deducts_its_window_row_in_the_detail_table_and_the_summary()
         {
-            var (saved, detail) = ProgramFixture.Run(() =>
+            var (saved, detail, summary) = ProgramFixture.Run(() =>
             {
                 OpenNew();
-                // The code names no exterior-wall material, so the template ships none and no window adds the first one.
-                BllInstance.Texturebll.Save(new TextureModel { ID = Guid.NewGuid().ToString(), name = "岩棉板", textureType = "保温", systemName = "外墙保温", orderID = 1, typeorderid = 1 });
                 var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
                 var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
@@ -351,11 +349,13 @@ namespace Enterprise.Tests.ALRELIN01
                 Enter(window, 1, "1.5*1.2");
                 Formulas(window);
                 var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
-                return (Rows("select name, calc from tb_Water order by name"), Field<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>()
-                    .Select(r => r.Cells[5].Value + "=" + r.Cells[6].Value).Where(r => r != "=").ToArray());
+                var rows = Field<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[5].Value + "=" + r.Cells[6].Value).Where(r => r != "=").ToArray();
+                RefreshSum(define);
+                return (Rows("select name, calc from tb_Water order by name"), rows, Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
             });
             Assert.Equal(new[] { "(1)大面墙面|10*3", "(2)扣减窗|1.5*1.2" }, saved);
             Assert.Equal(new[] { "[1#楼][(1)大面墙面]10*3=30", "[1#楼][(2)扣减窗]-(1.5*1.2)=-1.8" }, detail);
+            Assert.Contains("外墙保温=28.2", summary);
         }
         static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
