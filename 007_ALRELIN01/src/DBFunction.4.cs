@@ -72,6 +72,15 @@ namespace ALRELIN._0._1
                     List<Object> list2 = new List<Object>();
                     switch (dbmode)
                     {
+                        // The windows' names for the first text picked or the texts in pick order.
+                        case DBSortMode.None:
+                        case DBSortMode.FindArgument:
+                        case DBSortMode.Equipment:
+                        case DBSortMode.ductalias:
+                        case DBSortMode.factory:
+                        case DBSortMode.fq:
+                        case DBSortMode.PLC:
+                        case DBSortMode.楼栋_管理编号:
                         case DBSortMode.选择顺序:
                             list.Add(-4);
                             list2.Add("<OR");
@@ -114,7 +123,11 @@ namespace ALRELIN._0._1
 
                         // Unlike the pick-order mode, this filter also admits ATTDEF. In the
                         // ActiveX model those come back as AcadAttribute, which the third branch
-                        // below handles.
+                        // below handles. The circuits and the ventilation materials, one to a row,
+                        // and the exterior wall's project, the top text, read from the top down.
+                        case DBSortMode.COMPONENTS:
+                        case DBSortMode.material:
+                        case DBSortMode.FilterAndSort:
                         case DBSortMode.字母顺序:
                             list.Add(-4);
                             list2.Add("<OR");
@@ -170,7 +183,9 @@ namespace ALRELIN._0._1
                             }
 
                         // This mode reads positions like the sorted mode but does not admit
-                        // ATTDEF. It returns a single string instead of one entry per entity.
+                        // ATTDEF. It returns a single string instead of one entry per entity, as
+                        // the equipment reader's new symbol is appended to its cell.
+                        case DBSortMode.newSymbol:
                         case DBSortMode.字母顺序_单行:
                             list.Add(-4);
                             list2.Add("<OR");
@@ -339,7 +354,8 @@ namespace ALRELIN._0._1
                         // The filter requires all of these: the layer does not match *CCZA*, the
                         // type is TEXT or MTEXT, and the text contains a digit or one of *, X, ×,
                         // x, D, d, φ or %%C. The backquote escapes wildcard characters, so "*`**"
-                        // matches a literal asterisk.
+                        // matches a literal asterisk. The ventilation window's duct sizes read so.
+                        case DBSortMode.airductsize:
                         case DBSortMode.余隔_数字文本_6m6m_办公:
                             list.Add(-4);
                             list2.Add("<AND");

@@ -224,6 +224,33 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void Reading_floors_in_划分楼层_adds_the_floors_of_the_texts_picked_through_func_GetText()
+        {
+            string[] floors = ProgramFixture.Run(() =>
+            {
+                // The program's own drawing (its domain's COM application), and AutoCAD's window, which func_GetText brings to the front.
+                CadFixture.Open("floors.dwg");
+                ObjectId[] ids = CadFixture.Add(new DBText { TextString = "12F", Position = new Point3d(0, 1000, 0) },
+                    new DBText { TextString = "13~15层", Position = new Point3d(0, 800, 0) }, new DBText { TextString = "屋面", Position = new Point3d(0, 600, 0) });
+                DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
+                var acad = new Forms.Form { Text = DBFunction.app.Caption };
+                acad.Show();
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                var window = CalcWindowSteps.Window<划分楼层>();
+                CommandLine.Feed(string.Join(" ", ids.Select(id => CadFixture.Open<DBText>(id).Handle.ToString())));
+                CalcWindowSteps.Click(window, "toolStripButton5_Click");
+                string[] rows = Members.Field<Forms.DataGridView>(window, "dataGridView1").Rows.Cast<Forms.DataGridViewRow>()
+                    .Select(r => r.Cells["楼层名"].Value + ":" + r.Cells["相同层数"].Value).ToArray();
+                DBFunction.app = null;
+                acad.Close();
+                window.Close();
+                return rows;
+            });
+            Assert.Equal(new[] { "第33层:1", "第4~32层:29", "第13~15层:3", "第12层:1", "第3层:1", "第2层:1", "首层:1" }, floors);
+        }
+
+        [Fact]
         public void MarkSelectIndicator_traces_the_pipes_from_the_picked_indicator_and_replies_its_floor()
         {
             var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "W1", "1", "3.0", "0" }, XDataName = "CCZA楼层数据" };
