@@ -86,9 +86,8 @@ namespace ALRELIN._0._1
 
 		private void Frm_NewFile_Load(object sender, EventArgs e)
 		{
-			NameValueCollection appSettings = ConfigurationManager.AppSettings;
 			string s = "filepath";
-			string text = appSettings[s];
+			string text = Helper.ReadConfig(s);
 			string text2 = text;
 			// Falls back to the desktop when no folder is saved or the saved folder no longer
 			// exists.
@@ -100,7 +99,7 @@ namespace ALRELIN._0._1
 			{
 				txt_filepath.Text = text;
 			}
-			txt_filename.Text = ConfigurationManager.AppSettings["lastfilename"];
+			txt_filename.Text = Helper.ReadConfig("lastfilename");
 			// Moving from no selection to index 0 raises SelectedIndexChanged, so _quotatype
 			// becomes 18 before the trade chooser can open.
 			com_quotatype.SelectedIndex = 0;

@@ -145,9 +145,6 @@ namespace ALRELIN._0._1
             xElem1 = (XmlElement)xNode;
             xElem1.SetAttribute("value", value);
             xDoc.Save(Application.ExecutablePath + ".config");
-            // The in-process AppSettings are read again from the saved file, so ReadConfig returns
-            // the new value (Mono's AppSettings collection is read-only, so it is not set directly).
-            ConfigurationManager.RefreshSection("appSettings");
         }
         /// <summary>
         /// 获取某个键的配置参数
@@ -156,12 +153,10 @@ namespace ALRELIN._0._1
         /// <returns></returns>
         public static string ReadConfig(string key)
         {
-            // An absent key returns null instead of throwing.
-            if (ConfigurationManager.AppSettings.AllKeys.Contains(key))
-            {
-                return ConfigurationManager.AppSettings[key].ToString();
-            }
-            return null;
+            // Read from the file UpdateConfig saves, as it is now: Mono's in-process AppSettings keep
+            // the values of the program's start (read-only, and RefreshSection does not re-read
+            // them). An absent key returns null instead of throwing.
+            return ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath).AppSettings.Settings[key]?.Value;
         }
 
         /// <summary>

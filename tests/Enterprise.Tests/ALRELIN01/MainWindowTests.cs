@@ -59,6 +59,7 @@ namespace Enterprise.Tests.ALRELIN01
             var (path, quota, trades, reopened, notices, config) = ProgramFixture.Run(() =>
             {
                 string dir = Path.GetDirectoryName(ProgramFixture.NewProjectFile());
+                (string, string, string[], string[], string[]) made;
                 using (var notes = ProgramFixture.AnswerNotices(DialogResult.No))
                 using (ProgramFixture.Answer<Frm_ChooseAllBigSystem>(c =>
                 {
@@ -87,17 +88,24 @@ namespace Enterprise.Tests.ALRELIN01
                     Open(file);
                     string[] again = Table(file).GetNodes().Select(s => s.name).ToArray();
                     TabMenu();
-                    var xml = new System.Xml.XmlDocument();
-                    xml.Load(Application.ExecutablePath + ".config");
-                    return (file, q, names, again, notes.Texts.ToArray(), xml.SelectSingleNode("//add[@key='filepath']/@value").Value);
+                    made = (file, q, names, again, notes.Texts.ToArray());
                 }
+                // a second 新建 in the same run shows the folder and name the first saved
+                string shown = null;
+                using (ProgramFixture.Answer<Frm_NewFile>(n =>
+                {
+                    shown = Field<TextBox>(n, "txt_filepath").Text + "|" + Field<TextBox>(n, "txt_filename").Text;
+                    return DialogResult.Cancel;
+                }))
+                    Menu("新建NToolStripMenuItem").PerformClick();
+                return (made.Item1, made.Item2, made.Item3, made.Item4, made.Item5, shown);
             });
             Assert.True(File.Exists(path));
             Assert.Equal("13", quota);
             Assert.Equal(new[] { "排水系统", "消火栓系统", "给水系统", "自动喷淋系统" }.OrderBy(s => s), trades.OrderBy(s => s));
             Assert.Equal(trades, reopened);
             Assert.Empty(notices);
-            Assert.Equal(Path.GetDirectoryName(path), config);
+            Assert.Equal(Path.GetDirectoryName(path) + "|new", config);
         }
 
         [Fact]
