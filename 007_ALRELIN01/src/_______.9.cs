@@ -35,21 +35,27 @@ namespace ALRELIN._0._1
                 skipSave = string.IsNullOrEmpty(dgv_Specific.SelectedCells[0].Value.ToString());
 
             if (!skipSave)
-            {
-                // The new model gets a fresh Guid as its id and goes in the cell's Tag. Setting
-                // selectedSpecifications means later last-row edits add rows without saving, for
-                // as long as it stays set.
-                string id = Guid.NewGuid().ToString();
-                string name = dgv_Specific.SelectedCells[0].Value.ToString().Trim();
-                SpecificationsModel specification = new SpecificationsModel(id, name, null, selectedTexture.ID, "手动添加的规格");
-                dgv_Specific.SelectedCells[0].Tag = specification;
-                BllInstance.Specificationsbll.Save(specification);
-                selectedSpecifications = specification;
-            }
+                AddSpecification(dgv_Specific.SelectedCells[0]);
 
             SetStripStatus(string.Empty, null);
             // A blank row is appended every time, so the last row keeps working as the entry row.
             dgv_Specific.Rows.Add();
+        }
+
+        /// <summary>
+        /// Saves the size typed in the cell as 手动添加的规格 of the selected material.
+        /// </summary>
+        private void AddSpecification(DataGridViewCell cell)
+        {
+            // The new model gets a fresh Guid as its id and goes in the cell's Tag. Setting
+            // selectedSpecifications means later last-row edits add rows without saving, for
+            // as long as it stays set.
+            string id = Guid.NewGuid().ToString();
+            string name = cell.Value.ToString().Trim();
+            SpecificationsModel specification = new SpecificationsModel(id, name, null, selectedTexture.ID, "手动添加的规格");
+            cell.Tag = specification;
+            BllInstance.Specificationsbll.Save(specification);
+            selectedSpecifications = specification;
         }
 
         private void richTextBox_KeyDown(object sender, KeyEventArgs e)
@@ -58,7 +64,9 @@ namespace ALRELIN._0._1
 
             if (e.KeyCode == Keys.Return)
             {
-                panel6.Controls.Remove(richTextBox);
+                // Ended here rather than by the focus loss, which Mono raises only once another
+                // control takes the focus.
+                RemoveRichTextBox(richTextBox);
                 return;
             }
 
@@ -98,8 +106,8 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Ends the editor laid over the size grid: the box leaves panel6 and its trimmed text
-        /// goes into the cell named by its Tag. A size already saved is renamed, and text in the
-        /// blank last row is handled as a typed size by dgv_Specific_CellEndEdit.
+        /// goes into the cell named by its Tag. A size already saved is renamed, and text in a
+        /// row without a size is saved as a typed size, as the grid's own editor saves it.
         /// </summary>
         private void RemoveRichTextBox(object sender)
         {
@@ -114,7 +122,9 @@ namespace ALRELIN._0._1
             SpecificationsModel specification = cell.Tag as SpecificationsModel;
             if (specification == null)
             {
-                dgv_Specific_CellEndEdit(dgv_Specific, new DataGridViewCellEventArgs(index[1], index[0]));
+                AddSpecification(cell);
+                // The blank last row stays the entry row: a new one follows a size typed there.
+                if (index[0] == dgv_Specific.RowCount - 1) dgv_Specific.Rows.Add();
                 return;
             }
             specification.name = text;

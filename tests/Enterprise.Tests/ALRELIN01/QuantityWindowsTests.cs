@@ -173,6 +173,34 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_size_typed_in_the_pop_up_box_of_the_blank_size_row_is_saved_and_takes_positions()
+        {
+            var (sizes, position) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Water, "给排水计算窗口");
+                Pick(window, "供水", "钢塑复合管");
+                var grid = Field<DataGridView>(window, "dgv_Specific");
+                int row = grid.RowCount - 1;
+                grid.CurrentCell = grid.Rows[row].Cells[0];
+                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+                Call(window, "dgv_Specific_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, row));
+                // under Mono the grid ends the blank row's edit as the box takes the focus, which appends a row
+                Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, row));
+                var box = Field<Panel>(window, "panel6").Controls.OfType<RichTextBox>().Single();
+                box.Text = "DN25";
+                Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+                grid.CurrentCell = grid.Rows[row].Cells[0];
+                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+                string shown = Enter(window, 0, "5");
+                CalcWindowSteps.CloseWindows();
+                return (Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '钢塑复合管' and t.textureType = '供水'"), shown);
+            });
+            Assert.Contains("DN25|手动添加的规格", sizes);
+            Assert.Equal("(1)出外墙", position);
+        }
+
+        [Fact]
         public void Common_materials_take_a_preset_and_leave_out_of_the_tree_a_material_unticked()
         {
             var (common, tree) = ProgramFixture.Run(() =>
