@@ -353,8 +353,8 @@ namespace ALRELIN._0._1
             }
             int count = Application.OpenForms.Count;
             FormParent_ToLocation(new Message<SystemModel>(node));
-            // 刚打开的计算窗口没有收到这次定位消息，再发给它
-            if (Application.OpenForms.Count > count)
+            // 刚打开的计算窗口没有收到这次定位消息，再发给它（只发它能定位的数据，系统行不发）
+            if (Application.OpenForms.Count > count && (model is WaterModel || model is WaterModel.WaterViewModel || model is ElectricalModel))
                 messenger.Send(new Message<object>(model), "GoToLocationSmallTable");
         }
 

@@ -93,6 +93,32 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("给水系统|PP-R管(冷水) DN20 [1F][水平管]3.5+2 5.5|PP-R管(冷水) DN25 [1F][水平管]4*2 8|PP-R管(冷水) DN20 [2F]([水平管]3.5+2)*2 11|PP-R管(冷水) DN25 [2F]([水平管]4*2)*2 16", details);
         }
 
+        /// <summary>The system the water window opened on (it is closed again).</summary>
+        static string WaterWindowSystem()
+        {
+            var window = Application.OpenForms.OfType<给排水计算窗口>().Single();
+            string system = (Field<ComboBox>(window, "com_St_Ele").SelectedItem as SystemModel).name;
+            window.Close();
+            return system;
+        }
+
+        [Fact]
+        public void Double_clicking_a_system_row_of_the_formula_table_opens_the_water_window_on_that_system()
+        {
+            var system = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var tv = Field<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["排水系统"];
+                define.LoadNode();
+                var grid = Grid(define, "dgv_计算式表");
+                Select(grid, 0);
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, 0) });
+                return WaterWindowSystem();
+            });
+            Assert.Equal("排水系统", system);
+        }
+
         [Fact]
         public void Summary_menu_gets_regenerates_and_clears_the_summary_of_the_open_file()
         {
