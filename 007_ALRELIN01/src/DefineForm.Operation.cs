@@ -120,12 +120,14 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 打开所选系统的计算窗口
+        /// 打开右键所选系统的计算窗口：先像左键单击一样选中它，计算窗口按大表选中的系统打开
         /// </summary>
         private void 打开小表ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var model = 打开小表ToolStripMenuItem.Tag as SystemModel;
-            if (model != null) messenger.Send(new Message<SystemModel>(model), "AddBigSystem");
+            var node = treeView1.Nodes[0].Nodes.Cast<TreeNode>().FirstOrDefault(predicate => predicate.Tag == 打开小表ToolStripMenuItem.Tag);
+            if (node == null) return;
+            treeView1_NodeMouseClick(treeView1, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+            messenger.Send(new Message<SystemModel>(node.Tag as SystemModel), "AddBigSystem");
         }
 
         /// <summary>

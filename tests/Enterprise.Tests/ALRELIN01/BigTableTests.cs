@@ -120,6 +120,21 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Open_small_table_from_the_tree_menu_opens_the_right_clicked_system_not_the_selected_one()
+        {
+            var system = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var tv = Field<TreeView>(define, "treeView1");
+                tv.SelectedNode = tv.Nodes[0].Nodes["排水系统"];
+                Call(define, "treeView1_NodeMouseClick", tv, new TreeNodeMouseClickEventArgs(tv.Nodes[0].Nodes["给水系统"], MouseButtons.Right, 1, 0, 0));
+                Field<ToolStripMenuItem>(define, "打开小表ToolStripMenuItem").PerformClick();
+                return WaterWindowSystem();
+            });
+            Assert.Equal("给水系统", system);
+        }
+
+        [Fact]
         public void Summary_menu_gets_regenerates_and_clears_the_summary_of_the_open_file()
         {
             var (got, tab, regenerated, saved, cleared, notices) = ProgramFixture.Run(() =>
