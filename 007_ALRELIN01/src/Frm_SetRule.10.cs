@@ -230,6 +230,8 @@ namespace ALRELIN._0._1
                     projectmodel.Multiple = "1"; //重要
                 }
                 BllInstance.Projectbll.BulkCopy(saveprojectlist);
+                // Read again, so a later save in this window finds the projects saved here.
+                allprojectlist = BllInstance.Projectbll.GetSet();
             }
             int tipravecount = 0;
             // This local list hides the form's allspecificationslist and is read fresh from the

@@ -456,6 +456,28 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_saved_three_times_keep_one_project_and_sum_its_rows_once()
+        {
+            var (projects, summary) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                Formulas(window);
+                var page = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition")[1];
+                ((TabControl)page.Parent).SelectedTab = page;
+                All(page).OfType<TreeView>().Single().Nodes[0].Checked = true;
+                using (ProgramFixture.AnswerNotices())
+                    for (int i = 0; i < 3; i++) All(page).OfType<Button>().Single().PerformClick();
+                CalcWindowSteps.CloseWindows();
+                var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                RefreshSum(define);
+                return (Rows("select name from tb_Project where name = '附属工程'"), Summary(define).Where(m => m.summaryname.Contains("保温")).Select(m => m.summaryquantity).ToArray());
+            });
+            Assert.Single(projects);
+            Assert.Equal(new[] { "1.38", "1.38" }, summary);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
         {
             var (shown, rows, said) = ProgramFixture.Run(() =>
