@@ -528,8 +528,8 @@ namespace CADLocation
             // The program stages the tray's layer and colour in Line, its label in Str_Other and
             // its width in millimetres (the first number of a size such as 200*100) in Dou_Other.
             // Two points give the tray's start edge, whose middle starts the route; PontJig then
-            // takes a point a step and marks the boxes the route's vertices fall in. Nothing is
-            // sent back.
+            // takes a point a step and marks the boxes the route's vertices fall in. The tray goes
+            // back as the jig's DBPontResult (-1 when no route was drawn).
             Transfer.Transfer transfer = IPC.GetInstance();
             var latestFrame = transfer.GetData(Transfer.Result.Null) as Transfer.DescribeData;
             if (latestFrame == null) return;
@@ -537,12 +537,12 @@ namespace CADLocation
             new LayerManeger().Checklayer(latestFrame.Line.Layer, latestFrame.Line.Color);
             PromptPointResult beg = ed.GetPoint("\n请选择桥架起点");
             PromptPointResult end = beg.Status != PromptStatus.OK ? beg : ed.GetPoint(new PromptPointOptions("\n请选择桥架起点的另一侧") { BasePoint = beg.Value, UseBasePoint = true });
+            var pont = new DBPontResult { HeightCount = new Dictionary<double, int>(), Height_Handles = new List<string>() };
             if (end.Status == PromptStatus.OK)
             {
                 // The width goes into drawing units as lengths come out of them (Scale per metre);
                 // it also sizes the square searched for boxes around each vertex.
                 double width = latestFrame.Dou_Other * latestFrame.Line.Scale / 1000;
-                var pont = new DBPontResult { HeightCount = new Dictionary<double, int>(), Height_Handles = new List<string>() };
                 Color color = Color.FromRgb((byte)latestFrame.Line.Color[0], (byte)latestFrame.Line.Color[1], (byte)latestFrame.Line.Color[2]);
                 // The height marks are the 垂直 marks PutBlockAndLine inserts, at half the block scale.
                 PontJig jig = new PontJig(db, ed, beg.Value, end.Value, width, width, pont, new Scale3d(DefineAttribute.dfattr.BlockScale * 0.5), BlockManager.CheckBlock(db, "CCZA垂直高度标记"), color, "");
@@ -576,9 +576,17 @@ namespace CADLocation
                     BasicMethod.AddEntityToModelSpace(txt, db);
                     var dwg = DwgCollection.Datas.Find(p => p.Guid == XDataHelp.GetDocTag(doc));
                     dwg?.Datas.Find(p => p.ContainsPoint(route.StartPoint))?.SetPontData(route);
+                    // The route's length as lengths are measured; the height marks stay in the jig's counts.
+                    pont.Result = (route.Length / DefineAttribute.dfattr.Scale).ToString("0.##");
+                    pont.Handles = new List<string> { route.Handle.ToString(), outline.Handle.ToString(), txt.Handle.ToString() };
+                    pont.DocumentName = doc.Name;
+                    pont.DocTag = XDataHelp.GetDocTag(doc);
+                    pont.state = DBResultState.Create;
                 }
             }
             loc.Dispose();
+            if (pont.Result == null) transfer.SetData((Transfer.Result)(-1), null);
+            else transfer.SetData(Transfer.Result.Handle, pont);
         }
 
         /// <summary>

@@ -2,7 +2,8 @@
  * The object the program and the CAD add-in share over .NET Remoting IPC. The program publishes one
  * Transfer at ipc://TestChannel/RemoteObject.rem and stages a command's input with SetInteropData
  * before it sends the command to AutoCAD; the add-in reaches the same object through IPC, reads
- * that input with GetData and answers with SetData, which raises Replied in the program.
+ * that input with GetData and answers with SetData, which raises Replied with the key and object
+ * in the program.
  */
 using System;
 using System.Runtime.Remoting;
@@ -16,9 +17,10 @@ namespace Transfer
         private object data;
 
         /// <summary>
-        /// The add-in's reply from SetData, raised in the process that publishes this object.
+        /// The add-in's reply from SetData, its key and object, raised in the process that
+        /// publishes this object.
         /// </summary>
-        public event Action<object> Replied;
+        public event Action<Result, object> Replied;
 
         /// <summary>
         /// Stages the input of the next CAD command; it stays until the next call replaces it.
@@ -37,11 +39,11 @@ namespace Transfer
         }
 
         /// <summary>
-        /// Sends a CAD command's result back; only the object reaches Replied.
+        /// Sends a CAD command's result back under its key.
         /// </summary>
         public void SetData(Result result, object obj)
         {
-            Replied?.Invoke(obj);
+            Replied?.Invoke(result, obj);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ class Program
         object[] inputs = { new object[] { c, d }, new object[] { "喷头", "Q235", "个", "一层" }, "喷淋管", floor };
         int next = 0;
         t.SetInteropData(inputs[next++]);
-        t.Replied += o =>
+        t.Replied += (key, o) =>
         {
             Console.WriteLine("reply: " + Show(o));
             if (next < inputs.Length) t.SetInteropData(inputs[next++]);

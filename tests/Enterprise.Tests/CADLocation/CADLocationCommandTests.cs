@@ -92,6 +92,8 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         public static T Open<T>(ObjectId id) where T : DBObject => (T)id.GetObject(OpenMode.ForRead);
+
+        public object LastReply() => companion.LastReply();
     }
 
     [Collection("Program")]
@@ -283,7 +285,7 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
-        public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_replies_to_it()
+        public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_reply_fills_the_drawings_list_and_frees_the_link()
         {
             string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/AutoCAD/Host/bin/Debug/net48/AcadHost.exe"));
             var host = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --ipc --dwg plan.dwg \"{typeof(WResult).Assembly.Location}\"")
@@ -293,16 +295,16 @@ namespace Enterprise.Tests.CADLocationTests
                 while (!host.StandardOutput.ReadLine().StartsWith("Application published")) { }
                 var (status, reply) = ProgramFixture.Run(() =>
                 {
-                    var replied = new System.Threading.ManualResetEvent(false);
-                    object got = null;
-                    IPCServer.action = o => { got = o; replied.Set(); };
+                    IPCServer.isLeisure = false;   // as the program starts: no job waits
+                    IPCServer.action = null;
+                    IPCServer.frm = null;
                     string connected = DBFunction.func_Conn();
-                    replied.WaitOne(30000);
+                    for (int i = 0; i < 300 && !IPCServer.isLeisure; i++) System.Threading.Thread.Sleep(100);
                     DBFunction.app = null;   // the host quits below; later tests find the program unconnected, as they began
-                    return (connected, got);
+                    return (connected, IPCServer.isLeisure ? IPCServer.cadfilelist : null);
                 });
                 Assert.Equal("已连接到CAD程序:AutoCAD - [plan.dwg]", status);
-                Assert.Equal(new[] { "plan.dwg" }, (List<string>)reply);
+                Assert.Equal(new[] { "plan.dwg" }, reply);
             }
             finally { host.StandardInput.WriteLine("QUIT"); host.WaitForExit(10000); }
         }
@@ -320,6 +322,21 @@ namespace Enterprise.Tests.CADLocationTests
                 var form = new Forms.Form();
                 form.Controls.Add(Lamps);
                 form.Show();
+            }
+
+            public static Forms.TextBox Formula;
+
+            /// <summary>The tray's F1 as func_MesureLength leaves it for PontJig: its window, the formula box and the tray's height kept.</summary>
+            public static void MeasureTray()
+            {
+                Formula?.FindForm().Dispose();
+                Formula = new Forms.TextBox();
+                var form = new Forms.Form();
+                form.Controls.Add(Formula);
+                form.Show();
+                IPCServer.frm = form;
+                IPCServer.textbox = Formula;
+                IPCServer.Height = "3";
             }
         }
 
@@ -522,6 +539,90 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new Point2d(75000, 4000), cad.Plan.Editor.GetCurrentView().CenterPoint);
         }
 
+        [Fact]
+        public void SplitLayers_outline_is_kept_by_the_划分楼层_row_that_sent_it_and_the_window_comes_back()
+        {
+            ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                // as func_AddLayer leaves it when the '…' of row 1 sends SplitLayer
+                var window = CalcWindowSteps.Window<划分楼层>();
+                IPCServer.btn = Members.Field<List<Forms.Button>>(window, "btns").Single(b => (int)b.Tag == 1);
+                IPCServer.frm = window;
+                IPCServer.dgv = Members.Field<Forms.DataGridView>(window, "dataGridView1");
+                window.Hide();
+            });
+            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 128, 128, 128 }, 1000), null) { Obj_Other = new List<string> { "第3层", "1", "3", "6" }, XDataName = "CCZA楼层数据" };
+
+            cad.Run(new global::CADLocation.CADLocation().SplitLayer, floor, "90000,90000", "95000,95000", "");
+
+            var (shown, marked, kept) = ProgramFixture.Run(() =>
+            {
+                var window = CalcWindowSteps.Window<划分楼层>();
+                var row = Members.Field<Forms.DataGridView>(window, "dataGridView1").Rows[1];
+                var state = (window.Visible && IPCServer.btn == null, row.Cells["备注"].Style.BackColor.ToArgb());
+                window.Close();
+                CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                window = CalcWindowSteps.Window<划分楼层>();
+                try { return (state.Item1, state.Item2, (List<string>)Members.Field<Forms.DataGridView>(window, "dataGridView1").Rows[1].Cells[0].Tag); }
+                finally { window.Close(); }
+            });
+            Assert.True(shown);
+            Assert.Equal(System.Drawing.Color.FromArgb(255, 105, 180).ToArgb(), marked);
+            Assert.Equal("第3层", XDataHelp.GetXdata(CadFixture.Open<Polyline>(IdOf(Db, kept.Single())), "CCZA楼层数据").LayerName);
+        }
+
+        [Fact]
+        public void 读取配电箱_adds_the_picked_box_to_the_power_tree_and_then_the_window_comes_back()
+        {
+            string text = CadFixture.Open<DBText>(CadFixture.Add(new DBText { TextString = "AL1系统图", Position = P(100000, 0) })[0]).Handle.ToString();
+            ProgramFixture.Run(() => { using (ProgramFixture.AnswerNotices(Forms.DialogResult.No)) CalcWindowSteps.LightingBox(); });
+
+            // as btn_GetEleName_Click sends GetText: the window hidden, GetEleBoxName the callback
+            RunTo(() =>
+            {
+                var power = CalcWindowSteps.Window<强电计算窗口>();
+                IPCServer.frm = power;
+                IPCServer.action = o => Members.Call(power, "GetEleBoxName", o);
+                power.Hide();
+            }, new TextManager().GetText, new object[] { new[] { 0, 0, 255 }, true, 256 }, text);
+
+            var (boxes, shown) = ProgramFixture.Run(() =>
+            {
+                var power = CalcWindowSteps.Window<强电计算窗口>();
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                    try { return (Members.Field<Forms.TreeView>(power, "tree_EleBox").Nodes[0].Nodes.Cast<Forms.TreeNode>().Select(n => n.Text).ToArray(), power.Visible); }
+                    finally { power.Close(); }
+            });
+            Assert.Contains("AL1", boxes);
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void A_reply_with_no_callback_of_its_own_reaches_no_earlier_jobs_callback()
+        {
+            cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
+
+            // DBFunction.Delete stages the results to erase and sets no callback
+            global::Transfer.IPC.GetTransfer().SetInteropData(new Dictionary<string, List<DBResult>>());
+            new ElectDetected().Delete();
+
+            Assert.IsType<SearchObject>(cad.LastReply());
+        }
+
+        [Fact]
+        public void A_drawing_opened_in_CAD_while_a_job_waits_leaves_the_job_its_reply()
+        {
+            var (_, reply) = cad.Run(() =>
+            {
+                Drawing("opened.dwg", () => new Entity[0]);   // its document event sends the drawings list
+                new ElectDetected().GetStartPoint();
+            }, null, "0,0", "");
+
+            Assert.IsType<SearchObject>(reply);
+        }
+
         static readonly Transfer.WaterRule Rule = new Transfer.WaterRule(new Dictionary<double, double> { [3] = 0.5 },
             new Dictionary<int, double> { [25] = 1, [32] = 3, [40] = 5 }, null, null, 0, 6, 50, 1);
 
@@ -698,6 +799,24 @@ namespace Enterprise.Tests.CADLocationTests
                     .OfType<Polyline>().Single(p => p.GetXDataForApplication("桥架边界线") != null);
                 Assert.Equal(new[] { P(1000, -100), P(3100, 2000) }, new[] { outline.Bounds.Value.MinPoint, outline.Bounds.Value.MaxPoint });
             }
+        }
+
+        [Fact]
+        public void PontJigs_tray_lands_in_the_formula_box_as_its_length_and_the_drop_to_each_box_on_its_route()
+        {
+            Drawing("boxes.dwg", () =>
+            {
+                var box = new BlockReference(P(3000, 0), BlockManager.CheckBlock(Application.DocumentManager.MdiActiveDocument.Database, "CCZA点个数专用图块"));
+                XDataHelp.SetXData("图元类型标记", box, new List<string> { "配电箱" });
+                return new Entity[] { box };
+            });
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA普通桥架图层", new[] { 0, 160, 0 }, 1000), null, null, "图元类型标记", "配电箱", "CCZA图元标记图层", "")
+            { Str_Other = "WL1 ", Dou_Other = 200 };
+            ProgramFixture.Run(Program007.MeasureTray);
+
+            cad.Run(new ElectDetected().DrawPont, input, "1000,-100", "1000,100", "3000,0", "3000,2000", "^C");
+
+            Assert.Equal("4+1*(3-1.5)", ProgramFixture.Run(() => Program007.Formula.Text));
         }
     }
 }
