@@ -118,17 +118,22 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Writes each floor's data (as the '…' button gives it: name, count, height, base) into
-        /// the drawing items of its range.
+        /// the drawing items of its range, on a worker thread. The floors are read first, here on
+        /// the window's thread: the window may close while CAD is written to, and closing empties
+        /// its grid.
         /// </summary>
         private void UpdateXdata()
         {
+            var floors = new List<ThreadStart>();
             foreach (DataGridViewRow row in this.dataGridView1.Rows)
             {
                 var handles = row.Cells[0].Tag as List<string>;
                 if (handles == null || handles.Count == 0) continue;
-                DBFunction.func_UpdateLayerData(Convert.ToString(row.Cells["楼层名"].Value), Convert.ToString(row.Cells["相同层数"].Value),
-                    Convert.ToString(row.Cells["层高"].Value), Convert.ToString(row.Cells["层底标高"].Value), handles);
+                string name = Convert.ToString(row.Cells["楼层名"].Value), count = Convert.ToString(row.Cells["相同层数"].Value),
+                    height = Convert.ToString(row.Cells["层高"].Value), bottom = Convert.ToString(row.Cells["层底标高"].Value);
+                floors.Add(() => DBFunction.func_UpdateLayerData(name, count, height, bottom, handles));
             }
+            new Thread(() => floors.ForEach(floor => floor())).Start();
         }
 
         private void checkBox1_CheckedChanged(object sender, EventArgs e)
@@ -381,8 +386,8 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Normalises the edited cell and recalculates the rows that depend on it. Column 0 text is
         /// parsed into a canonical floor name; edits in columns 1 to 3 go to the two-argument
-        /// UpdateHeight overload. Afterwards the cell above is selected and UpdateXdata is started
-        /// on a worker thread.
+        /// UpdateHeight overload. Afterwards the cell above is selected and UpdateXdata writes the
+        /// floors on a worker thread.
         /// </summary>
         private void dataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
@@ -537,9 +542,8 @@ namespace ALRELIN._0._1
             {
                 this.dataGridView1.Rows[this.rowIndex].Cells[this.columnIndex].Selected = true;
             }
-            // UpdateXdata runs on a separate thread after every edit that gets this far.
-            Thread thread = new Thread(UpdateXdata);
-            thread.Start();
+            // UpdateXdata writes on a separate thread after every edit that gets this far.
+            this.UpdateXdata();
         }
 
         /// <summary>
