@@ -64,6 +64,8 @@ namespace ALRELIN._0._1
             {
                 //将当前文档名称记录下来
                 buf = cadName;
+                // The route's floor height is CH for RepalceResult, as SetCalc takes the floor's.
+                CH = result.LayerHeight;
                 //获取表格中的model
                 object model = dgv.Cells["model"].Value;
                 //创建一个空的电气空间模型变量对象
@@ -195,8 +197,7 @@ namespace ALRELIN._0._1
                             // Tokens are replaced after filling, and a vertical placeholder still
                             // holding @ is then dropped: ...[配管水平]12.5+[垂直引下]@) becomes
                             // ...[配管水平]12.5). A placeholder that setKey already filled no longer
-                            // matches and stays. double.Parse in RepalceResult throws when CH is
-                            // null or not numeric.
+                            // matches and stays.
                             formula = RepalceResult(formula).Replace("+[垂直引下]@", "").Replace("+[垂直引上]@", "");
                             //设置表格中新的计算式
                             dgv.Cells["计算式"].Value = formula;
@@ -279,8 +280,8 @@ namespace ALRELIN._0._1
                             DetectedKeyValue first = result.Pipe;
                             AppendResult second = result;
                             AddBetweenLengthArray(first, second.LayerHeight, second.Height, dbresult, 100000000, static_, ref formula);
-                            // Same token replacement and cleanup as the electrical branch, so CH,
-                            // PH, YLA and YLB must already hold the values wanted in the cell.
+                            // Same token replacement and cleanup as the electrical branch, so PH,
+                            // YLA and YLB must already hold the values wanted in the cell.
                             formula = RepalceResult(formula).Replace("+[垂直引下]@", "").Replace("+[垂直引上]@", "");
                             //设置表格中新的计算式
                             dgv.Cells["计算式"].Value = formula;

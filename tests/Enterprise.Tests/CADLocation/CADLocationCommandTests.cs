@@ -600,6 +600,43 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void 补充_on_a_circuit_with_no_formula_fills_it_with_the_route_to_the_picked_line()
+        {
+            cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
+            var queued = new List<string>();
+            ProgramFixture.Run(app =>
+            {
+                SetDetectedResult.CH = null;   // as the program starts: no end point recognised yet
+                DBFunction.app = app;
+                var acad = new Forms.Form { Text = app.Caption };
+                acad.Show();
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                {
+                    var power = CalcWindowSteps.LightingBox();
+                    CalcWindowSteps.Type(Members.Field<Forms.DataGridView>(power, "dgv_data"), 0, "回路", "WL1");
+                    CalcWindowSteps.Click(power, "btn_replenish_Click");
+                }
+                DBFunction.app = null;
+                acad.Close();
+                return 0;
+            }, (AutoCAD.AcadApplication)Application.AcadApplication);
+            CommandLine.Feed("end");
+            for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+            CommandLine.Feed(Riser());
+            new ElectDetected().AppendDetected();   // its reply goes to the window's callback
+
+            string formula = ProgramFixture.Run(() =>
+            {
+                var power = CalcWindowSteps.Window<强电计算窗口>();
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                    try { return Convert.ToString(Members.Field<Forms.DataGridView>(power, "dgv_data").Rows[0].Cells["计算式"].Value); }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "AppendDetected" }, queued);
+            Assert.Equal("[走配管部分]([配管水平]8)", formula);
+        }
+
+        [Fact]
         public void A_reply_with_no_callback_of_its_own_reaches_no_earlier_jobs_callback()
         {
             cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
