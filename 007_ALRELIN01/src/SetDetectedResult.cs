@@ -40,7 +40,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 配电箱PH的值
         /// </summary>
-        public static string PH;
+        public static string PH = "1.5";
         /// <summary>
         /// 动力配线预留YLB的值
         /// </summary>
@@ -1154,8 +1154,8 @@ namespace ALRELIN._0._1
             // GetBuildingHeight uses.
             string returnStr = "";
             var keys = CH;
-            // Example: CH 4.5 falls in (4, 5], so TH is 0.8, and with PH 1.2 the text CH-TH-PH
-            // becomes 4.5-0.8-1.2. DGYX becomes 0.8 in every band.
+            // Example: CH 4.5 falls in (4, 5], so TH is 0.8, and with PH 1.5 the text CH-TH-PH
+            // becomes 4.5-0.8-1.5. DGYX becomes 0.8 in every band.
             double ch = double.Parse(keys);
             if (ch <= 3.5)
             {

@@ -637,6 +637,51 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void 终点_fills_the_box_to_box_formula_with_the_box_height_and_the_预留_box()
+        {
+            var queued = new List<string>();
+            void Press(string handler)   // the power window's button, then what it sent to CAD
+            {
+                ProgramFixture.Run(a =>
+                {
+                    DBFunction.app = a.Item1;
+                    var acad = new Forms.Form { Text = a.Item1.Caption };
+                    acad.Show();
+                    using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                        CalcWindowSteps.Click(CalcWindowSteps.Window<强电计算窗口>(), a.Item2);
+                    DBFunction.app = null;
+                    acad.Close();
+                    return 0;
+                }, ((AutoCAD.AcadApplication)Application.AcadApplication, handler));
+                CommandLine.Feed("end");
+                for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+            }
+            ProgramFixture.Run(() =>
+            {
+                SetDetectedResult.YLA = null;   // as the program starts: no weak-current end point yet
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                    CalcWindowSteps.Type(Members.Field<Forms.DataGridView>(CalcWindowSteps.LightingBox(), "dgv_data"), 0, "回路", "WL1");
+            });
+            Press("btn_SetStartEnt_Click");
+            CommandLine.Feed("0,0");
+            CommandLine.Feed("");
+            new ElectDetected().GetStartPoint();
+            Press("btn_SetEndEnt_Click");
+            CommandLine.Feed("5000,3000");
+            new ElectDetected().GetEndPoint();
+
+            string formula = ProgramFixture.Run(() =>
+            {
+                var power = CalcWindowSteps.Window<强电计算窗口>();
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                    try { return Convert.ToString(Members.Field<Forms.DataGridView>(power, "dgv_data").Rows[0].Cells["计算式"].Value); }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "GetStartPoint", "GetEndPoint" }, queued);
+            Assert.StartsWith("[走配管部分]([电箱引上]3-1.5+[配管水平]8+[引下到电箱]3-1.5)+[预留]1.5", formula);
+        }
+
+        [Fact]
         public void A_reply_with_no_callback_of_its_own_reaches_no_earlier_jobs_callback()
         {
             cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
