@@ -169,10 +169,11 @@ namespace ALRELIN._0._1
             describeData.Dou_Other = DefineAttribute.dfattr.Precision;
             string commandkey = isPoint == true ? "GetEndPoint" : "GetEndLine";
             // The allowance is held in static state for the result handler, and falls back to
-            // "1.5" when the allowance box is blank.
+            // "1.5" when the allowance box is blank; YLB takes it too, the allowance at the far box.
             SetDetectedResult.YLA = tx_PreData.Text.Trim();
             if (SetDetectedResult.YLA.Length == 0)
                 SetDetectedResult.YLA = "1.5";
+            SetDetectedResult.YLB = SetDetectedResult.YLA;
 
             // SetValue is registered as the callback, so measurement results come back through
             // SetValue and then SetDetectedValue.

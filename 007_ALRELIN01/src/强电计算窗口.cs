@@ -1586,10 +1586,11 @@ namespace ALRELIN._0._1
                     // isPoint chooses between picking an end point and picking a line; SetValue is
                     // handed over as the callback for the command's result.
                     string govalue = isPoint ? "GetEndPoint" : "GetEndLine";
-                    // RepalceResult's YLA is the 预留 box, "1.5" when blank, as the weak-current window stages it.
+                    // RepalceResult's YLA and YLB (the reserve at each box) are the 预留 box, "1.5" when blank, as the weak-current window stages them.
                     SetDetectedResult.YLA = tx_PreData.Text.Trim();
                     if (SetDetectedResult.YLA.Length == 0)
                         SetDetectedResult.YLA = "1.5";
+                    SetDetectedResult.YLB = SetDetectedResult.YLA;
                     bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, govalue, this, true, true, true, des);
                 }
             }

@@ -637,7 +637,7 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
-        public void 终点_fills_the_box_to_box_formula_with_the_box_height_and_the_预留_box()
+        public void 终点_fills_the_box_to_box_formula_with_the_box_height_and_the_预留_box_at_each_box()
         {
             var queued = new List<string>();
             void Press(string handler)   // the power window's button, then what it sent to CAD
@@ -678,7 +678,7 @@ namespace Enterprise.Tests.CADLocationTests
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal(new[] { "GetStartPoint", "GetEndPoint" }, queued);
-            Assert.StartsWith("[走配管部分]([电箱引上]3-1.5+[配管水平]8+[引下到电箱]3-1.5)+[预留]1.5", formula);
+            Assert.Equal("[走配管部分]([电箱引上]3-1.5+[配管水平]8+[引下到电箱]3-1.5)+[预留]1.5+1.5", formula);
         }
 
         [Fact]
