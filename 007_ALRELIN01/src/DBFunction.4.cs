@@ -72,7 +72,8 @@ namespace ALRELIN._0._1
                     List<Object> list2 = new List<Object>();
                     switch (dbmode)
                     {
-                        // The windows' names for the first text picked or the texts in pick order.
+                        // The windows' names for the first text picked or the texts in pick order
+                        // (最大范围: Shift+F4 in the tray window's size grid, which takes the first).
                         case DBSortMode.None:
                         case DBSortMode.FindArgument:
                         case DBSortMode.Equipment:
@@ -81,6 +82,7 @@ namespace ALRELIN._0._1
                         case DBSortMode.fq:
                         case DBSortMode.PLC:
                         case DBSortMode.楼栋_管理编号:
+                        case DBSortMode.最大范围:
                         case DBSortMode.选择顺序:
                             list.Add(-4);
                             list2.Add("<OR");

@@ -253,6 +253,39 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void Shift_F4_in_the_tray_windows_size_grid_adds_the_first_text_picked_as_a_size()
+        {
+            string[] sizes = ProgramFixture.Run(() =>
+            {
+                CadFixture.Open("sizes.dwg");
+                ObjectId id = CadFixture.Add(new DBText { TextString = "300*150" })[0];
+                DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
+                var acad = new Forms.Form { Text = DBFunction.app.Caption };
+                acad.Show();
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.AddSystem("桥架", "桥架");
+                var window = CalcWindowSteps.Window<桥架和防雷接地计算窗口>();
+                var project = Members.Field<Forms.ComboBox>(window, "com_Enam_Ele");
+                project.Text = "1#楼";
+                Members.Call(window, "com_Enam_Ele_LostFocus", project, EventArgs.Empty);
+                var tree = Members.Field<Forms.TreeView>(window, "treeview_texture");
+                var click = new Forms.TreeNodeMouseClickEventArgs(tree.Nodes["桥架类型"].Nodes.Cast<Forms.TreeNode>().First(n => n.Text == "普通桥架"), Forms.MouseButtons.Left, 1, 0, 0);
+                Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                var grid = Members.Field<Forms.DataGridView>(window, "dgv_Specific");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                CommandLine.Feed(CadFixture.Open<DBText>(id).Handle.ToString());
+                Members.Call(window, "dgv_Specific_KeyDown", grid, new Forms.KeyEventArgs(Forms.Keys.F4 | Forms.Keys.Shift));
+                Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                string[] shown = grid.Rows.Cast<Forms.DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).Where(v => v != "").ToArray();
+                DBFunction.app = null;
+                acad.Close();
+                CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new[] { "300*150" }, sizes);
+        }
+
+        [Fact]
         public void MarkSelectIndicator_traces_the_pipes_from_the_picked_indicator_and_replies_its_floor()
         {
             var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "W1", "1", "3.0", "0" }, XDataName = "CCZA楼层数据" };
