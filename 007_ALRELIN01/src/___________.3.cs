@@ -198,20 +198,26 @@ namespace ALRELIN._0._1
             if (selectedSpecifications == null &&
                 dgv_Specific.SelectedCells[0].Value != null &&
                 !string.IsNullOrEmpty(dgv_Specific.SelectedCells[0].Value.ToString()))
-            {
-                // A fresh guid becomes the ID of a specification typed by hand. The model is
-                // stored both in the cell's Tag and in selectedSpecifications, which the click
-                // handler later reads back from the Tag.
-                string guid = Guid.NewGuid().ToString();
-                dgv_Specific.SelectedCells[0].Tag = selectedSpecifications = new SpecificationsModel(
-                    guid, dgv_Specific.SelectedCells[0].Value.ToString().Trim(), null, selectedTexture.ID, "手动添加的规格");
-                BllInstance.Specificationsbll.Save(selectedSpecifications);
-            }
+                AddSpecification(dgv_Specific.SelectedCells[0]);
             #endregion
             // Every finished edit off the last row clears the status text and appends another grid
             // row.
             SetStripStatus(string.Empty);
             dgv_Specific.Rows.Add();
+        }
+
+        /// <summary>
+        /// Saves the size typed in the cell as 手动添加的规格 of the selected material.
+        /// </summary>
+        private void AddSpecification(DataGridViewCell cell)
+        {
+            // A fresh guid becomes the ID of a specification typed by hand. The model is
+            // stored both in the cell's Tag and in selectedSpecifications, which the click
+            // handler later reads back from the Tag.
+            string guid = Guid.NewGuid().ToString();
+            cell.Tag = selectedSpecifications = new SpecificationsModel(
+                guid, cell.Value.ToString().Trim(), null, selectedTexture.ID, "手动添加的规格");
+            BllInstance.Specificationsbll.Save(selectedSpecifications);
         }
         #endregion   
         #region 单击规格单元格
@@ -398,7 +404,9 @@ namespace ALRELIN._0._1
             RichTextBox richTextBox = sender as RichTextBox;
             if (e.KeyCode == Keys.Return)
             {
-                panel6.Controls.Remove(richTextBox);
+                // Ended here rather than by the focus loss, which Mono raises only once another
+                // control takes the focus.
+                RemoveRichTextBox(richTextBox);
                 return;
             }
             if (e.KeyCode != Keys.F4 || dgv_Specific.SelectedCells.Count <= 0) return;
@@ -418,8 +426,8 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Ends the editor laid over the size grid: the box leaves panel6 and its trimmed text
-        /// goes into the cell named by its Tag. A size already saved is renamed, and text in the
-        /// blank last row is handled as a typed size by dgv_Specific_CellEndEdit.
+        /// goes into the cell named by its Tag. A size already saved is renamed, and text in a
+        /// row without a size is saved as a typed size, as dgv_Specific_CellEndEdit saves it.
         /// </summary>
         private void RemoveRichTextBox(object sender)
         {
@@ -434,7 +442,9 @@ namespace ALRELIN._0._1
             SpecificationsModel specification = cell.Tag as SpecificationsModel;
             if (specification == null)
             {
-                dgv_Specific_CellEndEdit(dgv_Specific, new DataGridViewCellEventArgs(index[1], index[0]));
+                AddSpecification(cell);
+                // The blank last row stays the entry row: a new one follows a size typed there.
+                if (index[0] == dgv_Specific.RowCount - 1) dgv_Specific.Rows.Add();
                 return;
             }
             specification.name = text;

@@ -61,6 +61,17 @@ namespace Enterprise.Tests.ALRELIN01
             Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
         }
 
+        /// <summary>Clicks and double-clicks the blank last size row, which opens the pop-up box over it; the box and the row.</summary>
+        static (RichTextBox, int) Box(Form window)
+        {
+            var grid = Field<DataGridView>(window, "dgv_Specific");
+            int row = grid.RowCount - 1;
+            grid.CurrentCell = grid.Rows[row].Cells[0];
+            Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+            Call(window, "dgv_Specific_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, row));
+            return (Field<Panel>(window, "panel6").Controls.OfType<RichTextBox>().Single(), row);
+        }
+
         /// <summary>Types a formula in a position row (its entry box loses focus); the row's position.</summary>
         static string Enter(Form window, int row, string formula)
         {
@@ -181,13 +192,9 @@ namespace Enterprise.Tests.ALRELIN01
                 var window = Window(MenuEnum.Water, "给排水计算窗口");
                 Pick(window, "供水", "钢塑复合管");
                 var grid = Field<DataGridView>(window, "dgv_Specific");
-                int row = grid.RowCount - 1;
-                grid.CurrentCell = grid.Rows[row].Cells[0];
-                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
-                Call(window, "dgv_Specific_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, row));
+                var (box, row) = Box(window);
                 // under Mono the grid ends the blank row's edit as the box takes the focus, which appends a row
                 Call(window, "dgv_Specific_CellEndEdit", grid, new DataGridViewCellEventArgs(0, row));
-                var box = Field<Panel>(window, "panel6").Controls.OfType<RichTextBox>().Single();
                 box.Text = "DN25";
                 Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
                 grid.CurrentCell = grid.Rows[row].Cells[0];
@@ -361,6 +368,23 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "1#楼|(1)|12.5+3" }, saved);
             Assert.Contains(table, r => r.Contains("普通桥架:200*100") && r.Contains("15.50"));
+        }
+
+        [Fact]
+        public void A_size_typed_in_the_pop_up_box_of_the_blank_tray_size_row_is_saved()
+        {
+            var sizes = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(window, "桥架类型", "普通桥架");
+                var (box, _) = Box(window);
+                box.Text = "300*100";
+                Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+                CalcWindowSteps.CloseWindows();
+                return Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '普通桥架'");
+            });
+            Assert.Contains("300*100|手动添加的规格", sizes);
         }
 
         [Fact]
