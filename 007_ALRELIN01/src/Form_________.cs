@@ -319,7 +319,8 @@ namespace ALRELIN._0._1
             bool isTextureLamp = StaticHelper.WeakCurrentLampTextures.Contains(texturemodel.textureType);
             node.Text = texturemodel.name;
             // The node reuses the basic model already loaded for this texture; if none is found, a
-            // new one is made with a fresh GUID and the currently selected system's ID.
+            // new one is made with a fresh GUID, the currently selected system's ID and multiple
+            // "1" (the factor the big table's formulas take from it), as a new power box gets.
             WeakCurrentBasicModel firstweakcurrentbasic = weakCurrentBasicList.FirstOrDefault(predicate => predicate.TextureID == texturemodel.ID);
             if (firstweakcurrentbasic == null)
             {
@@ -330,6 +331,7 @@ namespace ALRELIN._0._1
                     systemid = com_System.SelectedItem == null ? null : (com_System.SelectedItem as SystemModel).ID,
                     name = texturemodel.name,
                     textureType = texturemodel.textureType,
+                    Multiple = "1",
                 };
             }
             var temp = tables.FirstOrDefault(predicate => predicate.Key.TextureID == texturemodel.ID);

@@ -244,6 +244,36 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_low_voltage_row_synced_from_its_window_evaluates_in_the_formula_table()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        var tree = Field<TreeView>(weak, "tree_Texture");
+                        Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes["电力金具"].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "WL3");
+                        CalcWindowSteps.Type(grid, 0, "名称", "网线");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        var define = CalcWindowSteps.Table();
+                        var tv = Field<TreeView>(define, "treeView1");
+                        tv.SelectedNode = tv.Nodes[0].Nodes["安防系统"];
+                        define.LoadNode();
+                        var row = Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().First(r => "网线".Equals(r.Cells["名称"].Value));
+                        return row.Cells["计算式"].Value + " " + row.Cells["结果"].Value;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("[WL3→]3+4 7", shown);
+        }
+
+        [Fact]
         public void Switch_counts_follow_the_network_ports_and_are_saved_into_the_low_voltage_quantities()
         {
             var (counts, quantities, reloaded) = ProgramFixture.Run(() =>
