@@ -84,6 +84,27 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// The end of the piece of line farthest along the route below node, dist being the
+        /// route's length to node: an edge whose lower node carries the line's handle and whose
+        /// two nodes lie on the line (within a drawing unit).
+        /// </summary>
+        private static void LastPiece(PipeStruct node, DPline line, double dist, ref double farthest, ref PipeStruct end)
+        {
+            if (node.Son == null)
+                return;
+            foreach (var son in node.Son)
+            {
+                double along = dist + WMMath.Distance(node.Self, son.Self);
+                if (along > farthest && son.Self.Handle.StartsWith(line.Guid + "_") && WMMath.Dist_PointToLine(node.Self, line) < 1 && WMMath.Dist_PointToLine(son.Self, line) < 1)
+                {
+                    farthest = along;
+                    end = son;
+                }
+                LastPiece(son, line, along, ref farthest, ref end);
+            }
+        }
+
+        /// <summary>
         /// Routes from the start box to a picked line: the line counts as reached when the trace
         /// takes one of its pieces into the tree; the line's own kind (colour, layer, line weight as
         /// the conditions ask) picks the pipes traced.
@@ -102,11 +123,14 @@ namespace CADLocation
             var results = new List<DetectedResult>();
             List<DPline> pipes = GetOtherLines(layer.Pipes, color, basiclayer, line.Pline.Linetype, lineweight);
             PipeStruct root = Trace(layer, new List<DPline>(layer.Ponts), new List<DPline>(layer.Gaps), pipes, startBlock, null);
-            // The picked segment is the tree's edge through its middle (a polyline's segments all
-            // carry the polyline's handle); the route ends where that edge ends.
-            PipeStruct from = null, reached = null;
-            root.GetParentNode(line.Pline.GetPointAtDist(line.Pline.Length / 2).ToArray(), ref from, ref reached);
-            if (reached != null && reached.Self.Handle.StartsWith(line.Guid + "_"))
+            // The route ends where the picked line's piece farthest along it ends: the trace splits
+            // a line at a branch into pieces that all carry its handle, as a polyline's segments
+            // carry the polyline's, so only the pieces lying on the picked line (of a polyline, the
+            // segment picked) count.
+            PipeStruct reached = null;
+            double farthest = -1;
+            LastPiece(root, line, 0, ref farthest, ref reached);
+            if (reached != null)
             {
                 KeepRoute(root, reached);
                 Result result = new Result(layer.Height, layer.Guid, layer.DownHeight, layer.Name, guid);

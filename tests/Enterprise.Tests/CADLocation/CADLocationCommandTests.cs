@@ -842,6 +842,14 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void GetEndLine_ends_the_route_where_the_picked_line_ends_past_a_branch_at_its_middle()
+        {
+            var (length, _) = Routes("middle.dwg", () => new Entity[] { new Line(P(100000, 0), P(104000, 0)), new Line(P(102000, 0), P(102000, 800)) }, e => e.GetEndLine, "103500,0").Single();
+
+            Assert.Equal("4", length);
+        }
+
+        [Fact]
         public void GetEndPoint_routes_to_the_end_point_without_the_branch_beside_it()
         {
             var (length, runs) = Routes("endpoint.dwg", Branch, e => e.GetEndPoint, "103500,0").Single();
