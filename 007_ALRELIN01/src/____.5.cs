@@ -163,10 +163,13 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// 读取楼层: floor names picked from the drawing's texts (such as 5F, 4~32层) that the grid
-        /// does not have yet are added in floor order, above the first floor numbered lower.
+        /// does not have yet are added in floor order, above the first floor numbered lower, with
+        /// that floor's height and the elevations recalculated from it, as InsertLayer adds one.
+        /// A pending cell edit is ended first, while its row is still where it was.
         /// </summary>
         private void toolStripButton5_Click(object sender, EventArgs e)
         {
+            this.dataGridView1.EndEdit();
             this.Hide();
             List<string> texts = null;
             DBFunction.func_GetText(this, EnumCollection.DBSortMode.none, out texts);
@@ -189,6 +192,11 @@ namespace ALRELIN._0._1
                 this.dataGridView1.Rows[index].Cells["相同层数"].Value = count;
                 this.dataGridView1.Rows[index].Tag = Guid.NewGuid().ToString();
                 this.AddBtn(index);
+                if (index < this.dataGridView1.RowCount - 1)
+                {
+                    this.dataGridView1.Rows[index].Cells["层高"].Value = this.dataGridView1.Rows[index + 1].Cells["层高"].Value;
+                    this.UpdateHeight(1, index + 1);
+                }
             }
         }
 

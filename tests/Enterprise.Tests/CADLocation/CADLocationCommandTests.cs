@@ -225,31 +225,55 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.All(ids, id => Assert.Equal(255, CadFixture.Open<DBText>(id).Color.ColorValue.B));
         }
 
-        [Fact]
-        public void Reading_floors_in_划分楼层_adds_the_floors_of_the_texts_picked_through_func_GetText()
+        /// <summary>007's side of the floor tests below, in the program's domain.</summary>
+        static class Floors
         {
-            string[] floors = ProgramFixture.Run(() =>
+            /// <summary>
+            /// 划分楼层 ▸ 读取楼层 in a new file, the texts given picked in the program's own drawing (its domain's COM
+            /// application), with AutoCAD's window, which func_GetText brings to the front; before is done in the window
+            /// first. The rows as row shows them.
+            /// </summary>
+            public static string[] Read(string[] texts, Action<划分楼层, Forms.DataGridView> before, Func<Forms.DataGridViewRow, string> row)
             {
-                // The program's own drawing (its domain's COM application), and AutoCAD's window, which func_GetText brings to the front.
                 CadFixture.Open("floors.dwg");
-                ObjectId[] ids = CadFixture.Add(new DBText { TextString = "12F", Position = new Point3d(0, 1000, 0) },
-                    new DBText { TextString = "13~15层", Position = new Point3d(0, 800, 0) }, new DBText { TextString = "屋面", Position = new Point3d(0, 600, 0) });
+                ObjectId[] ids = CadFixture.Add(texts.Select((text, i) => (Entity)new DBText { TextString = text, Position = new Point3d(0, 1000 - 200 * i, 0) }).ToArray());
                 DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
                 var acad = new Forms.Form { Text = DBFunction.app.Caption };
                 acad.Show();
                 using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
                 CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
                 var window = CalcWindowSteps.Window<划分楼层>();
+                var grid = Members.Field<Forms.DataGridView>(window, "dataGridView1");
+                before(window, grid);
                 CommandLine.Feed(string.Join(" ", ids.Select(id => CadFixture.Open<DBText>(id).Handle.ToString())));
                 CalcWindowSteps.Click(window, "toolStripButton5_Click");
-                string[] rows = Members.Field<Forms.DataGridView>(window, "dataGridView1").Rows.Cast<Forms.DataGridViewRow>()
-                    .Select(r => r.Cells["楼层名"].Value + ":" + r.Cells["相同层数"].Value).ToArray();
+                string[] rows = grid.Rows.Cast<Forms.DataGridViewRow>().Select(row).ToArray();
                 DBFunction.app = null;
                 acad.Close();
                 window.Close();
                 return rows;
-            });
+            }
+        }
+
+        [Fact]
+        public void Reading_floors_in_划分楼层_adds_the_floors_of_the_texts_picked_through_func_GetText()
+        {
+            string[] floors = ProgramFixture.Run(() => Floors.Read(new[] { "12F", "13~15层", "屋面" }, (window, grid) => { },
+                r => r.Cells["楼层名"].Value + ":" + r.Cells["相同层数"].Value));
             Assert.Equal(new[] { "第33层:1", "第4~32层:29", "第13~15层:3", "第12层:1", "第3层:1", "第2层:1", "首层:1" }, floors);
+        }
+
+        [Fact]
+        public void Reading_a_floor_in_划分楼层_after_a_double_click_on_首层_renames_nothing_and_gives_the_floor_a_height_and_base()
+        {
+            string[] floors = ProgramFixture.Run(() => Floors.Read(new[] { "12F" }, (window, grid) =>
+            {
+                // the double-click on 首层's name: the cell clicked and its editor open
+                grid.CurrentCell = grid.Rows[4].Cells[0];
+                Members.Call(window, "dataGridView1_CellClick", grid, new Forms.DataGridViewCellEventArgs(0, 4));
+                grid.BeginEdit(true);
+            }, r => r.Cells["楼层名"].Value + ":" + r.Cells["层高"].Value + ":" + r.Cells["层底标高"].Value));
+            Assert.Equal(new[] { "第33层::95.7", "第4~32层:2.9:11.6", "第12层:2.9:8.7", "第3层:2.9:5.8", "第2层:2.9:2.9", "首层:2.9:0.0" }, floors);
         }
 
         [Fact]
