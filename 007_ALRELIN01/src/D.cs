@@ -24,7 +24,7 @@ namespace ALRELIN._0._1
         #region//图块切换
         /// <summary>
         /// Nodes whose Tag string marks them as sections are renamed here and persisted; any other
-        /// node is passed to RefreshEleboxName.
+        /// node is passed to RefreshEleboxName unless the edit ended without a change (a null label).
         /// </summary>
         private void tree_EleBox_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
@@ -76,7 +76,7 @@ namespace ALRELIN._0._1
                     e.CancelEdit = true;
                 }
             }
-            else
+            else if (e.Label != null)
             {
                 RefreshEleboxName(e.Label, e.Node);
             }

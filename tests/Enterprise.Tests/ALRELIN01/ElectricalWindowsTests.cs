@@ -101,6 +101,28 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_box_renamed_in_the_tree_keeps_its_name_when_a_later_edit_ends_without_a_change()
+        {
+            var (saved, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var node = Field<TreeView>(power, "tree_EleBox").Nodes[0].Nodes[0];
+                        Call(power, "tree_EleBox_AfterLabelEdit", null, new NodeLabelEditEventArgs(node, "AL9"));
+                        Call(power, "tree_EleBox_AfterLabelEdit", null, new NodeLabelEditEventArgs(node));
+                        var box = (ElectricalBasicModel)node.Tag;
+                        return (BllInstance.Projectbll.GetSet().First(p => p.ID == box.ID).name, node.Text);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("AL9", saved);
+            Assert.Equal("AL9", shown);
+        }
+
+        [Fact]
         public void Reading_a_box_from_the_drawing_without_AutoCAD_says_so()
         {
             var texts = ProgramFixture.Run(() =>
