@@ -195,7 +195,7 @@ namespace ALRELIN._0._1
                 if (index < this.dataGridView1.RowCount - 1)
                 {
                     this.dataGridView1.Rows[index].Cells["层高"].Value = this.dataGridView1.Rows[index + 1].Cells["层高"].Value;
-                    this.UpdateHeight(1, index + 1);
+                    this.UpdateHeight(index + 1);
                 }
             }
         }
