@@ -86,7 +86,7 @@ namespace CADLocation
         /// <summary>
         /// The end of the piece of line farthest along the route below node, dist being the
         /// route's length to node: an edge whose lower node carries the line's handle and whose
-        /// two nodes lie on the line (within a drawing unit).
+        /// two nodes lie on the line (within a millimetre, SubClass.Check drawing units).
         /// </summary>
         private static void LastPiece(PipeStruct node, DPline line, double dist, ref double farthest, ref PipeStruct end)
         {
@@ -95,7 +95,7 @@ namespace CADLocation
             foreach (var son in node.Son)
             {
                 double along = dist + WMMath.Distance(node.Self, son.Self);
-                if (along > farthest && son.Self.Handle.StartsWith(line.Guid + "_") && WMMath.Dist_PointToLine(node.Self, line) < 1 && WMMath.Dist_PointToLine(son.Self, line) < 1)
+                if (along > farthest && son.Self.Handle.StartsWith(line.Guid + "_") && WMMath.Dist_PointToLine(node.Self, line) < SubClass.Check && WMMath.Dist_PointToLine(son.Self, line) < SubClass.Check)
                 {
                     farthest = along;
                     end = son;

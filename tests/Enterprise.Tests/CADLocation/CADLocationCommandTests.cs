@@ -854,8 +854,10 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal("CCZA识别线段专用图层", CadFixture.Open<Polyline>(IdOf(Db, append.Pipe.Handles[0])).Layer);
         }
 
+        double scale = 1000;   // the drawing units a metre that Routes draws and stages in: 1000 in millimetres, 1 in metres
+
         /// <summary>
-        /// The conduit routes from a start box at (100000,0), over the lines of a drawing with one
+        /// The conduit routes from a start box at (100 m,0), over the lines of a drawing with one
         /// floor, to the end (GetEndLine's line, GetEndPoint's point) picked at each point given:
         /// their lengths and drawn runs.
         /// </summary>
@@ -863,12 +865,12 @@ namespace Enterprise.Tests.CADLocationTests
         {
             Drawing(name, () =>
             {
-                var floor = Pline("CCZA楼层专用图层", 99000, -1000, 105000, -1000, 105000, 3000, 99000, 3000);
+                var floor = Pline("CCZA楼层专用图层", 99 * scale, -scale, 105 * scale, -scale, 105 * scale, 3 * scale, 99 * scale, 3 * scale);
                 XDataHelp.SetXData("CCZA楼层数据", floor, new List<string> { "1F", "1", "3.0", "0" });
                 return lines().Concat(new[] { floor }).ToArray();
             });
-            var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, "100000,0", "");
-            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA量取长度专用图层", new[] { 255, 0, 0 }, 1000), null) { Obj_Other = start, Dou_Other = 1 };
+            var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, 100 * scale + ",0", "");
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA量取长度专用图层", new[] { 255, 0, 0 }, scale), null) { Obj_Other = start, Dou_Other = 1 };
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             return picks.Select(pick => Assert.IsType<FinalResult>(cad.Run(end(new ElectDetected()), input, pick).Reply).Basic.FirstPipe)
                 .Select(route => (route.Value, route.Handles.Select(h => CadFixture.Open<Polyline>(IdOf(db, h))).ToArray())).ToArray();
@@ -896,6 +898,18 @@ namespace Enterprise.Tests.CADLocationTests
             var routes = Routes("segment.dwg", () => new Entity[] { new Line(P(100000, 0), P(102000, 0)), Pline("0", 102000, 0, 103500, 0, 103500, 1500) }, e => e.GetEndLine, "102700,0", "103500,700");
 
             Assert.Equal(new[] { "3.5", "5" }, routes.Select(r => r.Length));
+        }
+
+        [Fact]
+        public void GetEndLine_ends_the_route_with_the_picked_segment_of_a_polyline_in_a_drawing_in_metres()
+        {
+            scale = 1;
+            DefineAttribute.dfattr.BlockScale = 0.001;   // the start box drawn in metres, as a metre drawing's settings draw it
+            var (length, runs) = Routes("metres.dwg", () => new Entity[] { new Line(P(100, 0), P(102, 0)), Pline("0", 102, 0, 102, 1.5, 102.5, 1.5, 102.5, 2.5) }, e => e.GetEndLine, "102,0.7").Single();
+            DefineAttribute.dfattr.BlockScale = SubClass.Check = 1;   // millimetres again, as RegistEvent left them for the other tests
+
+            Assert.Equal("3.5", length);
+            Assert.All(runs, run => Assert.Equal(102, run.Bounds.Value.MaxPoint.X));
         }
 
         [Fact]
