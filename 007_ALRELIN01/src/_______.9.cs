@@ -127,8 +127,8 @@ namespace ALRELIN._0._1
                 if (index[0] == dgv_Specific.RowCount - 1) dgv_Specific.Rows.Add();
                 return;
             }
+            BllInstance.Specificationsbll.UpdateSpecificationName(specification.TextureID, specification.name, text);
             specification.name = text;
-            BllInstance.Specificationsbll.Save(specification);
         }
 
         private void pic_AddRow_Click(object sender, EventArgs e)

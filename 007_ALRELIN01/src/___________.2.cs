@@ -285,10 +285,6 @@ namespace ALRELIN._0._1
                 }
                 if (dgv_Specific.Rows.Count > 0)
                     selectedSpecifications = dgv_Specific.Rows[0].Tag as SpecificationsModel;
-                // An empty size list still gets one blank row, as on a double click, so Rows[0]
-                // exists below and a size can be typed in it.
-                if (dgv_Specific.Rows.Count == 0)
-                    dgv_Specific.Rows.Add();
                 if (dgv_Specific.Rows.Count > 0)
                     dgv_Specific.Rows[0].Selected = true;
                 if (lastSelectedspecificationsCell == null)

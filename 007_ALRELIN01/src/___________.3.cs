@@ -443,12 +443,13 @@ namespace ALRELIN._0._1
             if (specification == null)
             {
                 AddSpecification(cell);
-                // The blank last row stays the entry row: a new one follows a size typed there.
-                if (index[0] == dgv_Specific.RowCount - 1) dgv_Specific.Rows.Add();
+                // The blank row before the grid's new row stays the entry row: a new one follows
+                // a size typed there.
+                if (index[0] == dgv_Specific.RowCount - 2) dgv_Specific.Rows.Add();
                 return;
             }
+            BllInstance.Specificationsbll.UpdateSpecificationName(specification.TextureID, specification.name, text);
             specification.name = text;
-            BllInstance.Specificationsbll.Save(specification);
         }
 
         #endregion

@@ -290,7 +290,6 @@ namespace ALRELIN._0._1
             // 
             // dgv_Specific
             // 
-            this.dgv_Specific.AllowUserToAddRows = false;
             this.dgv_Specific.AllowUserToDeleteRows = false;
             this.dgv_Specific.BackgroundColor = System.Drawing.SystemColors.Window;
             this.dgv_Specific.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {

@@ -61,11 +61,11 @@ namespace Enterprise.Tests.ALRELIN01
             Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
         }
 
-        /// <summary>Clicks and double-clicks the blank last size row, which opens the pop-up box over it; the box and the row.</summary>
-        static (RichTextBox, int) Box(Form window)
+        /// <summary>Clicks and double-clicks a size row (the blank last one unless given), which opens the pop-up box over it; the box and the row.</summary>
+        static (RichTextBox, int) Box(Form window, int? at = null)
         {
             var grid = Field<DataGridView>(window, "dgv_Specific");
-            int row = grid.RowCount - 1;
+            int row = at ?? grid.RowCount - 1;
             grid.CurrentCell = grid.Rows[row].Cells[0];
             Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
             Call(window, "dgv_Specific_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, row));
@@ -378,13 +378,35 @@ namespace Enterprise.Tests.ALRELIN01
                 OpenNew();
                 var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
                 Pick(window, "桥架类型", "普通桥架");
-                var (box, _) = Box(window);
+                var (box, _) = Box(window, 0);
                 box.Text = "300*100";
                 Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
                 CalcWindowSteps.CloseWindows();
                 return Rows("select s.name, s.remark from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '普通桥架'");
             });
             Assert.Contains("300*100|手动添加的规格", sizes);
+        }
+
+        [Fact]
+        public void A_size_renamed_in_the_pop_up_box_keeps_its_one_row_under_the_new_name_in_the_water_and_tray_windows()
+        {
+            var sizes = ProgramFixture.Run(() =>
+            {
+                void Rename(Form window, int row, string size)
+                {
+                    var (box, _) = Box(window, row);
+                    box.Text = size;
+                    Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+                    CalcWindowSteps.CloseWindows();
+                }
+                Rename(Water(), 1, "DN20");
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray, "桥架类型", "普通桥架");
+                Size(tray, 0, "200*100");
+                Rename(tray, 0, "250*100");
+                return Rows("select t.name, s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name in ('钢塑复合管', '普通桥架') order by t.name");
+            });
+            Assert.Equal(new[] { "普通桥架|250*100", "钢塑复合管|DN20" }, sizes);
         }
 
         [Fact]

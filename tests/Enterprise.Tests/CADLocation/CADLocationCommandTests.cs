@@ -276,13 +276,17 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new[] { "第33层::95.7", "第4~32层:2.9:11.6", "第12层:2.9:8.7", "第3层:2.9:5.8", "第2层:2.9:2.9", "首层:2.9:0.0" }, floors);
         }
 
-        [Fact]
-        public void Shift_F4_in_the_tray_windows_size_grid_adds_the_first_text_picked_as_a_size()
+        /// <summary>007's side of the tray size tests below, in the program's domain.</summary>
+        static class Tray
         {
-            string[] sizes = ProgramFixture.Run(() =>
+            /// <summary>
+            /// 普通桥架 in the tray window of a new file: each text given is picked with Shift+F4 on the first blank row
+            /// of the size grid, and the material clicked again; the sizes then listed.
+            /// </summary>
+            public static string[] Sizes(params string[] texts)
             {
                 CadFixture.Open("sizes.dwg");
-                ObjectId id = CadFixture.Add(new DBText { TextString = "300*150" })[0];
+                ObjectId[] ids = CadFixture.Add(texts.Select(text => (Entity)new DBText { TextString = text }).ToArray());
                 DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
                 var acad = new Forms.Form { Text = DBFunction.app.Caption };
                 acad.Show();
@@ -296,17 +300,31 @@ namespace Enterprise.Tests.CADLocationTests
                 var click = new Forms.TreeNodeMouseClickEventArgs(tree.Nodes["桥架类型"].Nodes.Cast<Forms.TreeNode>().First(n => n.Text == "普通桥架"), Forms.MouseButtons.Left, 1, 0, 0);
                 Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
                 var grid = Members.Field<Forms.DataGridView>(window, "dgv_Specific");
-                grid.CurrentCell = grid.Rows[0].Cells[0];
-                CommandLine.Feed(CadFixture.Open<DBText>(id).Handle.ToString());
-                Members.Call(window, "dgv_Specific_KeyDown", grid, new Forms.KeyEventArgs(Forms.Keys.F4 | Forms.Keys.Shift));
-                Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                foreach (ObjectId id in ids)
+                {
+                    grid.CurrentCell = grid.Rows.Cast<Forms.DataGridViewRow>().First(r => Convert.ToString(r.Cells[0].Value) == "").Cells[0];
+                    CommandLine.Feed(CadFixture.Open<DBText>(id).Handle.ToString());
+                    Members.Call(window, "dgv_Specific_KeyDown", grid, new Forms.KeyEventArgs(Forms.Keys.F4 | Forms.Keys.Shift));
+                    Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                }
                 string[] shown = grid.Rows.Cast<Forms.DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).Where(v => v != "").ToArray();
                 DBFunction.app = null;
                 acad.Close();
                 CalcWindowSteps.CloseWindows();
                 return shown;
-            });
-            Assert.Equal(new[] { "300*150" }, sizes);
+            }
+        }
+
+        [Fact]
+        public void Shift_F4_in_the_tray_windows_size_grid_adds_the_first_text_picked_as_a_size()
+        {
+            Assert.Equal(new[] { "300*150" }, ProgramFixture.Run(() => Tray.Sizes("300*150")));
+        }
+
+        [Fact]
+        public void Shift_F4_on_the_blank_row_after_a_trays_sizes_adds_the_text_picked_as_a_size()
+        {
+            Assert.Equal(new[] { "300*150", "400*200" }, ProgramFixture.Run(() => Tray.Sizes("300*150", "400*200")));
         }
 
         [Fact]
