@@ -276,17 +276,13 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new[] { "第33层::95.7", "第4~32层:2.9:11.6", "第12层:2.9:8.7", "第3层:2.9:5.8", "第2层:2.9:2.9", "首层:2.9:0.0" }, floors);
         }
 
-        /// <summary>007's side of the tray size tests below, in the program's domain.</summary>
-        static class Tray
+        [Fact]
+        public void Shift_F4_in_the_tray_windows_size_grid_adds_the_first_text_picked_as_a_size()
         {
-            /// <summary>
-            /// 普通桥架 in the tray window of a new file: each text given is picked with Shift+F4 on the first blank row
-            /// of the size grid, and the material clicked again; the sizes then listed.
-            /// </summary>
-            public static string[] Sizes(params string[] texts)
+            string[] sizes = ProgramFixture.Run(() =>
             {
                 CadFixture.Open("sizes.dwg");
-                ObjectId[] ids = CadFixture.Add(texts.Select(text => (Entity)new DBText { TextString = text }).ToArray());
+                ObjectId[] ids = CadFixture.Add(new DBText { TextString = "300*150" }, new DBText { TextString = "400*200" });
                 DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
                 var acad = new Forms.Form { Text = DBFunction.app.Caption };
                 acad.Show();
@@ -300,6 +296,7 @@ namespace Enterprise.Tests.CADLocationTests
                 var click = new Forms.TreeNodeMouseClickEventArgs(tree.Nodes["桥架类型"].Nodes.Cast<Forms.TreeNode>().First(n => n.Text == "普通桥架"), Forms.MouseButtons.Left, 1, 0, 0);
                 Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
                 var grid = Members.Field<Forms.DataGridView>(window, "dgv_Specific");
+                // The first pick on the material with no sizes, the second on the blank row after its size.
                 foreach (ObjectId id in ids)
                 {
                     grid.CurrentCell = grid.Rows.Cast<Forms.DataGridViewRow>().First(r => Convert.ToString(r.Cells[0].Value) == "").Cells[0];
@@ -312,19 +309,8 @@ namespace Enterprise.Tests.CADLocationTests
                 acad.Close();
                 CalcWindowSteps.CloseWindows();
                 return shown;
-            }
-        }
-
-        [Fact]
-        public void Shift_F4_in_the_tray_windows_size_grid_adds_the_first_text_picked_as_a_size()
-        {
-            Assert.Equal(new[] { "300*150" }, ProgramFixture.Run(() => Tray.Sizes("300*150")));
-        }
-
-        [Fact]
-        public void Shift_F4_on_the_blank_row_after_a_trays_sizes_adds_the_text_picked_as_a_size()
-        {
-            Assert.Equal(new[] { "300*150", "400*200" }, ProgramFixture.Run(() => Tray.Sizes("300*150", "400*200")));
+            });
+            Assert.Equal(new[] { "300*150", "400*200" }, sizes);
         }
 
         [Fact]
