@@ -660,39 +660,50 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.True(shown);
         }
 
+        /// <summary>The power window's button pressed with AutoCAD's window shown; the commands it sent to CAD.</summary>
+        static List<string> Press(string handler)
+        {
+            ProgramFixture.Run(a =>
+            {
+                DBFunction.app = a.Item1;
+                var acad = new Forms.Form { Text = a.Item1.Caption };
+                acad.Show();
+                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                    CalcWindowSteps.Click(CalcWindowSteps.Window<强电计算窗口>(), a.Item2);
+                DBFunction.app = null;
+                acad.Close();
+                return 0;
+            }, ((AutoCAD.AcadApplication)Application.AcadApplication, handler));
+            var queued = new List<string>();
+            CommandLine.Feed("end");
+            for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+            return queued;
+        }
+
+        /// <summary>The power window's first row's formula, the windows closed after.</summary>
+        static string PowerFormula() => ProgramFixture.Run(() =>
+        {
+            var power = CalcWindowSteps.Window<强电计算窗口>();
+            using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
+                try { return Convert.ToString(Members.Field<Forms.DataGridView>(power, "dgv_data").Rows[0].Cells["计算式"].Value); }
+                finally { CalcWindowSteps.CloseWindows(); }
+        });
+
         [Fact]
         public void 补充_on_a_circuit_with_no_formula_fills_it_with_the_route_to_the_picked_line()
         {
             cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
-            var queued = new List<string>();
-            ProgramFixture.Run(app =>
+            ProgramFixture.Run(() =>
             {
                 SetDetectedResult.CH = null;   // as the program starts: no end point recognised yet
-                DBFunction.app = app;
-                var acad = new Forms.Form { Text = app.Caption };
-                acad.Show();
                 using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
-                {
-                    var power = CalcWindowSteps.LightingBox();
-                    CalcWindowSteps.Type(Members.Field<Forms.DataGridView>(power, "dgv_data"), 0, "回路", "WL1");
-                    CalcWindowSteps.Click(power, "btn_replenish_Click");
-                }
-                DBFunction.app = null;
-                acad.Close();
-                return 0;
-            }, (AutoCAD.AcadApplication)Application.AcadApplication);
-            CommandLine.Feed("end");
-            for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+                    CalcWindowSteps.Type(Members.Field<Forms.DataGridView>(CalcWindowSteps.LightingBox(), "dgv_data"), 0, "回路", "WL1");
+            });
+            var queued = Press("btn_replenish_Click");
             CommandLine.Feed(Riser());
             new ElectDetected().AppendDetected();   // its reply goes to the window's callback
 
-            string formula = ProgramFixture.Run(() =>
-            {
-                var power = CalcWindowSteps.Window<强电计算窗口>();
-                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
-                    try { return Convert.ToString(Members.Field<Forms.DataGridView>(power, "dgv_data").Rows[0].Cells["计算式"].Value); }
-                    finally { CalcWindowSteps.CloseWindows(); }
-            });
+            string formula = PowerFormula();
             Assert.Equal(new[] { "AppendDetected" }, queued);
             Assert.Equal("[走配管部分]([配管水平]8)", formula);
         }
@@ -700,44 +711,21 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void 终点_fills_the_box_to_box_formula_with_the_box_height_and_the_预留_box_at_each_box()
         {
-            var queued = new List<string>();
-            void Press(string handler)   // the power window's button, then what it sent to CAD
-            {
-                ProgramFixture.Run(a =>
-                {
-                    DBFunction.app = a.Item1;
-                    var acad = new Forms.Form { Text = a.Item1.Caption };
-                    acad.Show();
-                    using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
-                        CalcWindowSteps.Click(CalcWindowSteps.Window<强电计算窗口>(), a.Item2);
-                    DBFunction.app = null;
-                    acad.Close();
-                    return 0;
-                }, ((AutoCAD.AcadApplication)Application.AcadApplication, handler));
-                CommandLine.Feed("end");
-                for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
-            }
             ProgramFixture.Run(() =>
             {
                 SetDetectedResult.YLA = null;   // as the program starts: no weak-current end point yet
                 using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
                     CalcWindowSteps.Type(Members.Field<Forms.DataGridView>(CalcWindowSteps.LightingBox(), "dgv_data"), 0, "回路", "WL1");
             });
-            Press("btn_SetStartEnt_Click");
+            var queued = Press("btn_SetStartEnt_Click");
             CommandLine.Feed("0,0");
             CommandLine.Feed("");
             new ElectDetected().GetStartPoint();
-            Press("btn_SetEndEnt_Click");
+            queued.AddRange(Press("btn_SetEndEnt_Click"));
             CommandLine.Feed("5000,3000");
             new ElectDetected().GetEndPoint();
 
-            string formula = ProgramFixture.Run(() =>
-            {
-                var power = CalcWindowSteps.Window<强电计算窗口>();
-                using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
-                    try { return Convert.ToString(Members.Field<Forms.DataGridView>(power, "dgv_data").Rows[0].Cells["计算式"].Value); }
-                    finally { CalcWindowSteps.CloseWindows(); }
-            });
+            string formula = PowerFormula();
             Assert.Equal(new[] { "GetStartPoint", "GetEndPoint" }, queued);
             Assert.Equal("[走配管部分]([电箱引上]3-1.5+[配管水平]8+[引下到电箱]3-1.5)+[预留]1.5+1.5", formula);
         }
@@ -909,8 +897,10 @@ namespace Enterprise.Tests.CADLocationTests
         {
             scale = 1;
             DefineAttribute.dfattr.BlockScale = 0.001;   // the start box drawn in metres, as a metre drawing's settings draw it
-            var (length, runs) = Routes("metres.dwg", () => new Entity[] { new Line(P(100, 0), P(102, 0)), Pline("0", 102, 0, 102, 1.5, 102.5, 1.5, 102.5, 2.5) }, e => e.GetEndLine, "102,0.7").Single();
-            DefineAttribute.dfattr.BlockScale = SubClass.Check = 1;   // millimetres again, as RegistEvent left them for the other tests
+            (string, Polyline[]) route;
+            try { route = Routes("metres.dwg", () => new Entity[] { new Line(P(100, 0), P(102, 0)), Pline("0", 102, 0, 102, 1.5, 102.5, 1.5, 102.5, 2.5) }, e => e.GetEndLine, "102,0.7").Single(); }
+            finally { DefineAttribute.dfattr.BlockScale = SubClass.Check = 1; }   // millimetres again, as RegistEvent left them for the other tests
+            var (length, runs) = route;
 
             Assert.Equal("3.5", length);
             Assert.All(runs, run => Assert.Equal(102, run.Bounds.Value.MaxPoint.X));
