@@ -112,6 +112,8 @@ namespace ALRELIN._0._1
         private void RemoveRichTextBox(object sender)
         {
             RichTextBox richTextBox = sender as RichTextBox;
+            // The box ends once: Mono raises the focus loss of a box ended by Enter only later.
+            richTextBox.LostFocus -= richTextBox_LostFocus;
             panel6.Controls.Remove(richTextBox);
             int[] index = richTextBox.Tag as int[];
             if (index == null || index[0] >= dgv_Specific.RowCount) return;

@@ -432,6 +432,8 @@ namespace ALRELIN._0._1
         private void RemoveRichTextBox(object sender)
         {
             RichTextBox richTextBox = sender as RichTextBox;
+            // The box ends once: Mono raises the focus loss of a box ended by Enter only later.
+            richTextBox.LostFocus -= richTextBox_LostFocus;
             panel6.Controls.Remove(richTextBox);
             int[] index = richTextBox.Tag as int[];
             if (index == null || index[0] >= dgv_Specific.RowCount) return;
@@ -546,6 +548,9 @@ namespace ALRELIN._0._1
             textbox.LostFocus += ComboBoxOrTextBox_LostFocus;
             textbox.KeyDown += TextBox_KeyDown;
             textbox.DoubleClick += textbox_DoubleClick;
+            // A formula box taking the focus starts the marks of typed numbers at the view's centre,
+            // as in the other quantity windows.
+            textbox.GotFocus += (sender, e) => { var center = DBFunction.GetCenter(); if (center != null) step = new Step(center); };
         }
     }
 }

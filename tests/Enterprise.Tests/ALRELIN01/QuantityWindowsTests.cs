@@ -388,23 +388,26 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void A_size_renamed_in_the_pop_up_box_keeps_its_one_row_under_the_new_name_in_the_water_and_tray_windows()
+        public void A_size_renamed_in_the_pop_up_box_keeps_its_one_row_under_the_new_name_and_ends_once_in_the_water_and_tray_windows()
         {
             var sizes = ProgramFixture.Run(() =>
             {
-                void Rename(Form window, int row, string size)
+                // Enter ends the box; its focus loss, which Mono raises once another material is shown, ends nothing more.
+                void Rename(Form window, int row, string size, string type, string other)
                 {
                     var (box, _) = Box(window, row);
                     box.Text = size;
                     Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+                    Pick(window, type, other);
+                    typeof(Control).GetMethod("OnLostFocus", Any).Invoke(box, new object[] { EventArgs.Empty });
                     CalcWindowSteps.CloseWindows();
                 }
-                Rename(Water(), 1, "DN20");
+                Rename(Water(), 1, "DN20", "供水", "铜管(空调)");
                 var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
                 Pick(tray, "桥架类型", "普通桥架");
                 Size(tray, 0, "200*100");
-                Rename(tray, 0, "250*100");
-                return Rows("select t.name, s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name in ('钢塑复合管', '普通桥架') order by t.name");
+                Rename(tray, 0, "250*100", "桥架类型", "梯式桥架");
+                return Rows("select t.name, s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name in ('钢塑复合管', '铜管(空调)', '普通桥架', '梯式桥架') order by t.name");
             });
             Assert.Equal(new[] { "普通桥架|250*100", "钢塑复合管|DN20" }, sizes);
         }

@@ -286,15 +286,7 @@ namespace Enterprise.Tests.CADLocationTests
                 DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
                 var acad = new Forms.Form { Text = DBFunction.app.Caption };
                 acad.Show();
-                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
-                CalcWindowSteps.AddSystem("桥架", "桥架");
-                var window = CalcWindowSteps.Window<桥架和防雷接地计算窗口>();
-                var project = Members.Field<Forms.ComboBox>(window, "com_Enam_Ele");
-                project.Text = "1#楼";
-                Members.Call(window, "com_Enam_Ele_LostFocus", project, EventArgs.Empty);
-                var tree = Members.Field<Forms.TreeView>(window, "treeview_texture");
-                var click = new Forms.TreeNodeMouseClickEventArgs(tree.Nodes["桥架类型"].Nodes.Cast<Forms.TreeNode>().First(n => n.Text == "普通桥架"), Forms.MouseButtons.Left, 1, 0, 0);
-                Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                var window = Program007.Tray();
                 var grid = Members.Field<Forms.DataGridView>(window, "dgv_Specific");
                 // The first pick on the material with no sizes, the second on the blank row after its size.
                 foreach (ObjectId id in ids)
@@ -302,7 +294,7 @@ namespace Enterprise.Tests.CADLocationTests
                     grid.CurrentCell = grid.Rows.Cast<Forms.DataGridViewRow>().First(r => Convert.ToString(r.Cells[0].Value) == "").Cells[0];
                     CommandLine.Feed(CadFixture.Open<DBText>(id).Handle.ToString());
                     Members.Call(window, "dgv_Specific_KeyDown", grid, new Forms.KeyEventArgs(Forms.Keys.F4 | Forms.Keys.Shift));
-                    Members.Call(window, "treeview_texture_NodeMouseClick", tree, click);
+                    Program007.ClickTray(window);
                 }
                 string[] shown = grid.Rows.Cast<Forms.DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).Where(v => v != "").ToArray();
                 DBFunction.app = null;
@@ -311,6 +303,34 @@ namespace Enterprise.Tests.CADLocationTests
                 return shown;
             });
             Assert.Equal(new[] { "300*150", "400*200" }, sizes);
+        }
+
+        [Fact]
+        public void Numbers_typed_in_a_tray_size_formula_box_are_marked_in_the_drawing_and_kept_under_manual_input()
+        {
+            string[] marks = ProgramFixture.Run(() =>
+            {
+                BlockManager.CheckBlock(CadFixture.Open("marks.dwg").Database, "CCZA手动输入标记图块");
+                DBFunction.app = (AutoCAD.AcadApplication)Application.AcadApplication;
+                var window = Program007.Tray();
+                var grid = Members.Field<Forms.DataGridView>(window, "dgv_Specific");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                grid.CurrentCell.Value = "200*100";
+                Members.Call(window, "dgv_Specific_CellEndEdit", grid, new Forms.DataGridViewCellEventArgs(0, 0));
+                Members.Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);   // the size's formula box takes the focus
+                var box = Members.Field<Forms.Panel>(window, "panel4").Controls[0].Controls.OfType<Forms.TextBox>().First();
+                box.Text = "12.5+3";
+                foreach (var key in new[] { Forms.Keys.D1, Forms.Keys.D2, Forms.Keys.OemPeriod, Forms.Keys.D5, Forms.Keys.Oemplus, Forms.Keys.D3 })
+                    Members.Call(window, "TextBox_KeyDown", box, new Forms.KeyEventArgs(key));
+                Members.Call(window, "ComboBoxOrTextBox_LostFocus", box, EventArgs.Empty);
+                var db = Application.DocumentManager.MdiActiveDocument.Database;
+                string[] shown = ((Dictionary<string, List<DBResult>>)box.Tag)["手动输入"].Select(r => r.Result + " "
+                    + CadFixture.Open<BlockReference>(db.GetObjectId(false, new Handle(Convert.ToInt64(r.Handles.Single(), 16)), 0)).Name).ToArray();
+                DBFunction.app = null;
+                CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new[] { "12.5 CCZA手动输入标记图块", "3 CCZA手动输入标记图块" }, marks);
         }
 
         [Fact]
@@ -370,9 +390,30 @@ namespace Enterprise.Tests.CADLocationTests
             finally { host.StandardInput.WriteLine("QUIT"); host.WaitForExit(10000); }
         }
 
-        /// <summary>007's side of the tests below, in the program's domain: the low-voltage lamp panel in a window of its own.</summary>
+        /// <summary>007's side of these tests, in the program's domain: the tray window, and the low-voltage lamp panel in a window of its own.</summary>
         static class Program007
         {
+            /// <summary>The tray window of a new file, with the project 1#楼 typed in and 普通桥架 clicked.</summary>
+            public static 桥架和防雷接地计算窗口 Tray()
+            {
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.AddSystem("桥架", "桥架");
+                var window = CalcWindowSteps.Window<桥架和防雷接地计算窗口>();
+                var project = Members.Field<Forms.ComboBox>(window, "com_Enam_Ele");
+                project.Text = "1#楼";
+                Members.Call(window, "com_Enam_Ele_LostFocus", project, EventArgs.Empty);
+                ClickTray(window);
+                return window;
+            }
+
+            /// <summary>Clicks 普通桥架 in the tray window's tree, which lists its sizes.</summary>
+            public static void ClickTray(Forms.Form window)
+            {
+                var tree = Members.Field<Forms.TreeView>(window, "treeview_texture");
+                Members.Call(window, "treeview_texture_NodeMouseClick", tree, new Forms.TreeNodeMouseClickEventArgs(
+                    tree.Nodes["桥架类型"].Nodes.Cast<Forms.TreeNode>().First(n => n.Text == "普通桥架"), Forms.MouseButtons.Left, 1, 0, 0));
+            }
+
             public static 弱电的灯具部分 Lamps;
             public static Forms.DataGridView Grid => Members.Field<Forms.DataGridView>(Lamps, "dataGridView1");
 
