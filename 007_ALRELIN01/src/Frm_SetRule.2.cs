@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace ALRELIN._0._1
@@ -69,15 +70,17 @@ namespace ALRELIN._0._1
             foreach (var item in WaterModellist)
             {
 
-                // The base row is the one of this record's material whose size (DN and digits)
-                // appears in the record's specification name.
-                RuleModel管道刷油 copymodel = drlist.FirstOrDefault(predicate => predicate.textureid == item.TextureID && item.SpecificationsName.Contains(predicate.specificationname));
+                // The base row is the one of this record's material and size (DN and digits), as the
+                // 管道保温 page finds its size; a record whose size has no row is left out.
+                var dn = Regex.Match(item.SpecificationsName, @"DN\d+").Value;
+                RuleModel管道刷油 copymodel = drlist.FirstOrDefault(predicate => predicate.textureid == item.TextureID && predicate.specificationname == dn);
+                if (copymodel == null) continue;
                 // The matched row is copied before it is changed, so the base row for that size
                 // stays as it was while the copy takes this record's project, value and multiple.
                 copymodel = copymodel.Copy();
                 copymodel.SetProject(item.ProjectName);
                 copymodel.SetValue(item.calc, item.SystemID);
-                copymodel.SetMultiple(allprojectlist.FirstOrDefault(predicate => predicate.Name == item.ProjectName).Multiple);
+                copymodel.SetMultiple(allprojectlist.FirstOrDefault(predicate => predicate.Name == item.ProjectName && predicate.SystemID == item.SystemID).Multiple);
                 drlist.Add(copymodel);
             }
 

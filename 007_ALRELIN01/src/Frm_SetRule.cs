@@ -121,9 +121,9 @@ namespace ALRELIN._0._1
                 // SetValue gets the record's calc and SystemID as a two-element array, in that
                 // order.
                 copymodel.SetValue(new[] { watermodel.calc, watermodel.SystemID });
-                // The pipe-volume coefficient comes from the project whose name equals the
-                // record's ProjectName; when several share a name, the first one is used.
-                copymodel.管道体积计算系数 = allprojectlist.FirstOrDefault(r => r.name == watermodel.ProjectName).Multiple;
+                // The pipe-volume coefficient comes from the project of the record's system whose
+                // name equals the record's ProjectName.
+                copymodel.管道体积计算系数 = allprojectlist.FirstOrDefault(r => r.name == watermodel.ProjectName && r.SystemID == watermodel.SystemID).Multiple;
                 RuleModel土方And回填And管道防腐 item = allshowrulelist.FirstOrDefault(r => r.管道长度 == watermodel.calc && r.材质 == watermodel.textureName && r.规格 == watermodel.specificationName && r.项目名称 == watermodel.ProjectName);
                 // The copy goes into the same list as the templates. The later filter on 管道长度
                 // decides which of these entries reach the grid.

@@ -505,6 +505,59 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_paint_each_water_size_by_its_own_row_and_leave_out_a_size_without_one()
+        {
+            var (pages, painting) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                foreach (var (size, length) in new[] { ("DN150", "10"), ("DN22", "5") })
+                {
+                    Size(window, Field<DataGridView>(window, "dgv_Specific").RowCount - 1, size);
+                    Enter(window, 0, length);
+                }
+                Formulas(window);
+                var rules = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition");
+                var page = rules.FirstOrDefault(p => p.Text == "管道刷油");
+                if (page != null) ((TabControl)page.Parent).SelectedTab = page;
+                var rows = page == null ? null : All(page).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["规格"].Value + "|" + r.Cells["管道表面积"].Value).ToArray();
+                CalcWindowSteps.CloseWindows();
+                return (rules.Select(p => p.Text).ToArray(), rows);
+            });
+            Assert.Equal(new[] { "挖土方、回填土方、管道防腐", "管道刷油", "水平、管道支架", "管道保温" }, pages);
+            Assert.Equal(new[] { "Φ22--DN15|1.382", "Φ159--DN150|5" }, painting);
+        }
+
+        [Fact]
+        public void Ancillary_works_water_pages_take_the_multiple_of_the_water_project_not_of_its_namesake_in_the_tray_system()
+        {
+            var multiples = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray, "桥架类型", "普通桥架");
+                Size(tray, 0, "200*100");
+                Field<TextBox>(tray, "txt_Multiple").Text = "2";
+                Enter(tray, 0, "20");
+                CalcWindowSteps.CloseWindows();
+                var window = Window(MenuEnum.Water, "给排水计算窗口");
+                Pick(window, "供水", "钢塑复合管");
+                Size(window, 1, "DN15");
+                Enter(window, 0, "20");
+                Formulas(window);
+                var rules = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition");
+                var shown = rules.Take(2).Select(page =>
+                {
+                    ((TabControl)page.Parent).SelectedTab = page;
+                    return page.Text + "|" + All(page).OfType<DataGridView>().Single().Rows[0].Cells["multiple"].Value;
+                }).ToArray();
+                CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new[] { "挖土方、回填土方、管道防腐|1", "管道刷油|1" }, multiples);
+        }
+
+        [Fact]
         public void Ancillary_works_saved_three_times_keep_one_project_and_sum_its_rows_once()
         {
             var (projects, summary) = ProgramFixture.Run(() =>
