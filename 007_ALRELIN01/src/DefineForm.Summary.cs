@@ -205,15 +205,7 @@ namespace ALRELIN._0._1
             foreach (var group in allwaterlist.Where(predicate => predicate.SystemID == model.ID).GroupBy(predicate => new { predicate.TextureID, predicate.SpecificationsID, predicate.sign }))
             {
                 var first = group.First();
-                var calcs = new List<string>();
-                foreach (var item in group)
-                {
-                    string calc = string.IsNullOrEmpty(item.ExtCalc) ? item.calc : item.ExtCalc;
-                    if (string.IsNullOrEmpty(calc)) continue;
-                    // Deductions count negative, as in the detail table.
-                    if (item.name != null && (item.name.Contains("扣减窗") || item.name.Contains("扣减门") || item.name.Contains("扣减交界面"))) calc = string.Format("-({0})", calc);
-                    calcs.Add(string.Format("({0})*({1})", calc, string.IsNullOrEmpty(item.Multiple) ? "1" : item.Multiple));
-                }
+                var calcs = group.Select(WaterSumCalc).Where(calc => calc != null).ToList();
                 if (calcs.Count == 0) continue;
                 string code = "";
                 GetOtherCode(model.systemtype, first.TextureID, first.SpecificationsID, ref code);
@@ -222,6 +214,18 @@ namespace ALRELIN._0._1
                 results.Add(result);
             }
             return results;
+        }
+
+        /// <summary>
+        /// 一条记录计入汇总的计算式：ExtCalc优先，扣减取负，乘以倍数；没有计算式时为null
+        /// </summary>
+        internal static string WaterSumCalc(WaterModel item)
+        {
+            string calc = string.IsNullOrEmpty(item.ExtCalc) ? item.calc : item.ExtCalc;
+            if (string.IsNullOrEmpty(calc)) return null;
+            // Deductions count negative, as in the detail table.
+            if (item.name != null && (item.name.Contains("扣减窗") || item.name.Contains("扣减门") || item.name.Contains("扣减交界面"))) calc = string.Format("-({0})", calc);
+            return string.Format("({0})*({1})", calc, string.IsNullOrEmpty(item.Multiple) ? "1" : item.Multiple);
         }
 
         /// <summary>

@@ -304,7 +304,7 @@ namespace ALRELIN._0._1
                     // Splicing from the highest index down keeps lower indices valid while lengths
                     // change. For 100*2+100 with 100 replaced by 150, the match at 6 gives
                     // 100*2+150, then the match at 0 gives 150*2+150. Each splice removes
-                    // abeforetxt.Length characters from the start of the matched number.
+                    // abeforetxt.Length characters where the search text was found.
                     foreach (var item in BeforeTextNumRowfilter[dic.Key].OrderByDescending(predicate => predicate))
                     {
                         string output1 = newcalc.Substring(0, item);
@@ -611,9 +611,9 @@ namespace ALRELIN._0._1
                     // number matches.
                     if (!value.Contains(inputstr)) continue;
                 }
-                // Only the start index of the matched number is returned; callers splice from that
-                // position.
-                asistRowfilter.Add(item.Index);
+                // The position of the search text inside the matched number is returned (its first
+                // occurrence); callers splice from that position.
+                asistRowfilter.Add(item.Index + item.Value.IndexOf(inputstr));
             }
             return asistRowfilter;
 

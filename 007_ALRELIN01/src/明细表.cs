@@ -49,8 +49,10 @@ namespace ALRELIN._0._1
                 case "通风排烟":
                 case "桥架":
                 case "外墙保温":
+                    // Each formula as the summary counts it (times the project's multiple, deductions
+                    // negative), so the total is the summary row's.
                     foreach (var model in BllInstance.Waterbll.GetSetByIDs(ids))
-                        dt.Rows.Add(model.ID, model.SystemID, model.SystemName, model.ProjectName, string.Format("{0} {1}", model.TextureName, model.SpecificationsName), model.name, model.calc);
+                        dt.Rows.Add(model.ID, model.SystemID, model.SystemName, model.ProjectName, string.Format("{0} {1}", model.TextureName, model.SpecificationsName), model.name, DefineForm.WaterSumCalc(model));
                     keywords = dt.AsEnumerable().Select(row => row["部位"].ToString()).Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
                     break;
                 case "电气":

@@ -32,17 +32,17 @@ namespace Enterprise.Tests.ALRELIN01
             return define;
         }
 
-        static string Project(string system)
+        static string Project(string system, string multiple = "1")
         {
             var systemid = BllInstance.Systembll.GetSet().First(s => s.name == system).ID;
-            BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = system + "项目", SystemID = systemid, Unit = "m", Multiple = "1" }, false);
+            BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = system + "项目", SystemID = systemid, Unit = "m", Multiple = multiple }, false);
             return systemid;
         }
 
-        /// <summary>A water row of the shipped 镀锌钢管(螺纹) in the named system's project, its size added and the row saved as the water window does.</summary>
-        static string Water(string system, string spec, string calc)
+        /// <summary>A water row of the shipped 镀锌钢管(螺纹) in the named system's project (of the given multiple), its size added and the row saved as the water window does.</summary>
+        static string Water(string system, string spec, string calc, string multiple = "1")
         {
-            var systemid = Project(system);
+            var systemid = Project(system, multiple);
             var texture = BllInstance.Texturebll.GetModel("给排水", "供水", "镀锌钢管(螺纹)").ID;
             var specification = BllInstance.Specificationsbll.SaveSpecificationsID(new SpecificationsModel { name = spec, TextureID = texture });
             var water = new WaterModel(system + "项目", systemid, texture, specification) { name = "埋地水平", calc = calc };
@@ -257,12 +257,12 @@ namespace Enterprise.Tests.ALRELIN01
         }
     
         [Fact]
-        public void Detail_table_of_a_summary_row_replaces_a_number_in_its_formulas_and_shows_the_new_quantity()
+        public void Detail_table_of_a_summary_row_counts_the_project_multiple_and_replaces_a_number_in_its_formulas()
         {
             var (before, after, saved) = ProgramFixture.Run(() =>
             {
                 var define = OpenNew();
-                string id = Water("给水系统", "DN20", "3+4");
+                string id = Water("给水系统", "DN20", "3+4", "2");
                 define.AddNodes();
                 RefreshSum(define);
                 Select(Field<DataGridView>(define, "dgv_汇总表"), 1);
@@ -283,8 +283,8 @@ namespace Enterprise.Tests.ALRELIN01
                 detail.Close();
                 return (total, shown, BllInstance.Waterbll.GetModel(id).calc);
             });
-            Assert.Equal("共1条，合计：7", before);
-            Assert.Equal("共1条，合计：9", after);
+            Assert.Equal("共1条，合计：14", before);
+            Assert.Equal("共1条，合计：18", after);
             Assert.Equal("3+6", saved);
         }
     
@@ -319,6 +319,29 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "3+6" }, shown);
             Assert.Equal("3+6", saved);
+        }
+    
+        [Fact]
+        public void Replacement_formula_window_in_contains_mode_replaces_the_found_digits_inside_the_number()
+        {
+            string saved = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string id = Water("给水系统", "DN20", "7.25");
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
+                {
+                    Field<ComboBox>(f, "com_QueryMethod").SelectedItem = "包含";
+                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "5";
+                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "8";
+                    Field<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    new Frm_ReplacementCalculationFormula("给排水", new List<string> { id }, new List<string> { "埋地水平" }).ShowDialog();
+                return BllInstance.Waterbll.GetModel(id).calc;
+            });
+            Assert.Equal("7.28", saved);
         }
     
         [Fact]
