@@ -80,7 +80,8 @@ namespace ALRELIN._0._1
             allelectricalbasiclist = BllInstance.Electricalbasicbll.GetSet();
             allelectricallist = BllInstance.Electricalbll.GetList();
             allweakcurrentbasiclist = BllInstance.Weakcurrentbasicbll.GetSet();
-            allweakcurrentlist = BllInstance.Weakcurrentbll.GetSet();
+            // Read per system, so each row carries the system the low-voltage sums filter on.
+            allweakcurrentlist = allsystemlist.SelectMany(predicate => BllInstance.Weakcurrentbll.GetWeakCurrentSetBySystemID(predicate.ID)).ToList();
             alllampslist = BllInstance.Lampsbll.GetSet();
             allspecificationslist = BllInstance.Specificationsbll.GetSet();
             texturelist = alltexturelist;
@@ -273,7 +274,7 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 弱电中不属于线材的设备：按名称和标记合计个数，编码按名称取自编码表
+        /// 弱电中不属于线材的设备：按规格（计算式表中的名称）和标记合计个数，编码按规格取自编码表
         /// </summary>
         private List<SummaryModel> SumWeakCurrentNotWireStockTextures(SystemModel model)
         {
@@ -287,12 +288,12 @@ namespace ALRELIN._0._1
                 if (basicModel == null || StaticHelper.WeakCurrentWireStockTextures.Contains(basicModel.textureType)) continue;
                 foreach (var ele in weakcurrentlist.Where(c => c.ProjectID == projectmodel.ID))
                 {
-                    if (string.IsNullOrEmpty(ele.ExtName) || string.IsNullOrEmpty(ele.ExtCalc)) continue;
-                    var sum = summodels.FirstOrDefault(predicate => predicate.originalname == ele.ExtName && predicate.sign == ele.sign);
+                    if (string.IsNullOrEmpty(ele.specifications) || string.IsNullOrEmpty(ele.ExtCalc)) continue;
+                    var sum = summodels.FirstOrDefault(predicate => predicate.originalname == ele.specifications && predicate.sign == ele.sign);
                     if (sum == null)
                     {
-                        DataRow row = StaticHelper.CommunalTabledics[quotatype].Alltable.AsEnumerable().FirstOrDefault(d => d["名称"] != DBNull.Value && d["名称"].ToString().Trim().Split('[')[0] == ele.ExtName);
-                        sum = new SummaryModel { originalname = ele.ExtName, code = row == null ? string.Empty : row["编码"].ToString(), datatype = "WeakCurrentModel" };
+                        DataRow row = StaticHelper.CommunalTabledics[quotatype].Alltable.AsEnumerable().FirstOrDefault(d => d["名称"] != DBNull.Value && d["名称"].ToString().Trim().Split('[')[0] == ele.specifications);
+                        sum = new SummaryModel { originalname = ele.specifications, code = row == null ? string.Empty : row["编码"].ToString(), datatype = "WeakCurrentModel" };
                         sum.AddSystemid(model.ID);
                         sum.SetMark(ele.sign);
                         summodels.Add(sum);

@@ -39,6 +39,17 @@ namespace Enterprise.Tests.ALRELIN01
             return window;
         }
 
+        /// <summary>A new file's 安防系统 in the low-voltage window, the first material under the given type shown; the window.</summary>
+        public static 弱电智能化计算窗口 LowVoltageMaterial(string type)
+        {
+            OpenNewFile();
+            AddSystem("弱电智能化", "安防系统");
+            var window = Window<弱电智能化计算窗口>();
+            var tree = Field<TreeView>(window, "tree_Texture");
+            Call(window, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[type].Nodes[0], MouseButtons.Left, 1, 0, 0));
+            return window;
+        }
+
         /// <summary>The big table's root menu 添加系统 → type → system; it opens that type's calculation window.</summary>
         public static void AddSystem(string type, string name)
         {
@@ -273,11 +284,7 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        CalcWindowSteps.OpenNewFile();
-                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
-                        var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
-                        var tree = Field<TreeView>(weak, "tree_Texture");
-                        Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes["电力金具"].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
                         var grid = Field<DataGridView>(weak, "dgv_data");
                         CalcWindowSteps.Type(grid, 0, "回路", "WL3");
                         CalcWindowSteps.Type(grid, 0, "名称", "网线");
@@ -293,6 +300,29 @@ namespace Enterprise.Tests.ALRELIN01
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal("[WL3→]3+4 7", shown);
+        }
+
+        [Fact]
+        public void Low_voltage_device_counts_typed_under_one_size_are_summed_under_that_size()
+        {
+            var summed = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("综合布线");   // 机柜
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "规格", "42U");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "2+3");
+                        CalcWindowSteps.Type(grid, 1, "规格", "42U");
+                        CalcWindowSteps.Type(grid, 1, "计算式", "4");
+                        CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        Call(ProgramFixture.Main, "刷新汇总数据ToolStripMenuItem_Click", Field<ToolStripMenuItem>(ProgramFixture.Main, "重新生成汇总数据ToolStripMenuItem"), EventArgs.Empty);
+                        return BllInstance.Summarybll.GetList().Where(s => s.datatype == "WeakCurrentModel").Select(s => s.originalname + " " + s.engineeringquantity).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "42U 9" }, summed);
         }
 
         [Fact]
