@@ -69,20 +69,27 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 系统的视图模型：每个工程、材质、规格一行，datasourceids 为该行包含的构件ID
+        /// 系统的视图模型：每个工程、材质、规格下每个构件一行（部位、计算式、位置索引取该构件），datasourceids 为该行的构件ID
         /// </summary>
         public List<WaterModel.WaterViewModel> GetView(string SystemID)
         {
             var views = waterDal.GetView(new SqlParameter("SystemID", SystemID)) as List<WaterModel.WaterViewModel>;
             if (views == null) return null;
             List<WaterModel> items = GetSet(SystemID);
-            views = views.Where(a => a.SystemID == SystemID).ToList();
-            foreach (var view in views)
+            var rows = new List<WaterModel.WaterViewModel>();
+            foreach (var view in views.Where(a => a.SystemID == SystemID))
             {
-                if (string.IsNullOrEmpty(view.ProjectName)) view.datasourceids = new List<string> { view.ID };
-                else view.datasourceids = items.Where(a => a.ProjectName == view.ProjectName && a.TextureID == view.TextureID && a.SpecificationsID == view.SpecificationsID).Select(a => a.ID).ToList();
+                if (string.IsNullOrEmpty(view.ProjectName)) { view.datasourceids = new List<string> { view.ID }; rows.Add(view); }
+                else foreach (var item in items.Where(a => a.ProjectName == view.ProjectName && a.TextureID == view.TextureID && a.SpecificationsID == view.SpecificationsID))
+                {
+                    var row = CopyModel(view);
+                    row.ID = item.ID; row.position = item.name; row.ExtCalc = item.calc; row.positionindex = item.positionindex ?? 0;
+                    row.orderid = string.Format("{0}.{1}.{2}.{3}", row.texturetypeorderid ?? 0, row.textureorderid ?? 0, row.specificationsorderid ?? 0, row.positionindex);
+                    row.datasourceids = new List<string> { item.ID };
+                    rows.Add(row);
+                }
             }
-            return views;
+            return rows;
         }
 
         /// <summary>

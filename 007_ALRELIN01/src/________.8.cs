@@ -450,12 +450,13 @@ namespace ALRELIN._0._1
                     texturemodel.projectName = com_Enam_Ele.Text.Trim();
 
                     // This needs a previously chosen system and a bound grid. tables is matched on
-                    // component ID only, so it keeps one grid per component.
+                    // component ID, project name and system ID, so it keeps one grid per component
+                    // of each project.
                     if (lastSelectSystem != null && dgv_Calc.DataSource != null)
                     {
                         pair = tables.FirstOrDefault(a =>
                         {
-                            return a.Key.ID == texturemodel.ID;
+                            return a.Key.ID == texturemodel.ID && a.Key.projectName == texturemodel.projectName && a.Key.systemID == texturemodel.systemID;
                         });
 
 
@@ -476,7 +477,7 @@ namespace ALRELIN._0._1
                             texturemodel.projectName = projectName.projectName;
                             pair = tables.FirstOrDefault(a =>
                             {
-                                return a.Key.ID == texturemodel.ID;
+                                return a.Key.ID == texturemodel.ID && a.Key.projectName == texturemodel.projectName && a.Key.systemID == texturemodel.systemID;
                             });
 
                             if (pair.Key == null)

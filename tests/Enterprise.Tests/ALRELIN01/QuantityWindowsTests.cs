@@ -156,6 +156,19 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Each_position_of_a_size_shows_its_own_formula_and_result_in_the_formula_table()
+        {
+            var table = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "3+4.5");
+                Enter(window, 1, "2*3");
+                return Formulas(window);
+            });
+            Assert.Equal(new[] { "||给水系统||||", "||钢塑复合管:DN15|(1)出外墙||3+4.5|7.50", "||钢塑复合管:DN15|(2)埋地水平||2*3|6.00" }, table);
+        }
+
+        [Fact]
         public void The_material_tree_adds_copies_and_renames_materials_and_the_size_grid_adds_a_size()
         {
             var (tree, sizes) = ProgramFixture.Run(() =>
@@ -327,6 +340,18 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "一层.dwg|所有数据|3.5,+2", "一层.dwg|管道|3.5", "一层.dwg|管道|2" }, shown);
         }
 
+        /// <summary>Types each (row, column, value) into the ventilation window's grid as its cell editor would.</summary>
+        static void Ducts(Form window, params (int row, int column, string value)[] cells)
+        {
+            var grid = Field<DataGridView>(window, "dgv_Calc");
+            foreach (var (row, column, value) in cells)
+            {
+                Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, row));
+                grid.Rows[row].Cells[column].Value = value;
+                Call(window, "dgv_Calc_CellEndEdit", grid, new DataGridViewCellEventArgs(column, row));
+            }
+        }
+
         [Fact]
         public void Duct_rows_take_their_size_and_formula_in_the_ventilation_grid_and_are_summed_by_the_duct_perimeter()
         {
@@ -334,15 +359,8 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 OpenNew();
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(Node(tree, "风管", "镀锌钢板"), MouseButtons.Left, 1, 0, 0));
-                var grid = Field<DataGridView>(window, "dgv_Calc");
-                foreach (var (row, column, value) in new[] { (0, 0, "500x320"), (0, 2, "3.5+2*2"), (1, 0, "500x320"), (1, 2, "1+2") })
-                {
-                    Call(window, "dgv_Calc_CellBeginEdit", grid, new DataGridViewCellCancelEventArgs(column, row));
-                    grid.Rows[row].Cells[column].Value = value;
-                    Call(window, "dgv_Calc_CellEndEdit", grid, new DataGridViewCellEventArgs(column, row));
-                }
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "3.5+2*2"), (1, 0, "500x320"), (1, 2, "1+2"));
                 var table = Formulas(window);
                 var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
                 RefreshSum(define);
@@ -352,6 +370,28 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "1#楼|3.5+2*2|500*320", "1#楼|1+2|500*320" }, saved);
             Assert.Contains(table, r => r.Contains("镀锌钢板:500*320") && r.Contains("7.50"));
             Assert.Contains("镀锌钢板 500*320=17.22", summary);   // (7.5 + 3) m times the perimeter 2*(0.5+0.32) m
+        }
+
+        [Fact]
+        public void Unsaved_duct_rows_of_a_project_are_saved_with_those_of_the_next_project_typed_in_the_ventilation_window()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                var project = Field<ComboBox>(window, "com_Enam_Ele");
+                Call(window, "com_Enam_Ele_GotFocus", project, EventArgs.Empty);
+                project.Text = "2#楼";
+                Call(window, "com_Enam_Ele_SelectedIndexChanged", project, EventArgs.Empty);   // its focus loss
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "3"));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select projectname, calc from tb_Water order by projectname");
+            });
+            Assert.Equal(new[] { "1#楼|6+1", "2#楼|3" }, saved);
         }
 
         [Fact]
