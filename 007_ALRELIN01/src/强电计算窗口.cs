@@ -156,18 +156,27 @@ namespace ALRELIN._0._1
             if (result != DialogResult.Yes)
                 return;
 
-            // Box records are deleted one by one. Then the section key is removed, the map is
-            // written back and saved, and only after that is the tree node removed. Answering
-            // anything but Yes leaves everything unchanged.
+            // Each box is deleted as 删除配电箱 deletes it, through Electricalbll, Electricalbasicbll
+            // and Projectbll, and its cached table is dropped. Then the section key is removed, the
+            // map is written back and saved, and only after that is the tree node removed.
+            // Answering anything but Yes leaves everything unchanged.
             foreach (ElectricalBasicModel model in systems[systemID][node.Text])
             {
+                BllInstance.Electricalbll.Delete(new string[] { model.ID });
                 BllInstance.Electricalbasicbll.Delete(new string[] { model.ID });
+                BllInstance.Projectbll.Delete(model.ID);
+                var pair = tables.FirstOrDefault(c => c.Key.ID == model.ID);
+                if (pair.Key != null) tables.Remove(pair.Key);
             }
 
             systems[systemID].Remove(node.Text);
             dictionary.value = StaticHelper.emv(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
+            // As in 删除配电箱, the grid is dropped and thisnode cleared, so 数据同步 does not save
+            // again a deleted box that was shown.
+            dgv_data.DataSource = null;
+            thisnode = null;
         }
 
         private void 重命名配电箱ToolStripMenuItem_Click(object sender, EventArgs e)

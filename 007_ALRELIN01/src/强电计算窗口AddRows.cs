@@ -248,9 +248,9 @@ namespace ALRELIN._0._1
         {
             SystemModel[] smds = this.com_System.DataSource as SystemModel[];
             List<SystemModel> smddList = smds.ToList();
-            // The existing entry is found by comparing each item's name with the incoming model's
+            // The existing entry is found by comparing each item's ID with the incoming model's
             // SYSTEMID.
-            SystemModel thisSystemModel = smddList.FirstOrDefault(s => s.name == systemmodel.SYSTEMID);
+            SystemModel thisSystemModel = smddList.FirstOrDefault(s => s.ID == systemmodel.SYSTEMID);
             string oldText = com_System.SelectedText;
             var oldIndex = com_System.SelectedIndex;
             if (thisSystemModel == null)

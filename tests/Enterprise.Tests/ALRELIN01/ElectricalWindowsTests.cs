@@ -233,6 +233,51 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void 修改_in_增删改_Electrical_leaves_the_power_window_listing_its_system_once()
+        {
+            var systems = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices())
+                    try
+                    {
+                        var window = CalcWindowSteps.LightingBox();
+                        var tree = Field<TreeView>(window, "tree_EleBox");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "复制配电箱ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "复制配电箱ToolStripMenuItem"));
+                        var edit = CalcWindowSteps.Window<增删改_Electrical>();
+                        Field<TextBox>(edit, "txt_newprojectname").Text = "AL1";
+                        CalcWindowSteps.Click(edit, "bt_update_Click");
+                        return string.Join(",", Field<ComboBox>(window, "com_System").Items.Cast<SystemModel>().Select(s => s.name));
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("照明系统", systems);
+        }
+
+        [Fact]
+        public void A_section_deleted_in_the_power_window_goes_with_its_boxes_and_a_later_sync_keeps_them_gone()
+        {
+            var left = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    try
+                    {
+                        var window = CalcWindowSteps.LightingBox();
+                        var tree = Field<TreeView>(window, "tree_EleBox");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "删除系统图分部ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "删除系统图分部ToolStripMenuItem"));
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        return BllInstance.Projectbll.GetSetByIDs(box.ID).Count + BllInstance.Electricalbasicbll.GetSet(box.ID).Count;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(0, left);
+        }
+
+        [Fact]
         public void Low_voltage_quantities_typed_under_a_material_are_saved_and_read_back_and_a_lamp_material_opens_its_own_table()
         {
             var (wire, device, lampPanel) = ProgramFixture.Run(() =>
