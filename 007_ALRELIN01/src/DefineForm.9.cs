@@ -331,13 +331,19 @@ namespace ALRELIN._0._1
                 SumEleBox(resultlist, projectmodel, basicModel);
                 foreach (var ele in electricallist.Where(c => c.ProjectID == projectmodel.ID))
                 {
-                    // The quantity multiplier is built as an expression text. An empty item
-                    // Multiple counts as 1, so an item with no multiple in a project with Multiple
-                    // 2 gives (1)*(2).
-                    MatchElectric(resultlist, ele.ExtName, ele.specifications, ele.ExtCalc, $"({(string.IsNullOrEmpty(ele.Multiple) ? "1" : ele.Multiple)})*({projectmodel.Multiple})", ele.sign, ele.type, projectmodel.SystemID, projectmodel.ID, ele.ID);
+                    MatchElectric(resultlist, ele.ExtName, ele.specifications, ele.ExtCalc, ElectricScale(ele, projectmodel), ele.sign, ele.type, projectmodel.SystemID, projectmodel.ID, ele.ID);
                 }
             }
             return resultlist;
+        }
+        /// <summary>
+        /// The quantity multiplier of one power item, built as an expression text. An empty item
+        /// Multiple counts as 1, so an item with no multiple in a project with Multiple 2 gives
+        /// (1)*(2).
+        /// </summary>
+        internal static string ElectricScale(ElectricalModel ele, ProjectModel projectmodel)
+        {
+            return $"({(string.IsNullOrEmpty(ele.Multiple) ? "1" : ele.Multiple)})*({projectmodel.Multiple})";
         }
         /// <summary>
         /// Works like SumElectric for low-voltage items but adds no box totals. Only projects whose

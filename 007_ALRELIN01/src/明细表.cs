@@ -56,8 +56,10 @@ namespace ALRELIN._0._1
                     keywords = dt.AsEnumerable().Select(row => row["部位"].ToString()).Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
                     break;
                 case "电气":
+                    // Each formula times its multiplier in the summary (the item's and its box's), so
+                    // the total is the summary row's.
                     foreach (var model in BllInstance.Electricalbll.GetSetByDatasourceids(ids))
-                        dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, model.ExtCalc);
+                        dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, string.Format("({0})*{1}", model.ExtCalc, DefineForm.ElectricScale(model, BllInstance.Projectbll.GetModelByID(model.ProjectID))));
                     break;
                 case "弱电智能化":
                     foreach (var model in BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids))

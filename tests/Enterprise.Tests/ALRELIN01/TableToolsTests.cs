@@ -287,6 +287,35 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("共1条，合计：18", after);
             Assert.Equal("3+6", saved);
         }
+
+        [Fact]
+        public void Detail_table_of_a_power_row_counts_its_box_multiple_as_the_summary_does()
+        {
+            var (summed, shown) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "BV-3*2.5");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        Field<TextBox>(power, "txt_Multiple").Text = "2";
+                        CalcWindowSteps.Click(power, "txt_Multiple_LostFocus");
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var define = CalcWindowSteps.Table();
+                        define.AddNodes();
+                        RefreshSum(define);
+                        int row = Summary(define).ToList().FindIndex(s => s.summaryname == "BV-3*2.5");
+                        Select(Field<DataGridView>(define, "dgv_汇总表"), row);
+                        Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                        return (Summary(define)[row].engineeringquantity, Field<ToolStripStatusLabel>(Application.OpenForms.OfType<明细表>().Single(), "toolStripStatusLabel1").Text);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("14", summed);
+            Assert.Equal("共1条，合计：14", shown);
+        }
     
         [Fact]
         public void Find_and_replace_rewrites_a_number_in_the_selected_water_formulas()
