@@ -549,11 +549,14 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 把工程中旧材质的构件转到新材质（规格不变）
+        /// 把工程中旧材质的构件转到新材质，每个旧规格改为新材质下复制出的新规格
         /// </summary>
         public bool TransferData(string SystemID, string projectName, string oldTextureID, string newTextureID)
         {
-            return waterDal.UpdateTexture(newTextureID, oldTextureID, projectName, SystemID);
+            bool vo = false;
+            foreach (var specificationsID in GetSet(SystemID, projectName).Where(predicate => predicate.TextureID == oldTextureID).Select(predicate => predicate.SpecificationsID).Distinct().ToList())
+                vo |= waterDal.UpdateTexture(newTextureID, oldTextureID, specificationsID, projectName, SystemID);
+            return vo;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -247,9 +247,9 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void Transfer_moves_the_rows_of_a_material_to_another_after_asking()
+        public void Transfer_moves_the_rows_of_a_material_to_another_after_asking_under_its_size_copied_to_the_other()
         {
-            var (rows, asked) = ProgramFixture.Run(() =>
+            var (rows, sizes, asked) = ProgramFixture.Run(() =>
             {
                 var window = Water();
                 Enter(window, 0, "5");
@@ -261,11 +261,13 @@ namespace Enterprise.Tests.ALRELIN01
                 using (var notices = ProgramFixture.AnswerNotices(DialogResult.OK))
                 {
                     Call(transfer, "button1_Click", null, EventArgs.Empty);
+                    var sizes = Field<DataGridView>(window, "dgv_Specific").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).ToArray();
                     CalcWindowSteps.CloseWindows();
-                    return (Rows("select w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid"), notices.Texts.ToArray());
+                    return (Rows("select w.calc, t.name, s.name from tb_Water w join tb_Texture t on t.ID = w.textureid left join tb_Specifications s on s.ID = w.SpecificationsID and s.TextureID = t.ID"), sizes, notices.Texts.ToArray());
                 }
             });
-            Assert.Equal(new[] { "5|PP-R管(冷水)" }, rows);
+            Assert.Equal(new[] { "5|PP-R管(冷水)|DN15" }, rows);
+            Assert.Equal(new object[] { "DN15", null }, sizes);
             Assert.Contains(asked, t => t.Contains("钢塑复合管") && t.Contains("PP-R管(冷水)"));
         }
 
