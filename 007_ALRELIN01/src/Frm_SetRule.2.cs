@@ -5,7 +5,7 @@
  * carrying that record's project, value and project multiple. Only rows with a non-empty 管道长度 are
  * bound to the grid and stored in DataDics under "管道刷油". The tree lists the specifications of the
  * textures named under TextureDics["管道刷油"]["附件"], and of every texture sharing their typecdID,
- * grouped by textureType.
+ * each once, grouped by textureType.
  */
 using System;
 using System.Collections.Generic;
@@ -171,7 +171,7 @@ namespace ALRELIN._0._1
                 }
                 textureids.Add(model.ID);
                 // Every texture sharing model's typecdID is added, including model itself, which
-                // was already added on the line above.
+                // was already added on the line above; each is read once below.
                 var lm = from t in texturelist
                          where t.typecdID.Equals(model.typecdID)
                          select t;
@@ -179,7 +179,7 @@ namespace ALRELIN._0._1
             }
             //分类后&&抽取规格
             List<SpecificationsModel> bxModelList = new List<SpecificationsModel>();
-            foreach (var item in textureids)
+            foreach (var item in textureids.Distinct())
             {
                 // The specifications of each collected texture ID are gathered in the order of
                 // textureids.

@@ -291,9 +291,12 @@ namespace ALRELIN._0._1
         public string patternSystemID { get { return systemID; } }
 
         /// <summary>
-        /// 类型、所属、系统名的另一组名字
+        /// 同类材质的编号：tb_Texture 没有此列，每个材质自成一类
         /// </summary>
-        public string typecdID { get { return textureType; } }
+        public string typecdID { get { return ID; } }
+        /// <summary>
+        /// 所属、系统名的另一组名字
+        /// </summary>
         public string refrence { get { return ascriptionID; } }
         public string textureTypeName { get { return systemName; } }
 

@@ -606,6 +606,8 @@ namespace Enterprise.Tests.ALRELIN01
             {
                 var window = Water();
                 Enter(window, 0, "20");
+                Pick(window, "附件", "管道刷油");
+                Size(window, 1, "DN15");
                 Formulas(window);
                 var page = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition")[1];
                 ((TabControl)page.Parent).SelectedTab = page;
@@ -615,10 +617,39 @@ namespace Enterprise.Tests.ALRELIN01
                 CalcWindowSteps.CloseWindows();
                 var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
                 RefreshSum(define);
-                return (Rows("select name from tb_Project where name = '附属工程'"), Summary(define).Where(m => m.summaryname.Contains("保温")).Select(m => m.summaryquantity).ToArray());
+                return (Rows("select name from tb_Project where name = '附属工程'"), Summary(define).Where(m => m.summaryname.Contains("刷油")).Select(m => m.summaryquantity).ToArray());
             });
             Assert.Single(projects);
-            Assert.Equal(new[] { "1.38", "1.38" }, summary);
+            Assert.Equal(new[] { "1.38" }, summary);
+        }
+
+        [Fact]
+        public void Ancillary_works_painting_saved_after_insulation_leaves_the_insulation_rows()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                Pick(window, "附件", "管道刷油");
+                Size(window, 1, "DN15");
+                Formulas(window);
+                var rules = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition");
+                var (insulation, painting) = (rules[3], rules[1]);
+                using (ProgramFixture.AnswerNotices())
+                {
+                    ((TabControl)insulation.Parent).SelectedTab = insulation;
+                    All(insulation).OfType<TreeView>().Single().Nodes[1].Checked = true;
+                    All(insulation).OfType<CheckBox>().Single().Checked = true;
+                    All(insulation).OfType<DataGridView>().Single().Rows[0].Cells["保温厚度"].Value = "20";
+                    All(insulation).OfType<Button>().Single().PerformClick();
+                    ((TabControl)painting.Parent).SelectedTab = painting;
+                    All(painting).OfType<TreeView>().Single().Nodes[0].Checked = true;
+                    All(painting).OfType<Button>().Single().PerformClick();
+                }
+                CalcWindowSteps.CloseWindows();
+                return Rows("select t.name, s.name, w.calc from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程' order by t.name");
+            });
+            Assert.Equal(new[] { "橡塑保温|管道保温后面积|4.536", "管道刷油|DN15|1.38" }, rows);
         }
 
         [Fact]
