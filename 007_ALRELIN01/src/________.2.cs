@@ -341,8 +341,8 @@ namespace ALRELIN._0._1
             // Rows are fetched by the system ID from com_St_Ele and the project text from
             // com_Enam_Ele; a null selected system makes this cast-and-access throw.
             allWaterList = BllInstance.Waterbll.GetSet(new string[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
-            var wat = allWaterList.FirstOrDefault(w => w.TextureID == oldtexturemodel.ID);
-            // Any row still on the old material ends the transfer here with a notice.
+            var wat = allWaterList.FirstOrDefault(w => w.TextureID == newtexturemodel.ID);
+            // Any row already on the new material ends the transfer here with a notice.
             if (wat != null)
             {
                 Dictionary<DialogResult, string> buttons = null;

@@ -397,6 +397,29 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Transfer_moves_the_saved_duct_rows_of_a_material_to_another_in_the_ventilation_window()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                var tree = Field<TreeView>(window, "treeview_texture");
+                Call(window, "TransferMenuItemClick", Node(tree, "风管", "镀锌钢板").ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "迁移数据"), EventArgs.Empty);
+                var transfer = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_Transfer");
+                var target = Field<TreeView>(transfer, "treeView_texture");
+                target.SelectedNode = target.Nodes["风管"].Nodes.Cast<TreeNode>().First(n => n.Text == "玻镁复合型风管");
+                using (ProgramFixture.AnswerNotices())
+                    Call(transfer, "button1_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select w.calc, t.name, s.name from tb_Water w join tb_Texture t on t.ID = w.textureid left join tb_Specifications s on s.ID = w.SpecificationsID and s.TextureID = t.ID");
+            });
+            Assert.Equal(new[] { "6+1|玻镁复合型风管|500*320" }, rows);
+        }
+
+        [Fact]
         public void A_tray_row_is_saved_under_its_numbered_position_and_shown_in_the_formula_table()
         {
             var (saved, table) = ProgramFixture.Run(() =>
