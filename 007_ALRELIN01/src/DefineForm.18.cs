@@ -446,10 +446,10 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Tables are matched by column count alone. A table whose count equals one already in the
-        /// result has its rows copied into that table; otherwise it joins the result. For example,
-        /// two subsystems that each yield a nine-column table end as one nine-column table holding
-        /// both sets of rows.
+        /// Tables are matched by name. A table whose name equals one already in the result has its
+        /// rows copied into that table; otherwise it joins the result. For example, the
+        /// 材质分类计算式 tables of two subsystems end as one table holding both sets of rows, and
+        /// their 系统分类计算式 tables as another.
         /// </summary>
         public List<DataTable> GetAllExcel()
         {
@@ -473,7 +473,7 @@ namespace ALRELIN._0._1
                 foreach (DataTable item in loaddts)
                 {
                     if (item == null) { continue; }
-                    var count = dts.FirstOrDefault(p => p.Columns.Count == item.Columns.Count);
+                    var count = dts.FirstOrDefault(p => p.TableName == item.TableName);
                     if (count == null)
                     {
                         dts.Add(item);
@@ -483,8 +483,8 @@ namespace ALRELIN._0._1
                         foreach (DataRow row in item.Rows)
                         {
 
-                            // Values are copied column by column into a new row of the first table
-                            // with a matching column count.
+                            // Values are copied column by column into a new row of the table of
+                            // the same name.
                             object[] objs = new object[item.Columns.Count];
                             for (int i = 0; i < item.Columns.Count; i++)
                             {
@@ -502,7 +502,7 @@ namespace ALRELIN._0._1
             #region 对比表数据
 
             // These tables are merged after all subsystem tables, so their rows follow the rows of
-            // any table with the same column count.
+            // any table with the same name.
             DataTable compariondt = GetComparisonExcelData();
             DataTable notsummarydt = GetNotsummaryExcelData();
             DataTable[] subsectiondts = GetSubsectionExcelData();
@@ -516,7 +516,7 @@ namespace ALRELIN._0._1
             #region 分部系统
             foreach (var item in end)
             {
-                var table = dts.FirstOrDefault(p => p.Columns.Count == item.Columns.Count);
+                var table = dts.FirstOrDefault(p => p.TableName == item.TableName);
                 if (table == null)
                 {
                     dts.Add(item);

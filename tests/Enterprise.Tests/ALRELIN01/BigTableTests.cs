@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ALRELIN._0._1;
+using NPOI.HSSF.UserModel;
 using Xunit;
 using static Enterprise.Tests.ALRELIN01.Members;
 
@@ -181,6 +182,31 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "给水系统=|PP-R管(冷水) DN20=16.5|排水系统=", "给水系统=|PP-R管(冷水) DN25=24|排水系统=", "给水系统=|排水系统=|PP-R管(冷水) DN25=15" }, pages);
             Assert.Equal("给水系统=|排水系统=", cancelled);
+        }
+
+        [Fact]
+        public void The_whole_file_export_writes_each_table_on_a_sheet_of_its_own_and_a_bid_section_row_not_as_uncounted()
+        {
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls");
+            ProgramFixture.Run(file =>
+            {
+                var define = OpenWaterFile();
+                define.RefreshSum();
+                Select(Grid(define, "dgv_汇总表"), 1);
+                Field<ToolStripMenuItem>(define, "分标段1ToolStripMenuItem").PerformClick();
+                define.RefreshSum();
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                using (MainWindowTests.Choose(file))
+                    Field<ToolStripMenuItem>(ProgramFixture.Main, "当前文件所有数据导出ExcelToolStripMenuItem").PerformClick();
+                return 0;
+            }, xls);
+            using (var stream = File.OpenRead(xls))
+            {
+                var book = new HSSFWorkbook(stream);
+                var uncounted = book.GetSheet("未计部分汇总");
+                Assert.Equal(new[] { "材质分类计算式", "系统分类计算式", "对账分析表", "未计部分汇总", "分标段1", "分标段2", "分标段3", "分标段汇总表" }, Enumerable.Range(0, book.NumberOfSheets).Select(i => book.GetSheetName(i)));
+                Assert.Equal(new[] { "给水系统", "排水系统" }, Enumerable.Range(1, uncounted.LastRowNum).Select(r => uncounted.GetRow(r).GetCell(0).StringCellValue));
+            }
         }
             [Fact]
         public void Reconciliation_one_click_spreads_the_confirmed_quantity_over_the_formulas_of_the_row()

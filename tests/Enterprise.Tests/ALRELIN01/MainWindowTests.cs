@@ -41,7 +41,7 @@ namespace Enterprise.Tests.ALRELIN01
         static string[] Bak(string file) => Directory.GetFiles(Path.Combine(Application.StartupPath, "bak"), Path.GetFileNameWithoutExtension(file) + "_*");
 
         /// <summary>Answers Mono's file dialogs (a DialogForm whose owner is the FileDialog) with the given file name(s).</summary>
-        static ProgramFixture.DialogAnswer Choose(string names) => ProgramFixture.Answer<Form>(f =>
+        internal static ProgramFixture.DialogAnswer Choose(string names) => ProgramFixture.Answer<Form>(f =>
         {
             if (f.GetType().Name != "DialogForm") return null;
             var dialog = Field<FileDialog>(f, "owner");
