@@ -443,9 +443,9 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void LocationToMenuItemClick(object sender, EventArgs e)
         {
-            // Collects the IDs of allWaterList rows whose TextureID equals the menu item's Tag
-            // text; the query runs when AddRange enumerates it.
-            var ide = allWaterList.Where(model => model.TextureID == (sender as MenuItem).Tag.ToString()).Select(model => model.ID);
+            // Collects the IDs of allWaterList rows whose TextureID is the ID of the menu item's
+            // material; the query runs when AddRange enumerates it.
+            var ide = allWaterList.Where(model => model.TextureID == ((sender as MenuItem).Tag as TextureModel).ID).Select(model => model.ID);
             List<string> info = new List<string>();
             // The message list starts with the selected system's ID, followed by the matching row
             // IDs, and is sent on the "TextureToLocation" channel.

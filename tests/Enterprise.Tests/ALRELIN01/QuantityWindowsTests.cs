@@ -419,6 +419,33 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "6+1|玻镁复合型风管|500*320" }, rows);
         }
 
+        /// <summary>The material's 转到大表 (after 数据同步); the rows the big table's formula table then selects, shown as text.</summary>
+        static string[] GoToBigTable(Form window, string type, string name)
+        {
+            Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+            var item = Node(Field<TreeView>(window, "treeview_texture"), type, name).ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "转到大表");
+            Call(window, "LocationToMenuItemClick", item, EventArgs.Empty);
+            CalcWindowSteps.CloseWindows();
+            var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+            return Field<DataGridView>(define, "dgv_计算式表").SelectedRows.Cast<DataGridViewRow>()
+                .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Take(7).Select(c => c.Value))).ToArray();
+        }
+
+        [Fact]
+        public void Go_to_big_table_of_a_tray_material_selects_its_rows_in_the_formula_table()
+        {
+            var selected = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(window, "桥架类型", "普通桥架");
+                Size(window, 0, "200*100");
+                Enter(window, 0, "12.5+3");
+                return GoToBigTable(window, "桥架类型", "普通桥架");
+            });
+            Assert.Contains("普通桥架:200*100", Assert.Single(selected));
+        }
+
         [Fact]
         public void A_tray_row_is_saved_under_its_numbered_position_and_shown_in_the_formula_table()
         {
