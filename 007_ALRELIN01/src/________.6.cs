@@ -77,13 +77,13 @@ namespace ALRELIN._0._1
         /// </summary>
         private void LocationToMenuItemClick(object sender, EventArgs e)
         {
-            // Collects the specification names of every row that matches the selected system, the
-            // project text and the material on this menu item. The names are sent after the system
-            // ID, so the receiver gets a list shaped like [systemID, spec1, spec2, …].
+            // Collects the IDs of every row that matches the selected system, the project text and
+            // the material on this menu item. The IDs are sent after the system ID, so the receiver
+            // gets a list shaped like [systemID, id1, id2, …].
             var textures = allWaterList.Where(predicate =>
              {
                  return predicate.SystemID == (com_St_Ele.SelectedItem as SystemModel).ID && predicate.ProjectName == com_Enam_Ele.Text && predicate.TextureID == ((sender as MenuItem).Tag as TextureModel).ID;
-             }).Select(predicate => predicate.SpecificationsName);
+             }).Select(predicate => predicate.ID);
             List<string> list = new List<string>();
             list.Add((com_St_Ele.SelectedItem as SystemModel).ID);
             list.AddRange(textures);

@@ -447,6 +447,20 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Go_to_big_table_of_a_duct_material_selects_its_rows_in_the_formula_table()
+        {
+            var selected = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                return GoToBigTable(window, "风管", "镀锌钢板");
+            });
+            Assert.Contains("镀锌钢板:500*320", Assert.Single(selected));
+        }
+
+        [Fact]
         public void A_tray_row_is_saved_under_its_numbered_position_and_shown_in_the_formula_table()
         {
             var (saved, table) = ProgramFixture.Run(() =>
