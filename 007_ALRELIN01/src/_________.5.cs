@@ -346,7 +346,7 @@ namespace ALRELIN._0._1
                             return;
                         }
                     }
-                    var result = NoticeBox.ShowBox("提示", "是否确认修改？\n" + "选择是会导致该栋楼的此材质全部更改！");
+                    var result = NoticeBox.ShowBox("提示", "是否确认修改？\n" + "选择是会导致该栋楼的此材质全部更改！", MessageBoxButtons.YesNo);
                     if (result != DialogResult.Yes)
                     {
                         e.CancelEdit = true;

@@ -371,6 +371,27 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_low_voltage_material_renamed_in_its_tree_is_renamed_in_the_file_once_confirmed()
+        {
+            var names = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.Answer<NoticeBox>(box => ((Button)box.AcceptButton).DialogResult))   // the first button, 是 where offered
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var tree = Field<TreeView>(weak, "tree_Texture");
+                        var node = tree.Nodes["电力金具"].Nodes[0];
+                        tree.LabelEdit = true;
+                        node.BeginEdit();
+                        Call(weak, "tree_Texture_AfterLabelEdit", tree, new NodeLabelEditEventArgs(node, "电力金具A"));
+                        return BllInstance.Texturebll.GetSet("弱电智能化").Select(t => t.name).Where(n => n.StartsWith("电力金具")).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "电力金具A" }, names);
+        }
+
+        [Fact]
         public void Switch_counts_follow_the_network_ports_and_are_saved_into_the_low_voltage_quantities()
         {
             var (counts, quantities, reloaded) = ProgramFixture.Run(() =>
