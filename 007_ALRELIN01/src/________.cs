@@ -774,9 +774,9 @@ namespace ALRELIN._0._1
             BllInstance.Waterbll.DeleteProjectByWaterList((com_St_Ele.SelectedItem as SystemModel).ID);
 
 
-            // Only projects of type "给排水" for this system count as existing; any other name is
+            // Only projects of type "外墙保温" for this system count as existing; any other name is
             // removed from the combo box.
-            var projectsInSystem = BllInstance.Projectbll.GetSetByType((com_St_Ele.SelectedItem as SystemModel).ID, "给排水");
+            var projectsInSystem = BllInstance.Projectbll.GetSetByType((com_St_Ele.SelectedItem as SystemModel).ID, "外墙保温");
             if (projectsInSystem != null)
             {
                 var projects = projectsInSystem;

@@ -540,6 +540,25 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "[1#楼][(1)大面墙面]10*3=30", "[1#楼][(2)扣减窗]-(1.5*1.2)=-1.8" }, detail);
             Assert.Contains("外墙保温=28.2", summary);
         }
+
+        [Fact]
+        public void Refreshing_the_exterior_wall_window_keeps_its_project_listed()
+        {
+            var projects = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = Field<TreeView>(window, "treeview_texture");
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                Enter(window, 0, "10*3");
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                var listed = Field<ComboBox>(window, "com_Enam_Ele").Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                window.Close();
+                return listed;
+            });
+            Assert.Equal(new[] { "1#楼" }, projects);
+        }
         static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
         /// <summary>
