@@ -559,6 +559,24 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "1#楼" }, projects);
         }
+
+        [Fact]
+        public void The_exterior_wall_rows_阳台梁踢角处_and_阳台天棚_are_saved_apart()
+        {
+            var (positions, saved) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = Field<TreeView>(window, "treeview_texture");
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var names = new[] { Enter(window, 10, "2*3"), Enter(window, 11, "4*5") };
+                window.Close();
+                return (names, Rows("select name, calc from tb_Water order by name"));
+            });
+            Assert.Equal(new[] { "(1)阳台梁踢角处", "(2)阳台天棚" }, positions);
+            Assert.Equal(new[] { "(1)阳台梁踢角处|2*3", "(2)阳台天棚|4*5" }, saved);
+        }
         static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
         /// <summary>
