@@ -69,8 +69,8 @@ namespace ALRELIN._0._1 {
 				}
 				List<string> names = new List<string>();
 				foreach(int equipmentindex in equipidlist) {
-					// Matches on column and row index only, without checking modeltype.
-					LampsModel namemodel = SetList.FirstOrDefault((predicate) => predicate.columnIndex == equipmentindex && predicate.rowIndex == lampsrowmodel.rowIndex);
+					// The row's cell in the name column (the column and row entries carry indexes too).
+					LampsModel namemodel = SetList.FirstOrDefault((predicate) => predicate.modeltype == "cell" && predicate.columnIndex == equipmentindex && predicate.rowIndex == lampsrowmodel.rowIndex);
 					if(namemodel == null || namemodel.cellValue == null) { continue; }
 					names.Add(namemodel.cellValue.ToString());
 				}

@@ -460,6 +460,38 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Every_row_of_a_saved_lamps_table_shows_in_the_formula_table_under_its_name_and_model()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("灯具", "灯具");
+                        var lamps = CalcWindowSteps.Window<灯具计算窗口>();
+                        // The table as 读取表单 hands it over from the drawing; a quantity is then typed.
+                        var table = new System.Data.DataTable();
+                        foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+                        table.Rows.Add("筒灯", "10W", "");
+                        table.Rows.Add("吸顶灯", "20W", "4");
+                        Call(lamps, "GetTableMethod", table);
+                        var grid = Field<DataGridView>(lamps, "dataGridView1");
+                        CalcWindowSteps.Type(grid, 0, grid.Columns[2].Name, "3+2");
+                        CalcWindowSteps.Click(lamps, "btn_update_Click");
+                        lamps.Close();
+                        var define = CalcWindowSteps.Table();
+                        var tv = Field<TreeView>(define, "treeView1");
+                        tv.SelectedNode = tv.Nodes[0].Nodes["灯具"];
+                        define.LoadNode();
+                        return Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "灯具", "筒灯:10W [一层]3+2 5", "吸顶灯:20W [一层]4 4" }, shown);
+        }
+
+        [Fact]
         public void A_table_edited_in_the_low_voltage_lamp_panel_is_saved_and_read_back()
         {
             var (saved, shown) = ProgramFixture.Run(() =>
