@@ -597,7 +597,7 @@ namespace ALRELIN._0._1
 
             private void 生成接线盒ToolStripMenuItem_Click(object sender, EventArgs e)
             {
-                // false builds a junction-box row from the same selection rules.
+                // false builds a junction-box row from the rows not selected.
                 ExtendData(false);
             }
 			#endregion
@@ -1628,7 +1628,7 @@ namespace ALRELIN._0._1
 			{
 				dataGridView1.Rows.Insert(lastrow);
 				dataGridView1.Rows[lastrow].Cells[eqnamecol].Value = "接线盒";
-				foreach (var obj in rowmessages)
+				foreach (var obj in rowothermessages)
 				{
 					if (obj.Value != null && obj.Value.Count > 0)
 					{

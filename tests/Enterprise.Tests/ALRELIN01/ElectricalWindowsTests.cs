@@ -530,6 +530,37 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_junction_box_row_made_in_the_low_voltage_lamp_panel_sums_the_rows_not_selected()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        string texture = BllInstance.Texturebll.GetModel("弱电智能化", "塑料管", "塑料管").ID;   // shipped in the template
+                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        // The panel's table as 读取表单 stores it: 筒灯 3 and 吸顶灯 2 on 1F, a blank row below.
+                        string key = ((SystemModel)Field<ComboBox>(weak, "com_System").SelectedItem).ID + "." + texture;
+                        BllInstance.Lampsbll.Fill(new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "1F[1层]", "string", 1, null),
+                            new LampsModel(key, 0, null), new LampsModel(key, 1, null), new LampsModel(key, 2, null),
+                            new LampsModel(key, 0, 0, "筒灯", null, null), new LampsModel(key, 0, 1, "3", null, null), new LampsModel(key, 1, 0, "吸顶灯", null, null), new LampsModel(key, 1, 1, "2", null, null) });
+                        var tree = Field<TreeView>(weak, "tree_Texture");
+                        var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text == "塑料管");
+                        Call(weak, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+                        var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        var grid = Field<DataGridView>(panel, "dataGridView1");
+                        grid.CurrentCell = grid.Rows[0].Cells[1];   // 筒灯 selected
+                        CalcWindowSteps.Click(panel, "生成接线盒ToolStripMenuItem_Click");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯=3", "吸顶灯=2", "接线盒=2", "=" }, rows);
+        }
+
+        [Fact]
         public void A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window()
         {
             var (added, shown) = ProgramFixture.Run(() =>
