@@ -300,8 +300,8 @@ namespace ALRELIN._0._1
                                     }
                                     else
                                     {
-                                        if (MultipleTemp == "1") diccalcs[item.specifications].Add(string.Format("[{0}]{1}*{2}[倍]", item.loop, calcitem.Value, proper.Multiple));
-                                        else diccalcs[item.specifications].Add(string.Format("[{0}]{1}*{2}*{3}[倍]", item.loop, calcitem.Value, MultipleTemp, proper.Multiple));
+                                        if (MultipleTemp == "1") diccalcs[item.specifications].Add(string.Format("[{0}]({1})*{2}[倍]", item.loop, calcitem.Value, proper.Multiple));
+                                        else diccalcs[item.specifications].Add(string.Format("[{0}]({1})*{2}*{3}[倍]", item.loop, calcitem.Value, MultipleTemp, proper.Multiple));
                                     }
                                 }
                                 else//没有就要创建新的 对象来 加入到字典对象里面
@@ -313,8 +313,8 @@ namespace ALRELIN._0._1
                                     }
                                     else
                                     {
-                                        if (MultipleTemp == "1") diccalcs.Add(item.specifications, typeModel = new TypeModel("走配管部分", string.Format("[{0}]{1}*{2}[倍]", item.loop, calcitem.Value, proper.Multiple), proper.sign) { loop = item.loop });
-                                        else diccalcs.Add(item.specifications, typeModel = new TypeModel("走配管部分", string.Format("[{0}]{1}*{2}[倍]*{3}[倍]", item.loop, calcitem.Value, MultipleTemp, proper.Multiple), proper.sign) { loop = item.loop });
+                                        if (MultipleTemp == "1") diccalcs.Add(item.specifications, typeModel = new TypeModel("走配管部分", string.Format("[{0}]({1})*{2}[倍]", item.loop, calcitem.Value, proper.Multiple), proper.sign) { loop = item.loop });
+                                        else diccalcs.Add(item.specifications, typeModel = new TypeModel("走配管部分", string.Format("[{0}]({1})*{2}[倍]*{3}[倍]", item.loop, calcitem.Value, MultipleTemp, proper.Multiple), proper.sign) { loop = item.loop });
                                     }
                                 }
                             }

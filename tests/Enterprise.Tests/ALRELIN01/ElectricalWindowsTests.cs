@@ -112,6 +112,37 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_conduit_subtotal_in_the_system_detail_table_counts_the_whole_走配管部分_times_the_box_multiple()
+        {
+            var (shown, summed) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "YJV-5*10");
+                        CalcWindowSteps.Type(grid, 0, "导管规格", "SC32");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "[走配管部分]5+6");
+                        Field<TextBox>(power, "txt_Multiple").Text = "2";
+                        CalcWindowSteps.Click(power, "txt_Multiple_LostFocus");
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var define = CalcWindowSteps.Table();
+                        define.AddNodes();
+                        TableToolsTests.RefreshSum(define);
+                        var tv = Field<TreeView>(define, "treeView1");
+                        tv.SelectedNode = tv.Nodes[0].Nodes["照明系统"];
+                        define.LoadNode();
+                        var row = Field<DataGridView>(define, "dgv_分系统明细表").Rows.Cast<DataGridViewRow>().First(r => "SC32".Equals(r.Cells["名称"].Value));
+                        return (row.Cells["结果"].Value.ToString(), TableToolsTests.Summary(define).First(s => s.summaryname == "SC32").engineeringquantity);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("22", shown);
+            Assert.Equal(summed, shown);
+        }
+
+        [Fact]
         public void A_box_renamed_in_the_tree_keeps_its_name_when_a_later_edit_ends_without_a_change()
         {
             var (saved, shown) = ProgramFixture.Run(() =>
