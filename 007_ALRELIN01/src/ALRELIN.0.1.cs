@@ -85,8 +85,8 @@ private void txt_Multiple_MouseDoubleClick(object sender, MouseEventArgs e)
 
 /// <summary>
 /// Copies the editor's text and pick dictionary back to txt_Multiple, saves them through
-/// StaticHelper.eni, and removes the editor. It only acts while the form is visible, so the hidden
-/// state during a pick commits nothing.
+/// StaticHelper.eni, removes the editor and writes the multiple into the current box (valueChange).
+/// It only acts while the form is visible, so the hidden state during a pick commits nothing.
 /// </summary>
 public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
 {
@@ -101,6 +101,7 @@ public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
 		txt_Multiple.Tag = (sender as TextBox).Tag;
 		StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
 		this.splitContainer1.Panel2.Controls.Remove((sender as TextBox));
+		valueChange(sender, e);
 	}
 }
 

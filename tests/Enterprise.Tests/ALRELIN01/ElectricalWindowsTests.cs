@@ -143,6 +143,29 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_multiple_typed_in_the_enlarged_倍数_box_is_saved_with_the_box()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var box = (ElectricalBasicModel)Field<TreeView>(power, "tree_EleBox").Nodes[0].Nodes[0].Tag;
+                        Call(power, "txt_Multiple_MouseDoubleClick", Field<TextBox>(power, "txt_Multiple"), new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
+                        var big = Field<SplitContainer>(power, "splitContainer1").Panel2.Controls["Text_Multiple"];
+                        big.Text = "3";
+                        CalcWindowSteps.Click(power, "txt_BigMultiple_LostFocus", big);
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        return (Field<TextBox>(power, "txt_Multiple").Text, BllInstance.Projectbll.GetSetByIDs(box.ID).Single().Multiple);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("3", shown);
+            Assert.Equal(shown, saved);
+        }
+
+        [Fact]
         public void A_box_renamed_in_the_tree_keeps_its_name_when_a_later_edit_ends_without_a_change()
         {
             var (saved, shown) = ProgramFixture.Run(() =>
