@@ -519,6 +519,7 @@ namespace ALRELIN._0._1
             var condition = ide.Split(',').ToList();
             condition.Add(newmodel.ID);
             BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", condition), "常用材质");
+            list_texture.Add(newmodel);
             // The copy is placed under the source node's parent, and label editing starts at once
             // so the user can rename it.
             node.Parent.Nodes.Add(newnode);

@@ -494,6 +494,29 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_tray_material_copied_stays_in_the_tree_when_another_project_is_typed_and_when_the_window_is_opened_again()
+        {
+            var (typed, reopened) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                var tree = Field<TreeView>(window, "treeview_texture");
+                Call(window, "CopyMenuItemClick", Node(tree, "防雷接地", "避雷带").ContextMenu.MenuItems[3], EventArgs.Empty);
+                var project = Field<ComboBox>(window, "com_Enam_Ele");
+                project.Text = "2#楼";
+                Call(window, "com_Enam_Ele_LostFocus", project, EventArgs.Empty);
+                string[] Names(Form form) => Field<TreeView>(form, "treeview_texture").Nodes["防雷接地"].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                var names = Names(window);
+                CalcWindowSteps.CloseWindows();
+                var again = Names(Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口"));
+                CalcWindowSteps.CloseWindows();
+                return (names, again);
+            });
+            Assert.Contains("避雷带-(新材质)", typed);
+            Assert.Contains("避雷带-(新材质)", reopened);
+        }
+
+        [Fact]
         public void A_size_renamed_in_the_pop_up_box_keeps_its_one_row_under_the_new_name_and_ends_once_in_the_water_and_tray_windows()
         {
             var sizes = ProgramFixture.Run(() =>
