@@ -53,8 +53,8 @@ namespace ALRELIN._0._1
                 // last item decides them. SetValue receives each item's own calc and SystemID.
                 ruler.RuleID = item.ProjectName;
                 ruler.SetValue(item.calc, item.SystemID);
-                // The unit is the Multiple of the project whose ID equals the item's ProjectName.
-                ruler.单位(this.allprojectlist.FirstOrDefault(predicate => predicate.ID == item.ProjectName).Multiple);
+                // The unit is the Multiple of the item's project (its ProjectID).
+                ruler.单位(this.allprojectlist.FirstOrDefault(predicate => predicate.ID == item.ProjectID).Multiple);
             }
             TabPage page = null;
             // The page is created only when no page with this key exists. Either way it is fetched
@@ -179,7 +179,7 @@ namespace ALRELIN._0._1
                 {
                     ruler = new RuleModel风管保温(item.TextureID, item.TextureName, item.SpecificationsName, "5%", "1200", "2.4");
                     ruler.RuleID = item.ProjectName;
-                    ruler.单位(this.allprojectlist.FirstOrDefault(predicate => predicate.ID == item.ProjectName).Multiple);
+                    ruler.单位(this.allprojectlist.FirstOrDefault(predicate => predicate.ID == item.ProjectID).Multiple);
                     listruler.Add(ruler);
                 }
                 // SetValue runs for every item, whether its row was just created or reused.

@@ -777,6 +777,39 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_open_the_ventilation_fan_and_duct_pages_on_the_ticked_rows_with_their_projects_multiple()
+        {
+            var pages = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                Pick(window, "风机", "风机");
+                Ducts(window, (0, 0, "风机1"), (0, 2, "2"));
+                Formulas(window);
+                string Shown(string column) => string.Join(",", All(All(Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_SubsidiaryWorks")).OfType<Frm_SetRule>().Single())
+                    .OfType<TabControl>().First().TabPages.Cast<TabPage>().Select(p =>
+                    {
+                        ((TabControl)p.Parent).SelectedTab = p;
+                        return p.Text + ":" + string.Join(";", All(p).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].Value + "|" + r.Cells["项目名称"].Value + "|" + r.Cells["multiple"].Value));
+                    }));
+                Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification");   // the 风管 group, the tree's first node
+                string ducts = Shown("计算式");
+                // the 风机 group ticked in its place and loaded again
+                var works = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_SubsidiaryWorks");
+                var tree = Field<TreeView>(works, "tree_windtextureandspecification");
+                tree.Nodes["风管"].Checked = false;
+                tree.Nodes["风机"].Checked = true;
+                Call(works, "bt_LoadData", Field<Button>(works, "bt_LoadData_Wind"), EventArgs.Empty);
+                string fans = Shown("工程量");
+                CalcWindowSteps.CloseWindows();
+                return new[] { ducts, fans };
+            });
+            Assert.Equal(new[] { "风管保温:6+1|1#楼|1,喷头:6+1|1#楼|1", "风机检查接线:2|1#楼|1" }, pages);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
         {
             var (shown, rows, said) = ProgramFixture.Run(() =>
