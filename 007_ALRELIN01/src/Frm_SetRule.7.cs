@@ -227,7 +227,7 @@ namespace ALRELIN._0._1
                     foreach (var tuple_projectname in tuple1.Item2)
                     {
 
-                        Func<ProjectModel, bool> tempfunc2 = predicate => predicate.SystemID == tuple1.Item1;
+                        Func<ProjectModel, bool> tempfunc2 = predicate => predicate.SystemID == tuple1.Item1 && predicate.name == "附属工程";
                         ProjectModel tempproject;
                         // Only allprojectlist is checked here, not the projects created earlier in
                         // this call.

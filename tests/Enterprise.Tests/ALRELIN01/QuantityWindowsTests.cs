@@ -810,6 +810,27 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_save_the_outlet_and_valve_deduction_under_an_ancillary_project_of_the_system()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风口风阀", "70℃防火阀");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "3"));
+                Formulas(window);
+                var page = Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification")[0];
+                All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢板").Checked = true;
+                All(page).OfType<DataGridView>().Single().Rows[0].Cells["扣减边长"].Value = "0.5";
+                using (ProgramFixture.AnswerNotices())
+                    All(page).OfType<Button>().Single().PerformClick();
+                CalcWindowSteps.CloseWindows();
+                return Rows("select p.name, w.calc, t.name, s.name from tb_Water w join tb_Project p on p.name = w.projectname and p.SystemID = w.SystemID join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid order by p.name");
+            });
+            Assert.Equal(new[] { "1#楼|3|70℃防火阀|500x320", "附属工程|1.5|镀锌钢板|500x320" }, rows);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
         {
             var (shown, rows, said) = ProgramFixture.Run(() =>
