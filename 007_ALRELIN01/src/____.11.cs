@@ -323,12 +323,12 @@ namespace ALRELIN._0._1
                 }
                 if (results != null)
                 {
-                    // Every result is scanned, and the last one with a layer named after the group
-                    // wins. result and windicator are not cleared first, so when nothing matches
-                    // they keep the values from the previous selection.
+                    // Every result is scanned, and the last one with the group's layer (the handle
+                    // in the group's Tag) wins. result and windicator are not cleared first, so
+                    // when nothing matches they keep the values from the previous selection.
                     foreach (WResult subitem in results)
                     {
-                        WLayers layer = subitem.Layers.Find(fsv => fsv.Name == lvg.Name);
+                        WLayers layer = subitem.Layers.Find(fsv => fsv.LayerHandle == lvg.Tag.ToString());
                         if (layer != null)
                         {
                             result = subitem;

@@ -365,6 +365,48 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(DocumentLockMode.NotLocked, cad.Plan.LockMode());
         }
 
+        /// <summary>
+        /// MarkSelectIndicator on a floor of 相同层数 2, its reply taken by 水管识别 as the window's callback takes it; the
+        /// pipes given a material from the list's menu and the indicator picked in the list: the pipe grid's lengths.
+        /// </summary>
+        [Fact]
+        public void 水管识别_shows_the_pipes_of_an_indicator_recognised_on_a_floor_of_two_identical_storeys()
+        {
+            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "第4~5层", "2", "3.0", "9" }, XDataName = "CCZA楼层数据" };
+            ObjectId circle = CadFixture.Add(new Circle(new Point3d(130000, 1000, 0), Vector3d.ZAxis, 100))[0];
+            ObjectId indicator = BlockManager.CreateBlock(Db, new[] { circle });
+            ObjectId[] pipes = CadFixture.Add(new Line(new Point3d(130000, 1000, 0), new Point3d(133000, 1000, 0)));
+            cad.Run(new global::CADLocation.CADLocation().SplitLayer, floor, "129000,0", "135000,5000", "");
+            var rule = new Transfer.WaterRule(new Dictionary<double, double> { [10] = 0.5 }, null, new Dictionary<int, double> { [25] = 1, [32] = 3 }, null, 80, 6, 80, 2);
+            string Handles(params ObjectId[] of) => string.Join(" ", of.Select(id => CadFixture.Open<Entity>(id).Handle.ToString()));
+            var (_, reply) = cad.Run(new WaterDetected().MarkSelectIndicator, rule, Handles(indicator), Handles(pipes));
+
+            string[] rows = ProgramFixture.Run(result =>
+            {
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.AddSystem("给排水", "给水系统");
+                CalcWindowSteps.Toolbar(MenuEnum.Spray);
+                var window = CalcWindowSteps.Window<水管识别>();
+                try
+                {
+                    window.Detected(result);
+                    // the list's 选择管道材质 ▸ 镀锌钢管 卡箍(喷淋), as a user gives the recognised pipes a material
+                    var materials = (Forms.ToolStripDropDownItem)Members.Field<Forms.ContextMenuStrip>(window, "contextMenuStrip5").Items[3];
+                    materials.DropDownItems.Cast<Forms.ToolStripItem>().First(i => i.Text == "镀锌钢管 卡箍(喷淋)").PerformClick();
+                    var list = Members.Field<Forms.ListView>(window, "listView1");
+                    using (ProgramFixture.AnswerNotices())
+                    {
+                        list.Items[0].Selected = true;
+                        Members.Call(window, "listView1_SelectedIndexChanged", list, EventArgs.Empty);
+                    }
+                    return Members.Field<Forms.DataGridView>(window, "dgv_WLine").Rows.Cast<Forms.DataGridViewRow>().Where(r => !r.IsNewRow)
+                        .Select(r => Convert.ToString(r.Cells["长度"].Value)).ToArray();
+                }
+                finally { using (ProgramFixture.AnswerNotices(Forms.DialogResult.No)) window.Close(); }
+            }, (WResult)reply);
+            Assert.Equal(new[] { "3" }, rows);
+        }
+
         [Fact]
         public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_reply_fills_the_drawings_list_and_frees_the_link()
         {
