@@ -342,6 +342,16 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "一层.dwg|所有数据|3.5,+2", "一层.dwg|管道|3.5", "一层.dwg|管道|2" }, shown);
         }
 
+        /// <summary>A new file's ventilation window on 1#楼 with 镀锌钢板 500x320 typed as 6+1 (not saved).</summary>
+        static Form DuctTyped()
+        {
+            OpenNew();
+            var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+            Pick(window, "风管", "镀锌钢板");
+            Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+            return window;
+        }
+
         /// <summary>Types each (row, column, value) into the ventilation window's grid as its cell editor would.</summary>
         static void Ducts(Form window, params (int row, int column, string value)[] cells)
         {
@@ -379,10 +389,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var saved = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                Pick(window, "风管", "镀锌钢板");
-                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                var window = DuctTyped();
                 var project = Field<ComboBox>(window, "com_Enam_Ele");
                 Call(window, "com_Enam_Ele_GotFocus", project, EventArgs.Empty);
                 project.Text = "2#楼";
@@ -401,10 +408,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var rows = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                Pick(window, "风管", "镀锌钢板");
-                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                var window = DuctTyped();
                 Call(window, "btn_Frh_Click", null, EventArgs.Empty);
                 var tree = Field<TreeView>(window, "treeview_texture");
                 Call(window, "TransferMenuItemClick", Node(tree, "风管", "镀锌钢板").ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "迁移数据"), EventArgs.Empty);
@@ -451,10 +455,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var selected = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                Pick(window, "风管", "镀锌钢板");
-                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                var window = DuctTyped();
                 return GoToBigTable(window, "风管", "镀锌钢板");
             });
             Assert.Contains("镀锌钢板:500*320", Assert.Single(selected));
@@ -781,10 +782,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var pages = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
-                Pick(window, "风管", "镀锌钢板");
-                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"));
+                var window = DuctTyped();
                 Pick(window, "风机", "风机");
                 Ducts(window, (0, 0, "风机1"), (0, 2, "2"));
                 Formulas(window);
