@@ -50,6 +50,21 @@ namespace Enterprise.Tests.ALRELIN01
             return window;
         }
 
+        /// <summary>A new file's 照明系统 box of 倍数 2 with its first row typed (column, text) and saved; the big table, its summary refreshed.</summary>
+        public static DefineForm PowerRowOfMultipleTwoSummed(params (string column, string text)[] cells)
+        {
+            var power = LightingBox();
+            var grid = Field<DataGridView>(power, "dgv_data");
+            foreach (var (column, text) in cells) Type(grid, 0, column, text);
+            Field<TextBox>(power, "txt_Multiple").Text = "2";
+            Click(power, "txt_Multiple_LostFocus");
+            Click(power, "bt_Save_Click");
+            var define = Table();
+            define.AddNodes();
+            TableToolsTests.RefreshSum(define);
+            return define;
+        }
+
         /// <summary>The big table's root menu 添加系统 → type → system; it opens that type's calculation window.</summary>
         public static void AddSystem(string type, string name)
         {
@@ -119,17 +134,7 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        var power = CalcWindowSteps.LightingBox();
-                        var grid = Field<DataGridView>(power, "dgv_data");
-                        CalcWindowSteps.Type(grid, 0, "名称", "YJV-5*10");
-                        CalcWindowSteps.Type(grid, 0, "导管规格", "SC32");
-                        CalcWindowSteps.Type(grid, 0, "计算式", "[走配管部分]5+6");
-                        Field<TextBox>(power, "txt_Multiple").Text = "2";
-                        CalcWindowSteps.Click(power, "txt_Multiple_LostFocus");
-                        CalcWindowSteps.Click(power, "bt_Save_Click");
-                        var define = CalcWindowSteps.Table();
-                        define.AddNodes();
-                        TableToolsTests.RefreshSum(define);
+                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "YJV-5*10"), ("导管规格", "SC32"), ("计算式", "[走配管部分]5+6"));
                         var tv = Field<TreeView>(define, "treeView1");
                         tv.SelectedNode = tv.Nodes[0].Nodes["照明系统"];
                         define.LoadNode();

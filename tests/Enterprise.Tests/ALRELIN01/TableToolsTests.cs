@@ -296,16 +296,7 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        var power = CalcWindowSteps.LightingBox();
-                        var grid = Field<DataGridView>(power, "dgv_data");
-                        CalcWindowSteps.Type(grid, 0, "名称", "BV-3*2.5");
-                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
-                        Field<TextBox>(power, "txt_Multiple").Text = "2";
-                        CalcWindowSteps.Click(power, "txt_Multiple_LostFocus");
-                        CalcWindowSteps.Click(power, "bt_Save_Click");
-                        var define = CalcWindowSteps.Table();
-                        define.AddNodes();
-                        RefreshSum(define);
+                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "BV-3*2.5"), ("计算式", "3+4"));
                         int row = Summary(define).ToList().FindIndex(s => s.summaryname == "BV-3*2.5");
                         Select(Field<DataGridView>(define, "dgv_汇总表"), row);
                         Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
