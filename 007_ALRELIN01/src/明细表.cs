@@ -35,8 +35,8 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Shows the source records of the row; trades without records by ID show the sum
-        /// results.
+        /// Shows the source records of the row; power, low voltage and trades without records by
+        /// ID show the sum results.
         /// </summary>
         private void LoadData()
         {
@@ -56,13 +56,16 @@ namespace ALRELIN._0._1
                     keywords = dt.AsEnumerable().Select(row => row["部位"].ToString()).Where(value => !string.IsNullOrEmpty(value)).Distinct().ToList();
                     break;
                 case "电气":
-                    // Each formula times its multiplier in the summary (the item's and its box's), so
-                    // the total is the summary row's.
-                    foreach (var model in BllInstance.Electricalbll.GetSetByDatasourceids(ids))
-                        dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, string.Format("({0})*{1}", model.ExtCalc, DefineForm.ElectricScale(model, BllInstance.Projectbll.GetModelByID(model.ProjectID))));
-                    break;
                 case "弱电智能化":
-                    foreach (var model in BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids))
+                    // The row's own terms as the summary counted them (a conduit's 走配管部分 only, a box
+                    // by its project), each with its coefficient and scale and its record's loop or its
+                    // box's name, so the total is the summary row's. Records summed without terms
+                    // (low-voltage points) are listed as they stand.
+                    var records = systemtype == "电气" ? BllInstance.Electricalbll.GetSetByDatasourceids(ids) : BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids).Cast<ElectricalModel>().ToList();
+                    foreach (var result in sumresultlist)
+                        foreach (var item in result.Results)
+                            dt.Rows.Add(item.DataIDs[0], result.SystemID, null, records.FirstOrDefault(model => model.ID == item.DataIDs[0])?.loop ?? BllInstance.Projectbll.GetModelByID(item.DataIDs[0])?.name, result.Name, null, string.Format("({0})*{1}*{2}", item.Calc, item.Coefficient, item.Scale));
+                    foreach (var model in records.Where(model => !sumresultlist.Any(result => result.Results.Any(item => item.DataIDs.Contains(model.ID)))))
                         dt.Rows.Add(model.ID, model.SystemID, null, model.loop, model.ExtName, null, model.ExtCalc);
                     break;
                 default:

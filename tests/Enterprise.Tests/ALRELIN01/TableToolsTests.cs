@@ -289,23 +289,24 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void Detail_table_of_a_power_row_counts_its_box_multiple_as_the_summary_does()
+        public void Detail_table_of_each_power_row_totals_its_summary_row()
         {
-            var (summed, shown) = ProgramFixture.Run(() =>
+            var rows = ProgramFixture.Run(() =>
             {
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "BV-3*2.5"), ("计算式", "3+4"));
-                        int row = Summary(define).ToList().FindIndex(s => s.summaryname == "BV-3*2.5");
-                        Select(Field<DataGridView>(define, "dgv_汇总表"), row);
-                        Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
-                        return (Summary(define)[row].engineeringquantity, Field<ToolStripStatusLabel>(Application.OpenForms.OfType<明细表>().Single(), "toolStripStatusLabel1").Text);
+                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "BV-3*2.5"), ("导管规格", "SC20"), ("计算式", "[走配管部分]5+6+[预留]1.5"));
+                        return Summary(define).Select((sum, row) =>
+                        {
+                            Select(Field<DataGridView>(define, "dgv_汇总表"), row);
+                            Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                            return sum.summaryname + " " + sum.engineeringquantity + " " + Field<ToolStripStatusLabel>(Application.OpenForms.OfType<明细表>().Single(), "toolStripStatusLabel1").Text;
+                        }).Skip(1).ToArray();
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal("14", summed);
-            Assert.Equal("共1条，合计：14", shown);
+            Assert.Equal(new[] { "请输入配电箱名1 2 共1条，合计：2", "SC20 22 共1条，合计：22", "开槽 22 共1条，合计：22", "BV-3*2.5 25 共1条，合计：25" }, rows);
         }
     
         [Fact]
