@@ -233,6 +233,11 @@ namespace ALRELIN._0._1
                     // heading is stored; for example 一层（照明） becomes 一层(照明).
                     dataGridView1.Columns[columnIndex].HeaderText = cmb.Text.Replace("【", "[").Replace("】", "]").Replace("（", "(").Replace("）", ")");
                 }
+                // Under Mono a removed box keeps the focus, its keys and a later focus loss, which
+                // removed the next header's box: the handlers go, and the keyboard goes back to the grid.
+                cmb.LostFocus -= cmb_LostFocus;
+                cmb.KeyDown -= cmb_KeyDown;
+                if (cmb.Focused) dataGridView1.Focus();
                 this.Controls.Remove(cmb);
                 // Nulling cmb lets the next header click build a new box, and it makes a repeated
                 // call do nothing.

@@ -112,8 +112,11 @@ namespace ALRELIN._0._1
         private void RemoveRichTextBox(object sender)
         {
             RichTextBox richTextBox = sender as RichTextBox;
-            // The box ends once: Mono raises the focus loss of a box ended by Enter only later.
+            // The box ends once, and the keyboard of a box ended by Enter goes back to the size grid:
+            // under Mono a removed box keeps the focus, its keys and a later focus loss.
             richTextBox.LostFocus -= richTextBox_LostFocus;
+            richTextBox.KeyDown -= richTextBox_KeyDown;
+            if (richTextBox.Focused) dgv_Specific.Focus();
             panel6.Controls.Remove(richTextBox);
             int[] index = richTextBox.Tag as int[];
             if (index == null || index[0] >= dgv_Specific.RowCount) return;

@@ -522,7 +522,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var sizes = ProgramFixture.Run(() =>
             {
-                // Enter ends the box; its focus loss, which Mono raises once another material is shown, ends nothing more.
+                // Enter ends the box; its focus loss and the next Enter, which Mono gives it once another material is shown, end nothing more.
                 void Rename(Form window, int row, string size, string type, string other)
                 {
                     var (box, _) = Box(window, row);
@@ -530,6 +530,7 @@ namespace Enterprise.Tests.ALRELIN01
                     Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
                     Pick(window, type, other);
                     typeof(Control).GetMethod("OnLostFocus", Any).Invoke(box, new object[] { EventArgs.Empty });
+                    typeof(Control).GetMethod("OnKeyDown", Any).Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
                     CalcWindowSteps.CloseWindows();
                 }
                 Rename(Water(), 1, "DN20", "供水", "铜管(空调)");
