@@ -2044,6 +2044,21 @@ namespace CADLocation
         }
 
         /// <summary>
+        /// 提取基本图块: 按主程序所选楼层(文档标识与楼层句柄)统计所选基本图元,将每层的图块句柄发送到主程序
+        /// </summary>
+        [CommandMethod("提取基本图块")]
+        public void GetBasicBlock()
+        {
+            Transfer.Transfer transfer = IPC.GetTransfer();
+            // names, RGB, 距地高度 and the marks' layer, as F3提取工程量 stages them
+            object[] vs = transfer.GetData((Transfer.Result)(-4)) as object[];
+            List<ResultLayer> results = null;
+            if (vs != null && vs.Length == 4)
+                results = Help.Calc(vs[0] as List<string>, vs[1] as int[], vs[2].ToString(), vs[3].ToString(), new Dictionary<string, List<BlockReference>>(), new ObjectIdCollection());
+            transfer.SetData((Transfer.Result)15, results);
+        }
+
+        /// <summary>
         /// 将选择集中的对象进行算法统计
         /// </summary>
         [CommandMethod("MarkBlockEnt")]

@@ -324,6 +324,19 @@ namespace ALRELIN._0._1
             DBFunction.func_SendCommand(BlockExtract, "提取图块", this, true, true, true, null);
         }
 
+        private void btn_GetBasicBlock_Click(object sender, EventArgs e)
+        {
+            // Sends "提取基本图块" with the layer columns (document tag & outline handle), the selected
+            // row's 距地高度 and the block marks' colour and layer; the per-layer counts come back
+            // through GetBlock.
+            var names = new List<string>();
+            foreach (DataGridViewColumn item in dataGridView1.Columns)
+                if (item.Tag is InteropLayer) names.Add((item.Tag as InteropLayer).DocGuid + "&" + (item.Tag as InteropLayer).Handle);
+            var height = dataGridView1.SelectedCells.Count > 0 ? dataGridView1.Rows[dataGridView1.SelectedCells[0].RowIndex].Cells["距地高度"].Value : null;
+            object[] obj = new object[] { names, DefineAttribute.colorattr.dblockColor.GetRGB(), height == null ? "" : height.ToString().Trim(), "CCZA图块识别专用图层" };
+            DBFunction.func_SendCommand(GetBlock, "提取基本图块", this, true, true, true, obj);
+        }
+
         private void button2_Click(object sender, EventArgs e)
         {
             // Sends "GetSelectLayer"; the chosen layers come back through GetLayers and are added
@@ -566,7 +579,7 @@ namespace ALRELIN._0._1
                         var dadd = data.Rows[rowindex].Tag as LampRowTag;
                         if (dadd == null)
                         {
-                            dadd = new LampRowTag();
+                            dadd = new LampRowTag { Dics = new Dictionary<string, List<string>>() };
                         }
                         var blockname = records[0].BlockName;
                         // The row Tag keeps a LampRowTag keyed by block name; a new key gets an

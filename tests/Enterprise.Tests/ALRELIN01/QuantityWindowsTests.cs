@@ -83,7 +83,7 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         /// <summary>A water window on a new file: 1#楼 typed, the shipped 钢塑复合管 picked and the size DN15 added to it.</summary>
-        static Form Water()
+        internal static Form Water()
         {
             OpenNew();
             var window = Window(MenuEnum.Water, "给排水计算窗口");

@@ -743,8 +743,8 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.True(shown);
         }
 
-        /// <summary>The power window's button pressed with AutoCAD's window shown; the commands it sent to CAD.</summary>
-        static List<string> Press(string handler)
+        /// <summary>A window's button (the power window's unless named) pressed with AutoCAD's window shown; the commands it sent to CAD.</summary>
+        static List<string> Press(string handler, string window = "强电计算窗口")
         {
             ProgramFixture.Run(a =>
             {
@@ -752,15 +752,57 @@ namespace Enterprise.Tests.CADLocationTests
                 var acad = new Forms.Form { Text = a.Item1.Caption };
                 acad.Show();
                 using (ProgramFixture.AnswerNotices(Forms.DialogResult.No))
-                    CalcWindowSteps.Click(CalcWindowSteps.Window<强电计算窗口>(), a.Item2);
+                    CalcWindowSteps.Click(Forms.Application.OpenForms.Cast<Forms.Form>().Last(f => f.Name == a.Item3), a.Item2);
                 DBFunction.app = null;
                 acad.Close();
                 return 0;
-            }, ((AutoCAD.AcadApplication)Application.AcadApplication, handler));
+            }, ((AutoCAD.AcadApplication)Application.AcadApplication, handler, window));
             var queued = new List<string>();
             CommandLine.Feed("end");
             for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
             return queued;
+        }
+
+        /// <summary>
+        /// Two floors split and a block with three copies, two on the first floor; F3 in the water window's formula box,
+        /// 选择图层 with both floors, then 提取基本图块 on the row and a pick of a copy: the row's cells and their 图块识别 handles.
+        /// </summary>
+        [Fact]
+        public void F3s_提取基本图块_counts_the_picked_block_on_each_floor_chosen()
+        {
+            string Floor(string name, int x) => (string)cad.Run(new global::CADLocation.CADLocation().SplitLayer, new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null)
+                { Obj_Other = new List<string> { name, "1", "3.0", "0" }, XDataName = "CCZA楼层数据" }, $"{x},0", $"{x + 5000},5000", "").Reply;
+            string floors = Floor("首层", 200000) + " " + Floor("二层", 210000);
+            ObjectId block = BlockManager.CreateBlock(Db, CadFixture.Add(new Circle(P(201000, 1000), Vector3d.ZAxis, 100)));
+            var copied = CadFixture.Open<BlockReference>(block);
+            CadFixture.Add(new BlockReference(P(203000, 1000), copied.BlockTableRecord) { Layer = copied.Layer }, new BlockReference(P(211000, 1000), copied.BlockTableRecord) { Layer = copied.Layer });
+            ProgramFixture.Run(() =>
+            {
+                IPCServer.isLeisure = true;   // as RegistEvent's reply leaves the link
+                var water = QuantityWindowsTests.Water();
+                var box = Members.Field<Forms.Panel>(water, "panel4").Controls[0].Controls.OfType<Forms.TextBox>().First();
+                CalcWindowSteps.Click(water, "给排水计算窗口_Activated");
+                Members.Call(water, "textbox_GotFocus", box, EventArgs.Empty);
+                var key = System.Runtime.InteropServices.Marshal.AllocHGlobal(20);
+                System.Runtime.InteropServices.Marshal.StructureToPtr(new KHook.KeyBoardHookStruct { vkCode = 114 }, key, false);
+                KHook.KeyBoardHookProc(0, 256, key);
+            });
+            Press("button2_Click", "F3提取工程量");
+            CommandLine.Feed(floors);
+            new global::CADLocation.CADLocation().GetSelectLayer();
+            ProgramFixture.Run(() => { var grid = Members.Field<Forms.DataGridView>(CalcWindowSteps.Window<F3提取工程量>(), "dataGridView1"); grid.CurrentCell = grid[0, 0]; });
+            var queued = Press("btn_GetBasicBlock_Click", "F3提取工程量");
+            CommandLine.Feed(CadFixture.Open<BlockReference>(block).Handle.ToString());
+            new global::CADLocation.CADLocation().GetBasicBlock();
+
+            string[] row = ProgramFixture.Run(() =>
+            {
+                var grid = Members.Field<Forms.DataGridView>(CalcWindowSteps.Window<F3提取工程量>(), "dataGridView1");
+                try { return grid.Rows[0].Cells.Cast<Forms.DataGridViewCell>().Skip(2).Select(c => c.Value + " " + ((Dictionary<string, List<DBResult>>)c.Tag)["图块识别"].Single().Handles.Count).ToArray(); }
+                finally { using (ProgramFixture.AnswerNotices(Forms.DialogResult.No)) CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("提取基本图块", queued.Last());
+            Assert.Equal(new[] { "2 2", "1 1" }, row);
         }
 
         /// <summary>The power window's first row's formula, the windows closed after.</summary>
