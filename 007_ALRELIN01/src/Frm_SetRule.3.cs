@@ -149,7 +149,7 @@ namespace ALRELIN._0._1
             tv.ExpandAll();
         }
         /// <summary>
-        /// Builds the 喷头 tab from the same item list. Its rows are RuleModel风管保温 objects, and all
+        /// Builds the 喷头 tab from the duct rows of the same item list. Its rows are RuleModel风管保温 objects, and all
         /// of them take the system ID of 自动喷淋系统.
         /// </summary>
         private void AddControl_喷头()
@@ -170,6 +170,7 @@ namespace ALRELIN._0._1
             // unit.
             foreach (var item in list)
             {
+                if (alltexturelist.FirstOrDefault(predicate => predicate.ID == item.TextureID).textureType != "风管") continue;
                 //找到一个相同。但项目名称不同的材质。
                 var ruler = listruler.FirstOrDefault(predicate => 0 == 1
                     || (predicate.textureID == item.TextureID && predicate.ProjectName != item.ProjectName)

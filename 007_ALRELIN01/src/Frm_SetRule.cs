@@ -108,10 +108,10 @@ namespace ALRELIN._0._1
             var watershowrulelist = obj as List<WaterModel>;
             foreach (var watermodel in watershowrulelist)
             {
-                // Looks first for a template with the same material and size. If none exists, it
+                // Looks first for a template with the same material and DN size. If none exists, it
                 // falls back to any template with the same material, so an unlisted size takes that
                 // material's first template in list order.
-                RuleModel土方And回填And管道防腐 subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName && r.规格 == watermodel.specificationName);
+                RuleModel土方And回填And管道防腐 subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName && r.specificationname == watermodel.specificationName);
                 if (subshowrule == null)
                     subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName);
                 // Works on a copy, so the template in allshowrulelist keeps its defaults and one

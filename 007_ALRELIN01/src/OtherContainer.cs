@@ -151,7 +151,7 @@ namespace ALRELIN._0._1
             var dgv = (DataGridView)sender;
             using (SolidBrush drawbrush = new SolidBrush(dgv.RowHeadersDefaultCellStyle.ForeColor))
             {
-                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, drawbrush, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString().Length - 1) * 3), e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dgv.Font), drawbrush, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString().Length - 1) * 3), e.RowBounds.Location.Y + 5);
             }
         }
         #endregion

@@ -35,7 +35,7 @@ namespace ALRELIN._0._1
                 Graphics g = e.Graphics;
                 string rowNumber =
                     Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture);
-                Font rowfont = e.InheritedRowStyle.Font;
+                Font rowfont = (e.InheritedRowStyle.Font ?? temdata.Font);
                 SolidBrush b = rectbrush;
                 // Moves the text 3 pixels left for each digit beyond the first, to keep numbers
                 // roughly centred. For example, row index 9 gives "10" and x = left + 7, while row

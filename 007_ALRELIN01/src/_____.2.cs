@@ -116,7 +116,7 @@ namespace ALRELIN._0._1
                 // Draws the number in the header's foreground colour, 10 pixels in and 5 down,
                 // moving left 3 pixels per extra digit: row index 0 prints "1" at X+10, and row
                 // index 9 prints "10" at X+7.
-                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString()).Length - 1) * 3, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString((e.RowIndex + 1).ToString(System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dataGridView.Font), b, e.RowBounds.Location.X + 10 - (((e.RowIndex + 1).ToString()).Length - 1) * 3, e.RowBounds.Location.Y + 5);
             }
         }
     }

@@ -660,7 +660,7 @@ namespace Enterprise.Tests.ALRELIN01
                 // ticking the size lists its positions under 全选, which are ticked next
                 var rules = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition");
                 string Tree(TabPage page) => string.Join(",", All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text));
-                var rows = All(rules[0]).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["材质"].Value + "|" + r.Cells["管道长度"].Value);
+                var rows = All(rules[0]).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["材质"].Value + "|" + r.Cells["规格"].Value + "|" + r.Cells["管道长度"].Value + "|" + r.Cells["挖方量"].Value);
                 var shown = (rules.Select(p => p.Text).ToArray(), rules.Length > 0 ? Tree(rules[0]) : null, rules.Length > 3 ? Tree(rules[3]) : null, rows.ToArray());
                 CalcWindowSteps.CloseWindows();
                 return shown;
@@ -668,7 +668,7 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "挖土方、回填土方、管道防腐", "管道刷油", "水平、管道支架", "管道保温" }, pages);
             Assert.Equal("挖土方,回填土方,管道防腐", roots);
             Assert.Equal("玻璃棉保温(外包铁皮),橡塑保温", insulation);
-            Assert.Equal(new[] { "钢塑复合管|20" }, earthwork);
+            Assert.Equal(new[] { "钢塑复合管|Φ22--DN15|20|0.8*(0.6+0.3*0.8)*20" }, earthwork);   // the template row of its DN
         }
 
         [Fact]
@@ -786,25 +786,20 @@ namespace Enterprise.Tests.ALRELIN01
                 Pick(window, "风机", "风机");
                 Ducts(window, (0, 0, "风机1"), (0, 2, "2"));
                 Formulas(window);
-                string Shown(string column) => string.Join(",", All(All(Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_SubsidiaryWorks")).OfType<Frm_SetRule>().Single())
-                    .OfType<TabControl>().First().TabPages.Cast<TabPage>().Select(p =>
-                    {
-                        ((TabControl)p.Parent).SelectedTab = p;
-                        return p.Text + ":" + string.Join(";", All(p).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].Value + "|" + r.Cells["项目名称"].Value + "|" + r.Cells["multiple"].Value));
-                    }));
                 Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification");   // the 风管 group, the tree's first node
-                string ducts = Shown("计算式");
-                // the 风机 group ticked in its place and loaded again
+                // the 风机 group ticked beside it and loaded again
                 var works = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_SubsidiaryWorks");
-                var tree = Field<TreeView>(works, "tree_windtextureandspecification");
-                tree.Nodes["风管"].Checked = false;
-                tree.Nodes["风机"].Checked = true;
+                Field<TreeView>(works, "tree_windtextureandspecification").Nodes["风机"].Checked = true;
                 Call(works, "bt_LoadData", Field<Button>(works, "bt_LoadData_Wind"), EventArgs.Empty);
-                string fans = Shown("工程量");
+                string shown = string.Join(",", All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().Select(p =>
+                {
+                    ((TabControl)p.Parent).SelectedTab = p;
+                    return p.Text + ":" + string.Join(";", All(p).OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => r.Cells[p.Text == "风机检查接线" ? "工程量" : "计算式"].Value + "|" + r.Cells["项目名称"].Value + "|" + r.Cells["multiple"].Value));
+                }));
                 CalcWindowSteps.CloseWindows();
-                return new[] { ducts, fans };
+                return shown;
             });
-            Assert.Equal(new[] { "风管保温:6+1|1#楼|1,喷头:6+1|1#楼|1", "风机检查接线:2|1#楼|1" }, pages);
+            Assert.Equal("风机检查接线:2|1#楼|1,风管保温:6+1|1#楼|1,喷头:6+1|1#楼|1", pages);   // 喷头 takes the duct rows only
         }
 
         [Fact]
