@@ -53,11 +53,12 @@ namespace ALRELIN._0._1
             List<string> keywords = terms;
 
             List<SummaryModel> summaryModels1 = new List<SummaryModel>();
-            // Only projects belonging to the given system are scanned, and each project's lamps
-            // are handled on their own, so the column map below is rebuilt per project.
-            foreach (var projectmodel in allprojectlist.Where(p => p.patternSystemID.Equals(model.ID)))
+            // Each lamp table stored for the given system is summed once, on its own, so the column
+            // map below is rebuilt per table: 灯具计算窗口 keys it by the system's ID, the low-voltage
+            // lamp panel by 系统ID.材质ID.
+            foreach (var lampskey in alllampslist.Select(c => c.SystemID).Distinct().Where(c => c.Split('.')[0] == model.ID))
             {
-                var lamps = alllampslist.Where(c => c.patternProjectid == projectmodel.ID);
+                var lamps = alllampslist.Where(c => c.SystemID == lampskey);
                 // Maps a column index to the ID of the first qualifying column with that index;
                 // later columns with an index already seen are ignored.
                 Dictionary<int, string> nameid = new Dictionary<int, string>();
@@ -84,15 +85,15 @@ namespace ALRELIN._0._1
                     // so the joined product name always reads name first, then specification,
                     // whatever the column order.
                     List<int> equipmentnamesortindex = new List<int>();
-                    //设备名称和设备规格的列序号
-                    foreach (var collectionmodel in lamps.Where(predicate => predicate.modeltype == "column" && (predicate.columnName == "设备名称" || predicate.columnName == "设备规格")))
+                    //设备名称和型号规格的列序号
+                    foreach (var collectionmodel in lamps.Where(predicate => predicate.modeltype == "column" && (predicate.columnName == "设备名称" || predicate.columnName == "型号规格")))
                     {
                         switch (collectionmodel.columnName)
                         {
                             case "设备名称":
                                 equipmentnamesortindex.Insert(0, collectionmodel.columnIndex);
                                 break;
-                            case "设备规格":
+                            case "型号规格":
                                 equipmentnamesortindex.Add(collectionmodel.columnIndex);
                                 break;
                             default:
@@ -103,9 +104,9 @@ namespace ALRELIN._0._1
                     List<string> ssssss = new List<string>();
                     foreach (var item in equipmentnamesortindex)
                     {
-                        // The cell is found only by column index, taking the first lamp with that
-                        // index; a null cell value adds nothing to the product name.
-                        var equipmentname = lamps.FirstOrDefault(predicate => predicate.columnIndex == item);
+                        // The row's cell in that column; a null cell value adds nothing to the
+                        // product name.
+                        var equipmentname = lamps.FirstOrDefault(predicate => predicate.modeltype == "cell" && predicate.columnIndex == item && predicate.rowIndex == lampsrowmodel.rowIndex);
                         if (equipmentname.cellValue == null)
                         {
                             continue;
@@ -117,10 +118,9 @@ namespace ALRELIN._0._1
                     foreach (var nameidColumn in nameid)
                     {
                         var name= PBFunc.Trim_Brackets(nameidColumn.Value,"[","]");
-                        // Both lookups use the same predicate, so column and Countrow are the same
-                        // first lamp found for that column index.
-                        LampsModel column = lamps.FirstOrDefault(predicate => predicate.columnIndex == nameidColumn.Key);
-                        LampsModel Countrow = lamps.FirstOrDefault(predicate => predicate.columnIndex == nameidColumn.Key);
+                        // The column entry (its tag) and the row's cell in that column (the count).
+                        LampsModel column = lamps.FirstOrDefault(predicate => predicate.modeltype == "column" && predicate.columnIndex == nameidColumn.Key);
+                        LampsModel Countrow = lamps.FirstOrDefault(predicate => predicate.modeltype == "cell" && predicate.columnIndex == nameidColumn.Key && predicate.rowIndex == lampsrowmodel.rowIndex);
                         if (Countrow.cellValue == null)
                         {
                             continue;
@@ -130,7 +130,7 @@ namespace ALRELIN._0._1
                         String s = Countrow.cellValue.ToString().Trim();
                         if (!string.IsNullOrEmpty(s))
                         {
-                            string value = Countrow.cellValue.ToString();
+                            string value = $"({Countrow.cellValue})";
                             // The multiplier defaults to 1 and stays 1 when the tag decodes to
                             // nothing or its Count text does not parse as a number.
                             double scale = 1;
@@ -145,8 +145,8 @@ namespace ALRELIN._0._1
                                 }
                             }
 
-                            // Both branches build the same term, "[id]value*scale"; for example
-                            // column ID "c7", cell "3" and a layer Count of "2" give "[c7]3*2".
+                            // Both branches build the same term, "[id](value)*scale"; for example
+                            // column ID "c7", cell "3+2" and a layer Count of "2" give "[c7](3+2)*2".
                             if (scale>1)
                             {
                                 results.Add($"[{nameidColumn.Value}]{value}*{scale}");
@@ -169,7 +169,6 @@ namespace ALRELIN._0._1
                     }
 
                     SummaryModel tempmodel = new SummaryModel();
-                    var textureid = alltexturelist.FirstOrDefault(predicate => predicate.patternSystemID == model.ID).ID;
 
                     // The parts are joined with no separator for the table match but with a space
                     // for the display name, so "灯" and "20W" match a table name "灯20W" and display
@@ -190,7 +189,7 @@ namespace ALRELIN._0._1
                     tempmodel.originalname = string.Join(" ", ssssss);
                     bool havecalcsign = false;
                     // The floor terms are joined with "+" into one expression, for example
-                    // "[c7]3*2+[c8]4*1", before Calculator turns it into a formula string.
+                    // "[c7](3)*2+[c8](4)*1", before Calculator turns it into a formula string.
                     string calc = Calculator.Calculator.GetCalc(string.Join("+", results), ref havecalcsign);
                     tempmodel.AddCalc(calc);
                     tempmodel.AddDataSourceID(lampsrowmodel.ID);

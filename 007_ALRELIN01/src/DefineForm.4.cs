@@ -147,13 +147,13 @@ namespace ALRELIN._0._1 {
 			DataTable ot = new DataTable();
 			AddColumns(ot);
 			Dictionary<int, string> EquipmentsID = new Dictionary<int, string>();
-			// The query already excludes headers containing "层", so only columns that pass the emw
-			// check at the next step are kept.
+			// Quantity columns as in ReadLampsCalc: headers containing "层" or columns whose tag passes
+			// the emw check.
 			foreach(LampsModel lampsmodel in from predicate in SetList
-			         where predicate.modeltype == "column" && !predicate.columnName.Contains("层")
+			         where predicate.modeltype == "column"
 			         select predicate) {
 				if(!lampsmodel.columnName.Contains("层") && StaticHelper.emw(lampsmodel.columnTag) == null) { continue; }
-				var oldlampsmodel = SetList.FirstOrDefault((predicate) => (predicate.columnIndex == lampsmodel.columnIndex && (!predicate.columnName.Contains("层"))));
+				var oldlampsmodel = SetList.FirstOrDefault((predicate) => (predicate.columnIndex == lampsmodel.columnIndex && predicate.modeltype == "column"));
 				if(oldlampsmodel == null) { continue; }
 				EquipmentsID.Add(lampsmodel.columnIndex, lampsmodel.columnName);
 			}
@@ -182,7 +182,7 @@ namespace ALRELIN._0._1 {
 					DataRow dr = ot.NewRow();
 					// Joins name and model with a space and trims the result, so a missing part
 					// leaves only the other one.
-					dr["名称"] = string.Format("{0} {1}", index1 >= 0 ? SetList.FirstOrDefault((predicate) => predicate.columnIndex == index1 && predicate.rowIndex == lampsmodel.rowIndex).cellValue : string.Empty, index2 >= 0 ? SetList.FirstOrDefault((predicate) => (predicate.columnIndex == index2 && predicate.rowIndex == lampsmodel.rowIndex)).cellValue: string.Empty).Trim();
+					dr["名称"] = string.Format("{0} {1}", index1 >= 0 ? SetList.FirstOrDefault((predicate) => predicate.modeltype == "cell" && predicate.columnIndex == index1 && predicate.rowIndex == lampsmodel.rowIndex).cellValue : string.Empty, index2 >= 0 ? SetList.FirstOrDefault((predicate) => (predicate.modeltype == "cell" && predicate.columnIndex == index2 && predicate.rowIndex == lampsmodel.rowIndex)).cellValue: string.Empty).Trim();
 					dr["type"] = typeof(LampsModel);
                     var column= SetList.FirstOrDefault(predicate => predicate.columnIndex == namedic.Key && predicate.modeltype=="column");
 					// The same layer-count multiplier as ReadLampsCalc applies, with a default of

@@ -30,8 +30,9 @@ namespace ALRELIN._0._1
             // table unless exporting.
             DataGridView dgv = null;
             // Projects drive the main loop; each project's first basic model decides whether it is
-            // rendered from schedule cells, as a wire-stock summary or as a component list.
-            var projectlist = BllInstance.Projectbll.GetSet(systemmodel.ID);
+            // rendered from schedule cells, as a wire-stock summary or as a component list. Each
+            // table of the lamp panel (stored under 系统ID.材质ID) joins them as a project of that key.
+            var projectlist = BllInstance.Projectbll.GetSet(systemmodel.ID).Concat(BllInstance.Lampsbll.GetSet().Select(predicate => predicate.SystemID).Distinct().Where(predicate => predicate.StartsWith(systemmodel.ID + ".")).Select(predicate => new ProjectModel { ID = predicate })).ToList();
             var weakcurrentbasicmodelslist = BllInstance.Weakcurrentbasicbll.GetSet(systemmodel.ID);
             // Components are matched to basic models through WeakCurrentBasicID, and in the
             // component branch also through ProjectID.
@@ -404,7 +405,7 @@ namespace ALRELIN._0._1
 
                                             //获得公式 (设备损耗)
 
-                                            var unit = lamps.FirstOrDefault(predicate => predicate.columnIndex == column.columnIndex &&
+                                            var unit = lamps.FirstOrDefault(predicate => predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == column.columnIndex &&
                                                 predicate.rowIndex == lampsmodel.rowIndex);
 
                                             //Handle Null
@@ -584,7 +585,7 @@ namespace ALRELIN._0._1
                                 }
 
                                 //Get The Value
-                                var lamp = lamps.FirstOrDefault(predicate => predicate.columnIndex == column.columnIndex && predicate.rowIndex == lampsrowmodel.rowIndex);
+                                var lamp = lamps.FirstOrDefault(predicate => predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == column.columnIndex && predicate.rowIndex == lampsrowmodel.rowIndex);
                                 // Only null cells or exactly "0" are skipped here; unlike the
                                 // Detail layout, "0.0" is kept.
                                 if (lamp.cellValue == null || lamp.cellValue.ToString() == "0") continue;

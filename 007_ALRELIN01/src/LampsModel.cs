@@ -53,6 +53,7 @@ namespace ALRELIN._0._1
 
         public LampsModel()
         {
+            this.ID = Guid.NewGuid().ToString();
         }
 
         /// <summary>

@@ -299,18 +299,19 @@ namespace ALRELIN._0._1
 						//行列
 						DataGridViewCell cell = null;
 
-						// With nothing selected the top-left cell is selected as the anchor, so
-						// this path needs at least one row and one column.
+						// With nothing selected the top-left cell, if there is one, is selected as
+						// the anchor; an empty grid has none, and only the adds run.
 						if (dataGridView1.SelectedCells == null || dataGridView1.SelectedCells.Count == 0)
 						{
-							dataGridView1.Rows[0].Cells[0].Selected = true;
+							if (dataGridView1.RowCount > 0) dataGridView1.Rows[0].Cells[0].Selected = true;
 							cell = dataGridView1.CurrentCell;
 						}
 
 
 						// Only the first enumerated selected cell is used as the anchor, because
-						// the loop always ends at the break below after one pass.
-						foreach (DataGridViewCell cell1 in dataGridView1.SelectedCells)
+						// the loop always ends at the break below after one pass; with no cell it
+						// runs once with none.
+						foreach (DataGridViewCell cell1 in dataGridView1.SelectedCells.Cast<DataGridViewCell>().DefaultIfEmpty())
 						{
 							cell = cell1;
 
@@ -362,9 +363,8 @@ namespace ALRELIN._0._1
 							}
 							else if (isrow)
 							{
-								// A null anchor can only occur when no cell was selected and
-								// selecting cell (0,0) did not leave a current cell; the operation
-								// is then abandoned.
+								// A null anchor occurs when the grid has no cell to select; the
+								// operation is then abandoned.
 								if (cell == null) break;
 								int rowindex = cell.RowIndex;
 
@@ -2325,6 +2325,9 @@ namespace ALRELIN._0._1
                 var columnIndex = (int)cmb.Tag;
                 if (flag)
                     dataGridView1.Columns[columnIndex].HeaderText = cmb.Text.Replace("【", "[").Replace("】", "]").Replace("（", "(").Replace("）", ")");
+                // A column renamed to a header without 层 (设备名称, 型号规格, 距地高度) is no floor: the
+                // layer 添加列 gave it goes, as the tables count a column with a layer as a floor.
+                if (flag && !cmb.Text.Contains("层")) dataGridView1.Columns[columnIndex].Tag = null;
                 this.Controls.Remove(cmb);
                 cmb = null;
             }

@@ -50,6 +50,46 @@ namespace Enterprise.Tests.ALRELIN01
             return window;
         }
 
+        /// <summary>A new file's 灯具 system, 筒灯 10W 3+2 and 吸顶灯 20W 4 typed under 一层 in 灯具计算窗口 (the table as 读取表单 hands it over from the drawing, 一层 given the layer floor), saved the given times and the window closed.</summary>
+        public static void LampsSaved(int saves = 1, InteropLayer floor = null)
+        {
+            OpenNewFile();
+            AddSystem("灯具", "灯具");
+            var lamps = Window<灯具计算窗口>();
+            var table = new System.Data.DataTable();
+            foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+            table.Rows.Add("筒灯", "10W", "");
+            table.Rows.Add("吸顶灯", "20W", "4");
+            Call(lamps, "GetTableMethod", table);
+            var grid = Field<DataGridView>(lamps, "dataGridView1");
+            Type(grid, 0, grid.Columns[2].Name, "3+2");
+            grid.Columns[2].Tag = floor;
+            for (int i = 0; i < saves; i++) Click(lamps, "btn_update_Click");
+            lamps.Close();
+        }
+
+        /// <summary>The rows a grid of the big table shows for a system picked in its tree: 名称 计算式 结果 of each row not blank.</summary>
+        public static string[] Shown(string system, string grid)
+        {
+            var define = Table();
+            var tv = Field<TreeView>(define, "treeView1");
+            tv.SelectedNode = tv.Nodes[0].Nodes[system];
+            define.LoadNode();
+            return Field<DataGridView>(define, grid).Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != "").ToArray();
+        }
+
+        /// <summary>Adds 安防系统 with the table of its lamp panel on 塑料管 stored as 读取表单 stores it: 筒灯 10W 3+2 and 吸顶灯 20W 4 under 一层.</summary>
+        public static void SecurityLampPanel()
+        {
+            string texture = BllInstance.Texturebll.GetModel("弱电智能化", "塑料管", "塑料管").ID;   // shipped in the template
+            AddSystem("弱电智能化", "安防系统");
+            string key = ((SystemModel)Field<ComboBox>(Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
+            var lamps = new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "型号规格", "string", 1, null), new LampsModel(key, "一层", "string", 2, null), new LampsModel(key, 0, null), new LampsModel(key, 1, null) };
+            string[][] rows = { new[] { "筒灯", "10W", "3+2" }, new[] { "吸顶灯", "20W", "4" } };
+            for (int r = 0; r < 2; r++) for (int c = 0; c < 3; c++) lamps.Add(new LampsModel(key, r, c, rows[r][c], null, null));
+            BllInstance.Lampsbll.Fill(lamps);
+        }
+
         /// <summary>A new file's 照明系统 box of 倍数 2 with its first row typed (column, text) and saved; the big table, its summary refreshed.</summary>
         public static DefineForm PowerRowOfMultipleTwoSummed(params (string column, string text)[] cells)
         {
@@ -526,28 +566,76 @@ namespace Enterprise.Tests.ALRELIN01
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        CalcWindowSteps.OpenNewFile();
-                        CalcWindowSteps.AddSystem("灯具", "灯具");
-                        var lamps = CalcWindowSteps.Window<灯具计算窗口>();
-                        // The table as 读取表单 hands it over from the drawing; a quantity is then typed.
-                        var table = new System.Data.DataTable();
-                        foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
-                        table.Rows.Add("筒灯", "10W", "");
-                        table.Rows.Add("吸顶灯", "20W", "4");
-                        Call(lamps, "GetTableMethod", table);
-                        var grid = Field<DataGridView>(lamps, "dataGridView1");
-                        CalcWindowSteps.Type(grid, 0, grid.Columns[2].Name, "3+2");
-                        CalcWindowSteps.Click(lamps, "btn_update_Click");
-                        lamps.Close();
-                        var define = CalcWindowSteps.Table();
-                        var tv = Field<TreeView>(define, "treeView1");
-                        tv.SelectedNode = tv.Nodes[0].Nodes["灯具"];
-                        define.LoadNode();
-                        return Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != "").ToArray();
+                        CalcWindowSteps.LampsSaved();
+                        return CalcWindowSteps.Shown("灯具", "dgv_计算式表");
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal(new[] { "灯具", "筒灯:10W [一层]3+2 5", "吸顶灯:20W [一层]4 4" }, shown);
+        }
+
+        [Fact]
+        public void Lamps_of_灯具计算窗口_and_of_the_low_voltage_lamp_panel_are_summed_once_under_their_systems()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.LampsSaved(3, new InteropLayer("一层", "1", "2", "", ""));   // a floor of 2 storeys
+                        CalcWindowSteps.SecurityLampPanel();
+                        TableToolsTests.RefreshSum(CalcWindowSteps.Table());
+                        var ids = BllInstance.Lampsbll.GetSet().Where(l => l.modeltype == "row").Select(l => l.ID).ToList();
+                        return BllInstance.Summarybll.GetList().Select(s => s.datatype == "SystemModel" ? s.summaryname : s.originalname + " " + s.engineeringquantity + " " + ids.Contains(s.datasourceids ?? "")).ToArray();   // the data ID is the lamp row's
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "灯具", "筒灯 10W 10 True", "吸顶灯 20W 8 True", "安防系统", "筒灯 10W 5 True", "吸顶灯 20W 4 True" }, rows);
+        }
+
+        [Fact]
+        public void Lamps_of_the_low_voltage_lamp_panel_show_in_its_formula_tables_and_those_of_灯具计算窗口_in_its_detail_table()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.LampsSaved();
+                        CalcWindowSteps.SecurityLampPanel();
+                        return new[] { ("灯具", "dgv_分系统明细表"), ("安防系统", "dgv_计算式表"), ("安防系统", "dgv_分系统明细表") }.Select(t => string.Join(";", CalcWindowSteps.Shown(t.Item1, t.Item2))).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "灯具;筒灯 10W [一层]3+2 5;吸顶灯 20W [一层]4 4", "安防系统;筒灯:10W [一层]3+2 5;吸顶灯:20W [一层]4 4", "安防系统;筒灯 10W [一层]3+2 5;吸顶灯 20W [一层]4 4" }, shown);
+        }
+
+        [Fact]
+        public void Lamps_typed_in_an_empty_low_voltage_lamp_panel_after_添加列_and_添加行_are_summed()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("塑料管");
+                        var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        foreach (string menu in new[] { "添加列ToolStripMenuItem", "添加行ToolStripMenuItem" })
+                            CalcWindowSteps.Click(panel, "toolStripMenuItemOne_Click", Field<ToolStripMenuItem>(panel, menu).DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text == "2"));
+                        var grid = Field<DataGridView>(panel, "dataGridView1");
+                        // The first column's header clicked, 设备名称 picked in its box and taken with Enter.
+                        Call(panel, "dataGridView1_ColumnHeaderMouseClick", grid, new DataGridViewCellMouseEventArgs(0, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                        Field<ComboBox>(panel, "cmb").Text = "设备名称";
+                        Call(panel, "cmb_KeyDown", Field<ComboBox>(panel, "cmb"), new KeyEventArgs(Keys.Enter));
+                        string[][] cells = { new[] { "筒灯", "3+2" }, new[] { "吸顶灯", "4" } };
+                        for (int r = 0; r < 2; r++) for (int c = 0; c < 2; c++) CalcWindowSteps.Type(grid, r, grid.Columns[c].Name, cells[r][c]);
+                        CalcWindowSteps.Click(panel, "btn_update_Click");
+                        TableToolsTests.RefreshSum(CalcWindowSteps.Table());
+                        return BllInstance.Summarybll.GetList().Select(s => (s.originalname + " " + s.engineeringquantity).Trim()).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "安防系统", "筒灯 5", "吸顶灯 4" }, rows);
         }
 
         [Fact]
