@@ -415,10 +415,11 @@ namespace ALRELIN._0._1
                                             // StaticHelper.convertor_tag returns an object, its
                                             // CADLocation.InteropLayer Count is parsed, and a
                                             // failed parse keeps 1. Only a factor above 1 enters
-                                            // the formula: value 4 with factor 2 in column "三层"
-                                            // gives "[三层]4*2", and factor 1 gives "[三层]4".
+                                            // the formula, after the bracketed value: 3+2 with
+                                            // factor 2 in column "三层" gives "[三层](3+2)*2", and
+                                            // factor 1 gives "[三层]3+2".
                                             if (ucos > 1d)
-                                                newrow3["计算式"] = string.Format("[{0}]{1}*{2}",
+                                                newrow3["计算式"] = string.Format("[{0}]({1})*{2}",
                                                     namedickeyandvalue.Value, unit.cellValue, ucos);
                                             else
                                                 newrow3["计算式"] = string.Format("[{0}]{1}",//首先需要判断列类型是否存在结果
@@ -592,9 +593,9 @@ namespace ALRELIN._0._1
 
 
                                 // Same term format as the Detail layout, so "[一层]2" and
-                                // "[二层]3*1.5" join into "[一层]2+[二层]3*1.5".
+                                // "[二层](3)*1.5" join into "[一层]2+[二层](3)*1.5".
                                 if (ucos > 1d)
-                                    calcAdd.Add(string.Format("[{0}]{1}*{2}", namesColumn.Value, lamp.cellValue, ucos));
+                                    calcAdd.Add(string.Format("[{0}]({1})*{2}", namesColumn.Value, lamp.cellValue, ucos));
                                 else
                                     calcAdd.Add(string.Format("[{0}]{1}", namesColumn.Value, lamp.cellValue));
                             }

@@ -2328,6 +2328,11 @@ namespace ALRELIN._0._1
                 // A column renamed to a header without 层 (设备名称, 型号规格, 距地高度) is no floor: the
                 // layer 添加列 gave it goes, as the tables count a column with a layer as a floor.
                 if (flag && !cmb.Text.Contains("层")) dataGridView1.Columns[columnIndex].Tag = null;
+                // Under Mono a removed box keeps the focus, its keys and a later focus loss, which
+                // removed the next header's box: the handlers go, and the keyboard goes back to the grid.
+                cmb.LostFocus -= cmb_LostFocus;
+                cmb.KeyDown -= cmb_KeyDown;
+                if (cmb.Focused) dataGridView1.Focus();
                 this.Controls.Remove(cmb);
                 cmb = null;
             }

@@ -78,13 +78,13 @@ namespace Enterprise.Tests.ALRELIN01
             return Field<DataGridView>(define, grid).Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value + " " + r.Cells["结果"].Value).Trim()).Where(r => r != "").ToArray();
         }
 
-        /// <summary>Adds 安防系统 with the table of its lamp panel on 塑料管 stored as 读取表单 stores it: 筒灯 10W 3+2 and 吸顶灯 20W 4 under 一层.</summary>
-        public static void SecurityLampPanel()
+        /// <summary>Adds 安防系统 with the table of its lamp panel on 塑料管 stored as 读取表单 stores it: 筒灯 10W 3+2 and 吸顶灯 20W 4 under 一层 (given the layer floor).</summary>
+        public static void SecurityLampPanel(InteropLayer floor = null)
         {
             string texture = BllInstance.Texturebll.GetModel("弱电智能化", "塑料管", "塑料管").ID;   // shipped in the template
             AddSystem("弱电智能化", "安防系统");
             string key = ((SystemModel)Field<ComboBox>(Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
-            var lamps = new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "型号规格", "string", 1, null), new LampsModel(key, "一层", "string", 2, null), new LampsModel(key, 0, null), new LampsModel(key, 1, null) };
+            var lamps = new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "型号规格", "string", 1, null), new LampsModel(key, "一层", "string", 2, floor == null ? null : (byte[])TableToolsTests.Static("StaticHelper", "emv", floor)), new LampsModel(key, 0, null), new LampsModel(key, 1, null) };
             string[][] rows = { new[] { "筒灯", "10W", "3+2" }, new[] { "吸顶灯", "20W", "4" } };
             for (int r = 0; r < 2; r++) for (int c = 0; c < 3; c++) lamps.Add(new LampsModel(key, r, c, rows[r][c], null, null));
             BllInstance.Lampsbll.Fill(lamps);
@@ -602,12 +602,12 @@ namespace Enterprise.Tests.ALRELIN01
                     try
                     {
                         CalcWindowSteps.LampsSaved();
-                        CalcWindowSteps.SecurityLampPanel();
+                        CalcWindowSteps.SecurityLampPanel(new InteropLayer("一层", "1", "2", "", ""));   // a floor of 2 storeys
                         return new[] { ("灯具", "dgv_分系统明细表"), ("安防系统", "dgv_计算式表"), ("安防系统", "dgv_分系统明细表") }.Select(t => string.Join(";", CalcWindowSteps.Shown(t.Item1, t.Item2))).ToArray();
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal(new[] { "灯具;筒灯 10W [一层]3+2 5;吸顶灯 20W [一层]4 4", "安防系统;筒灯:10W [一层]3+2 5;吸顶灯:20W [一层]4 4", "安防系统;筒灯 10W [一层]3+2 5;吸顶灯 20W [一层]4 4" }, shown);
+            Assert.Equal(new[] { "灯具;筒灯 10W [一层]3+2 5;吸顶灯 20W [一层]4 4", "安防系统;筒灯:10W [一层](3+2)*2 10;吸顶灯:20W [一层](4)*2 8", "安防系统;筒灯 10W [一层](3+2)*2 10;吸顶灯 20W [一层](4)*2 8" }, shown);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Enterprise.Tests.ALRELIN01
     [Collection("Program")]
     public class TableToolsTests
     {
-        static object Static(string type, string name, params object[] args) =>
+        internal static object Static(string type, string name, params object[] args) =>
             typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + type).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(null, args);
 
         /// <summary>A new project file opened in the main window, with a project in each named system; its big table.</summary>
