@@ -32,13 +32,16 @@ namespace ALRELIN._0._1
             if (e.Button != MouseButtons.Left) return;
             treeview_texture.SelectedNode = e.Node;
             thisNode = e.Node;
+            // A group node clears the grid below: the rows shown of the last material are parked
+            // first, as a change of project parks them.
+            if (thisNode.Tag == null) AddThisTable();
             // Nodes whose Tag is not a TextureModel leave selectedTexture null here.
             selectedTexture = thisNode.Tag as TextureModel;
             //判断点击的材料材料是否为当前选中的材料，标题重复或标签为空，材质节点折叠或展开
             if (thisNode != null && lastSelectedNode != null && thisNode.Text == lastSelectedNode.Text && thisNode.Parent == null)
             {
                 // Clicking the root node that was last chosen again only toggles it and clears the
-                // grid. Nothing is cached, and lastSelectedNode stays as it was.
+                // grid (parked above), and lastSelectedNode stays as it was.
                 if (thisNode.IsExpanded)
                     thisNode.Collapse();
                 else
@@ -51,7 +54,7 @@ namespace ALRELIN._0._1
                 return;
 
             // Untagged nodes are grouping folders: they toggle open or closed and clear the grid
-            // without saving anything.
+            // (parked above).
             if (thisNode.Tag == null)
             {
                 if (thisNode.IsExpanded)

@@ -404,6 +404,21 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Duct_rows_typed_before_a_group_of_the_ventilation_tree_is_clicked_are_saved()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                var window = DuctTyped();
+                var tree = Field<TreeView>(window, "treeview_texture");
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes["风机"], MouseButtons.Left, 1, 0, 0));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select projectname, calc from tb_Water");
+            });
+            Assert.Equal(new[] { "1#楼|6+1" }, saved);
+        }
+
+        [Fact]
         public void Transfer_moves_the_saved_duct_rows_of_a_material_to_another_in_the_ventilation_window()
         {
             var rows = ProgramFixture.Run(() =>
