@@ -50,6 +50,20 @@ namespace Enterprise.Tests.ALRELIN01
             return window;
         }
 
+        /// <summary>The open file's 安防系统 in the low-voltage window, its 交换机 window opened with the project and 倍数 typed; the switch window.</summary>
+        public static Frm_弱电交换机计算窗口 SwitchWindow(string project, string multiple)
+        {
+            AddSystem("弱电智能化", "安防系统");
+            Click(Window<弱电智能化计算窗口>(), "button4_Click");
+            var form = Window<Frm_弱电交换机计算窗口>();
+            Field<ComboBox>(form, "comboBox1").Text = project;
+            Click(form, "comboBox1_LostFocus");
+            var box = Field<TextBox>(form, "txt_Multiple");
+            box.Text = multiple;
+            Click(form, "txt_Multiple_LostFocus", box);
+            return form;
+        }
+
         /// <summary>A new file's 照明系统 box of 倍数 2 with its first row typed (column, text) and saved; the big table, its summary refreshed.</summary>
         public static DefineForm PowerRowOfMultipleTwoSummed(params (string column, string text)[] cells)
         {
@@ -461,15 +475,8 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.OpenNewFile();
                         string switches = BllInstance.Texturebll.GetModel("弱电智能化", "楼层机柜", "交换机").ID;   // shipped in the template
                         BllInstance.Specificationsbll.Save(switches, "交换机 24口", "交换机 48口");
-                        CalcWindowSteps.AddSystem("弱电智能化", "安防系统");
+                        var form = CalcWindowSteps.SwitchWindow("1#楼", "2");
                         var weak = CalcWindowSteps.Window<弱电智能化计算窗口>();
-                        CalcWindowSteps.Click(weak, "button4_Click");
-                        var form = CalcWindowSteps.Window<Frm_弱电交换机计算窗口>();
-                        Field<ComboBox>(form, "comboBox1").Text = "1#楼";
-                        CalcWindowSteps.Click(form, "comboBox1_LostFocus");
-                        var multiple = Field<TextBox>(form, "txt_Multiple");
-                        multiple.Text = "2";
-                        CalcWindowSteps.Click(form, "txt_Multiple_LostFocus", multiple);
                         Field<TextBox>(form, "textBox6").Text = "60";
                         string Counts(Form f) => string.Join(";", ((System.Collections.Generic.List<WeakCurrentSwitchModel>)Field<DataGridView>(f, "dgv_交换机").DataSource).Where(s => s.name1 != "").Select(s => s.name1 + "=" + s.count1));   // the other rows hold the shipped positions
                         string typed = Counts(form);
@@ -484,6 +491,28 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("交换机 24口=1;交换机 48口=1", counts);
             Assert.Equal(new[] { "交换机 24口=([1#楼]1)*2", "交换机 48口=([1#楼]1)*2" }, quantities);
             Assert.Equal(counts, reloaded);
+        }
+
+        [Fact]
+        public void Switch_fibre_cores_are_saved_under_the_shipped_machine_room_material()
+        {
+            var (said, rows) = ProgramFixture.Run(() =>
+            {
+                using (var notices = ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        var form = CalcWindowSteps.SwitchWindow("S1", "1");
+                        Field<TextBox>(form, "textBox4").Text = "24";
+                        CalcWindowSteps.Click(form, "button2_Click");
+                        string room = BllInstance.Texturebll.GetModel("弱电智能化", "机房设备", "机房设备").ID;
+                        return (string.Join(" ", notices.Texts), BllInstance.Weakcurrentbll.GetWeakCurrentSetBySystemID(Field<SystemModel>(form, "systemmodel").ID)
+                            .Where(q => BllInstance.Weakcurrentbasicbll.GetSet(null).Single(b => b.ID == q.basicid).TextureID == room).Select(q => q.specifications + "=" + q.ExtCalc).OrderBy(q => q).ToArray());
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Contains("保存完成！", said);
+            Assert.Equal(new[] { "光纤熔接 尾纤=[S1]24", "光纤耦合器=[S1]24" }, rows);
         }
 
         [Fact]

@@ -829,6 +829,30 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_save_the_fire_damper_commissioning_under_the_shipped_系统调试()
+        {
+            var (said, rows) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风口风阀", "70℃防火阀");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "3"));
+                Formulas(window);
+                var page = Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification").Single(p => p.Text == "防火阀调试");
+                ((TabControl)page.Parent).SelectedTab = page;
+                All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Single(n => n.Text == "系统调试").Checked = true;
+                using (var notices = ProgramFixture.AnswerNotices())
+                {
+                    All(page).OfType<Button>().Single().PerformClick();
+                    CalcWindowSteps.CloseWindows();
+                    return (notices.Texts.Single(), Rows("select w.projectname, w.name, w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程'"));
+                }
+            });
+            Assert.Contains("保存通风排烟-防火阀调试数据完毕！", said);
+            Assert.Equal(new[] { "附属工程|(1)|3|系统调试" }, rows);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
         {
             var (shown, rows, said) = ProgramFixture.Run(() =>

@@ -407,6 +407,54 @@ namespace Enterprise.Tests.CADLocationTests
             Assert.Equal(new[] { "3" }, rows);
         }
 
+        /// <summary>
+        /// 选中识别 on a floor whose pipe branch ends at a sprinkler head (a block on CCZAPT), the reply taken by
+        /// 水管识别's callback through IPCServer on a new file: the indicator listed, and picking it lists the pipes and
+        /// the head with the template's default materials.
+        /// </summary>
+        [Fact]
+        public void 水管识别_lists_an_indicator_recognised_with_a_sprinkler_head_with_the_default_pipe_and_head_sizes()
+        {
+            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "第6层", "1", "3.0", "15" }, XDataName = "CCZA楼层数据" };
+            Document doc = CadFixture.Open("heads.dwg");   // a drawing of its own: plan.dwg's routes stay as the other tests draw them
+            new global::CADLocation.CADLocation().DocumentManager_DocumentCreated(null, new DocumentCollectionEventArgs(doc));
+            ObjectId indicator = BlockManager.CreateBlock(doc.Database, CadFixture.Add(new Circle(P(140000, 1000), Vector3d.ZAxis, 100)));
+            ObjectId[] pipes = CadFixture.Add(new Line(P(140000, 1000), P(143000, 1000)), new Line(P(143000, 1000), P(143000, 3000)));
+            new LayerManeger().Checklayer("CCZAPT", 128, 128, 128);
+            ObjectId head = BlockManager.CreateBlock(doc.Database, CadFixture.Add(new Circle(P(143000, 3000), Vector3d.ZAxis, 100)));
+            using (Transaction tr = doc.Database.StartTransaction()) { ((Entity)tr.GetObject(head, OpenMode.ForWrite)).Layer = "CCZAPT"; tr.Commit(); }
+            cad.Run(new global::CADLocation.CADLocation().SplitLayer, floor, "139000,0", "145000,5000", "");
+            string Handles(params ObjectId[] of) => string.Join(" ", of.Select(id => CadFixture.Open<Entity>(id).Handle.ToString()));
+
+            // a new file's 水管识别 sending MarkSelectIndicator as toolStripButton10_Click does: the window hidden, Detected the callback
+            RunTo(() =>
+            {
+                using (ProgramFixture.AnswerNotices()) CalcWindowSteps.OpenNewFile();
+                CalcWindowSteps.AddSystem("给排水", "给水系统");
+                CalcWindowSteps.Toolbar(MenuEnum.Spray);
+                var window = CalcWindowSteps.Window<水管识别>();
+                IPCServer.frm = window;
+                IPCServer.action = window.Detected;
+                window.Hide();
+            }, new WaterDetected().MarkSelectIndicator, Rule, Handles(indicator), Handles(pipes));
+
+            string[] shown = ProgramFixture.Run(() =>
+            {
+                var window = CalcWindowSteps.Window<水管识别>();
+                try
+                {
+                    var list = Members.Field<Forms.ListView>(window, "listView1");
+                    list.Items[0].Selected = true;
+                    using (ProgramFixture.AnswerNotices()) Members.Call(window, "listView1_SelectedIndexChanged", list, EventArgs.Empty);
+                    Func<string, int[], string> rows = (grid, cells) => string.Join(";", Members.Field<Forms.DataGridView>(window, grid).Rows.Cast<Forms.DataGridViewRow>().Where(r => !r.IsNewRow)
+                        .Select(r => string.Join("|", cells.Select(c => r.Cells[c].Value))));
+                    return new[] { window.Visible + " " + list.Items[0].Group.Header + " " + list.Items[0].Text, rows("dgv_WLine", new[] { 0, 1, 3 }), rows("dgv_block", new[] { 1, 2 }) };
+                }
+                finally { using (ProgramFixture.AnswerNotices(Forms.DialogResult.No)) window.Close(); }
+            });
+            Assert.Equal(new[] { "True 第6层 水流指示器0", "镀锌钢管 卡箍(喷淋)|DN25|2;镀锌钢管 卡箍(喷淋)|DN25|3", "无吊顶 DN15|1" }, shown);
+        }
+
         [Fact]
         public void The_program_connects_to_the_host_started_with_ipc_and_the_hosts_RegistEvent_reply_fills_the_drawings_list_and_frees_the_link()
         {
