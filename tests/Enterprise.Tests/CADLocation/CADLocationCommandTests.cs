@@ -128,11 +128,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void SplitLayer_draws_a_floor_outline_that_carries_the_floor_data()
         {
-            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null)
-            {
-                Obj_Other = new List<string> { "1F", "1", "3.0", "0" },
-                XDataName = "CCZA楼层数据"
-            };
+            var input = FloorData("1F", "1", "3.0", "0");
             var (_, reply) = cad.Run(new global::CADLocation.CADLocation().SplitLayer, input, "-1000,-1000", "6000,4000", "");
 
             ObjectId id = Db.GetObjectId(false, new Handle(Convert.ToInt64((string)reply, 16)), 0);
@@ -336,7 +332,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void MarkSelectIndicator_traces_the_pipes_from_the_picked_indicator_and_replies_its_floor()
         {
-            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "W1", "1", "3.0", "0" }, XDataName = "CCZA楼层数据" };
+            var floor = FloorData("W1", "1", "3.0", "0");
             ObjectId circle = CadFixture.Add(new Circle(new Point3d(30000, 1000, 0), Vector3d.ZAxis, 100))[0];
             ObjectId indicator = BlockManager.CreateBlock(Db, new[] { circle });
             ObjectId[] pipes = CadFixture.Add(new Line(new Point3d(30000, 1000, 0), new Point3d(33000, 1000, 0)),
@@ -372,7 +368,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void 水管识别_shows_the_pipes_of_an_indicator_recognised_on_a_floor_of_two_identical_storeys()
         {
-            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "第4~5层", "2", "3.0", "9" }, XDataName = "CCZA楼层数据" };
+            var floor = FloorData("第4~5层", "2", "3.0", "9");
             ObjectId circle = CadFixture.Add(new Circle(new Point3d(130000, 1000, 0), Vector3d.ZAxis, 100))[0];
             ObjectId indicator = BlockManager.CreateBlock(Db, new[] { circle });
             ObjectId[] pipes = CadFixture.Add(new Line(new Point3d(130000, 1000, 0), new Point3d(133000, 1000, 0)));
@@ -415,7 +411,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void 水管识别_lists_an_indicator_recognised_with_a_sprinkler_head_with_the_default_pipe_and_head_sizes()
         {
-            var floor = new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string> { "第6层", "1", "3.0", "15" }, XDataName = "CCZA楼层数据" };
+            var floor = FloorData("第6层", "1", "3.0", "15");
             Document doc = CadFixture.Open("heads.dwg");   // a drawing of its own: plan.dwg's routes stay as the other tests draw them
             new global::CADLocation.CADLocation().DocumentManager_DocumentCreated(null, new DocumentCollectionEventArgs(doc));
             ObjectId indicator = BlockManager.CreateBlock(doc.Database, CadFixture.Add(new Circle(P(140000, 1000), Vector3d.ZAxis, 100)));
@@ -818,8 +814,7 @@ namespace Enterprise.Tests.CADLocationTests
         [Fact]
         public void F3s_提取基本图块_counts_the_picked_block_on_each_floor_chosen()
         {
-            string Floor(string name, int x) => (string)cad.Run(new global::CADLocation.CADLocation().SplitLayer, new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null)
-                { Obj_Other = new List<string> { name, "1", "3.0", "0" }, XDataName = "CCZA楼层数据" }, $"{x},0", $"{x + 5000},5000", "").Reply;
+            string Floor(string name, int x) => (string)cad.Run(new global::CADLocation.CADLocation().SplitLayer, FloorData(name, "1", "3.0", "0"), $"{x},0", $"{x + 5000},5000", "").Reply;
             string floors = Floor("首层", 200000) + " " + Floor("二层", 210000);
             ObjectId block = BlockManager.CreateBlock(Db, CadFixture.Add(new Circle(P(201000, 1000), Vector3d.ZAxis, 100)));
             var copied = CadFixture.Open<BlockReference>(block);
@@ -931,6 +926,10 @@ namespace Enterprise.Tests.CADLocationTests
             new Dictionary<int, double> { [25] = 1, [32] = 3, [40] = 5 }, null, null, 0, 6, 50, 1);
 
         static Point3d P(double x, double y) => new Point3d(x, y, 0);
+
+        /// <summary>划分楼层's staging for SplitLayer: the floor layer in green, the floor's name, storeys, height and elevation.</summary>
+        static Transfer.DescribeData FloorData(params string[] data) =>
+            new Transfer.DescribeData(new Transfer.DfAttr("CCZA楼层专用图层", new[] { 0, 255, 0 }, 1000), null) { Obj_Other = new List<string>(data), XDataName = "CCZA楼层数据" };
 
         static Polyline Pline(string layer, params double[] xy)
         {
