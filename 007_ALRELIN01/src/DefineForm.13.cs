@@ -158,6 +158,19 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// 能被通风导入表格选中的项；其余通风排烟的项（如附属工程的系统调试）按材质规格合计
+        /// </summary>
+        internal static bool IsWindImported(WaterModel predicate)
+        {
+            return predicate.EleWaterType == "通风排烟"
+            && (predicate.TextureType.Contains("风管")
+           || predicate.TextureType.Contains("风口")
+           || predicate.TextureType.Contains("风盘")
+           || predicate.TextureType.Contains("风机")
+           || predicate.TextureType.Contains("阀") || predicate.TextureType.Contains("导流叶片"));
+        }
+
+        /// <summary>
         /// 计算通风部分
         /// </summary>
         public List<SumResultModel> SumWind(WaterModel[] list, SystemModel model)
@@ -180,12 +193,7 @@ namespace ALRELIN._0._1
             List<WaterModel> groupby = new List<WaterModel>();
             //先过滤出能被通风导入表格选中的项,通风并为一个系统 排烟并为一个系统
             var newlist = list.Clone() as WaterModel[];
-            newlist = newlist.Where(predicate => predicate.EleWaterType == "通风排烟"
-            && (predicate.TextureType.Contains("风管")
-           || predicate.TextureType.Contains("风口")
-           || predicate.TextureType.Contains("风盘")
-           || predicate.TextureType.Contains("风机")
-           || predicate.TextureType.Contains("阀") || predicate.TextureType.Contains("导流叶片"))).ToArray();
+            newlist = newlist.Where(IsWindImported).ToArray();
 
             var aftergroupby = newlist.OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[3]))
                 .OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[2])).OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[1])).OrderBy(predicate => int.Parse(predicate.OrderID.Split('.')[0])).ToArray();

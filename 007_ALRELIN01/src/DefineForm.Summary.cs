@@ -183,7 +183,8 @@ namespace ALRELIN._0._1
             switch (model.systemtype)
             {
                 case "通风排烟":
-                    return SumWind(model);
+                    // SumWind takes only what the ventilation import table picks; the system's other rows are summed as water rows are.
+                    return SumWind(model).Concat(ToSummaryModels(SumWater(model, predicate => !IsWindImported(predicate)), "WindModel")).ToList();
                 case "电气":
                     return ToSummaryModels(SumElectric(model), "ElectricModel");
                 case "弱电智能化":
@@ -198,12 +199,12 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 给排水、桥架、外墙保温：按材质、规格和标记合计，编码取自编码表
+        /// 给排水、桥架、外墙保温及通风排烟的其余项：按材质、规格和标记合计，编码取自编码表
         /// </summary>
-        private List<SumResultModel> SumWater(SystemModel model)
+        private List<SumResultModel> SumWater(SystemModel model, Func<WaterModel, bool> filter = null)
         {
             var results = new List<SumResultModel>();
-            foreach (var group in allwaterlist.Where(predicate => predicate.SystemID == model.ID).GroupBy(predicate => new { predicate.TextureID, predicate.SpecificationsID, predicate.sign }))
+            foreach (var group in allwaterlist.Where(predicate => predicate.SystemID == model.ID && (filter == null || filter(predicate))).GroupBy(predicate => new { predicate.TextureID, predicate.SpecificationsID, predicate.sign }))
             {
                 var first = group.First();
                 var calcs = group.Select(WaterSumCalc).Where(calc => calc != null).ToList();

@@ -840,9 +840,9 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void Ancillary_works_save_the_fire_damper_commissioning_under_the_shipped_系统调试()
+        public void Ancillary_works_save_the_fire_damper_commissioning_under_the_shipped_系统调试_and_sum_it()
         {
-            var (said, rows) = ProgramFixture.Run(() =>
+            var (said, rows, summary) = ProgramFixture.Run(() =>
             {
                 OpenNew();
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
@@ -856,11 +856,15 @@ namespace Enterprise.Tests.ALRELIN01
                 {
                     All(page).OfType<Button>().Single().PerformClick();
                     CalcWindowSteps.CloseWindows();
-                    return (notices.Texts.Single(), Rows("select w.projectname, w.name, w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程'"));
+                    var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                    RefreshSum(define);
+                    return (notices.Texts.Single(), Rows("select w.projectname, w.name, w.calc, t.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程'"),
+                        Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
                 }
             });
             Assert.Contains("保存通风排烟-防火阀调试数据完毕！", said);
             Assert.Equal(new[] { "附属工程|(1)|3|系统调试" }, rows);
+            Assert.Contains("系统调试 系统调试=3", summary);
         }
 
         [Fact]
