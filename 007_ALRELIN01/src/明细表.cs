@@ -43,6 +43,7 @@ namespace ALRELIN._0._1
             var dt = new DataTable();
             foreach (var column in "ID,SystemID,系统,项目,名称,部位,计算式,工程量".Split(',')) dt.Columns.Add(column);
             var ids = datasourceidlist.ToArray();
+            List<ElectricalModel> records = new List<ElectricalModel>();
             switch (systemtype)
             {
                 case "给排水":
@@ -61,7 +62,7 @@ namespace ALRELIN._0._1
                     // by its project), each with its coefficient and scale and its record's loop or its
                     // box's name, so the total is the summary row's. Records summed without terms
                     // (low-voltage points) are listed as they stand.
-                    var records = systemtype == "电气" ? BllInstance.Electricalbll.GetSetByDatasourceids(ids) : BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids).Cast<ElectricalModel>().ToList();
+                    records = systemtype == "电气" ? BllInstance.Electricalbll.GetSetByDatasourceids(ids) : BllInstance.Weakcurrentbll.GetSetByDatasourceids(ids).Cast<ElectricalModel>().ToList();
                     foreach (var result in sumresultlist)
                         foreach (var item in result.Results)
                             dt.Rows.Add(item.DataIDs[0], result.SystemID, null, records.FirstOrDefault(model => model.ID == item.DataIDs[0])?.loop ?? BllInstance.Projectbll.GetModelByID(item.DataIDs[0])?.name, result.Name, null, string.Format("({0})*{1}*{2}", item.Calc, item.Coefficient, item.Scale));
@@ -87,7 +88,8 @@ namespace ALRELIN._0._1
             }
             dataGridView1.DataSource = dt;
             toolStripStatusLabel1.Text = string.Format("共{0}条，合计：{1}", dt.Rows.Count, total);
-            bt_Replace.Enabled = dt.Rows.Count > 0 && systemtype != null && new[] { "给排水", "通风排烟", "桥架", "外墙保温", "电气", "弱电智能化" }.Contains(systemtype);
+            // The replacement lists water-style records by their positions, and power and low-voltage records (not boxes).
+            bt_Replace.Enabled = keywords.Count > 0 && new[] { "给排水", "桥架", "外墙保温" }.Contains(systemtype) || records.Count > 0;
         }
 
         private void dataGridView1_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)

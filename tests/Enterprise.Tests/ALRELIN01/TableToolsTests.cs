@@ -289,7 +289,7 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
-        public void Detail_table_of_each_power_row_totals_its_summary_row()
+        public void Detail_table_of_each_power_row_totals_its_summary_row_and_offers_the_replacement_for_records_only()
         {
             var rows = ProgramFixture.Run(() =>
             {
@@ -301,12 +301,13 @@ namespace Enterprise.Tests.ALRELIN01
                         {
                             Select(Field<DataGridView>(define, "dgv_汇总表"), row);
                             Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
-                            return sum.summaryname + " " + sum.engineeringquantity + " " + Field<ToolStripStatusLabel>(Application.OpenForms.OfType<明细表>().Single(), "toolStripStatusLabel1").Text;
+                            var detail = Application.OpenForms.OfType<明细表>().Single();
+                            return sum.summaryname + " " + sum.engineeringquantity + " " + Field<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text + " " + Field<Button>(detail, "bt_Replace").Enabled;
                         }).Skip(1).ToArray();
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal(new[] { "请输入配电箱名1 2 共1条，合计：2", "SC20 22 共1条，合计：22", "开槽 22 共1条，合计：22", "BV-3*2.5 25 共1条，合计：25" }, rows);
+            Assert.Equal(new[] { "请输入配电箱名1 2 共1条，合计：2 False", "SC20 22 共1条，合计：22 True", "开槽 22 共1条，合计：22 True", "BV-3*2.5 25 共1条，合计：25 True" }, rows);
         }
     
         [Fact]
