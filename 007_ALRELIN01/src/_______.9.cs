@@ -27,9 +27,9 @@ namespace ALRELIN._0._1
                 return;
 
             bool skipSave;
-            // The null check on Value must come before ToString. Nothing is saved while
-            // selectedSpecifications is already set.
-            if (selectedSpecifications != null || dgv_Specific.SelectedCells[0].Value == null)
+            // The null check on Value must come before ToString. Nothing is saved when the
+            // selected cell already holds a size.
+            if (dgv_Specific.SelectedCells[0].Tag != null || dgv_Specific.SelectedCells[0].Value == null)
                 skipSave = true;
             else
                 skipSave = string.IsNullOrEmpty(dgv_Specific.SelectedCells[0].Value.ToString());
@@ -47,9 +47,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void AddSpecification(DataGridViewCell cell)
         {
-            // The new model gets a fresh Guid as its id and goes in the cell's Tag. Setting
-            // selectedSpecifications means later last-row edits add rows without saving, for
-            // as long as it stays set.
+            // The new model gets a fresh Guid as its id and goes in the cell's Tag.
             string id = Guid.NewGuid().ToString();
             string name = cell.Value.ToString().Trim();
             SpecificationsModel specification = new SpecificationsModel(id, name, null, selectedTexture.ID, "手动添加的规格");

@@ -195,7 +195,7 @@ namespace ALRELIN._0._1
             //最后添加行跳过
             if (e.RowIndex == dgv_Specific.RowCount - 1) return;
             #region 当前选中行如果为空则添加
-            if (selectedSpecifications == null &&
+            if (dgv_Specific.SelectedCells[0].Tag == null &&
                 dgv_Specific.SelectedCells[0].Value != null &&
                 !string.IsNullOrEmpty(dgv_Specific.SelectedCells[0].Value.ToString()))
                 AddSpecification(dgv_Specific.SelectedCells[0]);

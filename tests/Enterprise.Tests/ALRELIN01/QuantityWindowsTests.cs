@@ -559,6 +559,36 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Shift_F4_on_the_blank_size_row_reached_by_Down_after_a_box_ended_by_Enter_saves_the_picked_size_in_the_water_and_tray_windows()
+        {
+            var sizes = ProgramFixture.Run(() =>
+            {
+                CADLocationTests.CadFixture.Open("picks.dwg");
+                DBFunction.app = (AutoCAD.AcadApplication)Autodesk.AutoCAD.ApplicationServices.Application.AcadApplication;
+                void BoxThenPick(Form window, int row, string size, string picked)
+                {
+                    new Form { Text = DBFunction.app.Caption }.Show();   // AutoCAD's window, which func_GetText brings to the front
+                    var (box, _) = Box(window, row);
+                    box.Text = size;
+                    Call(window, "richTextBox_KeyDown", box, new KeyEventArgs(Keys.Return));
+                    var grid = Field<DataGridView>(window, "dgv_Specific");
+                    grid.CurrentCell = grid.Rows[row + 1].Cells[0];   // Down, no click
+                    var text = CADLocationTests.CadFixture.Add(new Autodesk.AutoCAD.DatabaseServices.DBText { TextString = picked })[0];
+                    AcadStub.CommandLine.Feed(CADLocationTests.CadFixture.Open<Autodesk.AutoCAD.DatabaseServices.DBText>(text).Handle.ToString());
+                    Call(window, "dgv_Specific_KeyDown", grid, new KeyEventArgs(Keys.F4 | Keys.Shift));
+                    CalcWindowSteps.CloseWindows();
+                }
+                BoxThenPick(Water(), 2, "DN50", "DN40");
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray, "桥架类型", "普通桥架");
+                BoxThenPick(tray, 0, "400*200", "500*250");
+                DBFunction.app = null;
+                return Rows("select t.name, s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name in ('钢塑复合管', '普通桥架') order by t.name, s.name");
+            });
+            Assert.Equal(new[] { "普通桥架|400*200", "普通桥架|500*250", "钢塑复合管|DN15", "钢塑复合管|DN40", "钢塑复合管|DN50" }, sizes);
+        }
+
+        [Fact]
         public void An_exterior_wall_deducts_its_window_row_in_the_detail_table_and_the_summary()
         {
             var (saved, detail, summary) = ProgramFixture.Run(() =>
