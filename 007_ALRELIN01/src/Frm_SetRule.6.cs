@@ -46,8 +46,9 @@ namespace ALRELIN._0._1
             {
                 if (!string.IsNullOrEmpty(model.保温厚度))
                 {
-                    // Only one 附属工程 project is ever created, however many rows have a thickness.
-                    var pject = saveprojectlist.FirstOrDefault(predicate => predicate.name == "附属工程");
+                    // The system's 附属工程 project is taken first; otherwise only one is created,
+                    // however many rows have a thickness.
+                    var pject = allprojectlist.FirstOrDefault(predicate => predicate.SystemID == model.systemid && predicate.name == "附属工程") ?? saveprojectlist.FirstOrDefault(predicate => predicate.name == "附属工程");
                     if (pject == null)
                     {
                         pject = new ProjectModel();

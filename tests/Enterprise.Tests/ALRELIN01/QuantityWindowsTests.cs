@@ -868,6 +868,33 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_save_the_duct_insulation_twice_under_the_one_ancillary_project_of_the_system()
+        {
+            var (projects, summary) = ProgramFixture.Run(() =>
+            {
+                var window = DuctTyped();
+                Pick(window, "其他", "橡塑保温");
+                Ducts(window, (0, 0, "30"), (0, 2, "1"));
+                Formulas(window);
+                var page = Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification").Single(p => p.Text == "风管保温");
+                ((TabControl)page.Parent).SelectedTab = page;
+                All(page).OfType<DataGridView>().Single().Rows[0].Cells["保温厚度"].Value = "30";
+                All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Single(n => n.Text == "橡塑保温").Checked = true;
+                using (ProgramFixture.AnswerNotices())
+                {
+                    All(page).OfType<Button>().Single().PerformClick();
+                    All(page).OfType<Button>().Single().PerformClick();
+                }
+                CalcWindowSteps.CloseWindows();
+                var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
+                RefreshSum(define);
+                return (Rows("select name from tb_Project where name = '附属工程'"), Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
+            });
+            Assert.Single(projects);
+            Assert.Contains("橡塑保温 30=1.34", summary);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_cable_slack_of_the_ticked_circuits_as_a_power_row_of_the_system()
         {
             var (shown, rows, said) = ProgramFixture.Run(() =>
