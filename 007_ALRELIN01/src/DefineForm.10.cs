@@ -193,6 +193,7 @@ namespace ALRELIN._0._1
                     string calc = Calculator.Calculator.GetCalc(string.Join("+", results), ref havecalcsign);
                     tempmodel.AddCalc(calc);
                     tempmodel.AddDataSourceID(lampsrowmodel.ID);
+                    tempmodel.AddSumResultModel(new SumResultModel(model.ID, null, null, null, tempmodel.code, tempmodel.originalname, null, "", default(Sign)) { Results = { new SumResultBaseModel(new List<string> { lampsrowmodel.ID }, calc, "1", "1") } });
                     tempmodel.AddSystemid(model.ID);
                     tempmodel.datatype = "WeakCurrentModel";
                     summaryModels1.Add(tempmodel);
@@ -201,8 +202,8 @@ namespace ALRELIN._0._1
 
             List<SummaryModel> summaryModels2 = new List<SummaryModel>();
             // The second pass drops lines whose engineeringquantity is empty and merges lines with
-            // the same textureid and originalname into the first one kept, appending the formulas
-            // and source row IDs.
+            // the same textureid and originalname into the first one kept, appending the formulas,
+            // source row IDs and terms.
             foreach (SummaryModel tempmodel in summaryModels1)
             {
                 if (string.IsNullOrEmpty(tempmodel.engineeringquantity))
@@ -218,6 +219,7 @@ namespace ALRELIN._0._1
                 {
                     existtempmodel.AddCalc(tempmodel.calclist.ToArray());
                     existtempmodel.AddDataSourceID(tempmodel.datasourceidlist.ToArray());
+                    existtempmodel.AddSumResultModel(tempmodel.sumresultlist.ToArray());
                 }
             }
 

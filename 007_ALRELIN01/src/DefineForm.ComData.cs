@@ -587,9 +587,9 @@ namespace ALRELIN._0._1
 
                                 //Get The Value
                                 var lamp = lamps.FirstOrDefault(predicate => predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == column.columnIndex && predicate.rowIndex == lampsrowmodel.rowIndex);
-                                // Only null cells or exactly "0" are skipped here; unlike the
-                                // Detail layout, "0.0" is kept.
-                                if (lamp.cellValue == null || lamp.cellValue.ToString() == "0") continue;
+                                // Empty cells (null, or empty as read from the drawing) and exactly "0"
+                                // are skipped here; unlike the Detail layout, "0.0" is kept.
+                                if (string.IsNullOrEmpty(lamp.cellValue?.ToString().Trim()) || lamp.cellValue.ToString() == "0") continue;
 
 
                                 // Same term format as the Detail layout, so "[一层]2" and

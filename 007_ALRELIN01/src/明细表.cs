@@ -88,8 +88,8 @@ namespace ALRELIN._0._1
             }
             dataGridView1.DataSource = dt;
             toolStripStatusLabel1.Text = string.Format("共{0}条，合计：{1}", dt.Rows.Count, total);
-            // The replacement lists water-style records by their positions, and power and low-voltage records (not boxes).
-            bt_Replace.Enabled = keywords.Count > 0 && new[] { "给排水", "桥架", "外墙保温" }.Contains(systemtype) || records.Count > 0;
+            // The replacement lists water-style records by their positions, and power and low-voltage records (not boxes) by their formulas' remarks.
+            bt_Replace.Enabled = keywords.Count > 0 && (new[] { "给排水", "桥架", "外墙保温" }.Contains(systemtype) || records.Count > 0);
         }
 
         private void dataGridView1_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)

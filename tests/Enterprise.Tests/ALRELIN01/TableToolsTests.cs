@@ -291,23 +291,78 @@ namespace Enterprise.Tests.ALRELIN01
         [Fact]
         public void Detail_table_of_each_power_row_totals_its_summary_row_and_offers_the_replacement_for_records_only()
         {
-            var rows = ProgramFixture.Run(() =>
+            var rows = ProgramFixture.Run(() => DataSources(() => CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "BV-3*2.5"), ("导管规格", "SC20"), ("计算式", "[走配管部分]5+6+[预留]1.5"))));
+            Assert.Equal(new[] { "请输入配电箱名1 2 共1条，合计：2 False", "SC20 22 共1条，合计：22 True", "开槽 22 共1条，合计：22 True", "BV-3*2.5 25 共1条，合计：25 True" }, rows.Skip(1));
+        }
+
+        /// <summary>On the program's UI thread: 查询数据源 on each row of the summary the step leaves: the row's name and quantity, the count and total its detail table shows, and whether it offers 替换计算式.</summary>
+        static string[] DataSources(Func<DefineForm> step)
+        {
+            using (ProgramFixture.AnswerNotices(DialogResult.No))
+                try
+                {
+                    var define = step();
+                    return Summary(define).Select((sum, row) =>
+                    {
+                        Select(Field<DataGridView>(define, "dgv_汇总表"), row);
+                        Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                        var detail = Application.OpenForms.OfType<明细表>().Single();
+                        return sum.summaryname + " " + sum.engineeringquantity + " " + Field<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text + " " + Field<Button>(detail, "bt_Replace").Enabled;
+                    }).ToArray();
+                }
+                finally { CalcWindowSteps.CloseWindows(); }
+        }
+
+        [Fact]
+        public void Detail_table_of_each_lamp_row_of_both_lamp_windows_lists_its_lamps_and_totals_its_summary_row()
+        {
+            var rows = ProgramFixture.Run(() => DataSources(() =>
+            {
+                CalcWindowSteps.LampsSaved(1, new CADLocation.InteropLayer("一层", "1", "2", "", ""));   // a floor of 2 storeys
+                CalcWindowSteps.SecurityLampPanel();
+                var define = CalcWindowSteps.Table();
+                RefreshSum(define);
+                return define;
+            }));
+            Assert.Equal(new[] { "灯具  共0条，合计：0 False", "筒灯 10W 10 共1条，合计：10 False", "吸顶灯 20W 8 共1条，合计：8 False", "安防系统  共0条，合计：0 False", "筒灯 10W 5 共1条，合计：5 False", "吸顶灯 20W 4 共1条，合计：4 False" }, rows);
+        }
+
+        [Fact]
+        public void Detail_table_of_a_low_voltage_wire_row_offers_no_replacement_that_would_list_nothing()
+        {
+            var rows = ProgramFixture.Run(() => DataSources(() =>
+            {
+                var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                var grid = Field<DataGridView>(weak, "dgv_data");
+                CalcWindowSteps.Type(grid, 0, "名称", "RVV-2*1.0");
+                CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                CalcWindowSteps.Click(weak, "bt_Save_Click");
+                var define = CalcWindowSteps.Table();
+                define.AddNodes();
+                RefreshSum(define);
+                return define;
+            }));
+            Assert.Equal(new[] { "RVV-2*1.0 7 共1条，合计：7 False" }, rows.Skip(1));
+        }
+
+        [Fact]
+        public void A_lamp_panel_row_whose_count_was_read_empty_from_the_drawing_adds_nothing_to_the_formula_table()
+        {
+            var shown = ProgramFixture.Run(() =>
             {
                 using (ProgramFixture.AnswerNotices(DialogResult.No))
                     try
                     {
-                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "BV-3*2.5"), ("导管规格", "SC20"), ("计算式", "[走配管部分]5+6+[预留]1.5"));
-                        return Summary(define).Select((sum, row) =>
-                        {
-                            Select(Field<DataGridView>(define, "dgv_汇总表"), row);
-                            Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
-                            var detail = Application.OpenForms.OfType<明细表>().Single();
-                            return sum.summaryname + " " + sum.engineeringquantity + " " + Field<ToolStripStatusLabel>(detail, "toolStripStatusLabel1").Text + " " + Field<Button>(detail, "bt_Replace").Enabled;
-                        }).Skip(1).ToArray();
+                        OpenNew();
+                        CalcWindowSteps.SecurityLampPanel();
+                        var lamps = BllInstance.Lampsbll.GetSet();
+                        lamps.First(l => "4".Equals(l.cellValue)).cellValue = DBNull.Value;   // 吸顶灯's count cell, empty in the drawing's table
+                        BllInstance.Lampsbll.Fill(lamps);
+                        return CalcWindowSteps.Shown("安防系统", "dgv_计算式表");
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal(new[] { "请输入配电箱名1 2 共1条，合计：2 False", "SC20 22 共1条，合计：22 True", "开槽 22 共1条，合计：22 True", "BV-3*2.5 25 共1条，合计：25 True" }, rows);
+            Assert.Equal(new[] { "安防系统", "筒灯:10W [一层]3+2 5" }, shown);
         }
     
         [Fact]
