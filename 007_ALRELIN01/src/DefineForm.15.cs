@@ -317,14 +317,15 @@ namespace ALRELIN._0._1
             List<string> systemIDs = BllInstance.Lampsbll.GetSystemIDs(ids);
             List<ProjectModel> setByIDs = BllInstance.Projectbll.GetSetByIDs(systemIDs.ToArray());
             // When no project is found for the lamps' systems, the handler falls back to the first
-            // lamp whose own ID is in the list and uses that lamp's SystemID.
+            // lamp whose own ID is in the list and uses the system of that lamp's SystemID (a lamp
+            // panel's key is 系统ID.材质ID).
             if (setByIDs.Count == 0)
             {
               List<LampsModel> set = BllInstance.Lampsbll.GetSet();
               if (set != null)
               {
                 string lampSystemID = set.FirstOrDefault<LampsModel>(lamp => ids.Contains(lamp.ID)).SystemID;
-                CheckAndLoadNode(lampSystemID);
+                CheckAndLoadNode(lampSystemID.Split('.')[0]);
               }
             }
             else

@@ -1,9 +1,10 @@
 /*
  * The data source of a summary row (查询数据源): the records its quantity was summed from (the
  * source IDs), each with its formula and worked-out quantity, and the total. A double click goes
- * to the record in the formula table ("SumToLocation"). 替换计算式 opens the detail-table formula
- * replacement for these records, with their positions (water-style trades) or formula remarks
- * (power and low voltage) as keywords, and shows the records again when it has saved.
+ * to the record or lamp row in the formula table ("SumToLocation"). 替换计算式 opens the
+ * detail-table formula replacement for these records, with their positions (water-style trades)
+ * or formula remarks (power and low voltage) as keywords, and shows the records again when it has
+ * saved.
  */
 using System;
 using System.Collections.Generic;
@@ -72,7 +73,7 @@ namespace ALRELIN._0._1
                 default:
                     foreach (var result in sumresultlist)
                         foreach (var item in result.Results ?? new List<SumResultBaseModel>())
-                            dt.Rows.Add(null, result.SystemID, null, result.Code, result.Name, null, item.Calc);
+                            dt.Rows.Add(item.DataIDs[0], result.SystemID, null, result.Code, result.Name, null, item.Calc);
                     break;
             }
             if (systemtype == "电气" || systemtype == "弱电智能化")
@@ -103,7 +104,10 @@ namespace ALRELIN._0._1
             if (e.RowIndex < 0) return;
             var row = dataGridView1.Rows[e.RowIndex];
             if (row.Cells["ID"].Value == null || row.Cells["ID"].Value == DBNull.Value) return;
-            messenger.Send(new Message<List<string>>(new List<string>() { row.Cells["SystemID"].Value.ToString(), row.Cells["ID"].Value.ToString() }), "SumToLocation");
+            string id = row.Cells["ID"].Value.ToString();
+            // A lamp's term goes with the type "点位" in place of its system, whose type would pick
+            // the records' case: the lamps' case finds the lamp's system and row itself.
+            messenger.Send(new Message<List<string>>(new List<string>() { BllInstance.Lampsbll.GetSystemIDs(new[] { id }).Count > 0 ? "点位" : row.Cells["SystemID"].Value.ToString(), id }), "SumToLocation");
         }
 
         private void bt_Replace_Click(object sender, EventArgs e)

@@ -328,6 +328,43 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Double_click_on_a_lamp_term_of_the_detail_table_selects_its_own_lamp_row_in_its_system()
+        {
+            var selected = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.LampsSaved();
+                        CalcWindowSteps.SecurityLampPanel();
+                        var lamps = BllInstance.Lampsbll.GetSet();   // a second 筒灯 10W row in the panel, 1 under 一层
+                        string key = lamps.First(l => l.SystemID.Contains(".")).SystemID;
+                        lamps.Add(new LampsModel(key, 2, null));
+                        lamps.AddRange(new[] { "筒灯", "10W", "1" }.Select((value, c) => new LampsModel(key, 2, c, value, null, null)));
+                        BllInstance.Lampsbll.Fill(lamps);
+                        var define = CalcWindowSteps.Table();
+                        RefreshSum(define);
+                        var result = new List<string>();
+                        foreach (var (sum, row) in Summary(define).Select((sum, row) => (sum, row)).Where(t => t.sum.datatype != "SystemModel"))
+                        {
+                            Select(Field<DataGridView>(define, "dgv_汇总表"), row);
+                            Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                            var detail = Application.OpenForms.OfType<明细表>().Single();
+                            for (int term = 0; term < Field<DataGridView>(detail, "dataGridView1").Rows.Count; term++)
+                            {
+                                CalcWindowSteps.Shown(sum.systemtype == "灯具" ? "安防系统" : "灯具", "dgv_计算式表");   // the tree on the other system
+                                Call(detail, "dataGridView1_CellDoubleClick", null, new DataGridViewCellEventArgs(0, term));
+                                result.Add(Field<TreeView>(define, "treeView1").SelectedNode.Text + " " + string.Join(",", Field<DataGridView>(define, "dgv_计算式表").SelectedRows.Cast<DataGridViewRow>().Select(r => r.Cells["名称"].Value + " " + r.Cells["计算式"].Value)));
+                            }
+                        }
+                        return result.ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "灯具 筒灯:10W [一层]3+2", "灯具 吸顶灯:20W [一层]4", "安防系统 筒灯:10W [一层]3+2", "安防系统 筒灯:10W [一层]1", "安防系统 吸顶灯:20W [一层]4" }, selected);
+        }
+
+        [Fact]
         public void Detail_table_of_a_low_voltage_wire_row_offers_no_replacement_that_would_list_nothing()
         {
             var rows = ProgramFixture.Run(() => DataSources(() =>
