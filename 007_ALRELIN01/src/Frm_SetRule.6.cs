@@ -58,6 +58,7 @@ namespace ALRELIN._0._1
                         pject.Multiple = "1";
                         pject.Unit = "倍";
                         pject.SystemID = model.systemid;
+                        pject.systemType = "通风排烟";
                         saveprojectlist.Add(pject);
                     }
 

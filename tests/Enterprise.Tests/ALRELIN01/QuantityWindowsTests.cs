@@ -918,9 +918,9 @@ namespace Enterprise.Tests.ALRELIN01
                 CalcWindowSteps.CloseWindows();
                 var define = (DefineForm)Field<TabControl>(ProgramFixture.Main, "tabControl1").SelectedTab.Controls[0];
                 RefreshSum(define);
-                return (Rows("select name from tb_Project where name = '附属工程'"), Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
+                return (Rows("select name, SystemType from tb_Project where name = '附属工程'"), Summary(define).Select(m => m.summaryname + "=" + m.summaryquantity).ToArray());
             });
-            Assert.Single(projects);
+            Assert.Equal(new[] { "附属工程|通风排烟" }, projects);   // 搜索 lists a system's projects of its type
             Assert.Contains("橡塑保温 30=1.34", summary);
         }
 
