@@ -3,8 +3,8 @@
  * window's system menu, and can capture text written through Console.Out and raise it line by line
  * as an event. Turning RedirectStandardOutput on queues a thread-pool worker that points
  * Console.Out at an anonymous pipe, reads the other end and raises StandardOutputDataReceived for
- * each line until the flag is cleared, then restores the previous writer. The flag is the only
- * state the worker and callers share.
+ * each line until the flag is cleared, then restores the previous writer. The flag and a marker
+ * of a running worker are the only state the worker and callers share.
  */
 using System;
 using System.IO;
@@ -29,6 +29,8 @@ namespace Jalrelio {
 
 		private static bool s_redirectStandardOutput;
 
+		private static int s_redirectWorkerActive;
+
 		/// <summary>
 		/// 获取或设置一个值，该值指示应用程序的标准输出流是否已重定向到一个异步事件处理程序。
 		/// 如果输出流已重定向到对 <see cref="Jalrelio.ConsoleUtilities.StandardOutputDataReceived"/>
@@ -40,14 +42,12 @@ namespace Jalrelio {
 		public static bool RedirectStandardOutput {
 			get { return s_redirectStandardOutput; }
 			set {
-				// A worker is queued only on a false-to-true change, so setting true while already
-				// true starts no second reader.
-				if (!s_redirectStandardOutput) {
-					if (value) {
-						System.Threading.ThreadPool.QueueUserWorkItem(state => RedirectStdOutCallBack(state));
-					}
-				}
+				// A worker is queued only when none is running, so setting true while a reader is
+				// still active starts no second reader.
 				s_redirectStandardOutput = value;
+				if (value && Interlocked.CompareExchange(ref s_redirectWorkerActive, 1, 0) == 0) {
+					System.Threading.ThreadPool.QueueUserWorkItem(state => RedirectStdOutCallBack(state));
+				}
 			}
 		}
 
@@ -106,6 +106,11 @@ namespace Jalrelio {
 
 					Console.SetOut(oldOut);
 				}
+			}
+
+			Interlocked.Exchange(ref s_redirectWorkerActive, 0);
+			if (s_redirectStandardOutput && Interlocked.CompareExchange(ref s_redirectWorkerActive, 1, 0) == 0) {
+				System.Threading.ThreadPool.QueueUserWorkItem(s => RedirectStdOutCallBack(s));
 			}
 		}
 
