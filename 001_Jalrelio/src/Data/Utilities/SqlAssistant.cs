@@ -311,10 +311,15 @@ namespace Jalrelio.Data.Utilities {
 			// CommandBehavior.CloseConnection closes it when the reader is closed or disposed, so
 			// callers must dispose the reader, for example in their own using block.
 			SqlConnection sqlConnection = InternalBuildConnection();
-			using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection)) {
-				// Disposing the command on return leaves the reader usable; from here on only the
-				// reader holds the connection.
-				return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+			try {
+				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection)) {
+					// Disposing the command on return leaves the reader usable; from here on only the
+					// reader holds the connection.
+					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+				}
+			} catch {
+				sqlConnection.Dispose();
+				throw;
 			}
 		}
 
@@ -332,8 +337,13 @@ namespace Jalrelio.Data.Utilities {
 			SqlConnection sqlConnection = InternalBuildConnection();
 			// Same ownership rule as above, with the command type chosen by the caller and no
 			// parameters.
-			using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, new SqlParameter[0])) {
-				return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+			try {
+				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, new SqlParameter[0])) {
+					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+				}
+			} catch {
+				sqlConnection.Dispose();
+				throw;
 			}
 		}
 
@@ -353,8 +363,13 @@ namespace Jalrelio.Data.Utilities {
 			// Output parameters in the list are filled in only after the returned reader has been
 			// closed.
 			SqlConnection sqlConnection = InternalBuildConnection();
-			using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
-				return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+			try {
+				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
+					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+				}
+			} catch {
+				sqlConnection.Dispose();
+				throw;
 			}
 		}
 
@@ -372,8 +387,13 @@ namespace Jalrelio.Data.Utilities {
 		public SqlDataReader ExecuteReader(string commandText, CommandType commandType, params SqlParameter[] sqlParameters) {
 
 			SqlConnection sqlConnection = InternalBuildConnection( );
-			using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
-				return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+			try {
+				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
+					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+				}
+			} catch {
+				sqlConnection.Dispose();
+				throw;
 			}
 		}
 
