@@ -13,6 +13,7 @@ namespace Jalrelio {
         public static int LCM(int val1, int val2) {//最小公倍数
             // Dividing by the GCD before multiplying keeps the intermediate value small: LCM(4, 6)
             // is 4 / 2 * 6 = 12.
+            if (val1 == 0 && val2 == 0) return 0;
             return val1 / NT.GCD(val1, val2) * val2;
         }
         public static int GCD(int val1, int val2) {
@@ -89,6 +90,14 @@ namespace Jalrelio {
 						// "true", so /a x -b --c=1 yields a=x, b=true, c=1.
 						if (param != null && !this.parameters.ContainsKey(param)) { this.parameters.Add(param, "true"); }
 						param = parts[1];
+						if (parts[0].Length != 0) {
+							// name:value without a leading dash or slash
+							param = parts[0];
+							if (!this.parameters.ContainsKey(param)) {
+								this.parameters.Add(param, regRemoveQuote.Replace(parts[1], "$1"));
+							}
+							param = null;
+						}
 						break;
 					case 3:
 						if (param != null && !this.parameters.ContainsKey(param)) { this.parameters.Add(param, "true"); }
