@@ -100,7 +100,10 @@ namespace Jalrelio.ServiceLocation
 
             // The dictionary indexer throws KeyNotFoundException for a type never registered,
             // rather than returning null.
-            return services[serviceType];
+            lock (locker)
+            {
+                return services[serviceType];
+            }
         }
 
         #endregion
