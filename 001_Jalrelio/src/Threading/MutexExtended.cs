@@ -31,6 +31,9 @@ namespace Jalrelio.Threading {
 					if (NativeMethods.GetLastError() == NativeMethods.S_OK) {
 						return;
 					}
+					if (this.hMutex != IntPtr.Zero) {
+						NativeMethods.CloseHandle(this.hMutex);
+					}
 				} else {
 					var result = NativeMethods.WaitForSingleObject(this.hMutex, NativeMethods.INFINITE);
 					switch (result) {
@@ -61,11 +64,13 @@ namespace Jalrelio.Threading {
 				case NativeMethods.WAIT_ABANDONED_0:
 				case NativeMethods.WAIT_OBJECT_0:
 					NativeMethods.ReleaseMutex(hMutex);
+					NativeMethods.CloseHandle(hMutex);
 					return true;
 				case NativeMethods.WAIT_TIMEOUT:
 				case NativeMethods.WAIT_FAILED:
 					break;
 			}
+			NativeMethods.CloseHandle(hMutex);
 			return false;
 		}
 
