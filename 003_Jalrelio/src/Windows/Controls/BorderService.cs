@@ -44,7 +44,7 @@ namespace Jalrelio.Windows.Controls {
         /// <summary>
         /// The target must be a Border, because the result of the cast is used directly.
         /// </summary>
-        private static void ClipToBounds(DependencyObject d) { (d as Border).SizeChanged += border_SizeChanged; }
+        private static void ClipToBounds(DependencyObject d) { (d as Border).SizeChanged -= border_SizeChanged; (d as Border).SizeChanged += border_SizeChanged; }
 
         private static void border_SizeChanged(object sender, SizeChangedEventArgs e) {
             var border = sender as Border;
@@ -58,6 +58,10 @@ namespace Jalrelio.Windows.Controls {
             // Both flags are needed; setting the attached ClipToBounds while ClipToCornerRadius is
             // off does nothing.
             if((bool)e.NewValue && GetClipToCornerRadius(d)) ClipToBounds(d);
+            else if((bool)e.OldValue && d is Border border) {
+                border.SizeChanged -= border_SizeChanged;
+                border.InvalidateProperty(Border.ClipProperty);
+            }
         } // private static void OnClipToBoundsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {...}
 
         private static void OnClipToCornerRadiusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
