@@ -42,6 +42,10 @@ namespace Jalrelio.Windows.Controls
 				}
 				else
 				{
+					if (null != e.OldValue)
+					{
+						itemsControl.GroupStyle.Remove(e.OldValue as GroupStyle);
+					}
 					itemsControl.GroupStyle.Add(e.NewValue as GroupStyle);
 				}
 			}
