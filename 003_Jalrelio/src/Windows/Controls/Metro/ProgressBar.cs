@@ -253,9 +253,12 @@ namespace Jalrelio.Windows.Controls.Metro
 
       indeterminate.Storyboard = BuildIndeterminateStoryboard();
 
-      // Moves to Indeterminate, which begins the freshly assigned storyboard, or to Determinate
-      // when the animated mode is off.
-      UpdateVisualState();
+      // Moves to Indeterminate, which begins the freshly assigned storyboard; when the animated
+      // mode is off the current Determinate, Error or Paused state is kept.
+      if (IsIndeterminate)
+      {
+        UpdateVisualState();
+      }
     }
 
     [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods."), SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
@@ -583,12 +586,12 @@ namespace Jalrelio.Windows.Controls.Metro
 
     private static void OnVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      // Showing sets a local value of true, and its callback clears ShowError and ShowPaused.
-      // Hiding uses SetCurrentValue, which leaves any binding on IsIndeterminate in place, and its
-      // callback moves to Determinate.
+      // Showing sets true and hiding sets false, both with SetCurrentValue, which leaves any
+      // binding on IsIndeterminate in place. The true callback clears ShowError and ShowPaused;
+      // the false callback moves to Determinate.
       if ((Visibility)e.NewValue == Visibility.Visible)
       {
-        d.SetValue(IsIndeterminateProperty, true);
+        d.SetCurrentValue(IsIndeterminateProperty, true);
       }
       else
       {
