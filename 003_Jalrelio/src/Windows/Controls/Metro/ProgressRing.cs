@@ -115,13 +115,13 @@ namespace Jalrelio.Windows.Controls.Metro
         }
         private static void OnVisibilityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Visible sets IsActive to true as a local value. Hidden or Collapsed set it to false
+            // Visible sets IsActive to true with SetCurrentValue. Hidden or Collapsed set it to false
             // with SetCurrentValue, which keeps any binding or local value as its source. For
             // example, Collapsed makes IsActive false, OnIsActiveChanged runs, and the Inactive
             // state is applied.
             if ((Visibility)e.NewValue == Visibility.Visible)
             {
-                d.SetValue(IsActiveProperty, true);
+                d.SetCurrentValue(IsActiveProperty, true);
             }
             else
             {
