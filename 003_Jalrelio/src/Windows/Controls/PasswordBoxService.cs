@@ -115,8 +115,8 @@ namespace Jalrelio.Windows.Controls
             if (passwordBox != null)
             {
                 // The handler is detached while the box is written, so setting Password here does
-                // not re-enter PasswordBox_PasswordChanged. It is attached again afterwards in
-                // every case, whether or not IsEnabled is set.
+                // not re-enter PasswordBox_PasswordChanged. It is attached again afterwards only
+                // when IsEnabled is set.
                 passwordBox.PasswordChanged -= PasswordBox_PasswordChanged;
                 if (!GetIsUpdatingPassword(passwordBox))
                 {
@@ -129,7 +129,10 @@ namespace Jalrelio.Windows.Controls
                         passwordBox.Select(passwordBox.Password.Length, 0);
                     }
                 }
-                passwordBox.PasswordChanged += PasswordBox_PasswordChanged;
+                if (GetIsEnabled(passwordBox))
+                {
+                    passwordBox.PasswordChanged += PasswordBox_PasswordChanged;
+                }
             }
         }
     }
