@@ -124,7 +124,8 @@ namespace Jalrelio.Windows.Controls
 
             // The pixel size is the layout size truncated at 96 DPI, so 200.7 by 50.2 gives a 200
             // by 50 bitmap; a control not yet laid out has zero size, which RenderTargetBitmap
-            // rejects.
+            // rejects, so no snapshot is taken then.
+            if ((int)ActualWidth <= 0 || (int)ActualHeight <= 0) return null;
             var bitmap = new RenderTargetBitmap(
                 (int)ActualWidth,
                 (int)ActualHeight,
