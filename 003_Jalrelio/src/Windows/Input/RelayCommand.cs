@@ -73,7 +73,7 @@ namespace Jalrelio.Windows.Input
         [System.Diagnostics.DebuggerStepThrough]
         public void Execute(object parameter)
         {
-            execute((T)parameter);
+            execute(parameter != null ? (T)parameter : default(T));
         }
 
         #endregion
