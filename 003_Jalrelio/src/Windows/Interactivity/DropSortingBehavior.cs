@@ -110,7 +110,7 @@ namespace Jalrelio.Windows.Interactivity
 
 			// The Location setter invalidates the adorner, so each move redraws the preview at the
 			// new offset.
-			dragDropAdorner.Location = e.GetPosition(this.selector);
+			dragDropAdorner.Location = e.GetPosition(currentInfo.Item);
 
 			//执行从指定 Visual 及集合中的所有子项开始的命中测试。
 			var result = VisualTreeHelper.HitTest(this.selector, e.GetPosition(this.selector));
