@@ -1,6 +1,7 @@
 /*
  * Lets a click on a RadioButton that is already checked uncheck it.
  */
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
@@ -42,6 +43,7 @@ namespace Jalrelio.Windows.Interactivity
 			// Checked fires before Click when a click checks the button, so the flag tells Click
 			// that this same click has just checked it.
 			flag = true;
+			Dispatcher.BeginInvoke(new Action(() => flag = false));
 		}
 
 		private void RadioButton_Click(object sender, RoutedEventArgs e)
