@@ -279,6 +279,12 @@ namespace Jalrelio.Windows.Media
 				//恢复到第 0 帧。
 				d.SetCurrentValue(SelectedFrameProperty, 0);
 			}
+			//更换为另一个 BitmapImage 的时候
+			else if (e.NewValue is BitmapImage)
+			{
+				//恢复到第 0 帧。
+				d.SetCurrentValue(SelectedFrameProperty, 0);
+			}
 		}
 	}
 }
