@@ -97,9 +97,11 @@ namespace Jalrelio.Windows.Navigation
                 navigationService.Navigating += NavigationService_Navigating;
                 navigationService.Navigated += NavigationService_Navigated;
                 navigator.Unloaded += Navigator_Unloaded;
+                navigator.Loaded += Navigator_Loaded;
             }
             else
             {
+                navigator.Loaded -= Navigator_Loaded;
                 messenger.Unregister<NavigationMessage>(d, OnNavigation);
                 // Dropping the metadata binding stops the current view model from navigating this
                 // navigator; the NavigationDataContext binding is left in place.
@@ -144,7 +146,7 @@ namespace Jalrelio.Windows.Navigation
         /// <summary>
         /// OnNavigatingFrom may set Cancel, which cancels the WPF navigation; otherwise
         /// OnNavigatedFrom runs and the mode is stored for the Navigated handler. When no view
-        /// model is bound, nothing is stored and the last recorded mode, New at first, stays.
+        /// model is bound, the mode is stored directly.
         /// </summary>
         private static void NavigationService_Navigating(Object sender, NavigatingCancelEventArgs e)
         {
@@ -163,6 +165,8 @@ namespace Jalrelio.Windows.Navigation
                 else
                     e.Cancel = true;
             }
+            else
+                SetNavigationMode(navigator, navigationMode);
         }
 
         private static void NavigationService_Navigated(Object sender, NavigationEventArgs e)
@@ -201,6 +205,16 @@ namespace Jalrelio.Windows.Navigation
         private static void Navigator_Unloaded(Object sender, RoutedEventArgs e)
         {
             RemoveEventHandler(sender as FrameworkElement, GetNavigationService(sender));
+        }
+
+        private static void Navigator_Loaded(Object sender, RoutedEventArgs e)
+        {
+            var navigator = sender as FrameworkElement;
+            var navigationService = GetNavigationService(sender);
+            RemoveEventHandler(navigator, navigationService);
+            navigationService.Navigating += NavigationService_Navigating;
+            navigationService.Navigated += NavigationService_Navigated;
+            navigator.Unloaded += Navigator_Unloaded;
         }
 
         [DebuggerStepThrough]
