@@ -23,7 +23,7 @@ namespace Jalrelio.Windows.Navigation {
 
         public string WizardText { get { return _wizardText; } protected set { Set(ref _wizardText, value); } }
 
-        public ICommand WizardCommand { get { return _wizardCommand; } protected set { Set(ref _wizardCommand, value); } }
+        public ICommand WizardCommand { get { return _wizardCommand; } protected set { bool visibleBefore = WizardVisible; Set(ref _wizardCommand, value); if (WizardVisible != visibleBefore) RaisePropertyChanged(nameof(WizardVisible)); } }
 
         /// <summary>
         /// The flags start true, while text and command start null, so WizardVisible is false until
