@@ -110,6 +110,12 @@ namespace Jalrelio.Windows {
             // No source text is passed, so the assembly carries no code, only the resource added
             // in BuildCompilerParameters.
             var rst = csc.CompileAssemblyFromSource(BuildCompilerParameters(outputAssembly, imageFile, resourceName));
+            if(rst.Errors.HasErrors) {
+                var message = string.Empty;
+                foreach(CompilerError error in rst.Errors)
+                    if(!error.IsWarning) message += error.ToString() + "\r\n";
+                throw new InvalidOperationException(message);
+            }
             return rst.CompiledAssembly;
         } // public static Assembly CompileAssembly(string outputAssembly, string imageFile, string resourceName = null) {...}
 
