@@ -93,7 +93,7 @@ namespace CADLocation
                         DBObject dbObject = transaction.GetObject(obj, OpenMode.ForRead);
                         if (dbObject is Polyline)
                         {
-                            polyline = (Polyline)dbObject;
+                            polyline = (Polyline)dbObject.Clone();
                             break;
                         }
                     }
@@ -486,8 +486,8 @@ namespace CADLocation
         public static ObjectId InsertAttrBlockReference(Database db, ObjectId id, Point3d point, double rotate = 0.0, Scale3d scale = new Scale3d())
         {
             // Returns ObjectId.Null when id is not a record of the block table. rotate is in
-            // radians; the default scale argument is a zero-initialised Scale3d, so callers that
-            // omit it insert with all scale factors 0.
+            // radians; the default scale argument is a zero-initialised Scale3d, and callers that
+            // omit it insert at unit scale.
             ObjectId blockId = ObjectId.Null;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -497,7 +497,7 @@ namespace CADLocation
                 {
                     BlockReference blockReference = new BlockReference(point, id);
                     blockReference.Rotation = rotate;
-                    blockReference.ScaleFactors = scale;
+                    blockReference.ScaleFactors = scale.Equals(new Scale3d()) ? new Scale3d(1.0) : scale;
                     BlockTableRecord record = tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                     //添加图块到块表记录
@@ -546,8 +546,8 @@ namespace CADLocation
         public static ObjectId InsertBlockToModelSpace(Database db, ObjectId id, Point3d point, double rotate = 0.0, Scale3d scale = new Scale3d())
         {
             // Same as InsertAttrBlockReference except that no AttributeReference objects are
-            // created. It returns ObjectId.Null when id is not in the block table and has the same
-            // zero default scale.
+            // created. It returns ObjectId.Null when id is not in the block table and treats the
+            // zero default scale the same way.
             ObjectId blockId = ObjectId.Null;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -557,7 +557,7 @@ namespace CADLocation
                 {
                     BlockReference reference = new BlockReference(point, id);
                     reference.Rotation = rotate;
-                    reference.ScaleFactors = scale;
+                    reference.ScaleFactors = scale.Equals(new Scale3d()) ? new Scale3d(1.0) : scale;
 
                     BlockTableRecord record = tr.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                     blockId = record.AppendEntity(reference);
@@ -825,6 +825,10 @@ namespace CADLocation
 
                 //点击的位置
                 PromptPointResult PPR = editor.GetPoint(promptPointOptions);
+                while (PPR.Status == PromptStatus.Keyword)
+                {
+                    PPR = editor.GetPoint(promptPointOptions);
+                }
                 // The loop continues while the last prompt returned a point or keyword; Enter, Esc
                 // or any other status ends point entry.
                 while (PPR.Status == PromptStatus.Keyword || PPR.Status == PromptStatus.OK)
@@ -1071,6 +1075,10 @@ namespace CADLocation
                     //点击的位置
 
                     PromptPointResult ppr = editor.GetPoint(pso);
+                    while (ppr.Status == PromptStatus.Keyword)
+                    {
+                        ppr = editor.GetPoint(pso);
+                    }
                     //判断点在图块上
                     while (ppr.Status == PromptStatus.Keyword || ppr.Status == PromptStatus.OK)
                     {
