@@ -298,6 +298,8 @@ namespace CADLocation
         {
             //拿到所有权
             var tran = database.StartTransaction();
+            try
+            {
             //获取块表记录和块参照,这个块表记录对象是实例，方便接下来操作
             var blockRef = tran.GetObject(database.CurrentSpaceId, OpenMode.ForWrite) as BlockTableRecord;
             // Everything through Diss runs inside the transaction started above. Unlike the
@@ -355,6 +357,12 @@ namespace CADLocation
             // transaction.
             tran.Diss();
             return bref;
+            }
+            catch
+            {
+                tran.Dispose();
+                throw;
+            }
         }
         #endregion
 
@@ -430,6 +438,8 @@ namespace CADLocation
                 return;
             //启动事务
             Transaction trans = database.StartTransaction();
+            try
+            {
             //获取块表
             DBObject db = trans.GetObject(database.BlockTableId, OpenMode.ForRead);
             BlockTable db1;
@@ -449,6 +459,12 @@ namespace CADLocation
             db1.DowngradeOpen();
             // Diss is called on the transaction only after every name has been processed.
             trans.Diss();
+            }
+            catch
+            {
+                trans.Dispose();
+                throw;
+            }
         }
         #endregion
 
