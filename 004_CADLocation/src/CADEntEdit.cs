@@ -710,9 +710,9 @@ namespace CADLocation
         public static void ChangeEntColor(Database tDataBase, Transaction trans, Entity ent, short colorIndex)
         {
 
-            // The index is combined with ColorMethod.ByBlock, and every entity reached below
+            // The index is used as an ACI colour (ColorMethod.ByAci), and every entity reached below
             // receives this same Color value.
-            Color color = Color.FromColorIndex(ColorMethod.ByBlock, colorIndex);
+            Color color = Color.FromColorIndex(ColorMethod.ByAci, colorIndex);
 
             if (ent is BlockReference)
             {
@@ -1338,6 +1338,9 @@ namespace CADLocation
 
             blkRef2.Explode(dbCollection);
 
+            try
+            {
+
 
 
             foreach (DBObject obj in collection)
@@ -1375,7 +1378,27 @@ namespace CADLocation
             }
 
             return false;
+            }
+            finally
+            {
+                DisposeExploded(collection);
+                DisposeExploded(dbCollection);
+            }
 
+        }
+
+
+
+        /// <summary>
+        /// Disposes the objects produced by Explode, which are not in any database, and the collection.
+        /// </summary>
+        private static void DisposeExploded(DBObjectCollection objs)
+        {
+            foreach (DBObject obj in objs)
+            {
+                obj.Dispose();
+            }
+            objs.Dispose();
         }
 
 
@@ -1402,6 +1425,9 @@ namespace CADLocation
             DBObjectCollection ent2 = new DBObjectCollection();
 
             blkRef2.Explode(ent2);
+
+            try
+            {
 
 
 
@@ -1490,9 +1516,9 @@ namespace CADLocation
                                     }
                                     catch
                                     {
-                                        // An exception from any closest-point query ends the whole
-                                        // search with false, even if later pairs would touch.
-                                        return false;
+                                        // A pair whose closest-point query throws is skipped, and
+                                        // the search goes on with the remaining pairs.
+                                        continue;
 
                                     }
 
@@ -1511,6 +1537,12 @@ namespace CADLocation
             }
 
             return false;
+            }
+            finally
+            {
+                DisposeExploded(ent1);
+                DisposeExploded(ent2);
+            }
 
         }
 
