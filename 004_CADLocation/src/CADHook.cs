@@ -130,13 +130,17 @@ namespace CADLocation
                                     LM.AddBasicLayer(db, DefineAttribute.colorattr, LayerManeger.Layers);
                                     BM.AddBasicBlock(doc.Database, BM.Blocks);
                                     XDataHelp.CheckRegAppName(doc.Database);
-                                    Lock.Dispose();
                                 }
                                 catch (System.Exception er)
                                 {
                                     // Any failure is written to the log and swallowed, so the
                                     // message still goes on to the next hook.
                                     ExMethod.WriteLog(er);
+                                }
+                                finally
+                                {
+                                    if (Lock != null)
+                                        Lock.Dispose();
                                 }
                             }
                         }
