@@ -67,6 +67,9 @@ namespace CADLocation
                         item.Cells[i].SetColumnIndex(i);
                     }
                 }
+
+                // Rows added later read this count to size their cells.
+                this.table.Rows.ColumnCount = this.Count;
             }
             else
             {
