@@ -65,7 +65,7 @@ namespace CADLocation
             PipeStruct parent, PipeStruct son, DPline pline, double[] crosspoint, DefinePoint entendpoint, double length
             )
         {
-            Connection gap = new Connection { Parent = parent, Son = son, Pline = pline, Type = ConnectType.Pont, CrossPoint = crosspoint, EntendPoint = entendpoint, Length = length };
+            Connection gap = new Connection { Parent = parent, Son = son, Pline = pline, Type = ConnectType.Gap, CrossPoint = crosspoint, EntendPoint = entendpoint, Length = length };
             this.Gap = gap;
         }
 
@@ -76,7 +76,7 @@ namespace CADLocation
         public void SetStPoint(PipeStruct parent, PipeStruct son, DefinePoint entendpoint, double length)
         {
             DPline dpline = null;
-            Connection sp = new Connection { Parent = parent, Son = son, Pline = dpline, Type = ConnectType.Pont, CrossPoint = entendpoint, EntendPoint = entendpoint, Length = length };
+            Connection sp = new Connection { Parent = parent, Son = son, Pline = dpline, Type = ConnectType.StartPoint, CrossPoint = entendpoint, EntendPoint = entendpoint, Length = length };
             this.StartPoint = sp;
         }
 
