@@ -232,6 +232,7 @@ namespace CADLocation
             // With Check = 1, startBound is 10 and crossBound is 1000 * 0.2 * 0.2 = 40.
             var startBound = SubClass.Check * 10;
             var crossBound = dis * ratio * 0.2;
+            var newCrossPointCount = 1;
             for (int pipeIndex = 0; pipeIndex < SubClass.Pipes.Count; pipeIndex++)
             {
                 var pipe = SubClass.Pipes[pipeIndex];
@@ -265,7 +266,7 @@ namespace CADLocation
                 // The same dot-product test on the pipe: a value clearly below zero means the
                 // route crosses the pipe's interior.
                 var pipeDot = WMMath.DotProduct(WMMath.GetVector(pipe.Pline.StartPoint, crossPoint), WMMath.GetVector(pipe.Pline.EndPoint, crossPoint));
-                var nodeHandle = m_Start.Self.Handle + "1";
+                var nodeHandle = m_Start.Self.Handle + newCrossPointCount++;
                 // For an interior crossing, the pipe is split at the crossing node into two pairs
                 // that share the same par, one for each pipe end.
                 if (!(pipeDot > -0.02))
