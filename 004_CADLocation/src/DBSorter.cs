@@ -9,6 +9,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace CADLocation
@@ -78,11 +79,12 @@ namespace CADLocation
         public static double[] GetSpecific(string _str)
         {
             string mark = _str;
-            // A match starts with a digit and runs on through digits, commas and dots, and is
-            // parsed with the current culture. For example, with a dot as decimal separator,
+            // A match is a run of digits with at most one decimal part, using the current
+            // culture's decimal separator, and is parsed with the current culture. For example,
+            // with a dot as decimal separator,
             // "K12+345.6 W 25" yields 12, 345.6 and 25. The 12 is dropped for being below 20, so
             // the result is {345.6, 25}.
-            string pattern = @"[0-9][0-9,.]*";
+            string pattern = @"[0-9]+(" + Regex.Escape(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) + @"[0-9]+)?";
             Regex regex = new Regex(pattern);
             MatchCollection matches = regex.Matches(mark);
             List<double> doubles = new List<double>();
