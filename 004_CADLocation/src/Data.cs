@@ -148,14 +148,14 @@ namespace CADLocation
             double check = SubClass.Check * 100;
             // With more than two vertices, one DPline is made per consecutive vertex pair,
             // carrying the polyline handle twice and the segment index j; a 4-vertex polyline
-            // gives segments 0, 1 and 2. The loop stops at NumberOfVertices - 1, so no segment
-            // from the last vertex back to the first is built here.
+            // gives segments 0, 1 and 2 when open. A closed polyline also gets segment 3, from
+            // the last vertex back to the first.
             if (e.NumberOfVertices > 2)
             {
                 var handle = e.Handle.ToString();              
-                for (int j = 0; j < e.NumberOfVertices - 1; j++)
+                for (int j = 0; j < (e.Closed ? e.NumberOfVertices : e.NumberOfVertices - 1); j++)
                 {
-                    DPline obj = new DPline(e.GetPoint3dAt(j), e.GetPoint3dAt(j + 1), e.Layer,handle, handle,j);
+                    DPline obj = new DPline(e.GetPoint3dAt(j), e.GetPoint3dAt((j + 1) % e.NumberOfVertices), e.Layer,handle, handle,j);
                     LineHelp.DePartLine(0, obj, Ponts, check, Borders, Gaps, true);
                 }
             }
@@ -227,11 +227,11 @@ namespace CADLocation
                 }
                 else
                 {
-                    // A remainder of the rotation by 1.57 that lies within 0.01 of zero counts as
-                    // axis-aligned, and the block is stored with its bounds like an unrotated one.
-                    // A rotation of 3.1416 leaves about 0.0016 and takes this path.
+                    // A remainder of the rotation by 1.57 that lies within 0.01 of zero or of 1.57
+                    // counts as axis-aligned, and the block is stored with its bounds like an
+                    // unrotated one. A rotation of 3.1416 leaves about 0.0016 and takes this path.
                     double num = item.Rotation % 1.57;
-                    if (num > -0.01 && num < 0.01)
+                    if ((num > -0.01 && num < 0.01) || Math.Abs(num) > 1.56)
                     {
                         DefineBlock item3 = new DefineBlock(item.Id, item.Name, i, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), j, m);
                         Blocks.Add(item3);
@@ -362,7 +362,7 @@ namespace CADLocation
                     else
                     {
                         double num = item.Rotation % 1.57;
-                        if (num > -0.01 && num < 0.01)
+                        if ((num > -0.01 && num < 0.01) || Math.Abs(num) > 1.56)
                         {
                             DefineBlock item3 = new DefineBlock(item.Id, item.Name, j, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), m, x);
                             i.Add(item3);

@@ -464,9 +464,9 @@ namespace CADLocation
                         var fr = block.Rotation % 1.57;
                         // Rotations close to a multiple of 1.57 give an axis-aligned footprint, so
                         // the block's own bounds are used directly. For example, π ≈ 3.1416 % 1.57
-                        // ≈ 0.0016 falls inside the ±0.01 window, while a rotation of 0.5 does
-                        // not.
-                        if (fr > -0.01 && fr < 0.01)//处理参去旋转块
+                        // ≈ 0.0016 falls inside the ±0.01 window, and so does 1.565 just below
+                        // 1.57, while a rotation of 0.5 does not.
+                        if ((fr > -0.01 && fr < 0.01) || Math.Abs(fr) > 1.56)//处理参去旋转块
                         {
                             DefineBlock d = new DefineBlock(id, block.Name, GetHeight(block), block.Handle.ToString(), block.Layer
                             , block.Position.ToArray(), block.Bounds.Value.MinPoint.ToArray(), block.Bounds.Value.MaxPoint.ToArray()
