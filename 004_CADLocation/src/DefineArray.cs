@@ -44,7 +44,7 @@ namespace CADLocation
             // m needs three elements, with m[2] as 1 so that the translation column applies.
             result[0] = LineOne[0] * m[0] + LineOne[1] * m[1] + LineOne[2] * m[2];
             result[1] = LineTwo[0] * m[0] + LineTwo[1] * m[1] + LineTwo[2] * m[2];
-            result[2] = 0;
+            result[2] = LineThree[0] * m[0] + LineThree[1] * m[1] + LineThree[2] * m[2];
 
             return result;
         }
