@@ -314,10 +314,10 @@ namespace CADLocation
 
                 plines.RemoveAt(0);
 
-                // Math.Atan of the slope yields an angle from -π/2 to π/2, so opposite directions
-                // give the same value. Example: vertices (0,0) and (2,2) give (0-2)/(0-2)=1, so
-                // rotation is π/4. A vertical segment gives ±π/2, and coincident points give NaN.
-                rotation = Math.Atan((basicPoint.Y - p3.Y) / (basicPoint.X - p3.X));
+                // Math.Atan2 of the segment from the first to the second vertex keeps its
+                // direction. Example: vertices (0,0) and (2,2) give rotation π/4, while (2,2) and
+                // (0,0) give -3π/4. Coincident points give 0.
+                rotation = Math.Atan2(p3.Y - basicPoint.Y, p3.X - basicPoint.X);
 
                 if (plines.Count == 0)
                     plines = null;
@@ -341,7 +341,7 @@ namespace CADLocation
 
                 pline2ds.RemoveAt(0);
 
-                rotation = Math.Atan((basicPoint.Y - p3.Y) / (basicPoint.X - p3.X));
+                rotation = Math.Atan2(p3.Y - basicPoint.Y, p3.X - basicPoint.X);
 
                 if (pline2ds.Count == 0)
                     pline2ds = null;
@@ -355,8 +355,8 @@ namespace CADLocation
             //实体---线
             if (lines != null)
             {
-                // The line's start point is the base, and its start-to-end slope gives the
-                // rotation by the same arctangent rule.
+                // The line's start point is the base, and its start-to-end direction gives the
+                // rotation by the same two-argument arctangent rule.
                 basic = lines[0];
 
                 basicPoint = lines[0].StartPoint;
@@ -365,7 +365,7 @@ namespace CADLocation
 
                 lines.RemoveAt(0);
 
-                rotation = Math.Atan((basicPoint.Y - p2.Y) / (basicPoint.X - p2.X));
+                rotation = Math.Atan2(p2.Y - basicPoint.Y, p2.X - basicPoint.X);
 
                 if (lines.Count == 0)
                     lines = null;
