@@ -725,10 +725,10 @@ namespace CADLocation
                 Matrix3d matrix3D2 = Matrix3d.Rotation(degree, new Vector3d(0, 0, 1), Point3d.Origin);
                 ent.TransformBy(matrix3D);
                 extents = BasicMethod.GetExtents(ent);
-                // Rotating by +degree undoes the earlier rotation. The extents stay those of the
-                // rotated shape, so the corners below are in the frame aligned with the entity,
-                // not world coordinates: a rectangle drawn at 30° with degree = 30° in radians
-                // yields the corners of the unrotated rectangle.
+                // Rotating by +degree undoes the earlier rotation. The extents are those of the
+                // rotated shape, and the corners below are turned back by degree into world
+                // coordinates: a rectangle drawn at 30° with degree = 30° in radians yields its
+                // own four corners.
                 ent.TransformBy(matrix3D2);
             }
             else
@@ -747,6 +747,13 @@ namespace CADLocation
             point3DCollection.Add(new Point3d(extents.MaxPoint.X, extents.MaxPoint.Y, 0));
             //左上角
             point3DCollection.Add(new Point3d(extents.MinPoint.X, extents.MaxPoint.Y, 0));
+            if (degree != 0)
+            {
+                for (int k = 0; k < point3DCollection.Count; k++)
+                {
+                    point3DCollection[k] = point3DCollection[k].TransformBy(Matrix3d.Rotation(degree, new Vector3d(0, 0, 1), Point3d.Origin));
+                }
+            }
             return point3DCollection;
         }
 

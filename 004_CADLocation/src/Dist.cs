@@ -10,6 +10,7 @@
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CADLocation
 {
@@ -71,6 +72,7 @@ namespace CADLocation
                         db.Add(polyline);
                         double g = GetDistance(e, db);
                         l.Insert(0, g);
+                        polyline.Dispose();
                     }
                     else
                     {
@@ -81,6 +83,7 @@ namespace CADLocation
                         {
                             double g = GetDistance(e, pts);
                             l.Insert(0, g);
+                            foreach (DBObject part in pts) part.Dispose();
                         }
                     }
                 }
@@ -93,6 +96,7 @@ namespace CADLocation
                     //附加至比较集合
                     double g = GetDistance(e, mt);
                     l.Insert(0, g);
+                    foreach (DBObject part in mt) part.Dispose();
                 }
                 #endregion
                 #region 文本
@@ -108,6 +112,7 @@ namespace CADLocation
                     db.Add(polyline);
                     double g = GetDistance(e, db);
                     l.Insert(0, g);
+                    polyline.Dispose();
                 }
                 #endregion
                 #region 样条曲线
@@ -156,7 +161,7 @@ namespace CADLocation
                     return 0;
                 }
             }
-            return l.Count == 0 ? double.MaxValue : l[0];
+            return l.Count == 0 ? double.MaxValue : l.Min();
         }
         ///<summary>
         ///获将选择目标的矩形顶点坐标数组
@@ -187,11 +192,18 @@ namespace CADLocation
             }
             // Only X and Y from the extents are used; every corner gets Z = 0.
             var p = new Point3dCollection();
-            p.Add(new Point3d(en.MaxPoint.X, en.MinPoint.Y, 0));
+            p.Add(new Point3d(en.MinPoint.X, en.MinPoint.Y, 0));
             p.Add(new Point3d(en.MinPoint.X, en.MaxPoint.Y, 0));
             p.Add(new Point3d(en.MaxPoint.X, en.MaxPoint.Y, 0));
             Point3d m = en.MaxPoint;
             p.Add(new Point3d(m.X, en.MinPoint.Y, 0));
+            if (i != 0)
+            {
+                for (int k = 0; k < p.Count; k++)
+                {
+                    p[k] = p[k].TransformBy(Matrix3d.Rotation(i, new Vector3d(0, 0, 1), Point3d.Origin));
+                }
+            }
             return p;
         }
         ///<summary>
