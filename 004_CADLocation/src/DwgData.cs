@@ -118,6 +118,8 @@ namespace CADLocation
         public void AddLayerData(Data e, Editor edt, Database db)
         {
             var trans = db.StartTransaction();
+            try
+            {
             List<TypedValue> filter = new List<TypedValue>();
             AddGuideLineFilter(filter);
             // Selection is bounded by the floor outline points e.Pts. The returned ids are null
@@ -361,10 +363,14 @@ namespace CADLocation
                     }
                 }
             }
-            // Ends the transaction that every GetObject call above relied on. It is never
-            // committed, and this method only reads from the database.
-            trans.Dispose();
             #endregion
+            }
+            finally
+            {
+                // Ends the transaction that every GetObject call above relied on. It is never
+                // committed, and this method only reads from the database.
+                trans.Dispose();
+            }
         }
 
         /// <summary>
