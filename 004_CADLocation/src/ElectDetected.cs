@@ -685,13 +685,16 @@ namespace CADLocation
             DBObject envoledObj = null;
             double[] maxpt = null, minpt = null;
             List<ObjectId> objects = new List<ObjectId>();
+            var startDwg = DwgCollection.Datas == null ? null : DwgCollection.Datas.Find(p => p.Guid == guid);
+            Database startDb = startDwg != null ? startDwg.Doc.Database : db;
+            Transaction startTrans = startDb == db ? null : startDb.TransactionManager.StartTransaction();
             try
             {
                 // Stored handles are hexadecimal strings, so "1A3" parses to 419; the last entry
                 // in handles is taken as the start marker.
                 long startHandle = Convert.ToInt64(epdata.handles.LastOrDefault(), 16);
                 Handle startHd = new Handle(startHandle);
-                var startId = db.GetObjectId(false, startHd, 0);
+                var startId = startDb.GetObjectId(false, startHd, 0);
                 envoledObj = startId.GetObject(OpenMode.ForRead);
                 try
                 {
@@ -702,7 +705,7 @@ namespace CADLocation
                     {
                         long largeString = Convert.ToInt64(fel, 16);
                         Handle hd = new Handle(largeString);
-                        var lastId = db.GetObjectId(false, hd, 0);
+                        var lastId = startDb.GetObjectId(false, hd, 0);
                         if (!lastId.IsErased)
                         {
                             objects.Add(lastId);
@@ -746,6 +749,7 @@ namespace CADLocation
                     lastResult = DetectRoute(block, guid, line, color, basiclayer, lineweight, translateScale, zoomScale, minpt, maxpt);
                 }
             }
+            if (startTrans != null) startTrans.Dispose();
             ExMethod.Diss(trans);
             return lastResult;
         }
@@ -809,11 +813,12 @@ namespace CADLocation
                     // Copies for the second leg, kept separate from the lists used by the first
                     // leg.
                     List<DPline> startPonts2 = new List<DPline>();
-                    startPonts2.AddRange(startlayer.Ponts);
+                    startPonts2.AddRange(endlayer.Ponts);
                     List<DPline> startGaps2 = new List<DPline>();
-                    startGaps2.AddRange(startlayer.Gaps);
+                    startGaps2.AddRange(endlayer.Gaps);
                     List<GapBorder> startBorders2 = new List<GapBorder>();
-                    startBorders2.AddRange(startlayer.Borders);
+                    startBorders2.AddRange(endlayer.Borders);
+                    var basicCalc = SubClass.BasicCalc;
                     //寻找连接点
                     foreach (var firstblock in startlayer.CrossBlocks)
                     {
@@ -822,6 +827,7 @@ namespace CADLocation
                         var secblock = endlayer.CrossBlocks.Find(x => x.Tag == firstblock.Tag);
                         if (secblock != null)
                         {
+                            SubClass.BasicCalc = basicCalc;
                             string oricstr = null;
                             string normalone = null;
                             // Splits BasicCalc at "电井": "A电井B" gives "A" for the first leg and
@@ -835,9 +841,8 @@ namespace CADLocation
                                     oricstr = SubClass.BasicCalc.Substring(letind);
                                 }
                             }
-                            // BasicCalc is left set to the second part after each pair, so the
-                            // next pair splits "电井B", whose marker is at index 0, into "" and
-                            // "电井B".
+                            // BasicCalc is restored to its original text before each pair, so
+                            // every pair splits the same text.
                             SubClass.BasicCalc = normalone;//起初预留
                             /***********查找距离OBJ最近的线，利用线端点距图元最小距离算法***********/
                             //到线图*********************************分离出主干线****************
@@ -889,22 +894,24 @@ namespace CADLocation
                     st_Pipes.AddRange(fel.Pipes);
                 }
                 List<DPline> endPonts = new List<DPline>();
-                endPonts.AddRange(startlayer.Ponts);
+                endPonts.AddRange(endlayer.Ponts);
                 List<DPline> endGaps = new List<DPline>();
-                endGaps.AddRange(startlayer.Gaps);
+                endGaps.AddRange(endlayer.Gaps);
                 List<GapBorder> endBorders = new List<GapBorder>();
-                endBorders.AddRange(startlayer.Borders);
+                endBorders.AddRange(endlayer.Borders);
                 List<DPline> endPipe = new List<DPline>();
                 foreach (var fel in endlayer.Pipes)
                 {
                     endPipe.AddRange(fel.Pipes);
                 }
+                var basicCalc = SubClass.BasicCalc;
                 //寻找连接点
                 foreach (var firstblock in startlayer.CrossBlocks)
                 {
                     var secblock = endlayer.CrossBlocks.Find(p => p.Tag == firstblock.Tag);
                     if (secblock != null)
                     {
+                        SubClass.BasicCalc = basicCalc;
                         string oricstr = null;
                         string normalone = null;
                         if (!string.IsNullOrEmpty(SubClass.BasicCalc))
