@@ -202,10 +202,10 @@ namespace CADLocation
             List<Layer> list3 = SelectLayer(doc);
             List<ObjectId> list4 = new List<ObjectId>();
             bool flag = false;
-            // The per-region passes run only when SelectLayer returned more than one region and
+            // The per-region passes run only when SelectLayer returned at least one region and
             // the first region has a non-empty Handle. The placeholder region from SelectLayer has
             // an empty Handle, so it never enters this loop.
-            if (list3 != null && list3.Count > 1 && !string.IsNullOrEmpty(list3[0].Handle))
+            if (list3 != null && list3.Count > 0 && !string.IsNullOrEmpty(list3[0].Handle))
             {
                 foreach (Layer current in list3)
                 {
@@ -369,7 +369,10 @@ namespace CADLocation
                             double[] minPts = polyline.Bounds.Value.MinPoint.ToArray();
                             layer = new Layer(layerName2, handle3, layerHeight2, downHeight2, dwgguid, layerCount2, pts2, maxPts, minPts);
                         }
-                        list.Add(layer);
+                        if (layer != null)
+                        {
+                            list.Add(layer);
+                        }
                     }
                 }
             }
