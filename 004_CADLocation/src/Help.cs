@@ -1241,7 +1241,7 @@ namespace CADLocation
                 //更新参照属性
                 AttributeReference attr =
                 (AttributeReference)attId.
-                    GetObject(OpenMode.ForWrite);
+                    GetObject(OpenMode.ForRead);
 
                 if (values.ContainsKey(attr.Tag.ToString()))
                 {
