@@ -406,6 +406,8 @@ namespace CADLocation
                 // The document is locked before its database becomes the working database and a
                 // transaction starts; the lock is released only after the commit.
                 DocumentLock doc_lock = doc.LockDocument();
+                try
+                {
                 HostApplicationServices.WorkingDatabase = doc.Database;
                 Transaction trans = HostApplicationServices.WorkingDatabase.StartTransaction();
                 using (trans)
@@ -418,10 +420,14 @@ namespace CADLocation
                     btrModel_layer1.DowngradeOpen();
                     trans.Commit();
                 }
+                }
+                finally
+                {
                 doc_lock.Dispose();
                 // Restoring the saved working database returns AutoCAD to the database it was
                 // using before this layer was drawn.
                 HostApplicationServices.WorkingDatabase = ds;
+                }
             }
             if(e.OtherLayers!=null)
             {
@@ -435,6 +441,8 @@ namespace CADLocation
                     var doc = DwgCollection.Datas.Find(m => m.Guid == item.docGuid).Doc;
                     Database ds = HostApplicationServices.WorkingDatabase;
                     DocumentLock doc_lock = doc.LockDocument();
+                    try
+                    {
                     HostApplicationServices.WorkingDatabase = doc.Database;
                     Transaction trans = HostApplicationServices.WorkingDatabase.StartTransaction();
                     using (trans)
@@ -446,8 +454,12 @@ namespace CADLocation
                         btrModel_layer1.DowngradeOpen();
                         trans.Commit();
                     }
+                    }
+                    finally
+                    {
                     doc_lock.Dispose();
                     HostApplicationServices.WorkingDatabase = ds;
+                    }
                 }
             }
             return res;
@@ -547,7 +559,10 @@ namespace CADLocation
                         // XData links the new polyline to its source line handle and to the
                         // floor's Guid.
                         XDataHelp.SetXData("图块识别关联图元", text, id.LineHandle);                       
-                        XDataHelp.SetXData("CCZA", text, floor.Guid);
+                        if (floor != null)
+                        {
+                            XDataHelp.SetXData("CCZA", text, floor.Guid);
+                        }
                     }
                 }
                 // The summed drawing length divided by the scale, with at most two decimals: 12345
@@ -586,7 +601,10 @@ namespace CADLocation
                         handleVertical.Add(text.Handle.ToString());
                         verticals += text.Length;
                         XDataHelp.SetXData("图块识别关联图元", text, id.LineHandle);
-                        XDataHelp.SetXData("CCZA", text, floor.Guid);
+                        if (floor != null)
+                        {
+                            XDataHelp.SetXData("CCZA", text, floor.Guid);
+                        }
                     }
                 }
                 model.SecondPipe = new DetectedKeyValue("[配管水平]", (verticals / xs).ToString("0.##"), handleVertical);
