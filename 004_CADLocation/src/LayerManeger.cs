@@ -227,9 +227,10 @@ namespace CADLocation
                     LayerTableRecord layerRecord = trans.GetObject(id, OpenMode.ForWrite) as LayerTableRecord;
                     layerRecord.IsLocked = false;      //图层解锁
                     layerRecord.IsFrozen = false;     //图层解冻
-                    // Only the lock, freeze and hidden flags are cleared. The on/off flag that
-                    // HideLayer sets is not changed here.
+                    // The lock, freeze and hidden flags are cleared, and the off flag that
+                    // HideLayer sets is cleared too.
                     layerRecord.IsHidden = false;
+                    layerRecord.IsOff = false;
                 }
                 trans.Commit();
             }
