@@ -749,6 +749,7 @@ namespace CADLocation
                             line0 = new Line(startPoint, endPoint);
                            
                             line0.IntersectWith(closeKnee, Intersect.OnBothOperands, plane, p3ds, IntPtr.Zero, IntPtr.Zero);
+                            line0.Dispose();
                             if (p3ds.Count == 1)
                             {
 
@@ -761,6 +762,7 @@ namespace CADLocation
                                     double dist = startPoint.DistanceTo(p3ds[0]);
                                     if (dist > maxDist)
                                     {
+                                        maxDist = dist;
                                         startPoint0 = startPoint;
                                         endPoint0 = endPoint;
                                         index = i;
@@ -771,6 +773,7 @@ namespace CADLocation
                                     double dist1 = endPoint.DistanceTo(p3ds[0]);
                                     if (dist1 > maxDist)
                                     {
+                                        maxDist = dist1;
                                         startPoint0 = startPoint;
                                         endPoint0 = endPoint;
                                         index = i;
@@ -786,6 +789,7 @@ namespace CADLocation
                                 var dist2 = p3ds[0].DistanceTo(p3ds[1]);
                                 if (dist2 > maxDist)
                                 {
+                                    maxDist = dist2;
                                     startPoint0 = startPoint;
                                     endPoint0 = endPoint;
                                     index = i;
