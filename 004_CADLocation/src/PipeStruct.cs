@@ -299,6 +299,7 @@ namespace CADLocation
             if (node.Son != null)
             {
                 var connCoor = new List<double>();
+                var nodeLabelled = false;
                 if (node.Conn != null)
                 {
                     connCoor.Add(node.Conn.point.X);
@@ -340,10 +341,10 @@ namespace CADLocation
                             var _handle = _handles[0];
                             dc.LineHandle = _handle;
                         }
-                        // Runs for every emitted segment, so a node ending several segments is
-                        // labelled or recorded once for each of them.
-                        if (!string.IsNullOrEmpty(node.Height))
+                        // A node ending several segments is labelled or recorded only once.
+                        if (!string.IsNullOrEmpty(node.Height) && !nodeLabelled)
                         {
+                            nodeLabelled = true;
                             if (!blockAddr.ContainsKey(node.Height))
                                 blockAddr.Add(node.Height, new List<string>());
                             if (createBlock)
@@ -357,7 +358,7 @@ namespace CADLocation
                             }
                             else blockAddr[node.Height].Add(node.BlockHandle);
                         }
-                        if (!string.IsNullOrEmpty(item.Height))
+                        if (!string.IsNullOrEmpty(item.Height) && !EmitsSegment(item))
                         {
                             if (!blockAddr.ContainsKey(item.Height))
                                 blockAddr.Add(item.Height, new List<string>());
@@ -378,6 +379,11 @@ namespace CADLocation
                     }
                 }
             }
+        }
+
+        private static bool EmitsSegment(PipeStruct p)
+        {
+            return p.Son != null && p.Son.Any(s => p.BlockHandle == null || s.BlockHandle == null || p.BlockHandle != s.BlockHandle);
         }
 
         /// <summary>
