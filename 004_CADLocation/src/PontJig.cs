@@ -153,6 +153,7 @@ namespace CADLocation
                     pl.AddVertexAt(0, ptb, 0, 0, 0);
                     pl.AddVertexAt(1, pte, 0, 0, 0);
                     var plist = pl.GetOffsetCurves(offset);
+                    pl.Dispose();
 
                     if (plist.Count > 0)
                     {
@@ -164,9 +165,11 @@ namespace CADLocation
                         if (line.NumberOfVertices == 2)
                         {
                             q.Add(p.GetPoint2dAt(1));
+                            DisposeCurves(plist);
                             break;
                         }
                     }
+                    DisposeCurves(plist);
                     continue;
                 }
                 // Example: for the path (0,0),(10,0),(10,10) at distance 1, the offset lines y=1
@@ -185,6 +188,8 @@ namespace CADLocation
 
                 var p1list = plb.GetOffsetCurves(offset);
                 var p2list = pl1.GetOffsetCurves(offset);
+                plb.Dispose();
+                pl1.Dispose();
 
                 if (p1list.Count > 0 && p2list.Count > 0)
                 {
@@ -195,6 +200,8 @@ namespace CADLocation
                     var p2 = ((Polyline)p2list[0]);
                     var ppt3 = p2.GetPoint2dAt(0);
                     var ppt4 = p2.GetPoint2dAt(1);
+                    DisposeCurves(p1list);
+                    DisposeCurves(p2list);
 
                     inte(ppt1, ppt2, ppt3, ppt4, ref q);
                     
@@ -207,6 +214,11 @@ namespace CADLocation
                         break;
                     }
                 }
+                else
+                {
+                    DisposeCurves(p1list);
+                    DisposeCurves(p2list);
+                }
             }
             // The result has one vertex per collected point, so a missing intersection makes it
             // shorter than the input path.
@@ -216,6 +228,12 @@ namespace CADLocation
                 pl2.AddVertexAt(i1, q[i1], 0, 0, 0);
             }
             return pl2;
+        }
+
+        private static void DisposeCurves(DBObjectCollection curves)
+        {
+            foreach (DBObject curve in curves) curve.Dispose();
+            curves.Dispose();
         }
 
         /// <summary>
@@ -317,7 +335,8 @@ namespace CADLocation
             Point3dCollection pts = BasicMethod.ExtendPoint(rr, rx);
             ObjectId[] markEntIds = SelectionHelp.SelectXDataEntIds(xDataName, sc, sb, pts);
             List<BlockReference> spci = new List<BlockReference>();
-
+            using (var readTran = sb.StartTransaction())
+            {
             if (markEntIds != null)
             {
                 using (var tran = sb.StartTransaction())
@@ -337,6 +356,7 @@ namespace CADLocation
                             }
                         }
                     }
+                    tran.Commit();
                 }
             }
             if(spci.Count>0)
@@ -386,6 +406,8 @@ namespace CADLocation
                         }
                     }
                 }
+            }
+            readTran.Commit();
             }
 
         }
