@@ -399,16 +399,17 @@ namespace CADLocation
             {
                 case DBText dbText:
                     {
-                        // Rotation is in radians, so only texts turned by more than about 57
-                        // degrees either way count as vertical; a text at 90 degrees (1.57) does.
-                        return Math.Abs(dbText.Rotation) > 1;
+                        // Rotation is in radians, so only texts turned more than about 57 degrees
+                        // away from horizontal, either way, count as vertical; a text at 90 degrees
+                        // (1.57) does.
+                        return Math.Abs(Math.Abs(dbText.Rotation % Math.PI) - Math.PI / 2) < Math.PI / 2 - 1;
                     }
                 case MText m:
                     {
                         {
-                            double rotation = Math.Abs(m.Rotation);
+                            double rotation = Math.Abs(Math.Abs(m.Rotation % Math.PI) - Math.PI / 2);
                             double min = 1;
-                            return rotation > min;
+                            return rotation < Math.PI / 2 - min;
                         }
 
                     }
@@ -478,6 +479,10 @@ namespace CADLocation
                                 var row = dt.Rows[dtRowIndex]; ;
                                 row[dtColumnIndex] = divTextItemUnit.TextString;
                             }
+                        }
+                        foreach (DBObject dbObj in dbCol)
+                        {
+                            dbObj.Dispose();
                         }
                     }
                     break;
