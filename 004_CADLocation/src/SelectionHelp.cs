@@ -189,9 +189,9 @@ namespace CADLocation
                     SelectionSet sSet = res.Value;//获取选择的元素集合  
                     foreach (ObjectId id in sSet.GetObjectIds())
                     {
-                        // Unlike the neighbouring overloads, objects here are opened for write,
+                        // As in the neighbouring overloads, objects here are opened for read,
                         // and the Commit below ends the transaction normally.
-                        dbObj = tran.GetObject(id, OpenMode.ForWrite) as DBObject;
+                        dbObj = tran.GetObject(id, OpenMode.ForRead) as DBObject;
 
                         if (dbObj != null)
                         {
