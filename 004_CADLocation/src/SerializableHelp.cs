@@ -21,11 +21,13 @@ namespace CADLocation
                 if (File.Exists(filePath))
                 {
                     //读取本地数据
-                    FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    BinaryFormatter bf = new BinaryFormatter();
-                    obj = bf.Deserialize(fs);
-                    fs.Flush();
-                    fs.Close();
+                    using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        BinaryFormatter bf = new BinaryFormatter();
+                        obj = bf.Deserialize(fs);
+                        fs.Flush();
+                        fs.Close();
+                    }
                 }
                 return obj;
 
@@ -47,10 +49,12 @@ namespace CADLocation
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
-                //进行序列化
-                bf.Serialize(fs, obj);
-                fs.Close();
+                using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    //进行序列化
+                    bf.Serialize(fs, obj);
+                    fs.Close();
+                }
             }
             catch (Exception e)
             {

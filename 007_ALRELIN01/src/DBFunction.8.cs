@@ -363,10 +363,12 @@ namespace ALRELIN._0._1
                 if (!Directory.Exists(filename))
                     Directory.CreateDirectory(filename);
                 BinaryFormatter formatter = new BinaryFormatter();
-                FileStream fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
-                formatter.Serialize(fs, value);
-                fs.Flush();
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                {
+                    formatter.Serialize(fs, value);
+                    fs.Flush();
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
