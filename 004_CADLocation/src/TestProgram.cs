@@ -329,6 +329,7 @@ namespace CADLocation
             {
                 Editor _ed = _doc.Editor;
                 Database _db = _doc.Database;
+                using (DocumentLock _dl = _doc.LockDocument())
                 using (Transaction _tr = _db.TransactionManager.StartTransaction())
                 {
                     BlockTable _bt = _tr.GetObject(_db.BlockTableId, OpenMode.ForWrite) as BlockTable;
@@ -351,6 +352,11 @@ namespace CADLocation
                     attDef.Prompt = "请输入程序名"; //提示文本
                     attDef.Position = new Point3d(50, 50, 0); //精确坐标
                     attDef.Height = 20; //文本字体高度
+                    BlockTableRecord _ms = _tr.GetObject(_bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    _ms.AppendEntity(poly);
+                    _tr.AddNewlyCreatedDBObject(poly, true);
+                    _ms.AppendEntity(attDef);
+                    _tr.AddNewlyCreatedDBObject(attDef, true);
                     // Commit ends the transaction for this document before the loop moves on to
                     // the next one.
                     _tr.Commit();
@@ -427,7 +433,7 @@ namespace CADLocation
                             Vector3d normal = new Vector3d(0, 0, 1);
                             normal = normal.TransformBy(ucs);//根据UCS获取正交向量
 
-                            Point3d center = ppr.Value;
+                            Point3d center = ppr.Value.TransformBy(ucs);
                             // The circle is centred on the picked point with a world Z normal and
                             // the typed distance as its radius. A Circle constructed with a zero
                             // radius is invalid, so a zero distance would throw here.
@@ -554,8 +560,17 @@ namespace CADLocation
                 
                 ltrt.SetDashLengthAt(2, -0.2);
                 //添加复杂线型到数据库
-                ObjectId ltid = ltbl.Add(ltrt);
-                trans.AddNewlyCreatedDBObject(ltrt, true);
+                ObjectId ltid;
+                if (ltbl.Has(ltrt.Name))
+                {
+                    ltid = ltbl[ltrt.Name];
+                    ltrt.Dispose();
+                }
+                else
+                {
+                    ltid = ltbl.Add(ltrt);
+                    trans.AddNewlyCreatedDBObject(ltrt, true);
+                }
                 BlockTable btbl = trans.GetObject(db.BlockTableId,
                                                   OpenMode.ForRead) as BlockTable;
                 BlockTableRecord mspcbl = trans.GetObject(btbl[BlockTableRecord.ModelSpace],
@@ -615,16 +630,21 @@ namespace CADLocation
                    
                     foreach (DBObject item in objs)
                     {
-                        // Any exception in this block lands in the empty catch, so a failure
-                        // silently ends the command with nothing further reported.
+                        // Any exception in this block lands in the catch, which reports it on
+                        // the command line and ends the command.
                         item.Erase(true);
                     }
                     trans.Commit();
                 }
 
             }
-            catch
+            catch (System.Exception ex)
             {
+                ed.WriteMessage("\n" + ex.Message);
+            }
+            finally
+            {
+                dl.Dispose();
             }
         }
 
