@@ -493,6 +493,7 @@ namespace CADLocation
                                             // is already removed from tempTexts.
                                             continue;
                                         }
+                                        continue;
                                     }
                                     // A lone D or φ is a diameter prefix that needs one number,
                                     // searched only to its right with the same rotation rule and
