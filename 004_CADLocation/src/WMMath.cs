@@ -1091,9 +1091,9 @@ namespace CADLocation
 					System.Windows.Forms.MessageBox.Show("计算点到图块的距离失败。\n异常原因:图块炸开失败!\n错误代码:" + ex.Message);
 					ExMethod.va(ex);
 				}
-				// The sentinel is passed as minDistance too, so the scan stops at the next object
-				// once any distance under 1E+16 has been recorded, and not at the smallest one.
-				NearestDistance(point, objects, distance, ref distance);
+				// A minDistance of 0 lets the scan go through every piece, so the smallest
+				// distance is the one kept.
+				NearestDistance(point, objects, 0.0, ref distance);
 				objects.Dispose();
 			}
 			return distance;
