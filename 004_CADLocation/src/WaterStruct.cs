@@ -169,14 +169,20 @@ namespace CADLocation
                 if (flag)
                 {
                     // The size of the 2D cross product is twice the triangle's area, which equals
-                    // the segment length times the centre's distance from the line. Example:
+                    // the segment length times the centre's distance from the line, so dividing by
+                    // the length leaves that distance. Example:
                     // centre (0,0) with ends (-1,1) and (1,1) gives vectors (1,-1) and (-1,-1),
-                    // dot 0 and cross -2, so 2 is compared.
+                    // dot 0, cross -2 and length 2, so 1 is compared.
                     double num2 = vector1[0] * vector2[1] - vector1[1] * vector2[0];
                     bool flag2 = num2 < 0.0;
                     if (flag2)
                     {
                         num2 = -num2;
+                    }
+                    double seglen = Math.Sqrt((vector1[0] - vector2[0]) * (vector1[0] - vector2[0]) + (vector1[1] - vector2[1]) * (vector1[1] - vector2[1]));
+                    if (seglen > 0.0)
+                    {
+                        num2 /= seglen;
                     }
                     bool flag3 = num2 <= shortestpipelen;
                     if (flag3)
