@@ -141,28 +141,30 @@ namespace CADLocation
             var num = (db - y + (by - @as)) / 2.0;
             x = (x * num) / 1000.0;
 
-            var viewTableRecord = new ViewTableRecord();
-            var point2d = new Point2d(db + x, by + x);
-            var point2d2 = new Point2d(y - x, @as - x);
-
-            // When j is false no view is set here; selection is left to SetSelEnt.
-            if (!j)
+            using (var viewTableRecord = new ViewTableRecord())
             {
-                ww(i, point2d, point2d2);
-                lstEntCopy = m;
-                // Ctrl+C cancels any command in progress; the queued string runs after the current
-                // command returns, without echo.
-                const char c = '\u0003';
-                // 运行指定子程序
-                i.Document.SendStringToExecute(c + "SetSelEnt" + "\n", true, false, false);
-                return;
+                var point2d = new Point2d(db + x, by + x);
+                var point2d2 = new Point2d(y - x, @as - x);
+
+                // When j is false no view is set here; selection is left to SetSelEnt.
+                if (!j)
+                {
+                    ww(i, point2d, point2d2);
+                    lstEntCopy = m;
+                    // Ctrl+C cancels any command in progress; the queued string runs after the current
+                    // command returns, without echo.
+                    const char c = '\u0003';
+                    // 运行指定子程序
+                    i.Document.SendStringToExecute(c + "SetSelEnt" + "\n", true, false, false);
+                    return;
+                }
+                viewTableRecord.CenterPoint = new Point2d(point2d2.X + ((point2d.X - point2d2.X) / 2.0),
+                    point2d2.Y + ((point2d.Y - point2d2.Y) / 2.0));
+                viewTableRecord.Height = point2d.Y - point2d2.Y;
+                viewTableRecord.Width = point2d.X - point2d2.X;
+                i.SetCurrentView(viewTableRecord);
+                i.UpdateScreen();
             }
-            viewTableRecord.CenterPoint = new Point2d(point2d2.X + ((point2d.X - point2d2.X) / 2.0),
-                point2d2.Y + ((point2d.Y - point2d2.Y) / 2.0));
-            viewTableRecord.Height = point2d.Y - point2d2.Y;
-            viewTableRecord.Width = point2d.X - point2d2.X;
-            i.SetCurrentView(viewTableRecord);
-            i.UpdateScreen();
         }
 
         /// <summary>
