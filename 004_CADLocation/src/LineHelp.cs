@@ -710,10 +710,13 @@ namespace CADLocation
                             // length is half the distance from db to the segment's infinite line,
                             // which ranks segments the same as the true distance. For a segment
                             // from (0,0) to (10,0) and db at (3,4), the product is 40, area 20 and
-                            // disr 2, against a true distance of 4. Because the line is infinite,
-                            // a segment whose extension passes near db can win.
+                            // disr 2, against a true distance of 4. Where the foot falls beyond an
+                            // end, half the distance to that end is used, on the same scale.
                             double area = Math.Abs(WMMath.CrossProduct(ss, ee) / 2);
                             double disr = area / length;
+                            double t = (db.Position - startPoint).DotProduct(endPoint - startPoint);
+                            if (t < 0) disr = startPoint.DistanceTo(db.Position) / 2;
+                            else if (t > length * length) disr = endPoint.DistanceTo(db.Position) / 2;
                             if (disr < minDist0)
                             {
                                 minDist0 = disr;

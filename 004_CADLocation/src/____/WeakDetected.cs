@@ -72,12 +72,16 @@ namespace CADLocation.图元计算
                             double[] vector2 = WMMath.GetVector(vPoint, point.Position);
                             // Half the cross product's magnitude is taken as the triangle area,
                             // and dividing by the segment length gives a height measured to the
-                            // infinite line through the two vertices, not clamped to the segment's
-                            // ends. Example: cross product 40 and length 10 give area 20 and h 2.
+                            // line through the two vertices; where the foot falls beyond an end,
+                            // half the distance to that end is used, on the same scale. Example:
+                            // cross product 40 and length 10 give area 20 and h 2.
                             // The smallest h wins, and on a tie the earlier segment is kept
                             // because the test is strict.
                             double area = Math.Abs(WMMath.CrossProduct(vector, vector2) / 2.0);
                             double h = area / distance;
+                            double t = (point.Position - vPoint).DotProduct(vPoint1 - vPoint);
+                            if (t < 0) h = vPoint.DistanceTo(point.Position) / 2.0;
+                            else if (t > distance * distance) h = vPoint1.DistanceTo(point.Position) / 2.0;
                             if (h < mini)
                             {
                                 mini = h;
@@ -106,6 +110,7 @@ namespace CADLocation.图元计算
                             Point3d vPoint1 = polyline.GetPoint3dAt(v + 1);
                             intersectLine = new Line(vPoint, vPoint1);
                             intersectLine.IntersectWith(boundary, Intersect.OnBothOperands, plane, point3dCollection, IntPtr.Zero, IntPtr.Zero);
+                            intersectLine.Dispose();
                             if (point3dCollection.Count == 1)
                             {
                                 // Treats the boundary's first vertex as the top-left and its third
