@@ -54,9 +54,9 @@ namespace Jalrelio.Windows.Media.Effects
         private static object CoerceDesaturationFactor(DependencyObject d, object value)
         {
             var v = (double)value;
-            // Out-of-range input becomes 0, not the nearest bound, so 1.5 or -0.2 both keep full
-            // saturation.
-            return ((v < 0.0d) || (1.0d < v)) ? 0.0d : v;
+            // Out-of-range input becomes the nearest bound, so 1.5 gives full grayscale and -0.2
+            // keeps full saturation.
+            return (v < 0.0d) ? 0.0d : ((1.0d < v) ? 1.0d : v);
         }
     }
 }
