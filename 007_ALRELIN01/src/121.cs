@@ -514,7 +514,7 @@ namespace ALRELIN._0._1
             {
                 System.Runtime.Serialization.IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 formatter.Serialize(ms, obj);
-                arr = ms.GetBuffer();
+                arr = ms.ToArray();
             }
             return arr;
         }

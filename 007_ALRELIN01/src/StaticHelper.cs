@@ -539,9 +539,8 @@ namespace ALRELIN._0._1
                     // method returns null.
                     IFormatter binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Serialize(stream, a);
-                    // GetBuffer returns the stream's internal array, so the result's length can
-                    // exceed the number of bytes actually written.
-                    buffer = stream.GetBuffer();
+                    // ToArray returns only the bytes actually written.
+                    buffer = stream.ToArray();
                 }
                 catch (Exception ex)
                 {
