@@ -112,6 +112,7 @@ public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
 /// </summary>
 private void txt_BigMultiple_KeyDown(object sender, KeyEventArgs e)
 {
+	if (tree_EleBox.SelectedNode == null) return;
 	switch (e.KeyCode)
 	{
 		case Keys.F1:
@@ -215,12 +216,12 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 						if (con2.Name == "TempTextbox") textBox.LostFocus -= new EventHandler(this.textBox_LostFocus);
 						else if (con2.Name == "Text_Multiple") con2.LostFocus -= new EventHandler(this.txt_BigMultiple_LostFocus);
 
-						// This needs a selected cell. It sends the node text and the row's 名称
-						// text, or an empty string when null, with the command.
-						var index = dgv_data.SelectedCells[0].RowIndex;
+						// It sends the node text and the selected row's 名称 text, or an empty
+						// string when null or when no cell is selected, with the command.
+						var index = dgv_data.SelectedCells.Count > 0 ? dgv_data.SelectedCells[0].RowIndex : -1;
 						var data = new object[4];
 						data[0] = thisnode.Text;
-						data[1] = dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
+						data[1] = index < 0 || dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
 
 						DBFunction.func_SendCommand(BasicCADFunc.action, "GetLength", this, true, true, true, data);
 					}
@@ -237,10 +238,10 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 						if (con.Name == "TempTextbox") textBox.LostFocus -= new EventHandler(this.textBox_LostFocus);
 						else if (con.Name == "Text_Multiple") con.LostFocus -= new EventHandler(this.txt_BigMultiple_LostFocus);
 
-						var index = dgv_data.SelectedCells[0].RowIndex;
+						var index = dgv_data.SelectedCells.Count > 0 ? dgv_data.SelectedCells[0].RowIndex : -1;
 						var data = new object[4];
 						data[0] = thisnode.Text;
-						data[1] = dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
+						data[1] = index < 0 || dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
 
 						DBFunction.func_SendCommand(BasicCADFunc.action, "GetCount", this, true, true, true, data);
 					}
@@ -313,10 +314,10 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 							break;
 						}
 
-						var index = dgv_data.SelectedCells[0].RowIndex;
+						var index = dgv_data.SelectedCells.Count > 0 ? dgv_data.SelectedCells[0].RowIndex : -1;
 						var data = new object[4];
 						data[0] = thisnode.Text;
-						data[1] = dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
+						data[1] = index < 0 || dgv_data.Rows[index].Cells["名称"].Value == null ? "" : dgv_data.Rows[index].Cells["名称"].Value.ToString();
 
 						DBFunction.func_SendCommand(BasicCADFunc.action, "GetText", this, true, true, true, new object[] { DefineAttribute.colorattr.textColor.GetRGB(), true, 256 });
 					}
