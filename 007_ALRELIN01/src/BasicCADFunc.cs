@@ -122,8 +122,8 @@ namespace ALRELIN._0._1
         {
             // Besides writing the form and control names to the console, this attaches the
             // window's focus-loss handler, chosen by control name and window name. It runs at the
-            // start of every dispatched GetText and GetDBResult call, so the handler is attached
-            // again on each call.
+            // start of every dispatched GetText and GetDBResult call; the handler is detached
+            // before it is attached, so it stays attached once.
             Console.WriteLine(string.Format("FormName:{0}", frm.Name));
             Console.WriteLine(con == null ? null : con.Name);
             if (con != null)
@@ -139,18 +139,22 @@ namespace ALRELIN._0._1
                     {
                         if (frm.Name.Contains("强电计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 强电计算窗口).textBox_LostFocus);
                             con.LostFocus += new EventHandler((frm as 强电计算窗口).textBox_LostFocus);
                         }
                         else if (frm.Name.Contains("弱电智能化计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 弱电智能化计算窗口).textBox_LostFocus);
                             con.LostFocus += new EventHandler((frm as 弱电智能化计算窗口).textBox_LostFocus);
                         }
                         else if (frm.Name.Contains("通风排烟计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 通风排烟计算窗口).textBox_LostFocus);
                             con.LostFocus += new EventHandler((frm as 通风排烟计算窗口).textBox_LostFocus);
                         }
                         else if (frm.Name.Contains("给排水计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 给排水计算窗口).txt_LostFocus);
                             con.LostFocus += new EventHandler((frm as 给排水计算窗口).txt_LostFocus);
                         }
                     }
@@ -161,6 +165,7 @@ namespace ALRELIN._0._1
                         // gets none.
                         if (frm.Name.Contains("强电计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 强电计算窗口).txt_BigMultiple_LostFocus);
                             con.LostFocus += new EventHandler((frm as 强电计算窗口).txt_BigMultiple_LostFocus);
                         }
                         else if (frm.Name.Contains("弱电智能化计算窗口"))
@@ -168,10 +173,12 @@ namespace ALRELIN._0._1
                         }
                         else if (frm.Name.Contains("通风排烟计算窗口"))
                         {
+                            (con).LostFocus -= new EventHandler((frm as 通风排烟计算窗口).txt_BigMultiple_LostFocus);
                             (con).LostFocus += new EventHandler((frm as 通风排烟计算窗口).txt_BigMultiple_LostFocus);
                         }
                         else if (frm.Name.Contains("给排水计算窗口"))
                         {
+                            con.LostFocus -= new EventHandler((frm as 给排水计算窗口).txt_BigMultiple_LostFocus);
                             con.LostFocus += new EventHandler((frm as 给排水计算窗口).txt_BigMultiple_LostFocus);
                         }
                     }
@@ -181,6 +188,7 @@ namespace ALRELIN._0._1
                     // RichTextBox fields get a focus-loss handler only in the 给排水计算窗口 window.
                     if (frm.Name.Contains("给排水计算窗口"))
                     {
+                        (con as RichTextBox).LostFocus -= new EventHandler((frm as 给排水计算窗口).richTextBox_LostFocus);
                         (con as RichTextBox).LostFocus += new EventHandler((frm as 给排水计算窗口).richTextBox_LostFocus);
                     }
                 }
