@@ -180,7 +180,7 @@ namespace ALRELIN._0._1
                 int k;
                 for (k = 0; k < countColumns; k++)
                 {
-                    Cells.Add(new EdCell(index, k, contents[k]));
+                    Cells.Add(new EdCell(index, k, k < contents.Length ? contents[k] : ""));
                 }
             }
             else throw new IndexOutOfRangeException("数据越界");
