@@ -362,14 +362,14 @@ namespace ALRELIN._0._1
                     foreach (var item in field.Items)
                     {
                         if (item.ToString() == "所有") continue; //直接跳出该执行
-                        filter.Add(string.Format(condistr, item, StaticHelper.Strtolikablestr(txtext.Text, condistr.Contains("like"))));
+                        filter.Add(string.Format(condistr, item, StaticHelper.Strtolikablestr(text, condistr.Contains("like"))));
                     }
                     sb.AppendFormat(" and ({0})", string.Join(" or ", filter));
                 }
                 else
                 {
-                    if (condition.Text == "模糊查找") sb.AppendFormat(" and {0} like '%{1}%'", field.Text, StaticHelper.Strtolikablestr(txtext.Text, true));
-                    else if (condition.Text == "精确查找") sb.AppendFormat(" and {0} = '{1}'", field.Text, StaticHelper.Strtolikablestr(txtext.Text, false));
+                    if (condition.Text == "模糊查找") sb.AppendFormat(" and {0} like '%{1}%'", field.Text, StaticHelper.Strtolikablestr(text, true));
+                    else if (condition.Text == "精确查找") sb.AppendFormat(" and {0} = '{1}'", field.Text, StaticHelper.Strtolikablestr(text, false));
                 }
             }
             #endregion
