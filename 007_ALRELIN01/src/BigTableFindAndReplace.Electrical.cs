@@ -227,20 +227,21 @@ namespace ALRELIN._0._1
 
                     if (com_Electricallookupcondition.Text == "模糊查找") condistr = " {0} like '%{1}%' ";
                     else if (com_Electricallookupcondition.Text == "精确查找") condistr = " {0} = '{1}' ";
+                    string searchtext = StaticHelper.Strtolikablestr(txt_Electricallookuptext.Text.Trim(), com_Electricallookupcondition.Text == "模糊查找");
 
                     foreach (var item in com_Electricallookupfield.Items)
                     {
                         if (item.ToString() == "所有") continue; //直接跳出该执行
-                        filter.Add(string.Format(condistr, item, txt_Electricallookuptext.Text));
+                        filter.Add(string.Format(condistr, item, searchtext));
                     }
                     sb.AppendFormat(" and ({0})", string.Join(" or ", filter));
                 }
                 else
                 {
-                    // A single chosen field gets one LIKE or equality term, with the search text
-                    // inserted as typed.
-                    if (com_Electricallookupcondition.Text == "模糊查找") sb.AppendFormat(" and {0} like '%{1}%'", com_Electricallookupfield.Text, txt_Electricallookuptext.Text);
-                    else if (com_Electricallookupcondition.Text == "精确查找") sb.AppendFormat(" and {0} = '{1}'", com_Electricallookupfield.Text, txt_Electricallookuptext.Text);
+                    // A single chosen field gets one LIKE or equality term, with the trimmed search
+                    // text escaped for the filter.
+                    if (com_Electricallookupcondition.Text == "模糊查找") sb.AppendFormat(" and {0} like '%{1}%'", com_Electricallookupfield.Text, StaticHelper.Strtolikablestr(txt_Electricallookuptext.Text.Trim(), true));
+                    else if (com_Electricallookupcondition.Text == "精确查找") sb.AppendFormat(" and {0} = '{1}'", com_Electricallookupfield.Text, StaticHelper.Strtolikablestr(txt_Electricallookuptext.Text.Trim(), false));
                 }
             }
             #endregion
