@@ -468,6 +468,7 @@ namespace ALRELIN._0._1
                 int width = (int)(sizef.Width + 1);
                 int height = (int)(sizef.Height + 1);
                 rect = new Rectangle(0, 0, width, height);
+                g.Dispose();
                 bmp.Dispose();
 
                 bmp = new Bitmap(width, height);
@@ -482,8 +483,14 @@ namespace ALRELIN._0._1
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             // The background fills the whole rect before the text is drawn; the returned bitmap is
             // not disposed here, so the caller owns it.
-            g.FillRectangle(new SolidBrush(backColor), rect);
-            g.DrawString(text, font, Brushes.Black, rect, format);
+            using (SolidBrush backbrush = new SolidBrush(backColor))
+            using (SolidBrush fontbrush = new SolidBrush(fontcolor))
+            {
+                g.FillRectangle(backbrush, rect);
+                g.DrawString(text, font, fontbrush, rect, format);
+            }
+            g.Dispose();
+            format.Dispose();
             return bmp;
         }
         #endregion
