@@ -51,10 +51,10 @@ namespace ALRELIN._0._1
                 this.treeView1.Nodes.Clear();
                 var textureTable = value as System.Collections.Generic.List<TextureModel>;
                 var texturemodels = new System.Collections.Generic.List<TextureModel>();
-                // Matching is by name, so two selected systems with the same systemtype add the
-                // same materials twice.
-                foreach (var systemModel in this.systemModels)
-                    texturemodels.AddRange(textureTable.Where(predicate => predicate.systemName == systemModel.systemtype));
+                // Matching is by name, and each distinct systemtype is matched once, so two
+                // selected systems with the same systemtype add their materials once.
+                foreach (var systemtype in this.systemModels.Select(m => m.systemtype).Distinct())
+                    texturemodels.AddRange(textureTable.Where(predicate => predicate.systemName == systemtype));
 
                 // Example: systems 3 and 5 whose water records use TextureID 7, 7 and 9 give
                 // groups 7 and 9. Each key is looked up among the already filtered materials, and
