@@ -210,7 +210,7 @@ namespace ALRELIN._0._1
             量取比例 frmcd = new ALRELIN._0._1.量取比例();
             frmcd.action
                 = new Action<string>(setScaleAction);
-            frmcd.Show();
+            frmcd.Show(this);
         }
 
         /// <summary>
