@@ -147,6 +147,7 @@ namespace ALRELIN._0._1
                                         {
                                             if (model.location == null) model.location = (new Dictionary<string, List<DBResult>>()).Serialize();
                                             Dictionary<string, List<DBResult>> locations = (model.location.DeSerialize()) as Dictionary<string, List<DBResult>>;
+                                            if (locations == null) locations = new Dictionary<string, List<DBResult>>();
                                             // Counts go under "统计个数", kept apart from measured
                                             // lengths in the same location dictionary.
                                             if (!locations.ContainsKey("统计个数")) locations.Add("统计个数", new List<DBResult>());
@@ -219,6 +220,8 @@ namespace ALRELIN._0._1
                         for (int i = 0; i < strRows.Length; i++)
                         {
                             string strInfo = strRows[i];
+                            if (i == strRows.Length - 1 && strInfo.Length == 0) break;
+                            if (iRow >= dgv_Calc.Rows.Count) break;
                             // Each line restarts at the column of the first selected cell, so the
                             // pasted block keeps its left edge aligned.
                             iCol = columnIndex;
@@ -292,6 +295,7 @@ namespace ALRELIN._0._1
                     SpecificationsName = dgv_Calc.Rows[currentrowindex].Cells["规格"].Value == null ? string.Empty : dgv_Calc.Rows[currentrowindex].Cells["规格"].Value.ToString()
                 };
                 modelobj = wmod;
+                dgv_Calc.Rows[currentrowindex].Cells["Model"].Value = wmod;
             }
             // A missing location is seeded with a serialized three-element object array. Whatever
             // deserializes goes into the editor's Tag, and the editor's F1 and F2 paths replace
@@ -428,9 +432,9 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception em)
                     {
-                        // Here a failure is only written to the console, while the grid path shows
-                        // a message. The form is restored either way.
-                        Console.WriteLine("There is a error in this application");
+                        // Here a failure shows the same message as the grid path. The form is
+                        // restored either way.
+                        StaticHelper.ShowErrorMessage("There is a error in this application");
                         em.Data.Remove(em.Data.Count - 1);
                         Show();
                         SetForegroundWindow(this.Handle);
@@ -467,7 +471,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception em)
                     {
-                        Console.WriteLine("There is a error in this application");
+                        StaticHelper.ShowErrorMessage("There is a error in this application");
                         em.Data.Remove(em.Data.Count - 1);
                         Show();
                         SetForegroundWindow(this.Handle);

@@ -137,8 +137,8 @@ namespace ALRELIN._0._1
                         int copyColumnIndex = columnIndex;
                         // Lines become rows and tab-separated fields become columns, starting at
                         // the anchor. Each value is trimmed, which also strips the '\r' left by
-                        // Windows line endings.
-                        foreach (string line in text.Split('\n'))
+                        // Windows line endings; the newline ending copied table text starts no row.
+                        foreach (string line in text.TrimEnd('\n').Split('\n'))
                         {
                             copyColumnIndex = columnIndex;
                             foreach (string s in line.Split('\t'))

@@ -341,9 +341,9 @@ namespace ALRELIN._0._1
                         int indextemp = colindix;
                         // Lines split on '\n' and fields on '\t', with each value trimmed, which
                         // strips a '\r' line end. For example, "a\tb\r\nc" pasted at (3,1) writes
-                        // a to (3,1), b to (3,2) and c to (4,1); a trailing newline writes an
-                        // empty string into the following row.
-                        foreach (var item in str.Split('\n'))
+                        // a to (3,1), b to (3,2) and c to (4,1); a trailing newline starts no
+                        // row.
+                        foreach (var item in str.TrimEnd('\n').Split('\n'))
                         {
                             indextemp = colindix;
                             foreach (var col in item.Split('\t'))

@@ -361,9 +361,10 @@ namespace ALRELIN._0._1
                                     colet = celle.ColumnIndex;
                             }
                             // Lines split on '\n' become rows and '\t' splits each line into
-                            // columns. Trim also removes the '\r' left by Windows line endings.
+                            // columns. Trim also removes the '\r' left by Windows line endings,
+                            // and a trailing newline starts no row.
                             int i = colet;
-                            foreach (string str in clipboardText.Split('\n'))
+                            foreach (string str in clipboardText.TrimEnd('\n').Split('\n'))
                             {
                                 i = colet;
                                 foreach (string str2 in str.Split('\t'))
