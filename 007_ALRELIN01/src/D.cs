@@ -91,6 +91,7 @@ namespace ALRELIN._0._1
                 e.Handled = true;
             }
         }
+        private ToolTip tx_SearchToolTip;
         private void tx_Search_MouseHover(object sender, EventArgs e)
         {
             if (tx_Search.Text.Trim().Length > 0)
@@ -102,7 +103,8 @@ namespace ALRELIN._0._1
                 // tooltip. charcount is never zero here, because the trimmed text is not empty.
                 if (tx_Search.Width / charcount < displen)
                 {
-                    ToolTip toolTip = new ToolTip();
+                    if (tx_SearchToolTip == null) tx_SearchToolTip = new ToolTip();
+                    ToolTip toolTip = tx_SearchToolTip;
                     toolTip.AutoPopDelay = 5000;
                     toolTip.InitialDelay = 1000;
                     toolTip.ReshowDelay = 500;

@@ -272,6 +272,7 @@ namespace ALRELIN._0._1
             }
         }
 
+        private ToolTip tx_SearchToolTip;
         /// <summary>
         /// 搜索框悬浮
         /// </summary>
@@ -287,8 +288,9 @@ namespace ALRELIN._0._1
                 var con = arg > tx_Search.Width;
                 if (con)
                 {
-                    // A new ToolTip is created on each qualifying hover.
-                    var tip = new ToolTip();
+                    // One ToolTip is created on the first qualifying hover and reused.
+                    if (tx_SearchToolTip == null) tx_SearchToolTip = new ToolTip();
+                    var tip = tx_SearchToolTip;
                     tip.AutoPopDelay = 5000;
                     tip.InitialDelay = 1000;
                     tip.ReshowDelay = 500;

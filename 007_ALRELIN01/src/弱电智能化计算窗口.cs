@@ -645,12 +645,14 @@ namespace ALRELIN._0._1
             DBFunction.func_SendCommand("DD", true, true);
         }
 
+        private ToolTip tx_SearchToolTip;
         private void tx_Search_MouseHover(object sender, EventArgs e)
         {
             // A search text wider than the box (about 5 pixels a character) is shown as a tooltip.
             if (tx_Search.Text.Trim().Length > 0 && tx_Search.Text.Length * 5 > tx_Search.Width)
             {
-                var tip = new ToolTip();
+                if (tx_SearchToolTip == null) tx_SearchToolTip = new ToolTip();
+                var tip = tx_SearchToolTip;
                 tip.AutoPopDelay = 5000;
                 tip.InitialDelay = 1000;
                 tip.ReshowDelay = 500;
