@@ -133,6 +133,7 @@ namespace ALRELIN._0._1
                                     {
                                         StaticHelper.eng(exc, "【CAD】");
                                     }
+                                    pline = null;
                                 }
                                 i--;
                             }
