@@ -398,10 +398,11 @@ namespace ALRELIN._0._1
         /// </summary>
         public static DefineGridTable func_GetText(Form thisf, DBSortMode CADMode, bool yellowMarker = false)
         {
+            AcadAcCmColor color = null;
             try
             {
-                AcadAcCmColor color = DBFunction.app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;//获取图层颜色
-                color.SetRGB(DefineAttribute.colorattr.textColor.color_R, DefineAttribute.colorattr.textColor.color_G, DefineAttribute.colorattr.textColor.color_B);//修改颜色
+                color = DBFunction.app?.GetInterfaceObject(ColorVersion) as AcadAcCmColor;//获取图层颜色
+                color?.SetRGB(DefineAttribute.colorattr.textColor.color_R, DefineAttribute.colorattr.textColor.color_G, DefineAttribute.colorattr.textColor.color_B);//修改颜色
 
                 if (CADMode == DBSortMode.TEXT)
                 {
@@ -517,6 +518,7 @@ namespace ALRELIN._0._1
                                     };
                                 }
                             }
+                            if (defineCell != null) findRow.Cells.Add(defineCell);
                         }
                         // Update redraws the application so any marker colours applied in the loop
                         // become visible before the selection set is removed.
@@ -535,6 +537,17 @@ namespace ALRELIN._0._1
             {
                 StaticHelper.eng(exception, "【CAD】", EventLogEntryType.Information);
                 return null;
+            }
+            finally
+            {
+                try
+                {
+                    color?.Delete();
+                }
+                catch (Exception exception)
+                {
+                    StaticHelper.eng(exception, "【CAD】", EventLogEntryType.Information);
+                }
             }
         }
 
