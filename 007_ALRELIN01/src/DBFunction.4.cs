@@ -64,6 +64,8 @@ namespace ALRELIN._0._1
                     // drawing. The set is cleared and deleted after the switch, so these sets do
                     // not pile up across calls.
                     AcadSelectionSet set = app.ActiveDocument.SelectionSets.Add(Guid.NewGuid().ToString());
+                    try
+                    {
                     // list holds DXF group codes and list2 holds their values, paired by index, so
                     // the two lists must always grow together. Code -4 brackets logical operators
                     // such as "<OR" ... "OR>", 0 is entity type, 1 is the text value and 8 is the
@@ -724,10 +726,14 @@ namespace ALRELIN._0._1
                             break;
 
                     }
+                    }
+                    finally
+                    {
                     // Clear empties the set and Delete removes the named set from the drawing.
                     // Every mode reaches these lines, including default and an empty pick.
                     set.Clear();
                     set.Delete();
+                    }
                 }
                 else
                 {
