@@ -252,15 +252,18 @@ namespace ALRELIN._0._1
                                                     StaticHelper.eng(ex, "【CAD】");
                                                 }
                                             }
-                                            // Every entity currently in the text set is copied
-                                            // into the result after each outline.
+                                            // Every entity in the text set that is not yet in
+                                            // the result is copied into it after each outline.
                                             IEnumerator enumerator2 = textSelectionSet.GetEnumerator();
                                             try
                                             {
                                                 while (enumerator2.MoveNext())
                                                 {
                                                     AcadEntity item = (AcadEntity)enumerator2.Current;
-                                                    list.Add(item);
+                                                    if (!list.Contains(item))
+                                                    {
+                                                        list.Add(item);
+                                                    }
                                                 }
                                             }
                                             finally
@@ -309,12 +312,22 @@ namespace ALRELIN._0._1
                                         list.Add(item3);
                                     }
                                 }
-                                textSelectionSet.Delete();
-                                acadSelectionSet.Delete();
                             }
                             catch (Exception ex3)
                             {
                                 StaticHelper.eng(ex3, "【CAD】");
+                            }
+                            finally
+                            {
+                                try
+                                {
+                                    textSelectionSet.Delete();
+                                    acadSelectionSet.Delete();
+                                }
+                                catch (Exception ex6)
+                                {
+                                    StaticHelper.eng(ex6, "【CAD】");
+                                }
                             }
                             break;
                         }
@@ -359,6 +372,8 @@ namespace ALRELIN._0._1
                     Interaction.AppActivate(app.Caption);
                     AcadDocument doc = app.ActiveDocument;
                     AcadSelectionSet mySelectionSet = doc.SelectionSets.Add(Guid.NewGuid().ToString());
+                    try
+                    {
                     // SelectOnScreen waits for the user to finish picking in CAD. Missing.Value
                     // leaves both filter arguments unset, so any entity can be picked.
                     mySelectionSet.SelectOnScreen(Missing.Value, Missing.Value);
@@ -373,7 +388,11 @@ namespace ALRELIN._0._1
                     }
                     // The GUID-named set is removed, so repeated calls do not accumulate selection
                     // sets.
-                    mySelectionSet.Delete();
+                    }
+                    finally
+                    {
+                        mySelectionSet.Delete();
+                    }
                 }
                 else
                 {
