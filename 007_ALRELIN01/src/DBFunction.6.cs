@@ -77,6 +77,7 @@ namespace ALRELIN._0._1
                         else
                         {
                             a = pointobj.Layer;
+                            sslocator.Delete();
                             return null;
                         }
                     }
@@ -477,19 +478,19 @@ namespace ALRELIN._0._1
                     sslocator.SelectOnScreen(System.Reflection.Missing.Value, System.Reflection.Missing.Value);
                     try
                     {
-                        // Layer names are collected as the entities report them, and repeats are
+                        // Layer names are collected trimmed of surrounding spaces, and repeats are
                         // harmless because the list is only checked with Contains.
                         List<string> layers = new List<string>();
                         foreach (AcadEntity pointobj in sslocator)
                         {
 
-                            layers.Add(pointobj.Layer);
+                            layers.Add(pointobj.Layer.Trim());
                         }
 
                         foreach (AcadLayer pi in doc.Layers)
                         {
-                            // The document layer's name is trimmed before the lookup, while the
-                            // picked names are stored as reported.
+                            // The document layer's name is trimmed before the lookup, as the
+                            // picked names are.
                             if (layers.Contains(pi.Name.Trim())) continue;
 
                             pi.LayerOn = false;
