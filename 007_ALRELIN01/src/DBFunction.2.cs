@@ -54,12 +54,13 @@ namespace ALRELIN._0._1
                 // canceled path and the fall-through after an exception.
                 IPCServer.isLeisure = false;
 
+                AcadAcCmColor color = null;
                 //无黑框
                 try
                 {
                     // A single colour object is created and reused, first for the polyline and
                     // later for the label, and it is deleted before either return.
-                    AcadAcCmColor color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
+                    color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
                     color.ColorIndex = AcColor.acByLayer;
                     //如果CAD窗口是最小化的还原显示
                     if (app.WindowState == AcWindowState.acMin) app.WindowState = AcWindowState.acNorm;
@@ -251,9 +252,10 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception exc)
                 {
-                    // An exception is only logged, and control falls through to the canceled
-                    // result below.
+                    // An exception is logged, the colour object is released, and control falls
+                    // through to the canceled result below.
                     StaticHelper.eng(exc, "【CAD】");
+                    if (color != null) try { color.Delete(); } catch { }
                 }
             }
             else
@@ -362,10 +364,11 @@ namespace ALRELIN._0._1
                 {
                     return new DBResult() { state = DBResultState.busy };
                 }
+                AcadAcCmColor color = null;
                 //无黑框
                 try
                 {
-                    AcadAcCmColor color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
+                    color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
                     color.ColorIndex = AcColor.acByLayer;
                    //如果CAD窗口是最小化的还原显示
                     if (app.WindowState == AcWindowState.acMin) app.WindowState = AcWindowState.acNorm;
@@ -509,9 +512,10 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception exc)
                 {
-                    // An outer failure, such as while preparing colour or layer, is logged and
-                    // gives a canceled result.
+                    // An outer failure, such as while preparing colour or layer, is logged, the
+                    // colour object is released, and it gives a canceled result.
                     StaticHelper.eng(exc, "【CAD】");
+                    if (color != null) try { color.Delete(); } catch { }
                 }
             }
             else

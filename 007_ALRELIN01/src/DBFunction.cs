@@ -345,7 +345,7 @@ namespace ALRELIN._0._1
             {
                 // OpenSubKey opens the key read-only and returns null for a missing key, which is
                 // then skipped.
-                RegistryKey tskeys = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AWsub23);
+                using (RegistryKey tskeys = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AWsub23))
                 if (tskeys != null)
                 {
                     RegistryKey tkeys = tskeys;
@@ -479,12 +479,13 @@ namespace ALRELIN._0._1
                         state = DBResultState.错误_CAD_无效
                     };
                 }
+                AcadAcCmColor color = null;
                 try
                 {
                     // A single colour object serves both drawn objects: it starts as ByLayer for
                     // the polyline and is switched to the text RGB before the label gets it; both
                     // inner exit paths delete it.
-                    AcadAcCmColor color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
+                    color = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
                     color.ColorIndex = AcColor.acByLayer;
                     // A minimised AutoCAD window is restored and activated by its caption so the
                     // user can pick points in it.
@@ -600,8 +601,9 @@ namespace ALRELIN._0._1
                 catch (Exception e)
                 {
                     // Errors outside the picking loop, such as a failed colour or layer call, are
-                    // only logged, and control falls through to the result below.
+                    // logged, the colour object is released, and control falls through to the result below.
                     StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                    if (color != null) try { color.Delete(); } catch { }
                 }
             }
             // The 错误_用户主动退出 state is also returned when app is null and after an error logged
