@@ -193,7 +193,7 @@ namespace ALRELIN._0._1
                         code = rs1["Code"] == null ? "" : rs1["Code"].ToString();
                         price = rs1["Price"] == null ? "" : rs1["Price"].ToString();
                     }
-                    needrs = new SumResultModel(systemID, projectID, null, groupindex, code, name, type, price, sign);
+                    needrs = new SumResultModel(systemID, projectID, null, groupindex, code, newname, type, price, sign);
                     results.Add(needrs);
                 }
                 havegetvalue = true;
