@@ -492,7 +492,7 @@ namespace ALRELIN._0._1
                     // The wire's own name is the text from index up to the specification start,
                     // trimmed of spaces, '-' and '+'; name keeps only what follows the
                     // specification for the next pass of the loop.
-                    newName = newName.Substring(index, num - index);
+                    newName = newName.Substring(index, ToNameIndex(newName, num) - index);
                     char[] array = new char[]
                     {
                         ' ',
@@ -500,7 +500,7 @@ namespace ALRELIN._0._1
                         '+'
                     };
                     newName = newName.Trim(array);
-                    name = name.Substring(num + specific.Length).Trim(new char[]
+                    name = name.Substring(ToNameIndex(name, num + specific.Length)).Trim(new char[]
                     {
                         ' ',
                         '+'

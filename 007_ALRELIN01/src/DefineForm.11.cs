@@ -97,12 +97,12 @@ namespace ALRELIN._0._1
                     // hyphens and spaces, to the size with a hyphen. For example, a prefix "AB ("
                     // and a size "S" give "AB-S", so spacing variants of one cable land in the
                     // same total.
-                    newname = name.Substring(0, ConnIndex).ToString().Replace("(", "").Replace(")", "").Replace("-", string.Empty).Replace(" ", string.Empty) + "-" + specific;
+                    newname = name.Substring(0, ToNameIndex(name, ConnIndex)).ToString().Replace("(", "").Replace(")", "").Replace("-", string.Empty).Replace(" ", string.Empty) + "-" + specific;
                     // For example, counts 4 and 1 give "4+1芯", while counts 3 and 0 give "3+0芯",
                     // which the Replace shortens to "3芯".
                     newSpecific = FirstCount.ToString() + "+" + SecondCount + "芯";
                     newSpecific = newSpecific.Replace("+0", "");
-                    name = name.Substring(ConnIndex + specific.Length).Trim(' ', '+');
+                    name = name.Substring(ToNameIndex(name, ConnIndex + specific.Length)).Trim(' ', '+');
                     var needrs = results.Find(p => p.Name == newname && p.Type == type);
                     if (needrs == null)
                     {
@@ -175,7 +175,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                newname = name.Substring(0, ConnIndex + specific.Length);
+                newname = name.Substring(0, ToNameIndex(name, ConnIndex + specific.Length));
                 int FirstCount;
                 int SecondCount;
                 double FirstAera;
@@ -200,7 +200,7 @@ namespace ALRELIN._0._1
                 needrs.Results.Add(new SumResultBaseModel(new List<string>() { dataID }, calc, scale, multiple.ToString()));
                 // Shortening name after the entry is recorded lets the next call start at the
                 // following size.
-                name = name.Substring(ConnIndex + specific.Length).Trim(' ', '+');
+                name = name.Substring(ToNameIndex(name, ConnIndex + specific.Length)).Trim(' ', '+');
             }
         }
         //获取值

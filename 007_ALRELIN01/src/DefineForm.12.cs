@@ -110,7 +110,7 @@ namespace ALRELIN._0._1
                             string count = "1芯(水平)";
                             // newname is the cable type text before the specification, with spaces
                             // and dashes trimmed; each part's section is appended to it.
-                            newname = name.Substring(0, ind).Trim( ' ', '-');
+                            newname = name.Substring(0, ToNameIndex(name, ind)).Trim( ' ', '-');
                             List<DataRow> results_temp = null;
                            
                             if (oneSection > 0 && shape > 0)
@@ -162,8 +162,11 @@ namespace ALRELIN._0._1
                                 var result = results.Find(delegate (SumResultModel pre) { return pre.ConstructionSite == "207" && pre.ResourcesName == twoName && pre.ResoucesType == dmu.type; });
                                 if (result == null)
                                 {
-                                    // The row list from the first part is reused when there is
-                                    // one; it was filtered on the first part's section.
+                                    // The row list is filtered again on the second part's
+                                    // section, and code and price start empty.
+                                    results_temp = null;
+                                    code = "";
+                                    price = "";
                                     if (results_temp == null)
                                     {
                                         results_temp = dt.AsEnumerable().Where(delegate (DataRow pre) {
@@ -194,7 +197,7 @@ namespace ALRELIN._0._1
                     {
                         // Without a split, the group name is the type prefix joined to the full
                         // specification text, e.g. "prefix-4*300".
-                        newname = name.Substring(0, ind).Trim(' ', '-') + "-" + specific;
+                        newname = name.Substring(0, ToNameIndex(name, ind)).Trim(' ', '-') + "-" + specific;
                         var result = results.Find(delegate (SumResultModel pre) { return pre.Sign == dmu.sign && pre.ConstructionSite == "207" && pre.ResourcesName == newname && pre.ResoucesType == dmu.type; });
                         if (result == null)
                         {
@@ -226,7 +229,7 @@ namespace ALRELIN._0._1
                     }
                     // Drops everything up to the end of the consumed specification, plus leading
                     // and trailing spaces and '+', so the caller can match the remainder.
-                    name = name.Substring(ind + specific.Length).Trim(' ', '+');
+                    name = name.Substring(ToNameIndex(name, ind + specific.Length)).Trim(' ', '+');
                 }
                 index = match.Index + 1;
                 return;
@@ -402,6 +405,20 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
+        /// Maps a position in GetSpecific's cleaned copy of name back to name: the cleaning keeps
+        /// every character in place but drops spaces beside '*', which are skipped here. For
+        /// example, position 5, the end of "4*300" in "4*300+1", is 7 in "4 x 300+1".
+        /// </summary>
+        private int ToNameIndex(string name, int index)
+        {
+            string clean = reg_replace.Replace(name, "*").Replace("（", "(").Replace("）", ")").Replace("* ", "*").Replace(" *", "*");
+            int i = 0;
+            for (int j = 0; j < index && i < name.Length; i++)
+                if (name[i] != ' ' || clean[j] == ' ') j++;
+            return i;
+        }
+
+        /// <summary>
         /// Returns the first size specification found in a cleaned copy of name, or null. index is
         /// both the search start and, on return, the position of that specification in the cleaned
         /// text.
@@ -422,8 +439,8 @@ namespace ALRELIN._0._1
             // GetRegexs returns a single element whenever it finds anything, so the join yields
             // that one match unchanged.
             var specific = string.Join("|", results);
-            // The position is measured in the cleaned string; callers apply it to the name they
-            // passed in.
+            // The position is measured in the cleaned string; callers map it back to the name they
+            // passed in with ToNameIndex.
             index = name.IndexOf(specific);
             return specific;
         }
