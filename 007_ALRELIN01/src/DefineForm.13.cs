@@ -148,7 +148,7 @@ namespace ALRELIN._0._1
             }
 
             //通风部分阀门的规格正则表达式
-            reg_WindValveSpecific = new Regex(@"(\d+)\\s*\*\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*×\s*(\d+)\s*L\s*=\\s*(\d+)|(\d+)\s*x\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*\*\s*(\d+)|(\d+)\s*x\s*(\d+)|(\d+)\s*×\s*(\d+)|D\s*(\d+)", RegexOptions.IgnoreCase);
+            reg_WindValveSpecific = new Regex(@"(\d+)\s*\*\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*×\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*x\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*\*\s*(\d+)|(\d+)\s*x\s*(\d+)|(\d+)\s*×\s*(\d+)|D\s*(\d+)", RegexOptions.IgnoreCase);
             // Matches a duct size written as width, a separator (*, X, x or ×) and height, or as
             // D, φ or ∅ followed by 2–5 digits.
             reg_WindPipeSpecific = new Regex(@"(\d+\s*(\*|X|x|×)\s*\d+)|((D|φ|∅)\s*[0-9]{2,5})");

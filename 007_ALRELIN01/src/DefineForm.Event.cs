@@ -237,8 +237,8 @@ namespace ALRELIN._0._1
         }
         /// <summary>
         /// Returns an area factor for a flexible joint: the perimeter from the size numbers times
-        /// length, divided by 1000. It returns 1 when the size cannot be read or has more than two
-        /// numbers. When getCode is true, code is set from the first "软接头" row in Alltable.
+        /// length, divided by 1000; of more than two numbers the first two are taken. It returns 1
+        /// when the size cannot be read. When getCode is true, code is set from the first "软接头" row in Alltable.
         /// </summary>
         private double GetOtherCode(string name, double length, bool getCode, ref string code)
         {
@@ -253,7 +253,7 @@ namespace ALRELIN._0._1
                         // For example, diameter 200 and length 1.5 give 200 × 3.14 × 1.5 / 1000 =
                         // 0.942.
                         case 1: a = ((double.Parse(m[0].Value) * 3.14 * length) / 1000); break;
-                        case 2: a = (((double.Parse(m[0].Value) + double.Parse(m[1].Value)) * 2 * length) / 1000); break;
+                        default: a = (((double.Parse(m[0].Value) + double.Parse(m[1].Value)) * 2 * length) / 1000); break;
                     }
                 }
                 if (getCode == true)
