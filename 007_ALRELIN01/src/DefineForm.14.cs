@@ -132,6 +132,7 @@ namespace ALRELIN._0._1
 			var form = new Frm_ConfigCalc(summarymodellistall);
 			// The dialog is modal, so the refresh below waits until it closes.
 			var dialogresult = form.ShowDialog();
+			form.Dispose();
 			// Cancel or close skips RefreshSum, and the grid keeps the values filled in above.
 			if (dialogresult != System.Windows.Forms.DialogResult.OK) return;
 			//数据操作2 - 刷新本界面
