@@ -239,7 +239,10 @@ namespace ALRELIN._0._1
             // Each case resolves the owning system through a different business object, passes it
             // to CheckAndLoadNode, and then scans selectdgv's table for rows whose model carries
             // one of the IDs.
-            CheckAndLoadNode(BllInstance.Waterbll.GetSetByIDs(ids).FirstOrDefault<WaterModel>().SystemID);
+            WaterModel waterModel = BllInstance.Waterbll.GetSetByIDs(ids).FirstOrDefault<WaterModel>();
+            if (waterModel == null)
+              return;
+            CheckAndLoadNode(waterModel.SystemID);
             dataTable = selectdgv.DataSource as DataTable;
             if (dataTable == null || !dataTable.Columns.Contains("model"))
               return;
@@ -324,13 +327,18 @@ namespace ALRELIN._0._1
               List<LampsModel> set = BllInstance.Lampsbll.GetSet();
               if (set != null)
               {
-                string lampSystemID = set.FirstOrDefault<LampsModel>(lamp => ids.Contains(lamp.ID)).SystemID;
+                LampsModel firstLamp = set.FirstOrDefault<LampsModel>(lamp => ids.Contains(lamp.ID));
+                if (firstLamp == null)
+                  return;
+                string lampSystemID = firstLamp.SystemID;
                 CheckAndLoadNode(lampSystemID.Split('.')[0]);
               }
             }
             else
               CheckAndLoadNode(setByIDs.FirstOrDefault<ProjectModel>().SystemID);
             dataTable = selectdgv.DataSource as DataTable;
+            if (dataTable == null || !dataTable.Columns.Contains("model"))
+              return;
             num = -1;
             foreach (DataRow current in dataTable.Rows)
             {
@@ -496,7 +504,10 @@ namespace ALRELIN._0._1
       // The dialog opens modally only when the FormParent three levels up has the same path as
       // this panel's tag.
       if (string.Compare((parent as FormParent).path, Parent.Tag.ToString()) == 0)
-        new Frm_BlockStorage(Parent.Tag.ToString()).ShowDialog();
+      {
+        using (Frm_BlockStorage frm = new Frm_BlockStorage(Parent.Tag.ToString()))
+          frm.ShowDialog();
+      }
     }
 
     private bool GetKeyValue(string str, ref List<string> list)
