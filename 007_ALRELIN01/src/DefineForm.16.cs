@@ -96,7 +96,7 @@ namespace ALRELIN._0._1
                 // dictionaries in the else branch.
                 if (dgv.Name=="dgv_计算式表"|| dgv.Name == "dgv_分系统明细表")
                 {
-                    if (dgv.ColumnCount == 0) break;
+                    if (dgv.ColumnCount == 0) continue;
                     dgv.Columns["编码"].Width = 100;
                     dgv.Columns["项"].Width = 35;
                     dgv.Columns["名称"].Width = 175;
