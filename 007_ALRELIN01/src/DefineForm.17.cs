@@ -81,7 +81,7 @@ namespace ALRELIN._0._1
                                 // Entries are merged by description, so a second vane with the
                                 // same text adds a term to the existing count instead of creating
                                 // a new row.
-                                mw = list.FirstOrDefault(d => d.name == textureName);
+                                mw = list.FirstOrDefault(d => d.name == textureName.Trim(':', ' '));
                                 if (mw == null)
                                 {
                                     // The vane quota row is found by a fixed key in column 1; if
@@ -111,9 +111,9 @@ namespace ALRELIN._0._1
                     else if (textureName.IndexOf("软接头") > -1)
                     {
                         // For a round joint of D200 with quantity 2 the area is
-                        // 200*3.14*0.3*2/1000 = 0.3768; for 500x300 it is (500+300)*2*0.3/1000 =
-                        // 0.48, and the evaluated quantity is not part of that rectangular
-                        // formula. Any other number of sizes leaves 0, which is still written as a
+                        // 200*3.14*0.3*2/1000 = 0.3768; for 500x300 with quantity 1 it is
+                        // (500+300)*2*0.3*1/1000 = 0.48, the evaluated quantity being part of that
+                        // rectangular formula too. Any other number of sizes leaves 0, which is still written as a
                         // term.
                         double count = 0;
                         //圆形只有直径一个数
@@ -124,10 +124,10 @@ namespace ALRELIN._0._1
                         }
                         else if (m2.Count == 2)
                         {
-                            //(长+宽)*2*0.3
-                            count = (double.Parse(m2[0].Value) + double.Parse(m2[1].Value)) * 2 * 0.3 / 1000;
+                            //(长+宽)*2*0.3*数量
+                            count = (double.Parse(m2[0].Value) + double.Parse(m2[1].Value)) * 2 * 0.3 * double.Parse(output) / 1000;
                         }
-                        mw = list.FirstOrDefault(d => d.name == textureName);
+                        mw = list.FirstOrDefault(d => d.name == textureName.Trim(':', ' '));
                         if (mw == null)
                         {
                             // The quota row is the first valve row whose column 0 contains 软接头.
