@@ -365,7 +365,7 @@ namespace ALRELIN._0._1
                     {
                         // Entries are merged by code, so ducts of different sizes that fall in one
                         // range share a single count expression.
-                        var model = list.FirstOrDefault(p => p.code == val[4].ToString());
+                        var model = list.FirstOrDefault(p => p.code == val[4].ToString().Trim());
                         if (model != null)
                         {
                             // count grows as text, for example from 16.4*2 to 16.4*2+6.28*2.
