@@ -76,9 +76,9 @@ namespace ALRELIN._0._1
 			if (dgv_汇总表.DataSource != null)
 			{
 				BindingList<SummaryModel> bindingList = dgv_汇总表.DataSource as BindingList<SummaryModel>;
-				// Returns true only when nothing is bound or the source is not a
-				// BindingList<SummaryModel>; a bound list gives false whatever its count.
-				return bindingList == null;
+				// Returns true when nothing is bound, the source is not a
+				// BindingList<SummaryModel>, or the bound list has no rows.
+				return bindingList == null || bindingList.Count == 0;
 			}
 			return true;
 		}
