@@ -204,11 +204,14 @@ namespace ALRELIN._0._1
                 //添加鼠标左键选中文字，右键复制的功能
                 System.Windows.Forms.ContextMenu cm = new System.Windows.Forms.ContextMenu();
                 System.Windows.Forms.MenuItem item = new System.Windows.Forms.MenuItem("复制(隐藏)");
-                // The handler only removes the box from MyParentControl's controls; it does not
-                // touch the clipboard.
+                // The handler copies the selected text, or the whole text when nothing is
+                // selected, to the clipboard and then removes the box from MyParentControl's controls.
                 item.Click += delegate(object sender, EventArgs e)
                  {
+                     string copytext = showmsgtextBox.SelectionLength > 0 ? showmsgtextBox.SelectedText : showmsgtextBox.Text;
+                     if (!string.IsNullOrEmpty(copytext)) Clipboard.SetText(copytext);
                      (MyParentControl as Form).Controls.Remove(showmsgtextBox);
+                     this.BeginInvoke((MethodInvoker)delegate { showmsgtextBox.Dispose(); cm.Dispose(); });
 
                  };
                 cm.MenuItems.Add(item);
@@ -294,11 +297,13 @@ namespace ALRELIN._0._1
                          case Keys.Return:
                              {
                                  (MyParentControl as Form).Controls.Remove(showmsgtextBox);
+                                 this.BeginInvoke((MethodInvoker)delegate { showmsgtextBox.Dispose(); cm.Dispose(); });
                                  break;
                              }
                          case Keys.Escape:
                              {
                                  (MyParentControl as Form).Controls.Remove(showmsgtextBox);
+                                 this.BeginInvoke((MethodInvoker)delegate { showmsgtextBox.Dispose(); cm.Dispose(); });
                                  break;
                              }
                      }
@@ -438,7 +443,7 @@ namespace ALRELIN._0._1
                 }
                 //给出排序的方式
                 sortListView1.addColumnNamesSortType<WaterModel.WaterViewModel>("system",
-                    (predicate) => { if (predicate.SystemName != null) return predicate.SystemName.Length.ToString(); return 0.ToString(); });
+                    (predicate) => { if (predicate.SystemName != null) return predicate.SystemName; return 0.ToString(); });
                 // The project1 column's sort key is the project GUID as text, or "" when the ID is
                 // empty.
                 sortListView1.addColumnNamesSortType<WaterModel.WaterViewModel>("project1",
