@@ -206,7 +206,8 @@ namespace ALRELIN._0._1
                     }
 
                     // Second pass over the mapping. When an old name is also the value of another
-                    // entry in the same system, that entry's value is collected in dicCopy. The
+                    // entry in the same system (X→A beside A→B), that entry is redirected in dicCopy
+                    // to the same target (X→B). The
                     // values are written back only after the loop, because changing dic while it
                     // is being enumerated would throw.
                     Dictionary<string, Dictionary<string, string>> dicCopy = new Dictionary<string, Dictionary<string, string>>();
@@ -219,11 +220,11 @@ namespace ALRELIN._0._1
                             if (t.Key != null)
                             {
                                 if(!dicCopy.ContainsKey(item.Key)) dicCopy.Add(item.Key,new Dictionary<string, string>());
-                                if (!dicCopy[item.Key].ContainsKey(_updatename.Key))
+                                if (!dicCopy[item.Key].ContainsKey(t.Key))
                                 {
-                                    dicCopy[item.Key].Add(_updatename.Key, null);
+                                    dicCopy[item.Key].Add(t.Key, null);
                                 }
-                                    dicCopy[item.Key][_updatename.Key] = t.Value;
+                                    dicCopy[item.Key][t.Key] = _updatename.Value;
                             }
                         }
                     }
@@ -350,10 +351,10 @@ namespace ALRELIN._0._1
                             }
                             else
                             {
-                                // Otherwise the handler collects every key whose value contains
-                                // the name. Contains is a substring test, so a value such as "C1"
-                                // also matches the name "C".
-                                foreach (var pair in dic[item.Key].Where(predicate => predicate.Value != null && predicate.Value.Contains(_updatename)))
+                                // Otherwise the handler collects every key whose value equals
+                                // the name. The test is exact, so a value such as "C1" does not
+                                // match the name "C".
+                                foreach (var pair in dic[item.Key].Where(predicate => predicate.Value != null && predicate.Value == _updatename))
                                 {
                                     valuelist.Add(pair.Key);
                                 }
