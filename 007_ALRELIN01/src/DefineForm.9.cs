@@ -163,7 +163,7 @@ namespace ALRELIN._0._1
                 else if (!string.IsNullOrEmpty(oldModel.summaryname))
                 {
                     var smallindex = datasource.IndexOf(datasource[index]);
-                    if (!string.IsNullOrEmpty(datasource[smallindex + 1].summaryname))
+                    if (smallindex + 1 < datasource.Count && !string.IsNullOrEmpty(datasource[smallindex + 1].summaryname))
                     {
                         if (ignoreIndex.Contains(smallindex + 1))
                             ignoreIndex.Add(smallindex);
