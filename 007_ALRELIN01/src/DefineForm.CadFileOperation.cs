@@ -124,7 +124,9 @@ namespace ALRELIN._0._1
 
                 Frm_UpdateSystemData frm_UpdateSystemData = new Frm_UpdateSystemData(node.Tag as SystemModel);
                 // Nothing is refreshed when the dialog is cancelled. AddNodes runs only after OK.
-                if (frm_UpdateSystemData.ShowDialog() != DialogResult.OK)
+                DialogResult result = frm_UpdateSystemData.ShowDialog();
+                frm_UpdateSystemData.Dispose();
+                if (result != DialogResult.OK)
                     return;
                 AddNodes();
             }
