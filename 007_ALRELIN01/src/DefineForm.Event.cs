@@ -71,7 +71,7 @@ namespace ALRELIN._0._1
                                 // side, and "L" is written into the name. The "2013" version
                                 // compares against the perimeter and writes "C".
                                 unit = "L"; compare = max;
-                                if (texture.Contains("玻璃钢风管") || texture.Contains("复合型风管")) { w = dt_code.Where(t => t["材识别"].ToString() == texture && t["类别"].ToString() == type).ToList(); if (!string.IsNullOrEmpty(width)) { List<System.Data.DataRow> temp = w.Where(t => t["特征值"].ToString() == width).ToList(); if (temp != null) w = temp; else w.RemoveRange(0, w.Count - 1); } }
+                                if (texture.Contains("玻璃钢风管") || texture.Contains("复合型风管")) { w = dt_code.Where(t => t["材识别"].ToString() == texture && t["类别"].ToString() == type).ToList(); if (!string.IsNullOrEmpty(width)) { List<System.Data.DataRow> temp = w.Where(t => t["特征值"].ToString() == width).ToList(); if (temp.Count > 0) w = temp; else if (w.Count > 1) w.RemoveRange(0, w.Count - 1); } }
                                 else if (texture.Contains("柔性软风管")) w = dt_code.Where(t => t["识别"].ToString() == texture).ToList();
                                 else w = dt_code.Where(t => t["特征值"].ToString() == width).ToList();
                             }
@@ -81,7 +81,7 @@ namespace ALRELIN._0._1
                                 if (texture.Contains("风管") || texture.Contains("镀锌钢板"))
                                 {
                                     w = dt_code.Where(t => t["材识别"].ToString() == texture).ToList();
-                                    if (!string.IsNullOrEmpty(width)) { var temp = w.Where(t => t["类别"].ToString() == type).ToList(); if (temp != null) w = temp; else w.RemoveRange(0, w.Count - 1); }
+                                    if (!string.IsNullOrEmpty(width)) { var temp = w.Where(t => t["类别"].ToString() == type).ToList(); if (temp.Count > 0) w = temp; else if (w.Count > 1) w.RemoveRange(0, w.Count - 1); }
                                 }
                                 else
                                     w = dt_code.Where(t => t["材识别"].ToString() == texture && t["类别"].ToString() == type).ToList();
@@ -184,7 +184,7 @@ namespace ALRELIN._0._1
                             var temp2 = StaticHelper.CommunalTabledics[quotatype].guidevanetable.dt_Aera.AsEnumerable().LastOrDefault(t => double.Parse(t[1].ToString()) <= Double.Parse(A) / 1000 && Double.Parse(A) / 1000 <= double.Parse(t[2].ToString()));
                             if (temp1 != null && temp2 != null)
                             {
-                                var temp_Row = StaticHelper.CommunalTabledics[quotatype].valvetable.dt.AsEnumerable().FirstOrDefault(t => t[1] != null && t[2] != null && double.Parse(t[1].ToString()) <= Double.Parse(A) / 1000 && Double.Parse(A) / 1000 <= double.Parse(t[2].ToString()));
+                                var temp_Row = StaticHelper.CommunalTabledics[quotatype].valvetable.dt.AsEnumerable().FirstOrDefault(t => t[0] != null && t[0].ToString() == texture && t[1] != null && t[2] != null && !string.IsNullOrEmpty(t[1].ToString()) && !string.IsNullOrEmpty(t[2].ToString()) && double.Parse(t[1].ToString()) <= Double.Parse(A) / 1000 && Double.Parse(A) / 1000 <= double.Parse(t[2].ToString()));
                                 if (temp_Row != null)
                                 {
                                     code = temp_Row[3].ToString().Trim(); // 财务编码
