@@ -61,6 +61,7 @@ namespace ALRELIN._0._1
         {
             //清空内容
             listView1.Items.Clear();
+            listView1.Groups.Clear();
 
             //清除列表的数据之后，恢复列宽
             for (int i = 0; i < listView1.Columns.Count; i++)
@@ -319,9 +320,10 @@ namespace ALRELIN._0._1
                 //重复的图纸只更新状态
                 foreach (var str in lNoLoad)
                 {
-                    // Duplicate rows are not opened themselves; they take the success text because
-                    // their path was handled through its first row.
-                    str.SubItems[3].Text = "文件加载成功";
+                    // Duplicate rows are not opened themselves; they take the status of the first
+                    // row with the same path, since that row handled the open.
+                    var first = loadi.Find(pre => pre.SubItems[2].Text == str.SubItems[2].Text);
+                    str.SubItems[3].Text = first.SubItems[3].Text;
                 }
 
 
