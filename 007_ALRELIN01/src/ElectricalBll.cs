@@ -431,7 +431,7 @@ namespace ALRELIN._0._1
                     // The location cell holds data decoded by StaticHelper.emw. Rows whose decode
                     // is null or is not an object[] are skipped.
                     var datares = row["location"];
-                    if (datares == null) continue;
+                    if (datares == null || datares == DBNull.Value) continue;
                     var source = StaticHelper.emw((byte[])datares);
                     if (source == null || !(source is object[])) continue;
                     //经接口处理后的到的结果{dbcode:dbresults}
