@@ -477,9 +477,9 @@ namespace ALRELIN._0._1
         public void BulkCopy(List<ElectricalModel> models)
         {
             List<string> projectIDs = new List<string>();
-            // The queued delete matches ProjectID against each model's ID, while each inserted row
-            // takes its ProjectID value from TextureID.
-            var ids = models.Select(y => y.ID);
+            // The queued delete matches ProjectID against each model's TextureID, the same value
+            // each inserted row takes as its ProjectID.
+            var ids = models.Select(y => y.TextureID);
             string delsql = "delete from {0} where ProjectID in ('{1}')";
             string sqlStr = string.Format(delsql, tableName, JoinIds(ids));
             List<SqliteHelper.SqlAndParameter> parametersList = new List<SqliteHelper.SqlAndParameter>();
