@@ -26,7 +26,8 @@ namespace ALRELIN._0._1
             // The path goes into the connection string as is, and by default the provider takes
             // the sheet's first row as the column names.
             string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + pw + ";Extended Properties=Excel 8.0;";
-            OleDbConnection conn = new OleDbConnection(connStr);
+            using (OleDbConnection conn = new OleDbConnection(connStr))
+            {
             DataSet ds=new DataSet();
             conn.Open();
             DataTable tableSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
@@ -36,11 +37,13 @@ namespace ALRELIN._0._1
             da.Fill(ds, "[Sheet1$]");//查询的表名
             DataTable dtChanSha = ds.Tables[0];
             return dtChanSha;
+            }
         }
         public static void ReadGVS(string pw, string table)
         {
             string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + pw + ";Extended Properties=Excel 8.0;";
-            OleDbConnection conn = new OleDbConnection(connStr);
+            using (OleDbConnection conn = new OleDbConnection(connStr))
+            {
             conn.Open();
             DataTable tableSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
             // Column 2 of each schema row is the sheet name, such as Sheet1$; the query uses it as
@@ -59,6 +62,7 @@ namespace ALRELIN._0._1
                     StaticHelper.CommunalTabledics[table].electricTable.SetTable(tableSchema.Rows[i][2].ToString(), ds.Tables[0]);
                 }
             }
+            }
         }
         /// <summary>
         /// Repeats ReadGVS step for step, storing into the same electricTable of the entry keyed by
@@ -67,7 +71,8 @@ namespace ALRELIN._0._1
         public static void ReadWeakGVS(string pw, string table)
         {
             string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + pw + ";Extended Properties=Excel 8.0;";
-            OleDbConnection conn = new OleDbConnection(connStr);
+            using (OleDbConnection conn = new OleDbConnection(connStr))
+            {
             conn.Open();
             DataTable tableSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
             for (int i = 0; i < tableSchema.Rows.Count; i++)
@@ -81,6 +86,7 @@ namespace ALRELIN._0._1
                     StaticHelper.CommunalTabledics[table].electricTable.SetTable(tableSchema.Rows[i][2].ToString(), ds.Tables[0]);
                 }
             }
+            }
         }
         /// <summary>
         /// A sheet that fails to load is shown in a message box and skipped, so the result holds
@@ -89,7 +95,8 @@ namespace ALRELIN._0._1
         public static DataSet ReadExcel(string pw)
         {
             string connStr = "Provider=Microsoft.Jet.OLEDB.4.0;" + "Data Source=" + pw + ";Extended Properties=Excel 8.0;";
-            OleDbConnection conn = new OleDbConnection(connStr);
+            using (OleDbConnection conn = new OleDbConnection(connStr))
+            {
             conn.Open();
             DataTable tableSchema = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
             DataSet NewDS = new DataSet();
@@ -114,6 +121,7 @@ namespace ALRELIN._0._1
                 }
             }
             return NewDS;
+            }
         }
         /// <summary>
         /// 每个表写为一个工作表（以表名命名），写成一个 .xls 文件
