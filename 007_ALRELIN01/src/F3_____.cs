@@ -302,6 +302,7 @@ namespace ALRELIN._0._1
                             // Any failure while reading a row drops only that row; the other rows
                             // are still collected.
                             msg.Data.Remove(msg.Data.Count - 1);
+                            StaticHelper.eng(msg);
                         }
                     }
 
@@ -358,7 +359,7 @@ namespace ALRELIN._0._1
                     {
                         // These headers mark non-layer columns, so no multiplier dialog is opened
                         // for them.
-                        case "设备名称":
+                        case "名称":
                         case "距地高度":
                             return;
                         default:
