@@ -31,8 +31,11 @@ namespace ALRELIN._0._1
                 {
                     if (cell.Value != null && !string.IsNullOrEmpty(cell.Value.ToString().Trim()))
                     {
-                        var v = cell.Value.ToString().Trim();
-                        v += (sender as ToolStripMenuItem).ToString().Trim();
+                        // A laying method already after the pipe code ("SC20 暗配") is replaced by the
+                        // chosen one, giving "SC20 明配" as MatchCableHead writes it.
+                        var v = Regex.Replace(cell.Value.ToString().Trim(), @"\s*(明配|吊顶内敷设|埋地敷设|钢结构配管|暗配)$", "");
+                        v += " " + (sender as ToolStripMenuItem).ToString().Trim();
+                        cell.Value = v;
                     }
                 }
             }

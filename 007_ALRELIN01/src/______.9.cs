@@ -175,8 +175,9 @@ namespace ALRELIN._0._1
                 {
                     if (cell.Value != null && !string.IsNullOrEmpty(cell.Value.ToString().Trim()))
                     {
-                        string str = cell.Value.ToString().Trim();
-                        str = str + ((ToolStripMenuItem)sender).ToString().Trim();
+                        string str = System.Text.RegularExpressions.Regex.Replace(cell.Value.ToString().Trim(), @"\s*(明配|吊顶内敷设|埋地敷设|钢结构配管|暗配)$", "");
+                        str = str + " " + ((ToolStripMenuItem)sender).ToString().Trim();
+                        cell.Value = str;
                     }
                 }
             }

@@ -78,9 +78,10 @@ namespace ALRELIN._0._1
                 {
                     if (cell.Value != null && !string.IsNullOrEmpty(cell.Value.ToString().Trim()))
                     {
-                       string aa= cell.Value.ToString().Trim();
+                       string aa= System.Text.RegularExpressions.Regex.Replace(cell.Value.ToString().Trim(), @"\s*(明配|吊顶内敷设|埋地敷设|钢结构配管|暗配)$", "");
 
-                       aa += ((ToolStripMenuItem)sender).ToString().Trim();
+                       aa += " " + ((ToolStripMenuItem)sender).ToString().Trim();
+                       cell.Value = aa;
                     }
                 }
             }
