@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
                 case "给排水":
                 case "通风排烟":
                 case "桥架":
-                case "外墙":
+                case "外墙保温":
                     var list = BllInstance.Waterbll.GetManualList(systemID);
                     var newtext = new Frm_BlockStorageSource(systemID, systemName, systemType);
                     // Opens the data-source dialog modally, so the import dialog stays blocked
