@@ -66,11 +66,13 @@ namespace ALRELIN._0._1
                 // so a longer leftover file would keep its trailing bytes after the new content.
                 if(File.Exists(tempfilepath))
                    File.Delete(tempfilepath);
-                var fs = new FileStream(tempfilepath, FileMode.OpenOrCreate);
-                BinaryWriter writer = new BinaryWriter(fs);
-                writer.Write(filecontent, 0, filecontent.Length);
-                writer.Close();
-                fs.Close();
+                using (var fs = new FileStream(tempfilepath, FileMode.OpenOrCreate))
+                {
+                    BinaryWriter writer = new BinaryWriter(fs);
+                    writer.Write(filecontent, 0, filecontent.Length);
+                    writer.Close();
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -201,7 +203,7 @@ namespace ALRELIN._0._1
                 {
                     listImageIndex.Add(item.ImageIndex);
                 }
-                // If all children are 1 the node gets 1, if all are 0 it gets 0, and a mix gives
+                // If all children are 1 the node gets 1, if all are 0 or -1 it gets 0, and a mix gives
                 // 2; for example, [1,0,1] becomes 2. If every child is still -1, the node's index
                 // is left unchanged.
                 if (listImageIndex.Count(predicate => predicate == 1) == treenode.Nodes.Count)
@@ -210,7 +212,7 @@ namespace ALRELIN._0._1
                 }
                 else if (listImageIndex.Count(predicate => predicate == -1) != treenode.Nodes.Count)
                 {
-                    if (listImageIndex.Count(predicate => predicate == 0) == treenode.Nodes.Count)
+                    if (listImageIndex.Count(predicate => predicate == 0 || predicate == -1) == treenode.Nodes.Count)
                         treenode.ImageIndex = 0;
                     else
                     {
