@@ -178,6 +178,8 @@ namespace ALRELIN._0._1
                             // successive rows, and '\t' fields fill successive columns to the
                             // right.
                             object o = Clipboard.GetDataObject().GetData(typeof(string));
+                            if (o == null)
+                                return;
                             int curRowIndex = dgv.SelectedCells[0].RowIndex;//行
                             DataGridViewSelectedCellCollection column = dgv.SelectedCells;
                             int curColIndex = column[0].ColumnIndex;//列
@@ -191,6 +193,8 @@ namespace ALRELIN._0._1
                                 // Lines past the last grid row are dropped, so a paste never adds
                                 // rows.
                                 if (tempRowIndex >= dgv.Rows.Count)
+                                    break;
+                                if (line == lines.Length - 1 && lines[line].Length == 0)
                                     break;
                                 string subline = lines[line];
                                 tempColIndex = curColIndex;
@@ -255,9 +259,9 @@ namespace ALRELIN._0._1
                         if (!string.IsNullOrEmpty(texturename == null ? null : texturename.ToString().Trim()))
                         {
                             // Looks first in the catalogue for a material with that name and the
-                            // grid's material type (Tag[1]). The catalogue name is trimmed, but
-                            // the cell text is compared as it stands.
-                            var texture = texturelist.FirstOrDefault(predicate => predicate.name.Trim() == texturename.ToString() && predicate.textureType == (dgv.Tag as string[])[1]);//先去系统材质库里面找
+                            // grid's material type (Tag[1]). Both names are trimmed before
+                            // they are compared.
+                            var texture = texturelist.FirstOrDefault(predicate => predicate.name.Trim() == texturename.ToString().Trim() && predicate.textureType == (dgv.Tag as string[])[1]);//先去系统材质库里面找
                             if (texture == null)
                             {
                                 // With no catalogue entry, it reuses the ID of the first table row
