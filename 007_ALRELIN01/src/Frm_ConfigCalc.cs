@@ -424,6 +424,11 @@ namespace ALRELIN._0._1
                     else { dtrow["汇总差量"] = 0; dtrow["计算式差量"] = 0; dtrow["调整后计算式"] = dtrow["计算式"]; }
                     object tempResult = dtrow["调整后计算式"];
                     result = Calculator.Calculator.GetCalc(string.Format("({0})*({1})", tempResult, magnification), ref flag);
+                    // 调整后工程量 holds the area of the adjusted formula, as GetShowTupleDics_Wind fills it.
+                    WaterModel rowmodel = dtrow["model"] as WaterModel;
+                    dtrow["调整后工程量"] = GetWindSquare(alltexturelist.FirstOrDefault(predicate => predicate.ID == rowmodel.TextureID)
+                        , allspecificationslist.FirstOrDefault(predicate => predicate.ID == rowmodel.SpecificationsID)
+                        , tempResult.ToString());
                 }
             }
             finally
@@ -609,7 +614,7 @@ namespace ALRELIN._0._1
                     //循环当前选中的单元格，当当前选中单元格是差量，赋值为0，当前行的锁定差量设为true
                     foreach (DataGridViewCell cell in sdgv.SelectedCells)
                     {
-                        if (cell.ColumnIndex == sdgv.Columns["差量"].Index)
+                        if (sdgv.Columns.Contains("差量") && cell.ColumnIndex == sdgv.Columns["差量"].Index)
                         {
                             cell.Value = 0;
                             // Only rows that were not already locked set flag, so the edit cycle
@@ -720,11 +725,11 @@ namespace ALRELIN._0._1
                     DataRow dr2 = dt2.Rows[e.RowIndex];
                     Double checkresult2 = 0;
                     bool flag2 = false;
-                    // The adjusted formula is built from the evaluated 汇总差量 formatted to two
+                    // The adjusted formula is built from the evaluated 计算式差量 formatted to two
                     // decimals, and an unparseable value is reset to "0"; CalcDiffrent_Wind then
                     // redoes the unlocked rows.
-                    string result2 = Calculator.Calculator.GetCalc(string.Format("{0}", dr2["汇总差量"]), ref flag2);
-                    if (!flag2 || result2 == null) dr2["汇总差量"] = result2 = "0";
+                    string result2 = Calculator.Calculator.GetCalc(string.Format("{0}", dr2["计算式差量"]), ref flag2);
+                    if (!flag2 || result2 == null) dr2["汇总差量"] = dr2["计算式差量"] = result2 = "0";
                     checkresult2 += double.Parse(result2);
                     if (checkresult2 == 0)
                     {
@@ -1314,9 +1319,9 @@ namespace ALRELIN._0._1
                     string name = Guid.NewGuid().ToString();
                     dgv.Name = string.Format("dgv_{0}", name);
                     // The system type comes from the system whose ID equals the key's text before
-                    // the first '.'. It becomes the grid's Tag, which dgv_CellEndEdit switches on;
+                    // the first ',' or '.'. It becomes the grid's Tag, which dgv_CellEndEdit switches on;
                     // a key with no such system makes this line throw.
-                    string systemtype = allsystemlist.FirstOrDefault(predicate => predicate.ID == showwatertupledic.Key.Split(new char[] { '.' }).FirstOrDefault()).systemtype;
+                    string systemtype = allsystemlist.FirstOrDefault(predicate => predicate.ID == showwatertupledic.Key.Split(new char[] { ',', '.' }).FirstOrDefault()).systemtype;
                     dgv.Tag = systemtype;
                     dgv.Dock = DockStyle.Fill;
                     dgv.DataSource = tuple.Item4;
