@@ -268,9 +268,9 @@ namespace ALRELIN._0._1
                 }
 
                 string calcstr = tableRow["计算式"].ToString();
-                // With an empty replacement the whole 计算式 is emptied, whatever was searched for,
+                // With an empty replacement and an empty search the whole 计算式 is emptied,
                 // while dicstr keeps its current value.
-                if (string.IsNullOrEmpty(bystr))
+                if (string.IsNullOrEmpty(bystr) && string.IsNullOrEmpty(inputstr))
                 {
                     calcstr = string.Empty;
                 }
@@ -299,11 +299,15 @@ namespace ALRELIN._0._1
                             }
                         }
                     }
-                    else
+                    else if (string.IsNullOrEmpty(inputstr))
                     {
-                        // Reached when the search text is empty or this row's 计算式 had no match.
-                        // While search text is present, SetRowFilter hides rows without a match,
-                        // so this mostly serves the empty-search case.
+                        // Reached only when the search text is empty.
+                        // Rows without a match keep their formula while search text is present.
+                        // The shown 计算式 inside 原计算式 is swapped for the replacement as well.
+                        if (table.Columns.Contains("原计算式") && !string.IsNullOrEmpty(calcstr))
+                        {
+                            dicstr = dicstr.Replace(calcstr, bystr);
+                        }
                         calcstr = bystr;   //没有要替换的要求时直接替换
                     }
                 }

@@ -288,20 +288,20 @@ namespace ALRELIN._0._1
                 string newcalc = dr["计算式"].ToString();
 
                 #region 修改是替换为空->正则表达式切割排序
-                // An empty replacement text empties the entire 计算式, whatever the search text was,
+                // An empty replacement text with an empty search text empties the entire 计算式,
                 // and leaves 原计算式 as it is.
-                if (string.IsNullOrEmpty(aaftertxt)) newcalc = string.Empty;//替换为空时清空计算式
-                else if (string.IsNullOrEmpty(abeforetxt) || dic.Value == null)//没有替换前文本或未找到时，整个计算式设置为替换内容
+                if (string.IsNullOrEmpty(aaftertxt) && string.IsNullOrEmpty(abeforetxt)) newcalc = string.Empty;//替换为空时清空计算式
+                else if (string.IsNullOrEmpty(abeforetxt))//没有替换前文本时，整个计算式设置为替换内容
                 {
-                    // With no search text, or no matching number in this row, 计算式 becomes the
-                    // replacement text as a whole. Every copy of the old 计算式 inside 原计算式 is
-                    // swapped for it.
+                    // With no search text, 计算式 becomes the replacement text as a whole. Every
+                    // copy of the old 计算式 inside 原计算式 is swapped for it.
                     if (!string.IsNullOrEmpty(newcalc)) oldcalc = oldcalc.Replace(newcalc, aaftertxt);
                     newcalc = aaftertxt;
                 }
-                else
+                else if (dic.Value != null)
                 {
-                    // Splicing from the highest index down keeps lower indices valid while lengths
+                    // A row with no matching number keeps its formula. Splicing from the highest
+                    // index down keeps lower indices valid while lengths
                     // change. For 100*2+100 with 100 replaced by 150, the match at 6 gives
                     // 100*2+150, then the match at 0 gives 150*2+150. Each splice removes
                     // abeforetxt.Length characters where the search text was found.
