@@ -371,8 +371,8 @@ namespace ALRELIN._0._1
                     columnmodel.SystemID = newSys.ID;
                     savelampslist.Add(columnmodel);
 
-                    // Cells are copied, and columnindex advances, only when the source has a
-                    // column with that header.
+                    // Cells are copied only when the source has a column with that header;
+                    // columnindex advances for every fixed column.
                     LampsModel refcolumn = lampslist.Find(pre => pre.modeltype == "column" && pre.columnName == names[i]);
                     if (refcolumn != null)
                     {
@@ -391,8 +391,8 @@ namespace ALRELIN._0._1
                                 savelampslist.Add(cellmodel);
                             }
                         }
-                        columnindex++;
                     }
+                    columnindex++;
                 }
             }
 
@@ -523,7 +523,7 @@ namespace ALRELIN._0._1
                                 item.OperaID = Guid.NewGuid().ToString();
 
                             // The target cell's tag holds a "图块提取" list with one processed entry
-                            // for the moved handles and their count.
+                            // per item that gave up handles, each with its handles and count.
                             Dictionary<string, List<DBResult>> cadic = new Dictionary<string, List<DBResult>>();
                             cadic.Add("图块提取", new List<DBResult>());
 
@@ -549,7 +549,10 @@ namespace ALRELIN._0._1
                                 return;
                             }
 
-                            refrow.cellValue = handles.Count;
+                            var prevdic = refrow.cellTag == null ? null : StaticHelper.TagConvert(refrow.cellTag) as Dictionary<string, List<DBResult>>;
+                            if (prevdic != null && prevdic.ContainsKey("图块提取"))
+                                dbresult.InsertRange(0, prevdic["图块提取"]);
+                            refrow.cellValue = dbresult.Sum(pre => pre.Handles.Count);
 
                             refrow.cellTag = StaticHelper.TagConvert(cadic);
                         }
@@ -570,6 +573,7 @@ namespace ALRELIN._0._1
             // Order matters here: new systems are inserted and renamed ones updated before both
             // tables are passed to Lampsbll.Fill.
             BllInstance.Systembll.Insert(newsystemlist);
+            newsystemlist.Clear();
             BllInstance.Systembll.Update(updatesystemlist);
 
             BllInstance.Lampsbll.Fill(lampslist);
