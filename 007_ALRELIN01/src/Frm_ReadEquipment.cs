@@ -336,6 +336,7 @@ namespace ALRELIN._0._1
                     finally
                     {
                         Frm_ReadEquipment localwin = this;
+                        localwin.dgv_wind.EditingControlShowing -= dgv_wind_EditingControlShowing;
                         localwin.dgv_wind.EditingControlShowing += dgv_wind_EditingControlShowing;
                         localwin.Show();
                         // Brings the form's window to the foreground after it has been hidden,
