@@ -136,8 +136,9 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Shows only rows whose formula holds a number matching the find text. It scans the whole
-        /// table, not just the rows already visible.
+        /// Shows only rows whose formula holds a number matching the find text or, outside
+        /// whole-number mode, contains the find text. It scans the whole table, not just the rows
+        /// already visible.
         /// </summary>
         private void SetRowFilter()
         {
@@ -157,6 +158,12 @@ namespace ALRELIN._0._1
                 // Single quotes are doubled because the formula is embedded in a quoted RowFilter
                 // literal.
                 string escaped = Convert.ToString(all).Replace("'", "''");
+                string text = Convert.ToString(all);
+                if (!ch_FullWordReplacement.Checked && text.Contains(com_find.Text))
+                {
+                    filters.Add(string.Format("计算式 = '{0}'", escaped));
+                    continue;
+                }
                 foreach (Match match in rx.Matches(all.ToString()))
                 {
                     string temp = match.Value;
@@ -227,7 +234,7 @@ namespace ALRELIN._0._1
                     string calcc = string.Empty;
                     if (objs[0] == typeof(ElectricalModel))
                     {
-                        if (dataview.Table.Columns.Contains("ExtCalc"))
+                        if (mod != null && dataview.Table.Columns.Contains("ExtCalc"))
                             calcc = mod["ExtCalc"].ToString();
                         else if (dataview.Table.Columns.Contains("计算式"))
                             calcc = dataview.Table.Rows[dataview.Table.Rows.IndexOf(rv.Row)]["计算式"].ToString();
