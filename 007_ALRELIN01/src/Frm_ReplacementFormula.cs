@@ -204,6 +204,7 @@ namespace ALRELIN._0._1
             while (ie.MoveNext())
             {
                 DataRowView item = (DataRowView)ie.Current;
+                progressBar1.Value++;
                 DataRow row = item.Row;
                 bool isChecked = (bool)row["是否替换此项"];
                 if (!isChecked) continue;
