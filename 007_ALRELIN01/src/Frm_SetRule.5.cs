@@ -138,10 +138,10 @@ namespace ALRELIN._0._1
                         if (dgv.SelectedCells == null) break;//无选中单元格退出
                         //检查文字剪贴板包含\n个数,决定将按几个单元格进行切分(就1个单元格则直接复制上去,这也满足了Excel的情况)
                         var text = Clipboard.GetText();
-                        // Text with at most one newline and one tab is treated as a single value.
+                        // Text with at most one newline and no tab is treated as a single value.
                         // Excel's one-cell copy "5\r\n" has one newline and no tab, and Trim
                         // reduces it to "5", which goes into every selected editable cell.
-                        if (text.Count(predicate => predicate == '\n') <= 1 && text.Count(predicate => predicate == '\t') <= 1)
+                        if (text.Count(predicate => predicate == '\n') <= 1 && text.Count(predicate => predicate == '\t') == 0)
                         {//就1个单元格则直接复制上去
                             foreach (DataGridViewCell cell in dgv.SelectedCells)
                             {
