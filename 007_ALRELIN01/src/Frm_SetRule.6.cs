@@ -66,7 +66,7 @@ namespace ALRELIN._0._1
                     // "40"; text with no digit throws.
                     var rangestr = regex.Match(model.保温厚度).Value;
                     if (string.IsNullOrEmpty(rangestr))
-                        throw new Exception(string.Format("未能获取“{0}”的范围！", rangestr));
+                        throw new Exception(string.Format("未能获取“{0}”的范围！", model.保温厚度));
 
                     var rangekeys = int.Parse(rangestr.Replace("φ", null).Trim());
                     if (!specificationsdic.ContainsKey(int.Parse(rangestr.Replace("φ", null).Trim())))
@@ -93,8 +93,10 @@ namespace ALRELIN._0._1
                     if (string.IsNullOrEmpty(range))
                     {
                         NoticeBox.ShowBox(string.Format("未能解析“{0}”的范围！", specifi.name));
-                        // Returns midway when a name has no digits, so entries already added for
-                        // earlier textures stay in the out list.
+                        // Returns midway when a name has no digits, with both out lists emptied so
+                        // nothing partial is saved.
+                        saveprojectlist.Clear();
+                        savewaterlist.Clear();
                         return;
                     }
 
@@ -112,6 +114,8 @@ namespace ALRELIN._0._1
                     if (mapping.Key == 0)
                     {
                         NoticeBox.ShowBox(string.Format("未能匹配到“{0}”的范围！", specificationdic.Key));
+                        saveprojectlist.Clear();
+                        savewaterlist.Clear();
                         return;
                     }
 
