@@ -84,7 +84,7 @@ namespace ALRELIN._0._1
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ38--DN32", "0.6", "0.8", "0 ", "0.1193"));//0706
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ45--DN40", "0.6", "0.8", "0 ", "0.1413"));//0706
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ57--DN50", "0.6", "0.8", "0 ", "0.179"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ70--DN65", "0.8", "0.8", "0", "0.179"));//0706
+                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ70--DN65", "0.6", "0.8", "0", "0.2386"));//0706
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ76--DN70", "0.6", "0.8", "0 ", "0.2386"));//0706
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ89--DN80", "0.7", "0.8", "0 ", "0.2795"));//0706
                     allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ108--DN100", "0.7", "0.8", "0 ", "0.3391"));//0706
