@@ -78,8 +78,9 @@ namespace ALRELIN._0._1
                 // earlier and is returned first.
                 var copy = ruiles.FirstOrDefault(predicate => predicate.规格名称.Contains(m.specifications) && predicate.材质名称.Contains(m.texture));
                 // If no size label matches, the first template of the same material whose 规格类型 is
-                // 1 is used instead.
+                // 1 is used instead; a pipe whose material has no template is left out.
                 if (copy == null) copy = ruiles.FirstOrDefault(predicate => predicate.材质名称.Contains(m.texture) && predicate.规格类型 == 1);
+                if (copy == null) continue;
                 // The clone, not the template, receives this pipe's project name, values and
                 // multiplier.
                 RuleModel管道支架水平And垂直 model = copy.Copy();
