@@ -407,6 +407,7 @@ namespace ALRELIN._0._1
             // click discards the previous rule view and builds a new one from the current
             // selection.
             Panel pl = splitcontainer.Panel2.Controls[0] as Panel;
+            foreach (Control oldcontrol in pl.Controls.Cast<Control>().ToArray()) oldcontrol.Dispose();
             pl.Controls.Clear();
             Frm_SetRule frm_rule = new Frm_SetRule(title, datas);
             frm_rule.SumChange += frm_rule_SumChange;
