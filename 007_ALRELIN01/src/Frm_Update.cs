@@ -567,7 +567,7 @@ namespace ALRELIN._0._1
             list.Add(new Model(now, "2018-10-18", typeenum.新功能, "增加附属工程功能-给排水。"));
             // maxdate does two jobs: it is the date of the catch-all entry below and the date
             // printed in the footer, so changing it moves both.
-            var maxdate = new DateTime(2018, 7, 8);
+            var maxdate = list.Max(predicate => predicate.date);
             // Formatting with yyyy-MM-dd gives a numeric year-month-day string that the Model
             // constructor hands to DateTime.Parse.
             list.Add(new Model(now, maxdate.ToString("yyyy-MM-dd"), typeenum.Bug修复, "解决其他已知问题。"));
