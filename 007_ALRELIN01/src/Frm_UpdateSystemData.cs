@@ -143,8 +143,8 @@ namespace ALRELIN._0._1
                         case "电气":
                             tprojectnode.Text = projectmodel.name;
                             break;
-                        // 弱电智能化 projects get no text here, so their nodes appear blank.
                         case "弱电智能化":
+                            tprojectnode.Text = projectmodel.name;
                             break;
                     }
                     // Project nodes carry their system rather than the project, so clicking a
@@ -333,18 +333,18 @@ namespace ALRELIN._0._1
                             var dictionaryitemtarget = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
                             if (dictionaryitemsource != null)
                             {
-                                // Builds a new dictionary holding only the source system's sheets,
-                                // re-keyed under the target ID, and saves that in place of the
-                                // stored value. For example, {S1:{A:[x,y]}} becomes
-                                // {T2:{A:[x,y]}}.
+                                // Builds a new dictionary holding every system's sheets, with the
+                                // source system's sheets merged under the target ID, and saves
+                                // that in place of the stored value. For example,
+                                // {S1:{A:[x,y]}} becomes {T2:{A:[x,y]}}.
                                 foreach (var dictionaryitemsourceitem in dictionaryitemsource)
                                 {
-                                    if (dictionaryitemsourceitem.Key != systemmodel.ID) continue;
-                                    if (!dictionaryitemtarget.ContainsKey(thatsystemmodel.ID)) dictionaryitemtarget.Add(thatsystemmodel.ID, new Dictionary<string, List<ElectricalBasicModel>>());
+                                    string targetkey = dictionaryitemsourceitem.Key == systemmodel.ID ? thatsystemmodel.ID : dictionaryitemsourceitem.Key;
+                                    if (!dictionaryitemtarget.ContainsKey(targetkey)) dictionaryitemtarget.Add(targetkey, new Dictionary<string, List<ElectricalBasicModel>>());
                                     foreach (var sheettypemodel in dictionaryitemsourceitem.Value)
                                     {
-                                        if (!dictionaryitemtarget[thatsystemmodel.ID].ContainsKey(sheettypemodel.Key)) dictionaryitemtarget[thatsystemmodel.ID].Add(sheettypemodel.Key, new List<ElectricalBasicModel>());
-                                        dictionaryitemtarget[thatsystemmodel.ID][sheettypemodel.Key].AddRange(dictionaryitemsource[systemmodel.ID][sheettypemodel.Key].AsEnumerable());
+                                        if (!dictionaryitemtarget[targetkey].ContainsKey(sheettypemodel.Key)) dictionaryitemtarget[targetkey].Add(sheettypemodel.Key, new List<ElectricalBasicModel>());
+                                        dictionaryitemtarget[targetkey][sheettypemodel.Key].AddRange(sheettypemodel.Value.AsEnumerable());
                                     }
                                 }
                             }
