@@ -99,7 +99,9 @@ namespace ALRELIN._0._1
                 for (i = 0; i < dgv.Rows.Count; i++)
                 {
                     DataGridViewRowHeaderCell head = dgv.Rows[i].HeaderCell;
-                    System.Drawing.Rectangle rectangle = head.ContentBounds;
+                    System.Drawing.Rectangle rectangle = dgv.GetCellDisplayRectangle(-1, i, false);
+                    // Rows scrolled out of view have an empty rectangle and get no number.
+                    if (rectangle.IsEmpty) continue;
                     // X moves 3 pixels left for each extra digit to keep the numbers roughly
                     // aligned: row 9 gives offset 10, row 10 gives 7 and row 100 gives 4.
                     g.DrawString(Convert.ToString(i + 1, System.Globalization.CultureInfo.CurrentUICulture), head.InheritedStyle.Font, sb, rectangle.Location.X + 10 - ((i + 1).ToString().Length - 1) * 3, rectangle.Location.Y + 5);
