@@ -214,7 +214,7 @@ namespace ALRELIN._0._1
                                     Rectangle r = GetScreenRes();
                                     // The form is centred horizontally: a 1920-wide screen and a
                                     // 400-wide form give x = 960 - 200 = 760.
-                                    frm.Location = new System.Drawing.Point(r.Width / 2 - frm.Width / 2, r.Height / 2 - frm.Width / 2);
+                                    frm.Location = new System.Drawing.Point(r.Width / 2 - frm.Width / 2, r.Height / 2 - frm.Height / 2);
                                     frm.StartPosition = FormStartPosition.Manual;
                                     frm.TopMost = true;
                                     frm.TopLevel = true;
@@ -230,7 +230,7 @@ namespace ALRELIN._0._1
                                         try
                                         {
                                             string s1 = Method.tofullHex(s.Item1);
-                                            if (s1.Length > 200) { NoticeBox.ShowBox("剪贴板过长，请重试！"); }
+                                            if (s1.Length > 200) { NoticeBox.ShowBox("剪贴板过长，请重试！"); return; }
                                             Clipboard.SetDataObject(s1);
                                             BasicCADFunc.con.Text = s1 + BasicCADFunc.con.Text;
                                         }
