@@ -658,11 +658,14 @@ namespace ALRELIN._0._1
                                         continue;
                                     //拼接源数据
                                     var keyStr = string.Join("+", keys);
-                                    // The notice does not stop the row: the parse below still
-                                    // needs a number inside strd, and the notice repeats for every
-                                    // row that has keyword values.
+                                    // The notice skips the row, so the parse below only runs with
+                                    // a non-empty strd, and the notice repeats for every row that
+                                    // has keyword values.
                                     if (string.IsNullOrEmpty(strd))
+                                    {
                                         NoticeBox.ShowBox("保温厚度截取有误");
+                                        continue;
+                                    }
 
                                     var calcStr = rePipeKeepwarm.getCalc(this.reg_Num, GetSpecific(name, true), double.Parse(this.reg_Num.Match(strd).Value), keyStr);
 
@@ -922,7 +925,7 @@ namespace ALRELIN._0._1
 
                                 // Two numbers give (source)*(W/1000+H/1000)*2*(t/1000): source 10,
                                 // sizes 400 and 200 and thickness 30 give "(10)*(0.4+0.2)*2*0.03"
-                                // = 0.36. One number gives (source)*3.14*D*(t/1000); other counts
+                                // = 0.36. One number gives (source)*3.14*(D/1000)*(t/1000); other counts
                                 // skip the row.
                                 var regs = reg_Num.Matches(str);
 
@@ -936,7 +939,7 @@ namespace ALRELIN._0._1
                                 else if (regs.Count == 1)
                                 {
                                     var num1 = double.Parse(regs[0].Value);
-                                    result = string.Format("({0})*3.14*{1}*{2}", value, num1, double.Parse(this.reg_Num.Match(strd1).Value) / 1000d);
+                                    result = string.Format("({0})*3.14*{1}*{2}", value, num1 / 1000d, double.Parse(this.reg_Num.Match(strd1).Value) / 1000d);
                                 }
                                 else
                                     continue;
@@ -1012,11 +1015,13 @@ namespace ALRELIN._0._1
                                             row.Cells[index].Tag = result;
                                             var num = Calculator.Calculator.GetCalc(result, ref success);
                                             if (success)
+                                            {
                                                 row.Cells[index].Value = Math.Ceiling(double.Parse(num));
 
-                                            // The stored entry takes the rounded Value text set
-                                            // just above, not the formula.
-                                            collection.Datas.Add(new Definedata(row.Index, name, value, row.Cells[index].Value.ToString()));
+                                                // The stored entry takes the rounded Value text set
+                                                // just above, not the formula.
+                                                collection.Datas.Add(new Definedata(row.Index, name, value, row.Cells[index].Value.ToString()));
+                                            }
                                         }
                                     }
                                 }
@@ -1143,11 +1148,11 @@ namespace ALRELIN._0._1
                         }
                     }
                     
-                    // From each stored system the first collection with this NewName is removed,
-                    // whatever its type; datas must not be null here.
+                    // From each stored system the first collection with this NewName and the
+                    // current type is removed; datas must not be null here.
                     foreach (var _system in this.datas)
                     {
-                        var value = _system.Collection.FirstOrDefault(predicate => predicate.NewName == operation);
+                        var value = _system.Collection.FirstOrDefault(predicate => predicate.NewName == operation && predicate.type == this.keyValue.Type);
                         if (value != null)
                         {
                             _system.Collection.Remove(value);
@@ -1165,7 +1170,7 @@ namespace ALRELIN._0._1
         /// Gets or creates the stored collection for the header row's system and this method,
         /// returned through collection (collections is that system's whole list). A missing system
         /// is built from the header row's name, type Tag and Guid and added to datas. An existing
-        /// collection with the same NewName, type not compared, has its Datas cleared so a
+        /// collection with the same NewName and type has its Datas cleared so a
         /// recalculation replaces earlier entries instead of appending.
         /// </summary>
         void Test(DataGridViewRow _operationRow, string operation, int columnIndex, out List<DefinedataCollection> collections, out DefinedataCollection collection, DataGridViewRow row)
@@ -1188,7 +1193,7 @@ namespace ALRELIN._0._1
                 collections = _system.Collection;
             }
 
-            collection = collections.FirstOrDefault(predicate => predicate.NewName == operation);
+            collection = collections.FirstOrDefault(predicate => predicate.NewName == operation && predicate.type == this.keyValue.Type);
             if (collection == null)
             {
                 collection = new DefinedataCollection(operation, this.keyValue.Type, _operationRow.Tag as RePreject);
@@ -1303,7 +1308,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void Dgv_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            bool MouseClick = (e.ColumnIndex > 1) && (this.dgv_Data.Rows[e.RowIndex].Tag == null);
+            bool MouseClick = (e.RowIndex > -1) && (e.ColumnIndex > 1) && (this.dgv_Data.Rows[e.RowIndex].Tag == null);
             if (MouseClick)
                 this.dgv_Data.EditMode = DataGridViewEditMode.EditProgrammatically;
             else
@@ -1374,8 +1379,8 @@ namespace ALRELIN._0._1
                 if (cell.ColumnIndex <= 1)
                     continue;
 
-                // The cell's current content decides what UpdateDataTable does; this handler does
-                // not clear cells itself.
+                // The cell is cleared first, so UpdateDataTable removes its stored entry.
+                cell.Value = null;
                 this.UpdateDataTable(cell.ColumnIndex, cell.RowIndex);
             }
         }
