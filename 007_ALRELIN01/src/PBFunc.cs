@@ -200,7 +200,7 @@ namespace ALRELIN._0._1
             // the next "+[" (lazy) or all trailing non-space text. "value" is a placeholder
             // swapped for the key with its brackets stripped.
             string origional = @"\[[\(\d{0,10}\)]{0,}value\]\S+?\+\[|\[[\(\d{0,10}\)]{0,}value\]\S+";
-            string newstr = origional.Replace("value", value.Trim('[', ']'));
+            string newstr = origional.Replace("value", Regex.Escape(value.Trim('[', ']')));
             string cExpress = "", dExpress = "";
             Regex reg = new Regex(newstr);
             MatchCollection mathcs = reg.Matches(expression);
@@ -757,6 +757,10 @@ namespace ALRELIN._0._1
                                     {
                                         num = "0" + (++currentIndex);
                                     }
+                                    else
+                                    {
+                                        num = (++currentIndex).ToString();
+                                    }
                                     newRow["项目编码"] = "03B" + num;
                                     newRow["项目特征"] = string.Concat(new object[] { "1.名称、型号、规格：", codemodel.name, "\n2.其他：满足图纸设计要求及施工规范" });
                                     newRow["数量"] = codemodel.count;
@@ -785,6 +789,10 @@ namespace ALRELIN._0._1
                             else if (currentIndex < 100)
                             {
                                 num = "0" + (++currentIndex);
+                            }
+                            else
+                            {
+                                num = (++currentIndex).ToString();
                             }
                             newRow["项目编码"] = "03B" + num;
                             newRow["项目名称"] = codemodel.name;
