@@ -427,7 +427,7 @@ namespace ALRELIN._0._1
                     count++;
                 }
             }
-            this.toolStripLabel1.Text = string.Format("合计：{0},平均值:{1},有效数据:{2}条", sum, sum / count, count);
+            this.toolStripLabel1.Text = string.Format("合计：{0},平均值:{1},有效数据:{2}条", sum, count == 0 ? 0 : sum / count, count);
 
         }
 
@@ -579,7 +579,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new Frm_ComputationalCoding();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -748,7 +748,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new CAD属性设置();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -767,7 +767,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 电气编码价格表();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -794,7 +794,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 电线电缆设置();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -820,7 +820,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 其他设置();
-            frm.Show();
+            frm.Show(this);
         }
         /// <summary>
         /// 风管规格周长壁厚设置
@@ -846,7 +846,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 风管规格与编码();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -868,7 +868,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 风口风阀规格与编码表();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -894,7 +894,7 @@ namespace ALRELIN._0._1
                 }
             }
             var frm = new 导流叶片系数设置();
-            frm.Show();
+            frm.Show(this);
         }
 
         /// <summary>
@@ -953,6 +953,11 @@ namespace ALRELIN._0._1
                 }
             }
             //升级文件
+            if (tabControl1.SelectedTab == null)
+            {
+                NoticeBox.ShowBox("请先新建或打开一个项目！");
+                return;
+            }
             foreach (DefineForm define in tabControl1.SelectedTab.Controls)
             {
                 // Every DefineForm in the selected tab upgrades its file, so a selected tab is
@@ -1973,7 +1978,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void LoadHistoryMenuItems()
         {
-            Bitmap _bitmap = System.Drawing.Image.FromHbitmap(Properties.Resources.thisicon.ToBitmap().GetHbitmap());
+            Bitmap _bitmap = Properties.Resources.thisicon.ToBitmap();
             List<System.Windows.Forms.ToolStripItem> itemlist = new List<System.Windows.Forms.ToolStripItem>();
             // Earlier history entries are found by their FileInfo Tag, the clear item by its Name
             // and separators by type; all are removed before the list is rebuilt, which also
@@ -2069,6 +2074,7 @@ namespace ALRELIN._0._1
         {
             System.Windows.Forms.ToolStripMenuItem opentoolstripmenuitem = sender as System.Windows.Forms.ToolStripMenuItem;
             FileInfo fi = opentoolstripmenuitem.Tag as FileInfo;
+            fi.Refresh();
             {
                 // A file that no longer exists is removed from history through enl and the menu
                 // rebuilt, instead of being opened.

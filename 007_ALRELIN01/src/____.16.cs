@@ -983,7 +983,7 @@ namespace ALRELIN._0._1
             }
 
             // Values that give "5" and "4" show a sum of 9, 2 valid cells and an average of 4.5.
-            toolStripStatusLabel1.Text = string.Format("合计：{0}，有效单元格：{1}，平均值：{2}", sum, v, sum / v);
+            toolStripStatusLabel1.Text = string.Format("合计：{0}，有效单元格：{1}，平均值：{2}", sum, v, v == 0 ? 0 : sum / v);
 
 
 
