@@ -208,13 +208,13 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Refuses the rename, returning false, when the list loaded for the item's current system
+        /// Refuses the rename, returning false, when the list loaded for the target system
         /// already has an item with newProjectName under newsystemID. Otherwise the result is
         /// whatever the DAL's rename reports.
         /// </summary>
         public bool Update(string newsystemID, ProjectModel projectModel, string newProjectName)
         {
-            List<ProjectModel> list = GetSet(projectModel.SystemID);
+            List<ProjectModel> list = GetSet(newsystemID);
             if(list.Count(p => p.name == newProjectName && p.SystemID == newsystemID) > 0)
             {
                 return false;
@@ -389,12 +389,20 @@ namespace ALRELIN._0._1
                             if(string.IsNullOrEmpty(project.name))
                             {
                                 textureModel = list3.FirstOrDefault(t => t.ID == project.ID.Split('.').LastOrDefault());
+                                if(textureModel == null)
+                                {
+                                    continue;
+                                }
                                 searcherModel.AddTextureType(item.systemtype, item.name, textureModel.textureType);
                                 searcherModel.AddProject(item.name, textureModel.textureType, project.ID, textureModel.name);
                                 continue;
                             }
                             WeakCurrentBasicModel weakCurrentBasicModel = list4.FirstOrDefault(w => w.ID == project.ID);
-                            textureModel = list3.FirstOrDefault(t => t.ID == weakCurrentBasicModel.TextureID);
+                            textureModel = (weakCurrentBasicModel == null) ? null : list3.FirstOrDefault(t => t.ID == weakCurrentBasicModel.TextureID);
+                            if(textureModel == null)
+                            {
+                                continue;
+                            }
                             searcherModel.AddTextureType(item.systemtype, item.name, textureModel.textureType);
                             searcherModel.AddProject(item.name, textureModel.textureType, project.ID, project.name);
                         }
