@@ -339,10 +339,10 @@ namespace ALRELIN._0._1
             strSQL = string.Format("update {0} set name=@newname where ID=@ID"
                     , SqliteHelper.enum_TableName.tb_Project);
 
-            // The row counts are never checked, so the result is true even when no project has
+            // Only the project row count is checked, so the result is false when no project has
             // this ID.
             int success = helper.ExecuteNonQuery(strSQL, pms.ToArray());
-            return true;
+            return success > 0;
         }
         #endregion
         /// <summary>
