@@ -245,7 +245,7 @@ namespace ALRELIN._0._1
             Regex r = new Regex(@"DN\d+");
             var dns = guigedirectList;
             var match = r.Match(dns);
-            if (match != null)
+            if (match.Success)
             {
                 this.specificationname = match.Value;
             }
