@@ -403,7 +403,7 @@ namespace ALRELIN._0._1
             if (!isSucceed)
             {
                 formula = formulaTemp;
-                dbresult = new Dictionary<string, List<DBResult>>();
+                dbresult.Clear();
             }
             return isSucceed;
         }
@@ -526,7 +526,7 @@ namespace ALRELIN._0._1
                                         }
                                         else
                                         {
-                                            dbresult = new Dictionary<string, List<DBResult>>();
+                                            dbresult.Clear();
                                         }
                                     }
                                 }
