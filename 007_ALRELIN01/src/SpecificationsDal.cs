@@ -225,11 +225,14 @@ namespace ALRELIN._0._1
              // The "as" cast yields null when the argument is not a SpecificationsModel.
              SpecificationsModel specifications = content as SpecificationsModel;
             // With no ID supplied, the ID of an existing row with the same texture and name is
-            // reused if one is found; otherwise a new GUID string is generated.
+            // reused if one is found, and that row is removed before the new one is written;
+            // otherwise a new GUID string is generated.
             if(string.IsNullOrEmpty(specifications.ID))
             {
                 object o = GetSpecificationsId(specifications.TextureID, specifications.name);
                 specifications.ID = o != null && !string.IsNullOrEmpty(o.ToString()) ? o.ToString() : Guid.NewGuid().ToString();
+                if (o != null && !string.IsNullOrEmpty(o.ToString()))
+                    Delete(specifications.ID);
             }
             // No column names are listed, so the values must follow the table's column order: ID,
             // ascriptionID, name, orderID, remark, TextureID.
