@@ -113,8 +113,8 @@ namespace ALRELIN._0._1
                         // For a round joint of D200 with quantity 2 the area is
                         // 200*3.14*0.3*2/1000 = 0.3768; for 500x300 with quantity 1 it is
                         // (500+300)*2*0.3*1/1000 = 0.48, the evaluated quantity being part of that
-                        // rectangular formula too. Any other number of sizes leaves 0, which is still written as a
-                        // term.
+                        // rectangular formula too. More sizes (an L= length adds one) take the first
+                        // two; no size leaves 0, which is still written as a term.
                         double count = 0;
                         //圆形只有直径一个数
                         if (m2.Count == 1)
@@ -122,7 +122,7 @@ namespace ALRELIN._0._1
                             //直径*3.14*0.3*数量
                             count = double.Parse(m2[0].Value) * 3.14 * 0.3 * double.Parse(output) / 1000;
                         }
-                        else if (m2.Count == 2)
+                        else if (m2.Count >= 2)
                         {
                             //(长+宽)*2*0.3*数量
                             count = (double.Parse(m2[0].Value) + double.Parse(m2[1].Value)) * 2 * 0.3 * double.Parse(output) / 1000;

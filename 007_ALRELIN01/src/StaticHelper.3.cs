@@ -173,7 +173,7 @@ namespace ALRELIN._0._1
                 // The alternatives cover width-by-height sizes written with *, × or x, with or
                 // without an L= part, plus a D followed by a diameter. Only the first match in the
                 // name is used.
-                string pattern = @"(\d+)\\s*\*\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*×\s*(\d+)\s*L\s*=\\s*(\d+)|(\d+)\s*x\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*\*\s*(\d+)|(\d+)\s*x\s*(\d+)|(\d+)\s*×\s*(\d+)|D\s*(\d+)";
+                string pattern = @"(\d+)\s*\*\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*×\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*x\s*(\d+)\s*L\s*=\s*(\d+)|(\d+)\s*\*\s*(\d+)|(\d+)\s*x\s*(\d+)|(\d+)\s*×\s*(\d+)|D\s*(\d+)";
                 // Takes runs of two to five digits from the matched size text, so single digits
                 // are ignored.
                 string DNpattern = @"[0-9]{2,5}";
@@ -185,21 +185,21 @@ namespace ALRELIN._0._1
                 {
                     ss = tempdatetime[0].Value;
                     var tempdatetime2 = rexDN.Matches(ss);
-                    // A match yielding one number is treated as round and two as rectangular. Any
-                    // other count leaves DN at 0, which still produces an entry.
+                    // A match yielding one number is treated as round and two or more as rectangular,
+                    // using the first two. No number or a non-numeric formula leaves DN at 0, which
+                    // still produces an entry.
                     var DN = 0.0d;
-                    if (tempdatetime2.Count == 1)
+                    if (isnumber && tempdatetime2.Count == 1)
                         DN = double.Parse(tempdatetime2[0].Value) * 3.14 * 0.3 * double.Parse(calc) / 1000;//计算式是3.14×DN×0.3×L/1000（L为计算式结果）
-                    else if (tempdatetime2.Count == 2)
+                    else if (isnumber && tempdatetime2.Count >= 2)
                         DN = ((double.Parse(tempdatetime2[0].Value) + double.Parse(tempdatetime2[1].Value)) * double.Parse(calc) * 2 * 0.3) / 1000; //若为矩形，则DN为长和宽相加
                     // All flexible joints share one aggregated entry, found by the exact name 软接头.
                     var exten = winds.FirstOrDefault(s => s.name == "软接头");
                     // Selects code rows whose 系统 is 通风排烟 and whose trimmed 材质 is 软接头.
                     var model = CommunalTabledics[keys].Alltable.AsEnumerable().Where(s => s["材质"] != null && s["系统"].ToString() == "通风排烟" && s["材质"].ToString().Trim() == "软接头");//查找该编码的材质是软接头的数据
-                    if (model != null)
+                    if (model.Any())
                     {
-                        // The first matching row supplies the code. With no row, nothing is added
-                        // or merged.
+                        // The first matching row supplies the code.
                         var code = model.FirstOrDefault();
                         if (code != null)
                         {
@@ -412,7 +412,7 @@ namespace ALRELIN._0._1
                     // added or extended, and the method returns before any code lookup.
                     if (string.IsNullOrEmpty(type) || string.IsNullOrEmpty(width) || compareValue == -1)
                     {
-                        var model = winds.FirstOrDefault(s => s.name == name);//检索构件的名称是否已经加载过
+                        var model = winds.FirstOrDefault(s => s.name == string.Format("{0}:{1} φ{2}mm", texture, type, width).ToString().Trim());//检索构件的名称是否已经加载过
                         if (model == null)
                         {
                             model = new WindModel()
@@ -450,7 +450,7 @@ namespace ALRELIN._0._1
                         // Picks the last candidate whose (大于, 小于] interval holds the width,
                         // otherwise the last candidate. Example: width 320 fits a row with 大于 0
                         // and 小于 320.
-                        alltype = alltypes.LastOrDefault(s => double.Parse(s["大于"].ToString()) < double.Parse(width) && double.Parse(s["小于"].ToString()) >= double.Parse(width));
+                        alltype = alltypes.LastOrDefault(s => double.Parse(s["大于"].ToString()) < double.Parse(width) && (string.IsNullOrEmpty(s["小于"].ToString()) || double.Parse(s["小于"].ToString()) >= double.Parse(width)));
                         if (alltype == null){ alltype = alltypes.LastOrDefault();}
                         var code = alltype["编码"].ToString();
                         // The merge key is the same code plus a name starting with "material:shape
