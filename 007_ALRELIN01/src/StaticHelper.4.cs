@@ -71,18 +71,18 @@ namespace ALRELIN._0._1
 
                         param1 = matchCollectionParam[0].Value;
                         param2 = matchCollectionParam[1].Value;
-                        // Takes the last count-table row whose 起始值 is at least param1 and whose
-                        // 结束值 is at most param1, as written. Column 0 of that row becomes a factor
+                        // Takes the last count-table row whose 起始值 is at most param1 and whose
+                        // 结束值 is at least param1. Column 0 of that row becomes a factor
                         // of the count. The area table is searched the same way with param2.
-                        var dtCountLast = CommunalTabledics[area].guidevanetable.dt_Count.AsEnumerable().LastOrDefault(a => double.Parse(param1) <= Convert.ToDouble(a["起始值"]) &&
-                                                       double.Parse(param1) >= Convert.ToDouble(a["结束值"]));
-                        var dtAreaLast = CommunalTabledics[area].guidevanetable.dt_Aera.AsEnumerable().LastOrDefault(a => double.Parse(param2) <= Convert.ToDouble(a["起始值"]) &&
-                                                       double.Parse(param2) >= Convert.ToDouble(a["结束值"]));
+                        var dtCountLast = CommunalTabledics[area].guidevanetable.dt_Count.AsEnumerable().LastOrDefault(a => double.Parse(param1) >= Convert.ToDouble(a["起始值"]) &&
+                                                       double.Parse(param1) <= Convert.ToDouble(a["结束值"]));
+                        var dtAreaLast = CommunalTabledics[area].guidevanetable.dt_Aera.AsEnumerable().LastOrDefault(a => double.Parse(param2) >= Convert.ToDouble(a["起始值"]) &&
+                                                       double.Parse(param2) <= Convert.ToDouble(a["结束值"]));
                         if (dtCountLast != null && dtAreaLast != null)
                         {
                             // Entries are keyed by part name alone, so every size of the same vane
                             // adds up in one WindModel whose count is a sum of products.
-                            var wind = winds.FirstOrDefault(a => a.name == textureName);
+                            var wind = winds.FirstOrDefault(a => a.name == textureName.Trim(new char[] { ':', ' ' }));
                             if (wind == null)
                             {
                                 // A valve row qualifies when its column 0 contains "/" and the
@@ -129,16 +129,18 @@ namespace ALRELIN._0._1
                     //计算面积
                     double area2 = 0;
                     // With one number the part is treated as round: diameter × 3.14 × 0.3 ×
-                    // quantity / 1000, so 400 with countA "2" gives 0.7536. With two numbers it is
-                    // (a + b) × 2 × 0.3 / 1000, so 800 and 400 give 0.72. Any other count leaves
-                    // the area at 0.
+                    // quantity / 1000, so 400 with countA "2" gives 0.7536. With two or more numbers
+                    // (an L= length adds a third) it is (a + b) × 2 × 0.3 × quantity / 1000 on the
+                    // first two, so 800 and 400 with countA "1" give 0.72. No number leaves the area
+                    // at 0.
                     if (matchCollectionParam.Count == 1)
                         area2 = double.Parse(matchCollectionParam[0].Value) * 3.14 * 0.3
                             * double.Parse(countA) / 1000;
-                    else if (matchCollectionParam.Count == 2)
-                        area2 = (double.Parse(matchCollectionParam[0].Value) + double.Parse(matchCollectionParam[1].Value)) * 2 * 0.3 / 1000;
+                    else if (matchCollectionParam.Count >= 2)
+                        area2 = (double.Parse(matchCollectionParam[0].Value) + double.Parse(matchCollectionParam[1].Value)) * 2 * 0.3
+                            * double.Parse(countA) / 1000;
 
-                    var wind = winds.FirstOrDefault(a => a.name == textureName);
+                    var wind = winds.FirstOrDefault(a => a.name == textureName.Trim(new char[] { ':', ' ' }));
                     if (wind == null)
                     {
                         // The lookup drops "/400" from the name and takes the first row whose
