@@ -42,7 +42,7 @@ namespace ALRELIN._0._1
                     result = default(T);
                     // This is a direct cast, so the column's runtime type must already be T (or
                     // its boxed form); no conversion is attempted here.
-                    if (row[0] != null) result = (T)row[0];
+                    if (row[0] != null && row[0] != DBNull.Value) result = (T)row[0];
                     break;
                 case ModelType.Enum:
                     result = default(T);
@@ -61,7 +61,7 @@ namespace ALRELIN._0._1
                     break;
                 case ModelType.String:
                     result = default(T);
-                    if (row[0] != null) result = (T)row[0];
+                    if (row[0] != null && row[0] != DBNull.Value) result = (T)row[0];
                     break;
                 case ModelType.Object:
                     result = default(T);
@@ -78,7 +78,7 @@ namespace ALRELIN._0._1
                         string name = property.Name;
                         // Properties with no column of the same name are skipped and keep their
                         // constructor value, so a row may carry only some of the type's fields.
-                        if (!row.Table.Columns.Contains(name) || row[name] == null) continue;
+                        if (!row.Table.Columns.Contains(name) || row[name] == null || row[name] == DBNull.Value) continue;
                         ModelType propertyModelType = eog(property.PropertyType);
                         switch (propertyModelType)
                         {
@@ -276,11 +276,11 @@ namespace ALRELIN._0._1
             {
                 item = new ElectSumType(name, type, "1芯", specification, area.ToString());
                 // Column 2 of the wire cost table is compared with the area. The rows are sorted
-                // from largest to smallest and the first with a value at or above the area is
-                // taken, which is the largest such row. With sizes 2.5, 4 and 6 and an area of 4,
-                // this gives the row for 6. If no row qualifies, Code and Price stay unset.
+                // from smallest to largest and the first with a value at or above the area is
+                // taken, which is the smallest such row. With sizes 2.5, 4 and 6 and an area of 4,
+                // this gives the row for 4. If no row qualifies, Code and Price stay unset.
                 DataRow priceRow = CommunalTabledics[tableKey].electricTable.Electric_Wire_Table
-                    .AsEnumerable().OrderByDescending(row => double.Parse(row[2].ToString()))
+                    .AsEnumerable().OrderBy(row => double.Parse(row[2].ToString()))
                     .FirstOrDefault(row => Convert.ToDouble(row[2]) >= area);
                 if (priceRow != null)
                 {
@@ -339,24 +339,24 @@ namespace ALRELIN._0._1
                     item = new ElectSumType(newName, cableType, totalCores, newSpecific, firstArea.ToString());
                     DataRow priceRow = null;
                     // The price lookup uses column 1 of the table for the given kind and the first
-                    // area only, with the same largest-qualifying-row rule as eol. Any other
+                    // area only, with the same smallest-qualifying-row rule as eol. Any other
                     // cableType leaves priceRow null and the item without a code or price.
                     if (cableType == "铜芯电缆")
                     {
                         priceRow = CommunalTabledics[tableKey].electricTable.Copper_Cable_Table
-                            .AsEnumerable().OrderByDescending(row => double.Parse(row[1].ToString()))
+                            .AsEnumerable().OrderBy(row => double.Parse(row[1].ToString()))
                             .FirstOrDefault(row => Convert.ToDouble(row[1]) >= firstArea);
                     }
                     else if (cableType == "铝芯电缆")
                     {
                         priceRow = CommunalTabledics[tableKey].electricTable.Aluminium_Cable_Table
-                            .AsEnumerable().OrderByDescending(row => double.Parse(row[1].ToString()))
+                            .AsEnumerable().OrderBy(row => double.Parse(row[1].ToString()))
                             .FirstOrDefault(row => Convert.ToDouble(row[1]) >= firstArea);
                     }
                     else if (cableType == "预分支主干电缆")
                     {
                         priceRow = CommunalTabledics[tableKey].electricTable.Branch_Cable_Table
-                            .AsEnumerable().OrderByDescending(row => double.Parse(row[1].ToString()))
+                            .AsEnumerable().OrderBy(row => double.Parse(row[1].ToString()))
                             .FirstOrDefault(row => Convert.ToDouble(row[1]) >= firstArea);
                     }
                     if (priceRow != null)
