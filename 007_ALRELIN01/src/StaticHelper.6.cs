@@ -45,9 +45,9 @@ namespace ALRELIN._0._1
                         //汇总
                         subMineral = new ElectSumType("矿物电缆" + aeraName + "-" + Area, "", typeName, specific,Area.ToString());
                        //从数据库获取价格
-                        var dgv = CommunalTabledics[DirName].electricTable.Mineral_Insulated_Cable_Table.AsEnumerable().OrderByDescending((dr) => double.Parse(dr[1].ToString())).FirstOrDefault(t => double.Parse(t[1].ToString()) >= Area);
-                        // The rows are sorted by column 1 descending, so the row taken has the
-                        // largest column-1 value that is still at least Area. With no such row,
+                        var dgv = CommunalTabledics[DirName].electricTable.Mineral_Insulated_Cable_Table.AsEnumerable().OrderBy((dr) => double.Parse(dr[1].ToString())).FirstOrDefault(t => double.Parse(t[1].ToString()) >= Area);
+                        // The rows are sorted by column 1 ascending, so the row taken has the
+                        // smallest column-1 value that is still at least Area. With no such row,
                         // Code and Price keep the values set by the constructor.
                         if (dgv != null)
                         {
@@ -90,7 +90,7 @@ namespace ALRELIN._0._1
                         subMineral = new ElectSumType(_name
                                    , "", typeName, specific, Area.ToString());
                         //从数据库获取价格
-                        var dgv = CommunalTabledics[DirName].electricTable.Mineral_Insulated_Cable_Table.AsEnumerable().OrderByDescending((dr) => double.Parse(dr[1].ToString())).FirstOrDefault(t => double.Parse(t[1].ToString()) >= Area);
+                        var dgv = CommunalTabledics[DirName].electricTable.Mineral_Insulated_Cable_Table.AsEnumerable().OrderBy((dr) => double.Parse(dr[1].ToString())).FirstOrDefault(t => double.Parse(t[1].ToString()) >= Area);
                         if (dgv != null)
                         {
                             subMineral.Code = dgv["Code"] == null ? "" : dgv["Code"].ToString();
@@ -273,9 +273,13 @@ namespace ALRELIN._0._1
 
                             ls2[10].Add(elsc);
                         }
-                        // Both halves of the split use a multiplier of 1; the circuit multiplier
-                        // found above is not applied on this path.
-                        elsc.AddCalc(curPath, arrs[0], name, kind, 1, PertiaoshuLen);
+                        // Both halves of the split use the circuit multiplier found above. If
+                        // evaluation does not match, one length is counted.
+                        bool isMatched = false;
+                        int numberOfPipeLength = 1;
+                        var result1 = Calculator.Calculator.GetCalc(tioashu, ref isMatched);
+                        if (isMatched) numberOfPipeLength = int.Parse(result1.ToString());
+                        elsc.AddCalc(curPath, arrs[0], name, kind, numberOfPipeLength, PertiaoshuLen);
 
                         elsc = ls2[10].FirstOrDefault(t => t.Name == pipeType.Replace("吊顶内敷设", "暗配") && t.type == "电气配管");
                         if (elsc == null)
@@ -287,7 +291,7 @@ namespace ALRELIN._0._1
 
                             ls2[10].Add(elsc);
                         }
-                        elsc.AddCalc(curPath, arrs[1], name, kind, 1, PertiaoshuLen);
+                        elsc.AddCalc(curPath, arrs[1], name, kind, numberOfPipeLength, PertiaoshuLen);
 
 
                     }
@@ -328,13 +332,13 @@ namespace ALRELIN._0._1
         private static void CalcKaocao(string curPath, string projectName, int len, string name, string kind, Dictionary<int, List<ElectSumType>> m)
         {
             int LoopLen = 1;
-            // This takes the first ")*n" in the text and only its last factor. For ")*2*4" that is
-            // ")*2", so slotting counts 2 where conduit counts 8.
-            Regex regex_LoopName = new Regex("\\)\\*\\d+", RegexOptions.IgnoreCase);
+            // This takes the first ")*n" or ")*n*m" in the text and multiplies its factors. For
+            // ")*2*4" that is 8, as conduit counts.
+            Regex regex_LoopName = new Regex("\\)\\*\\d+(\\*\\d+)?", RegexOptions.IgnoreCase);
             var LoopValue = regex_LoopName.Match(kind).Value;
             if (!string.IsNullOrEmpty(LoopValue))
             {
-                LoopLen = int.Parse(LoopValue.Split('*').LastOrDefault());
+                LoopLen = LoopValue.Substring(2).Split('*').Aggregate(1, (p, f) => p * int.Parse(f));
             }
             // The multiplier is read before this check, but it is used only when the marker is
             // present.
