@@ -539,7 +539,7 @@ namespace ALRELIN._0._1
             var difference = value - othervalue;
             // With value 120 and othervalue 100 this is "20.00"; with 80 and 100 it is "-20.00".
             this.differencesquantity = difference.ToString("0.00");//差异量
-            if (othervalue != 0)
+            if (othervalue != 0 && value != 0)
             {
                 // The percentage is taken relative to this row's own value. 120 against 100 gives
                 // 20/120*100, shown as "16.67%", and 80 against 100 gives -20/80*100, shown as
@@ -549,7 +549,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                // When the other quantity is zero, only the absolute difference is shown.
+                // When either quantity is zero, only the absolute difference is shown.
                 this.differencesquantitypercentage = null;//差异量百分比
             }
             //工程量大于
@@ -591,12 +591,15 @@ namespace ALRELIN._0._1
                 {
                     msg.AddRange(this.sign.ToString().Split('|'));
                 }
-                // With nothing to report, showmsg keeps its previous value rather than being
-                // cleared.
+                // With nothing to report, showmsg is cleared.
                 flag = msg.Count != 0;
                 if (flag)
                 {
                     this.showmsg = string.Join(";", msg);
+                }
+                else
+                {
+                    this.showmsg = null;
                 }
             }
             else
