@@ -865,14 +865,11 @@ namespace ALRELIN._0._1
             }
             public int CompareTo(DefineColumn other)
             {
-                // Returns 0 when this column's max_x is the larger one and -1 otherwise, never a
-                // positive value: max_x 10 against 5 gives 0, 5 against 10 gives -1, and 7 against
-                // 7 gives -1. A null other throws a NullReferenceException when other.max_x is
+                // Returns a positive value when this column's max_x is the larger one, a negative
+                // value when it is the smaller one and 0 when they are equal. A null other throws a
+                // NullReferenceException when other.max_x is
                 // read.
-                if (this.max_x > other.max_x)
-                    return 0;
-                else
-                    return -1;
+                return this.max_x.CompareTo(other.max_x);
             } 
             #endregion
         }
