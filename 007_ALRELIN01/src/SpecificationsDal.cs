@@ -293,9 +293,8 @@ namespace ALRELIN._0._1
             // The delete is queued first, so the batch empties the whole table before the inserts
             // run; any row not in the list is gone afterwards.
             lstSqlAndParas.Add(new SqliteHelper.SqlAndParameter("delete from tb_Specifications"));
-            // Each insert keeps the caller's ID and orderID and writes null into the second
-            // column, ascriptionID, for every row.
-            sql = "insert into tb_Specifications values (@ID,null,@name,@orderid,@remark,@TextureID)";
+            // Each insert keeps the caller's ID, ascriptionID and orderID.
+            sql = "insert into tb_Specifications values (@ID,@ascriptionID,@name,@orderid,@remark,@TextureID)";
 
             // Rows are queued in ascending orderID, and those values are used as given rather than
             // recomputed as in Insert.
@@ -303,6 +302,7 @@ namespace ALRELIN._0._1
             {
                 List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
                 sqlParams.Add(new SQLiteParameter("@ID", item.ID));
+                sqlParams.Add(new SQLiteParameter("@ascriptionID", item.ascriptionID));
                 sqlParams.Add(new SQLiteParameter("@name", item.name));
                 sqlParams.Add(new SQLiteParameter("@orderid", item.orderID));
                 sqlParams.Add(new SQLiteParameter("@remark", item.remark));

@@ -96,8 +96,8 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Finds the typeorderid for a type within a system. An empty system gives 1. If a row of
         /// the same type already has a value, that value is reused, so all rows of one type share
-        /// it. Otherwise the largest typeorderid in the system is returned unchanged: with type A
-        /// at 1 and type B at 2, adding a new type C gives 2.
+        /// it. Otherwise one more than the largest typeorderid in the system is returned: with type A
+        /// at 1 and type B at 2, adding a new type C gives 3.
         /// </summary>
         private int GetMaxTypeOrderID(string textureType, string systemname)
         {
@@ -122,7 +122,7 @@ namespace ALRELIN._0._1
                 return int.Parse(typeorderid);
             }
             var rowsordered = dt.AsEnumerable().Max(a => int.Parse(a["typeorderid"].ToString()));
-            return rowsordered;
+            return rowsordered + 1;
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace ALRELIN._0._1
         /// </summary>  
         public void BulkCopyAll(List<TextureModel> list)
         {
-            var sql = string.Format("insert into tb_Texture values (@ID,null,@name,@textureType,@orderid,@SystemName,@typeorderid)");
+            var sql = string.Format("insert into tb_Texture values (@ID,@ascriptionID,@name,@textureType,@orderid,@SystemName,@typeorderid)");
             var splist = new List<SqliteHelper.SqlAndParameter>();
             splist.Add(new SqliteHelper.SqlAndParameter("delete from tb_Texture"));
             // LINQ's OrderBy is stable, so the second call makes typeorderid the primary key and
@@ -180,6 +180,7 @@ namespace ALRELIN._0._1
             {
                 var plist = new List<SQLiteParameter>();
                 plist.Add(new SQLiteParameter("@ID", modle.ID));
+                plist.Add(new SQLiteParameter("@ascriptionID", modle.ascriptionID));
                 plist.Add(new SQLiteParameter("@name", modle.name));
                 plist.Add(new SQLiteParameter("@textureType", modle.textureType));
                 plist.Add(new SQLiteParameter("@orderid", modle.orderID));
