@@ -118,7 +118,7 @@ namespace ALRELIN._0._1
                         // Template columns missing from the old table get NULL, and old columns
                         // the template lacks are ignored; old (id,name) into template
                         // (id,name,price) binds @price to DBNull.
-                        if (needData.Columns.Contains(itemKey.name))
+                        if (dt.Columns.Contains(itemKey.name))
                             pars.Add(new SQLiteParameter("@" + itemKey.name, row[itemKey.name]));
                         else
                             pars.Add(new SQLiteParameter("@" + itemKey.name, DBNull.Value));
