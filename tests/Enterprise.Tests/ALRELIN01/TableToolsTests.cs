@@ -227,6 +227,36 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Merge_summary_of_a_merged_row_into_a_third_keeps_one_row_with_all_three_after_a_refresh()
+        {
+            var (names, quantity) = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                Water("给水系统", "DN20", "3+4");
+                Water("给水系统", "DN25", "5");
+                Water("给水系统", "DN32", "6");
+                define.AddNodes();
+                RefreshSum(define);
+                foreach (var chosen in new[] { "镀锌钢管(螺纹) DN25", "镀锌钢管(螺纹) DN32" })   // DN20 into DN25, then DN25 into DN32
+                {
+                    Select(Field<DataGridView>(define, "dgv_汇总表"), 1, 2);
+                    using (ProgramFixture.Answer<Frm_MergeSummary>(f =>
+                    {
+                        f.Controls.OfType<RadioButton>().First(r => r.Text == chosen).Checked = true;
+                        Field<Button>(f, "bt_OK").PerformClick();
+                        return f.DialogResult;
+                    }))
+                        Field<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
+                }
+                RefreshSum(define);
+                var list = Summary(define);
+                return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity);
+            });
+            Assert.Equal(new[] { "给水系统", "镀锌钢管(螺纹) DN32" }, names);
+            Assert.Equal("18", quantity);
+        }
+
+        [Fact]
         public void Jump_from_a_summary_row_of_merged_systems_asks_which_system_and_shows_its_formulas()
         {
             var (offered, selected, tab) = ProgramFixture.Run(() =>
@@ -286,6 +316,34 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("共1条，合计：14", before);
             Assert.Equal("共1条，合计：18", after);
             Assert.Equal("3+6", saved);
+        }
+
+        [Fact]
+        public void Detail_table_replacement_with_nothing_clears_only_the_searched_number()
+        {
+            string saved = ProgramFixture.Run(() =>
+            {
+                var define = OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                define.AddNodes();
+                RefreshSum(define);
+                Select(Field<DataGridView>(define, "dgv_汇总表"), 1);
+                Field<ToolStripMenuItem>(define, "查询数据源ToolStripMenuItem").PerformClick();
+                var detail = Application.OpenForms.OfType<明细表>().Single();
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_DetailedTableReplacementCalculationFormula>(f =>
+                {
+                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "";
+                    Field<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    Field<Button>(detail, "bt_Replace").PerformClick();
+                detail.Close();
+                return BllInstance.Waterbll.GetModel(id).calc;
+            });
+            Assert.Equal("3+", saved);
         }
 
         [Fact]
@@ -433,6 +491,28 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "3+6" }, shown);
             Assert.Equal("3+6", saved);
+        }
+
+        [Fact]
+        public void Replacement_formula_window_with_nothing_to_put_in_clears_only_the_searched_number()
+        {
+            string saved = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                string id = Water("给水系统", "DN20", "3+4");
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
+                {
+                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
+                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "";
+                    Field<Button>(f, "bt_Replace").PerformClick();
+                    f.Close();
+                    return f.DialogResult;
+                }))
+                    new Frm_ReplacementCalculationFormula("给排水", new List<string> { id }, new List<string> { "埋地水平" }).ShowDialog();
+                return BllInstance.Waterbll.GetModel(id).calc;
+            });
+            Assert.Equal("3+", saved);
         }
     
         [Fact]
