@@ -385,6 +385,24 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_formula_copied_from_a_spreadsheet_and_pasted_with_Ctrl_V_in_the_ventilation_grid_leaves_the_row_below_its_formula()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                var window = DuctTyped();
+                Ducts(window, (1, 0, "500x320"), (1, 2, "1+2"));
+                var grid = Field<DataGridView>(window, "dgv_Calc");
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                Clipboard.SetText("3\r\n");   // a spreadsheet's copied cell ends with a line break
+                Call(window, "dgv_Calc_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.V));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select calc from tb_Water order by name");
+            });
+            Assert.Equal(new[] { "3", "1+2" }, saved);
+        }
+
+        [Fact]
         public void Unsaved_duct_rows_of_a_project_are_saved_with_those_of_the_next_project_typed_in_the_ventilation_window()
         {
             var saved = ProgramFixture.Run(() =>
