@@ -181,6 +181,28 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_control_cable_typed_with_spaces_around_its_size_is_summed_under_its_whole_size()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        // 控制电缆 set to KVV in 电线电缆设置; a control cable's row is named by the text typed up to the end of its size.
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.Click(ProgramFixture.Main, "电缆头合计设置ToolStripMenuItem_Click");
+                        var types = CalcWindowSteps.Window<电线电缆设置>();
+                        Field<DataGridView>(types, "dataGridView1").Rows[6].Cells[1].Value = "KVV";
+                        CalcWindowSteps.Click(types, "button1_Click");
+                        var define = CalcWindowSteps.PowerRowOfMultipleTwoSummed(("名称", "KVV-4 x 1.5"), ("计算式", "3+4"));
+                        return TableToolsTests.Summary(define).Select(s => (s.summaryname + " " + s.engineeringquantity).Trim()).ToArray();
+                    }
+                    finally { CableType.Control_Cable = "控制电缆"; CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "照明系统", "请输入配电箱名1 2", "KVV-4 x 1.5 14" }, rows);
+        }
+
+        [Fact]
         public void A_conduit_subtotal_in_the_system_detail_table_counts_the_whole_走配管部分_times_the_box_multiple()
         {
             var (shown, summed) = ProgramFixture.Run(() =>
