@@ -180,6 +180,15 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void MeasureWaterLength_after_Undo_at_the_start_prompt_measures_from_the_first_point_picked()
+        {
+            // the start prompt offers [Undo] too; answered there, it leaves no vertex
+            var (_, reply) = cad.Run(new WaterDetected().MeasureWaterLength, "喷淋管", "Undo", "1000,1000", "5000,1000", "");
+
+            Assert.Equal("4", Assert.IsType<DBResult>(reply).Result);
+        }
+
+        [Fact]
         public void A_polar_array_over_a_partial_arc_ends_at_the_full_angle()
         {
             HostApplicationServices.WorkingDatabase = Db;
