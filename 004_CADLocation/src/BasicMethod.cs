@@ -93,7 +93,7 @@ namespace CADLocation
                         DBObject dbObject = transaction.GetObject(obj, OpenMode.ForRead);
                         if (dbObject is Polyline)
                         {
-                            polyline = (Polyline)dbObject;
+                            polyline = (Polyline)dbObject.Clone();
                             break;
                         }
                     }
@@ -486,8 +486,8 @@ namespace CADLocation
         public static ObjectId InsertAttrBlockReference(Database db, ObjectId id, Point3d point, double rotate = 0.0, Scale3d scale = new Scale3d())
         {
             // Returns ObjectId.Null when id is not a record of the block table. rotate is in
-            // radians; the default scale argument is a zero-initialised Scale3d, so callers that
-            // omit it insert with all scale factors 0.
+            // radians; the default scale argument is a zero-initialised Scale3d, and callers that
+            // omit it insert at unit scale.
             ObjectId blockId = ObjectId.Null;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -497,7 +497,7 @@ namespace CADLocation
                 {
                     BlockReference blockReference = new BlockReference(point, id);
                     blockReference.Rotation = rotate;
-                    blockReference.ScaleFactors = scale;
+                    blockReference.ScaleFactors = scale.Equals(new Scale3d()) ? new Scale3d(1.0) : scale;
                     BlockTableRecord record = tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                     //添加图块到块表记录
@@ -546,8 +546,8 @@ namespace CADLocation
         public static ObjectId InsertBlockToModelSpace(Database db, ObjectId id, Point3d point, double rotate = 0.0, Scale3d scale = new Scale3d())
         {
             // Same as InsertAttrBlockReference except that no AttributeReference objects are
-            // created. It returns ObjectId.Null when id is not in the block table and has the same
-            // zero default scale.
+            // created. It returns ObjectId.Null when id is not in the block table and treats the
+            // zero default scale the same way.
             ObjectId blockId = ObjectId.Null;
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
@@ -557,7 +557,7 @@ namespace CADLocation
                 {
                     BlockReference reference = new BlockReference(point, id);
                     reference.Rotation = rotate;
-                    reference.ScaleFactors = scale;
+                    reference.ScaleFactors = scale.Equals(new Scale3d()) ? new Scale3d(1.0) : scale;
 
                     BlockTableRecord record = tr.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                     blockId = record.AppendEntity(reference);
@@ -725,10 +725,10 @@ namespace CADLocation
                 Matrix3d matrix3D2 = Matrix3d.Rotation(degree, new Vector3d(0, 0, 1), Point3d.Origin);
                 ent.TransformBy(matrix3D);
                 extents = BasicMethod.GetExtents(ent);
-                // Rotating by +degree undoes the earlier rotation. The extents stay those of the
-                // rotated shape, so the corners below are in the frame aligned with the entity,
-                // not world coordinates: a rectangle drawn at 30° with degree = 30° in radians
-                // yields the corners of the unrotated rectangle.
+                // Rotating by +degree undoes the earlier rotation. The extents are those of the
+                // rotated shape, and the corners below are turned back by degree into world
+                // coordinates: a rectangle drawn at 30° with degree = 30° in radians yields its
+                // own four corners.
                 ent.TransformBy(matrix3D2);
             }
             else
@@ -747,6 +747,13 @@ namespace CADLocation
             point3DCollection.Add(new Point3d(extents.MaxPoint.X, extents.MaxPoint.Y, 0));
             //左上角
             point3DCollection.Add(new Point3d(extents.MinPoint.X, extents.MaxPoint.Y, 0));
+            if (degree != 0)
+            {
+                for (int k = 0; k < point3DCollection.Count; k++)
+                {
+                    point3DCollection[k] = point3DCollection[k].TransformBy(Matrix3d.Rotation(degree, new Vector3d(0, 0, 1), Point3d.Origin));
+                }
+            }
             return point3DCollection;
         }
 
@@ -825,6 +832,10 @@ namespace CADLocation
 
                 //点击的位置
                 PromptPointResult PPR = editor.GetPoint(promptPointOptions);
+                while (PPR.Status == PromptStatus.Keyword)
+                {
+                    PPR = editor.GetPoint(promptPointOptions);
+                }
                 // The loop continues while the last prompt returned a point or keyword; Enter, Esc
                 // or any other status ends point entry.
                 while (PPR.Status == PromptStatus.Keyword || PPR.Status == PromptStatus.OK)
@@ -1071,6 +1082,10 @@ namespace CADLocation
                     //点击的位置
 
                     PromptPointResult ppr = editor.GetPoint(pso);
+                    while (ppr.Status == PromptStatus.Keyword)
+                    {
+                        ppr = editor.GetPoint(pso);
+                    }
                     //判断点在图块上
                     while (ppr.Status == PromptStatus.Keyword || ppr.Status == PromptStatus.OK)
                     {

@@ -118,6 +118,8 @@ namespace CADLocation
         public void AddLayerData(Data e, Editor edt, Database db)
         {
             var trans = db.StartTransaction();
+            try
+            {
             List<TypedValue> filter = new List<TypedValue>();
             AddGuideLineFilter(filter);
             // Selection is bounded by the floor outline points e.Pts. The returned ids are null
@@ -361,10 +363,14 @@ namespace CADLocation
                     }
                 }
             }
-            // Ends the transaction that every GetObject call above relied on. It is never
-            // committed, and this method only reads from the database.
-            trans.Dispose();
             #endregion
+            }
+            finally
+            {
+                // Ends the transaction that every GetObject call above relied on. It is never
+                // committed, and this method only reads from the database.
+                trans.Dispose();
+            }
         }
 
         /// <summary>
@@ -464,9 +470,9 @@ namespace CADLocation
                         var fr = block.Rotation % 1.57;
                         // Rotations close to a multiple of 1.57 give an axis-aligned footprint, so
                         // the block's own bounds are used directly. For example, π ≈ 3.1416 % 1.57
-                        // ≈ 0.0016 falls inside the ±0.01 window, while a rotation of 0.5 does
-                        // not.
-                        if (fr > -0.01 && fr < 0.01)//处理参去旋转块
+                        // ≈ 0.0016 falls inside the ±0.01 window, and so does 1.565 just below
+                        // 1.57, while a rotation of 0.5 does not.
+                        if ((fr > -0.01 && fr < 0.01) || Math.Abs(fr) > 1.56)//处理参去旋转块
                         {
                             DefineBlock d = new DefineBlock(id, block.Name, GetHeight(block), block.Handle.ToString(), block.Layer
                             , block.Position.ToArray(), block.Bounds.Value.MinPoint.ToArray(), block.Bounds.Value.MaxPoint.ToArray()

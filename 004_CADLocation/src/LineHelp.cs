@@ -710,10 +710,13 @@ namespace CADLocation
                             // length is half the distance from db to the segment's infinite line,
                             // which ranks segments the same as the true distance. For a segment
                             // from (0,0) to (10,0) and db at (3,4), the product is 40, area 20 and
-                            // disr 2, against a true distance of 4. Because the line is infinite,
-                            // a segment whose extension passes near db can win.
+                            // disr 2, against a true distance of 4. Where the foot falls beyond an
+                            // end, half the distance to that end is used, on the same scale.
                             double area = Math.Abs(WMMath.CrossProduct(ss, ee) / 2);
                             double disr = area / length;
+                            double t = (db.Position - startPoint).DotProduct(endPoint - startPoint);
+                            if (t < 0) disr = startPoint.DistanceTo(db.Position) / 2;
+                            else if (t > length * length) disr = endPoint.DistanceTo(db.Position) / 2;
                             if (disr < minDist0)
                             {
                                 minDist0 = disr;
@@ -749,6 +752,7 @@ namespace CADLocation
                             line0 = new Line(startPoint, endPoint);
                            
                             line0.IntersectWith(closeKnee, Intersect.OnBothOperands, plane, p3ds, IntPtr.Zero, IntPtr.Zero);
+                            line0.Dispose();
                             if (p3ds.Count == 1)
                             {
 
@@ -761,6 +765,7 @@ namespace CADLocation
                                     double dist = startPoint.DistanceTo(p3ds[0]);
                                     if (dist > maxDist)
                                     {
+                                        maxDist = dist;
                                         startPoint0 = startPoint;
                                         endPoint0 = endPoint;
                                         index = i;
@@ -771,6 +776,7 @@ namespace CADLocation
                                     double dist1 = endPoint.DistanceTo(p3ds[0]);
                                     if (dist1 > maxDist)
                                     {
+                                        maxDist = dist1;
                                         startPoint0 = startPoint;
                                         endPoint0 = endPoint;
                                         index = i;
@@ -786,6 +792,7 @@ namespace CADLocation
                                 var dist2 = p3ds[0].DistanceTo(p3ds[1]);
                                 if (dist2 > maxDist)
                                 {
+                                    maxDist = dist2;
                                     startPoint0 = startPoint;
                                     endPoint0 = endPoint;
                                     index = i;

@@ -225,11 +225,14 @@ namespace ALRELIN._0._1
              // The "as" cast yields null when the argument is not a SpecificationsModel.
              SpecificationsModel specifications = content as SpecificationsModel;
             // With no ID supplied, the ID of an existing row with the same texture and name is
-            // reused if one is found; otherwise a new GUID string is generated.
+            // reused if one is found, and that row is removed before the new one is written;
+            // otherwise a new GUID string is generated.
             if(string.IsNullOrEmpty(specifications.ID))
             {
                 object o = GetSpecificationsId(specifications.TextureID, specifications.name);
                 specifications.ID = o != null && !string.IsNullOrEmpty(o.ToString()) ? o.ToString() : Guid.NewGuid().ToString();
+                if (o != null && !string.IsNullOrEmpty(o.ToString()))
+                    Delete(specifications.ID);
             }
             // No column names are listed, so the values must follow the table's column order: ID,
             // ascriptionID, name, orderID, remark, TextureID.
@@ -290,9 +293,8 @@ namespace ALRELIN._0._1
             // The delete is queued first, so the batch empties the whole table before the inserts
             // run; any row not in the list is gone afterwards.
             lstSqlAndParas.Add(new SqliteHelper.SqlAndParameter("delete from tb_Specifications"));
-            // Each insert keeps the caller's ID and orderID and writes null into the second
-            // column, ascriptionID, for every row.
-            sql = "insert into tb_Specifications values (@ID,null,@name,@orderid,@remark,@TextureID)";
+            // Each insert keeps the caller's ID, ascriptionID and orderID.
+            sql = "insert into tb_Specifications values (@ID,@ascriptionID,@name,@orderid,@remark,@TextureID)";
 
             // Rows are queued in ascending orderID, and those values are used as given rather than
             // recomputed as in Insert.
@@ -300,6 +302,7 @@ namespace ALRELIN._0._1
             {
                 List<SQLiteParameter> sqlParams = new List<SQLiteParameter>();
                 sqlParams.Add(new SQLiteParameter("@ID", item.ID));
+                sqlParams.Add(new SQLiteParameter("@ascriptionID", item.ascriptionID));
                 sqlParams.Add(new SQLiteParameter("@name", item.name));
                 sqlParams.Add(new SQLiteParameter("@orderid", item.orderID));
                 sqlParams.Add(new SQLiteParameter("@remark", item.remark));
