@@ -1390,9 +1390,10 @@ namespace CADLocation
 
 
         /// <summary>
-        /// Disposes the objects produced by Explode, which are not in any database, and the collection.
+        /// Disposes the objects produced by Explode or GetOffsetCurves, which are not in any database,
+        /// and the collection.
         /// </summary>
-        private static void DisposeExploded(DBObjectCollection objs)
+        internal static void DisposeExploded(DBObjectCollection objs)
         {
             foreach (DBObject obj in objs)
             {

@@ -165,11 +165,11 @@ namespace CADLocation
                         if (line.NumberOfVertices == 2)
                         {
                             q.Add(p.GetPoint2dAt(1));
-                            DisposeCurves(plist);
+                            CADEntEdit.DisposeExploded(plist);
                             break;
                         }
                     }
-                    DisposeCurves(plist);
+                    CADEntEdit.DisposeExploded(plist);
                     continue;
                 }
                 // Example: for the path (0,0),(10,0),(10,10) at distance 1, the offset lines y=1
@@ -200,8 +200,8 @@ namespace CADLocation
                     var p2 = ((Polyline)p2list[0]);
                     var ppt3 = p2.GetPoint2dAt(0);
                     var ppt4 = p2.GetPoint2dAt(1);
-                    DisposeCurves(p1list);
-                    DisposeCurves(p2list);
+                    CADEntEdit.DisposeExploded(p1list);
+                    CADEntEdit.DisposeExploded(p2list);
 
                     inte(ppt1, ppt2, ppt3, ppt4, ref q);
                     
@@ -216,8 +216,8 @@ namespace CADLocation
                 }
                 else
                 {
-                    DisposeCurves(p1list);
-                    DisposeCurves(p2list);
+                    CADEntEdit.DisposeExploded(p1list);
+                    CADEntEdit.DisposeExploded(p2list);
                 }
             }
             // The result has one vertex per collected point, so a missing intersection makes it
@@ -228,12 +228,6 @@ namespace CADLocation
                 pl2.AddVertexAt(i1, q[i1], 0, 0, 0);
             }
             return pl2;
-        }
-
-        private static void DisposeCurves(DBObjectCollection curves)
-        {
-            foreach (DBObject curve in curves) curve.Dispose();
-            curves.Dispose();
         }
 
         /// <summary>

@@ -496,47 +496,33 @@ namespace Enterprise.Tests.ALRELIN01
         [Fact]
         public void Replacement_formula_window_with_nothing_to_put_in_clears_only_the_searched_number()
         {
-            string saved = ProgramFixture.Run(() =>
-            {
-                OpenNew();
-                string id = Water("给水系统", "DN20", "3+4");
-                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
-                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
-                {
-                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "4";
-                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "";
-                    Field<Button>(f, "bt_Replace").PerformClick();
-                    f.Close();
-                    return f.DialogResult;
-                }))
-                    new Frm_ReplacementCalculationFormula("给排水", new List<string> { id }, new List<string> { "埋地水平" }).ShowDialog();
-                return BllInstance.Waterbll.GetModel(id).calc;
-            });
-            Assert.Equal("3+", saved);
+            Assert.Equal("3+", ReplacedFormula("3+4", null, "4", ""));
         }
     
         [Fact]
         public void Replacement_formula_window_in_contains_mode_replaces_the_found_digits_inside_the_number()
         {
-            string saved = ProgramFixture.Run(() =>
-            {
-                OpenNew();
-                string id = Water("给水系统", "DN20", "7.25");
-                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
-                using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
-                {
-                    Field<ComboBox>(f, "com_QueryMethod").SelectedItem = "包含";
-                    Field<TextBox>(f, "txt_UpdateBeforeText").Text = "5";
-                    Field<TextBox>(f, "txt_UpdateAfterText").Text = "8";
-                    Field<Button>(f, "bt_Replace").PerformClick();
-                    f.Close();
-                    return f.DialogResult;
-                }))
-                    new Frm_ReplacementCalculationFormula("给排水", new List<string> { id }, new List<string> { "埋地水平" }).ShowDialog();
-                return BllInstance.Waterbll.GetModel(id).calc;
-            });
-            Assert.Equal("7.28", saved);
+            Assert.Equal("7.28", ReplacedFormula("7.25", "包含", "5", "8"));
         }
+
+        /// <summary>A new water row of formula calc put through 替换计算式 (Frm_ReplacementCalculationFormula, opened as the find-and-replace window opens it) with the query method (null: the window's own), search text and replacement: the formula saved.</summary>
+        static string ReplacedFormula(string calc, string method, string before, string after) => ProgramFixture.Run(a =>
+        {
+            OpenNew();
+            string id = Water("给水系统", "DN20", a[0]);
+            using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+            using (ProgramFixture.Answer<Frm_ReplacementCalculationFormula>(f =>
+            {
+                if (a[1] != null) Field<ComboBox>(f, "com_QueryMethod").SelectedItem = a[1];
+                Field<TextBox>(f, "txt_UpdateBeforeText").Text = a[2];
+                Field<TextBox>(f, "txt_UpdateAfterText").Text = a[3];
+                Field<Button>(f, "bt_Replace").PerformClick();
+                f.Close();
+                return f.DialogResult;
+            }))
+                new Frm_ReplacementCalculationFormula("给排水", new List<string> { id }, new List<string> { "埋地水平" }).ShowDialog();
+            return BllInstance.Waterbll.GetModel(id).calc;
+        }, new[] { calc, method, before, after });
     
         [Fact]
         public void Replace_window_replaces_a_whole_number_in_the_ticked_formulas_and_reports_each_change()
