@@ -193,7 +193,7 @@ namespace ALRELIN._0._1
                         w.textureid,t.name texturename,
                         w.specificationsid specificationsid,spe.name specificationsname,
                         w.name,w.calc,w.positionindex,w.sign,
-                        t.orderid texturetypeorderid,t.typeorderid textureorderid
+                        t.typeorderid texturetypeorderid,t.orderid textureorderid
                         from {0} w
                         left join {2} s on s.id = w.systemid
                         left join {1} p on s.id=p.systemid and w.projectname=p.name
@@ -487,7 +487,7 @@ namespace ALRELIN._0._1
                 model.guid = dr["guid"].ToString();
                 model.name = dr["name"].ToString();
                 model.calc = dr["calc"].ToString();
-                model.positionindex = (int?)dr["positionindex"];
+                model.positionindex = string.IsNullOrEmpty(dr["positionindex"].ToString()) ? default(int?) : (int)dr["positionindex"];
                 model.ExtName = dr["ExtName"].ToString();
                 model.ExtCalc = dr["ExtCalc"].ToString();
                 model.itemName = dr["itemName"].ToString();
@@ -1142,7 +1142,7 @@ namespace ALRELIN._0._1
         {
             // Finds projects of the system whose name is used by no item of that system.
             string sql = string.Format(@"select * from tb_Project where systemid=@systemID
-                    and name not in (select projectname from {0} where systemid=@systemID)", TableName);
+                    and name not in (select projectname from {0} where systemid=@systemID and projectname is not null)", TableName);
             var par = new List<SQLiteParameter>();
             par.Add(new SQLiteParameter("systemID", SystemID));
             SQLiteDataReader reader = sqliteHelper.GetDataReader(sql, par.ToArray());
