@@ -459,8 +459,8 @@ namespace ALRELIN._0._1
                     TextureModel model = allTextureModels.FirstOrDefault(a => a.ID == allweakbasicmodel.TextureID);
                     // Only basic records whose texture type is in one of the two StaticHelper
                     // lists take part in renumbering.
-                    if (!StaticHelper.WeakCurrentWireStockTextures.Contains(model.textureType)&&
-                        !StaticHelper.WeakCurrentLampTextures.Contains(model.textureType))
+                    if (model == null || (!StaticHelper.WeakCurrentWireStockTextures.Contains(model.textureType)&&
+                        !StaticHelper.WeakCurrentLampTextures.Contains(model.textureType)))
                         continue;
                     IEnumerable<WeakCurrentModel> weakbasicmodels = allweakmodels.Where(a => a.basicid == allweakbasicmodel.ID);
                     foreach (var weakbasicmodel in weakbasicmodels)
