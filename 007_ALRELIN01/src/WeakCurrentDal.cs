@@ -461,7 +461,7 @@ where weakbasic.systemid=@systemid";
                 {
                     // A row is kept when its texture type is in WeakCurrentWireStockTextures or
                     // when it has a non-empty ExtCalc. Only rows that fail both tests are dropped.
-                    if (!StaticHelper.WeakCurrentWireStockTextures.Contains(textures.FirstOrDefault(t => t.ID == model.TextureID).textureType) && string.IsNullOrEmpty(model.ExtCalc))
+                    if (!StaticHelper.WeakCurrentWireStockTextures.Contains(textures.FirstOrDefault(t => t.ID == model.TextureID)?.textureType) && string.IsNullOrEmpty(model.ExtCalc))
                         continue;
                     List<System.Data.SQLite.SQLiteParameter> parameters = new List<System.Data.SQLite.SQLiteParameter>();
                     // A new GUID is written back into the model, so the caller's object carries
@@ -555,7 +555,7 @@ where weakbasic.systemid=@systemid";
         /// <returns></returns>
         public bool UpdateSpecificationName(string systemid, string textureid, string oldspecificationname, string newspecificationname)
         {
-            string sql = string.Format("update {0} set specifications=@newspecificationname where systemid=@systemid and TextureID='' and specifications=''", tableName);
+            string sql = string.Format("update {0} set specifications=@newspecificationname where basicid in(select id from tb_WeakBasicCurrent where systemid=@systemid and textureid=@textureid) and specifications=@oldspecificationname", tableName);
             int count = sqliteHelp.ExecuteNonQuery(sql, new System.Data.SQLite.SQLiteParameter[]
                         {
                             new System.Data.SQLite.SQLiteParameter("@systemid",systemid),
