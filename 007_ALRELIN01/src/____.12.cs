@@ -70,6 +70,7 @@ namespace ALRELIN._0._1
                                     }
                                     //执行赋值
                                     LinesCollection lines = win.Lines[key];
+                                    errorlines = null;
                                     if (winsdic != null)
                                     {
                                         if (winsdic.ContainsKey(win.IndicatorHandle))
@@ -89,6 +90,7 @@ namespace ALRELIN._0._1
                                     }
                                     //执行赋值
                                     LinesCollection lines = win.Lines[key];
+                                    errorlines = null;
                                     if (winsdic != null)
                                     {
                                         if (winsdic.ContainsKey(win.IndicatorHandle))
@@ -108,6 +110,7 @@ namespace ALRELIN._0._1
                                     }
                                     //执行赋值
                                     LinesCollection lines = win.Lines[key];
+                                    errorlines = null;
                                     if (winsdic != null)
                                     {
                                         if (winsdic.ContainsKey(win.IndicatorHandle))
@@ -374,8 +377,8 @@ namespace ALRELIN._0._1
                 string winhandle = row.Cells["Line_Windicator"].Tag.ToString();
                 string dochandle = row.Cells["Line_Layer"].Tag.ToString();
                 //检查results是否已被实例化
-                WResult resultCheck = results.Find(c => c.Guid == result.Guid);
-                WResult resultCache = this.results.Find(c => c.Guid == result.Guid);
+                WResult resultCheck = results.Find(c => c.Guid == dochandle);
+                WResult resultCache = this.results.Find(c => c.Guid == dochandle);
                 if (resultCache != null)
                 {
                     if (resultCheck == null)
@@ -391,14 +394,14 @@ namespace ALRELIN._0._1
                     NoticeBox.ShowBox("数据为空,请检查");
                     return;
                 }
-                // For each stored layer, the copy gets a layer found by the row's layer tag or one
+                // For each stored layer, the copy gets a layer found by that layer's handle or one
                 // created from the stored layer's data. The line is then looked up through the
                 // row's indicator handle and the tree key, and stored layers lacking that
                 // indicator or line are skipped.
                 foreach (var layer in resultCache.Layers)
                 {
                     //先检查该图纸是否实例化
-                    WLayers winLayer = resultCheck.Layers.Find(c => c.LayerHandle == dochandle);
+                    WLayers winLayer = resultCheck.Layers.Find(c => c.LayerHandle == layer.LayerHandle);
                     if (winLayer == null)
                     {
                         winLayer = new WLayers(layer.LayerName, layer.LayerHandle, layer.Scale, "");
