@@ -30,12 +30,12 @@ namespace ALRELIN._0._1
         private void MeasureWaterLengthMethod(object obj)
         {
             // Runs on the UI thread through MeasureWaterLength. It quietly ignores anything other
-            // than a finished DBResult that has handles.
+            // than a finished DBResult that has at least two handles.
             if (obj == null) return;
             DBResult argu = obj as DBResult;
             if (argu == null) return;
             if (argu.state != DBResultState.已完成 ||
-             argu.Handles == null || argu.Handles.Count <= 0) return;
+             argu.Handles == null || argu.Handles.Count < 2) return;
             // Creates the list on first use so the loops below can run. With an empty list nothing
             // is added.
             if (results == null) results = new List<WResult>();
@@ -399,7 +399,7 @@ List<WResult>;
                                         // as an integer count. "补充识别 3" gives 3.
                                         if (int.TryParse(replace, out var content))
                                         {
-                                            num = content;
+                                            num = Math.Max(num, content);
                                         }
                                     }
                                 }
