@@ -40,6 +40,7 @@ public class 识别结果 : Form, IMessageFilter
 		{
 			InitializeComponent();
 			CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+			FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
 		}
 
 		/// <summary>
@@ -50,7 +51,9 @@ public class 识别结果 : Form, IMessageFilter
 		{
 			if (this.dgv != null)
 			{
+				this.dgv.CellMouseDoubleClick -= new DataGridViewCellMouseEventHandler(this.dgv_CellMouseDoubleClick);
 				Controls.Remove(this.dgv);
+				this.dgv.Dispose();
 				this.dgv = null;
 			}
 			AddDataGridView();
