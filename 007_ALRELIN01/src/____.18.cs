@@ -105,6 +105,7 @@ namespace ALRELIN._0._1
             InitializeComponent();
             messenger = ServiceLocator.Default.GetService<IMessenger>();
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
         }
 
         /// <param name="systems"></param>
@@ -374,7 +375,9 @@ namespace ALRELIN._0._1
             // while the collection shrinks.
             for (int i = Panel_Data.Controls.Count - 1; i >= 0; i--)
             {
+                var ctl = Panel_Data.Controls[i];
                 Panel_Data.Controls.RemoveAt(i);
+                ctl.Dispose();
             }
         }
 
