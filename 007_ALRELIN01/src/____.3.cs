@@ -129,21 +129,25 @@ namespace ALRELIN._0._1
                         // thickness; every table thickness must parse as an integer.
                         var dif_arr = list.GroupBy(ds => ds.保温系数).Select(up => up.Key);
                         var min = double.MaxValue;
+                        var nearest = _保温系数;
 
                         foreach (var dif in dif_arr) {
                             var dif_value = int.Parse(dif);
                             var _value = double.Parse(_保温系数);
 
                             if (Math.Abs(dif_value - _value) < min)
+                            {
                                 min = Math.Abs(int.Parse(dif) - double.Parse(_保温系数));
+                                nearest = dif;
+                            }
 
                         }
 
-                        // Moves the thickness by that distance, down when the distance is at most
-                        // 2.5 and up otherwise, and writes the result back to 保温厚度. For example,
+                        // Takes the table thickness at that distance and writes it back to
+                        // 保温厚度. For example,
                         // table thicknesses 40 and 50 with a thickness of 52 give distances 12 and
                         // 2, so min is 2 and the thickness becomes 50.
-                        保温厚度 = _保温系数 = (min <= 2.5 ? (double.Parse(_保温系数) - min) : (double.Parse(_保温系数) + min)).ToString("0");
+                        保温厚度 = _保温系数 = nearest;
                     }
                     #region "保温系数深化"
                     m = list.FirstOrDefault(a => a.规格 == 规格 && a.保温系数 == _保温系数);
