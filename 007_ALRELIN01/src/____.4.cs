@@ -40,6 +40,7 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             IMessageFilter refFilter;
             CoRegisterMessageFilter(this, out refFilter);
+            this.FormClosed += (s, e) => { IMessageFilter f; CoRegisterMessageFilter(refFilter, out f); };
             this.Load += 详细数据_Load;
             TopMost = true;
 
@@ -180,8 +181,8 @@ namespace ALRELIN._0._1
                                     string systemid = dickv.Key.Split(',')[0];
                                     string datasource = dickv.Key.Split(',')[1];
                                     string projectid = dickv.Key.Split(',')[2];
-                                    string SystemName = list.FirstOrDefault(predicate => predicate.ID == systemid).name;
-                                    string Projectname = plist.FirstOrDefault(predicate => predicate.ID == projectid).name;
+                                    string SystemName = list.Where(predicate => predicate.ID == systemid).Select(predicate => predicate.name).FirstOrDefault();
+                                    string Projectname = plist.Where(predicate => predicate.ID == projectid).Select(predicate => predicate.name).FirstOrDefault();
                                     dataGridView1.Rows[i].Cells["系统名称"].Value = SystemName;
                                     dataGridView1.Rows[i].Cells["数据源"].Value = datasource;
                                     dataGridView1.Rows[i].Cells["工程名称"].Value = Projectname;
