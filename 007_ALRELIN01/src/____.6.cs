@@ -364,6 +364,7 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();
             alltexturelist = BllInstance.Texturebll.GetSet("给排水");
             allspecificationlist = BllInstance.Specificationsbll.GetSet(alltexturelist.Select(predicate => predicate.ID).ToArray());
@@ -540,6 +541,21 @@ namespace ALRELIN._0._1
                 dgvr.Cells["垂直立管材质"].Value = texturename;
                 dgvr.Cells["垂直立管规格ID"].Value = specificationid;
                 dgvr.Cells["垂直立管规格"].Value = specificationname;
+            }
+
+            // With no indicator selected (the all view), each head row's Tag is its own block.
+            if (listView1.SelectedItems.Count == 0)
+            {
+                foreach (var citem in selectrows)
+                {
+                    var block = dgv_block.Rows[citem].Tag as WaterBlockCollection;
+                    if (block == null) continue;
+                    block.textureid = textureid;
+                    block.texturename = texturename;
+                    block.specificationid = specificationid;
+                    block.specificationname = specificationname;
+                }
+                return;
             }
 
             //遍历全部识别结果
