@@ -331,7 +331,8 @@ namespace ALRELIN._0._1
                 dictionaryModel.type = "强电";
                 dictionaryModel.key = "系统图分部";
                 dto.Add(oldsystemID, new Dictionary<string, List<ElectricalBasicModel>> { { "系统图分部1", new List<ElectricalBasicModel>() } });
-                dto.Add(newSystemID, new Dictionary<string, List<ElectricalBasicModel>> { { "系统图分部1", new List<ElectricalBasicModel>() } });
+                if (!dto.ContainsKey(newSystemID))
+                    dto.Add(newSystemID, new Dictionary<string, List<ElectricalBasicModel>> { { "系统图分部1", new List<ElectricalBasicModel>() } });
 
                 dictionaryModel.value = StaticHelper.emv(dto);
                 dictionaryModel.remark = "配电箱树的分部结构。";
@@ -370,6 +371,8 @@ namespace ALRELIN._0._1
                 // Finds the branch of the old system that lists this project's ID; the new system
                 // receives the project under a branch with the same name.
                 var fbm = dto[oldsystemID].FirstOrDefault(p1 => p1.Value.Exists(p2 => p2.ID == selectedProject.ID));
+                if (fbm.Key == null)
+                    continue;
                 if (!dto[newSystemID].ContainsKey(fbm.Key))
                 {
                     dto[newSystemID].Add(fbm.Key, new List<ElectricalBasicModel>());
@@ -493,7 +496,7 @@ namespace ALRELIN._0._1
             List<string> IDs = new List<string>();
             foreach (var item in rows)
             {
-                var em = dt.Rows[item]["model"] as ElectricalModel;
+                var em = (dgv_data.Rows[item].DataBoundItem as DataRowView).Row["model"] as ElectricalModel;
                 if (em == null || IDs.Contains(em.ID)) continue;
                 IDs.Add(em.ID);
             }
