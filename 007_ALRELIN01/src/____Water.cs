@@ -51,6 +51,8 @@ namespace ALRELIN._0._1
 
         private readonly IMessenger messenger = ServiceLocator.Default.GetService<IMessenger>();
 
+        private IMessageFilter previousMessageFilter;
+
         /// <summary>
         /// Holds only the systems whose systemtype matches the current system's, and serves as the
         /// combo's data source.
@@ -84,8 +86,9 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
             // Registers this form as the thread's COM message filter; the previous filter is
-            // returned in messageFilter.
-            CoRegisterMessageFilter(this, out var messageFilter);
+            // returned in previousMessageFilter and put back when the form is disposed.
+            CoRegisterMessageFilter(this, out previousMessageFilter);
+            Disposed += (s, e) => CoRegisterMessageFilter(previousMessageFilter, out _);
 
 
 
@@ -331,14 +334,14 @@ namespace ALRELIN._0._1
                     rowindex.Add(selectedItem.RowIndex);
                 }
 
-                // Grid row indexes are applied directly to the table, so grid rows and table rows
-                // must stay in the same order.
+                // Each grid row is mapped to its bound table row, so the grid's sort order does
+                // not matter.
                 var data = this.dataGridView1.DataSource as DataTable;
 
                 var list = new List<string>();
                 foreach (var row in rowindex)
                 {
-                    var model = data.Rows[row]["model"] as WaterModel.WaterViewModel;
+                    var model = (this.dataGridView1.Rows[row].DataBoundItem as DataRowView).Row["model"] as WaterModel.WaterViewModel;
                     // Duplicate model IDs are skipped, so each record is requested once.
                     if (list.Contains(model.ID)) continue;
                     list.Add(model.ID);
