@@ -84,11 +84,11 @@ namespace ALRELIN._0._1
                    + panel7.Location.Y);
                 // If the box would run past the form's right or bottom edge it is pulled back by
                 // the form size minus the box size.
-                if (textBox.Location.X + textBox.Width > this.Location.X + this.Width)
-                    textBox.Location = new Point(textBox.Location.X - (this.Width - textBox.Width), textBox.Location.Y);
+                if (textBox.Location.X + textBox.Width > this.ClientSize.Width)
+                    textBox.Location = new Point(textBox.Location.X - (this.ClientSize.Width - textBox.Width), textBox.Location.Y);
 
-                if (textBox.Location.Y + textBox.Height > this.Location.Y + this.Height)
-                    textBox.Location = new Point(textBox.Location.X, textBox.Location.Y - (this.Height - textBox.Height));
+                if (textBox.Location.Y + textBox.Height > this.ClientSize.Height)
+                    textBox.Location = new Point(textBox.Location.X, textBox.Location.Y - (this.ClientSize.Height - textBox.Height));
                 //设置点击外面可以退出
                 textBox.LostFocus += new EventHandler(textBox_LostFocus);
                 textBox.KeyDown += new KeyEventHandler(textBox_KeyDown);
@@ -458,10 +458,10 @@ namespace ALRELIN._0._1
                         if (count == 0)
                             dgv_Result.Rows.Add();
                         dgv_Result.Rows[0].Cells[0].Value = "起点";
-                        // The centre coordinates are joined with commas and stripped of leading
-                        // and trailing '0' and ',' characters, e.g. "1.5,2.5,0" is shown as
+                        // The centre coordinates are joined with commas and a trailing zero
+                        // coordinate is dropped, e.g. "1.5,2.5,0" is shown as
                         // "1.5,2.5".
-                        dgv_Result.Rows[0].Cells[1].Value = vv.CenterPt == null ? "" : string.Join(",", vv.CenterPt).Trim(new char[] { '0', ',' });
+                        dgv_Result.Rows[0].Cells[1].Value = vv.CenterPt == null ? "" : Regex.Replace(string.Join(",", vv.CenterPt), ",0$", "");
                         dgv_Result.Rows[0].Tag = vv;
                     }
                     break;
