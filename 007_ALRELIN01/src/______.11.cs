@@ -112,7 +112,7 @@ namespace ALRELIN._0._1
                 // A string that begins with the first match followed by "*" uses that number as
                 // the scale: if reg matches "3" first in "3*(1.5+1)", the result is 3 and the
                 // trailing search is skipped.
-                if (tempV.IndexOf(scalematch.Value + "*") == 0)
+                if (tempV.IndexOf(scalematch.Value + "*") == 0 && scalematch.Value.IndexOf(".") == -1)
                 {
                     scale =int.Parse(scalematch.Value);
                     return scale;
@@ -426,6 +426,9 @@ namespace ALRELIN._0._1
                         SendKeys.Send("{Esc}");
                         break;
                     case enum_CADCommandKey.CLICKSTARTPOINT:
+                        btn_SetStartEnt.PerformClick();
+                        SendKeys.Send("{Esc}");
+                        break;
                     case enum_CADCommandKey.CLICKENDPOINT:
                         btn_SetEndEnt.PerformClick();
                         SendKeys.Send("{Esc}");
