@@ -195,11 +195,11 @@ namespace ALRELIN._0._1
                     for (int i = 0; i < mess.Count; i++)
                     {
                         indexs = CelllRowIndex + i;
-                        DataRow row = tbl.Rows[CelllRowIndex + i];
+                        DataRow row = indexs < tbl.Rows.Count ? tbl.Rows[indexs] : null;
                         // In column 1 each label gets a freshly inserted row at that index,
                         // pushing existing rows down. In any other column the existing rows are
                         // overwritten.
-                        if (columnindex == 1)
+                        if (columnindex == 1 || row == null)
                         {
                             row = tbl.NewRow();
                             tbl.Rows.InsertAt(row, indexs);
@@ -209,7 +209,7 @@ namespace ALRELIN._0._1
                         if (columnindex == 1) MatchCableHead(row, indexs + 1, true);
                         // Each written row is linked to the current box through `TextureID` and
                         // gets a new ID and an `orderID` equal to its table index.
-                        if (row["model"] == null)
+                        if (row["model"] == null || row["model"] == DBNull.Value)
                         {
                             row["model"] = new ElectricalModel { 
                                 TextureID = model.ID,
@@ -247,7 +247,7 @@ namespace ALRELIN._0._1
                         if (row == null) row = tbl.Rows[indexs];
                         row[1] = sigle[0];
                         row[4] = sigle[1];
-                        if (row["model"] == null)
+                        if (row["model"] == null || row["model"] == DBNull.Value)
                         {
                             row["model"] = new ElectricalModel
                             {
