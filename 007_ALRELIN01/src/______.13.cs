@@ -71,7 +71,7 @@ namespace ALRELIN._0._1
                     // empty or only whitespace is replaced by the result alone.
                     editControl.Text = string.IsNullOrEmpty(editControl.Text.Trim()) ? iresult.Result : editControl.Text.Trim() + "+" + iresult.Result;
                     // In this routine the Tag keeps every accepted DBResult as a plain list, in
-                    // the order the results came.
+                    // the order the results came, or under "量长度" when the Tag is a dictionary.
                     if (editControl.Tag == null)
                     {
                         editControl.Tag = new List<DBResult>() { iresult };
@@ -79,8 +79,14 @@ namespace ALRELIN._0._1
                     else
                     {
                         var list = editControl.Tag as List<DBResult>;
+                        var dict = editControl.Tag as Dictionary<string, List<DBResult>>;
+                        if (list == null && dict != null)
+                        {
+                            if (!dict.ContainsKey("量长度")) dict.Add("量长度", new List<DBResult>());
+                            list = dict["量长度"];
+                        }
                         list.Add(iresult);
-                        editControl.Tag = list;
+                        if (dict == null) editControl.Tag = list;
                     }
                     // Marks unsaved changes; SaveDataGridView clears isChange and restores the
                     // button colour.
@@ -138,6 +144,7 @@ namespace ALRELIN._0._1
                     else
                     {
                         var list = editControl.Tag as Dictionary<string, List<DBResult>>;
+                        if (list == null && editControl.Tag is List<DBResult>) list = new Dictionary<string, List<DBResult>> { { "量长度", (List<DBResult>)editControl.Tag } };
                         if (!list.ContainsKey("选择图元")) list.Add("选择图元", new List<DBResult>());
                         list["选择图元"].Add(iresult);
                         editControl.Tag = list;
@@ -380,8 +387,8 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Merges every row that has a selected cell into the topmost of those rows. It needs at
-        /// least one selected cell, because the first row index is read directly.
+        /// Merges every row that has a selected cell into the topmost of those rows; with no
+        /// selected cell it does nothing.
         /// </summary>
         private void btn_MergeRow_Click(object sender, EventArgs e)
         {
@@ -392,6 +399,7 @@ namespace ALRELIN._0._1
                     cellIndex.Add(cell.RowIndex);
             }
             // Ascending order makes the first entry the row that is kept.
+            if (cellIndex.Count == 0) return;
             cellIndex = cellIndex.OrderBy(s => s).ToList();
             foreach (DataGridViewColumn column in dataGridView1.Columns)
             {
