@@ -163,6 +163,9 @@ namespace ALRELIN._0._1
                 // not in the list.
                 dataGridView1.Rows[rowandbumnindex[0]].Cells[rowandbumnindex[1]].Value = this.cmb_height.Text;
                 this.Controls.Remove(this.cmb_height);
+                Font font = this.cmb_height.Font;
+                this.cmb_height.Dispose();
+                font.Dispose();
                 // Clearing the field lets AddComBobox create a new box next time.
                 this.cmb_height = null;
             }
@@ -239,6 +242,7 @@ namespace ALRELIN._0._1
                 cmb.KeyDown -= cmb_KeyDown;
                 if (cmb.Focused) dataGridView1.Focus();
                 this.Controls.Remove(cmb);
+                cmb.Dispose();
                 // Nulling cmb lets the next header click build a new box, and it makes a repeated
                 // call do nothing.
                 cmb = null;
@@ -389,6 +393,7 @@ namespace ALRELIN._0._1
             }
             // The rows are sorted so that selectedrow[0] is the topmost row, which keeps the
             // merged result.
+            if (selectedrow.Count == 0) return;
             selectedrow = selectedrow.OrderBy(c => c).ToList();//要排序一下按行升序
             foreach (DataGridViewColumn col in dataGridView1.Columns)
             {
