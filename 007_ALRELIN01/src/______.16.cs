@@ -169,7 +169,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public int GetLastRowIndex()
         {
-            int last = dataGridView1.Rows.Count - 1;
+            int last = dataGridView1.Rows.Count == 0 ? -1 : dataGridView1.Rows.Count;
             bool breakout = false;
             for (int row = dataGridView1.Rows.Count - 1; row >= 0; row--)
             {
@@ -213,8 +213,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void dataGridView1_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Releasing on a header or on the starting row cancels the fill and clears the flag,
-            // so a later plain drag does not fill.
+            // Pressing or releasing on a header, or releasing on the starting row, cancels the fill
+            // and clears the flag, so a later plain drag does not fill.
             if (e.RowIndex == -1)
             {
                 isControlDown = false;
@@ -225,7 +225,7 @@ namespace ALRELIN._0._1
                 isControlDown = false;
                 return;
             }
-            if (selectRowIndex == e.RowIndex)
+            if (selectRowIndex == e.RowIndex || selectRowIndex < 0 || selectCellIndex < 0)
             {
                 isControlDown = false;
                 return;
