@@ -29,6 +29,7 @@ namespace ALRELIN._0._1
         private Panel panel1;
         private DataGridViewTextBoxColumn 名称;
         private DataGridViewTextBoxColumn 型号;
+        private IMessageFilter oldMessageFilter = null;
 
         public 电线电缆设置()
         {
@@ -37,10 +38,18 @@ namespace ALRELIN._0._1
 
             IMessageFilter imf;
             // Makes this form the thread's COM message filter, so COM calls the three filter
-            // methods below. The previous filter returned in imf is not kept.
+            // methods below. The previous filter returned in imf is put back when the form closes.
             CoRegisterMessageFilter(this, out imf);
+            oldMessageFilter = imf;
 
             this.Load += new EventHandler(电线电缆设置_Load);
+            this.FormClosed += new FormClosedEventHandler(电线电缆设置_FormClosed);
+        }
+
+        private void 电线电缆设置_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            IMessageFilter imf;
+            CoRegisterMessageFilter(oldMessageFilter, out imf);
         }
 
         private void 电线电缆设置_Load(object sender, EventArgs e)
@@ -159,7 +168,7 @@ namespace ALRELIN._0._1
                 return;
             // Only these two row names get the 是/否 drop-down. Clicking any other row closes an
             // open combo.
-            if (dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() == "矿物电缆(按普通电缆计算)" || dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() == "矿物电缆(区分水平和垂直)")
+            if (Convert.ToString(dataGridView1.Rows[e.RowIndex].Cells[0].Value) == "矿物电缆(按普通电缆计算)" || Convert.ToString(dataGridView1.Rows[e.RowIndex].Cells[0].Value) == "矿物电缆(区分水平和垂直)")
             {
                 if (e.ColumnIndex > 0)
                 {
@@ -202,7 +211,7 @@ namespace ALRELIN._0._1
                             cmb.Size = new Size(dataGridView1.Columns[1].Width + horzscroll - 2 - (dataGridView1.Location.X + dataGridView1.Columns[0].Width + dataGridView1.RowHeadersWidth + dataGridView1.Columns[1].Width - dataGridView1.Width), dataGridView1.Rows[e.RowIndex].Height);
 
                         //实时更新下拉表位置
-                        cmb.Location = new Point(dataGridView1.Location.X + dataGridView1.Columns[0].Width + dataGridView1.RowHeadersWidth + 1 - horzscroll, dataGridView1.Location.Y + dataGridView1.Rows[e.RowIndex].Height * (e.RowIndex + 1) - 1);
+                        cmb.Location = new Point(dataGridView1.Location.X + dataGridView1.Columns[0].Width + dataGridView1.RowHeadersWidth + 1 - horzscroll, dataGridView1.Location.Y + dataGridView1.GetRowDisplayRectangle(e.RowIndex, false).Y - 1);
 
                         // The combo is added to the form rather than to the grid, which is why the
                         // grid's Location is added to both coordinates. BringToFront keeps it
