@@ -25,6 +25,7 @@ namespace ALRELIN._0._1
 {
     public partial class 强电计算窗口 : System.Windows.Forms.Form, IMessageFilter
     {
+        private IMessageFilter previousComMessageFilter;
         /// <summary>
         /// Private, so every instance comes from the public constructor, which chains here through
         /// this() and always gets this setup first.
@@ -39,11 +40,12 @@ namespace ALRELIN._0._1
             // Registers this form as the thread's COM message filter; the filter that was
             // registered before comes back in o.
             CoRegisterMessageFilter(this, out o);
+            this.previousComMessageFilter = o;
             //记录打开的这个版本。
             System.IO.FileInfo f = new System.IO.FileInfo(SqliteHelper.Instance.path);
             // The title shows the database file name with its extension removed, e.g. "project.db"
             // gives "电气计算窗口 - project".
-            this.Text = string.Format("电气计算窗口 - {0}", f.Name.Replace(f.Extension, string.Empty));
+            this.Text = string.Format("电气计算窗口 - {0}", Path.GetFileNameWithoutExtension(f.Name));
             timer = new System.Windows.Forms.Timer();
             // 600000 ms means timer_Tick runs every ten minutes until FormClosing detaches it.
             timer.Interval = 600000;
@@ -223,8 +225,15 @@ namespace ALRELIN._0._1
                     {//过滤部分的配电箱。
                         // Any box whose ID is not found in any section goes into the last section.
                         // For sections A and B, a new box lands in B. This change is not saved
-                        // here, and known boxes keep their stored copies instead of the ones just
-                        // fetched.
+                        // here; known boxes are replaced by the copies just fetched and boxes no
+                        // longer fetched are dropped.
+                        foreach (KeyValuePair<string, List<ElectricalBasicModel>> section in dic[parentidagin])
+                            for (int i = section.Value.Count - 1; i >= 0; i--)
+                            {
+                                ElectricalBasicModel fresh = basic.FirstOrDefault(b => b.ID == section.Value[i].ID);
+                                if (fresh == null) section.Value.RemoveAt(i);
+                                else section.Value[i] = fresh;
+                            }
                         foreach (ElectricalBasicModel item in basic)
                         {
                             bool isexist = false;
@@ -375,6 +384,9 @@ namespace ALRELIN._0._1
             // target compare equal.
             this.timer.Tick -= new EventHandler(timer_Tick);
             this.messenger.Unregister(this);
+            SqliteHelper.Instance.hcx -= new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
+            IMessageFilter revokedFilter;
+            CoRegisterMessageFilter(this.previousComMessageFilter, out revokedFilter);
         }
 
         private void com_System_SelectedIndexChanged(object sender, EventArgs e)
