@@ -182,7 +182,7 @@ namespace ALRELIN._0._1
         private void bt_tools_Click(object sender, EventArgs e)
         {
             // A node with no parent is a group rather than a box, so the toolbox is refused.
-            var iEmpty = tree_EleBox.SelectedNode.Parent == null;
+            var iEmpty = tree_EleBox.SelectedNode == null || tree_EleBox.SelectedNode.Parent == null;
             if (iEmpty)
             {
                 SetStripStatus("当前没有选择配电箱，不能使用该功能！", Color.Red);
@@ -200,7 +200,7 @@ namespace ALRELIN._0._1
             // The toolbox gets the database file name without its extension, so a file named 工程.db
             // passes 工程.
             var file = new System.IO.FileInfo(SqliteHelper.Instance.path);
-            var 工具箱图库 = new 工具箱("电气", file.Name.Replace(file.Extension, string.Empty));
+            var 工具箱图库 = new 工具箱("电气", System.IO.Path.GetFileNameWithoutExtension(file.Name));
             工具箱图库.Owner = this;
             // toolsAction is subscribed so the toolbox can call back into this window.
             工具箱图库.action += toolsAction;
@@ -420,7 +420,9 @@ namespace ALRELIN._0._1
             if (dgv_data.Columns[col].HeaderText.IndexOf("计算式") > -1)
                 CheckBracket(dgv_data.Rows[row].Cells[col].Value, toolStripStatusLabel1);
             var dt = dgv_data.DataSource as DataTable;
-            var model = dt.Rows[row]["model"];
+            var drv = dgv_data.Rows[row].DataBoundItem as DataRowView;
+            if (drv == null) return;
+            var model = drv.Row["model"];
             if (model == null) return;
             // Column 0 searches by the row's 回路 text, and any other column searches by its 末端负荷
             // text.
@@ -448,13 +450,13 @@ namespace ALRELIN._0._1
             {
                 var newRow = dt1.NewRow();
                 newRow[0] = "起点";
-                // The coordinates are joined with commas, then leading and trailing '0' and ','
-                // characters are trimmed, so a joined 12.5,3,0 shows as 12.5,3.
-                newRow[1] = string.Join(",", (pb.startpoint.emw() as SearchObject).CenterPt).Trim('0', ',');
+                // The coordinates are joined with commas, then a trailing zero coordinate is
+                // dropped, so a joined 12.5,3,0 shows as 12.5,3.
+                newRow[1] = TrimPointText(string.Join(",", (pb.startpoint.emw() as SearchObject).CenterPt));
                 newRow[2] = pb.startpoint.emw();
                 dt1.Rows.Add(newRow);
             }
-            var model1 = dt.Rows[row]["model"] as ElectricalModel;
+            var model1 = drv.Row["model"] as ElectricalModel;
 
             if (model1 != null)
             {
@@ -466,7 +468,7 @@ namespace ALRELIN._0._1
                 {
                     var newRow = dt1.NewRow();
                     newRow[0] = "终点";
-                    newRow[1] = string.Join(",", (endpoint as SearchObject).CenterPt).Trim('0', ',');
+                    newRow[1] = TrimPointText(string.Join(",", (endpoint as SearchObject).CenterPt));
                     newRow[2] = endpoint;
                     dt1.Rows.Add(newRow);
                     btn_SetEndEnt.BackColor = Color_Exitst;
@@ -475,7 +477,7 @@ namespace ALRELIN._0._1
                 {
                     var newRow = dt1.NewRow();
                     newRow[0] = "选线";
-                    newRow[1] = string.Join(",", (lines as SearchObject).CenterPt).Trim('0', ',');
+                    newRow[1] = TrimPointText(string.Join(",", (lines as SearchObject).CenterPt));
                     newRow[2] = lines;
                     dt1.Rows.Add(newRow);
                     btn_GetLineEnt.BackColor = Color_Exitst;
@@ -506,6 +508,11 @@ namespace ALRELIN._0._1
                 }
             }
             comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+        }
+
+        private static string TrimPointText(string text)
+        {
+            return text.EndsWith(",0") ? text.Substring(0, text.Length - 2) : text;
         }
 
         #endregion
