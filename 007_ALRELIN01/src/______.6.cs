@@ -68,7 +68,7 @@ namespace ALRELIN._0._1
                     // index 0.
                     if (dgv_data.Rows[SelectCell.RowIndex].Cells["计算式"].Value != null)
                         name = dgv_data.Rows[SelectCell.RowIndex].Cells["计算式"].Value.ToString().Trim();
-                    DBResult dbst = DBFunction.func_MesureLength(this, tree_EleBox.SelectedNode.Text, dgv_data.Rows[selectRowIndex].Cells["名称"].Value);
+                    DBResult dbst = DBFunction.func_MesureLength(this, tree_EleBox.SelectedNode.Text, dgv_data.Rows[SelectCell.RowIndex].Cells["名称"].Value);
                     if (dbst.state == DBResultState.confirm)
                     {
                         // The insert index is name.Length, the end of the current text; for "2*"
@@ -130,7 +130,7 @@ namespace ALRELIN._0._1
                     string name = string.Empty;
                     if (dgv_data.Rows[SelectCell.RowIndex].Cells["计算式"].Value != null)
                         name = dgv_data.Rows[SelectCell.RowIndex].Cells["计算式"].Value.ToString().Trim();
-                    DBResult dbst = DBFunction.func_Click(this, tree_EleBox.SelectedNode.Text, dgv_data.Rows[selectRowIndex].Cells["名称"].Value, null, 1, null);
+                    DBResult dbst = DBFunction.func_Click(this, tree_EleBox.SelectedNode.Text, dgv_data.Rows[SelectCell.RowIndex].Cells["名称"].Value, null, 1, null);
                     if (dbst.state == DBResultState.confirm)
                     {
                         PBFunc.func_InsertResult(dbst.Result, name.Length, ref name);
@@ -503,7 +503,7 @@ namespace ALRELIN._0._1
                 DataRow dr = dtable.Rows[dgv_data.SelectedCells[0].RowIndex];
                 MatchCableHead(dr, -1, false);
                 dgv_data.ClearSelection();
-                if (dtable.Rows.Count <= rowindex)
+                if (dtable.Rows.Count <= rowindex + 1)
                     dtable.Rows.Add(dtable.NewRow());
                 this.dgv_data.Rows[rowindex + 1].Cells[cellindex].Selected = true;
                 dgv_data.CurrentCell = dgv_data.Rows[rowindex + 1].Cells[cellindex];
