@@ -264,6 +264,7 @@ namespace ALRELIN._0._1
 		{
 			// The handler is restored before anything else, so the early returns below still leave
 			// it attached.
+			textBox.LostFocus -= textBox_LostFocus;
 			textBox.LostFocus += textBox_LostFocus;
 			if (obj == null) return;
 			var list_string = obj as List<string>;
@@ -327,15 +328,15 @@ namespace ALRELIN._0._1
 					var idtap = id.Value;
 
 					// Only the rows strictly between the source row and the release row are
-					// filled. Because sv is post-incremented, a source of "W3" gives the first
-					// copied row "W3" and the next "W4".
+					// filled. Because sv is pre-incremented, a source of "W3" gives the first
+					// copied row "W4" and the next "W5".
 					for (var i = temprow + 1; i < e.RowIndex; i++)
 					{
 						// Column 0 chains GetNextLoopStr from the dragged cell's value, each row
 						// taking the step after the row before it.
 						idtap = GetNextLoopStr(idtap);
 						dgv_data.Rows[i].Cells[0].Value = idtap;
-						dgv_data.Rows[i].Cells["回路"].Value = "W" + (sv++);
+						dgv_data.Rows[i].Cells["回路"].Value = "W" + (++sv);
 						dgv_data.Rows[i].Cells["名称"].Value = x;
 						dgv_data.Rows[i].Cells["导管规格"].Value = y;
 						dgv_data.Rows[i].Cells["末端负荷"].Value = as1;
@@ -350,14 +351,14 @@ namespace ALRELIN._0._1
 							if (model == null)
 							{
 								model = new ElectricalModel();
-								model.TextureID= (thisnode.Tag as WeakCurrentBasicModel).ID;
+								model.TextureID= (thisnode.Tag as ElectricalBasicModel).ID;
 								model.name = x == null ? null : x.ToString();
 								model.specifications = y == null ? null : y.ToString();
 								model.endload = as1 == null ? null : as1.ToString();
-								model.Multiple = do1 == null ? "1" : do1.ToString();
+								model.Multiple = do1 == null || do1 == DBNull.Value ? "1" : do1.ToString();
 								model.ExtCalc = by == null ? null : by.ToString();
 								var sign = Sign.半开槽;
-								if (ds != null) sign = (Sign)ds;
+								if (ds != null && ds != DBNull.Value) sign = (Sign)ds;
 								model.sign = sign;
 							}
 							model.loop = dgv_data.Rows[i].Cells["回路"].Value == null ? null : dgv_data.Rows[i].Cells["回路"].Value.ToString();
