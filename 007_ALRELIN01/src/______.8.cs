@@ -259,7 +259,7 @@ namespace ALRELIN._0._1
                                     Dic["量取长度"].Add(result);
                                     obj[2] = Dic;
                                     edit.Tag = obj;
-                                    WeakCurrentModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as WeakCurrentModel;
+                                    ElectricalModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                                     // The encoded location is written to the row's model
                                     // immediately, before SetLocation is given the result.
                                     wcmodel.location = StaticHelper.emv(obj);
@@ -277,7 +277,7 @@ namespace ALRELIN._0._1
                             ex.Data.Remove(ex.Data.Count - 1);
                             this.Show();
                             SetForegroundWindow(this.Handle);
-
+                            NoticeBox.ShowBox(ex.Message);
                         }
                     }
                     else if (e.KeyCode == Keys.F2)
@@ -308,7 +308,7 @@ namespace ALRELIN._0._1
                                     Dic["统计个数"].Add(result);
                                     obj[2] = Dic;
                                     edit.Tag = obj;
-                                    WeakCurrentModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as WeakCurrentModel;
+                                    ElectricalModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                                     wcmodel.location = StaticHelper.emv(obj);
                                     SetLocation(result, wcmodel, "统计个数");
                                 }
@@ -322,6 +322,7 @@ namespace ALRELIN._0._1
                             ex.Data.Remove(ex.Data.Count - 1);
                             this.Show();
                             SetForegroundWindow(this.Handle);
+                            NoticeBox.ShowBox(ex.Message);
                         }
                     }
                     else if (e.KeyCode == Keys.F3)
