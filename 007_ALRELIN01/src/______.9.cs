@@ -192,7 +192,7 @@ namespace ALRELIN._0._1
             e.Graphics.FillRectangle(Brushes.White, e.Node.Bounds);  //DrawDefault = false
 
             //取消TreeView默认的HotTraking效果
-            if (e.State == TreeNodeStates.Selected)
+            if ((e.State & TreeNodeStates.Selected) != 0)
             {
                 // The highlight starts one pixel to the left and is one pixel wider; the text
                 // rectangle is five pixels wider, giving the text extra room on the right.
@@ -400,6 +400,7 @@ namespace ALRELIN._0._1
             bool BL = strs.Contains("[YL]");
             strs = strs.Replace("[YL]+", string.Empty);
             string[] strArrays = strs.Split(new char[] { '+' });
+            string lastKey = null;
             for (int i = 0; i < strArrays.Length; i++)
             {
                 string result = strArrays[i];
@@ -411,6 +412,7 @@ namespace ALRELIN._0._1
                 if (first != -1 && end != -1)
                 {
                     string key = result.Substring(first + 1, end - first - 1);
+                    lastKey = key;
                     string value = result.Substring(end + 1, result.Length - end - 1);
                     if (!dic.ContainsKey(key)) dic.Add(key, String.Empty);
                     // A repeated key has its values joined with "+"; trimming '+' removes the
@@ -419,19 +421,18 @@ namespace ALRELIN._0._1
                     dic[key] = (dic[key].Trim(new char[] { '+' }) + "+" + value.Trim(new char[] { '+' })).Trim(new char[] { '+' });
                     if (key == "标注")
                     {
-                        // The [YL] prefix is added each time a 标注 segment is processed.
-                        if (BL) dic[key] = "[YL]+" + dic[key];
+                        // The [YL] prefix is added once, in front of the 标注 value.
+                        if (BL && !dic[key].StartsWith("[YL]+")) dic[key] = "[YL]+" + dic[key];
                     }
                 }
                 else
                 {
-                    // A segment without brackets is appended to the entry that enumerates last,
-                    // which is the one added most recently while no entries are removed. If the
-                    // first segment has no brackets, the dictionary is still empty, the default
-                    // pair has a null key, and the indexer throws ArgumentNullException.
-                    string value = dic.LastOrDefault().Value;
+                    // A segment without brackets is appended to the entry of the most recent
+                    // bracketed segment. If the first segment has no brackets, no key has been
+                    // seen yet, and the indexer throws ArgumentNullException.
+                    string value = dic[lastKey];
                     value = value + "+" + result;
-                    dic[dic.LastOrDefault().Key] = value;
+                    dic[lastKey] = value;
                 }
             }
             return dic;
