@@ -211,9 +211,9 @@ namespace ALRELIN._0._1 {
                         var rowcount = dgv_Result.RowCount;
                         if (rowcount == 0) dgv_Result.Rows.Add();
                         dgv_Result.Rows[0].Cells[0].Value = "起点";
-                        // The centre coordinates are joined with commas, and zero and comma
-                        // characters are trimmed from both ends.
-                        dgv_Result.Rows[0].Cells[1].Value = ent.CenterPt == null ? "" : string.Join(",", ent.CenterPt).Trim('0', ',');
+                        // The centre coordinates are joined with commas, and a zero last coordinate
+                        // is dropped.
+                        dgv_Result.Rows[0].Cells[1].Value = ent.CenterPt == null ? "" : Regex.Replace(string.Join(",", ent.CenterPt), ",0$", "");
                         dgv_Result.Rows[0].Tag = ent;
                     }
                 } else {
@@ -366,7 +366,7 @@ namespace ALRELIN._0._1 {
             if (matches.Count <= 1)
                 return scale;
             var match = matches[0];
-            if (value.IndexOf(match.Value + "*") == 0) {
+            if (value.IndexOf(match.Value + "*") == 0 && match.Value.IndexOf(".") == -1) {
                 scale = int.Parse(match.Value);
                 return scale;
             }
