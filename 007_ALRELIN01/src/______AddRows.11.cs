@@ -153,7 +153,7 @@ namespace ALRELIN._0._1
                         continue;
                     }
                     match = _reg_AC.Match(currentname, startint);
-                    while (match != null && !string.IsNullOrEmpty(match.Value))
+                    if (match != null && !string.IsNullOrEmpty(match.Value))
                     {
                         startint = match.Index + match.Value.Length;
                         AddSameCableHead(currentname, "铝芯电缆头 终端头 ", _reg_InnerScales, _reg_num, _reg_headScale, ref startint, baseScale, innerscale, firstCount, firstAera, secondCount, secondAera, allList);
@@ -301,7 +301,7 @@ namespace ALRELIN._0._1
 
             DataGridViewRow row = rows[sindex];
             object obj = row.Cells["model"].Value;
-            string str = dgv_data.Rows[dgv_data.SelectedCells[0].RowIndex].Cells["计算式"].Value.ToString();
+            string str = Convert.ToString(dgv_data.Rows[dgv_data.SelectedCells[0].RowIndex].Cells["计算式"].Value);
             // Compares whole '+'-separated terms, so with formula "12.5+8" the text "8" triggers
             // the prompt but "18" does not; answering No leaves both the data and the formula
             // unchanged.
@@ -421,7 +421,7 @@ namespace ALRELIN._0._1
                         SendKeys.Send("{Esc}");
                         break;
                     case enum_CADCommandKey.CLICKSTARTPOINT:
-                        this.btn_SetEndEnt.PerformClick();
+                        this.btn_SetStartEnt.PerformClick();
                         SendKeys.Send("{Esc}");
                         break;
                     case enum_CADCommandKey.CLICKENDPOINT:
