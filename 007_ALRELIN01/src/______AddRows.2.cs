@@ -104,6 +104,10 @@ namespace ALRELIN._0._1
 			{
 			case Keys.F1:
 			{
+				if (tree_EleBox.SelectedNode == null)
+				{
+					break;
+				}
 				(sender as TextBox).LostFocus -= txt_BigMultiple_LostFocus;
 				// The LostFocus handler is detached just before hiding, so the box losing focus
 				// while the form is hidden does not run it.
@@ -150,6 +154,10 @@ namespace ALRELIN._0._1
 			}
 			case Keys.F2:
 			{
+				if (tree_EleBox.SelectedNode == null)
+				{
+					break;
+				}
 				(sender as TextBox).LostFocus -= txt_BigMultiple_LostFocus;
 				Hide();
 				// Counts blocks for the "倍数" kind; its results go under the count key instead of
@@ -440,14 +448,15 @@ namespace ALRELIN._0._1
 					if (dialogResult2 != DialogResult.Yes)
 					{
 						e.Cancel = true;
+						return;
 					}
-					return;
 				}
 			}
-			// Reached when nothing is pending or after Yes or No for the same file; the timer and
-			// messenger are then unhooked.
+			// Reached when nothing is pending, after Yes or No for the same file, or after the
+			// exit is confirmed for a changed file; the timer and messenger are then unhooked.
 			timer.Tick -= timer_Tick;
 			messenger.Unregister(this);
+			SqliteHelper.Instance.hcx -= Instance_AgainLoad;
 		}
 
 		private void com_System_SelectedIndexChanged(object sender, EventArgs e)
