@@ -274,6 +274,7 @@ namespace ALRELIN._0._1
                     for (int i = 0; i < res.Count; i++)
                     {
                         sindex = rowIndex + i;
+                        if (sindex >= dt.Rows.Count) dt.Rows.Add(dt.NewRow());
                         DataRow dr = dt.Rows[rowIndex + i];
                         // In column 1, each text goes into a new row inserted at that position,
                         // pushing existing rows down; in columns 0 and 3, existing rows are
@@ -286,7 +287,7 @@ namespace ALRELIN._0._1
                         }
                         dr[columnIndex] = res[i];
                         if (columnIndex == 1) MatchCableHead(dr, sindex + 1);
-                        if (dr["model"] == null) dr["model"] = new ElectricalModel() { ID = model.ID, orderID = rowIndex + i };
+                        if (dr.IsNull("model")) dr["model"] = new ElectricalModel() { ID = model.ID, orderID = rowIndex + i };
                     }
                 }
                 // After names are read, selection moves to column 3 of the first new row, ready
@@ -315,7 +316,7 @@ namespace ALRELIN._0._1
                         dr = dt.Rows[sindex];
                         dr[1] = outrgs[0];
                         dr[4] = outrgs[1];
-                        if (dr["model"] == null) dr["model"] = new ElectricalModel() { ID = model.ID, orderID = sindex };
+                        if (dr.IsNull("model")) dr["model"] = new ElectricalModel() { ID = model.ID, orderID = sindex };
                     }
                 }
                 catch (Exception ex)
@@ -358,7 +359,7 @@ namespace ALRELIN._0._1
                     {
                         var obj = dgvr.Cells["model"].Value;
                         // Rows without a model, such as the trailing blank row, are not saved.
-                        if (obj != null)
+                        if (obj is ElectricalModel)
                         {
                             var model = obj as ElectricalModel;
                             lst.Add(model);
