@@ -27,7 +27,7 @@ namespace ALRELIN._0._1
         {
             // A node with no Parent is treated as having no distribution board selected, so only
             // child nodes let the toolbox open.
-            switch(tree_EleBox.SelectedNode.Parent)
+            switch(tree_EleBox.SelectedNode?.Parent)
             {
                 case null:
                     SetStripStatus("当前没有选择配电箱，不能使用该功能！", System.Drawing.Color.Red);
@@ -44,10 +44,9 @@ namespace ALRELIN._0._1
                         }
                     }
 
-                    // The toolbox receives the database file name with its extension text removed
-                    // by Replace.
+                    // The toolbox receives the database file name with its extension removed.
                     var path = new System.IO.FileInfo((SqliteHelper.Instance.path));
-                    var c = new 工具箱("电气", path.Name.Replace(path.Extension,string.Empty));
+                    var c = new 工具箱("电气", System.IO.Path.GetFileNameWithoutExtension(path.Name));
                     // Setting Owner puts the toolbox into OwnedForms, which the reuse check above
                     // depends on.
                     c.Owner = this;
@@ -343,7 +342,7 @@ namespace ALRELIN._0._1
                 {
                     var row1 = dic.NewRow();
                     row1[0] = "起点";
-                    row1[1] = string.Join(",", (StaticHelper.emw(emodelParent.startpoint) as SearchObject).CenterPt).Trim('0', ',');
+                    row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (StaticHelper.emw(emodelParent.startpoint) as SearchObject).CenterPt), ",0$", "");
                     row1[2] = StaticHelper.emw(emodelParent.startpoint);
                     dic.Rows.Add(row1);
                 }
@@ -359,7 +358,7 @@ namespace ALRELIN._0._1
                     {
                         var row1 = dic.NewRow();
                         row1[0] = "终点";
-                        row1[1] = string.Join(",", (val1 as SearchObject).CenterPt).Trim('0', ',');
+                        row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (val1 as SearchObject).CenterPt), ",0$", "");
                         row1[2] = val1;
                         dic.Rows.Add(row1);
                         btn_SetEndEnt.BackColor = Color_Exitst;
@@ -368,7 +367,7 @@ namespace ALRELIN._0._1
                     {
                         var row1 = dic.NewRow();
                         row1[0] = "选线";
-                        row1[1] = string.Join(",", (val2 as SearchObject).CenterPt).Trim('0', ',');
+                        row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (val2 as SearchObject).CenterPt), ",0$", "");
                         row1[2] = val2;
                         dic.Rows.Add(row1);
 
