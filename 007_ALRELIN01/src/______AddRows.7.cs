@@ -47,7 +47,7 @@ namespace ALRELIN._0._1
 							var obj = row.Cells["model"].Value;
 							// Rows with no model are left out, so the stored array can be shorter
 							// than the grid.
-							if (obj != null)
+							if (obj != null && obj != DBNull.Value)
 							{
 								var model = obj as ElectricalModel;
 								tempModelList.Add(model);
@@ -254,6 +254,7 @@ namespace ALRELIN._0._1
 			textBox = null;
 			dgv_data.Rows[info[0]].Cells[info[1]].Value = (sender as TextBox).Text;//更新datagreindview的值
 			dgv_data_CellEndEdit(dgv_data, new DataGridViewCellEventArgs(info[1], info[0]));//更新datatable
+			this.BeginInvoke(new Action((sender as TextBox).Dispose));
 		}
 
 		private void GetText_Dgv(object obj)
@@ -296,13 +297,14 @@ namespace ALRELIN._0._1
 					MatchCableHead(dataRow, -1);
 					dgv_data.ClearSelection();
 
-					if (dt.Rows.Count <= tempRowIndex) dt.Rows.Add(dt.NewRow());
+					if (dt.Rows.Count <= tempRowIndex + 1) dt.Rows.Add(dt.NewRow());
 
 					dgv_data.Rows[tempRowIndex + 1].Cells[tempColumIndex].Selected = true;//dgv格没有预留空行时会闪退
 					dgv_data.CurrentCell = dgv_data.Rows[tempRowIndex + 1].Cells[tempColumIndex];
 				}
 				catch (Exception ex)
 				{
+					StaticHelper.eng(ex, null, EventLogEntryType.Warning);
 					var td = ex.Data;
 					td.Remove(td.Count - 1);
 				}
@@ -313,6 +315,7 @@ namespace ALRELIN._0._1
 		{
 			// The LostFocus handler is attached here so that leaving the box commits its text to
 			// the grid.
+			textBox.LostFocus -= textBox_LostFocus;
 			textBox.LostFocus += textBox_LostFocus;
 
 			if (obj != null && obj is List<string> lovs)
@@ -372,9 +375,9 @@ namespace ALRELIN._0._1
 								var modelObj = info["model"].Value;
 
 								// An empty source circuit becomes "W1". The number after removing
-								// "W" seeds the counter, so "W3" gives W3, W4 and so on in the
+								// "W" seeds the counter, so "W3" gives W4, W5 and so on in the
 								// filled rows; a non-numeric value makes TryParse set loop to 0.
-								if (lineObj == null) info["回路"].Value = lineObj = "W1";
+								if (lineObj == null || lineObj == DBNull.Value) info["回路"].Value = lineObj = "W1";
 
 								string loopStr = lineObj.ToString().Replace("W", string.Empty);
 
@@ -392,7 +395,7 @@ namespace ALRELIN._0._1
 								{
 									tempValue = GetNextLoopStr(tempValue);//回路自动序列
 									dgv_data.Rows[i].Cells[0].Value = tempValue;
-									dgv_data.Rows[i].Cells["回路"].Value = "W" + (loop++);
+									dgv_data.Rows[i].Cells["回路"].Value = "W" + (++loop);
 									dgv_data.Rows[i].Cells["名称"].Value = nameObj;
 									dgv_data.Rows[i].Cells["导管规格"].Value = specificationsObj;
 									dgv_data.Rows[i].Cells["末端负荷"].Value = endloadObj;
@@ -413,9 +416,9 @@ namespace ALRELIN._0._1
 												name = nameObj == null ? null : nameObj.ToString(),
 												specifications = specificationsObj == null ? null : specificationsObj.ToString(),
 												endload = endloadObj == null ? null : endloadObj.ToString(),
-												Multiple = multipleObj == null ? "1" : multipleObj.ToString(),
+												Multiple = multipleObj == null || multipleObj == DBNull.Value ? "1" : multipleObj.ToString(),
 												ExtCalc = calctObj == null ? null : calctObj.ToString(),
-												sign = signObj == null ? Sign.分标段1 : (Sign)signObj
+												sign = signObj == null || signObj == DBNull.Value ? Sign.分标段1 : (Sign)signObj
 											};
 										}
 
