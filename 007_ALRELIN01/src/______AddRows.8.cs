@@ -94,7 +94,7 @@ namespace ALRELIN._0._1
 
             //判断是否选中若选中笔刷并绘制
             //非选中无需被笔刷绘制 直接文本输出即可 保留新的文本输出法的原因是可以控制大小宽度和高度
-            if (e.State == TreeNodeStates.Selected)
+            if ((e.State & TreeNodeStates.Selected) != 0)
             {
                 //填充选中背景     笔刷       笔刷左偏移一格          节点边界
                 e.Graphics.FillRectangle(Brushes.DodgerBlue, new Rectangle(e.Node.Bounds.Left - 1, e.Node.Bounds.Top, e.Node.Bounds.Width + 1, e.Node.Bounds.Height));
@@ -319,9 +319,9 @@ namespace ALRELIN._0._1
                 }
                 foreach (var item in rowIndex)
                 {
-                    // Grid row indexes are used directly as indexes into the source table's rows,
-                    // so the grid order is taken as the table order.
-                    nResult.Rows.Add(result.Rows[item].ItemArray);
+                    // Each grid row is mapped to its bound table row, so the grid order need not
+                    // match the table order.
+                    nResult.Rows.Add((dgv_data.Rows[item].DataBoundItem as DataRowView).Row.ItemArray);
                 }
 
             //在新的数据中添加新的列。并将选中行修改并赋值
@@ -380,15 +380,17 @@ namespace ALRELIN._0._1
         private Dictionary<string,string> GetKeyAndValue(string strs)
         {
             // The formula is split on '+', and each "[key]text" piece starts or extends that key's
-            // entry. A piece without brackets is added to the last key. For "[YL]+[标注]1+2+[长度]3"
+            // entry. A piece without brackets is added to the key of the piece before it.
+            // For "[YL]+[标注]1+2+[长度]3"
             // the result is 标注 = "[YL]+1+2" and 长度 = "3": the "[YL]+" prefix is removed first and
-            // put back only on 标注. If the first piece has no brackets, LastOrDefault returns a
-            // null key and the indexer throws ArgumentNullException.
+            // put back only on 标注. If the first piece has no brackets, no key has been seen yet
+            // and the indexer throws ArgumentNullException.
             Dictionary<string, string> keyValues = new Dictionary<string, string>();
             bool  isreplace = strs.Contains("[YL]");
 
             strs = strs.Replace("[YL]+", string.Empty);
             //[YL]+252.6=63.1+252.6=63.1+63.1
+            string lastKey = null;
             foreach (var item1 in strs.Split('+'))
             {
                 //找到计算式特征
@@ -397,16 +399,17 @@ namespace ALRELIN._0._1
                 //没有找到特征时并入最后一项
                 if (ll == -1 || rr == -1)
                 {
-                     string  value = keyValues.LastOrDefault().Value;
+                     string  value = keyValues[lastKey];
                      value = value + "+" + item1;
 
-                     keyValues[keyValues.LastOrDefault().Key] = value;
+                     keyValues[lastKey] = value;
                 }
                 else
                 {
 
                     //取key
                     var key = item1.Substring(ll + 1, rr - ll - 1);
+                    lastKey = key;
                     //去括号后面的text
                     var text = item1.Substring(rr + 1, item1.Length - rr - 1);
 
@@ -419,7 +422,7 @@ namespace ALRELIN._0._1
                     // leading '+' the first time, when the value is still empty.
                     keyValues[key] = (keyValues[key].Trim('+') + "+" + text.Trim('+')).Trim('+');
 
-                    if (key == "标注" && isreplace)
+                    if (key == "标注" && isreplace && !keyValues[key].StartsWith("[YL]+"))
                         keyValues[key] = "[YL]+" + keyValues[key];
                 }
             }
