@@ -371,7 +371,7 @@ namespace ALRELIN._0._1
             // selected, that box has a start point, and at least one data cell is selected.
             if (thisnode == null)
             {
-                NoticeBox.ShowBox("当前没有选择配电箱!", "电气计算窗口");
+                NoticeBox.ShowBox("电气计算窗口", "当前没有选择配电箱!");
                 return;
             }
             SearchObject start = GetThisNodeStartPoint();
