@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
             // and stops.
             if (thisnode == null)
             {
-                NoticeBox.ShowBox("当前没有选择配电箱!", "电气计算窗口");
+                NoticeBox.ShowBox("电气计算窗口", "当前没有选择配电箱!");
                 return;
             }
 
@@ -192,8 +192,10 @@ namespace ALRELIN._0._1
                 return;
             }
 
-            // Writes the measured result into the row that is selected at callback time. This
-            // relies on at least one cell still being selected.
+            // Writes the measured result into the row that is selected at callback time. Nothing
+            // is written when no cell is selected.
+            if (dgv_data.SelectedCells.Count == 0)
+                return;
             SetDetectedResult.SetCalc(result, "WeakCurrentModel", dgv_data.Rows[dgv_data.SelectedCells[0].RowIndex], false, result.Docname);
             int index = this.dgv_data.SelectedCells[0].RowIndex;
             this.dgv_data.ClearSelection(); ;
@@ -523,13 +525,13 @@ namespace ALRELIN._0._1
             int numlen = 0;
             foreach (var item in mc)
             {
-                // A match is skipped unless its last occurrence reaches the string's end. Example:
-                // in "1A1" the match "1" last occurs at index 2, so the prefix is "1A" and the
+                // A match is skipped unless its own position reaches the string's end. Example:
+                // in "1A1" the match "1" at index 2 ends the string, so the prefix is "1A" and the
                 // result is "1A2".
-                if (loopstr.Length != (loopstr.LastIndexOf(item.ToString()) + item.ToString().Length))
+                if (loopstr.Length != (((Match)item).Index + item.ToString().Length))
                     continue;
 
-                newstr = newstr.Substring(0, loopstr.LastIndexOf(item.ToString()));
+                newstr = newstr.Substring(0, ((Match)item).Index);
                 numlen = item.ToString().Length;
                 // When the digit run is too long for int, TryParse leaves num at 0, so the number
                 // restarts at 1 padded to the old width.
