@@ -51,7 +51,8 @@ namespace ALRELIN._0._1
                 model.ID = Guid.NewGuid().ToString();
                 model.orderID = list2.Max(predicate => predicate.orderID) + 1;
                 model.systemName = "给排水";
-                model.typeorderid = list2.FirstOrDefault().typeorderid;
+                var firstOfType = list2.FirstOrDefault();
+                if (firstOfType != null) model.typeorderid = firstOfType.typeorderid;
 
                 BllInstance.Texturebll.Save(model);
                 // Every newly created material gets these 23 sizes, DN15 to DN1000, each saved
@@ -198,10 +199,11 @@ namespace ALRELIN._0._1
             var texturemodel = list_texture.FirstOrDefault(predicate => predicate.ID == textureID);
             treeview_texture.CollapseAll();
             treeview_texture.Nodes[texturemodel.textureType].Expand();
-            // The double-click is sent only when the first top-level node has children.
-            if (treeview_texture.Nodes[0].Nodes.Count > 0)
+            // The double-click is sent only when the material's node exists in its group.
+            var targetNode = treeview_texture.Nodes[texturemodel.textureType].Nodes[texturemodel.name];
+            if (targetNode != null)
             {
-                treeview_texture_NodeMouseDoubleClick(treeview_texture, new TreeNodeMouseClickEventArgs(treeview_texture.Nodes[texturemodel.textureType].Nodes[texturemodel.name],
+                treeview_texture_NodeMouseDoubleClick(treeview_texture, new TreeNodeMouseClickEventArgs(targetNode,
                         MouseButtons.Left, 2, Control.MousePosition.X, Control.MousePosition.Y));
             }
         }
@@ -317,7 +319,7 @@ namespace ALRELIN._0._1
             var source = com_St_Ele.DataSource as SystemModel[];
             var ss = source.ToList();
             var textsystemmodel = ss.FirstOrDefault(sst => sst.name == systemmodel.name);
-            string text = com_St_Ele.SelectedText;
+            string text = com_St_Ele.Text;
             if (textsystemmodel == null)
             {
                 // The selection handler is detached while DataSource is swapped and the text
@@ -329,7 +331,7 @@ namespace ALRELIN._0._1
                 com_St_Ele.DataSource = ss.ToArray();
                 com_St_Ele.DisplayMember = "name";
                 com_St_Ele.ValueMember = "ID";
-                com_St_Ele.SelectedText = text;
+                com_St_Ele.Text = text;
                 com_St_Ele.SelectedIndexChanged += new System.EventHandler(com_St_Ele_SelectedIndexChanged);
                 messenger.Send<Message<object[]>>(new Message<object[]>(new object[]{ instancePath, textsystemmodel }), "AddSystem");
             }
