@@ -357,7 +357,7 @@ namespace ALRELIN._0._1
                 }
             }
 
-            工具箱 Tools = new 工具箱("给排水", fi.Name.Replace(fi.Extension, string.Empty));
+            工具箱 Tools = new 工具箱("给排水", System.IO.Path.GetFileNameWithoutExtension(fi.Name));
             Tools.action = toolsAction;
             Tools.Owner = this;
             Tools.Show(); ;
@@ -416,10 +416,12 @@ namespace ALRELIN._0._1
         {
             // Opened as a modal dialog; the textures are reloaded only when the user confirms with
             // OK.
-            Frm_CommonTexture form = new Frm_CommonTexture("给排水");
-            DialogResult result = form.ShowDialog();
-            if (result == DialogResult.OK)
-                LoadTexture();
+            using (Frm_CommonTexture form = new Frm_CommonTexture("给排水"))
+            {
+                DialogResult result = form.ShowDialog();
+                if (result == DialogResult.OK)
+                    LoadTexture();
+            }
 
         }
 
