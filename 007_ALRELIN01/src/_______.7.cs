@@ -67,7 +67,7 @@ namespace ALRELIN._0._1
                         dgv_Specific.Rows[i].Cells[0].Tag = templist[i];
                     }
                     if (dgv_Specific.Rows.Count > 0)
-                        selectedSpecifications = dgv_Specific.Rows[0].Tag as SpecificationsModel;
+                        selectedSpecifications = dgv_Specific.Rows[0].Cells[0].Tag as SpecificationsModel;
                     // An empty size list still gets one blank row, so Rows[0] exists for the
                     // selection below.
                     if (dgv_Specific.Rows.Count == 0)
@@ -235,7 +235,7 @@ namespace ALRELIN._0._1
                         return;
                     }
                 }
-                // When projectModel is null, no confirmation or save happens and the edit is not
+                // When projectModel is null, no confirmation or save happens and the edit is
                 // cancelled.
                 if (projectModel != null)
                 {
@@ -272,6 +272,8 @@ namespace ALRELIN._0._1
                     }
 
                 }
+                else
+                    e.CancelEdit = true;
 
             }
         }
