@@ -131,7 +131,10 @@ namespace ALRELIN._0._1
             // so panel4 is laid out once.
             panel4.SuspendLayout();
             var templatepanel = panel4;
+            var oldControls = templatepanel.Controls.Cast<Control>().ToArray();
             templatepanel.Controls.Clear();
+            foreach (var oldControl in oldControls)
+                oldControl.Dispose();
 
             if (OneForOnetexturetypes.Contains(selectedTexture.textureType))
             {
