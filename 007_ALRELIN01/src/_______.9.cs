@@ -355,6 +355,8 @@ namespace ALRELIN._0._1
             panel4.Controls.Remove(editor);
             Save(selectText);
             selectText.SelectionStart = editor.SelectionStart;
+            Font editorFont = editor.Font;
+            BeginInvoke(new Action(() => { editor.Dispose(); editorFont.Dispose(); }));
 
             // Reattaches the handlers detached above, one per row text box.
             foreach (Control control in panel4.Controls)
