@@ -142,10 +142,10 @@ namespace ALRELIN._0._1
                             results["量取长度"].Add(result);
                             tag[2] = results;
                             edit.Tag = tag;
-                            // The row's WeakCurrentModel receives the updated tag, through
+                            // The row's ElectricalModel receives the updated tag, through
                             // StaticHelper.emv, in its location field. SetLocation is then called
                             // with the same result and kind.
-                            WeakCurrentModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as WeakCurrentModel;
+                            ElectricalModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                             model.location = StaticHelper.emv(tag);
                             SetLocation(result, model, "量取长度");
                         }
@@ -159,6 +159,7 @@ namespace ALRELIN._0._1
                     ex.Data.Remove(ex.Data.Count - 1);
                     base.Show();
                     SetForegroundWindow(this.Handle);
+                    NoticeBox.ShowBox(ex.Message, (Dictionary<DialogResult, string>)null);
                 }
                 return;
             }
@@ -193,7 +194,7 @@ namespace ALRELIN._0._1
                             results["统计个数"].Add(result);
                             tag[2] = results;
                             edit.Tag = tag;
-                            WeakCurrentModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as WeakCurrentModel;
+                            ElectricalModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                             model.location = StaticHelper.emv(tag);
                             SetLocation(result, model, "统计个数");
                         }
@@ -207,6 +208,7 @@ namespace ALRELIN._0._1
                     ex.Data.Remove(ex.Data.Count - 1);
                     base.Show();
                     SetForegroundWindow(this.Handle);
+                    NoticeBox.ShowBox(ex.Message, (Dictionary<DialogResult, string>)null);
                 }
             }
         }
@@ -291,7 +293,9 @@ namespace ALRELIN._0._1
             // anything but Yes leaves everything unchanged.
             foreach (ElectricalBasicModel model in systems[systemID][node.Text])
             {
+                BllInstance.Electricalbll.Delete(new string[] { model.ID });
                 BllInstance.Electricalbasicbll.Delete(new string[] { model.ID });
+                BllInstance.Projectbll.Delete(model.ID);
             }
 
             systems[systemID].Remove(node.Text);
