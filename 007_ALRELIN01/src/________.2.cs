@@ -188,8 +188,8 @@ namespace ALRELIN._0._1
                 //增加参数：排序ID
                 model.orderID = texturelist.Where(predicate => predicate.textureType == model.textureType).Max(predicate => predicate.orderID) + 1;
                 // The type's group order is copied from the first existing material of the same
-                // type.
-                model.typeorderid = texturelist.Where(predicate => predicate.textureType == model.textureType).FirstOrDefault().typeorderid;            
+                // type; with none, the model keeps its own.
+                model.typeorderid = texturelist.Where(predicate => predicate.textureType == model.textureType).Select(predicate => predicate.typeorderid).DefaultIfEmpty(model.typeorderid).First();            
                 BllInstance.Texturebll.Save(model);
 
                 //默认填充默认Dn的规格
@@ -346,7 +346,7 @@ namespace ALRELIN._0._1
             if (wat != null)
             {
                 Dictionary<DialogResult, string> buttons = null;
-                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", "迁移失败"), buttons);
+                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", newtexturemodel.name), buttons);
                 return;
             }
 
@@ -422,7 +422,7 @@ namespace ALRELIN._0._1
             // system and bound back as a new array.
             List<SystemModel> temp = model.ToList();
             SystemModel diamod = temp.FirstOrDefault(i => i.ID == systemmodel.ID); 
-            string curSelectCom = com_St_Ele.SelectedText.ToString();
+            int curSelectCom = com_St_Ele.SelectedIndex;
             // A system not yet in the combo is appended. SelectedIndexChanged is detached while
             // DataSource is reset and reattached afterwards, so rebinding does not run the handler
             // mid-update.
@@ -436,7 +436,7 @@ namespace ALRELIN._0._1
                 com_St_Ele.DataSource = temp.ToArray();
                 com_St_Ele.DisplayMember = "name";
                 com_St_Ele.ValueMember = "ID";
-                com_St_Ele.SelectedText = curSelectCom; 
+                com_St_Ele.SelectedIndex = curSelectCom; 
                 com_St_Ele.SelectedIndexChanged += new EventHandler(com_St_Ele_SelectedIndexChanged);
 
                 // Notifies listeners of the added system under the "AddSystem" token, passing the
