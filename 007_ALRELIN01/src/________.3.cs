@@ -39,13 +39,14 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             CheckForIllegalCrossThreadCalls = false;
             IMessageFilter key;
-            // The form registers itself as a message filter; the key returned here is not kept.
+            // The form registers itself as a message filter; the key returned here is put back when the form closes.
             CoRegisterMessageFilter(this, out key);
+            FormClosed += (s, e) => CoRegisterMessageFilter(key, out _);
 
             // The title shows the file name without its extension, so "...\工程A.db" becomes
             // "通风排烟计算窗口 - 工程A".
             FileInfo f = new FileInfo(SqliteHelper.Instance.path);
-            this.Text = string.Format("通风排烟计算窗口 - {0}", f.Name.Replace(f.Extension, string.Empty));
+            this.Text = string.Format("通风排烟计算窗口 - {0}", Path.GetFileNameWithoutExtension(f.Name));
 
             timer = new System.Windows.Forms.Timer();
             // 1000 * 60 * 10 = 600000 ms, so timer_Tick runs every ten minutes while the form is
@@ -233,8 +234,9 @@ namespace ALRELIN._0._1
                         break;
                 }
             }
-            // The tick handler is unhooked every time this handler runs.
-            timer.Tick -= timer_Tick;
+            // The tick handler is unhooked only when the close goes ahead.
+            if (!e.Cancel)
+                timer.Tick -= timer_Tick;
         }
         #region 为CAD绘图更改配置后 如何更新绘图
 
@@ -523,6 +525,7 @@ namespace ALRELIN._0._1
                 //保存成功后才会刷新纹理事件
                 LoadTexture();
             }
+            form.Dispose();
         }
 
         //成套设备读取
