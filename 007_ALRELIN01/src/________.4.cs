@@ -29,13 +29,13 @@ namespace ALRELIN._0._1
         /// </summary>
         public DBSortMode GetDBSortMode(Control con)
         {
-            // Combo boxes and a text box whose name contains "Txt_Multiple" always use ductalias,
+            // Combo boxes and a text box whose name contains "Txt_Multiple", ignoring case, always use ductalias,
             // whatever material is selected.
             if (con is ComboBox)
                 return DBSortMode.ductalias;
             if (con is TextBox)
             {
-                if (con.Name.Contains("Txt_Multiple"))
+                if (con.Name.IndexOf("Txt_Multiple", StringComparison.OrdinalIgnoreCase) >= 0)
                     return DBSortMode.ductalias;
             }
             // With no material selected the type is empty, which falls to the default ductalias.
