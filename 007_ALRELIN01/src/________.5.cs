@@ -19,6 +19,8 @@ namespace ALRELIN._0._1
 {
     public partial class 通风排烟计算窗口 : Form, IMessageFilter
     {
+        private readonly ToolTip statusStripTip = new ToolTip();
+
         /// <summary>
         /// Runs for left clicks and for the synthetic clicks replayed by KeyUp. The order is:
         /// toggle-only cases, committing the current cell, caching the previous material, updating
@@ -86,16 +88,16 @@ namespace ALRELIN._0._1
             // be reselected after the grid is restored or rebuilt.
             string numberstr = null;
             if (dgv_Calc.SelectedCells.Count != 0)
-                numberstr = dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[0].Value.ToString();
+                numberstr = Convert.ToString(dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[0].Value);
             //判断当前点击的节点是否和上一次点击的节点一致，如果不一致，缓存上一次材料表格数据,加载保存当前
-            if (lastSelectedNode != null && lastSelectedNode.Text == thisNode.Text)
+            if (lastSelectedNode != null && lastSelectedNode == thisNode)
             {
                 // Same material clicked again while the grid has rows: nothing to reload. If the
                 // grid is empty, control falls through and the table is built.
                 if (dgv_Calc.Rows.Count != 0) //判断材料是否和等于空
                     return;
             }
-            else if (lastSelectedNode != null && lastSelectedNode.Text != thisNode.Text)
+            else if (lastSelectedNode != null && lastSelectedNode != thisNode)
             {
                 // The cache key comes from the previous node's material through StaticHelper.emn
                 // and is stamped with the current project name.
@@ -298,8 +300,7 @@ namespace ALRELIN._0._1
                     if (_rows != null)
                     {
                         SetStripStatus(_rows["信息提示"].ToString());
-                        ToolTip tip = new ToolTip();
-                        tip.SetToolTip(statusStrip1, _rows["信息提示"].ToString());
+                        statusStripTip.SetToolTip(statusStrip1, _rows["信息提示"].ToString());
                     }
                     else SetStripStatus(null);
                     //选择当前脚标
@@ -432,8 +433,9 @@ namespace ALRELIN._0._1
                 }
                 foreach (var item in deletes)
                 {
-                    var deletespecificationname = modelDataRepeater.AsEnumerable().FirstOrDefault(predicate => predicate.Field<string>("步骤").Trim() == item);
-                    modelDataRepeater.Rows.Remove(deletespecificationname);
+                    var deletespecificationname = modelDataRepeater.AsEnumerable().FirstOrDefault(predicate => predicate.Field<string>("步骤") != null && predicate.Field<string>("步骤").Trim() == item);
+                    if (deletespecificationname != null)
+                        modelDataRepeater.Rows.Remove(deletespecificationname);
                 }
             }
 
@@ -482,8 +484,7 @@ namespace ALRELIN._0._1
             if (StaticHelper.CommunalTabledics[quotatype].CodeMsgDics.ContainsKey(selectedTexture.ID))
             {
                 SetStripStatus(StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
-                ToolTip tip = new ToolTip();
-                tip.SetToolTip(statusStrip1, StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
+                statusStripTip.SetToolTip(statusStrip1, StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
             }
             else
                 SetStripStatus(null);
@@ -518,7 +519,8 @@ namespace ALRELIN._0._1
                     BasicCADFunc.SetData("SystemModel", com_St_Ele.SelectedItem as SystemModel);
                     BasicCADFunc.SetControl(form.dgv_Calc);
                     dgv_Calc.Focus();
-                    BasicCADFunc.SetData("name", string.Format("{0}:{1}", selectedTexture.name, dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[@"规格"].Value));
+                    if (selectedTexture != null && dgv_Calc.SelectedCells.Count != 0)
+                        BasicCADFunc.SetData("name", string.Format("{0}:{1}", selectedTexture.name, dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[@"规格"].Value));
                     break;
             }
         }
@@ -538,6 +540,13 @@ namespace ALRELIN._0._1
                 case Keys.Left:
                     通风排烟计算窗口 form = this;
                     form.thisNode = form.treeview_texture.SelectedNode;       //获取原来的所有选中节点 
+                    if (thisNode == null || thisNode.Tag == null)
+                    {
+                        AddThisTable();
+                        selectedTexture = null;
+                        dgv_Calc.DataSource = null;
+                        break;
+                    }
                     treeview_texture_NodeMouseClick(thisNode, new TreeNodeMouseClickEventArgs(thisNode, MouseButtons.Left, 1, 0, 0));
                     break;
             }
