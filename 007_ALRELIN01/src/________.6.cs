@@ -218,10 +218,10 @@ namespace ALRELIN._0._1
             // below to select the same specification in the newly loaded grid.
             string oldcid = null;
             if (dgv_Calc.SelectedCells.Count != 0)
-                oldcid = dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[0].Value.ToString();
+                oldcid = Convert.ToString(dgv_Calc.Rows[dgv_Calc.SelectedCells[0].RowIndex].Cells[0].Value);
             #region 保存旧材质到缓存
             //当前选择项目和上个选择项目共享数据
-            if (lastSelectedNode != null && lastSelectedNode.Text != e.Node.Text)
+            if (lastSelectedNode != null && lastSelectedNode != e.Node)
             {
                 // The cache key is a copy that carries the current project name. Any existing
                 // entry with the same ID and project is removed first, so each material and
@@ -302,9 +302,12 @@ namespace ALRELIN._0._1
                                     dgv_Calc.CurrentCell = item.Cells[2];
                                     var _treeview = dgv_Calc.DataSource as DataView;
                                     var _table = _treeview.Table;
-                                    // On a match, ten more empty rows are appended to the cached
-                                    // table.
-                                    for (int i = 0; i < 10; i++)
+                                    // On a match, the cached table is topped up so that it ends
+                                    // with ten empty rows.
+                                    int blankRows = 0;
+                                    for (int j = _table.Rows.Count - 1; j >= 0 && _table.Rows[j].ItemArray.All(v => v == DBNull.Value); j--)
+                                        blankRows++;
+                                    for (int i = blankRows; i < 10; i++)
                                     {
                                         _table.Rows.Add(_table.NewRow());
                                     }
