@@ -76,8 +76,8 @@ namespace ALRELIN._0._1
                             // Nothing is registered when that row's 规格 is blank.
                             if (!string.IsNullOrEmpty(templst.FirstOrDefault()["规格"].ToString().Trim()))
                             {
-                                // id is assigned only where a new SpecificationsModel is created;
-                                // when an existing 风机/空调器 specification is reused, it stays empty.
+                                // id is assigned where a new SpecificationsModel is created, and
+                                // takes the existing ID when a 风机/空调器 specification is reused.
                                 string id = string.Empty;
                                 //名称为风机或空调器规格用
                                 if (selectedTexture.name == "风机" || selectedTexture.name == "空调器")
@@ -86,7 +86,7 @@ namespace ALRELIN._0._1
                                     // selected name is reused and gets "systemID,projectText"
                                     // appended to its remark after a "|". Otherwise a new one is
                                     // created whose remark is that first pair.
-                                    var specific = specificationslist.FirstOrDefault(predicate => predicate.TextureID == selectedTexture.ID && predicate.name == thisselectedSpecificationsname);
+                                    var specific = specificationslist.FirstOrDefault(predicate => predicate.TextureID == selectedTexture.ID && predicate.name == templst.FirstOrDefault()["规格"].ToString());
                                     if (specific == null)
                                     {
                                         specific = new SpecificationsModel
@@ -104,6 +104,7 @@ namespace ALRELIN._0._1
                                     }
                                     else
                                     {
+                                        id = specific.ID;
                                         specific.remark += "|" + string.Format("{0},{1}", (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text);
                                         BllInstance.Specificationsbll.Save(specific);
                                     }
@@ -273,13 +274,15 @@ namespace ALRELIN._0._1
                 else if (!string.IsNullOrEmpty(thisselectedSpecificationscalc) && string.IsNullOrEmpty(dgv_Calc.Rows[e.RowIndex].Cells[2].Value.ToString().Trim()))
                 {
                     // A calculation that existed and has now been blanked loses its step number,
-                    // its step text and its model calc, so the filter below no longer picks the
-                    // row.
+                    // its step text and its model calc, and its entry leaves allWaterList, as the
+                    // filter below no longer picks the row.
                     dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = null;
                     dgv_Calc.Rows[e.RowIndex].Cells[1].Value = DBNull.Value;
                     var x = dgv_Calc.Rows[e.RowIndex].Cells["model"].Value as WaterModel;
                     if (x != null)
                         x.calc = null;
+                    if (x != null && allWaterList != null)
+                        allWaterList.RemoveAll(predicate => predicate.ID == x.ID);
                 }
                 else
                 {
@@ -308,7 +311,7 @@ namespace ALRELIN._0._1
                                 SpecificationsName = dgv_Calc.Rows[e.RowIndex].Cells[0].Value == null ? string.Empty : dgv_Calc.Rows[e.RowIndex].Cells[0].Value.ToString()
                             };
                             dgv_Calc.Rows[e.RowIndex].Cells["model"].Value = model;
-                            dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = positionIndex;
+                            if (dgv_Calc.Rows[e.RowIndex].Cells[1].Tag == null) dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = positionIndex++;
                         }
                         // An existing model only has its empty fields filled; calc is taken from
                         // 计算式 through StaticHelper.emt just when the model has none.
@@ -344,7 +347,7 @@ namespace ALRELIN._0._1
                             }
                             if (string.IsNullOrEmpty(model.SystemID)) model.SystemID = (com_St_Ele.SelectedItem as SystemModel).ID;
                             dgv_Calc.Rows[e.RowIndex].Cells["model"].Value = model;
-                            dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = positionIndex;
+                            if (dgv_Calc.Rows[e.RowIndex].Cells[1].Tag == null) dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = positionIndex++;
                         }
                         model.positionindex = (int?)dgv_Calc.Rows[e.RowIndex].Cells[1].Tag;
                     }
@@ -381,8 +384,8 @@ namespace ALRELIN._0._1
                     if(allWaterList==null)
                     allWaterList=new System.Collections.Generic.List<WaterModel>();
                     // allWaterList keeps one entry per model ID. The old entry is removed and is
-                    // added back only while calc has text, but rows the filter drops are not
-                    // removed here.
+                    // added back only while calc has text; a row whose calculation was blanked
+                    // had its entry removed above.
                     var waterfind = allWaterList.FirstOrDefault(predicate=>predicate.ID==model.ID);
                     if(waterfind!=null)
                     allWaterList.Remove(waterfind);
