@@ -372,7 +372,7 @@ namespace ALRELIN._0._1
                         // model replaces it and each specification appears once.
                         WaterModel model1 = allWaterList.FirstOrDefault(a =>
                         {
-                            return a.SpecificationsID == Eachmodel.SpecificationsID;
+                            return Eachmodel != null && Eachmodel.SpecificationsID != null && a.SpecificationsID == Eachmodel.SpecificationsID;
                         });
 
                         if (model1 != null)
