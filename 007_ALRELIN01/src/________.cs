@@ -172,13 +172,14 @@ namespace ALRELIN._0._1
             IMessageFilter oldFilterHold = null;
             // Registers this form as the thread's COM message filter, so the answers given by
             // HandleInComingCall and MessagePending apply while calls into AutoCAD are in
-            // progress; the filter that was registered before is not kept.
+            // progress; the filter that was registered before is put back when the form closes.
             CoRegisterMessageFilter(this, out oldFilterHold);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilterHold, out _);
 
             var fi = new FileInfo(SqliteHelper.Instance.path);
             // Puts the database file name without its extension into the title; for example a file
             // "tower.db" gives "外墙保温计算窗口 - tower".
-            this.Text = string.Format("外墙保温计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            this.Text = string.Format("外墙保温计算窗口 - {0}", Path.GetFileNameWithoutExtension(fi.Name));
             RegisterMessage();
 
             // The pin box keeps the window above other windows while it is checked.
@@ -407,7 +408,7 @@ namespace ALRELIN._0._1
         /// Same loading path as Enter in treeview_texture_KeyDown, but driven by a node passed in
         /// the event arguments. findTextureAction, TransferTextureAction, ToLocationAction and
         /// ToLocationByViewModel call it with made-up arguments. Unlike the Enter path it does not
-        /// restore the text box Tag and does not move the focus.
+        /// move the focus.
         /// </summary>
         private void treeview_texture_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
@@ -479,8 +480,8 @@ namespace ALRELIN._0._1
                         }
                     }
 
-                    // Refills rows from the cache by material ID and row GUID; stored drawing
-                    // results are not loaded into the Tag on this path.
+                    // Refills rows from the cache by material ID and row GUID, and loads the stored
+                    // drawing results into the Tag.
                     foreach (System.Windows.Forms.Control cons in panel4.Controls)
                     {
                         if (cons is Panel)
@@ -502,6 +503,7 @@ namespace ALRELIN._0._1
                                             cmb.Text = water.name;
                                         }
                                         tx.Text = water.calc;
+                                        tx.Tag = StaticHelper.emw(water.location);
                                     }
                                 }
                             }
@@ -645,15 +647,15 @@ namespace ALRELIN._0._1
                 var textures = BllInstance.Texturebll.GetSet((com_St_Ele.SelectedItem as SystemModel).systemtype);
                 if (textures == null) throw new NullReferenceException("没有材质");
 
-                // Requires at least one existing material of the same textureType: the new order
-                // number and typeorderid are taken from that group.
+                // The new order number and typeorderid are taken from the existing materials of the
+                // same textureType; with none, the model keeps its own typeorderid.
                 var sameTypeTextures = textures.Where(predicate => predicate.textureType == model.textureType);
                 model.ID = System.Guid.NewGuid().ToString();
                 // Places the new material after the others of its type; for order numbers 3, 5 and
                 // 7 it gets 8.
                 model.orderID = sameTypeTextures.Max(predicate => predicate.orderID) + 1;
                 model.systemName = "外墙保温";
-                model.typeorderid = sameTypeTextures.FirstOrDefault().typeorderid;
+                model.typeorderid = sameTypeTextures.Select(predicate => predicate.typeorderid).DefaultIfEmpty(model.typeorderid).First();
                 BllInstance.Texturebll.Save(model);
 
                 // Every new material gets the same 23 default specifications, each saved as a
@@ -710,7 +712,7 @@ namespace ALRELIN._0._1
             var existing = allWaterList.FirstOrDefault(predicate => predicate.SystemID == (com_St_Ele.SelectedItem as SystemModel).ID && predicate.TextureID == newtexturemodel.ID && predicate.ProjectName == com_Enam_Ele.Text);
             if (existing != null)
             {
-                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", "迁移失败"));
+                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", newtexturemodel.name));
                 return;
             }
 
@@ -1095,6 +1097,7 @@ namespace ALRELIN._0._1
                     else if (e.KeyCode == Keys.F2)
                     {
                         //点个数
+                        if (lastSelectedNode == null) return;
                         this.Hide();
                         // F2 counts clicked items. The window is hidden while the user picks in
                         // the drawing and then shown and brought to the front again whether the
@@ -1531,6 +1534,7 @@ namespace ALRELIN._0._1
             {
                 Frm_FindTexture frm = new Frm_FindTexture(list_texture);
                 frm.action = findTextureAction;
+                frm.Owner = this;
                 frm.Show();
             }
         }
@@ -1562,7 +1566,7 @@ namespace ALRELIN._0._1
 
 
             }
-            var frm = new 工具箱("外墙保温", fi.Name.Replace(fi.Extension, string.Empty));
+            var frm = new 工具箱("外墙保温", Path.GetFileNameWithoutExtension(fi.Name));
             frm.action = new Action<string, List<DBResult>>(toolsAction);
             frm.Owner = this;
             frm.Show();
@@ -2492,7 +2496,7 @@ namespace ALRELIN._0._1
 
             var fg = allsystem.FirstOrDefault(predicate => predicate.ID == systemmodel.ID);
 
-            var textchange = com_St_Ele.SelectedText;
+            var textchange = com_St_Ele.SelectedIndex;
 
             if (fg == null)
             {
@@ -2506,7 +2510,7 @@ namespace ALRELIN._0._1
                 com_St_Ele.DataSource = allsystem;
                 com_St_Ele.DisplayMember = "name";
                 com_St_Ele.ValueMember = "ID";
-                com_St_Ele.SelectedText = textchange;
+                com_St_Ele.SelectedIndex = textchange;
                 com_St_Ele.SelectedIndexChanged += new System.EventHandler(this.com_St_Ele_SelectedIndexChanged);
 
                 // The message carries this window's database path, so listeners can tell which
@@ -2588,7 +2592,8 @@ namespace ALRELIN._0._1
             m_pnl_ComboxBox.Items.AddRange(positions);
             // The selected position is the GUID's index in the shared list; a new row passes null,
             // which gives -1 and so no selection.
-            m_pnl_ComboxBox.SelectedIndex = StaticHelper.waterguids.IndexOf(guid);
+            var guidIndex = StaticHelper.waterguids.IndexOf(guid);
+            m_pnl_ComboxBox.SelectedIndex = guidIndex < positions.Length ? guidIndex : -1;
             // Handlers are attached only after the initial selection, so building a row does not
             // renumber or save anything.
             m_pnl_ComboxBox.SelectedIndexChanged += new System.EventHandler(外墙保温计算窗口_SelectedValueChanged);
@@ -2937,6 +2942,8 @@ namespace ALRELIN._0._1
             selectText.Text = editor.Text.Trim();
             panel4.Controls.Remove(editor);
             Save(selectText);
+            Font editorFont = editor.Font;
+            BeginInvoke(new Action(() => { editor.Dispose(); editorFont.Dispose(); }));
             selectText = null;
         }
 
