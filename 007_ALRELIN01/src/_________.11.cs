@@ -335,13 +335,10 @@ namespace ALRELIN._0._1
                         if (!string.IsNullOrEmpty(calc))
                         {
                             PBFunc.OutSpeficif(reg_CutSpecific, calc, out cut, out cut_f, out cut_C, out cut_C_f);
+                            searchModel = CalcCableHead_Y(cableHeadSpecificationBySLAndPAndFH, cut, cut_C);
+                            if (searchModel.Key != null)
+                                searchModel = AddToTempDics(tempdics, match_Texure, searchModel);
                         }
-                        // This call sits outside the calc check, so it also runs when no spec
-                        // matched, using the numbers left by the latest OutSpeficif call, or zero
-                        // if none has run yet.
-                        searchModel = CalcCableHead_Y(cableHeadSpecificationBySLAndPAndFH, cut, cut_C);
-                        if (searchModel.Key != null)
-                            searchModel = AddToTempDics(tempdics, match_Texure, searchModel);
                     }
 
                     string regex_RVV_wire = CableType.Electric_MultiWire.Replace("(", @"\(").Replace(")", @"\)");
@@ -358,11 +355,12 @@ namespace ALRELIN._0._1
                         }
                     }
 
-                    // Only the entry keyed "标注" is copied into Texturedic; results filed under any
-                    // other key stay in tempdics and are dropped with it.
+                    // The entry filed under the longest matched type text is copied into
+                    // Texturedic: that is the most specific type the line names, so a 铜芯电力电缆
+                    // line is not counted again under 电力电缆, which its text also contains.
                     if (tempdics.Count > 0)
                     {
-                        var searchObjctModel = tempdics.FirstOrDefault(predicate => predicate.Key == "标注");
+                        var searchObjctModel = tempdics.OrderByDescending(predicate => predicate.Key.Length).FirstOrDefault();
                         if (searchObjctModel.Key != null)
                         {
                             var dict = searchObjctModel.Value;
