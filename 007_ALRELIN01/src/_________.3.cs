@@ -46,6 +46,8 @@ namespace ALRELIN._0._1
             if (keymodel != null)
             {
                 table = new KeyValuePair<WeakCurrentBasicModel, DataTable>(model, table.Value);
+                tables.Remove(keymodel);
+                tables[model] = table.Value;
             }
             bt_Save.BackColor = System.Drawing.Color.Red;
         }
@@ -70,7 +72,7 @@ namespace ALRELIN._0._1
                 com_System.DataSource = null;
                 model = systemmodel;
                 data.Add(model);
-                com_System.DataSource = data;
+                com_System.DataSource = data.ToArray();
                 com_System.DisplayMember = "name";
                 com_System.ValueMember = "ID";
                 com_System.SelectedText = name;
@@ -82,9 +84,8 @@ namespace ALRELIN._0._1
             com_System_SelectedIndexChanged(null, null);
             if (com_System.Items.Count > 0)
             {
-                // A newly added system sits at the end of the list, so choosing the last index
-                // selects it.
-                com_System.SelectedIndex = com_System.Items.Count - 1;
+                // The copied system, whether newly added or already present, is selected.
+                com_System.SelectedItem = model;
             }
         }
         /// <summary>
@@ -187,7 +188,7 @@ namespace ALRELIN._0._1
                     nf.FirstOrDefault().ImageKey = "file2.png";
             }
             else
-                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", "迁移失败"), null);
+                NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", oldtexturemodel.name), null);
         }
         /// <summary>
         /// 材质添加修改逻辑
