@@ -77,10 +77,11 @@ namespace ALRELIN._0._1
             // Registers this form as the COM message filter through IMessageFilter, and the filter
             // it replaces is returned in oldFilter.
             CoRegisterMessageFilter(this, out oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             FileInfo fileInfo = new FileInfo(SqliteHelper.Instance.path);
             // The title shows the database file name with its extension removed, for example a
             // path ending in 项目.db gives "弱电智能化计算窗口 - 项目".
-            Text = string.Format("弱电智能化计算窗口 - {0}", fileInfo.Name.Replace(fileInfo.Extension, string.Empty));
+            Text = string.Format("弱电智能化计算窗口 - {0}", Path.GetFileNameWithoutExtension(fileInfo.Name));
 
             timer = new System.Windows.Forms.Timer();
             timer.Interval = 600000; // 设置时间间隔为600000毫秒(10分钟)，如果停止输入10分钟未保存，则提示保存
@@ -358,6 +359,8 @@ namespace ALRELIN._0._1
                     var basicModel = e.Node.Tag as WeakCurrentBasicModel;
                     basicModel.name = e.Label;
                     BllInstance.Texturebll.UpdateTextureNameByID(basicModel.TextureID, e.Label);
+                    foreach (var spec in specificationsList.Where(m => m.TextureID == basicModel.TextureID))
+                        spec.texturename = e.Label;
                     BllInstance.Weakcurrentbasicbll.UpdateBasicNameByID(basicModel.ID, e.Label);
                 }
 
