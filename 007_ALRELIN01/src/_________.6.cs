@@ -299,9 +299,10 @@ namespace ALRELIN._0._1
             else
             {
                 // Reading is allowed only when the selected node's parent text is in
-                // StaticHelper.WeakCurrentWireStockTextures. thisnode and its parent must be
-                // non-null at this point.
-                if (!StaticHelper.WeakCurrentWireStockTextures.Contains(thisnode.Parent.Text))
+                // StaticHelper.WeakCurrentWireStockTextures. A missing node or parent gets the
+                // same message.
+                if (thisnode == null || thisnode.Parent == null ||
+                    !StaticHelper.WeakCurrentWireStockTextures.Contains(thisnode.Parent.Text))
                 {
                     NoticeBox.ShowBox("只能在“报警”和“弱电”中读取回路!");
                     return;
@@ -355,7 +356,7 @@ namespace ALRELIN._0._1
                 // abc.db gives abc. It reports back through toolsAction.
                 FileInfo file = new FileInfo(SqliteHelper.Instance.path);
 
-                工具箱 tool = new 工具箱("弱电智能化", file.Name.Replace(file.Extension, string.Empty));
+                工具箱 tool = new 工具箱("弱电智能化", Path.GetFileNameWithoutExtension(file.Name));
                 tool.Owner = this;
                 tool.action = toolsAction;
                 tool.Show();
@@ -422,7 +423,7 @@ namespace ALRELIN._0._1
             // DBFunction.AppendDetected.
             if (dgv_data.SelectedCells.Count>0)
             {
-                DBFunction.AppendDetected(this, dgv_data, "ElectricalModel");
+                DBFunction.AppendDetected(this, dgv_data, "WeakCurrentModel");
             }
         }
 
