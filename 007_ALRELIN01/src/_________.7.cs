@@ -81,6 +81,7 @@ namespace ALRELIN._0._1
                 LoadTexture();
                 tree_Texture.ExpandAll();
             }
+            frm_CommonTexture.Dispose();
         }
 
         /// <summary>
@@ -164,7 +165,8 @@ namespace ALRELIN._0._1
             catch (Exception e)
             {
 
-                Console.WriteLine(e.Message);
+                StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                try { File.Delete(sppath); } catch (Exception) { }
             }
             var result = (manualresetevent as ManualResetEvent).Set();
         }
@@ -215,9 +217,9 @@ namespace ALRELIN._0._1
             {
                 var dr = dt_SearchResult.NewRow();
                 dr[0] = "起点";
-                // The centre point's parts are joined and zeros and commas are trimmed from both
-                // ends, so {12.5, 3.5, 0} gives "12.5,3.5".
-                dr[1] = string.Join(",", (StaticHelper.emw(basic.startpoint) as SearchObject).CenterPt).Trim('0', ',');
+                // The centre point's parts are joined and a trailing zero part is dropped, so
+                // {12.5, 3.5, 0} gives "12.5,3.5".
+                dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(basic.startpoint) as SearchObject).CenterPt));
                 dr[2] = StaticHelper.emw(basic.startpoint);
                 dt_SearchResult.Rows.Add(dr);
             }
@@ -246,7 +248,7 @@ namespace ALRELIN._0._1
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "终点";
-                        dr[1] = string.Join(",", (StaticHelper.emw(model.endpoint) as SearchObject).CenterPt).Trim('0', ',');
+                        dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(model.endpoint) as SearchObject).CenterPt));
                         dr[2] = StaticHelper.emw(model.endpoint);
                         dt_SearchResult.Rows.Add(dr);
                     }
@@ -254,7 +256,7 @@ namespace ALRELIN._0._1
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "选线";
-                        dr[1] = string.Join(",", (StaticHelper.emw(model.lines) as SearchObject).CenterPt).Trim('0', ',');
+                        dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(model.lines) as SearchObject).CenterPt));
                         dr[2] = StaticHelper.emw(model.lines);
                         dt_SearchResult.Rows.Add(dr);
 
@@ -369,6 +371,11 @@ namespace ALRELIN._0._1
                     rightindexs.RemoveAt(i);
                 }
             }
+        }
+
+        private static string TrimZeroZ(string joined)
+        {
+            return joined.EndsWith(",0") ? joined.Substring(0, joined.Length - 2) : joined;
         }
 
         private void dgv_data_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
