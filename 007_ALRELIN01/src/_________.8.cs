@@ -174,12 +174,12 @@ namespace ALRELIN._0._1
                                     {
                                         object endload = dt.Rows[i]["步骤"];
                                         // Only rows without a step get a new one. The model is
-                                        // taken from the grid row where the drag ended, and a new
+                                        // taken from the filled grid row, and a new
                                         // model is created when that cell is empty or holds
                                         // something other than a WeakCurrentModel.
                                         if (endload == null || string.IsNullOrEmpty(endload.ToString()))//没有回路的
                                         {
-                                            object weakobj = dgv_data.Rows[e.RowIndex].Cells["model"].Value;
+                                            object weakobj = dgv_data.Rows[i].Cells["model"].Value;
 
                                             WeakCurrentModel weakcurrent = null;
                                             if (weakobj == null || weakobj == DBNull.Value)
@@ -187,8 +187,8 @@ namespace ALRELIN._0._1
                                                 weakcurrent = new WeakCurrentModel();
                                                 weakcurrent.ID = Guid.NewGuid().ToString();
                                                 weakcurrent.TextureID = (thisnode.Tag as WeakCurrentBasicModel).ID;
-                                                if (dgv_data.Rows[e.RowIndex].Cells["规格"].Value != null)
-                                                    weakcurrent.specifications = dgv_data.Rows[e.RowIndex].Cells["规格"].Value.ToString();
+                                                if (dgv_data.Rows[i].Cells["规格"].Value != null)
+                                                    weakcurrent.specifications = dgv_data.Rows[i].Cells["规格"].Value.ToString();
                                                 dt.Rows[i]["model"] = weakcurrent;
                                                 weakobj = weakcurrent;
 
@@ -202,8 +202,8 @@ namespace ALRELIN._0._1
                                                 weakcurrent.ID = Guid.NewGuid().ToString();
 
                                                 weakcurrent.TextureID = (thisnode.Tag as WeakCurrentBasicModel).ID;
-                                                if (dgv_data.Rows[e.RowIndex].Cells["名称"].Value != null)
-                                                    weakcurrent.specifications = dgv_data.Rows[e.RowIndex].Cells["名称"].Value.ToString();
+                                                if (dgv_data.Rows[i].Cells["名称"].Value != null)
+                                                    weakcurrent.specifications = dgv_data.Rows[i].Cells["名称"].Value.ToString();
                                                 weakcurrent.endload = allpositionindexs.Max().ToString();
                                                 dt.Rows[i]["model"] = weakcurrent;
 
@@ -332,10 +332,10 @@ namespace ALRELIN._0._1
 
                 if (dgv_data.Columns[e.ColumnIndex].Name == "规格")
                 {
-                    thisselectedSpecificationsname = dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                    thisselectedSpecificationsname = Convert.ToString(dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
                 }
                 else if (dgv_data.Columns[e.ColumnIndex].Name == "计算式")
-                { thisselectedSpecificationscalc = dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString(); }
+                { thisselectedSpecificationscalc = Convert.ToString(dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value); }
 
             }
         }
@@ -359,12 +359,12 @@ namespace ALRELIN._0._1
                     Add_BlockToCenter(edit, true);
                 if (dgv_data.Columns[e.ColumnIndex].Name == "规格")
                 {
-                        this.thisselectedSpecificationsname = dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                        this.thisselectedSpecificationsname = Convert.ToString(dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
                 }
                 else if (dgv_data.Columns[e.ColumnIndex].Name == "计算式")
                 {
 
-                      this.thisselectedSpecificationscalc = dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                      this.thisselectedSpecificationscalc = Convert.ToString(dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex].Value);
                 }
                 AddTextBox();
               
