@@ -100,8 +100,8 @@ namespace ALRELIN._0._1
                             string cell = edit.Text;
                             // By default the result is appended at the end of the editor text.
                             // When the editor is still empty, the cell's stored value is used and
-                            // startIndex becomes length−1, so for "2+3" the result goes in at
-                            // index 2, before the last character.
+                            // startIndex becomes its length, so for "2+3" the result goes in at
+                            // index 3, after the last character.
                             int startIndex = 0;
                             if (cell.Length > 0)
                                 startIndex = cell.Length;
@@ -114,7 +114,7 @@ namespace ALRELIN._0._1
                                     cell = value.ToString();
                                     if (cell.Length > 0)
                                     {
-                                        startIndex = cell.Length - 1;
+                                        startIndex = cell.Length;
                                     }
                                 }
                             }
@@ -162,6 +162,7 @@ namespace ALRELIN._0._1
                         dic.Remove(dic.Count - 1);
                         this.Show();
                         SetForegroundWindow(handle);
+                        NoticeBox.ShowBox(ex.Message);
                     }
                     break;
                 case Keys.F2: //统计个数
@@ -213,6 +214,7 @@ namespace ALRELIN._0._1
                         dic.Remove(dic.Count - 1);
                         this.Show();
                         SetForegroundWindow(handle);
+                        NoticeBox.ShowBox(ex.Message);
                     }
                     break;
                 // F3, F4 and F5 have no action in the grid editor.
@@ -249,6 +251,7 @@ namespace ALRELIN._0._1
                 {
                     string used = StaticHelper.emt((sender as TextBox).Text);
                     dgv_data.Rows[par[0]].Cells[par[1]].Value = used;
+                    (sender as TextBox).Text = used;
 
                     CheckedCalc(used, par[0]);
 
@@ -382,6 +385,7 @@ namespace ALRELIN._0._1
                         if (tree_Texture.SelectedNode == null)
                         {
                             NoticeBox.ShowBox("请选择材质！");
+                            textBox.LostFocus += textBox_LostFocus;
                             return;
                         }
                         this.Hide();
@@ -452,6 +456,7 @@ namespace ALRELIN._0._1
                         if (tree_Texture.SelectedNode == null)
                         {
                             NoticeBox.ShowBox("请选择材质！");
+                            textBox.LostFocus += textBox_LostFocus;
                             return;
                         }
                         this.Hide();
