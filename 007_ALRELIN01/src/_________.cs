@@ -249,6 +249,7 @@ namespace ALRELIN._0._1
                 }
                 SetImage(item, switchlist);
             }
+            button2.BackColor = this.BackColor;
             // Each input box registers the system model, this form and itself with BasicCADFunc
             // whenever it gains focus.
             new TextBox[] { textBox1, textBox3, textBox4, textBox6, textBox7, textBox8, txt_Multiple }.ToList().ForEach(p=>p.GotFocus+= textBox_GotFocus);
@@ -1940,8 +1941,8 @@ namespace ALRELIN._0._1
         private void Frm_弱电交换机计算窗口_FormClosing(object sender, FormClosingEventArgs e)
         {
             // A red button2 means unsaved changes. Cancel keeps the form open, and No closes
-            // without saving. Yes saves through button2_Click, unless the multiple is empty, in
-            // which case focus moves to it and nothing is saved.
+            // without saving. Yes saves through button2_Click; if the multiple is empty or the
+            // save does not complete, focus moves to it and the form stays open.
             if (button2.BackColor == Color.Red)
             {
                 var dialogResult = NoticeBox.ShowBox(null, "检测到弱点交换机数据没有保存，是否保存？", System.Windows.Forms.MessageBoxButtons.YesNoCancel);
@@ -1954,9 +1955,15 @@ namespace ALRELIN._0._1
                         if (string.IsNullOrEmpty(txt_Multiple.Text.Trim()))
                         {
                             txt_Multiple.Focus();
+                            e.Cancel = true;
                             return;
                         }
                         button2.PerformClick();
+                        if (button2.BackColor == Color.Red)
+                        {
+                            e.Cancel = true;
+                            return;
+                        }
                         break;
                     default:
                         break;
