@@ -19,6 +19,7 @@ namespace ALRELIN._0._1
 {
     public partial class 桥架和防雷接地计算窗口 : Form, IMessageFilter
     {
+        private ToolTip stripToolTip;
         /// <summary>
         /// 开始计算
         /// </summary>
@@ -94,7 +95,7 @@ namespace ALRELIN._0._1
                 }
             }
 
-            工具箱 box = new 工具箱("桥架", currFile.Name.Replace(currFile.Extension, string.Empty));
+            工具箱 box = new 工具箱("桥架", Path.GetFileNameWithoutExtension(currFile.Name));
             box.action = toolsAction;
             box.Owner = this;
             box.Show();
@@ -133,6 +134,7 @@ namespace ALRELIN._0._1
             // The dialog is modal; the tree is rebuilt only when it closes with OK, and expanding
             // is skipped when the rebuilt tree has no nodes.
             DialogResult result = frm.ShowDialog();
+            frm.Dispose();
             if (result == DialogResult.OK)
             {
                 LoadTexture();
@@ -176,6 +178,7 @@ namespace ALRELIN._0._1
             // findTextureAction.
             Frm_FindTexture frm = new Frm_FindTexture(list_texture);
             frm.action = findTextureAction;
+            frm.Owner = this;
             frm.Show();
         }
 
@@ -284,10 +287,10 @@ namespace ALRELIN._0._1
                     dgv_Specific.Rows[i].Cells[0].Tag = specList[i];
                 }
                 if (dgv_Specific.Rows.Count > 0)
-                    selectedSpecifications = dgv_Specific.Rows[0].Tag as SpecificationsModel;
+                    selectedSpecifications = dgv_Specific.Rows[0].Cells[0].Tag as SpecificationsModel;
                 if (dgv_Specific.Rows.Count > 0)
                     dgv_Specific.Rows[0].Selected = true;
-                if (lastSelectedspecificationsCell == null)
+                if (lastSelectedspecificationsCell == null && dgv_Specific.Rows.Count > 0)
                     lastSelectedspecificationsCell = dgv_Specific.Rows[0].Cells[0];
                 // Keeps the user's earlier specification choice across materials: the first row
                 // whose trimmed text equals the last selected cell's text becomes the only
@@ -337,8 +340,9 @@ namespace ALRELIN._0._1
                 if (StaticHelper.CommunalTabledics[quotatype].CodeMsgDics.ContainsKey(selectedTexture.ID))
                 {
                     SetStripStatus(StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
-                    var tip = new ToolTip();
-                    tip.SetToolTip(this.statusStrip1, StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
+                    if (stripToolTip == null)
+                        stripToolTip = new ToolTip();
+                    stripToolTip.SetToolTip(this.statusStrip1, StaticHelper.CommunalTabledics[quotatype].CodeMsgDics[selectedTexture.ID]);
                 }
                 #endregion
                 else
@@ -366,6 +370,8 @@ namespace ALRELIN._0._1
                     // the left-click handler so keyboard navigation loads specifications the same
                     // way a click does.
                     thisNode = this.treeview_texture.SelectedNode;
+                    if ((e.KeyCode == Keys.Left || e.KeyCode == Keys.Right) && thisNode != null && thisNode.Tag == null)
+                        break;
                     this.treeview_texture_NodeMouseClick(thisNode, new TreeNodeMouseClickEventArgs(this.thisNode, MouseButtons.Left, 1, 0, 0));
                     break;
             }
@@ -416,7 +422,7 @@ namespace ALRELIN._0._1
                     dgv_Specific.Rows[i].Cells[0].Tag = specList[i];
                 }
                 if (dgv_Specific.Rows.Count > 0)
-                    selectedSpecifications = dgv_Specific.Rows[0].Tag as SpecificationsModel;
+                    selectedSpecifications = dgv_Specific.Rows[0].Cells[0].Tag as SpecificationsModel;
                 if (dgv_Specific.Rows.Count == 0)
                     dgv_Specific.Rows.Add();
                 dgv_Specific.Rows[0].Selected = true;
