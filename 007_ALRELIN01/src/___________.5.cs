@@ -221,7 +221,7 @@ namespace ALRELIN._0._1
                         // itself. The tray layer comes from GetLayer, using the system combo text
                         // and the selected tree node's text, and the marker layer name is passed
                         // last.
-                        DBFunction.func_MesureLength(this, tx, this.txt_Height.Text.Trim(), this.com_Enam_Ele.Text.ToString(), (this.lastSelectedNode == null) ? null : this.lastSelectedNode.Text, (this.lastSelectedspecificationsCell == null) ? null : this.lastSelectedspecificationsCell.Value, GetLayer(this.com_St_Ele.Text.Trim(), this.lastSelectedNode.Text), "CCZA图元标记图层");
+                        DBFunction.func_MesureLength(this, tx, this.txt_Height.Text.Trim(), this.com_Enam_Ele.Text.ToString(), (this.lastSelectedNode == null) ? null : this.lastSelectedNode.Text, (this.lastSelectedspecificationsCell == null) ? null : this.lastSelectedspecificationsCell.Value, GetLayer(this.com_St_Ele.Text.Trim(), (this.lastSelectedNode == null) ? null : this.lastSelectedNode.Text), "CCZA图元标记图层");
 
                         // This branch returns early, so it shows and focuses the form itself in
                         // both the try and the catch.
