@@ -378,7 +378,7 @@ namespace ALRELIN._0._1
             // only triggers the reselection below.
             var model = list.FirstOrDefault(x => x.ID == systemmodel.ID);
             //获取工程下拉的当前选中项
-            var oldProjectName = this.com_St_Ele.SelectedText;
+            var oldProjectName = this.com_St_Ele.SelectedItem as SystemModel;
             if (model == null)
             {
                 // The handler is detached while DataSource is cleared and rebound, so rebinding
@@ -391,7 +391,8 @@ namespace ALRELIN._0._1
                 this.com_St_Ele.DataSource = list.ToArray();
                 this.com_St_Ele.DisplayMember = "name";
                 this.com_St_Ele.ValueMember = "ID";
-                this.com_St_Ele.SelectedText = oldProjectName;
+                if (oldProjectName != null)
+                    this.com_St_Ele.SelectedValue = oldProjectName.ID;
                 this.com_St_Ele.SelectedIndexChanged += new EventHandler(this.com_St_Ele_SelectedIndexChanged);
                 // Sends instancePath and the new model to listeners under the "AddSystem" token.
                 messenger.Send(new Jalrelio.Windows.Messaging.Message<object[]>(new object[] { instancePath, model }), "AddSystem");
