@@ -161,10 +161,11 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();
             // The title carries the file name without its extension, e.g. "桥架和防雷接地计算窗口 - 工程A".
             var fi = new System.IO.FileInfo(SqliteHelper.Instance.path);
-            this.Text = string.Format("桥架和防雷接地计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            this.Text = string.Format("桥架和防雷接地计算窗口 - {0}", System.IO.Path.GetFileNameWithoutExtension(fi.Name));
             RegisterMessage();
             list_texture = BllInstance.Texturebll.GetSet("桥架");
             // The pin box keeps the window above the drawing while it is checked.
@@ -464,7 +465,7 @@ namespace ALRELIN._0._1
                     }
                 }
                 Frm_SearchToCAD frm = new Frm_SearchToCAD(acadEntities);
-                frm.Show();
+                frm.Show(this);
             }
             else
                 NoticeBox.ShowBox("没有查询到结果！");
