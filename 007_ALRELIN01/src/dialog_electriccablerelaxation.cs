@@ -110,13 +110,13 @@ namespace ALRELIN._0._1
         public override void Refresh(object sender = null)
         {
 
-            var ratio = blz(电缆松弛度.Trim('%'));
+            var ratio = blz((电缆松弛度 ?? "0").Trim('%'));
             // A slack written without a % sign is read as a fraction and rewritten as a
             // percentage: 0.025 becomes the result of '0.025*100' followed by %.
             if (ratio == "0") 电缆松弛度 = null;
             else if (!电缆松弛度.Contains("%")) 电缆松弛度 = string.Format("{0}%", blz(string.Format("{0}*100", 电缆松弛度)));
 
-            ratio = blz(string.Format("{0}/100", 电缆松弛度.Trim('%')));
+            ratio = blz(string.Format("{0}/100", (电缆松弛度 ?? "0").Trim('%')));
 
             var calc = blz(计算式);
 
