@@ -80,6 +80,8 @@ namespace ALRELIN._0._1
             // deleted again near the end of the method.
             var NewSqlPath = Application.StartupPath + "\\" + Guid.NewGuid().ToString();//导入用的sqldata
             SerializableHelp.ReadFrameworkSqlData(NewSqlPath);//读取配置
+            try
+            {
             // The data source is switched and initialised before the two lists are loaded, so both
             // lists come from the new file rather than from the database in use before.
             SqliteHelper.Instance.SetDataSourcePath(NewSqlPath);
@@ -648,8 +650,12 @@ namespace ALRELIN._0._1
             // The temporary database file is deleted and SqliteHelper is pointed back at the path
             // saved before the switch. Without this step, later queries would keep using the
             // import file's path.
-            SerializableHelp.DeleteFile(NewSqlPath);
-            SqliteHelper.Instance.SetDataSourcePath(OldSqldatapath);
+            }
+            finally
+            {
+                SqliteHelper.Instance.SetDataSourcePath(OldSqldatapath);
+                SerializableHelp.DeleteFile(NewSqlPath);
+            }
         }
         /// <summary>
         /// Returns the row's 信息提示 text, or an empty string when the sheet has no such column.
