@@ -33,7 +33,8 @@ namespace DBHelper
                     case DataType.Access:
                         break;
                 }
-                instance.dbhelper.instance = instance.dbhelper.GetInstance();
+                if (instance.dbhelper != null)
+                    instance.dbhelper.instance = instance.dbhelper.GetInstance();
             }
             return instance;
         }
@@ -41,7 +42,7 @@ namespace DBHelper
         public static DBHelper GetInstanceDBHelper(DataType datatype, string connstr = null)
         {
             GetInstance(datatype);
-            if (!string.IsNullOrEmpty(connstr))
+            if (!string.IsNullOrEmpty(connstr) && instance.dbhelper != null)
                 Init(connstr);
             return instance.dbhelper;
         }
