@@ -1691,7 +1691,7 @@ namespace DetectedCollection
                                 }
                             }
                         }
-                        IterationOfGap(next, startPoint, ponts, crossdots, gaps, blocks, pipes, scale, tolerance, ref height_dics);
+                        IterationOfGap(next, next.pipe.EndPoint, false, startPoint, ponts, crossdots, gaps, blocks, pipes, scale, tolerance, ref height_dics);
                     }
                     else
                     {
@@ -1805,6 +1805,7 @@ namespace DetectedCollection
                 GetCloseGap(gaps, next, minLength_Pont_Gap, tolerance * scale, ref refgap, ref cross);
                 if (refgap != null)
                 {
+                    minLength_Pont_Gap = next.startPt != null ? next.pipe.StartPoint.GetDistance(cross) : next.pipe.EndPoint.GetDistance(cross);
                     if (next.startPt == null && next.endPt == null)
                     {
                         throw new Exception("此次数据计算有误");
@@ -1913,8 +1914,10 @@ namespace DetectedCollection
                 double minlengthOfLineAndGap = 1000000;
                 double[] cross = null;
                 GetCloseGap(gaps, next, point, start, minlengthOfLineAndGap, tolerance * scale, ref refgap, ref cross);
+                flag = refgap != null;
                 if (flag)
                 {
+                    minlengthOfLineAndGap = point.GetDistance(cross);
                     Next temp = resultLines.FirstOrDefault(predicate => predicate.pipe.Handle == next.pipe.Handle && predicate.pipe.guid == next.pipe.guid);
                     if (temp == null)
                         resultLines.Add(next);
@@ -2332,13 +2335,13 @@ namespace DetectedCollection
                 else if (up1 == UsePoint.EndPoint)
                 {
                     Next l = new Next(pipes[i]);
-                    l.SetEndPt(0, next.pipe.EndPoint);
-                    next.SetStartPt(0, pipes[i].StartPoint);
+                    l.SetEndPt(0, next.pipe.StartPoint);
+                    next.SetStartPt(0, pipes[i].EndPoint);
                     nexts.Add(l);
                     pipes.RemoveAt(i);
                     i--;
                 }
-                if (up2 == UsePoint.StartPoint)
+                else if (up2 == UsePoint.StartPoint)
                 {
                     Next l = new Next(pipes[i]);
                     l.SetStartPt(0, next.pipe.EndPoint);
@@ -2696,7 +2699,7 @@ namespace DetectedCollection
                 foreach (DefinePolyline gap in gaps)
                 {
                     double length = PointToStraightlineDistance(point, gap, ref core);
-                    if (minLengthOfLineAndGap > length)
+                    if (minLengthOfLineAndGap > length && length < condition)
                     {
                         refgap = gap;
                         minLengthOfLineAndGap = length;
