@@ -142,8 +142,9 @@ namespace ALRELIN._0._1
             InitializeComponent();
             IMessageFilter oldFilter;
             CoRegisterMessageFilter(this, out oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             var fi = new FileInfo(SqliteHelper.Instance.path);
-            this.Text = string.Format("灯具计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            this.Text = string.Format("灯具计算窗口 - {0}", Path.GetFileNameWithoutExtension(fi.Name));
         }
 
         /// <summary>
@@ -419,13 +420,13 @@ namespace ALRELIN._0._1
 
                     dataGridView1.ClearSelection();
 
+                    isChange = true;
+
+                    btn_update.BackColor = System.Drawing.Color.Red;
+
                 }
 
             }
-
-            isChange = true;
-
-            btn_update.BackColor = System.Drawing.Color.Red;
 
         }
 
@@ -475,11 +476,11 @@ namespace ALRELIN._0._1
 
             ToolStripTextBox item = sender as ToolStripTextBox;
 
-            if (true)
+            if (e.KeyCode == Keys.Enter)
 
             {
 
-                // Runs on every key down, not only Enter, and uses whatever text the box holds at
+                // Runs only when Enter is pressed, and uses whatever text the box holds at
                 // that moment as the count.
                 AddOrInsert_RowOrColumn(item.OwnerItem, item.Text);
 
@@ -836,7 +837,7 @@ namespace ALRELIN._0._1
 
                                                     {
 
-                                                        if (dbert != null)
+                                                        if (dbert != null && dbert.Handles != null)
 
                                                             s.AddRange(dbert.Handles);
 
@@ -876,7 +877,9 @@ namespace ALRELIN._0._1
 
                         {
 
-                            ex.Data.Remove(ex.Data.Count - 1);
+                            StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+
+                            SetStripStatus("距地高度未能同步到图纸", System.Drawing.Color.Red);
 
                         }
 
@@ -1038,7 +1041,7 @@ namespace ALRELIN._0._1
 
         {
 
-            int c = dataGridView1.CurrentCell.ColumnIndex;
+            int c = dataGridView1.CurrentCell == null ? -1 : dataGridView1.CurrentCell.ColumnIndex;
 
             // A negative index means no usable current column.
             if (c <= -1) return;
