@@ -214,7 +214,7 @@ namespace ALRELIN._0._1
             /// </summary>
             private void 查看列范围ToolStripMenuItem_Click(object sender, EventArgs e)
             {
-                int columnindex = dataGridView1.CurrentCell.ColumnIndex;
+                int columnindex = dataGridView1.CurrentCell == null ? -1 : dataGridView1.CurrentCell.ColumnIndex;
                 if (columnindex <= -1)
                 {
                     return;
@@ -479,6 +479,7 @@ namespace ALRELIN._0._1
                         rows.Add(cell.RowIndex);
                 }
 
+                if (rows.Count == 0) return;
                 rows = rows.OrderBy(s => s).ToList();
 
                 foreach (DataGridViewColumn column in dataGridView1.Columns)
@@ -552,8 +553,8 @@ namespace ALRELIN._0._1
                         }
                     }
 
-                    // With a single distinct column there is nothing to merge, but the change
-                    // flags below are still set.
+                    // With a single distinct column there is nothing to merge, and the change
+                    // flags stay as they are.
                     if (cells.Count > 1)
                     {
                         List<KeyValuePair<int, DataGridViewColumn>> list = cells.OrderBy(s => s.Key).ToList();
@@ -579,12 +580,12 @@ namespace ALRELIN._0._1
                             count--;
                         }
                         this.dataGridView1.ClearSelection();
+                        isChange = true;
+                        btn_update.BackColor = Color.Red;
                     }
 
 
                 }
-                isChange = true;
-                btn_update.BackColor = Color.Red;
             }
 
             #endregion
@@ -711,7 +712,7 @@ namespace ALRELIN._0._1
 											{
 												foreach (var result in list)
 												{
-													if (result != null)
+													if (result != null && result.Handles != null)
 													{
 														handles.AddRange(result.Handles);
 													}
@@ -978,7 +979,7 @@ namespace ALRELIN._0._1
 											continue;
 										foreach (var result in list)
 										{
-											if (result != null)
+											if (result != null && result.Handles != null)
 											{
 												handles.AddRange(result.Handles);
 											}
@@ -1020,7 +1021,8 @@ namespace ALRELIN._0._1
 				}
 				catch (Exception ex)
 				{
-					ex.Data.Remove(ex.Data.Count - 1);
+					StaticHelper.eng(ex);
+					NoticeBox.ShowBox("距地高度未能同步到图纸");
 				}
 				return;
 
@@ -1968,6 +1970,9 @@ namespace ALRELIN._0._1
 
 
 				this.Controls.Remove(this.cmb_height);
+				Font font = this.cmb_height.Font;
+				this.cmb_height.Dispose();
+				font.Dispose();
 				// Resetting to null lets AddComBobox(int, int, object) create a new combo next
 				// time.
 				cmb_height = null;
@@ -2334,6 +2339,7 @@ namespace ALRELIN._0._1
                 cmb.KeyDown -= cmb_KeyDown;
                 if (cmb.Focused) dataGridView1.Focus();
                 this.Controls.Remove(cmb);
+                cmb.Dispose();
                 cmb = null;
             }
         }
@@ -2352,7 +2358,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private int GetLastRowIndex()
         {
-            int last = dataGridView1.Rows.Count - 1;
+            int last = dataGridView1.Rows.Count == 0 ? -1 : dataGridView1.Rows.Count;
             for (int row = dataGridView1.Rows.Count - 1; row >= 0; row--)
             {
                 foreach (DataGridViewColumn col in dataGridView1.Columns)
