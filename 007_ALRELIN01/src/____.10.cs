@@ -199,9 +199,9 @@ namespace ALRELIN._0._1
                             string dochandle = dgvr.Cells["Line_Layer"].Tag.ToString();
                             // `result` is the filtered copy being built in `list`, and `result1`
                             // is its source in `results`. A copy is created only once per guid, so
-                            // rows from the same indicator share one `WResult`.
-                            WResult result = list.Find(n => n.Guid == winhandle);
-                            WResult result1 = results.Find(n => n.Guid == winhandle);
+                            // rows from the same result share one `WResult`.
+                            WResult result = list.Find(n => n.Guid == dochandle);
+                            WResult result1 = results.Find(n => n.Guid == dochandle);
                             if (result1 != null)
                             {
                                 if (result == null)
@@ -321,8 +321,8 @@ namespace ALRELIN._0._1
                     string handle = row.Tag.ToString();
                     string winhandle = row.Cells["Line_Windicator"].Tag.ToString();
                     string dochandle = row.Cells["Line_Layer"].Tag.ToString();
-                    WResult result = list.Find(n => n.Guid == winhandle);
-                    WResult result1 = results.Find(n => n.Guid == winhandle);
+                    WResult result = list.Find(n => n.Guid == dochandle);
+                    WResult result1 = results.Find(n => n.Guid == dochandle);
                     if (result1 != null)
                     {
                         if (result == null)
