@@ -67,6 +67,7 @@ namespace ALRELIN._0._1
                         // Clears the grid so the previous box's circuits are not left on screen
                         // under a division node.
                         dgv_data.DataSource = null;//清空数据
+                        dgv_data.Rows.Clear();
                     }
                     else if (thisnode.Tag is ElectricalBasicModel)
                     {
@@ -154,10 +155,10 @@ namespace ALRELIN._0._1
                             dt.Columns.Add("DBResult", typeof(object));
                             var row = dt.NewRow();
                             row[0] = "起点";
-                            // The centre coordinates are joined with commas, and leading or
-                            // trailing '0' and ',' characters are trimmed; for example, 12.5,
-                            // 30.5, 0 becomes "12.5,30.5".
-                            row[1] = string.Join(",", (startpoint as SearchObject).CenterPt).Trim('0', ',');
+                            // The centre coordinates are joined with commas, and a trailing zero
+                            // coordinate is dropped; for example, 12.5, 30.5, 0 becomes
+                            // "12.5,30.5".
+                            row[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (startpoint as SearchObject).CenterPt), ",0$", "");
                             row[2] = startpoint;
                             dt.Rows.Add(row);
                             dgv_Result.DataSource = dt;
