@@ -74,6 +74,7 @@ namespace ALRELIN._0._1
             messenger = ServiceLocator.Default.GetService<IMessenger>();
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
         }
 
         private void BigTableFind_Load(object sender, EventArgs e)
