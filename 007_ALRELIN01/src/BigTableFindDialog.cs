@@ -27,6 +27,7 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             // Registers this form through ole32 as the COM message filter for the current thread.
             CoRegisterMessageFilter(this, out var messageFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(messageFilter, out _);
             this.Load += this.BigTableFindDialog_Load;
             this.TopMost = true;
 
