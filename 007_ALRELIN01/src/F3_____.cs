@@ -103,8 +103,9 @@ namespace ALRELIN._0._1
             IMessageFilter outfilter;
             // Registers this form as the thread's COM message filter, so RetryRejectedCall below
             // answers calls the other side rejects; the previous filter comes back in outfilter
-            // and is not kept.
+            // and is put back when the form closes.
             CoRegisterMessageFilter(this, out outfilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(outfilter, out _);
             StaticHelper.enc(this);
             // The title shows the database file name without its extension; for a path ending in
             // "项目.db" the extension ".db" is cut out, giving "项目". Replace removes every
