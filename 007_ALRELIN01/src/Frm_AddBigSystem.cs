@@ -22,6 +22,7 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
             CoRegisterMessageFilter(this, out IMessageFilter messagefilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(messagefilter, out _);
             TopMost = true;
         }
         public Frm_AddBigSystem(string systemtype) : this()
