@@ -81,8 +81,9 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             IMessageFilter messageFilter;
             // Registers this form with ole32 so that HandleInComingCall and MessagePending answer
-            // incoming COM calls. The filter it replaces is returned but not kept.
+            // incoming COM calls. The filter it replaces is put back when the form closes.
             CoRegisterMessageFilter(this, out messageFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(messageFilter, out _);
             Load += Frm_BlockStorage_Load;
             if (StaticHelper.elz)
                 TopMost = true;
@@ -120,7 +121,7 @@ namespace ALRELIN._0._1
             lb_thisfile.Text = "当前文件：" + fileinfo.Name;
             lb_thisfilepath.Text = "当前文件路径：" + fileinfo.FullName;
             // Strips the extension for the title, so "a.ccza" becomes "数据导入 - a".
-            this.Text = string.Format("数据导入 - {0}", fileinfo.Name.Replace(fileinfo.Extension, string.Empty));
+            this.Text = string.Format("数据导入 - {0}", System.IO.Path.GetFileNameWithoutExtension(fileinfo.Name));
             Loadthisfile();
             // The check handler is attached after the current file is loaded, so building that
             // tree does not trigger the cascade.
