@@ -31,6 +31,7 @@ namespace ALRELIN._0._1
             // CoRegisterMessageFilter applies to the calling thread's apartment; the previous
             // filter comes back in mf and the HRESULT in hr.
             int hr = CoRegisterMessageFilter(this, out mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.TopMost = true;
         }
 
