@@ -41,8 +41,9 @@ namespace ALRELIN._0._1
             this.AutoScaleMode = AutoScaleMode.Font;
             StaticHelper.enc(this);
             // Registers this form as the COM message filter of the calling thread; the filter
-            // registered before comes back in m and is not kept.
+            // registered before comes back in m and is put back when the form closes.
             CoRegisterMessageFilter(this, out IMessageFilter m);
+            FormClosed += (s, e) => CoRegisterMessageFilter(m, out _);
             TopMost = true;
             this.positionnames = new List<string>();
         }
