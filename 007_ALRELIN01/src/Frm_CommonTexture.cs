@@ -40,8 +40,9 @@ namespace ALRELIN._0._1
 			this.AutoScaleMode = AutoScaleMode.Font;
 			StaticHelper.enc(this);
 			// From here on, COM on this thread consults HandleInComingCall, MessagePending and
-			// RetryRejectedCall below; the previous filter that is handed back is discarded.
-			CoRegisterMessageFilter(this, out _);
+			// RetryRejectedCall below; the previous filter that is handed back is put back when the form closes.
+			CoRegisterMessageFilter(this, out IMessageFilter previousFilter);
+			FormClosed += (s, e) => CoRegisterMessageFilter(previousFilter, out _);
 			TopMost = true;
 			textureids = new List<string>();
 		}
