@@ -29,6 +29,7 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             IMessageFilter oldFilter;
             CoRegisterMessageFilter(this, out oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             this.Load += new EventHandler(this.Frm_ComputationalCoding_Load);
         }
 
