@@ -42,6 +42,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_LevelRecognition_Load;
         }
 
