@@ -34,6 +34,7 @@ namespace ALRELIN._0._1
             // Once registered, rejected outgoing COM calls made on this thread are passed to
             // RetryRejectedCall.
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_MergeSummary_Load;
             this.TopMost = true;
         }
