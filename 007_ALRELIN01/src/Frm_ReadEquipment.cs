@@ -61,6 +61,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_ReadEquipment_Load;
         }
 
