@@ -51,8 +51,9 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
 
-            // The previously registered filter is returned through out and discarded.
-            CoRegisterMessageFilter(this, out _);
+            // The previously registered filter is returned through out and put back when the form closes.
+            CoRegisterMessageFilter(this, out IMessageFilter previousFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(previousFilter, out _);
 
             Load += Frm_Replace_Load;
             com_find.LostFocus += combobox_LostFocus;
