@@ -27,6 +27,7 @@ namespace ALRELIN._0._1 {
             StaticHelper.enc(this);
             IMessageFilter mf;
             CoRegisterMessageFilter(this, out mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_Searcher_Load;
             SqliteHelper.Instance.hcx += Instance_AgainLoad;
         }
