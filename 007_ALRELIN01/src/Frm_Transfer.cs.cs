@@ -53,6 +53,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.texturemodel = texturemodel;
             this.Text = title;
         }
