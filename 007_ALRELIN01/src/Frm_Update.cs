@@ -44,6 +44,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             CoRegisterMessageFilter(this, out IMessageFilter mf);
+            FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
         }
 
         private void Frm_Update_Load(object sender, EventArgs e)
