@@ -94,8 +94,9 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             // Registers this form as the OLE message filter; the previous filter comes back in
-            // oldFilter, which is not kept.
+            // oldFilter, which is put back when the form closes.
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
         }
 
         /// <summary>
