@@ -131,10 +131,11 @@ namespace ALRELIN._0._1
             InitializeComponent();
             StaticHelper.enc(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();
             // The title carries the file name without its extension, e.g. "给排水计算窗口 - 工程A".
             var fi = new System.IO.FileInfo(SqliteHelper.Instance.path);
-            this.Text = string.Format("给排水计算窗口 - {0}", fi.Name.Replace(fi.Extension, string.Empty));
+            this.Text = string.Format("给排水计算窗口 - {0}", System.IO.Path.GetFileNameWithoutExtension(fi.Name));
             RegisterMessage();
             list_texture = BllInstance.Texturebll.GetSet("给排水");
             txt_Multiple.LostFocus += txt_Multiple_LostFocus;
