@@ -62,8 +62,9 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             // Passes the form itself as the filter, so HandleInComingCall and MessagePending
             // answer COM calls on this thread; the previous filter returned through the out
-            // parameter is discarded.
-            CoRegisterMessageFilter(this, out IMessageFilter _);
+            // parameter is put back when the form closes.
+            CoRegisterMessageFilter(this, out IMessageFilter previousFilter);
+            FormClosed += (s, e) => CoRegisterMessageFilter(previousFilter, out _);
             this.Load += new EventHandler(this.电气编码价格表_Load);
         }
 
