@@ -30,8 +30,9 @@ namespace ALRELIN._0._1
             StaticHelper.enc(this);
             IMessageFilter o;
             CoRegisterMessageFilter(this, out o);
+            FormClosed += (s, e) => CoRegisterMessageFilter(o, out _);
             System.IO.FileInfo f = new System.IO.FileInfo(SqliteHelper.Instance.path);
-            this.Text = string.Format("电气计算窗口 - {0}", f.Name.Replace(f.Extension, string.Empty));
+            this.Text = string.Format("电气计算窗口 - {0}", System.IO.Path.GetFileNameWithoutExtension(f.Name));
             // timer_Tick runs every ten minutes until FormClosing detaches it.
             timer = new Timer();
             timer.Interval = 600000;
