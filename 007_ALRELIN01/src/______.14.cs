@@ -187,11 +187,11 @@ namespace ALRELIN._0._1
                         {
                             int start = columnIndex;
                             int i = 0;
-                            foreach (CopyModel copymodel in copymodelsGroup)
+                            foreach (CopyModel copymodel in copymodelsGroup.OrderBy(predicate => predicate.columnindex))
                             {
                                 // Builds a copy of the stored cell with new target coordinates;
                                 // the group's cells are laid out left to right from the anchor
-                                // column in the order they were stored.
+                                // column in ascending column order.
                                 CopyModel cm = new CopyModel(copymodel, rowIndex, start + i++);
                                 paste.Add(cm);
                             }
@@ -361,7 +361,7 @@ namespace ALRELIN._0._1
                                             {
                                                 foreach (DBResult dbres in res)
                                                 {
-                                                    if (dbres != null)
+                                                    if (dbres != null && dbres.Handles != null)
                                                     {
                                                         handels.AddRange(dbres.Handles);
                                                     }
