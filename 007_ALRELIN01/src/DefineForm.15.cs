@@ -464,7 +464,7 @@ namespace ALRELIN._0._1
     private void timer_AutoSave_Tick(object sender, EventArgs e)
     {
       FileInfo fileInfo = new FileInfo(Parent.Tag.ToString());
-      string str = string.Format("{0}\\bak\\{1}_{2}（定时自动备份）.ccza.bak", Application.StartupPath, fileInfo.Name.Replace(fileInfo.Extension, string.Empty), DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff"));
+      string str = string.Format("{0}\\bak\\{1}_{2}（定时自动备份）.ccza.bak", Application.StartupPath, Path.GetFileNameWithoutExtension(fileInfo.Name), DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff"));
       if (!Directory.Exists(new FileInfo(str).DirectoryName))
         Directory.CreateDirectory(new FileInfo(str).DirectoryName);
       // A copy is made only when the file size differs from the previous tick, so a file edited
