@@ -168,8 +168,8 @@ namespace ALRELIN._0._1
             // down to ten-thousandths of a second, e.g. x.db gives bak\x_<timestamp>.et under the
             // startup folder; nfname is the same path relative to that folder, shown to the user.
             string stamp = DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff");
-            string fname = string.Format(@"{0}\bak\{1}_{2}.et", Application.StartupPath, filename.Name.Replace(filename.Extension, string.Empty), stamp);
-            var nfname = string.Format(@"bak\{0}_{1}.et", filename.Name.Replace(filename.Extension, string.Empty), stamp);
+            string fname = string.Format(@"{0}\bak\{1}_{2}.et", Application.StartupPath, Path.GetFileNameWithoutExtension(filename.Name), stamp);
+            var nfname = string.Format(@"bak\{0}_{1}.et", Path.GetFileNameWithoutExtension(filename.Name), stamp);
             if (ix > 0 && nx > 0)
             {
                 tsmsg = string.Format("检测到对账分析表中有{0}条B单位工程量的数据和{1}个新名称 已被还原，可在以下文件中找回！\n{2}", ix, nx, nfname);
