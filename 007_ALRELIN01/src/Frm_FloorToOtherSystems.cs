@@ -99,7 +99,7 @@ namespace ALRELIN._0._1
 
             FileInfo fileinfo = new FileInfo(instancePath);
             // Strips the extension for the title, e.g. a file named "lamps.db" gives "lamps".
-            string filename = fileinfo.Name.Replace(fileinfo.Extension, string.Empty);
+            string filename = Path.GetFileNameWithoutExtension(fileinfo.Name);
 
             if (!bol)
                 this.Text = "提取工程量-" + filename + "-当前选中的文件发生改变，无法提交，请选择到该小表所在的项目再重试！";
