@@ -95,8 +95,8 @@ namespace ALRELIN._0._1
                 // timestamp, so data.db becomes bak\data_<timestamp>.xls; path_temp is the
                 // relative form shown to the user.
                 var stamp = System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff");
-                var path = $@"{Application.StartupPath}\bak\{newname.Name.Replace(newname.Extension, string.Empty)}_{stamp}.xls";
-                var path_temp = $@"bak\{newname.Name.Replace(newname.Extension, string.Empty)}_{stamp}.xls";
+                var path = $@"{Application.StartupPath}\bak\{Path.GetFileNameWithoutExtension(newname.Name)}_{stamp}.xls";
+                var path_temp = $@"bak\{Path.GetFileNameWithoutExtension(newname.Name)}_{stamp}.xls";
                 if (countrecordx > 0 && countmanual > 0) str = "检测到对账分析表中有" + countrecordx + "条B单位工程量的数据和" + countmanual + "个新名称 已被还原，可在以下文件中找回！\n" + path_temp;
                 else if (countrecordx > 0) str = "检测到对账分析表中有" + countrecordx + "条B单位工程量的数据已被还原，可在以下文件中找回！\n" + path_temp;
                 else if (countmanual > 0) str = "检测到对账分析表中有" + countmanual + "个新名称已被还原，可在以下文件中找回！\n" + path_temp;
