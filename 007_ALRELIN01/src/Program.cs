@@ -1707,7 +1707,7 @@ namespace ALRELIN._0._1
             page.Name = fileinfo.FullName;
             // The caption is the file name with its extension removed, so a file 项目.ccza shows as
             // 项目.
-            page.Text = fileinfo.Name.Replace(fileinfo.Extension, string.Empty);
+            page.Text = Path.GetFileNameWithoutExtension(fileinfo.Name);
             DefineForm form = new DefineForm();
             form.Dock = DockStyle.Fill;
             page.Controls.Add(form);
@@ -1752,7 +1752,7 @@ namespace ALRELIN._0._1
             var bakfile = Application.StartupPath + string.Format(@"\bak\"
                         + "{0}_"
                         + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff") + "(打开文件备份).ccza" +
-                        ".bak", fileinfo.Name.Replace(fileinfo.Extension, string.Empty));
+                        ".bak", Path.GetFileNameWithoutExtension(fileinfo.Name));
             // The backup goes to bak\<name>_<timestamp down to ten-thousandths of a
             // second>(打开文件备份).ccza.bak, so every open makes a new copy, and the .bak extension is
             // what the clear-backup menu counts.
