@@ -37,7 +37,7 @@ namespace ALRELIN._0._1
             // The extension is stripped from the file name and a timestamp down to ten-thousandths
             // of a second is appended, so repeated upgrades of the same file get separate backups
             // in the bak folder under the startup path.
-            string backUpPath = $"{Application.StartupPath}\\bak\\{fi.Name.Replace(fi.Extension, string.Empty)}_{DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff")}（升级文件备份）.ccza.bak";
+            string backUpPath = $"{Application.StartupPath}\\bak\\{Path.GetFileNameWithoutExtension(fi.Name)}_{DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_ffff")}（升级文件备份）.ccza.bak";
             bool isExit = Directory.Exists(new FileInfo(backUpPath).DirectoryName);
             if (!isExit) Directory.CreateDirectory(new FileInfo(backUpPath).DirectoryName);
             File.Copy(fi.FullName, backUpPath, true);
