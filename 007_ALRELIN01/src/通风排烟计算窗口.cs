@@ -530,7 +530,7 @@ namespace ALRELIN._0._1
                 }
             }
             FileInfo file = new FileInfo(SqliteHelper.Instance.path);
-            工具箱 tool = new 工具箱("通风排烟", file.Name.Replace(file.Extension, string.Empty));
+            工具箱 tool = new 工具箱("通风排烟", Path.GetFileNameWithoutExtension(file.Name));
             tool.action = toolsAction;
             tool.Owner = this;
             tool.Show();
