@@ -737,7 +737,7 @@ namespace ALRELIN._0._1
                         continue;
                     }
                     match = _reg_AC.Match(currentname, startint);
-                    while (match != null && !string.IsNullOrEmpty(match.Value))
+                    if (match != null && !string.IsNullOrEmpty(match.Value))
                     {
                         startint = match.Index + match.Value.Length;
                         AddSameCableHead(currentname, "铝芯电缆头 终端头 ", _reg_InnerScales, _reg_num, _reg_headScale, ref startint, baseScale, innerscale, firstCount, firstAera, secondCount, secondAera, allList);
@@ -978,6 +978,7 @@ namespace ALRELIN._0._1
             textBox = null;
             dgv_data.Rows[info[0]].Cells[info[1]].Value = (sender as TextBox).Text;//更新datagreindview的值
             dgv_data_CellEndEdit(dgv_data, new DataGridViewCellEventArgs(info[1], info[0]));//更新datatable
+            this.BeginInvoke(new Action((sender as TextBox).Dispose));
         }
 
         private void textBox_KeyUp(object sender, KeyEventArgs e)
@@ -1557,7 +1558,7 @@ namespace ALRELIN._0._1
             // selected, that box has a start point, and at least one data cell is selected.
             if (thisnode == null)
             {
-                NoticeBox.ShowBox("当前没有选择配电箱!", "电气计算窗口");
+                NoticeBox.ShowBox("电气计算窗口", "当前没有选择配电箱!");
                 return;
             }
             SearchObject start = GetThisNodeStartPoint();
