@@ -550,6 +550,7 @@ namespace ALRELIN._0._1
             calc = calc.Replace("[YL]+", string.Empty);
             //把要计算的量分割,如果没有选择就可以归总上一个
             string[] factorsz = calc.Split('+');
+            string lastKey = null;
 
 
             // For example, [A]100+50+[B]20 splits into three terms and yields A = 100+50 and B =
@@ -563,17 +564,18 @@ namespace ALRELIN._0._1
                 //是否找到
                 if (s == -1 || e == -1)
                 {
-                    // A term with no bracket pair is appended to the value of the most recently
-                    // added key.
-                    string lastvalue = dic.LastOrDefault().Value;
+                    // A term with no bracket pair is appended to the value of the key of the
+                    // term before it.
+                    string lastvalue = dic[lastKey];
                     lastvalue += "+" + item;
-                    dic[dic.LastOrDefault().Key] = lastvalue;
+                    dic[lastKey] = lastvalue;
                     continue;
                 }
 
                 // Text before the last [ in a term is dropped. The key is the text between the
                 // last [ and the last ], and the value is what follows the ].
                 string key = item.Substring(s + 1, e - s - 1);//选择
+                lastKey = key;
                 string output2 = item.Substring(e + 1, item.Length - e - 1);//700
 
                 if (!dic.ContainsKey(key)) dic.Add(key, string.Empty);
