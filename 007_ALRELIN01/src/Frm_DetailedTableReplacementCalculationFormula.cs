@@ -83,17 +83,19 @@ namespace ALRELIN._0._1
             Dictionary<string, string> dic = new Dictionary<string, string>();
             bool flagYL = calc.Contains("[YL]");
             calc = calc.Replace("[YL]+", string.Empty);
+            string lastKey = null;
             foreach (string item in calc.Split('+'))
             {
                 int s = item.LastIndexOf('[');
                 int e = item.LastIndexOf(']');
                 if (s == -1 || e == -1)
                 {
-                    if (dic.Count == 0) continue;
-                    dic[dic.LastOrDefault().Key] = dic.LastOrDefault().Value + "+" + item;
+                    if (lastKey == null) continue;
+                    dic[lastKey] = dic[lastKey] + "+" + item;
                     continue;
                 }
                 string key = item.Substring(s + 1, e - s - 1);
+                lastKey = key;
                 string value = item.Substring(e + 1, item.Length - e - 1);
                 if (!dic.ContainsKey(key)) dic.Add(key, string.Empty);
                 dic[key] = (dic[key].Trim('+') + "+" + value.Trim('+')).Trim('+');
