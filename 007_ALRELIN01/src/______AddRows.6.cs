@@ -55,11 +55,10 @@ namespace ALRELIN._0._1
                         string strRes = string.Empty;
                         if (dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value != null)
                             strRes = dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value.ToString().Trim();
-                        // The item name comes from the row held in selectRowIndex, which the
-                        // double-click handler sets, not from the row of the selected cell.
+                        // The item name comes from the row of the selected cell.
                         CADLocation.DBResult dbResult = DBFunction.func_MesureLength(this,
                             tree_EleBox.SelectedNode.Text,
-                            dgv_data.Rows[selectRowIndex].Cells["名称"].Value
+                            dgv_data.Rows[cell.RowIndex].Cells["名称"].Value
                             );
                         // On any state other than Succ, the formula and the model are left
                         // untouched.
@@ -127,10 +126,10 @@ namespace ALRELIN._0._1
                             strRes = dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value.ToString().Trim();
                         // The null argument and PickType.MultiplePoints are passed straight to
                         // DBFunction.func_Click. The name value is again read from the
-                        // selectRowIndex row.
+                        // selected cell's row.
                         CADLocation.DBResult dbResult = DBFunction.func_Click(this,
                             tree_EleBox.SelectedNode.Text,
-                            dgv_data.Rows[selectRowIndex].Cells["名称"].Value,
+                            dgv_data.Rows[cell.RowIndex].Cells["名称"].Value,
                             null,
                             (int)PickType.MultiplePoints
                             );
