@@ -365,6 +365,8 @@ namespace ALRELIN._0._1
             selectText.Text = editor.Text.Trim();
             panel4.Controls.Remove(editor);
             Save(selectText);
+            Font editorFont = editor.Font;
+            BeginInvoke(new Action(() => { editor.Dispose(); editorFont.Dispose(); }));
         }
 
         /// <summary>
