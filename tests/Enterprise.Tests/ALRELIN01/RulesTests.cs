@@ -93,6 +93,23 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Weak_current_specification_is_renamed_in_its_system_and_texture_only()
+        {
+            Open();
+            string system = Guid.NewGuid().ToString(), other = Guid.NewGuid().ToString(), texture = Guid.NewGuid().ToString();
+            var basic = new WeakCurrentBasicModel { ID = Guid.NewGuid().ToString(), systemid = system, TextureID = texture };
+            var elsewhere = new WeakCurrentBasicModel { ID = Guid.NewGuid().ToString(), systemid = other, TextureID = texture };
+            BllInstance.Weakcurrentbasicbll.Save(basic);
+            BllInstance.Weakcurrentbasicbll.Save(elsewhere);
+            Func<string, string, WeakCurrentModel> row = (basicid, spec) => new WeakCurrentModel { ID = Guid.NewGuid().ToString(), basicid = basicid, loop = "1", specifications = spec, ExtCalc = "12.5", oprationType = "AutoMatic", sign = Sign.分标段1 };
+            BllInstance.Weakcurrentbll.BulkCopy(new List<WeakCurrentModel> { row(basic.ID, "RVS-2*1.5"), row(basic.ID, "RVV-4*1.0"), row(elsewhere.ID, "RVS-2*1.5") });
+
+            Assert.True(BllInstance.Weakcurrentbll.UpdateSpecificationName(system, texture, "RVS-2*1.5", "RVS-2*2.5"));
+            Assert.Equal(new[] { "RVS-2*2.5", "RVV-4*1.0" }, BllInstance.Weakcurrentbll.GetWeakCurrentSetBybasicID(basic.ID).Select(w => w.specifications).OrderBy(s => s));
+            Assert.Equal(new[] { "RVS-2*1.5" }, BllInstance.Weakcurrentbll.GetWeakCurrentSetBybasicID(elsewhere.ID).Select(w => w.specifications));
+        }
+
+        [Fact]
         public void Summary_rows_are_added_updated_deleted_by_system_and_name_and_read_back()
         {
             Open();
