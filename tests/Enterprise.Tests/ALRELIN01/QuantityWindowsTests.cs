@@ -842,6 +842,33 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_insulation_thickness_between_table_thicknesses_takes_the_nearest_one()
+        {
+            var (thickness, rows) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                Formulas(window);
+                var insulation = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition")[3];
+                string shown;
+                using (ProgramFixture.AnswerNotices())
+                {
+                    ((TabControl)insulation.Parent).SelectedTab = insulation;
+                    All(insulation).OfType<TreeView>().Single().Nodes[1].Checked = true;
+                    All(insulation).OfType<CheckBox>().Single().Checked = true;
+                    var row = All(insulation).OfType<DataGridView>().Single().Rows[0];
+                    row.Cells["保温厚度"].Value = "48";   // between the table's 45 and 50, nearer 50
+                    shown = row.Cells["保温厚度"].Value as string;
+                    All(insulation).OfType<Button>().Single().PerformClick();
+                }
+                CalcWindowSteps.CloseWindows();
+                return (shown, Rows("select t.name, s.name, w.calc from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程' order by t.name"));
+            });
+            Assert.Equal("50", thickness);
+            Assert.Equal(new[] { "橡塑保温|管道保温后面积|8.494" }, rows);   // DN15 (Φ22) at 50 mm: π(0.022+2.1×0.05+0.0082) = 0.4247 m²/m, times 20 m
+        }
+
+        [Fact]
         public void Ancillary_works_open_the_ventilation_fan_and_duct_pages_on_the_ticked_rows_with_their_projects_multiple()
         {
             var pages = ProgramFixture.Run(() =>
