@@ -834,5 +834,40 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "第33层:", "第3层:", "第2层:120", "首层:" }, floors);
         }
+
+        /// <summary>A new file's 灯具 system with 筒灯 10W 3 and 吸顶灯 20W 4 under 一层 read into 灯具计算窗口 (no blank rows); the window and its grid.</summary>
+        static (灯具计算窗口, DataGridView) TwoLampRows()
+        {
+            CalcWindowSteps.OpenNewFile();
+            CalcWindowSteps.AddSystem("灯具", "灯具");
+            var lamps = CalcWindowSteps.Window<灯具计算窗口>();
+            var table = new System.Data.DataTable();
+            foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+            table.Rows.Add("筒灯", "10W", "3");
+            table.Rows.Add("吸顶灯", "20W", "4");
+            Call(lamps, "GetTableMethod", table);
+            return (lamps, Field<DataGridView>(lamps, "dataGridView1"));
+        }
+
+        static string[] Rows(DataGridView grid) => grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+
+        [Fact]
+        public void A_switch_box_row_made_on_a_lamps_table_without_blank_rows_goes_below_its_last_row()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var (lamps, grid) = TwoLampRows();
+                        grid.ClearSelection();
+                        grid.Rows[0].Cells[2].Selected = true;
+                        CalcWindowSteps.Click(lamps, "生成开关盒ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
+        }
     }
 }
