@@ -869,5 +869,31 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
         }
+
+        [Fact]
+        public void A_switch_box_row_made_on_a_low_voltage_lamp_panel_without_blank_rows_goes_below_its_last_row()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("塑料管");
+                        var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        var table = new System.Data.DataTable();
+                        foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+                        table.Rows.Add("筒灯", "10W", "3");
+                        table.Rows.Add("吸顶灯", "20W", "4");
+                        Call(panel, "GetTableMethod", table);
+                        var grid = Field<DataGridView>(panel, "dataGridView1");
+                        grid.ClearSelection();
+                        grid.Rows[0].Cells[2].Selected = true;
+                        CalcWindowSteps.Click(panel, "生成开关盒ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
+        }
     }
 }
