@@ -895,5 +895,23 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
         }
+
+        [Fact]
+        public void 合并行_with_no_cell_selected_leaves_the_lamps_table_as_it_is()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var (lamps, grid) = TwoLampRows();
+                        grid.ClearSelection();
+                        CalcWindowSteps.Click(lamps, "合并行ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4" }, rows);
+        }
     }
 }
