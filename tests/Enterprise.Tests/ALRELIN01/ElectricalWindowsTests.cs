@@ -759,6 +759,74 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_circuit_row_dragged_down_with_Ctrl_fills_the_rows_between_with_the_next_circuits()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "W3");
+                        CalcWindowSteps.Type(grid, 0, "名称", "BV-3x2.5");
+                        // The whole row selected, Ctrl held, the row dragged from its 名称 down to the fourth row.
+                        grid.ClearSelection();
+                        grid.Rows[0].Selected = true;
+                        Call(power, "dgv_data_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.ControlKey));
+                        Call(power, "dgv_data_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(1, 0, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                        Call(power, "dgv_data_CellMouseUp", grid, new DataGridViewCellMouseEventArgs(1, 3, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                        return grid.Rows.Cast<DataGridViewRow>().Take(3).Select(r => r.Cells["回路"].Value + " " + r.Cells["名称"].Value + " " + (r.Cells["model"].Value as ElectricalModel)?.Multiple).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "W3 BV-3x2.5 ", "W4 BV-3x2.5 1", "W5 BV-3x2.5 1" }, rows);
+        }
+
+        [Fact]
+        public void 电缆头重新计算_on_an_aluminium_cable_row_adds_its_cable_heads()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "铝芯电力电缆YJLV-4x25");
+                        grid.CurrentCell = grid.Rows[1].Cells["名称"];
+                        CalcWindowSteps.Click(power, "电缆头重新计算ToolStripMenuItem_Click");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value).Trim()).Where(r => r != "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "铝芯电力电缆YJLV-4x25", "铝芯电缆头 终端头 4芯 25mm2以内 4*25mm2 (1)*2" }, rows);
+        }
+
+        [Fact]
+        public void A_text_picked_into_the_last_row_adds_a_row_and_moves_down_to_it()
+        {
+            var (before, after, current, text) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        int last = grid.RowCount - 1;
+                        grid.CurrentCell = grid.Rows[last].Cells["计算式"];
+                        // The drawing's answer to F4 (GetText), as it reaches the window.
+                        power.GetTextMethod_Dgv(new System.Collections.Generic.List<string> { "12" });
+                        return (last + 1, grid.RowCount, grid.CurrentCell.RowIndex, grid.Rows[last].Cells["计算式"].Value + "");
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("12", text);
+            Assert.Equal(before + 1, after);
+            Assert.Equal(before, current);
+        }
+
+        [Fact]
         public void A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window()
         {
             var (added, shown) = ProgramFixture.Run(() =>
