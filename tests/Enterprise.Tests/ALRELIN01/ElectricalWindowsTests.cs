@@ -483,6 +483,27 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Rows_copied_below_a_low_voltage_circuit_number_on_from_its_last_number()
+        {
+            var circuits = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "9AL-W19");
+                        grid.ClearSelection();
+                        grid.CurrentCell = grid.Rows[0].Cells["回路"];
+                        CalcWindowSteps.Click(weak, "toolStripMenuItem4_Click");   // 插入复制行 ▸ 10
+                        return new[] { 1, 2 }.Select(r => grid.Rows[r].Cells["回路"].Value + "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "9AL-W20", "9AL-W21" }, circuits);
+        }
+
+        [Fact]
         public void Low_voltage_device_counts_typed_under_one_size_are_summed_under_that_size()
         {
             var summed = ProgramFixture.Run(() =>
