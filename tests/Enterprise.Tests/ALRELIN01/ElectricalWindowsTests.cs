@@ -878,6 +878,35 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_section_deleted_in_强电计算窗口AddRows_goes_with_its_boxes()
+        {
+            var left = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        CalcWindowSteps.CloseWindows();
+                        // Opened as in A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window.
+                        var window = new 强电计算窗口AddRows(CalcWindowSteps.Table().GetNodes().Where(n => n.systemtype == "电气").ToArray(), (ElectricalBasicModel)null);
+                        window.action = (Action)Delegate.CreateDelegate(typeof(Action), ProgramFixture.Main, "PipeAction");
+                        window.Show();
+                        var tree = Field<TreeView>(window, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "删除系统图分部ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "删除系统图分部ToolStripMenuItem"));
+                        return BllInstance.Projectbll.GetSetByIDs(box.ID).Count + BllInstance.Electricalbasicbll.GetSet(box.ID).Count;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(0, left);
+        }
+
+        [Fact]
         public void CAD属性设置_restores_the_default_attributes_and_saves_them()
         {
             var (shown, saved) = ProgramFixture.Run(() =>
