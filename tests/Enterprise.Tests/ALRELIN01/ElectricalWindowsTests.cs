@@ -527,6 +527,27 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Cable_heads_recalculated_in_the_low_voltage_window_are_listed_under_the_rows()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "铜芯电力电缆 YJV-4x25");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "10");
+                        grid.CurrentCell = grid.Rows[1].Cells["名称"];
+                        CalcWindowSteps.Click(weak, "电缆头重新计算ToolStripMenuItem_Click");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value).Trim()).Where(r => r != "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "铜芯电力电缆 YJV-4x25 10", "普通电缆头 终端头4~5芯 25mm2以内 1*2" }, rows);   // both ends of the cable
+        }
+
+        [Fact]
         public void A_low_voltage_material_renamed_in_its_tree_is_renamed_in_the_file_once_confirmed()
         {
             var names = ProgramFixture.Run(() =>

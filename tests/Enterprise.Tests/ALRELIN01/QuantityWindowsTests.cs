@@ -437,6 +437,22 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Duct_rows_typed_in_the_ventilation_grid_are_saved_under_the_step_numbers_they_show()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"), (1, 0, "400x200"), (1, 2, "3"));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select name, positionindex, calc from tb_Water order by name");
+            });
+            Assert.Equal(new[] { "(1)|1|6+1", "(2)|2|3" }, saved);   // the step text and the saved position agree
+        }
+
+        [Fact]
         public void Transfer_moves_the_saved_duct_rows_of_a_material_to_another_in_the_ventilation_window()
         {
             var rows = ProgramFixture.Run(() =>
