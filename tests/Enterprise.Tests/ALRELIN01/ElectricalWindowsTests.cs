@@ -620,6 +620,28 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Switch_window_closed_with_Yes_while_its_multiple_is_empty_stays_open_with_its_counts_unsaved()
+        {
+            var open = ProgramFixture.Run(() =>
+            {
+                var answer = DialogResult.No;
+                using (ProgramFixture.Answer<NoticeBox>(_ => answer))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        var form = CalcWindowSteps.SwitchWindow("1#楼", "");
+                        Field<TextBox>(form, "textBox6").Text = "60";
+                        answer = DialogResult.Yes;   // 是 to saving on closing
+                        form.Close();
+                        answer = DialogResult.No;
+                        return !form.IsDisposed;
+                    }
+                    finally { answer = DialogResult.No; CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.True(open);
+        }
+
+        [Fact]
         public void A_lamps_table_built_by_hand_is_saved_and_read_back()
         {
             var (saved, shown) = ProgramFixture.Run(() =>

@@ -1013,5 +1013,29 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "请输入配电箱名1|1|YJV-4*25|100+20|1", "附属工程|1|YJV-4*25|3|1" }, rows);
             Assert.Contains(said, t => t.Contains("保存强电-电缆松弛度数据完毕"));
         }
+
+        [Fact]
+        public void Ancillary_works_cable_slack_set_to_zero_percent_leaves_the_row_without_a_quantity()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        foreach (var (column, value) in new[] { ("回路", "WL1"), ("名称", "YJV-4*25"), ("计算式", "100+20") })
+                            CalcWindowSteps.Type(grid, 0, column, value);
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        CalcWindowSteps.CloseWindows();
+                        var page = Ancillary("bt_LoadData_Electrical", "tree_ElectricalKeyword")[0];
+                        var row = All(page).OfType<DataGridView>().Single().Rows[0];
+                        row.Cells["电缆松弛度"].Value = "0%";   // the grid's CellValueChanged refreshes the row
+                        return new[] { "电缆松弛度", "工程量" }.Select(c => row.Cells[c].Value + "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "", "" }, shown);
+        }
     }
 }
