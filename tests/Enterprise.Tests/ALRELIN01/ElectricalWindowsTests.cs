@@ -483,6 +483,27 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Rows_copied_below_a_low_voltage_circuit_number_on_from_its_last_number()
+        {
+            var circuits = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "9AL-W19");
+                        grid.ClearSelection();
+                        grid.CurrentCell = grid.Rows[0].Cells["回路"];
+                        CalcWindowSteps.Click(weak, "toolStripMenuItem4_Click");   // 插入复制行 ▸ 10
+                        return new[] { 1, 2 }.Select(r => grid.Rows[r].Cells["回路"].Value + "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "9AL-W20", "9AL-W21" }, circuits);
+        }
+
+        [Fact]
         public void Low_voltage_device_counts_typed_under_one_size_are_summed_under_that_size()
         {
             var summed = ProgramFixture.Run(() =>
@@ -503,6 +524,27 @@ namespace Enterprise.Tests.ALRELIN01
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal(new[] { "42U 9" }, summed);
+        }
+
+        [Fact]
+        public void Cable_heads_recalculated_in_the_low_voltage_window_are_listed_under_the_rows()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "铜芯电力电缆 YJV-4x25");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "10");
+                        grid.CurrentCell = grid.Rows[1].Cells["名称"];
+                        CalcWindowSteps.Click(weak, "电缆头重新计算ToolStripMenuItem_Click");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value).Trim()).Where(r => r != "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "铜芯电力电缆 YJV-4x25 10", "普通电缆头 终端头4~5芯 25mm2以内 1*2" }, rows);   // both ends of the cable
         }
 
         [Fact]
@@ -575,6 +617,28 @@ namespace Enterprise.Tests.ALRELIN01
             });
             Assert.Contains("保存完成！", said);
             Assert.Equal(new[] { "光纤熔接 尾纤=[S1]24", "光纤耦合器=[S1]24" }, rows);
+        }
+
+        [Fact]
+        public void Switch_window_closed_with_Yes_while_its_multiple_is_empty_stays_open_with_its_counts_unsaved()
+        {
+            var open = ProgramFixture.Run(() =>
+            {
+                var answer = DialogResult.No;
+                using (ProgramFixture.Answer<NoticeBox>(_ => answer))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        var form = CalcWindowSteps.SwitchWindow("1#楼", "");
+                        Field<TextBox>(form, "textBox6").Text = "60";
+                        answer = DialogResult.Yes;   // 是 to saving on closing
+                        form.Close();
+                        answer = DialogResult.No;
+                        return !form.IsDisposed;
+                    }
+                    finally { answer = DialogResult.No; CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.True(open);
         }
 
         [Fact]
@@ -759,6 +823,74 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_circuit_row_dragged_down_with_Ctrl_fills_the_rows_between_with_the_next_circuits()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "W3");
+                        CalcWindowSteps.Type(grid, 0, "名称", "BV-3x2.5");
+                        // The whole row selected, Ctrl held, the row dragged from its 名称 down to the fourth row.
+                        grid.ClearSelection();
+                        grid.Rows[0].Selected = true;
+                        Call(power, "dgv_data_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.ControlKey));
+                        Call(power, "dgv_data_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(1, 0, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                        Call(power, "dgv_data_CellMouseUp", grid, new DataGridViewCellMouseEventArgs(1, 3, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                        return grid.Rows.Cast<DataGridViewRow>().Take(3).Select(r => r.Cells["回路"].Value + " " + r.Cells["名称"].Value + " " + (r.Cells["model"].Value as ElectricalModel)?.Multiple).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "W3 BV-3x2.5 ", "W4 BV-3x2.5 1", "W5 BV-3x2.5 1" }, rows);
+        }
+
+        [Fact]
+        public void 电缆头重新计算_on_an_aluminium_cable_row_adds_its_cable_heads()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "名称", "铝芯电力电缆YJLV-4x25");
+                        grid.CurrentCell = grid.Rows[1].Cells["名称"];
+                        CalcWindowSteps.Click(power, "电缆头重新计算ToolStripMenuItem_Click");
+                        return grid.Rows.Cast<DataGridViewRow>().Select(r => (r.Cells["名称"].Value + " " + r.Cells["计算式"].Value).Trim()).Where(r => r != "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "铝芯电力电缆YJLV-4x25", "铝芯电缆头 终端头 4芯 25mm2以内 4*25mm2 (1)*2" }, rows);
+        }
+
+        [Fact]
+        public void A_text_picked_into_the_last_row_adds_a_row_and_moves_down_to_it()
+        {
+            var (before, after, current, text) = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        int last = grid.RowCount - 1;
+                        grid.CurrentCell = grid.Rows[last].Cells["计算式"];
+                        // The drawing's answer to F4 (GetText), as it reaches the window.
+                        power.GetTextMethod_Dgv(new System.Collections.Generic.List<string> { "12" });
+                        return (last + 1, grid.RowCount, grid.CurrentCell.RowIndex, grid.Rows[last].Cells["计算式"].Value + "");
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("12", text);
+            Assert.Equal(before + 1, after);
+            Assert.Equal(before, current);
+        }
+
+        [Fact]
         public void A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window()
         {
             var (added, shown) = ProgramFixture.Run(() =>
@@ -786,6 +918,35 @@ namespace Enterprise.Tests.ALRELIN01
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal(added, shown);
+        }
+
+        [Fact]
+        public void A_section_deleted_in_强电计算窗口AddRows_goes_with_its_boxes()
+        {
+            var left = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.AddSystem("电气", "照明系统");
+                        CalcWindowSteps.CloseWindows();
+                        // Opened as in A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window.
+                        var window = new 强电计算窗口AddRows(CalcWindowSteps.Table().GetNodes().Where(n => n.systemtype == "电气").ToArray(), (ElectricalBasicModel)null);
+                        window.action = (Action)Delegate.CreateDelegate(typeof(Action), ProgramFixture.Main, "PipeAction");
+                        window.Show();
+                        var tree = Field<TreeView>(window, "tree_EleBox");
+                        tree.SelectedNode = tree.Nodes[0];
+                        CalcWindowSteps.Click(window, "添加配电箱ToolStripMenuItem_Click");
+                        CalcWindowSteps.Click(window, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)tree.Nodes[0].Nodes[0].Tag;
+                        Call(window, "tree_EleBox_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Right, 1, 0, 0));
+                        CalcWindowSteps.Click(window, "删除系统图分部ToolStripMenuItem_Click", Field<ToolStripMenuItem>(window, "删除系统图分部ToolStripMenuItem"));
+                        return BllInstance.Projectbll.GetSetByIDs(box.ID).Count + BllInstance.Electricalbasicbll.GetSet(box.ID).Count;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(0, left);
         }
 
         [Fact]
@@ -833,6 +994,85 @@ namespace Enterprise.Tests.ALRELIN01
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal(new[] { "第33层:", "第3层:", "第2层:120", "首层:" }, floors);
+        }
+
+        /// <summary>A new file's 灯具 system with 筒灯 10W 3 and 吸顶灯 20W 4 under 一层 read into 灯具计算窗口 (no blank rows); the window and its grid.</summary>
+        static (灯具计算窗口, DataGridView) TwoLampRows()
+        {
+            CalcWindowSteps.OpenNewFile();
+            CalcWindowSteps.AddSystem("灯具", "灯具");
+            var lamps = CalcWindowSteps.Window<灯具计算窗口>();
+            var table = new System.Data.DataTable();
+            foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+            table.Rows.Add("筒灯", "10W", "3");
+            table.Rows.Add("吸顶灯", "20W", "4");
+            Call(lamps, "GetTableMethod", table);
+            return (lamps, Field<DataGridView>(lamps, "dataGridView1"));
+        }
+
+        static string[] Rows(DataGridView grid) => grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+
+        [Fact]
+        public void A_switch_box_row_made_on_a_lamps_table_without_blank_rows_goes_below_its_last_row()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var (lamps, grid) = TwoLampRows();
+                        grid.ClearSelection();
+                        grid.Rows[0].Cells[2].Selected = true;
+                        CalcWindowSteps.Click(lamps, "生成开关盒ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
+        }
+
+        [Fact]
+        public void A_switch_box_row_made_on_a_low_voltage_lamp_panel_without_blank_rows_goes_below_its_last_row()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("塑料管");
+                        var panel = Field<System.Collections.IDictionary>(weak, "lampfrms").Values.Cast<Control>().Single();
+                        var table = new System.Data.DataTable();
+                        foreach (string column in new[] { "设备名称", "型号规格", "一层" }) table.Columns.Add(column);
+                        table.Rows.Add("筒灯", "10W", "3");
+                        table.Rows.Add("吸顶灯", "20W", "4");
+                        Call(panel, "GetTableMethod", table);
+                        var grid = Field<DataGridView>(panel, "dataGridView1");
+                        grid.ClearSelection();
+                        grid.Rows[0].Cells[2].Selected = true;
+                        CalcWindowSteps.Click(panel, "生成开关盒ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4", "开关盒  3" }, rows);
+        }
+
+        [Fact]
+        public void 合并行_with_no_cell_selected_leaves_the_lamps_table_as_it_is()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var (lamps, grid) = TwoLampRows();
+                        grid.ClearSelection();
+                        CalcWindowSteps.Click(lamps, "合并行ToolStripMenuItem_Click");
+                        return Rows(grid);
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "筒灯 10W 3", "吸顶灯 20W 4" }, rows);
         }
     }
 }

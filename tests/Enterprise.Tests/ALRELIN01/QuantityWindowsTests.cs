@@ -437,6 +437,22 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Duct_rows_typed_in_the_ventilation_grid_are_saved_under_the_step_numbers_they_show()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "6+1"), (1, 0, "400x200"), (1, 2, "3"));
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                return Rows("select name, positionindex, calc from tb_Water order by name");
+            });
+            Assert.Equal(new[] { "(1)|1|6+1", "(2)|2|3" }, saved);   // the step text and the saved position agree
+        }
+
+        [Fact]
         public void Transfer_moves_the_saved_duct_rows_of_a_material_to_another_in_the_ventilation_window()
         {
             var rows = ProgramFixture.Run(() =>
@@ -842,6 +858,33 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_insulation_thickness_between_table_thicknesses_takes_the_nearest_one()
+        {
+            var (thickness, rows) = ProgramFixture.Run(() =>
+            {
+                var window = Water();
+                Enter(window, 0, "20");
+                Formulas(window);
+                var insulation = Ancillary("bt_LoadData_Water", "tree_watertextureandspecification", "tree_waterposition")[3];
+                string shown;
+                using (ProgramFixture.AnswerNotices())
+                {
+                    ((TabControl)insulation.Parent).SelectedTab = insulation;
+                    All(insulation).OfType<TreeView>().Single().Nodes[1].Checked = true;
+                    All(insulation).OfType<CheckBox>().Single().Checked = true;
+                    var row = All(insulation).OfType<DataGridView>().Single().Rows[0];
+                    row.Cells["保温厚度"].Value = "48";   // between the table's 45 and 50, nearer 50
+                    shown = row.Cells["保温厚度"].Value as string;
+                    All(insulation).OfType<Button>().Single().PerformClick();
+                }
+                CalcWindowSteps.CloseWindows();
+                return (shown, Rows("select t.name, s.name, w.calc from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where w.projectname = '附属工程' order by t.name"));
+            });
+            Assert.Equal("50", thickness);
+            Assert.Equal(new[] { "橡塑保温|管道保温后面积|8.494" }, rows);   // DN15 (Φ22) at 50 mm: π(0.022+2.1×0.05+0.0082) = 0.4247 m²/m, times 20 m
+        }
+
+        [Fact]
         public void Ancillary_works_open_the_ventilation_fan_and_duct_pages_on_the_ticked_rows_with_their_projects_multiple()
         {
             var pages = ProgramFixture.Run(() =>
@@ -969,6 +1012,30 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "请输入配电箱名1", "YJV-4*25", "100+20", "2.50%", "3" }, shown);
             Assert.Equal(new[] { "请输入配电箱名1|1|YJV-4*25|100+20|1", "附属工程|1|YJV-4*25|3|1" }, rows);
             Assert.Contains(said, t => t.Contains("保存强电-电缆松弛度数据完毕"));
+        }
+
+        [Fact]
+        public void Ancillary_works_cable_slack_set_to_zero_percent_leaves_the_row_without_a_quantity()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        foreach (var (column, value) in new[] { ("回路", "WL1"), ("名称", "YJV-4*25"), ("计算式", "100+20") })
+                            CalcWindowSteps.Type(grid, 0, column, value);
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        CalcWindowSteps.CloseWindows();
+                        var page = Ancillary("bt_LoadData_Electrical", "tree_ElectricalKeyword")[0];
+                        var row = All(page).OfType<DataGridView>().Single().Rows[0];
+                        row.Cells["电缆松弛度"].Value = "0%";   // the grid's CellValueChanged refreshes the row
+                        return new[] { "电缆松弛度", "工程量" }.Select(c => row.Cells[c].Value + "").ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "", "" }, shown);
         }
     }
 }
