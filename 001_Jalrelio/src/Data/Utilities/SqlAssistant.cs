@@ -307,20 +307,10 @@ namespace Jalrelio.Data.Utilities {
 		/// <returns>所有行读取结束后会自动关闭连接的 <see cref="SqlDataReader"/>。</returns>
 		public SqlDataReader ExecuteReader(string commandText) {
 
-			// The connection is not in a using block because the reader returned below owns it:
-			// CommandBehavior.CloseConnection closes it when the reader is closed or disposed, so
-			// callers must dispose the reader, for example in their own using block.
-			SqlConnection sqlConnection = InternalBuildConnection();
-			try {
-				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection)) {
-					// Disposing the command on return leaves the reader usable; from here on only the
-					// reader holds the connection.
-					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
-				}
-			} catch {
-				sqlConnection.Dispose();
-				throw;
-			}
+			// The reader returned owns the connection: CommandBehavior.CloseConnection closes it when
+			// the reader is closed or disposed, so callers must dispose the reader, for example in
+			// their own using block.
+			return InternalExecuteReader(sqlConnection => BuildCommand(commandText, sqlConnection));
 		}
 
 		/// <summary>
@@ -334,17 +324,9 @@ namespace Jalrelio.Data.Utilities {
 		/// <returns>所有行读取结束后会自动关闭连接的 <see cref="SqlDataReader"/>。</returns>
 		public SqlDataReader ExecuteReader(string commandText, CommandType commandType) {
 
-			SqlConnection sqlConnection = InternalBuildConnection();
 			// Same ownership rule as above, with the command type chosen by the caller and no
 			// parameters.
-			try {
-				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, new SqlParameter[0])) {
-					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
-				}
-			} catch {
-				sqlConnection.Dispose();
-				throw;
-			}
+			return InternalExecuteReader(sqlConnection => BuildCommand(commandText, sqlConnection, commandType, new SqlParameter[0]));
 		}
 
 		/// <summary>
@@ -362,15 +344,7 @@ namespace Jalrelio.Data.Utilities {
 
 			// Output parameters in the list are filled in only after the returned reader has been
 			// closed.
-			SqlConnection sqlConnection = InternalBuildConnection();
-			try {
-				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
-					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
-				}
-			} catch {
-				sqlConnection.Dispose();
-				throw;
-			}
+			return InternalExecuteReader(sqlConnection => BuildCommand(commandText, sqlConnection, commandType, sqlParameters));
 		}
 
 		/// <summary>
@@ -386,15 +360,7 @@ namespace Jalrelio.Data.Utilities {
 		/// <returns>所有行读取结束后会自动关闭连接的 <see cref="SqlDataReader"/>。</returns>
 		public SqlDataReader ExecuteReader(string commandText, CommandType commandType, params SqlParameter[] sqlParameters) {
 
-			SqlConnection sqlConnection = InternalBuildConnection( );
-			try {
-				using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
-					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
-				}
-			} catch {
-				sqlConnection.Dispose();
-				throw;
-			}
+			return InternalExecuteReader(sqlConnection => BuildCommand(commandText, sqlConnection, commandType, sqlParameters));
 		}
 
 		#endregion
@@ -682,6 +648,24 @@ namespace Jalrelio.Data.Utilities {
 			sqlConnection.Open();
 
 			return sqlConnection;
+		}
+
+		/// <summary>
+		/// Runs the command that build makes on a new open connection and hands the connection to the
+		/// returned reader (CommandBehavior.CloseConnection). Disposing the command on return leaves
+		/// the reader usable; if building or executing throws, the connection is disposed here.
+		/// </summary>
+		private SqlDataReader InternalExecuteReader(Func<SqlConnection, SqlCommand> build) {
+
+			SqlConnection sqlConnection = InternalBuildConnection();
+			try {
+				using (SqlCommand sqlCommand = build(sqlConnection)) {
+					return sqlCommand.ExecuteReader(CommandBehavior.CloseConnection);
+				}
+			} catch {
+				sqlConnection.Dispose();
+				throw;
+			}
 		}
 
 		private static SqlCommand BuildCommand(string commandText, SqlConnection sqlConnection) {
