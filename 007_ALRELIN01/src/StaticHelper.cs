@@ -552,5 +552,15 @@ namespace ALRELIN._0._1
             return buffer;
         }
         #endregion
+
+        /// <summary>
+        /// A point's coordinates joined with commas, without a zero last coordinate: {12.5, 3, 0}
+        /// gives "12.5,3" and {100, 200, 30} stays "100,200,30".
+        /// </summary>
+        public static string PointText(double[] centerPt)
+        {
+            string joined = string.Join(",", centerPt);
+            return joined.EndsWith(",0") ? joined.Substring(0, joined.Length - 2) : joined;
+        }
     }
 }

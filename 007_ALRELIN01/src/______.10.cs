@@ -461,7 +461,7 @@ namespace ALRELIN._0._1
                         // The centre coordinates are joined with commas and a trailing zero
                         // coordinate is dropped, e.g. "1.5,2.5,0" is shown as
                         // "1.5,2.5".
-                        dgv_Result.Rows[0].Cells[1].Value = vv.CenterPt == null ? "" : Regex.Replace(string.Join(",", vv.CenterPt), ",0$", "");
+                        dgv_Result.Rows[0].Cells[1].Value = vv.CenterPt == null ? "" : StaticHelper.PointText(vv.CenterPt);
                         dgv_Result.Rows[0].Tag = vv;
                     }
                     break;

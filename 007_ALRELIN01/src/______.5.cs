@@ -452,7 +452,7 @@ namespace ALRELIN._0._1
                 newRow[0] = "起点";
                 // The coordinates are joined with commas, then a trailing zero coordinate is
                 // dropped, so a joined 12.5,3,0 shows as 12.5,3.
-                newRow[1] = TrimPointText(string.Join(",", (pb.startpoint.emw() as SearchObject).CenterPt));
+                newRow[1] = StaticHelper.PointText((pb.startpoint.emw() as SearchObject).CenterPt);
                 newRow[2] = pb.startpoint.emw();
                 dt1.Rows.Add(newRow);
             }
@@ -468,7 +468,7 @@ namespace ALRELIN._0._1
                 {
                     var newRow = dt1.NewRow();
                     newRow[0] = "终点";
-                    newRow[1] = TrimPointText(string.Join(",", (endpoint as SearchObject).CenterPt));
+                    newRow[1] = StaticHelper.PointText((endpoint as SearchObject).CenterPt);
                     newRow[2] = endpoint;
                     dt1.Rows.Add(newRow);
                     btn_SetEndEnt.BackColor = Color_Exitst;
@@ -477,7 +477,7 @@ namespace ALRELIN._0._1
                 {
                     var newRow = dt1.NewRow();
                     newRow[0] = "选线";
-                    newRow[1] = TrimPointText(string.Join(",", (lines as SearchObject).CenterPt));
+                    newRow[1] = StaticHelper.PointText((lines as SearchObject).CenterPt);
                     newRow[2] = lines;
                     dt1.Rows.Add(newRow);
                     btn_GetLineEnt.BackColor = Color_Exitst;
@@ -508,11 +508,6 @@ namespace ALRELIN._0._1
                 }
             }
             comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
-        }
-
-        private static string TrimPointText(string text)
-        {
-            return text.EndsWith(",0") ? text.Substring(0, text.Length - 2) : text;
         }
 
         #endregion

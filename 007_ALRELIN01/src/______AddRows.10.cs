@@ -213,7 +213,7 @@ namespace ALRELIN._0._1 {
                         dgv_Result.Rows[0].Cells[0].Value = "起点";
                         // The centre coordinates are joined with commas, and a zero last coordinate
                         // is dropped.
-                        dgv_Result.Rows[0].Cells[1].Value = ent.CenterPt == null ? "" : Regex.Replace(string.Join(",", ent.CenterPt), ",0$", "");
+                        dgv_Result.Rows[0].Cells[1].Value = ent.CenterPt == null ? "" : StaticHelper.PointText(ent.CenterPt);
                         dgv_Result.Rows[0].Tag = ent;
                     }
                 } else {

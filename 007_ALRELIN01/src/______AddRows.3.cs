@@ -158,7 +158,7 @@ namespace ALRELIN._0._1
                             // The centre coordinates are joined with commas, and a trailing zero
                             // coordinate is dropped; for example, 12.5, 30.5, 0 becomes
                             // "12.5,30.5".
-                            row[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (startpoint as SearchObject).CenterPt), ",0$", "");
+                            row[1] = StaticHelper.PointText((startpoint as SearchObject).CenterPt);
                             row[2] = startpoint;
                             dt.Rows.Add(row);
                             dgv_Result.DataSource = dt;

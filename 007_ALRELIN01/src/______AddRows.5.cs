@@ -342,7 +342,7 @@ namespace ALRELIN._0._1
                 {
                     var row1 = dic.NewRow();
                     row1[0] = "起点";
-                    row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (StaticHelper.emw(emodelParent.startpoint) as SearchObject).CenterPt), ",0$", "");
+                    row1[1] = StaticHelper.PointText((StaticHelper.emw(emodelParent.startpoint) as SearchObject).CenterPt);
                     row1[2] = StaticHelper.emw(emodelParent.startpoint);
                     dic.Rows.Add(row1);
                 }
@@ -358,7 +358,7 @@ namespace ALRELIN._0._1
                     {
                         var row1 = dic.NewRow();
                         row1[0] = "终点";
-                        row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (val1 as SearchObject).CenterPt), ",0$", "");
+                        row1[1] = StaticHelper.PointText((val1 as SearchObject).CenterPt);
                         row1[2] = val1;
                         dic.Rows.Add(row1);
                         btn_SetEndEnt.BackColor = Color_Exitst;
@@ -367,7 +367,7 @@ namespace ALRELIN._0._1
                     {
                         var row1 = dic.NewRow();
                         row1[0] = "选线";
-                        row1[1] = System.Text.RegularExpressions.Regex.Replace(string.Join(",", (val2 as SearchObject).CenterPt), ",0$", "");
+                        row1[1] = StaticHelper.PointText((val2 as SearchObject).CenterPt);
                         row1[2] = val2;
                         dic.Rows.Add(row1);
 

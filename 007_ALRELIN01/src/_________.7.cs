@@ -219,7 +219,7 @@ namespace ALRELIN._0._1
                 dr[0] = "起点";
                 // The centre point's parts are joined and a trailing zero part is dropped, so
                 // {12.5, 3.5, 0} gives "12.5,3.5".
-                dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(basic.startpoint) as SearchObject).CenterPt));
+                dr[1] = StaticHelper.PointText((StaticHelper.emw(basic.startpoint) as SearchObject).CenterPt);
                 dr[2] = StaticHelper.emw(basic.startpoint);
                 dt_SearchResult.Rows.Add(dr);
             }
@@ -248,7 +248,7 @@ namespace ALRELIN._0._1
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "终点";
-                        dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(model.endpoint) as SearchObject).CenterPt));
+                        dr[1] = StaticHelper.PointText((StaticHelper.emw(model.endpoint) as SearchObject).CenterPt);
                         dr[2] = StaticHelper.emw(model.endpoint);
                         dt_SearchResult.Rows.Add(dr);
                     }
@@ -256,7 +256,7 @@ namespace ALRELIN._0._1
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "选线";
-                        dr[1] = TrimZeroZ(string.Join(",", (StaticHelper.emw(model.lines) as SearchObject).CenterPt));
+                        dr[1] = StaticHelper.PointText((StaticHelper.emw(model.lines) as SearchObject).CenterPt);
                         dr[2] = StaticHelper.emw(model.lines);
                         dt_SearchResult.Rows.Add(dr);
 
@@ -371,11 +371,6 @@ namespace ALRELIN._0._1
                     rightindexs.RemoveAt(i);
                 }
             }
-        }
-
-        private static string TrimZeroZ(string joined)
-        {
-            return joined.EndsWith(",0") ? joined.Substring(0, joined.Length - 2) : joined;
         }
 
         private void dgv_data_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
