@@ -199,42 +199,42 @@ namespace ALRELIN._0._1
             // A blank or whitespace-only name does nothing.
             if (string.IsNullOrEmpty(model.name.Trim()))
                 return;
-            var ctt = BllInstance.Texturebll.GetModel(model.systemName,model.textureType, model.name);//根据名称查询
+            var texture = BllInstance.Texturebll.GetModel(model.systemName,model.textureType, model.name);//根据名称查询
             //没有查到新增材质
-            if (ctt == null)
+            if (texture == null)
             {
-                ctt = StaticHelper.CloneObject(model);
+                texture = StaticHelper.CloneObject(model);
                 // The new texture's order comes from the "弱电智能化" textures. At
                 // least one must exist, because Max throws on an empty sequence. For example,
                 // orderIDs 1, 3 and 7 give 8.
-                var tts = BllInstance.Texturebll.GetSet("弱电智能化");
-                if (tts == null) throw new NullReferenceException("没有材质");
-                var re = tts;
+                var textures = BllInstance.Texturebll.GetSet("弱电智能化");
+                if (textures == null) throw new NullReferenceException("没有材质");
+                var re = textures;
                 //设置初始的值
-                ctt.ID = Guid.NewGuid().ToString();
-                ctt.orderID = re.Max(predicate => predicate.orderID) + 1;
-                ctt.typeorderid = re.FirstOrDefault().typeorderid;
-                BllInstance.Texturebll.Save(ctt);
+                texture.ID = Guid.NewGuid().ToString();
+                texture.orderID = re.Max(predicate => predicate.orderID) + 1;
+                texture.typeorderid = re.FirstOrDefault().typeorderid;
+                BllInstance.Texturebll.Save(texture);
             }
             // If a child node of this texture type already carries the texture's ID, the method
             // stops before the node is built and before the common-texture setting is updated.
-            var twn = tree_Texture.Nodes[model.textureType];//材质树的顶级节点
-            foreach (TreeNode node in twn.Nodes)//遍历材质树下的所有子节点
+            var typeNode = tree_Texture.Nodes[model.textureType];//材质树的顶级节点
+            foreach (TreeNode node in typeNode.Nodes)//遍历材质树下的所有子节点
             {
                 var tag = node.Tag as WeakCurrentBasicModel;
-                if (tag != null && tag.TextureID == ctt.ID)//识别出来的ID已存在
+                if (tag != null && tag.TextureID == texture.ID)//识别出来的ID已存在
                 {
                     return;
                 }
             }
-            var twnn = new TreeNode();
-            var bl = SetContextMenu(twn, ctt, twnn, null);
+            var newNode = new TreeNode();
+            var bl = SetContextMenu(typeNode, texture, newNode, null);
             // The "CommonTextureWeakCurrent" setting is a comma-joined list of texture IDs. The ID
             // is added only if it is missing, so repeated calls do not duplicate it. For example,
             // "a,b" plus c is saved as "a,b,c".
             var commontexts = BllInstance.Configbll.GetValue("CommonTextureWeakCurrent").Split(',').ToList();//当前字段值（常用材质的字段 字段类型为 材质id用“,”拼接起来的字符串）
-            if (!commontexts.Contains(ctt.ID) && !string.IsNullOrEmpty(ctt.ID))//常用字段不存在识别出来的材质ID
-                commontexts.Add(ctt.ID);
+            if (!commontexts.Contains(texture.ID) && !string.IsNullOrEmpty(texture.ID))//常用字段不存在识别出来的材质ID
+                commontexts.Add(texture.ID);
             BllInstance.Configbll.Save("CommonTextureWeakCurrent", string.Join(",", commontexts), "常用材质");
         }
         /// <summary>

@@ -580,7 +580,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Shows the given text through SetStripStatus, passing null as the second argument.
         /// </summary>
-        private void gag(string sumstr)
+        private void lamp_SumChange(string sumstr)
         {
             SetStripStatus(sumstr, null);
         }

@@ -417,20 +417,20 @@ namespace ALRELIN._0._1
                             if (objs[1] == null)
                                 objs[1] = new object[3];
 
-                            object[] dnsify = objs[1] as object[];
+                            object[] location = objs[1] as object[];
 
-                            if (dnsify[2] == null)
-                                dnsify[2] = new Dictionary<string, List<DBResult>>();
+                            if (location[2] == null)
+                                location[2] = new Dictionary<string, List<DBResult>>();
 
-                            Dictionary<string, List<DBResult>> fnkd = dnsify[2] as Dictionary<string, List<DBResult>>;
+                            Dictionary<string, List<DBResult>> savemesuretag = location[2] as Dictionary<string, List<DBResult>>;
 
-                            if (!fnkd.ContainsKey("[手动量取]"))
-                                fnkd.Add("[手动量取]", new List<DBResult>());
+                            if (!savemesuretag.ContainsKey("[手动量取]"))
+                                savemesuretag.Add("[手动量取]", new List<DBResult>());
 
-                            fnkd["[手动量取]"].Add(result);
-                            dnsify[2] = fnkd;
+                            savemesuretag["[手动量取]"].Add(result);
+                            location[2] = savemesuretag;
 
-                            objs[1] = dnsify;
+                            objs[1] = location;
                             textBox.Tag = objs;
                             textBox.Text = texture;
                             textBox.SelectionStart = start + inser;
@@ -549,10 +549,10 @@ namespace ALRELIN._0._1
             List<String> chompTags = converter;
             try
             {
-                string aDistrictAllCity = string.Join("", chompTags);
-                if (!string.IsNullOrEmpty(aDistrictAllCity))
+                string joinedText = string.Join("", chompTags);
+                if (!string.IsNullOrEmpty(joinedText))
                 {
-                    textBox.Text += " " + aDistrictAllCity;
+                    textBox.Text += " " + joinedText;
                 }
             }
             catch (Exception ex)

@@ -225,13 +225,13 @@ namespace ALRELIN._0._1
                 }
             }
 
-            var contextMenuStrip555 = new ContextMenuStrip();
-            contextMenuStrip555.Items.Add("添加到倍数", null, AddToScale);
+            var resultContextMenu = new ContextMenuStrip();
+            resultContextMenu.Items.Add("添加到倍数", null, AddToScale);
 
             //右键定位到CAD画布中对应的图例位置
-            contextMenuStrip555.Items.Add("选中项定位到CAD", null, 选中项定位到CADToolStripMenuItem_Click);
+            resultContextMenu.Items.Add("选中项定位到CAD", null, 选中项定位到CADToolStripMenuItem_Click);
 
-            dgv_Result.ContextMenuStrip = contextMenuStrip555;
+            dgv_Result.ContextMenuStrip = resultContextMenu;
 
             // Locating runs first, then the per-basic-model DataTable cache is emptied, so the
             // window starts with no cached tables.

@@ -139,12 +139,12 @@ namespace ALRELIN._0._1
 
                                 if (weak != null)
                                 {
-                                    var framearrary = weak as object[];
-                                    if (framearrary != null)
+                                    var locationArray = weak as object[];
+                                    if (locationArray != null)
                                     {
 
-                                        framearrary[2] = null;
-                                        loc = framearrary.DZSerialize();
+                                        locationArray[2] = null;
+                                        loc = locationArray.DZSerialize();
                                     }
 
                                 }
@@ -499,17 +499,17 @@ namespace ALRELIN._0._1
                     wc = model as WeakCurrentModel;
                    
                     string text = string.Empty;
-                    string germplasm4_0 = "";
+                    string textColumn = "";
                     // The name column takes priority over the specification column as the text for
                     // a newly created model.
                     if (dgv_data.Columns.Contains("名称"))
                     {
-                        germplasm4_0 = "名称";
+                        textColumn = "名称";
                     }else if (dgv_data.Columns.Contains("规格"))
                     {
-                        germplasm4_0 = "规格";
+                        textColumn = "规格";
                     }
-                    object _text = dgv_data.Rows[edit.EditingControlRowIndex].Cells[germplasm4_0].Value;
+                    object _text = dgv_data.Rows[edit.EditingControlRowIndex].Cells[textColumn].Value;
                     if (_text != null)
                         text = _text.ToString();
                     if (wc == null)

@@ -116,7 +116,7 @@ namespace ALRELIN._0._1
                 {
                     var lamp = new 弱电的灯具部分(systemid, basic.TextureID, SelectedModel as LampsModel);
                     lamp.Dock = DockStyle.Fill;
-                    lamp.SumChange += gag;
+                    lamp.SumChange += lamp_SumChange;
                     panel7.Controls.Add(lamp);
                     lampfrms.Add(key, lamp);
                 }
