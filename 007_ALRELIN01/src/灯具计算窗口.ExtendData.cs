@@ -31,7 +31,7 @@ namespace ALRELIN._0._1
         {
             // Indexes of the value columns to be joined: every column except the name column and
             // those whose header contains 设备, 规格 or 高度.
-            List<int> chengdu = new List<int>();
+            List<int> valueColumns = new List<int>();
             // Stays -1 when no header contains 名称, which ends the method before anything is
             // changed; with several matching headers the last one wins.
             int name = -1;
@@ -48,7 +48,7 @@ namespace ALRELIN._0._1
                 {
                     continue;
                 }
-                chengdu.Add(i.Index);
+                valueColumns.Add(i.Index);
             }
             if (name == -1)
             {
@@ -105,12 +105,12 @@ namespace ALRELIN._0._1
             // For each value column, collects the trimmed non-empty texts of the selected rows and
             // of the unselected rows separately. Example: selected rows holding 2, nothing and 4
             // in one column give the list 2, 4.
-            foreach (int chengduindex in chengdu)
+            foreach (int valueColumnIndex in valueColumns)
             {
                 List<string> slvalue = new List<string>();
                 foreach (int pre in selectlist)
                 {
-                    object value = dataGridView1.Rows[pre].Cells[chengduindex].Value;
+                    object value = dataGridView1.Rows[pre].Cells[valueColumnIndex].Value;
                     if (value == null)
                         continue;
                     string comment = value.ToString().Trim();
@@ -118,12 +118,12 @@ namespace ALRELIN._0._1
                         continue;
                     slvalue.Add(comment);
                 }
-                selectvalues.Add(chengduindex, slvalue);
+                selectvalues.Add(valueColumnIndex, slvalue);
 
                 List<string> unslvalues = new List<string>();
                 foreach (int pre in unselectlist)
                 {
-                    object value = dataGridView1.Rows[pre].Cells[chengduindex].Value;
+                    object value = dataGridView1.Rows[pre].Cells[valueColumnIndex].Value;
                     if (value == null)
                         continue;
                     string comment = value.ToString().Trim();
@@ -131,7 +131,7 @@ namespace ALRELIN._0._1
                         continue;
                     unslvalues.Add(comment);
                 }
-                unselectvalues.Add(chengduindex, unslvalues);
+                unselectvalues.Add(valueColumnIndex, unslvalues);
             }
             // Returns -1 only for a grid with no rows, in which case no summary row is added.
             int lastindex = GetLastRowIndex();
@@ -254,9 +254,9 @@ namespace ALRELIN._0._1
         /// </summary>
         private void BlockExtract(object obj)
         {
-            BlockExtractDelegate changSJ = new BlockExtractDelegate(BlockExtractMethod);
+            BlockExtractDelegate blockExtract = new BlockExtractDelegate(BlockExtractMethod);
             object[] paramarr = new object[] { obj };
-            this.BeginInvoke(changSJ, paramarr);
+            this.BeginInvoke(blockExtract, paramarr);
         }
 
         /// <summary>
@@ -300,13 +300,13 @@ namespace ALRELIN._0._1
                         continue;
                     if (!value.ContainsKey("图块识别"))
                         continue;
-                    var tests = value["图块识别"];
+                    var blockResults = value["图块识别"];
                     string comment = "";
                     if (item1.Cells[item.Index].Value != null)
                     {
                         comment = item1.Cells[item.Index].Value.ToString().Trim();
                     }
-                    foreach (DBResult item2 in tests)
+                    foreach (DBResult item2 in blockResults)
                     {
                         //图块实体
                         if (item2.Handles == null)
@@ -359,11 +359,11 @@ namespace ALRELIN._0._1
                     return;
                 }
             }
-            Frm_FloorToOtherSystems changSJ = new Frm_FloorToOtherSystems((this.com_System.SelectedItem as SystemModel).ID, this.com_System.Text.Trim());
+            Frm_FloorToOtherSystems floorForm = new Frm_FloorToOtherSystems((this.com_System.SelectedItem as SystemModel).ID, this.com_System.Text.Trim());
             // The callback lets the other form bring this hidden form back through ShowFormAction.
-            changSJ.action = new Action(ShowFormAction);
-            changSJ.TopMost = true;
-            changSJ.Show();
+            floorForm.action = new Action(ShowFormAction);
+            floorForm.TopMost = true;
+            floorForm.Show();
         }
 
         private void ShowFormAction()

@@ -833,13 +833,13 @@ namespace ALRELIN._0._1
 
                                                 if (dbres != null)
 
-                                                    foreach (var dbert in dbres)
+                                                    foreach (var dbResult in dbres)
 
                                                     {
 
-                                                        if (dbert != null && dbert.Handles != null)
+                                                        if (dbResult != null && dbResult.Handles != null)
 
-                                                            s.AddRange(dbert.Handles);
+                                                            s.AddRange(dbResult.Handles);
 
                                                     }
 
@@ -849,7 +849,7 @@ namespace ALRELIN._0._1
 
                                                 foreach (var dbres in (item.Tag as Dictionary<string, List<DBResult>>).Values)
 
-                                                    s.AddRange(dbres.Where(dbert => dbert != null && dbert.Handles != null).SelectMany(dbert => dbert.Handles));
+                                                    s.AddRange(dbres.Where(dbResult => dbResult != null && dbResult.Handles != null).SelectMany(dbResult => dbResult.Handles));
 
                                         }
 
