@@ -675,7 +675,7 @@ namespace ALRELIN._0._1
 			{
 				if (DBFunction.app != null)
 				{
-					var dossheigthlayer = new Dictionary<string, List<string>>();
+					var heightHandles = new Dictionary<string, List<string>>();
 					List<string> handles = new List<string>();
 					foreach (DataGridViewRow row in dataGridView1.Rows)
 					{
@@ -691,9 +691,9 @@ namespace ALRELIN._0._1
 
 
 
-								if (!dossheigthlayer.ContainsKey(heigth))
+								if (!heightHandles.ContainsKey(heigth))
 								{
-									dossheigthlayer.Add(heigth, new List<string>());
+									heightHandles.Add(heigth, new List<string>());
 								}
 
 
@@ -741,7 +741,7 @@ namespace ALRELIN._0._1
 										}
 									}
 								}
-								dossheigthlayer[heigth].AddRange(handles);
+								heightHandles[heigth].AddRange(handles);
 							}
 						}
 						catch (Exception ee)
@@ -753,9 +753,9 @@ namespace ALRELIN._0._1
 					}
 					// Only sent when at least one row had a height value; the ChangeBlockHeight
 					// callback that is passed does no work.
-					if (dossheigthlayer.Count > 0)
+					if (heightHandles.Count > 0)
 					{
-						var res = DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this.ParentForm, false, false, true, dossheigthlayer);
+						var res = DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this.ParentForm, false, false, true, heightHandles);
 					}
 				}
 			}
