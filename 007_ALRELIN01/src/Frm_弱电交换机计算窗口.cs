@@ -1551,13 +1551,13 @@ namespace ALRELIN._0._1
         {
             var dgv = sender as DataGridView;
             var str = dgv.Columns[e.ColumnIndex].Name;
-            var true1 = "name1";
-            var true2 = "name2";
-            var true3 = "posistion2";
-            var true4 = "posistion3";
+            var name1Column = "name1";
+            var name2Column = "name2";
+            var position2Column = "posistion2";
+            var position3Column = "posistion3";
             // Only the name and position columns accept typing. The count and flag columns are
             // computed, and edits to them are cancelled.
-            if (str != true1 && str != true2 && str != true3 && str != true4) e.Cancel = true;
+            if (str != name1Column && str != name2Column && str != position2Column && str != position3Column) e.Cancel = true;
         }
         /// <summary>
         /// 控制DataGridView的编辑完后Form的变量值
