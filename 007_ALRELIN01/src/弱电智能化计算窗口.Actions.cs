@@ -209,11 +209,10 @@ namespace ALRELIN._0._1
                 // orderIDs 1, 3 and 7 give 8.
                 var textures = BllInstance.Texturebll.GetSet("弱电智能化");
                 if (textures == null) throw new NullReferenceException("没有材质");
-                var re = textures;
                 //设置初始的值
                 texture.ID = Guid.NewGuid().ToString();
-                texture.orderID = re.Max(predicate => predicate.orderID) + 1;
-                texture.typeorderid = re.FirstOrDefault().typeorderid;
+                texture.orderID = textures.Max(predicate => predicate.orderID) + 1;
+                texture.typeorderid = textures.FirstOrDefault().typeorderid;
                 BllInstance.Texturebll.Save(texture);
             }
             // If a child node of this texture type already carries the texture's ID, the method
@@ -228,7 +227,7 @@ namespace ALRELIN._0._1
                 }
             }
             var newNode = new TreeNode();
-            var bl = SetContextMenu(typeNode, texture, newNode, null);
+            SetContextMenu(typeNode, texture, newNode, null);
             // The "CommonTextureWeakCurrent" setting is a comma-joined list of texture IDs. The ID
             // is added only if it is missing, so repeated calls do not duplicate it. For example,
             // "a,b" plus c is saved as "a,b,c".

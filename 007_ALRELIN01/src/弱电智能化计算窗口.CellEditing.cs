@@ -546,10 +546,9 @@ namespace ALRELIN._0._1
             // Exceptions are logged as warnings through StaticHelper.eng.
             List<String> converter = obj as List<String>;
 
-            List<String> chompTags = converter;
             try
             {
-                string joinedText = string.Join("", chompTags);
+                string joinedText = string.Join("", converter);
                 if (!string.IsNullOrEmpty(joinedText))
                 {
                     textBox.Text += " " + joinedText;

@@ -66,7 +66,7 @@ namespace ALRELIN._0._1
                         {
                             string defaultstring = "W1";
                             dgv_data.Rows[startRowIndex].Cells[0].Value = defaultstring;
-                            oldValue = (object)defaultstring;
+                            oldValue = defaultstring;
                           
                         }
                         else
@@ -76,7 +76,7 @@ namespace ALRELIN._0._1
                             {
                                 string defaultstring = string.Format("{0}1", oldstring);
                                 dgv_data.Rows[startRowIndex].Cells[0].Value = defaultstring;
-                                oldValue = (object)defaultstring;
+                                oldValue = defaultstring;
                             }
                         }
 

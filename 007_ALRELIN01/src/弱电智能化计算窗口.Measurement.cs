@@ -320,7 +320,6 @@ namespace ALRELIN._0._1
                 // The editor is five row heights tall.
                 textBox.Size = new Size(dgv_data.GetCellDisplayRectangle(selectCellIndex, selectRowIndex, false).Width + widths, dgv_data.Rows[selectRowIndex].Height * 5);
 
-                int ckt = this.Width;
                 // The horizontal position adds the split container's left panel width; the
                 // vertical position adds the grid's and panel7's offsets.
                 textBox.Location = new Point(this.splitContainer1.Panel1.Width + dgv_data.GetCellDisplayRectangle(selectCellIndex, selectRowIndex, false).X - widths, dgv_data.Location.Y + dgv_data.GetCellDisplayRectangle(selectCellIndex, selectRowIndex, false).Y + panel7.Location.Y);
@@ -328,7 +327,7 @@ namespace ALRELIN._0._1
                 //设置textBox的位置
                 if (textBox.Location.X + textBox.Width > this.Location.X + this.Width)
                 {
-                    textBox.Location = new Point(textBox.Location.X - (ckt - textBox.Width), textBox.Location.Y);
+                    textBox.Location = new Point(textBox.Location.X - (this.Width - textBox.Width), textBox.Location.Y);
                 }
 
                 if (textBox.Location.Y + textBox.Height > this.Location.Y + this.Height)

@@ -1215,8 +1215,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void GetText(object obj)
         {
-            GetTextDelegate greg = GetTextMethod;
-            this.BeginInvoke(greg, new object[] { obj });
+            this.BeginInvoke(new GetTextDelegate(GetTextMethod), new object[] { obj });
         }
         delegate void GetTextDelegate(object obj);
 

@@ -209,7 +209,7 @@ namespace ALRELIN._0._1
                 cmb = new ComboBox();
                 cmb.Name = "cmb";
                 // The column index is read back by RemoveComBoBox and by the Escape key handler.
-                cmb.Tag = (int)columnIndex;//用于判断列名
+                cmb.Tag = columnIndex;//用于判断列名
                 cmb.Items.AddRange("设备名称,型号规格,距地高度,地下二层,地下一层,一层,二层,三层,2~18层,2~32层,十八层".Split(','));
                 cmb.Size = new Size(dataGridView1.GetCellDisplayRectangle(columnIndex, rowIndex, false).Width, dataGridView1.GetCellDisplayRectangle(columnIndex, rowIndex, false).Height);
                 cmb.Location = new Point(dataGridView1.Location.X + dataGridView1.GetCellDisplayRectangle(columnIndex, rowIndex, false).X,
