@@ -2111,8 +2111,8 @@ namespace ALRELIN._0._1
                 case 0x60://修正版
                     switch ((int)m.WParam)
                     {
-                        case 1://获取长度
-                            if ((int)m.LParam == 1)
+                        case (int)Type_ActiveForm.选择长度://获取长度
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
 
                                 ctrl = this.ActiveControl; //记录焦点对象
@@ -2126,9 +2126,9 @@ namespace ALRELIN._0._1
                             }
                             ;
                             break;
-                        case 2://获取数量
+                        case (int)Type_ActiveForm.选择数量://获取数量
 
-                            if ((int)m.LParam == 1)
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
 
                                 ctrl = this.ActiveControl; //记录焦点对象
@@ -2141,10 +2141,10 @@ namespace ALRELIN._0._1
 
                             }
                             ; break;
-                        case 3:
+                        case (int)Type_ActiveForm.被激活:
                             break;
-                        case 4://获取文本
-                            if ((int)m.LParam == 1)
+                        case (int)Type_ActiveForm.获得文字://获取文本
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
                                 ctrl = this.ActiveControl; //记录焦点对象
 
