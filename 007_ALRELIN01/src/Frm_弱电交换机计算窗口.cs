@@ -32,8 +32,7 @@ namespace ALRELIN._0._1
             // A 20×20 solid red bitmap is stored in imageList1 under the key "Red". SetImage
             // assigns that key to any tab whose grid has no count at all, so the key text must
             // stay the same in both places.
-            Bitmap task = new Bitmap(20, 20);
-            Bitmap bitmap = task;
+            Bitmap bitmap = new Bitmap(20, 20);
             Graphics obj = Graphics.FromImage(bitmap);
             obj.FillRectangle(Brushes.Red, new Rectangle(0, 0, 20, 20));
             imageList1.Images.Add("Red", bitmap);
@@ -1676,10 +1675,9 @@ namespace ALRELIN._0._1
                 {
                     foreach (var item3 in item2.GroupBy(predicate => predicate.specifications))
                     {
-                        foreach (var item4 in item3)
+                        foreach (var weakcurrentmodel in item3)
                         {
                             {
-                                var weakcurrentmodel = item4;
                                 var multiple = "1";
                                 // The multiple is looked up by the record's ID in multipledics,
                                 // which AddData filled; an ID not found there counts as "1".
@@ -1699,9 +1697,8 @@ namespace ALRELIN._0._1
                 // Records are numbered in list order: position "1", endload "(1)", OrderID "1.0",
                 // and so on.
                 int i = 1;
-                foreach (var item in tempweakcurrentlist)
+                foreach (var weakCurrentModel in tempweakcurrentlist)
                 {
-                    var weakCurrentModel = item;
                     weakCurrentModel.position = i.ToString();
                     weakCurrentModel.endload = string.Format("({0})", i);
                     weakCurrentModel.OrderID = string.Format("{0}.0", i);
@@ -1747,9 +1744,8 @@ namespace ALRELIN._0._1
             {
                 if (dicweakcurrentbasicmodoeldics.ContainsKey(item.ID)) item.ID = dicweakcurrentbasicmodoeldics[item.ID];
             }
-            foreach (var item in tempweakcurrentlist)
+            foreach (var weakcurrentmodel in tempweakcurrentlist)
             {
-                var weakcurrentmodel = item;
                 if (dicweakcurrentbasicmodoeldics.ContainsKey(weakcurrentmodel.basicid)) weakcurrentmodel.basicid = dicweakcurrentbasicmodoeldics[weakcurrentmodel.basicid];
             }
             // Order matters here: stored records for these specifications are deleted before the

@@ -263,12 +263,10 @@ namespace ALRELIN._0._1
             {
                 string text = $"{"铝芯电缆头"} {("终端头")} ";
                 double num = 铝芯电缆头.FirstOrDefault((double x) => x >= firstAera);
-                double num2 = num;
-                double num3 = 0.0;
 
-                if (num2 > num3)
+                if (num > 0.0)
                 {
-                    return new global::System.Collections.Generic.KeyValuePair<string, double>(text + $"{num2}mm2以内", 1.0);
+                    return new global::System.Collections.Generic.KeyValuePair<string, double>(text + $"{num}mm2以内", 1.0);
                 }
                 NoticeBox.ShowBox("Error", null);
             }
@@ -300,11 +298,8 @@ namespace ALRELIN._0._1
         private global::System.Collections.Generic.KeyValuePair<string, double> CalcCableHead(System.Collections.Generic.List<double> 控制电缆头, int firstCount, int secondCount)
         {
             int count = firstCount + secondCount;
-            global::System.Collections.Generic.List<double> src = 控制电缆头;
-            global::System.Func<double, bool> match = (double x) => x >= count;
-            double num = src.FirstOrDefault(match);
-            double num2 = 0.0;
-            if (num > num2)
+            double num = 控制电缆头.FirstOrDefault((double x) => x >= count);
+            if (num > 0.0)
             {
                 return new global::System.Collections.Generic.KeyValuePair<string, double>(string.Format("{0} {1} {2}{3}", "控制电缆头", "终端头", num, "芯以内"), 1.0);
             }

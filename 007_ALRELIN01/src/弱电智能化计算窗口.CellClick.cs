@@ -109,8 +109,7 @@ namespace ALRELIN._0._1
             }
             try
             {
-                var sppath2 = sppath;
-                var obj = SerializableHelp.Read(sppath2);
+                var obj = SerializableHelp.Read(sppath);
 
                 if (obj is List<ResultLayer>)
                 {

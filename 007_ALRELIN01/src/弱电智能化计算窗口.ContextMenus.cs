@@ -212,9 +212,8 @@ namespace ALRELIN._0._1
                 DialogResult result = frmMultipliedbymultiple.ShowDialog();
                 if (result == DialogResult.OK)//转换后则关闭窗体
                 {
-                    foreach (var item in cells)
+                    foreach (var cell in cells)
                     {
-                        var cell = item;
                         var cellvalue = cell.Value.ToString();
                         // A ")*" followed by digits anywhere in the formula marks it as already
                         // multiplied.
@@ -435,8 +434,7 @@ namespace ALRELIN._0._1
                 toolStripMenuItem.Click += toolStripMenuItem_Click;
                 return;
             }
-            var menuItem = toolStripMenuItem;
-            foreach (ToolStripMenuItem item in menuItem.DropDownItems)
+            foreach (ToolStripMenuItem item in toolStripMenuItem.DropDownItems)
             {
                 toolStripItemAddClick(item);
             }

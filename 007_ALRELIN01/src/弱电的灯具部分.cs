@@ -265,8 +265,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemOne_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripinsertrow = toolitme;
-				ToolStripItem operateitem = toolstripinsertrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}
@@ -278,8 +277,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemFive_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripaddrow = toolitme;
-				ToolStripItem operateitem = toolstripaddrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}
@@ -423,8 +421,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemFour_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripaddrow = toolitme;
-				ToolStripItem operateitem = toolstripaddrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}

@@ -65,8 +65,7 @@ namespace ALRELIN._0._1
             // Double-clicks on header cells report -1 for the row or column and are skipped.
             if (e.ColumnIndex != -1 && e.RowIndex != -1)
             {
-                var dgv = dataGridView1;
-                DataGridViewColumnCollection columns = dgv.Columns;
+                DataGridViewColumnCollection columns = dataGridView1.Columns;
                 var column = columns[e.ColumnIndex];
                 if (column.HeaderText.IndexOf("距地高度") > -1)
                 {
