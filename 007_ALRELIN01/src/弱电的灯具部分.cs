@@ -265,8 +265,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemOne_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripinsertrow = toolitme;
-				ToolStripItem operateitem = toolstripinsertrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}
@@ -278,8 +277,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemFive_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripaddrow = toolitme;
-				ToolStripItem operateitem = toolstripaddrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}
@@ -423,8 +421,7 @@ namespace ALRELIN._0._1
 			private void toolStripMenuItemFour_Click(object sender, EventArgs e)
 			{
 				ToolStripMenuItem toolitme = sender as ToolStripMenuItem;
-				ToolStripMenuItem toolstripaddrow = toolitme;
-				ToolStripItem operateitem = toolstripaddrow.OwnerItem;
+				ToolStripItem operateitem = toolitme.OwnerItem;
 				string numstr = toolitme.Text;
 				this.AddOrInsert_RowOrColumn(operateitem, numstr);
 			}
@@ -675,7 +672,7 @@ namespace ALRELIN._0._1
 			{
 				if (DBFunction.app != null)
 				{
-					var dossheigthlayer = new Dictionary<string, List<string>>();
+					var heightHandles = new Dictionary<string, List<string>>();
 					List<string> handles = new List<string>();
 					foreach (DataGridViewRow row in dataGridView1.Rows)
 					{
@@ -691,9 +688,9 @@ namespace ALRELIN._0._1
 
 
 
-								if (!dossheigthlayer.ContainsKey(heigth))
+								if (!heightHandles.ContainsKey(heigth))
 								{
-									dossheigthlayer.Add(heigth, new List<string>());
+									heightHandles.Add(heigth, new List<string>());
 								}
 
 
@@ -741,7 +738,7 @@ namespace ALRELIN._0._1
 										}
 									}
 								}
-								dossheigthlayer[heigth].AddRange(handles);
+								heightHandles[heigth].AddRange(handles);
 							}
 						}
 						catch (Exception ee)
@@ -753,9 +750,9 @@ namespace ALRELIN._0._1
 					}
 					// Only sent when at least one row had a height value; the ChangeBlockHeight
 					// callback that is passed does no work.
-					if (dossheigthlayer.Count > 0)
+					if (heightHandles.Count > 0)
 					{
-						var res = DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this.ParentForm, false, false, true, dossheigthlayer);
+						var res = DBFunction.func_SendCommand(ChangeBlockHeight, "ChangeBlockHeight", this.ParentForm, false, false, true, heightHandles);
 					}
 				}
 			}
@@ -1215,8 +1212,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void GetText(object obj)
         {
-            GetTextDelegate greg = GetTextMethod;
-            this.BeginInvoke(greg, new object[] { obj });
+            this.BeginInvoke(new GetTextDelegate(GetTextMethod), new object[] { obj });
         }
         delegate void GetTextDelegate(object obj);
 

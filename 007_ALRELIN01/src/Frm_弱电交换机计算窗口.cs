@@ -32,8 +32,7 @@ namespace ALRELIN._0._1
             // A 20×20 solid red bitmap is stored in imageList1 under the key "Red". SetImage
             // assigns that key to any tab whose grid has no count at all, so the key text must
             // stay the same in both places.
-            Bitmap task = new Bitmap(20, 20);
-            Bitmap bitmap = task;
+            Bitmap bitmap = new Bitmap(20, 20);
             Graphics obj = Graphics.FromImage(bitmap);
             obj.FillRectangle(Brushes.Red, new Rectangle(0, 0, 20, 20));
             imageList1.Images.Add("Red", bitmap);
@@ -1551,13 +1550,13 @@ namespace ALRELIN._0._1
         {
             var dgv = sender as DataGridView;
             var str = dgv.Columns[e.ColumnIndex].Name;
-            var true1 = "name1";
-            var true2 = "name2";
-            var true3 = "posistion2";
-            var true4 = "posistion3";
+            var name1Column = "name1";
+            var name2Column = "name2";
+            var position2Column = "posistion2";
+            var position3Column = "posistion3";
             // Only the name and position columns accept typing. The count and flag columns are
             // computed, and edits to them are cancelled.
-            if (str != true1 && str != true2 && str != true3 && str != true4) e.Cancel = true;
+            if (str != name1Column && str != name2Column && str != position2Column && str != position3Column) e.Cancel = true;
         }
         /// <summary>
         /// 控制DataGridView的编辑完后Form的变量值
@@ -1676,10 +1675,9 @@ namespace ALRELIN._0._1
                 {
                     foreach (var item3 in item2.GroupBy(predicate => predicate.specifications))
                     {
-                        foreach (var item4 in item3)
+                        foreach (var weakcurrentmodel in item3)
                         {
                             {
-                                var weakcurrentmodel = item4;
                                 var multiple = "1";
                                 // The multiple is looked up by the record's ID in multipledics,
                                 // which AddData filled; an ID not found there counts as "1".
@@ -1699,9 +1697,8 @@ namespace ALRELIN._0._1
                 // Records are numbered in list order: position "1", endload "(1)", OrderID "1.0",
                 // and so on.
                 int i = 1;
-                foreach (var item in tempweakcurrentlist)
+                foreach (var weakCurrentModel in tempweakcurrentlist)
                 {
-                    var weakCurrentModel = item;
                     weakCurrentModel.position = i.ToString();
                     weakCurrentModel.endload = string.Format("({0})", i);
                     weakCurrentModel.OrderID = string.Format("{0}.0", i);
@@ -1747,9 +1744,8 @@ namespace ALRELIN._0._1
             {
                 if (dicweakcurrentbasicmodoeldics.ContainsKey(item.ID)) item.ID = dicweakcurrentbasicmodoeldics[item.ID];
             }
-            foreach (var item in tempweakcurrentlist)
+            foreach (var weakcurrentmodel in tempweakcurrentlist)
             {
-                var weakcurrentmodel = item;
                 if (dicweakcurrentbasicmodoeldics.ContainsKey(weakcurrentmodel.basicid)) weakcurrentmodel.basicid = dicweakcurrentbasicmodoeldics[weakcurrentmodel.basicid];
             }
             // Order matters here: stored records for these specifications are deleted before the
@@ -2111,8 +2107,8 @@ namespace ALRELIN._0._1
                 case 0x60://修正版
                     switch ((int)m.WParam)
                     {
-                        case 1://获取长度
-                            if ((int)m.LParam == 1)
+                        case (int)Type_ActiveForm.选择长度://获取长度
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
 
                                 ctrl = this.ActiveControl; //记录焦点对象
@@ -2126,9 +2122,9 @@ namespace ALRELIN._0._1
                             }
                             ;
                             break;
-                        case 2://获取数量
+                        case (int)Type_ActiveForm.选择数量://获取数量
 
-                            if ((int)m.LParam == 1)
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
 
                                 ctrl = this.ActiveControl; //记录焦点对象
@@ -2141,10 +2137,10 @@ namespace ALRELIN._0._1
 
                             }
                             ; break;
-                        case 3:
+                        case (int)Type_ActiveForm.被激活:
                             break;
-                        case 4://获取文本
-                            if ((int)m.LParam == 1)
+                        case (int)Type_ActiveForm.获得文字://获取文本
+                            if ((int)m.LParam == (int)RightMenu.Enable)
                             {
                                 ctrl = this.ActiveControl; //记录焦点对象
 
