@@ -1,5 +1,5 @@
 /*
- * What the list pop-ups and the water export view of DefineForm.20.cs read: the lists and their
+ * What the list pop-ups and the water export view of DefineForm.ListViewPopups.cs read: the lists and their
  * measures, the import file names, the selected tree node, the form they are shown on, and the
  * sort keys of the list columns (SortListView builds a list view from them). The hot-tracking list,
  * the sheet reader, the view builder and the database link they call are objects of types this
