@@ -1,362 +1,466 @@
 /*
- * Builds the water-supply tab for trench excavation, backfill and pipe anti-corrosion: a checkable
- * material and size tree on the left and an editable grid on the right, with a save button below.
- * The method first makes template rows of default values for every 给排水 material and pipe size. It
- * then turns each record in obj into a copy of the matching template, filled with that record's
- * project, length, system and project coefficient. The copies go to the grid, and the same list
- * goes into DataDics so the save path reads the edited objects. The tree draws on alltexturelist,
- * allspecificationslist and TextureDics, which must already be loaded.
+ * Builds the rule panel's tabs and keeps its grids in step with their row models. Init reads the
+ * quota version, loads the texture, specification and project lists, then loads the records for
+ * `ids` according to `systemtype`. It fills `TextureDics` and `AloneSpecificationDics` and adds
+ * only the rule tabs that apply. After that, grid events take over: an edited cell refreshes its
+ * row model, a new selection reports sum, count and mean through aql, and a Ctrl-drag copies one
+ * row onto other cells. The field `startrow` is the state shared between the mouse-down and
+ * mouse-up handlers.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using System.Data;
-using Jalrelio;
-using System.Security.Cryptography;
 
 namespace ALRELIN._0._1
 {
     public partial class Frm_SetRule : UserControl
     {
-        #region 给排水 挖土方、回填土方、管道防腐
         /// <summary>
-        /// Needs obj, alltexturelist, allprojectlist, allspecificationslist and TextureDics filled
-        /// before it runs; it reads all of them and loads none.
+        /// 系统类型：给排水、通风排烟、桥架或强电，决定 Init 建立哪些规则页
         /// </summary>
-        private void AddControl_挖土方And回填土方And管道防腐()
+        string systemtype;
+        /// <summary>
+        /// 参与计算的数据ID
+        /// </summary>
+        string[] ids;
+        /// <summary>
+        /// 按 ids 读出的数据：List&lt;WaterModel&gt;，强电为 List&lt;ElectricalModel&gt;
+        /// </summary>
+        object obj;
+        List<TextureModel> alltexturelist;
+        List<SpecificationsModel> allspecificationslist;
+        List<ProjectModel> allprojectlist;
+        /// <summary>
+        /// Ctrl 拖动复制时的源行
+        /// </summary>
+        DataGridViewRow startrow;
+        /// <summary>
+        /// 给排水材质的筛选条件（axa），首次使用时建立
+        /// </summary>
+        static Func<TextureModel, bool> atb;
+
+        /// <param name="systemtype">系统类型</param>
+        /// <param name="ids">所选数据的ID</param>
+        public Frm_SetRule(string systemtype, string[] ids)
         {
-            // Reserves the DataDics key with a null value, which stays until the bound list is
-            // stored near the end of the method.
-            if (!DataDics.ContainsKey("挖土方And回填土方And管道防腐"))
-                DataDics.Add("挖土方And回填土方And管道防腐", null);
-            // Template rows, one per material and size. The grid never shows them directly; they
-            // only supply default values to copy.
-            List<RuleModel土方And回填And管道防腐> allshowrulelist = new List<RuleModel土方And回填And管道防腐>();
-            // LINQ OrderBy is a stable sort, so rows end up ordered by orderID, and textures with
-            // equal orderID keep their typeorderid order.
-            foreach (var texturemodel in alltexturelist.Where(predicate => predicate.systemName == "给排水").OrderBy(predicate => predicate.typeorderid).OrderBy(predicate => predicate.orderID).ToList())
-            {
-                // A substring match: any material whose name contains 钢筋混凝土排水管 gets the first
-                // table of defaults, and every other 给排水 material gets the second.
-                if (texturemodel.name.Contains("钢筋混凝土排水管"))
-                {
-                    // Concrete drain pipe rows pass null as the last value, so they have no
-                    // anti-corrosion area, while the other branch gives one for every size. The
-                    // Φ00--DN00 row holds zeros in every value.
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ00--DN00", "0", "0", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ22--DN15", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ25--DN20", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ32--DN25", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ38--DN32", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ45--DN40", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ57--DN50", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ70--DN65", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ76--DN70", "0.8", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ89--DN80", "0.9", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ108--DN100", "0.9", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ133--DN125", "0.9", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ159--DN150", "0.9", "0.8", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ219--DN200", "0.9", "1", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ273--DN250", "1", "1", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ325--DN300", "1", "1", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ377--DN350", "1", "1", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ426--DN400", "1.3", "1.2", "0", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ478--DN450", "1.3", "1.2", "0", null));//0706
-                    // For concrete pipe, the pipe-volume deduction is 0 up to DN450 and becomes
-                    // nonzero from DN500 upward (0.33, then 0.6, then 0.92).
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ529--DN500", "1.5", "1.2", "0.33", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ630--DN600", "1.5", "1.2", "0.33", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ720--DN700", "1.8", "1.2", "0.6", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ820--DN800", "1.8", "1.2", "0.6", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ920--DN900", "2", "1.2", "0.92", null));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ1020--DN1000", "2", "1.2", "0.92", null));//0706
-                }
-                else
-                {
-                    // Other materials use narrower widths than concrete for the same size. For
-                    // example, DN400 is 1 here against 1.3 for concrete, while depths are the
-                    // same. Each row also carries its anti-corrosion area as the last value.
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ00--DN00", "0", "0", "0", "0"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ22--DN15", "0.6", "0.8", "0 ", "0.0691"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ25--DN20", "0.6", "0.8", "0 ", "0.0785"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ32--DN25", "0.6", "0.8", "0 ", "0.101"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ38--DN32", "0.6", "0.8", "0 ", "0.1193"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ45--DN40", "0.6", "0.8", "0 ", "0.1413"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ57--DN50", "0.6", "0.8", "0 ", "0.179"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ70--DN65", "0.6", "0.8", "0", "0.2386"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ76--DN70", "0.6", "0.8", "0 ", "0.2386"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ89--DN80", "0.7", "0.8", "0 ", "0.2795"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ108--DN100", "0.7", "0.8", "0 ", "0.3391"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ133--DN125", "0.7", "0.8", "0 ", "0.481"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ159--DN150", "0.7", "0.8", "0 ", "0.5"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ219--DN200", "0.7", "1", "0 ", "0.688"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ273--DN250", "0.8", "1", "0 ", "0.858"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ325--DN300", "0.8", "1", "0 ", "1.0201"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ377--DN350", "0.8", "1", "0 ", "1.184"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ426--DN400", "1", "1.2", "0 ", "1.338"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ478--DN450", "1", "1.2", "0 ", "1.5068"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ529--DN500", "1.3", "1.2", "0.21", "1.6619"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ630--DN600", "1.3", "1.2", "0.21", "1.9792"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ720--DN700", "1.6", "1.2", "0.44", "2.26195"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ820--DN800", "1.6", "1.2", "0.44", "2.57611"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ920--DN900", "1.8", "1.2", "0.71", "2.89027"));//0706
-                    allshowrulelist.Add(new RuleModel土方And回填And管道防腐(texturemodel, "Φ1020--DN1000", "1.8", "1.2", "0.71", "3.20442"));//0706
-                }
-            }
-            // obj is read as the list of water-supply records that become the grid rows.
-            var watershowrulelist = obj as List<WaterModel>;
-            foreach (var watermodel in watershowrulelist)
-            {
-                // Looks first for a template with the same material and DN size. If none exists, it
-                // falls back to any template with the same material, so an unlisted size takes that
-                // material's first template in list order.
-                RuleModel土方And回填And管道防腐 subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName && r.specificationname == watermodel.specificationName);
-                if (subshowrule == null)
-                    subshowrule = allshowrulelist.FirstOrDefault(r => r.材质 == watermodel.textureName);
-                // Works on a copy, so the template in allshowrulelist keeps its defaults and one
-                // template can serve several records.
-                var copymodel = subshowrule.GetCopyModel();
-                copymodel.项目名称 = watermodel.ProjectName;
-                // SetValue gets the record's calc and SystemID as a two-element array, in that
-                // order.
-                copymodel.SetValue(new[] { watermodel.calc, watermodel.SystemID });
-                // The pipe-volume coefficient comes from the project of the record's system whose
-                // name equals the record's ProjectName.
-                copymodel.管道体积计算系数 = allprojectlist.FirstOrDefault(r => r.name == watermodel.ProjectName && r.SystemID == watermodel.SystemID).Multiple;
-                RuleModel土方And回填And管道防腐 item = allshowrulelist.FirstOrDefault(r => r.管道长度 == watermodel.calc && r.材质 == watermodel.textureName && r.规格 == watermodel.specificationName && r.项目名称 == watermodel.ProjectName);
-                // The copy goes into the same list as the templates. The later filter on 管道长度
-                // decides which of these entries reach the grid.
-                allshowrulelist.Add(copymodel);
-            }
-
-            TabPage tabpage = null;
-            // The tab is created only once, by name. Both paths then fetch it from TabPages by
-            // that name, so later steps always work on the registered page.
-            if (!tabControl1.TabPages.ContainsKey("挖土方And回填土方And管道防腐"))
-            {
-                tabpage = new TabPage();
-                tabpage.Name = "挖土方And回填土方And管道防腐";
-                tabpage.Text = "挖土方、回填土方、管道防腐";
-                tabControl1.TabPages.Add(tabpage);
-            }
-            tabpage = tabControl1.TabPages["挖土方And回填土方And管道防腐"];
-            TreeView treeview = new TreeView();
-            treeview.Dock = DockStyle.Fill;
-            treeview.CheckBoxes = true;
-            treeview.AfterCheck += new TreeViewEventHandler(this.treeview_AfterCheck);
-            // The tree and grid names carry the 给排水- prefix. The grid name is also the key for its
-            // header list in DGVShowNameDics.
-            treeview.Name = "treeview_给排水-挖土方And回填土方And管道防腐";
-            DataGridView dgv = new DataGridView();
-            dgv.Name = string.Format("dgv_给排水-挖土方And回填土方And管道防腐");
-            dgv.Dock = DockStyle.Fill;
-            var dic = new Dictionary<string, object>();//0706
-            // The grid's Tag holds two name lists under the keys "Hide" and "Disable": columns to
-            // hide and columns to make read-only. The value columns (管道长度, 沟底宽, 沟深, 扣减管道体积) are in
-            // neither list, so they stay editable.
-            dic.Add("Hide", new string[] { "systemid", "textureid", "specificationname", "calcs", "multiple" });
-            dic.Add("Disable", new string[] { "材质", "规格", "挖方量", "回填方量", "管道总面积", "项目名称" });
-            // Each entry pairs a property name with its header text. The header list is created
-            // only if the grid name is not yet a key, and then appended to.
-            if (!DGVShowNameDics.ContainsKey(dgv.Name))
-                DGVShowNameDics.Add(dgv.Name, new List<string[]>());
-            DGVShowNameDics[dgv.Name].Add(new[] { "管道长度", "管道长度L(m)" });  //0706
-            DGVShowNameDics[dgv.Name].Add(new[] { "沟底宽", "沟底宽b (m)" });  //0706
-            DGVShowNameDics[dgv.Name].Add(new[] { "沟深", "沟深h (m)" });  //0706
-            DGVShowNameDics[dgv.Name].Add(new[] { "扣减管道体积", "扣减管道体积(m3/m)" });  //0706
-            // This header states the excavation formula V=h(b+0.3h)L. For example, b 1.3 and h 1.2
-            // over 10 m give 1.2×(1.3+0.36)×10 = 19.92 m3.
-            DGVShowNameDics[dgv.Name].Add(new[] { "挖方量", "挖方量 (m3)V=h(b+0.3h)L" });  //0706
-            DGVShowNameDics[dgv.Name].Add(new[] { "回填方量", "回填方量（M3）V2=V1-L*0" });  //0706
-            dgv.Tag = dic;
-
-            List<RuleModel土方And回填And管道防腐> showruledatasource = new List<RuleModel土方And回填And管道防腐>();
-            foreach (var subshowrule in allshowrulelist)
-            {
-                // A row is bound only when its 管道长度 is non-empty. A row with a null or empty 管道长度
-                // stays out of both the grid and DataDics.
-                if (!string.IsNullOrEmpty(subshowrule.管道长度))
-                    showruledatasource.Add(subshowrule);
-            }
-            dgv.DataSource = showruledatasource;
-            // Stores the same list object that the grid is bound to. Cell edits change these row
-            // objects, so whatever reads DataDics later sees the user's values.
-            DataDics["挖土方And回填土方And管道防腐"] = showruledatasource;
-
-            SplitContainer splitcontainer = new SplitContainer();
-            splitcontainer.Dock = DockStyle.Fill;
-            splitcontainer.Panel1.Controls.Add(treeview);
-            splitcontainer.Panel2.Controls.Add(dgv);
-            // The split container is docked Fill and added before the bottom panel. WinForms lays
-            // out docked controls in reverse z-order, so the later Bottom panel takes its 30
-            // pixels first and the split container fills the space above it.
-            tabpage.Controls.Add(splitcontainer);
-
-            Panel panel = new Panel();
-            panel.Dock = DockStyle.Bottom;
-            panel.Height = 30;
-            Button button = new Button();
-            button.Name = "bt_Save_土方";
-            // The Tag string tells the shared button_Click handler which save action this button
-            // runs. The button name alone does not identify this tab.
-            button.Tag = "Save_Water_土方And回填And管道防腐";
-            button.Text = "保存土方、回填土方、管道防腐";
-            button.AutoSize = true;
-            button.Location = new System.Drawing.Point(10, 10);
-            button.Click += new EventHandler(this.button_Click);
-            panel.Controls.Add(button);
-            tabpage.Controls.Add(panel);
-
-            // Runs once the grid has its DataSource and Tag and sits in the tab, so these calls
-            // see the final columns and the Hide/Disable lists.
-            SetCss(dgv);
-            AddDGVEvent(dgv);
-
-
-            treeview.Nodes.Clear();
-            var texturelist = alltexturelist.Where(predicate => predicate.systemName == "给排水");
-            List<string> textureids = new List<string>();
-            List<SpecificationsModel> specificationlist = new List<SpecificationsModel>();
-            // Builds two root branches, one per entry. Each entry is mapped to a TextureDics key
-            // in the loop below.
-            string[] arr = new[] { "挖土方", "回填土方" };
-            for (int i = 0; i < arr.Length; i++)
-            {
-                var textureInfo = arr[i];
-                textureids = new List<string>();
-                //添加挖土方左侧圆圈实体的ID
-                foreach (string texturename in TextureDics[textureInfo.Trim('挖')]["土方"])
-                {
-                    TextureModel texturemodel = texturelist.FirstOrDefault(predicate => predicate.name == texturename);
-                    // A name in TextureDics with no matching 给排水 texture aborts the whole build
-                    // with KeyNotFoundException, so the tab is left half made.
-                    if (texturemodel == null)
-                        throw new KeyNotFoundException(string.Format("未能找到材质名称为“{0}”的项。", texturename));
-                    textureids.Add(texturemodel.ID);
-                    // Textures whose systemID equals the listed texture's ID are included too.
-                    // Their sizes therefore appear beside the parent's.
-                    foreach (var texture in texturelist.Where(predicate => predicate.systemID == texturemodel.ID))
-                    {
-                        textureids.Add(texture.ID);
-                    }
-                }
-                // Collects every size of the gathered textures. Later filtering by texture ID
-                // places each size under the right material.
-                specificationlist = new List<SpecificationsModel>();
-                foreach (string textureid in textureids)
-                {
-                    foreach (var specifications in allspecificationslist.Where(predicate => predicate.textureId == textureid))
-                    {
-                        specificationlist.Add(specifications);
-                    }
-                }
-                // Groups every 给排水 texture by textureType, so each branch shows the same type
-                // groups. Only sizes collected for this branch become leaves.
-                foreach (var group in texturelist.GroupBy(predicate => predicate.textureType))
-                {
-                    TreeNode node = new TreeNode();
-                    node.Name = group.Key;
-                    node.Text = group.Key;
-                    bool ishave = false;
-                    foreach (var texturemodel in group)
-                    {
-                        // One specific specification ID is left out of the two earth-work
-                        // branches. The anti-corrosion branch below has no such filter.
-                        foreach (var specifications in specificationlist.Where(predicate => predicate.textureId == texturemodel.ID & predicate.ID != "5cf853ad-8e7b-11df-838b-00ffa52cb1f3"))//0924                        
-                        {
-                            TreeNode subnode = new TreeNode();
-                            // Only leaf nodes carry a Tag: a two-element array holding the texture
-                            // ID first and the specification ID second. Type-group and root nodes
-                            // have no Tag.
-                            subnode.Tag = new string[]{
-                                texturemodel.ID,
-                                specifications.ID
-                            };
-                            subnode.Text = string.Format("{0}  {1}", texturemodel.name, specifications.name);
-                            node.Nodes.Add(subnode);
-                            ishave = true;
-                        }
-                    }
-                    TreeNode windowpipenode = null;
-                    // The root node is looked up by name, so every type group in this pass lands
-                    // under one root. The root is added even when no group turns out to have any
-                    // leaves.
-                    if (treeview.Nodes.ContainsKey(textureInfo))
-                        windowpipenode = treeview.Nodes[textureInfo];
-                    if (windowpipenode == null)
-                    {
-                        windowpipenode = new TreeNode();
-                        windowpipenode.Name = textureInfo;
-                        windowpipenode.Text = textureInfo;
-                        treeview.Nodes.Add(windowpipenode);
-                    }
-                    // Type groups without any matching size are dropped, which keeps empty groups
-                    // out of the tree.
-                    if (ishave)
-                        windowpipenode.Nodes.Add(node);
-                }
-            }
-
-            textureids = new List<string>();
-            // The anti-corrosion branch reads the 附件 list under 管道防腐. It then repeats the same
-            // collect, group and attach steps as above under a single fixed root.
-            foreach (string texturename in TextureDics["管道防腐"]["附件"])
-            {
-                TextureModel texturemodel = texturelist.FirstOrDefault(predicate => predicate.name == texturename);
-                // Throws here too, so an unknown name in the 管道防腐 list stops the build after both
-                // earth-work branches have been added.
-                if (texturemodel == null)
-                    throw new KeyNotFoundException(string.Format("未能找到材质名称为“{0}”的项。", texturename));
-                textureids.Add(texturemodel.ID);
-                foreach (var texture in texturelist.Where(predicate => predicate.systemID == texturemodel.ID))
-                {
-                    textureids.Add(texture.ID);
-                }
-            }
-            specificationlist = new List<SpecificationsModel>();
-            foreach (string textureid in textureids)
-            {
-                foreach (var specifications in allspecificationslist.Where(predicate => predicate.textureId == textureid))
-                {
-                    specificationlist.Add(specifications);
-                }
-            }
-            foreach (var group in texturelist.GroupBy(predicate => predicate.textureType))
-            {
-                TreeNode node = new TreeNode();
-                node.Name = group.Key;
-                node.Text = group.Key;
-                bool ishave = false;
-                foreach (var texturemodel in group)
-                {
-                    foreach (var specifications in specificationlist.Where(predicate => predicate.textureId == texturemodel.ID))
-                    {
-                        TreeNode subnode = new TreeNode();
-                        subnode.Tag = new string[] { texturemodel.ID, specifications.ID };
-                        subnode.Text = string.Format("{0}  {1}", texturemodel.name, specifications.name);
-                        node.Nodes.Add(subnode);
-                        ishave = true;
-                    }
-                }
-                TreeNode windowpipenode = null;
-                // Reuses the 管道防腐 root once the first group has created it.
-                if (treeview.Nodes.ContainsKey("管道防腐"))
-                    windowpipenode = treeview.Nodes["管道防腐"];
-                if (windowpipenode == null)
-                {
-                    windowpipenode = new TreeNode();
-                    windowpipenode.Name = "管道防腐";
-                    windowpipenode.Text = "管道防腐";
-                    treeview.Nodes.Add(windowpipenode);
-                }
-                if (ishave)
-                    windowpipenode.Nodes.Add(node);
-            }
-            // Runs after every branch is built, so all roots and type groups open expanded and
-            // every leaf checkbox is visible.
-            treeview.ExpandAll();   //0615
+            InitializeComponent();
+            this.systemtype = systemtype;
+            this.ids = ids;
         }
+
+        private void Init()
+        {
+            //清空加载
+            //不同版本定额自动改变自动匹配列还有类型
+
+            //0 代表03定额，13代表13，18代表18
+            var version = "13";
+
+            var m = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
+            if (m != null)
+            {
+                var c = m.value.emw();
+                if (c != null)
+                    version = c.ToString();
+            }
+
+            // Existing tabs are dropped first, so every tab present after Init comes from the
+            // switch below for the current `systemtype`.
+            tabControl1.TabPages.Clear();
+            alltexturelist = BllInstance.Texturebll.GetSet();
+            allspecificationslist = BllInstance.Specificationsbll.GetSet();
+            allprojectlist = BllInstance.Projectbll.GetSet() ;
+
+            // Each branch loads the rows for `ids` into `obj` and then adds tabs; an unknown
+            // system type leaves the tab control empty.
+            switch (systemtype)
+            {
+                case "给排水":
+                    obj = BllInstance.Waterbll.GetSetByIDs(ids);
+                    
+                    #region 土方
+                    if (!TextureDics.ContainsKey("土方"))
+                        TextureDics.Add("土方", new Dictionary<string, List<string>>());
+                    if(!TextureDics["土方"].ContainsKey("土方"))
+                        TextureDics["土方"]["土方"] = new List<string>();
+                    // The comma-separated text is split into the list of work items for this key,
+                    // so this line yields two entries, 人工挖土方 and 人机配合挖土方, and it replaces whatever
+                    // list was stored before.
+                    TextureDics["土方"]["土方"] = "人工挖土方,人机配合挖土方".Split(',').ToList();
+                    if (!TextureDics.ContainsKey("回填土方"))
+                        TextureDics.Add("回填土方", new Dictionary<string, List<string>>());
+                    if (!TextureDics["回填土方"].ContainsKey("土方"))
+                        TextureDics["回填土方"]["土方"] = new List<string>();
+                    TextureDics["回填土方"]["土方"] = "土方回填,余土外运,砂垫层,砂石垫层,现浇混凝土垫层,碎石垫层".Split(',').ToList();
+                    #endregion
+                    #region 管道刷油
+                    if (!TextureDics.ContainsKey("管道刷油"))
+                        TextureDics.Add("管道刷油", new Dictionary<string, List<string>>());
+                    if (!TextureDics["管道刷油"].ContainsKey("附件"))
+                        TextureDics["管道刷油"]["附件"] = new List<string>();
+                    TextureDics["管道刷油"]["附件"] = "管道刷油".Split(',').ToList();
+                    #endregion
+                    #region 管道防腐
+                    if (!TextureDics.ContainsKey("管道防腐"))
+                        TextureDics.Add("管道防腐", new Dictionary<string, List<string>>());
+                    if (!TextureDics["管道防腐"].ContainsKey("附件"))
+                        TextureDics["管道防腐"]["附件"] = new List<string>();
+                    TextureDics["管道防腐"]["附件"] = "管道刷油".Split(',').ToList();
+                    // Unlike the texture entries, the anticorrosion methods are keyed first by
+                    // system (给排水) and then by work item.
+                    if (!AloneSpecificationDics.ContainsKey("给排水"))
+                        AloneSpecificationDics.Add("给排水", new Dictionary<string, List<string>>());
+                    if (!AloneSpecificationDics["给排水"].ContainsKey("管道防腐"))
+                        AloneSpecificationDics["给排水"].Add("管道防腐", new List<string>());
+                    AloneSpecificationDics["给排水"]["管道防腐"] = "热沥青,冷底子油一道热沥青两道,两布三油防腐".Split(',').ToList();
+                    #endregion
+                    #region 管道支架
+
+                    if (!TextureDics.ContainsKey("管道支架"))
+                        TextureDics.Add("管道支架", new Dictionary<string, List<string>>());
+                    if (!TextureDics["管道支架"].ContainsKey("附件"))
+                        TextureDics["管道支架"]["附件"] = new List<string>();
+                    TextureDics["管道支架"]["附件"] = "支架".Split(',').ToList();
+                    #endregion
+
+                    // Water supply always gets these four rule tabs; the dictionaries are filled
+                    // before the tabs are added.
+                    AddControl_挖土方And回填土方And管道防腐();
+                    AddControl_管道刷油();
+                    AddControl_管道支架水平And垂直();
+                    AddControl_管道保温();
+
+                    break;
+                case "通风排烟":
+                    {
+                        obj = BllInstance.Waterbll.GetSetByIDs(ids);
+                        var textureModels = new List<string>();//所有工作内容模型
+                        var waterList = (obj as List<WaterModel>);
+                        // Collects each distinct `textureType` of the loaded rows, matched to the
+                        // full texture list by `code`, so that each tab group below is added at
+                        // most once.
+                        foreach (var item in waterList)
+                        {
+                            var model = alltexturelist.FirstOrDefault(x => x.ID == item.TextureID);
+                            if (!textureModels.Contains(model.textureType))
+                                textureModels.Add(model.textureType);
+                        }
+
+                        if (textureModels.Contains("风机"))
+                            AddControl_风机检查接线();
+                        if (textureModels.Contains("风管"))
+                        {
+                            AddControl_风管保温();
+                            // The air-leak test tab is left out only for the "18" quota version;
+                            // any other version string includes it.
+                            if (version != "18")
+                                AddControl_漏光风测试();
+                            AddControl_喷头();
+                        }
+                        if (textureModels.Contains("风口风阀"))
+                        {
+                            AddControl_风口风阀扣减();
+                            AddControl_防火阀调试();
+                        }
+
+                    }
+                    break;
+                case "桥架":
+                    {
+                        this.obj = BllInstance.Waterbll.GetSetByIDs(ids);
+
+                        if (!TextureDics.ContainsKey("桥架支架"))
+                            TextureDics.Add("桥架支架", new Dictionary<string, List<string>>());
+                        if (!TextureDics["桥架支架"].ContainsKey("桥架类型"))
+                            TextureDics["桥架支架"]["桥架类型"] = new List<string>();
+                        // Splitting a text with no comma gives a single key, so the loop sets just
+                        // one entry, 桥架类型, to the list containing 桥架支架.
+                        foreach (var frm in "桥架类型".Split(',').ToList())
+                        {
+                            TextureDics["桥架支架"][frm] = "桥架支架".Split(',').ToList();
+                        }
+                        AddControl_桥架支架();
+
+                    }
+                    break;
+                case "强电":
+                    {
+                        // Power data comes from the electrical records looked up by data-source
+                        // ids, not from the water records the other branches use.
+                        this.obj = BllInstance.Electricalbll.GetSetByDatasourceids(ids);
+                        AddControl_电缆松弛度();
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            // Attached after the tabs exist, so later tab switches reach the handler; each further
+            // call to Init attaches it once more.
+            tabControl1.SelectedIndexChanged += tabcontrol_SelectedIndexChanged;
+
+        }
+
+        #region 方法
+
+        //通用的TabContrl切换时事件
+        private void tabcontrol_SelectedIndexChanged(Object sender, EventArgs e)
+        {
+            TabControl s = sender as TabControl;
+
+            // The grid may sit at any depth inside the tab page, so it is found by recursive
+            // search.
+            var dgv = GetDGV(s.SelectedTab);
+            SetCss(dgv);
+        }
+        static bool axa(TextureModel predicate)
+        {
+            return predicate.systemName == "给排水";
+        }
+
+        /// <summary>
+        /// 选中单元格的统计结果交给 SumChange 的订阅者
+        /// </summary>
+        private void aql(string value)
+        {
+            if (SumChange != null)
+                SumChange(value);
+        }
+
+        /// <summary>
+        /// 节点及其子节点中勾选节点的 Tag（子节点在前）；无 Tag 的分组节点不计
+        /// </summary>
+        List<object> GetAllSelectedKeys(TreeNode treenode)
+        {
+            List<object> keys = new List<object>();
+            foreach (TreeNode node in treenode.Nodes)
+                keys.AddRange(GetAllSelectedKeys(node));
+            if (treenode.Checked && treenode.Tag != null)
+                keys.Add(treenode.Tag);
+            return keys;
+        }
+
+        /// <summary>
+        /// 节点及其子节点的全部 Tag，不论是否勾选
+        /// </summary>
+        List<object> GetAllKeys(TreeNode treenode)
+        {
+            List<object> keys = new List<object>();
+            foreach (TreeNode node in treenode.Nodes)
+                keys.AddRange(GetAllKeys(node));
+            if (treenode.Tag != null)
+                keys.Add(treenode.Tag);
+            return keys;
+        }
+
+        //获取tabControl控件DGV的递归方法
+        private DataGridView GetDGV(Control control)
+        {
+            DataGridView dgv = null;
+            // Depth-first search: the first grid found among the descendants wins, and the control
+            // itself is tested only when no descendant is a grid; the result is null when there is
+            // no grid at all.
+            foreach (Control c in control.Controls)
+            {
+                dgv = GetDGV(c);
+                if (dgv != null)
+                    break;
+            }
+            if (dgv == null)
+            {
+                if (control is DataGridView)
+                    dgv = (DataGridView)control;
+            }
+            return dgv;
+        }
+        //treeview选中事件
+        private void treeview_AfterCheck(object sender, TreeViewEventArgs e)
+        {
+            var CurrentNode = e.Node; //当前节点
+            // CurrentNode and ParentNode both hold the same node, e.Node; its checked state and
+            // this handler are what get passed to eov.
+            var ParentNode = e.Node;
+            var B = CurrentNode.Checked;
+            ParentNode.eov(B, treeview_AfterCheck);
+
+            e.Node.eow(treeview_AfterCheck);//关闭树的自动选中子节点的事件
+        }
+
+        //datagridview 编辑后事件
+        private void dgv_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            // A negative row index means the header row, which has no model behind it.
+            if (e.RowIndex >= 0)
+            {
+                var o = sender as DataGridView;
+
+                RuleModel model = null;
+
+                // Each grid is bound to a list of one concrete rule type, so the exact list type
+                // picks the cast; every branch reads the row at the edited index.
+                if (o.DataSource.GetType() == typeof(List<RuleModel土方And回填And管道防腐>))
+                {
+                    model = (o.DataSource as List<RuleModel土方And回填And管道防腐>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel管道刷油>))
+                {
+                    model = (o.DataSource as List<RuleModel管道刷油>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel管道支架水平And垂直>))
+                {
+                    model = (o.DataSource as List<RuleModel管道支架水平And垂直>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel管道保温>))
+                {
+                    model = (o.DataSource as List<RuleModel管道保温>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel桥架支架>))
+                {
+                    model = (o.DataSource as List<RuleModel桥架支架>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel风口风阀扣减>))
+                {
+                    model = (o.DataSource as List<RuleModel风口风阀扣减>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel风机检查接线>))
+                {
+                    model = (o.DataSource as List<RuleModel风机检查接线>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel防火阀调试>))
+                {
+                    model = (o.DataSource as List<RuleModel防火阀调试>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel空调系统调试>))
+                {
+                    model = (o.DataSource as List<RuleModel空调系统调试>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel接地系数>))
+                {
+                    model = (o.DataSource as List<RuleModel接地系数>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel电缆松弛度>))
+                {
+                    model = (o.DataSource as List<RuleModel电缆松弛度>)[e.RowIndex];
+                }
+                else if (o.DataSource.GetType() == typeof(List<RuleModel风管保温>))
+                {
+                    // For the duct insulation grid, an edit to one of the four shared columns is
+                    // copied to every row and each row is refreshed. Other columns change only the
+                    // edited row.
+                    var list = o.DataSource as List<RuleModel风管保温>;
+                    var value = o.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+                    foreach (var r in list)
+                    {
+                        switch (o.Columns[e.ColumnIndex].Name)
+                        {
+                            case "风管边长超宽":
+                                r.风管边长超宽 = value?.ToString();
+                                break;
+                            case "喷头间距":
+                                r.喷头间距 = value?.ToString();
+                                break;
+                            case "漏光风测试系数":
+                                r.漏光风测试系数 = value?.ToString();
+                                break;
+                            case "保温厚度":
+                                r.保温厚度 = value?.ToString();
+                                break;
+                            default:
+                                break;
+                        }
+                        r.Refresh();
+                    }
+                    model = (o.DataSource as List<RuleModel风管保温>)[e.RowIndex];
+                }
+
+
+                // The edited row's model is recomputed with the grid's Tag as argument, and the
+                // grid is then redrawn so the derived values show.
+                model.Refresh(o.Tag);
+
+                o.Refresh();
+            }
+        }
+        //datagridview 选中事件
+        private void dgv_SelectionChanged(object sender, EventArgs e)
+        {
+            var dgv = (sender as DataGridView);
+            if (dgv.SelectedCells == null)
+                return;
+            if (dgv.SelectedCells.Count == 0)
+                return;
+
+            var c = 0;
+            var r = 0.0;
+            var b = false;
+            foreach (DataGridViewCell cell in dgv.SelectedCells)
+            {
+                // Hidden columns and empty cells are left out of both the sum and the count.
+                if (!dgv.Columns[cell.ColumnIndex].Visible)//排除隐藏列
+                    continue;
+                if (cell.Value == null || cell.Value == DBNull.Value || string.IsNullOrEmpty(cell.Value.ToString()))
+                    continue;
+
+                // A cell counts only when GetCalc sets the flag and returns neither "true" nor
+                // "false" in any letter case; its result is then parsed as a number.
+                var a = Calculator.Calculator.GetCalc(cell.Value.ToString(), ref b);
+
+                if (b && a.ToLower() != "true" && a.ToLower() != "false")
+                {
+                    c++;
+
+                    r += Convert.ToDouble(a);
+                }
+            }
+            var value = string.Empty;
+            // Example: two counted cells giving 2 and 4 make r = 6 and c = 2, so the mean shown is
+            // 3. With no counted cell an empty string is passed to aql.
+            if (c != 0)
+                value = $"计算结果：{r},有效单元格：{c}，平均值：{r / c}";
+            aql(value);
+        }
+        //datagridview 鼠标按下事件
+        private void dgv_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (Control.ModifierKeys == Keys.Control)
+            {
+                // Only the first Ctrl-press on a data row becomes the source row; later presses
+                // keep it until mouse-up clears it. Clearing the selection lets the drag select
+                // the target cells afresh.
+                if (startrow == null && e.RowIndex >= 0)
+                {
+                    var dgv = sender as DataGridView;
+                    startrow = dgv.Rows[e.RowIndex];
+                    dgv.ClearSelection();
+                }
+            }
+        }
+        //datagridview 鼠标起来事件
+        private void dgv_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            // Releasing without Ctrl cancels any pending copy.
+            if (Control.ModifierKeys != Keys.Control)
+                startrow = null;
+            if (startrow != null)
+            {
+                var dgv = sender as DataGridView;
+                // Each selected cell takes the source row's value from the same column. Cells on
+                // the source row itself and read-only columns are skipped, and each assignment
+                // raises the grid's CellValueChanged event.
+                foreach (DataGridViewCell c in dgv.SelectedCells)
+                {
+                    if (c.RowIndex == startrow.Index)//排除行
+                        continue;
+                    if (dgv.Columns[c.ColumnIndex].ReadOnly)//排除只读列
+                        continue;
+                    c.Value = startrow.Cells[c.ColumnIndex].Value;
+                }
+                // Reset after copying, so the next Ctrl-press chooses a new source row.
+                startrow = null;
+            }
+        }
+
         #endregion
     }
 }
