@@ -49,13 +49,13 @@ namespace ALRELIN._0._1
                 foreach (var specificationid in practices)
                 {
                     var firstspecificationsmodel = allspecificationslist.FirstOrDefault(x => x.ID == specificationid);
-                    List<string> iii = new List<string>();
+                    List<string> terms = new List<string>();
                     // Each expression is wrapped in parentheses before the join, so each term is
                     // evaluated on its own when the joined calc string is computed.
                     foreach (var s in dic.Value)
-                        iii.Add(string.Format("({0})", s));
+                        terms.Add(string.Format("({0})", s));
 
-                    WaterModel watermodel = new WaterModel { ID = Guid.NewGuid().ToString(), TextureID = firstspecificationsmodel.TextureID, SpecificationsID = firstspecificationsmodel.ID, SpecificationsName = firstspecificationsmodel.name, ProjectName = "附属工程", SystemID = dic.Key, calc = string.Join("+", iii), ExtCalc = string.Join("+", iii), positionindex = orderid, orderID = orderid };
+                    WaterModel watermodel = new WaterModel { ID = Guid.NewGuid().ToString(), TextureID = firstspecificationsmodel.TextureID, SpecificationsID = firstspecificationsmodel.ID, SpecificationsName = firstspecificationsmodel.name, ProjectName = "附属工程", SystemID = dic.Key, calc = string.Join("+", terms), ExtCalc = string.Join("+", terms), positionindex = orderid, orderID = orderid };
                     watermodel.name = string.Format("({0})", watermodel.orderID);
                     watermodel.oprationType = OprationType.AutoMatic.ToString();
                     // Produces "<texture orderID>.<specification ID>1.1". Note that the

@@ -217,7 +217,7 @@ namespace ALRELIN._0._1
             {
                 var certainpractices = GetPracticeAndRules_风口风阀扣减();
 
-                List<SpecificationsModel> hbcczasave_hmmpmodel = new List<SpecificationsModel>();
+                List<SpecificationsModel> newSpecifications = new List<SpecificationsModel>();
 
                 int positionindex = 1;
 
@@ -262,7 +262,7 @@ namespace ALRELIN._0._1
                                     // separate list collects it so it can be saved at the end.
                                     tempspecification.orderID = allspecificationslist.Count > 0 ? allspecificationslist.Max(predicate => predicate.orderID) + 1 : 1;
                                     allspecificationslist.Add(tempspecification);
-                                    hbcczasave_hmmpmodel.Add(tempspecification);
+                                    newSpecifications.Add(tempspecification);
                                 }
 
                                 List<string> calclist = new List<string>();
@@ -337,7 +337,7 @@ namespace ALRELIN._0._1
 
                 // Only specifications created in this call are saved, one Save call each, after
                 // all rows have been built.
-                foreach (var item in hbcczasave_hmmpmodel)
+                foreach (var item in newSpecifications)
                 {
                     BllInstance.Specificationsbll.Save(item);
                 }

@@ -159,8 +159,8 @@ namespace ALRELIN._0._1
             #region 计算分类
             //构建时&&合并同类
             List<string> textureids = new List<string>();
-            var bxs = TextureDics["管道刷油"]["附件"];
-            foreach (var item in bxs)
+            var attachmentNames = TextureDics["管道刷油"]["附件"];
+            foreach (var item in attachmentNames)
             {
                 // A name in the 附件 list that matches no "给排水" texture stops the whole build with a
                 // KeyNotFoundException.
@@ -172,10 +172,10 @@ namespace ALRELIN._0._1
                 textureids.Add(model.ID);
                 // Every texture sharing model's typecdID is added, including model itself, which
                 // was already added on the line above; each is read once below.
-                var lm = from t in texturelist
+                var sameTypeTextures = from t in texturelist
                          where t.typecdID.Equals(model.typecdID)
                          select t;
-                textureids.AddRange(from t in lm select t.ID);
+                textureids.AddRange(from t in sameTypeTextures select t.ID);
             }
             //分类后&&抽取规格
             List<SpecificationsModel> bxModelList = new List<SpecificationsModel>();
@@ -183,8 +183,8 @@ namespace ALRELIN._0._1
             {
                 // The specifications of each collected texture ID are gathered in the order of
                 // textureids.
-                var lbxs = allspecificationslist.Where(predicate => predicate.textureId == item);
-                foreach (var l in lbxs)
+                var textureSpecifications = allspecificationslist.Where(predicate => predicate.textureId == item);
+                foreach (var l in textureSpecifications)
                 {
                     bxModelList.Add(l);
                 }

@@ -20,14 +20,14 @@ namespace ALRELIN._0._1
             }
             System.Collections.Generic.List<string[]> 贴图与规则列表 = GetPracticeAndRules_管道支架();
             System.Collections.Generic.IEnumerable<string> 特性分类列表 = 贴图与规则列表.Select(textureidandspecificationidmodel => textureidandspecificationidmodel.FirstOrDefault());
-            System.Collections.Generic.IEnumerable<TextureModel> 贴图分类列表 = alltexturelist.Where(atb ?? (atb = axa));
+            System.Collections.Generic.IEnumerable<TextureModel> 贴图分类列表 = alltexturelist.Where(waterTextureFilter ?? (waterTextureFilter = IsWaterTexture));
 
             System.Collections.Generic.List<SpecificationsModel> models = new System.Collections.Generic.List<SpecificationsModel>();
             foreach (var textureid in 特性分类列表)
             {
-                foreach (var specificationsModel in allspecificationslist.Where(bes =>
+                foreach (var specificationsModel in allspecificationslist.Where(predicate =>
                 {
-                    return bes.textureID == textureid;
+                    return predicate.textureID == textureid;
                 }))
                 {
                     models.Add(specificationsModel);
@@ -70,7 +70,7 @@ namespace ALRELIN._0._1
                             ID = System.Guid.NewGuid().ToString(),
                             TextureID = textureidandspecificationidmodel.FirstOrDefault(),
                             SpecificationsID = textureidandspecificationidmodel.LastOrDefault(),
-                            SpecificationsName = models.FirstOrDefault(item3 ?? (item3 = bew => bew.ID == textureidandspecificationidmodel.LastOrDefault())).name,
+                            SpecificationsName = models.FirstOrDefault(item3 ?? (item3 = predicate => predicate.ID == textureidandspecificationidmodel.LastOrDefault())).name,
                             ProjectName = "附属工程",
                             SystemID = tuple1.Item1
                         };
@@ -103,9 +103,9 @@ namespace ALRELIN._0._1
                         water.orderID = orderId;
                         water.name = string.Format("({0})", water.orderID);
                         water.oprationType = OprationType.AutoMatic.ToString();
-                        var orderID = models.FirstOrDefault(item4 ?? (item4 = bex => bex.ID == textureidandspecificationidmodel.LastOrDefault())).orderID;
+                        var orderID = models.FirstOrDefault(item4 ?? (item4 = predicate => predicate.ID == textureidandspecificationidmodel.LastOrDefault())).orderID;
                         water.guid = StaticHelper.waterguids[orderID.Value - 1];
-                        water.OrderID = string.Format("{0}.{1}1.1", 贴图分类列表.FirstOrDefault(item5 ?? (item5 = bey => bey.ID == textureidandspecificationidmodel.FirstOrDefault())).orderID, orderID);
+                        water.OrderID = string.Format("{0}.{1}1.1", 贴图分类列表.FirstOrDefault(item5 ?? (item5 = predicate => predicate.ID == textureidandspecificationidmodel.FirstOrDefault())).orderID, orderID);
 
                         savewaterlist.Add(water);
                         orderId++;
@@ -157,23 +157,23 @@ namespace ALRELIN._0._1
                 var chk_bwhmj = this.Controls.Find("ck_保温后面积", true).FirstOrDefault() as System.Windows.Forms.CheckBox;
 
 
-                foreach (var qie in textures)
+                foreach (var texture in textures)
                 {
                     foreach (var item in models.Where(predicate =>
                     {
-                        return predicate.textureID == qie.ID;
+                        return predicate.textureID == texture.ID;
                     }))
                     {
                         if (item.name == "管道保温后面积")
                         {
                             if (!chk_bwhmj.Checked) continue;
                             if (!dic.ContainsKey("面积")) dic.Add("面积", new System.Collections.Generic.List<string[]>());
-                            dic["面积"].Add(new[] { qie.ID, item.ID });
+                            dic["面积"].Add(new[] { texture.ID, item.ID });
                         }
                         else
                         {
                             if (!dic.ContainsKey("体积")) dic.Add("体积", new System.Collections.Generic.List<string[]>());
-                            dic["体积"].Add(new[] { qie.ID, item.ID });
+                            dic["体积"].Add(new[] { texture.ID, item.ID });
                         }
                     }
                 }

@@ -3,7 +3,7 @@
  * quota version, loads the texture, specification and project lists, then loads the records for
  * `ids` according to `systemtype`. It fills `TextureDics` and `AloneSpecificationDics` and adds
  * only the rule tabs that apply. After that, grid events take over: an edited cell refreshes its
- * row model, a new selection reports sum, count and mean through aql, and a Ctrl-drag copies one
+ * row model, a new selection reports sum, count and mean through OnSumChange, and a Ctrl-drag copies one
  * row onto other cells. The field `startrow` is the state shared between the mouse-down and
  * mouse-up handlers.
  */
@@ -36,9 +36,9 @@ namespace ALRELIN._0._1
         /// </summary>
         DataGridViewRow startrow;
         /// <summary>
-        /// 给排水材质的筛选条件（axa），首次使用时建立
+        /// 给排水材质的筛选条件（IsWaterTexture），首次使用时建立
         /// </summary>
-        static Func<TextureModel, bool> atb;
+        static Func<TextureModel, bool> waterTextureFilter;
 
         /// <param name="systemtype">系统类型</param>
         /// <param name="ids">所选数据的ID</param>
@@ -214,7 +214,7 @@ namespace ALRELIN._0._1
             var dgv = GetDGV(s.SelectedTab);
             SetCss(dgv);
         }
-        static bool axa(TextureModel predicate)
+        static bool IsWaterTexture(TextureModel predicate)
         {
             return predicate.systemName == "给排水";
         }
@@ -222,7 +222,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 选中单元格的统计结果交给 SumChange 的订阅者
         /// </summary>
-        private void aql(string value)
+        private void OnSumChange(string value)
         {
             if (SumChange != null)
                 SumChange(value);
@@ -415,10 +415,10 @@ namespace ALRELIN._0._1
             }
             var value = string.Empty;
             // Example: two counted cells giving 2 and 4 make r = 6 and c = 2, so the mean shown is
-            // 3. With no counted cell an empty string is passed to aql.
+            // 3. With no counted cell an empty string is passed to OnSumChange.
             if (c != 0)
                 value = $"计算结果：{r},有效单元格：{c}，平均值：{r / c}";
-            aql(value);
+            OnSumChange(value);
         }
         //datagridview 鼠标按下事件
         private void dgv_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
