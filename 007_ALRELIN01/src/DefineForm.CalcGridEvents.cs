@@ -215,8 +215,8 @@ namespace ALRELIN._0._1
             {
                 StringFormat strFmt = new StringFormat(StringFormat.GenericTypographic);
                 strFmt.FormatFlags = strFmt.FormatFlags | StringFormatFlags.MeasureTrailingSpaces;
-                SizeF sif = CreateGraphics().MeasureString(showmsgtextBox.Text, showmsgtextBox.Font, 1024 * 10, strFmt);
-                maxsize = int.Parse(Math.Ceiling(((sif.Width + 128))).ToString());
+                SizeF textSize = CreateGraphics().MeasureString(showmsgtextBox.Text, showmsgtextBox.Font, 1024 * 10, strFmt);
+                maxsize = int.Parse(Math.Ceiling(((textSize.Width + 128))).ToString());
             }
             // Height allows 18 pixels per line plus one spare line. For example, 3 lines give 72,
             // and the final height is 92 after the 20-pixel padding.
@@ -262,10 +262,10 @@ namespace ALRELIN._0._1
             // Draws the 1-based row number with the header fore colour and the row font, offset 3
             // right and 4 down from the row bounds. Mono hands over the row's own style, whose font
             // is unset until a row gets one, so the grid's font stands in for it.
-            SolidBrush bv = new SolidBrush(dataGridView.RowHeadersDefaultCellStyle.ForeColor);
+            SolidBrush brush = new SolidBrush(dataGridView.RowHeadersDefaultCellStyle.ForeColor);
             int rowNumber = e.RowIndex + 1;
             e.Graphics.DrawString(rowNumber.ToString(System.Globalization.CultureInfo.CurrentUICulture),
-                e.InheritedRowStyle.Font ?? dataGridView.Font, bv, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
+                e.InheritedRowStyle.Font ?? dataGridView.Font, brush, e.RowBounds.Location.X + 3, e.RowBounds.Location.Y + 4);
         }
 
         // 加载dgv

@@ -1,7 +1,7 @@
 /*
  * Stores, per quotatype key, a list of four-string entries in ChooseCode.cczaconfig under the
  * Extension folder beside the executable. SetChooseCode reads the file through StaticHelper.emw,
- * replaces the entry matched by dqt and writes it back through StaticHelper.emv. ClearChooseCode
+ * replaces the entry matched by ChooseCodeMatches and writes it back through StaticHelper.emv. ClearChooseCode
  * drops the whole list for quotatype. SummaryIsEmpty checks the grid binding.
  */
 using System.Collections.Generic;
@@ -32,9 +32,9 @@ namespace ALRELIN._0._1
 			{
 				dictionary.Add(quotatype, new List<string[]>());
 			}
-			// Only the first entry matching dqt is removed, and the new entry goes at the end of
+			// Only the first entry matching ChooseCodeMatches is removed, and the new entry goes at the end of
 			// the list.
-			string[] array = dictionary[quotatype].FirstOrDefault(entry => dqt(entry, systemtype, systemid, name));
+			string[] array = dictionary[quotatype].FirstOrDefault(entry => ChooseCodeMatches(entry, systemtype, systemid, name));
 			if (array != null)
 			{
 				dictionary[quotatype].Remove(array);

@@ -662,10 +662,10 @@ namespace ALRELIN._0._1
                     rrowxx["名称"] = tpstr;
                     rrowxx["type"] = typeof(List<TextureModel>);
                     //创建行 记录描述 和 类型
-                    var lllllllll = new List<TextureModel>();
+                    var textures = new List<TextureModel>();
                     foreach (var item in _dic)
-                        lllllllll.Add(item);
-                    rrowxx["model"] = lllllllll;
+                        textures.Add(item);
+                    rrowxx["model"] = textures;
                     #endregion
 
                     #region 加载 list 计算 value 注入rows
@@ -959,10 +959,10 @@ namespace ALRELIN._0._1
                             rrowxx["名称"] = tpstr;
                             rrowxx["type"] = typeof(List<TextureModel>);
                             //创建行 记录描述 和 类型
-                            var lllllllll = new List<TextureModel>();
+                            var textures = new List<TextureModel>();
                             foreach (var item in _dic)
-                                lllllllll.Add(item);
-                            rrowxx["model"] = lllllllll;
+                                textures.Add(item);
+                            rrowxx["model"] = textures;
                             if (tb.Rows.Count > 1) tb.Rows.Add(tb.NewRow());
                             //两个类型相同的工程换行
                             tb.Rows.Add(rrowxx);

@@ -35,7 +35,7 @@ namespace ALRELIN._0._1
             {
                 // Wraps sign and type in a dynamic object, so the comparisons against it further
                 // down are resolved at run time.
-                dynamic dmu = new
+                dynamic signAndType = new
                 {
                     sign = sign,
                     type = type
@@ -54,7 +54,7 @@ namespace ALRELIN._0._1
                   var newname = name;
                 // Items flagged as conduit-only add no cable quantity; clearing name marks the
                 // text as fully consumed.
-                if (StaticHelper.InTheCategory(dmu.sign, Sign.只计配管))
+                if (StaticHelper.InTheCategory(signAndType.sign, Sign.只计配管))
                 {
                     name = "";
                     return;
@@ -71,11 +71,11 @@ namespace ALRELIN._0._1
                         // type and sign, so repeated unsized items share one group.
                         var result = results.Find(delegate (SumResultModel pre)
                         {
-                            return pre.ConstructionSite == "207" && pre.ResourcesCode == code && pre.ResourcesName == newname && pre.ResoucesType == dmu.type && pre.MaterialPrice == price && pre.Sign == dmu.sign;
+                            return pre.ConstructionSite == "207" && pre.ResourcesCode == code && pre.ResourcesName == newname && pre.ResoucesType == signAndType.type && pre.MaterialPrice == price && pre.Sign == signAndType.sign;
                         });
                         if (result == null)
                         {
-                            result = new SumResultModel(systemID, projectID, null, "207", code, name, dmu.type, price, dmu.sign);
+                            result = new SumResultModel(systemID, projectID, null, "207", code, name, signAndType.type, price, signAndType.sign);
                             results.Add(result);
                         }
                         // Each SumResultBaseModel records the source data ID, the calc and scale
@@ -120,7 +120,7 @@ namespace ALRELIN._0._1
                                 var oneName = newname + "-" + oneSection;
                                 // Single-core groups are keyed by site, name and type only, not by
                                 // sign. The catalogue is queried only when the group is new.
-                                var result = results.Find(delegate (SumResultModel pre){return pre.ConstructionSite == "207" && pre.ResourcesName == oneName && pre.ResoucesType == dmu.type;});
+                                var result = results.Find(delegate (SumResultModel pre){return pre.ConstructionSite == "207" && pre.ResourcesName == oneName && pre.ResoucesType == signAndType.type;});
                                 if (result == null)
                                 {
                                     // Keeps single-circuit mineral catalogue rows of the required
@@ -148,7 +148,7 @@ namespace ALRELIN._0._1
                                             price = row["Price"] == null ? "" : row["Price"].ToString();
                                         }
                                     }
-                                    result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, oneName, dmu.type, price == "" ? "" : price, dmu.sign);
+                                    result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, oneName, signAndType.type, price == "" ? "" : price, signAndType.sign);
                                     results.Add(result);
                                 }
                                 // The quantity expression multiplies the part's core count by the
@@ -159,7 +159,7 @@ namespace ALRELIN._0._1
                             {
                                 
                                 var twoName = newname + "-" + twoAera;
-                                var result = results.Find(delegate (SumResultModel pre) { return pre.ConstructionSite == "207" && pre.ResourcesName == twoName && pre.ResoucesType == dmu.type; });
+                                var result = results.Find(delegate (SumResultModel pre) { return pre.ConstructionSite == "207" && pre.ResourcesName == twoName && pre.ResoucesType == signAndType.type; });
                                 if (result == null)
                                 {
                                     // The row list is filtered again on the second part's
@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
                                             price = row["Price"] == null ? "" : row["Price"].ToString();
                                         }
                                     }
-                                    result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, twoName, dmu.type, price == "" ? "" : price, dmu.sign);
+                                    result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, twoName, signAndType.type, price == "" ? "" : price, signAndType.sign);
                                     results.Add(result);
                                 }
                                 // Same rule as the first part: the second part's core count times
@@ -198,7 +198,7 @@ namespace ALRELIN._0._1
                         // Without a split, the group name is the type prefix joined to the full
                         // specification text, e.g. "prefix-4*300".
                         newname = name.Substring(0, ToNameIndex(name, ind)).Trim(' ', '-') + "-" + specific;
-                        var result = results.Find(delegate (SumResultModel pre) { return pre.Sign == dmu.sign && pre.ConstructionSite == "207" && pre.ResourcesName == newname && pre.ResoucesType == dmu.type; });
+                        var result = results.Find(delegate (SumResultModel pre) { return pre.Sign == signAndType.sign && pre.ConstructionSite == "207" && pre.ResourcesName == newname && pre.ResoucesType == signAndType.type; });
                         if (result == null)
                         {
                             // Whole cables are looked up as four-core horizontal rows with 4 to 8
@@ -220,7 +220,7 @@ namespace ALRELIN._0._1
                                 }
                             }
 
-                            result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, newname, dmu.type, price=="" ? "" : price, dmu.sign);
+                            result = new SumResultModel(systemID, projectID, null, "207", code == "" ? "" : code, newname, signAndType.type, price=="" ? "" : price, signAndType.sign);
                             results.Add(result);
                         }
                         // A whole cable counts once per multiplier, unlike the per-core

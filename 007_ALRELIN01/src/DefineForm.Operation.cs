@@ -38,7 +38,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 风管规格正则表达式（reg_WindPipeSpecific）
         /// </summary>
-        Regex cqb;
+        Regex windPipeSpecificRegex;
 
         private partial class TypeModel
         {

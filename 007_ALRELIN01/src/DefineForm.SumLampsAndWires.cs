@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
                         }
                     }
 
-                    List<string> ssssss = new List<string>();
+                    List<string> equipmentNames = new List<string>();
                     foreach (var item in equipmentnamesortindex)
                     {
                         // The row's cell in that column; a null cell value adds nothing to the
@@ -111,7 +111,7 @@ namespace ALRELIN._0._1
                         {
                             continue;
                         }
-                        ssssss.Add(equipmentname.cellValue.ToString());
+                        equipmentNames.Add(equipmentname.cellValue.ToString());
                     }
 
                     List<string> results = new List<string>();
@@ -163,7 +163,7 @@ namespace ALRELIN._0._1
                     }
 
                     // A row with neither name text nor any floor count produces no summary line.
-                    if (ssssss.Count == 0 && results.Count == 0)
+                    if (equipmentNames.Count == 0 && results.Count == 0)
                     {
                         continue;
                     }
@@ -173,7 +173,7 @@ namespace ALRELIN._0._1
                     // The parts are joined with no separator for the table match but with a space
                     // for the display name, so "灯" and "20W" match a table name "灯20W" and display
                     // as "灯 20W".
-                    string productname = string.Join(string.Empty, ssssss);
+                    string productname = string.Join(string.Empty, equipmentNames);
 
                     // Table names are trimmed and cut at the first '[', so an entry such as
                     // "灯20W[暗装]" still matches "灯20W"; the first matching row wins.
@@ -186,7 +186,7 @@ namespace ALRELIN._0._1
                     {
                         tempmodel.code = string.Empty;
                     }
-                    tempmodel.originalname = string.Join(" ", ssssss);
+                    tempmodel.originalname = string.Join(" ", equipmentNames);
                     bool havecalcsign = false;
                     // The floor terms are joined with "+" into one expression, for example
                     // "[c7](3)*2+[c8](4)*1", before Calculator turns it into a formula string.

@@ -28,9 +28,9 @@ namespace ALRELIN._0._1
         /// </summary>
         public Regex reg_WindPipeSpecific
         {
-            // Assigning it stores the regex in cqb.
-            get { return cqb; }
-            set { cqb = value; }
+            // Assigning it stores the regex in windPipeSpecificRegex.
+            get { return windPipeSpecificRegex; }
+            set { windPipeSpecificRegex = value; }
         }
 
         /// <summary>

@@ -345,7 +345,7 @@ namespace ALRELIN._0._1
             if (dictionary == null || !dictionary.ContainsKey(quotatype)) return;
             foreach (var row in list)
             {
-                string[] entry = dictionary[quotatype].FirstOrDefault(predicate => dqt(predicate, row.systemtype, row.systemids, row.originalname));
+                string[] entry = dictionary[quotatype].FirstOrDefault(predicate => ChooseCodeMatches(predicate, row.systemtype, row.systemids, row.originalname));
                 if (entry != null) row.code = entry[3];
             }
         }
@@ -353,7 +353,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 手选编码的记录是否属于这一行（系统类型、系统ID、原始名称）
         /// </summary>
-        private bool dqt(string[] entry, string systemtype, string systemid, string name)
+        private bool ChooseCodeMatches(string[] entry, string systemtype, string systemid, string name)
         {
             return entry[0] == systemtype && entry[1] == systemid && entry[2] == name;
         }
@@ -361,7 +361,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 是否有B单位工程量
         /// </summary>
-        private bool csj(SummaryModel model)
+        private bool HasReconciliationOthersQuantity(SummaryModel model)
         {
             return !string.IsNullOrEmpty(model.reconciliationothersquantity);
         }

@@ -155,9 +155,9 @@ namespace ALRELIN._0._1
             var tsmsg = string.Empty;
             if (list1 == null || list1.Count == 0)
                 return;
-            // ix counts rows matching csj and nx counts rows whose datatype is "Manual"; either
+            // ix counts rows matching HasReconciliationOthersQuantity and nx counts rows whose datatype is "Manual"; either
             // being nonzero means data would be lost by the restore.
-            var ix = list1.Count(csj);
+            var ix = list1.Count(HasReconciliationOthersQuantity);
             var nx = list1.Count(predicate => predicate.datatype == "Manual");
 
             // The comparison table is read before anything is deleted, so the backup holds the
