@@ -70,8 +70,8 @@ namespace ALRELIN._0._1
 
         private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            TreeNode sch = e.Node;
-            var obj = sch.Tag;
+            TreeNode node = e.Node;
+            var obj = node.Tag;
             // Type root nodes have no Tag, so double-clicking one does nothing and only a system's
             // ID can be returned.
             if (obj == null)

@@ -153,8 +153,8 @@ namespace ALRELIN._0._1
             // Matches integers and decimals such as 12 or 3.5.
             Regex rx = new Regex(@"\d+(\.\d+)?", RegexOptions.RightToLeft);
             List<string> filters = new List<string>();
-            var eall = dataview.Table.AsEnumerable().Select(row => row["计算式"]);
-            foreach (object all in eall)
+            var calcs = dataview.Table.AsEnumerable().Select(row => row["计算式"]);
+            foreach (object all in calcs)
             {
                 // Single quotes are doubled because the formula is embedded in a quoted RowFilter
                 // literal.

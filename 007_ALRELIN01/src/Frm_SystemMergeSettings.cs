@@ -151,9 +151,9 @@ namespace ALRELIN._0._1
         {
             DataGridView dgv = sender as DataGridView;//datagridview
             var dt = dgv.DataSource as DataTable;
-            DataColumnCollection ccn = dt.Columns;
+            DataColumnCollection columns = dt.Columns;
             // Every column except 显示名称 is made read-only by cancelling the edit before it starts.
-            if (ccn[e.ColumnIndex].ColumnName != "显示名称")
+            if (columns[e.ColumnIndex].ColumnName != "显示名称")
             {
                 e.Cancel = true;
                 return;
