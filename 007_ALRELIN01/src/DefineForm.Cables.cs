@@ -248,14 +248,13 @@ namespace ALRELIN._0._1
         private void MatchBranchCable(List<SumResultModel> results, ref string name, string calc, string scale, int multiple, Sign sign, string type, string systemID, string projectID, string dataID,int index, DataTable dt, ref bool flag,ref bool havegetvalue)
         {
             Match m = reg_branch_Cable.Match(name, index);
-            Match mind = m;
-            if (!string.IsNullOrEmpty(mind.Value))
+            if (!string.IsNullOrEmpty(m.Value))
             {
-                if (CableType.Branch_Cable.Split('|').Contains( mind.Value))
+                if (CableType.Branch_Cable.Split('|').Contains( m.Value))
                 {
                     flag = true;
-                    AddCable(results, ref name, calc, scale, multiple, sign, type, systemID, projectID, dataID, mind, "205", dt,ref havegetvalue);
-                    index = mind.Index + 1;
+                    AddCable(results, ref name, calc, scale, multiple, sign, type, systemID, projectID, dataID, m, "205", dt,ref havegetvalue);
+                    index = m.Index + 1;
                     return;
                 }
 

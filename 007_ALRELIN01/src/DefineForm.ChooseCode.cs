@@ -16,7 +16,7 @@ namespace ALRELIN._0._1
 	{
 		private void SetChooseCode(string systemtype, string systemid, string name, string code)
 		{
-			string text = $"{(object)Application.StartupPath}\\Extension\\{(object)"ChooseCode.cczaconfig"}";
+			string text = $"{Application.StartupPath}\\Extension\\ChooseCode.cczaconfig";
 			// A missing file, or one whose content is not this dictionary type, leads to a new
 			// empty dictionary, so the save below overwrites that file.
 			Dictionary<string, List<string[]>> dictionary = null;
@@ -51,7 +51,7 @@ namespace ALRELIN._0._1
 
 		private void ClearChooseCode()
 		{
-			string val = $"{(object)Application.StartupPath}\\Extension\\{(object)"ChooseCode.cczaconfig"}";
+			string val = $"{Application.StartupPath}\\Extension\\ChooseCode.cczaconfig";
 			Dictionary<string, List<string[]>> dictionary = new Dictionary<string, List<string[]>>();
 			// With no file, the empty dictionary is still written, which creates the file.
 			if (File.Exists(val))

@@ -388,9 +388,8 @@ namespace ALRELIN._0._1
 
         private void FormParentBringToFront()
         {
-            Control cd = this.Parent;
             // Reaches the hosting FormParent three levels up the Parent chain.
-            FormParent frm = cd.Parent.Parent as FormParent;
+            FormParent frm = this.Parent.Parent.Parent as FormParent;
             switch (frm.WindowState)
             {
                 case FormWindowState.Normal:

@@ -158,8 +158,7 @@ namespace ALRELIN._0._1
 		{
 			// Each dynamically added menu item carries the SystemModel it adds in its Tag.
 			var toolStripItemTemp = sender as ToolStripMenuItem;
-			var ss = toolStripItemTemp;
-			AddSystem(ss.Tag as SystemModel);
+			AddSystem(toolStripItemTemp.Tag as SystemModel);
 		}
 
 		/// <summary>
@@ -184,11 +183,10 @@ namespace ALRELIN._0._1
 			TreeNode nodetemp = treeView1.SelectedNode;
 			if (nodetemp != null)
 			{
-				var tt = nodetemp;
-				tt.BackColor = Color.Yellow;
+				nodetemp.BackColor = Color.Yellow;
 				// Grids load only for nodes tagged with a SystemModel. The grid is loaded, both
 				// grids are styled, and then ReadAndResetGuid runs, in that order.
-				if (tt.Tag is SystemModel ss)
+				if (nodetemp.Tag is SystemModel ss)
 				{
 					LoadDGV(ss);
 					SetCss(dgv_计算式表);

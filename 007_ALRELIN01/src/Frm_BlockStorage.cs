@@ -193,9 +193,7 @@ namespace ALRELIN._0._1
         {
             List<ProjectModel> list = new List<ProjectModel>();
 
-            TreeNode tnParent = treeNode;
-
-            foreach (TreeNode tn in tnParent.Nodes)
+            foreach (TreeNode tn in treeNode.Nodes)
             {
                 // Nodes whose Tag is not a ProjectModel are either the handwritten-data marker
                 // node or a system group node whose Tag is the IGrouping set in AddAllNodes.

@@ -104,10 +104,9 @@ namespace ALRELIN._0._1
             string rowIdx = (value).ToString(CultureInfo.CurrentUICulture);
             Graphics graphics = e.Graphics;
             Font gridFont = (e.InheritedRowStyle.Font ?? dataGridView.Font);
-            SolidBrush penPen = solidBrush;
             int xpos = e.RowBounds.Location.X + 3;
             int ypos = e.RowBounds.Location.Y + 4;
-            graphics.DrawString(rowIdx, gridFont, penPen, xpos, ypos);
+            graphics.DrawString(rowIdx, gridFont, solidBrush, xpos, ypos);
         }
 
         private void bt_Recognition_Click(object sender, EventArgs e)

@@ -336,14 +336,13 @@ namespace ALRELIN._0._1
                     }
                     finally
                     {
-                        Frm_ReadEquipment localwin = this;
-                        localwin.dgv_wind.EditingControlShowing -= dgv_wind_EditingControlShowing;
-                        localwin.dgv_wind.EditingControlShowing += dgv_wind_EditingControlShowing;
-                        localwin.Show();
+                        dgv_wind.EditingControlShowing -= dgv_wind_EditingControlShowing;
+                        dgv_wind.EditingControlShowing += dgv_wind_EditingControlShowing;
+                        Show();
                         // Brings the form's window to the foreground after it has been hidden,
                         // then BringToFront raises it in the z-order.
                         SetForegroundWindow(this.Handle);
-                        localwin.BringToFront();
+                        BringToFront();
                     }
                     break;
                 default:

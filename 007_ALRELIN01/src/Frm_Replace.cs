@@ -350,13 +350,12 @@ namespace ALRELIN._0._1
                 model.startindex = index;
                 model.length = 0;
 
-                Model mod = model;
                 // Extends forward over digits and dots to the end of the number.
                 for (int i = index; i < calc.Length; i++)
                 {
                     char ca = calc[i];
                     if (ca == '.' || (ca >= '0' && ca <= '9'))
-                        mod.length += 1;
+                        model.length += 1;
                     else
                         break;
                 }
@@ -368,15 +367,15 @@ namespace ALRELIN._0._1
                     char ca = calc[i];
                     if (ca == '.' || (ca >= '0' && ca <= '9'))
                     {
-                        mod.startindex -= 1;
-                        mod.length += 1;
+                        model.startindex -= 1;
+                        model.length += 1;
                     }
                     else break;
                 }
 
-                mod.text = calc.Substring(mod.startindex, mod.length);
+                model.text = calc.Substring(model.startindex, model.length);
 
-                models.Add(mod);
+                models.Add(model);
             }
 
             tempcalc = calc;

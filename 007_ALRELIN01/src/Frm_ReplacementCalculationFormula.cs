@@ -341,11 +341,8 @@ namespace ALRELIN._0._1
             // Hands this handler, together with the checked node, to FolderCheck and then UpCheck,
             // and re-filters the grid once both are done.
             TreeNode tn = e.Node;
-            TreeViewEventHandler tnbfafctr = treeView1_AfterCheck;
-            FolderCheck(tn, tn.Checked, tnbfafctr);
-            TreeNode p_tn = e.Node;
-            tnbfafctr = treeView1_AfterCheck;
-            UpCheck(p_tn, tnbfafctr);
+            FolderCheck(tn, tn.Checked, treeView1_AfterCheck);
+            UpCheck(tn, treeView1_AfterCheck);
             SetRowFilter();
         }
 

@@ -547,9 +547,7 @@ namespace ALRELIN._0._1
             {
                 bmp = new Bitmap(1, 1);
                 g = Graphics.FromImage(bmp);
-                string str = text;
-                Font f = font;
-                var size = g.MeasureString(str, f, PointF.Empty, format);
+                var size = g.MeasureString(text, font, PointF.Empty, format);
                 int width = (int)(size.Width + 1f);
                 int height = (int)(size.Height + 1f);
                 rect = new Rectangle(0, 0, width, height);

@@ -128,9 +128,8 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void dgv_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
-            var args = e;
             DataGridView dgv = sender as DataGridView;//datagridview
-            SetDataGridViewRowXh(args, dgv);
+            SetDataGridViewRowXh(e, dgv);
         }
         //行号及编辑列数据
         void SetDataGridViewRowXh(DataGridViewRowPostPaintEventArgs e, DataGridView dataGridView)
