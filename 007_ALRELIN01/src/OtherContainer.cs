@@ -29,7 +29,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private Systems system;
         /// <summary>
-        /// Shared list of systems handed in by Load. Test adds systems and collections to it and
+        /// Shared list of systems handed in by Load. GetOrCreateCollection adds systems and collections to it and
         /// unticking a method removes collections from it, so the caller's list changes as well.
         /// </summary>
         private List<Systems> datas;
@@ -47,7 +47,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Background of the system header row, including the header-row cell of every derived
-        /// column (set in Test); systemFColor colours only the system name text.
+        /// column (set in GetOrCreateCollection); systemFColor colours only the system name text.
         /// </summary>
         private Color systemBColor;
         private Color systemFColor;
@@ -104,7 +104,7 @@ namespace ALRELIN._0._1
         #region 控件初始化
         public OtherContainer()
         {
-            // Header-row colours used by UpdateBasicData and Test.
+            // Header-row colours used by UpdateBasicData and GetOrCreateCollection.
             systemBColor = Color.FromArgb(255, 236, 139);
             systemFColor = Color.FromArgb(255, 000, 000);
 
@@ -158,7 +158,7 @@ namespace ALRELIN._0._1
 
         #region 添加工程做法
         /// <summary>
-        /// One method row per RePreject: Tag keeps the object, which Test later attaches to new
+        /// One method row per RePreject: Tag keeps the object, which GetOrCreateCollection later attaches to new
         /// collections, and Cells[1] shows its Name, which becomes both the derived column's name
         /// and the collection's NewName.
         /// </summary>
@@ -221,7 +221,7 @@ namespace ALRELIN._0._1
 
             // Header row: its Tag holds the system Guid, which is how every other method tells it
             // apart from data rows (their Tag stays null), and Cells[0].Tag holds SystemType,
-            // which Test needs to create a Systems entry.
+            // which GetOrCreateCollection needs to create a Systems entry.
             int rowIndex = this.dgv_Data.Rows.Add();
             this.dgv_Data.Rows[rowIndex].Tag = this.system.Guid;
             this.dgv_Data.Rows[rowIndex].Cells[0].Tag = this.system.SystemType;
@@ -484,7 +484,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Adds (add true) or removes (add false) one method's derived column. Adding walks all
-        /// grid rows: the header row creates or resets the stored collection through Test, and each
+        /// grid rows: the header row creates or resets the stored collection through GetOrCreateCollection, and each
         /// data row gets a formula from the branch for keyValue.Type, stored as a Definedata plus
         /// cell Tag and Value. Removing drops the column, matching rows and stored collections.
         /// update_Action is told at the end.
@@ -504,7 +504,7 @@ namespace ALRELIN._0._1
                     // mode.
                     this.dgv_Data.Columns[index].SortMode = DataGridViewColumnSortMode.NotSortable;
                     bool success = false;
-                    // Assigned by Test when the header row is visited; data rows rely on that, so
+                    // Assigned by GetOrCreateCollection when the header row is visited; data rows rely on that, so
                     // the header row must come first or collection is still null at the first
                     // Datas.Add.
                     List<DefinedataCollection> collections = null;
@@ -523,7 +523,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                 }
@@ -582,7 +582,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                 }
@@ -634,7 +634,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                 }
@@ -700,7 +700,7 @@ namespace ALRELIN._0._1
                                 {
                                     if (row.Tag != null)
                                     {
-                                        Test(_operationRow, operation, index, out collections, out collection, row);
+                                        GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                         collection.keys = this.selectKeyWord;
                                     }
@@ -752,7 +752,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                 }
@@ -801,7 +801,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                     continue;
@@ -853,7 +853,7 @@ namespace ALRELIN._0._1
                                 {
                                     if (row.Tag != null)
                                     {
-                                        Test(_operationRow, operation, index, out collections, out collection, row);
+                                        GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                         collection.keys = this.selectKeyWord;
                                     }
@@ -910,7 +910,7 @@ namespace ALRELIN._0._1
                             {
                                 if (row.Tag != null)
                                 {
-                                    Test(_operationRow, operation, index, out collections, out collection, row);
+                                    GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                     collection.keys = this.selectKeyWord;
                                     continue;
@@ -985,7 +985,7 @@ namespace ALRELIN._0._1
                                 {
                                     if (row.Tag != null)
                                     {
-                                        Test(_operationRow, operation, index, out collections, out collection, row);
+                                        GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                         collection.keys = this.selectKeyWord;
                                         continue;
@@ -1032,7 +1032,7 @@ namespace ALRELIN._0._1
                                 {
                                     if (row.Tag != null)
                                     {
-                                        Test(_operationRow, operation, index, out collections, out collection, row);
+                                        GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                         collection.keys = this.selectKeyWord;
                                         continue;
@@ -1091,7 +1091,7 @@ namespace ALRELIN._0._1
                                 {
                                     if (row.Tag != null)
                                     {
-                                        Test(_operationRow, operation, index, out collections, out collection, row);
+                                        GetOrCreateCollection(_operationRow, operation, index, out collections, out collection, row);
 
                                         collection.keys = this.selectKeyWord;
 
@@ -1173,7 +1173,7 @@ namespace ALRELIN._0._1
         /// collection with the same NewName and type has its Datas cleared so a
         /// recalculation replaces earlier entries instead of appending.
         /// </summary>
-        void Test(DataGridViewRow _operationRow, string operation, int columnIndex, out List<DefinedataCollection> collections, out DefinedataCollection collection, DataGridViewRow row)
+        void GetOrCreateCollection(DataGridViewRow _operationRow, string operation, int columnIndex, out List<DefinedataCollection> collections, out DefinedataCollection collection, DataGridViewRow row)
         {
             row.Cells[columnIndex].Style.BackColor = this.systemBColor;
 
