@@ -261,8 +261,8 @@ namespace ALRELIN._0._1
 
                 //打开列表中勾选且未加载的图纸
                 //先把未加载的图纸按路径分成首次出现和重复出现两个集合，只打开首次出现的，重复的只更新状态
-                List<ListViewItem> loadi = new List<ListViewItem>();
-                // Later rows whose path already appears in loadi go here, so each path is opened
+                List<ListViewItem> loadItems = new List<ListViewItem>();
+                // Later rows whose path already appears in loadItems go here, so each path is opened
                 // at most once even when it is listed under several groups.
                 List<ListViewItem> lNoLoad = new List<ListViewItem>();
 
@@ -277,16 +277,16 @@ namespace ALRELIN._0._1
                                 continue;
                             else
                             {
-                                var ss = loadi.Find(pre => pre.SubItems[2].Text == lv.SubItems[2].Text);
+                                var ss = loadItems.Find(pre => pre.SubItems[2].Text == lv.SubItems[2].Text);
                                 if (ss == null)
-                                    loadi.Add(lv);
+                                    loadItems.Add(lv);
                                 else
                                     lNoLoad.Add(lv);
                             }
                     }
                 }
 
-                foreach (var str in loadi)
+                foreach (var str in loadItems)
                 {
                     //打开指定的图纸文件
                     //2016年9月25日 11:21:00 增加异常判断
@@ -322,7 +322,7 @@ namespace ALRELIN._0._1
                 {
                     // Duplicate rows are not opened themselves; they take the status of the first
                     // row with the same path, since that row handled the open.
-                    var first = loadi.Find(pre => pre.SubItems[2].Text == str.SubItems[2].Text);
+                    var first = loadItems.Find(pre => pre.SubItems[2].Text == str.SubItems[2].Text);
                     str.SubItems[3].Text = first.SubItems[3].Text;
                 }
 

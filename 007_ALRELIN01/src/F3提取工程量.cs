@@ -168,8 +168,8 @@ namespace ALRELIN._0._1
             // Clears IPCServer.isLeisure's busy state and brings back the launching window if it
             // was hidden while this form was open.
             IPCServer.isLeisure = true;
-            var dad = this.baseform.Visible;
-            if (!dad) baseform.Show();
+            var baseformVisible = this.baseform.Visible;
+            if (!baseformVisible) baseform.Show();
             //让表设计窗体关闭时让父窗口显示
         }
 
@@ -247,14 +247,14 @@ namespace ALRELIN._0._1
                         entities = new List<string>();
                         try
                         {
-                            var gc = row.Cells[index].Value;
+                            var heightValue = row.Cells[index].Value;
                             // Rows with no height value contribute nothing, including their
                             // handles.
-                            if (gc != null)
+                            if (heightValue != null)
                             {
-                                var gcs = gc.ToString().Trim();
+                                var heightKey = heightValue.ToString().Trim();
 
-                                if (!keyValues.ContainsKey(gcs)) keyValues.Add(gcs, new List<string>());
+                                if (!keyValues.ContainsKey(heightKey)) keyValues.Add(heightKey, new List<string>());
                                 foreach (DataGridViewColumn column in dataGridView1.Columns)
                                 {
                                     // A cell Tag can hold either a plain List<DBResult> or the
@@ -295,7 +295,7 @@ namespace ALRELIN._0._1
                                         }
                                     }
                                 }
-                                keyValues[gcs].AddRange(entities);
+                                keyValues[heightKey].AddRange(entities);
                             }
                         }
                         catch (Exception msg)
@@ -578,19 +578,19 @@ namespace ALRELIN._0._1
                         // this indexer throws, and the catch at the end reports the error through
                         // StaticHelper.eng.
                         var rowindex = data.SelectedCells[0].RowIndex;
-                        var dadd = data.Rows[rowindex].Tag as LampRowTag;
-                        if (dadd == null)
+                        var rowTag = data.Rows[rowindex].Tag as LampRowTag;
+                        if (rowTag == null)
                         {
-                            dadd = new LampRowTag { Dics = new Dictionary<string, List<string>>() };
+                            rowTag = new LampRowTag { Dics = new Dictionary<string, List<string>>() };
                         }
                         var blockname = records[0].BlockName;
                         // The row Tag keeps a LampRowTag keyed by block name; a new key gets an
                         // empty list here.
-                        if (!dadd.Dics.ContainsKey(blockname))
+                        if (!rowTag.Dics.ContainsKey(blockname))
                         {
-                            dadd.Dics.Add(blockname, new List<string>());
+                            rowTag.Dics.Add(blockname, new List<string>());
                         }
-                        data.Rows[rowindex].Tag = dadd;
+                        data.Rows[rowindex].Tag = rowTag;
                         foreach (DataGridViewColumn item in data.Columns)
                         {
                             if (item.Tag != null && item.Tag is InteropLayer)
