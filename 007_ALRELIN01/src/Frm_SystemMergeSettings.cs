@@ -128,9 +128,8 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void dgv_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
-            var args = e;
             DataGridView dgv = sender as DataGridView;//datagridview
-            SetDataGridViewRowXh(args, dgv);
+            SetDataGridViewRowXh(e, dgv);
         }
         //行号及编辑列数据
         void SetDataGridViewRowXh(DataGridViewRowPostPaintEventArgs e, DataGridView dataGridView)
@@ -151,9 +150,9 @@ namespace ALRELIN._0._1
         {
             DataGridView dgv = sender as DataGridView;//datagridview
             var dt = dgv.DataSource as DataTable;
-            DataColumnCollection ccn = dt.Columns;
+            DataColumnCollection columns = dt.Columns;
             // Every column except 显示名称 is made read-only by cancelling the edit before it starts.
-            if (ccn[e.ColumnIndex].ColumnName != "显示名称")
+            if (columns[e.ColumnIndex].ColumnName != "显示名称")
             {
                 e.Cancel = true;
                 return;
