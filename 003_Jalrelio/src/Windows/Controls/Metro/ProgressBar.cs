@@ -375,8 +375,8 @@ namespace Jalrelio.Windows.Controls.Metro
                      Tuple.Create(PP_TTX, GetParticlesBorderAnimatableData())
                    };
       DoubleAnimationUsingKeyFrames keyTimes;
-      EasingDoubleKeyFrame koUsingKeySpline;
-      SplineDoubleKeyFrame koUsingKeyFrame;
+      EasingDoubleKeyFrame easingKeyFrame;
+      SplineDoubleKeyFrame splineKeyFrame;
       // Each tuple pairs the property to animate with a table mapping a template element name to
       // its key frames. Every table entry becomes one DoubleAnimationUsingKeyFrames aimed at that
       // name.
@@ -388,21 +388,20 @@ namespace Jalrelio.Windows.Controls.Metro
           foreach (Tuple<string, double, KeySpline> keyFrame in target.Value)
           {
             // A frame with no spline becomes an EasingDoubleKeyFrame without an easing function,
-            // which moves linearly; a frame with a spline becomes a SplineDoubleKeyFrame, despite
-            // the variable names.
+            // which moves linearly; a frame with a spline becomes a SplineDoubleKeyFrame.
             if (keyFrame.Item3 == null)
             {
-              koUsingKeySpline = new EasingDoubleKeyFrame(keyFrame.Item2, keyFrame.Item1.ToKeyTime());
-              koUsingKeySpline.Freeze();
+              easingKeyFrame = new EasingDoubleKeyFrame(keyFrame.Item2, keyFrame.Item1.ToKeyTime());
+              easingKeyFrame.Freeze();
 
-              keyTimes.KeyFrames.Add(koUsingKeySpline);
+              keyTimes.KeyFrames.Add(easingKeyFrame);
             }
             else
             {
-              koUsingKeyFrame = new SplineDoubleKeyFrame(keyFrame.Item2, keyFrame.Item1.ToKeyTime(), keyFrame.Item3);
-              koUsingKeyFrame.Freeze();
+              splineKeyFrame = new SplineDoubleKeyFrame(keyFrame.Item2, keyFrame.Item1.ToKeyTime(), keyFrame.Item3);
+              splineKeyFrame.Freeze();
 
-              keyTimes.KeyFrames.Add(koUsingKeyFrame);
+              keyTimes.KeyFrames.Add(splineKeyFrame);
             }
           }
 
