@@ -43,14 +43,14 @@ namespace DetectedCollection
             List<List<DefinePoint>> presults = Detected_Combine.CalcPontByPoint(ponts, startPoint);
             foreach (AcadLine line in ends)
             {
-                string ppp = line.Layer;
+                string layerName = line.Layer;
                 // Colour as an RGB triple and the lineweight text together pick the pipes on the
                 // end line's layer that look like it.
                 int[] color = new int[3] { line.TrueColor.Red, line.TrueColor.Green, line.TrueColor.Blue };
                 // Turns the lineweight enum name into its bare suffix, for example acLnWt030
                 // becomes "030".
                 string lw = line.Lineweight.ToString().ToUpper().Replace("ACLNWT", "");
-                List<DefinePipeLine> plines = BasicMethod.GetPipeData(data, ppp, color, lw);
+                List<DefinePipeLine> plines = BasicMethod.GetPipeData(data, layerName, color, lw);
                 // Matches by prefix: the first pipe whose handle starts with the end line's handle
                 // is taken, and endPipe is null when none does.
                 DefinePipeLine endPipe = plines.FirstOrDefault(predicate => predicate.Handle.IndexOf(line.Handle) == 0);
@@ -72,11 +72,11 @@ namespace DetectedCollection
                 if (_Data.LayerName == data.LayerName && _Data.LayerHeight == data.LayerHeight)
                 {
                     //在同一图层中，查找与之有联系的管线
-                    List<Next> aaaa = Detected_Combine.GetClosePipes(plines, startPoint);
+                    List<Next> closePipes = Detected_Combine.GetClosePipes(plines, startPoint);
                     bool isPipeFind = false;//标记查找管线时，符合条件的管线的list非空
-                    List<TempResult> templisetsts = new List<TempResult>();
+                    List<TempResult> unfinishedWalks = new List<TempResult>();
                     // Each nearby pipe gets its own walk and its own TempResult.
-                    foreach (var next in aaaa)
+                    foreach (var next in closePipes)
                     {
                         // A fresh TempResult is needed here because GetPipeByPipe fills the shared
                         // static field; without it, the pipes of the previous walk would be mixed
@@ -91,7 +91,7 @@ namespace DetectedCollection
                         // point it stopped at, for joining through ponts and gaps.
                         if (sn == null)
                         {
-                            templisetsts.Add(Detected_Combine.resultLines);
+                            unfinishedWalks.Add(Detected_Combine.resultLines);
                             continue;
                         }
                         DetectedResult result = new DetectedResult();
@@ -105,7 +105,7 @@ namespace DetectedCollection
                     // Once any direct route exists for this end line, the routes through ponts and
                     // gaps are not searched for it.
                     if (isPipeFind) continue;
-                    if (templisetsts.Count > 0)
+                    if (unfinishedWalks.Count > 0)
                     {
                         // The reverse walk from the end pipe tells Loop which pont or gap the end
                         // side reaches and which pipes lead to it.
@@ -113,10 +113,9 @@ namespace DetectedCollection
                         Detected_Combine.GetPipeByPipe(endNext);
                         // Joins each walk that fell short to the end-side walk, using ponts, gaps
                         // and the level's borders.
-                        List<Result> rrrrs = Loop(templisetsts, ponts, gaps, data.borders, Detected_Combine.resultLines, data);
-                        foreach (var rr in rrrrs)
+                        List<Result> loopResults = Loop(unfinishedWalks, ponts, gaps, data.borders, Detected_Combine.resultLines, data);
+                        foreach (Result r in loopResults)
                         {
-                            Result r = rr as Result;
                             DetectedResult result = new DetectedResult();
                             result.BasicLayer = r;
                             results.Add(result);
@@ -128,10 +127,9 @@ namespace DetectedCollection
                     if (pointresults != null)
                     {
                         // false makes Loop treat these chains as gap chains.
-                        List<Result> rrrrs = Loop(pointresults, false, ponts, data.borders, Detected_Combine.resultLines, data);
-                        foreach (var rr in rrrrs)
+                        List<Result> loopResults = Loop(pointresults, false, ponts, data.borders, Detected_Combine.resultLines, data);
+                        foreach (Result r in loopResults)
                         {
-                            Result r = rr as Result;
                             DetectedResult result = new DetectedResult();
                             result.BasicLayer = r;
                             results.Add(result);
@@ -140,10 +138,9 @@ namespace DetectedCollection
                     if (presults != null)
                     {
                         // true makes Loop treat these chains as pont chains.
-                        List<Result> rrrrs = Loop(presults, true, ponts, data.borders, Detected_Combine.resultLines, data);
-                        foreach (var rr in rrrrs)
+                        List<Result> loopResults = Loop(presults, true, ponts, data.borders, Detected_Combine.resultLines, data);
+                        foreach (Result r in loopResults)
                         {
-                            Result r = rr as Result;
                             DetectedResult result = new DetectedResult();
                             result.BasicLayer = r;
                             results.Add(result);
@@ -156,7 +153,7 @@ namespace DetectedCollection
                     List<DefinePoint> crossPoints = BasicMethod.GetCross(data);
                     List<DefinePolyline> _ponts = BasicMethod.GetPontData(_Data, pontLayer);
                     List<DefinePolyline> _pipes = BasicMethod.GetGapData(_Data, gapLayer);
-                    List<DefinePipeLine> _gaps = BasicMethod.GetPipeData(_Data, ppp, color, lw);
+                    List<DefinePipeLine> _gaps = BasicMethod.GetPipeData(_Data, layerName, color, lw);
                 }
             }
             return results;
@@ -313,7 +310,7 @@ namespace DetectedCollection
         /// </summary>
         public static List<Result> Loop(List<TempResult> _tempresults, List<DefinePolyline> ponts, List<DefinePolyline> gaps, List<GapBorder> borders, TempResult endresult, LayerData layer)
         {
-            List<Result> rrrr = new List<Result>();
+            List<Result> results = new List<Result>();
             foreach (TempResult _temp in _tempresults)
             {
                 // Walks without a start point are skipped with no result and no message.
@@ -347,7 +344,7 @@ namespace DetectedCollection
                                         r.AddFirstPipes(_temp.Nexts);
                                         r.AddPont(pp);
                                         r.AddSecondPipes(endresult.Nexts);
-                                        rrrr.Add(r);
+                                        results.Add(r);
                                     }
                                 }
                             }
@@ -424,7 +421,7 @@ namespace DetectedCollection
                                                         // matching the direction from start to end.
                                                         r.AddGapAndPont(g1, g2);
                                                         r.AddSecondPipes(endresult.Nexts);
-                                                        rrrr.Add(r);
+                                                        results.Add(r);
                                                     }
                                                 }
                                             }
@@ -453,7 +450,7 @@ namespace DetectedCollection
                                         // gap.
                                         r.AddGap(points);
                                         r.AddSecondPipes(endresult.Nexts);
-                                        rrrr.Add(r);
+                                        results.Add(r);
                                     }
                                 }
                             }
@@ -490,7 +487,7 @@ namespace DetectedCollection
                 }
             }
             // Holds routes from every walk, and it is empty when nothing could be joined.
-            return rrrr;
+            return results;
         }
         /// <summary>
         /// Overload that takes end positions as raw coordinate arrays instead of line entities; it
