@@ -152,8 +152,8 @@ namespace DetectedCollection
                     //在另一个层上
                     List<DefinePoint> crossPoints = BasicMethod.GetCross(data);
                     List<DefinePolyline> _ponts = BasicMethod.GetPontData(_Data, pontLayer);
-                    List<DefinePolyline> _pipes = BasicMethod.GetGapData(_Data, gapLayer);
-                    List<DefinePipeLine> _gaps = BasicMethod.GetPipeData(_Data, layerName, color, lw);
+                    List<DefinePolyline> _gaps = BasicMethod.GetGapData(_Data, gapLayer);
+                    List<DefinePipeLine> _pipes = BasicMethod.GetPipeData(_Data, layerName, color, lw);
                 }
             }
             return results;
