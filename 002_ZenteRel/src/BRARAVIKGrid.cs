@@ -1221,8 +1221,7 @@ namespace ZenteRel
             {
                 keys.Add(pair.Key);
             }
-            string[] result = keys.ToArray();
-            return result;
+            return keys.ToArray();
         }
 
         /// <summary>

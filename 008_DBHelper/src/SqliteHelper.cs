@@ -300,8 +300,7 @@ namespace DBHelper
                 cmd.CommandText = sql;
                 if (sqliteparameters != null)
                     cmd.Parameters.AddRange(sqliteparameters);
-                SQLiteDataReader dr = cmd.ExecuteReader();
-                return dr;
+                return cmd.ExecuteReader();
             }
         }
         public override DataTable DataReaderToDataTable(IDataReader idatareader)

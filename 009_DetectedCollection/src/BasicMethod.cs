@@ -459,8 +459,7 @@ namespace DetectedCollection
             // (0.6,0.8). A zero vector gives length 0, and the floating-point division then
             // produces NaN components instead of throwing.
             double length = Math.Sqrt(Math.Pow(vector[0], 2) + Math.Pow(vector[1], 2));
-            double[] _vector = new double[] { vector[0] / length, vector[1] / length };
-            return _vector;
+            return new double[] { vector[0] / length, vector[1] / length };
         }
         #endregion
 
