@@ -12,7 +12,7 @@ namespace Jalrelio.Windows.Interactivity
 	{
 
 		//通过鼠标点击切换选择
-		private bool flag = false;
+		private bool justChecked = false;
 
 		private RadioButton radioButton;
 
@@ -40,17 +40,17 @@ namespace Jalrelio.Windows.Interactivity
 
 		private void RadioButton_Checked(object sender, RoutedEventArgs e)
 		{
-			// Checked fires before Click when a click checks the button, so the flag tells Click
+			// Checked fires before Click when a click checks the button, so justChecked tells Click
 			// that this same click has just checked it.
-			flag = true;
-			Dispatcher.BeginInvoke(new Action(() => flag = false));
+			justChecked = true;
+			Dispatcher.BeginInvoke(new Action(() => justChecked = false));
 		}
 
 		private void RadioButton_Click(object sender, RoutedEventArgs e)
 		{
-			// When the flag is not set, the button was already checked before the click, so the
-			// click clears it; the flag is reset in either case.
-			if (!flag)
+			// When justChecked is not set, the button was already checked before the click, so the
+			// click clears it; justChecked is reset in either case.
+			if (!justChecked)
 			{
 				if (radioButton.IsChecked == true)
 				{
@@ -58,7 +58,7 @@ namespace Jalrelio.Windows.Interactivity
 				}
 			}
 
-			flag = false;
+			justChecked = false;
 		}
 	}
 }
