@@ -285,28 +285,28 @@ namespace DetectedCollection
         {
             // Collects every polyline strictly closer than condition, wrapping each with the point
             // and its foot point. It then rewrites condition to the mean distance of those hits.
-            List<CrosssBorder> plines = new List<CrosssBorder>();
-            int length = 0;
-            double temp = 0;
+            List<CrosssBorder> borders = new List<CrosssBorder>();
+            int count = 0;
+            double distanceSum = 0;
             foreach (DefinePolyline pline in list)
             {
                 // cross is declared inside the loop, and the distance call assigns it a new array,
                 // so every CrosssBorder receives its own foot point.
                 double[] cross = null;
-                double g = PointToStraightlineDistance(point, pline, ref cross);
-                if (g < condition)
+                double distance = PointToStraightlineDistance(point, pline, ref cross);
+                if (distance < condition)
                 {
-                    plines.Add(new CrosssBorder(pline, point, cross));
-                    temp += g;
-                    length++;
+                    borders.Add(new CrosssBorder(pline, point, cross));
+                    distanceSum += distance;
+                    count++;
                 }
             }
             // Worked case: condition 10 and distances 2, 4 and 12 give two borders and a new
-            // condition of 3. The temp > 0 test skips the division when nothing qualified and
-            // length is 0. It also leaves condition unchanged when every hit lies at distance 0.
-            if (temp > 0)
-                condition = temp / length;
-            return plines;
+            // condition of 3. The distanceSum > 0 test skips the division when nothing qualified
+            // and count is 0. It also leaves condition unchanged when every hit lies at distance 0.
+            if (distanceSum > 0)
+                condition = distanceSum / count;
+            return borders;
         }
         #endregion
 
