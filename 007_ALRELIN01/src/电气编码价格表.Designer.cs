@@ -1,7 +1,7 @@
 /*
  * Designer part of the electrical code and price tables: one tab per table, each holding a
  * read-only grid that LoadDefaultData binds, with the reload and close buttons below. The control
- * fields are declared in _______.cs.
+ * fields are declared in 电气编码价格表.cs.
  */
 namespace ALRELIN._0._1
 {
