@@ -510,7 +510,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Returns the model's ID.
         /// </summary>
-        private static string ghg(ElectricalBasicModel basemodel)
+        private static string GetModelID(ElectricalBasicModel basemodel)
         {
             return basemodel.ID;
         }
@@ -518,9 +518,9 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Returns the model's orderID, which may be null.
         /// </summary>
-        private static int? ghh(ElectricalBasicModel predicate)
+        private static int? GetOrderID(ElectricalBasicModel basemodel)
         {
-            return predicate.orderID;
+            return basemodel.orderID;
         }
     }
 }
