@@ -313,8 +313,8 @@ namespace ALRELIN._0._1
             progressBar1.Value = 0;
 
             //查看是否更换系统
-            var ewo = com_newsystemname.SelectedItem as SystemModel;
-            string newSystemID = ewo.ID;
+            var newSystem = com_newsystemname.SelectedItem as SystemModel;
+            string newSystemID = newSystem.ID;
 
             #region 更换系统时,树结构中旧系统分部丢失
             //修改配电箱的树的分部
@@ -370,18 +370,18 @@ namespace ALRELIN._0._1
 
                 // Finds the branch of the old system that lists this project's ID; the new system
                 // receives the project under a branch with the same name.
-                var fbm = dto[oldsystemID].FirstOrDefault(p1 => p1.Value.Exists(p2 => p2.ID == selectedProject.ID));
-                if (fbm.Key == null)
+                var branch = dto[oldsystemID].FirstOrDefault(p1 => p1.Value.Exists(p2 => p2.ID == selectedProject.ID));
+                if (branch.Key == null)
                     continue;
-                if (!dto[newSystemID].ContainsKey(fbm.Key))
+                if (!dto[newSystemID].ContainsKey(branch.Key))
                 {
-                    dto[newSystemID].Add(fbm.Key, new List<ElectricalBasicModel>());
+                    dto[newSystemID].Add(branch.Key, new List<ElectricalBasicModel>());
                 }
                 // If the target equals the old system, both lines use the same list. The renamed
                 // model is appended and FirstOrDefault then removes the older entry with that ID,
                 // so the entry moves to the end under its new name.
-                dto[newSystemID][fbm.Key].Add(eioModel);
-                dto[oldsystemID][fbm.Key].Remove(dto[oldsystemID][fbm.Key].FirstOrDefault(predicate => predicate.ID == oldModel.ID));
+                dto[newSystemID][branch.Key].Add(eioModel);
+                dto[oldsystemID][branch.Key].Remove(dto[oldsystemID][branch.Key].FirstOrDefault(predicate => predicate.ID == oldModel.ID));
 
                 #endregion
             }

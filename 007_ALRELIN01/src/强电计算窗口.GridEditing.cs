@@ -306,26 +306,26 @@ namespace ALRELIN._0._1
 				{
 					var templist = dgv_data.Rows[temprow].Cells;
 					if (templist == null) return;
-					var s = templist["回路"].Value;
-					var x = templist["名称"].Value;
-					var y = templist["导管规格"].Value;
-					var as1 = templist["末端负荷"].Value;
-					var by = templist["计算式"].Value;
-					var do1 = templist["倍数"].Value;
-					var ds = templist["标注"].Value;
-					var dt = templist["model"].Value;
-					if (s == null)
+					var loop = templist["回路"].Value;
+					var name = templist["名称"].Value;
+					var pipeSpec = templist["导管规格"].Value;
+					var endLoad = templist["末端负荷"].Value;
+					var formula = templist["计算式"].Value;
+					var multiple = templist["倍数"].Value;
+					var mark = templist["标注"].Value;
+					var modelValue = templist["model"].Value;
+					if (loop == null)
 					{
 						templist["回路"].Value = "W1";
-						s = "W1";
+						loop = "W1";
 					}
 					// The circuit number is the text left after removing W; e.g. "W3" gives 3.
 					// TryParse writes 0 when that text is not a number.
-					var sa = s.ToString().Replace("W", string.Empty);
+					var sa = loop.ToString().Replace("W", string.Empty);
 					var sv = 1;
 					int.TryParse(sa, out sv);
-					var id = DragValue as DataGridViewCell;
-					var idtap = id.Value;
+					var dragCell = DragValue as DataGridViewCell;
+					var loopValue = dragCell.Value;
 
 					// Only the rows strictly between the source row and the release row are
 					// filled. Because sv is pre-incremented, a source of "W3" gives the first
@@ -334,31 +334,31 @@ namespace ALRELIN._0._1
 					{
 						// Column 0 chains GetNextLoopStr from the dragged cell's value, each row
 						// taking the step after the row before it.
-						idtap = GetNextLoopStr(idtap);
-						dgv_data.Rows[i].Cells[0].Value = idtap;
+						loopValue = GetNextLoopStr(loopValue);
+						dgv_data.Rows[i].Cells[0].Value = loopValue;
 						dgv_data.Rows[i].Cells["回路"].Value = "W" + (++sv);
-						dgv_data.Rows[i].Cells["名称"].Value = x;
-						dgv_data.Rows[i].Cells["导管规格"].Value = y;
-						dgv_data.Rows[i].Cells["末端负荷"].Value = as1;
-						dgv_data.Rows[i].Cells["计算式"].Value = by;
+						dgv_data.Rows[i].Cells["名称"].Value = name;
+						dgv_data.Rows[i].Cells["导管规格"].Value = pipeSpec;
+						dgv_data.Rows[i].Cells["末端负荷"].Value = endLoad;
+						dgv_data.Rows[i].Cells["计算式"].Value = formula;
 
-						if (dt != null)
+						if (modelValue != null)
 						{
 							// When StaticHelper.emn yields no model, one is rebuilt from the
 							// copied values, with "1" and 半开槽 as defaults for a null multiplier
 							// and mark.
-							var model = StaticHelper.emn(dt as ElectricalModel);
+							var model = StaticHelper.emn(modelValue as ElectricalModel);
 							if (model == null)
 							{
 								model = new ElectricalModel();
 								model.TextureID= (thisnode.Tag as ElectricalBasicModel).ID;
-								model.name = x == null ? null : x.ToString();
-								model.specifications = y == null ? null : y.ToString();
-								model.endload = as1 == null ? null : as1.ToString();
-								model.Multiple = do1 == null || do1 == DBNull.Value ? "1" : do1.ToString();
-								model.ExtCalc = by == null ? null : by.ToString();
+								model.name = name == null ? null : name.ToString();
+								model.specifications = pipeSpec == null ? null : pipeSpec.ToString();
+								model.endload = endLoad == null ? null : endLoad.ToString();
+								model.Multiple = multiple == null || multiple == DBNull.Value ? "1" : multiple.ToString();
+								model.ExtCalc = formula == null ? null : formula.ToString();
 								var sign = Sign.半开槽;
-								if (ds != null && ds != DBNull.Value) sign = (Sign)ds;
+								if (mark != null && mark != DBNull.Value) sign = (Sign)mark;
 								model.sign = sign;
 							}
 							model.loop = dgv_data.Rows[i].Cells["回路"].Value == null ? null : dgv_data.Rows[i].Cells["回路"].Value.ToString();
@@ -384,28 +384,28 @@ namespace ALRELIN._0._1
 				{
 					// First-column fill: an empty start value becomes "W1", and one without digits
 					// gets "1" appended, e.g. "WL" becomes "WL1".
-					var xstap = DragValue as DataGridViewCell;
-					var idtap = xstap.Value;
+					var dragCell = DragValue as DataGridViewCell;
+					var loopValue = dragCell.Value;
 					var str = string.Empty;
-					if (idtap != null) str = idtap.ToString();
+					if (loopValue != null) str = loopValue.ToString();
 					var reg = new System.Text.RegularExpressions.Regex(@"\d+");
 					var ms = reg.Matches(str);
 					if (string.IsNullOrEmpty(str))
 					{
 						dgv_data.Rows[temprow].Cells[0].Value = "W1";
-						idtap = "W1";
+						loopValue = "W1";
 					}
 					else if (ms.Count == 0)
 					{
 						dgv_data.Rows[temprow].Cells[0].Value = string.Format("{0}1", str);
-						idtap = string.Format("{0}1", str);
+						loopValue = string.Format("{0}1", str);
 					}
 					// Unlike the whole-row case, this loop writes through the release row, each
 					// row getting the step after the one above it.
 					for (var i = temprow; i < e.RowIndex; i++)
 					{
-						dgv_data.Rows[i + 1].Cells[0].Value = GetNextLoopStr(idtap);
-						idtap = GetNextLoopStr(idtap);
+						dgv_data.Rows[i + 1].Cells[0].Value = GetNextLoopStr(loopValue);
+						loopValue = GetNextLoopStr(loopValue);
 					}
 				}
 				else if (tempcol >= 1 && tempcol <= 5)
@@ -414,11 +414,11 @@ namespace ALRELIN._0._1
 					var tempvalue = string.Empty;
 					if (value != null) tempvalue = value.ToString().Trim();
 
-					var xstap = DragValue as DataGridViewCell;
-					var idtap = xstap.Value;
+					var dragCell = DragValue as DataGridViewCell;
+					var loopValue = dragCell.Value;
 					// The start row's 回路 value is used unless the dragged cell is itself in the 回路
 					// column.
-					if (idtap != null && xstap.ColumnIndex == dgv_data.Columns["回路"].Index) tempvalue = idtap.ToString();
+					if (loopValue != null && dragCell.ColumnIndex == dgv_data.Columns["回路"].Index) tempvalue = loopValue.ToString();
 
 					var reg = new System.Text.RegularExpressions.Regex(@"\d+");
 					var ms = reg.Matches(tempvalue);
@@ -426,14 +426,14 @@ namespace ALRELIN._0._1
 					if (string.IsNullOrEmpty(str))
 					{
 						dgv_data.Rows[temprow].Cells[0].Value = "W1";
-						idtap = "W1";
+						loopValue = "W1";
 					}
 					else if (ms.Count == 0)
 					{
 						dgv_data.Rows[temprow].Cells[0].Value = string.Format("{0}1", str);
-						idtap = string.Format("{0}1", str);
+						loopValue = string.Format("{0}1", str);
 					}
-					if (idtap != null) tempvalue = idtap.ToString();
+					if (loopValue != null) tempvalue = loopValue.ToString();
 					var num = -1;
 					// num stays -1 only when tempvalue is empty, because TryParse writes 0 on
 					// failure. -1 turns off circuit numbering below.
@@ -532,8 +532,8 @@ namespace ALRELIN._0._1
 			// DragValue and startCell hold the cell where the drag begins, for the mouse-up to
 			// read.
 			DragValue = dgv_data.Rows[e.RowIndex].Cells[e.ColumnIndex];
-			var titap = dgv_data.DataSource as DataTable;
-			var r = titap.Rows[e.RowIndex];
+			var table = dgv_data.DataSource as DataTable;
+			var r = table.Rows[e.RowIndex];
 			var obj = r["model"];
 			if (obj != null)
 			{

@@ -139,11 +139,11 @@ namespace ALRELIN._0._1
             // left as they were.
             foreach (var pb in list)
             {
-                foreach (var wft in powerpanel)
+                foreach (var systemSections in powerpanel)
                 {
-                    foreach (var wfy in wft.Value)
+                    foreach (var section in systemSections.Value)
                     {
-                        foreach (var item in wfy.Value)
+                        foreach (var item in section.Value)
                         {
                             if (pb.ID == item.ID) item.UpdateModel(pb);
                         }

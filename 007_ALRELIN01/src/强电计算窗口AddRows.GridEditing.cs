@@ -208,8 +208,8 @@ namespace ALRELIN._0._1
 			// item, when it is an object[], is handed to StaticHelper.emv as location data.
 			var obj = (sender as TextBox).Tag as object[];
 			var info = obj[0] as int[];
-			var ncls = obj[1];
-			var tem = ncls as object[];
+			var locationData = obj[1];
+			var tem = locationData as object[];
 
 			// Column index 4 is treated as the expression column here.
 			if (info[1] == 4)//计算式，根据CALC重新划分

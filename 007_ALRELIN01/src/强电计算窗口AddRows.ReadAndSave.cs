@@ -418,14 +418,14 @@ namespace ALRELIN._0._1
             {
                 // Every stored copy with a matching ID is updated, in whatever system or section
                 // it sits.
-                foreach (var iny in all)
+                foreach (var systemSections in all)
                 {
-                    foreach (var kb in iny.Value)
+                    foreach (var section in systemSections.Value)
                     {
-                        foreach (var imy in kb.Value)
+                        foreach (var box in section.Value)
                         {
-                            if (item.ID != imy.ID) continue;
-                            imy.UpdateModel(item);
+                            if (item.ID != box.ID) continue;
+                            box.UpdateModel(item);
                         }
                     }
                 }

@@ -383,10 +383,10 @@ namespace ALRELIN._0._1
                 comboBox1.SelectedItem = "--请选择模版--";
                 if (item != null)
                 {
-                    var sda = StaticHelper.emw(item.location);
-                    if (sda != null)
+                    var locationData = StaticHelper.emw(item.location);
+                    if (locationData != null)
                     {
-                        var r = sda as object[];
+                        var r = locationData as object[];
                         if (r != null)
                         {
                             var res = -1;

@@ -165,8 +165,8 @@ namespace ALRELIN._0._1
                         foreach (ElectricalBasicModel item in basic)
                         {
                             bool isexist = false;
-                            foreach (KeyValuePair<string, List<ElectricalBasicModel>> pit in dic[parentidagin])
-                                if (pit.Value.Exists(loi => loi.ID == item.ID))
+                            foreach (KeyValuePair<string, List<ElectricalBasicModel>> section in dic[parentidagin])
+                                if (section.Value.Exists(box => box.ID == item.ID))
                                 {
                                     isexist = true;
                                     break;
