@@ -74,7 +74,7 @@ private void txt_Multiple_MouseDoubleClick(object sender, MouseEventArgs e)
 	};
 	textBox.LostFocus += new EventHandler(this.txt_BigMultiple_LostFocus);
 	textBox.KeyDown += new KeyEventHandler(this.txt_BigMultiple_KeyDown);
-	this.splitContainer1.Panel2.Controls.Add((Control)textBox);
+	this.splitContainer1.Panel2.Controls.Add(textBox);
 	textBox.Location = this.txt_Multiple.Location;
 	textBox.BringToFront();
 	textBox.Focus();

@@ -131,7 +131,7 @@ namespace ALRELIN._0._1
             // sections, so the user is told and nothing is deleted.
             if (dictionary == null || StaticHelper.emw(dictionary.value) == null)
             {
-                NoticeBox.ShowBox("没有系统图分部，无法删除！", (Dictionary<DialogResult, string>)null);
+                NoticeBox.ShowBox("没有系统图分部，无法删除！", null);
                 return;
             }
 
@@ -152,7 +152,7 @@ namespace ALRELIN._0._1
             else
                 message = string.Format("是否删除“{0}”和该系统图分部下的{1}条配电箱数据？", node.Text, systems[systemID][node.Text].Count);
 
-            DialogResult result = NoticeBox.ShowBox((string)null, message, MessageBoxButtons.YesNo, (Dictionary<DialogResult, string>)null);
+            DialogResult result = NoticeBox.ShowBox(null, message, MessageBoxButtons.YesNo, null);
             if (result != DialogResult.Yes)
                 return;
 
@@ -201,7 +201,7 @@ namespace ALRELIN._0._1
             if (basic == null)
                 return;
 
-            DialogResult result = NoticeBox.ShowBox("是否删除？", string.Format("是否删除配电箱'{0}'的数据？", node.Text), MessageBoxButtons.YesNo, (Dictionary<DialogResult, string>)null);
+            DialogResult result = NoticeBox.ShowBox("是否删除？", string.Format("是否删除配电箱'{0}'的数据？", node.Text), MessageBoxButtons.YesNo, null);
             if (result != DialogResult.Yes)
                 return;
 

@@ -159,7 +159,7 @@ namespace ALRELIN._0._1
                     ex.Data.Remove(ex.Data.Count - 1);
                     base.Show();
                     SetForegroundWindow(this.Handle);
-                    NoticeBox.ShowBox(ex.Message, (Dictionary<DialogResult, string>)null);
+                    NoticeBox.ShowBox(ex.Message, null);
                 }
                 return;
             }
@@ -208,7 +208,7 @@ namespace ALRELIN._0._1
                     ex.Data.Remove(ex.Data.Count - 1);
                     base.Show();
                     SetForegroundWindow(this.Handle);
-                    NoticeBox.ShowBox(ex.Message, (Dictionary<DialogResult, string>)null);
+                    NoticeBox.ShowBox(ex.Message, null);
                 }
             }
         }
@@ -263,7 +263,7 @@ namespace ALRELIN._0._1
             // sections, so the user is told and nothing is deleted.
             if (dictionary == null || StaticHelper.emw(dictionary.value) == null)
             {
-                NoticeBox.ShowBox("没有系统图分部，无法删除！", (Dictionary<DialogResult, string>)null);
+                NoticeBox.ShowBox("没有系统图分部，无法删除！", null);
                 return;
             }
 
@@ -284,7 +284,7 @@ namespace ALRELIN._0._1
             else
                 message = string.Format("是否删除“{0}”和该系统图分部下的{1}条配电箱数据？", node.Text, systems[systemID][node.Text].Count);
 
-            DialogResult result = NoticeBox.ShowBox((string)null, message, MessageBoxButtons.YesNo, (Dictionary<DialogResult, string>)null);
+            DialogResult result = NoticeBox.ShowBox(null, message, MessageBoxButtons.YesNo, null);
             if (result != DialogResult.Yes)
                 return;
 
@@ -320,7 +320,7 @@ namespace ALRELIN._0._1
             if (basic == null)
                 return;
 
-            DialogResult result = NoticeBox.ShowBox("是否删除？", string.Format("是否删除配电箱'{0}'的数据？", node.Text), MessageBoxButtons.YesNo, (Dictionary<DialogResult, string>)null);
+            DialogResult result = NoticeBox.ShowBox("是否删除？", string.Format("是否删除配电箱'{0}'的数据？", node.Text), MessageBoxButtons.YesNo, null);
             if (result != DialogResult.Yes)
                 return;
 
@@ -452,7 +452,7 @@ namespace ALRELIN._0._1
             {
                 // Cancel aborts, Yes saves through the save button and then continues, and No
                 // continues without saving.
-                switch (NoticeBox.ShowBox("提示", "为了保证数据的完整性，是否提交数据?", MessageBoxButtons.YesNoCancel, (Dictionary<DialogResult, string>)null))
+                switch (NoticeBox.ShowBox("提示", "为了保证数据的完整性，是否提交数据?", MessageBoxButtons.YesNoCancel, null))
                 {
                     case DialogResult.Cancel:
                         return;

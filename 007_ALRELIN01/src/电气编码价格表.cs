@@ -93,7 +93,7 @@ namespace ALRELIN._0._1
                 // Draws the 1-based row number, moved 3 px left per extra digit so wider numbers
                 // stay roughly in place: row index 0 gives "1" at X+10, row index 9 gives "10" at
                 // X+7.
-                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, (IFormatProvider)System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dataGridView.Font), (Brush)solidBrush, (float)(e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3), (float)(e.RowBounds.Location.Y + 5));
+                e.Graphics.DrawString(Convert.ToString(e.RowIndex + 1, System.Globalization.CultureInfo.CurrentUICulture), (e.InheritedRowStyle.Font ?? dataGridView.Font), solidBrush, e.RowBounds.Location.X + 10 - ((e.RowIndex + 1).ToString().Length - 1) * 3, e.RowBounds.Location.Y + 5);
             }
             finally
             {
