@@ -280,16 +280,16 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 						// pick dictionary.
 						if (location1 == null) location1 = new object[] { null, null, null };
 						if (location1[2] == null) location1[2] = new Dictionary<string, List<DBResult>>();
-						var dictionaryWorld = location1[2] as Dictionary<string, List<DBResult>>;
+						var storedPicks = location1[2] as Dictionary<string, List<DBResult>>;
 						var dictionary = row.Cells["计算式"].Tag as Dictionary<string, List<DBResult>>;
 						// Lists are appended key by key. For example, a stored {"量取长度":[b]} plus a
 						// row Tag {"量取长度":[a]} gives [b,a].
 						foreach (var dic in dictionary)
 						{
-							if (!dictionaryWorld.ContainsKey(dic.Key)) dictionaryWorld.Add(dic.Key, new List<DBResult>());
-							dictionaryWorld[dic.Key].AddRange(dic.Value);
+							if (!storedPicks.ContainsKey(dic.Key)) storedPicks.Add(dic.Key, new List<DBResult>());
+							storedPicks[dic.Key].AddRange(dic.Value);
 						}
-						location1[2] = dictionaryWorld;
+						location1[2] = storedPicks;
 						electricalModel.location = StaticHelper.emv(location1);
 						row.Cells["model"].Value = electricalModel;
 					}

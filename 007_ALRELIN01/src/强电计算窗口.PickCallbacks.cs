@@ -128,7 +128,7 @@ namespace ALRELIN._0._1
                     {
                         foreach (var dicnode in dicdata.Value)
                         {
-                            foreach (var sigplenode in dicnode.Value) orderID++;
+                            foreach (var box in dicnode.Value) orderID++;
                         }
                     }
                     model.orderID = ++orderID;
@@ -234,8 +234,8 @@ namespace ALRELIN._0._1
                     // `GetSum` works on all picked labels with the number pattern. Each result is
                     // written, in order of its first element, into the rows after the last label:
                     // the first element into column 1 and the second into column 4.
-                    var outpower = GetSum(mess.ToArray(), reg);
-                    foreach (var sigle in outpower.OrderBy((predicate) => predicate[0]))
+                    var sums = GetSum(mess.ToArray(), reg);
+                    foreach (var sum in sums.OrderBy((predicate) => predicate[0]))
                     {
                         // `indexs` continues from the last label row, so with labels in rows 2–4
                         // the first sum goes to row 5. If nothing was selected it stays -1 and the
@@ -245,8 +245,8 @@ namespace ALRELIN._0._1
                         // New rows are appended when the sums run past the end of the table.
                         if (indexs >= tbl.Rows.Count) { row = tbl.NewRow(); tbl.Rows.Add(row); }
                         if (row == null) row = tbl.Rows[indexs];
-                        row[1] = sigle[0];
-                        row[4] = sigle[1];
+                        row[1] = sum[0];
+                        row[4] = sum[1];
                         if (row["model"] == null || row["model"] == DBNull.Value)
                         {
                             row["model"] = new ElectricalModel

@@ -309,15 +309,15 @@ namespace ALRELIN._0._1
                     // Only the currently selected system and the part named by systemnode are
                     // searched, and the first box with the old name is renamed; isok ends all
                     // three loops.
-                    foreach (var varframe in resultdic)
+                    foreach (var systemSections in resultdic)
                     {
-                        if (varframe.Key == (com_System.SelectedItem as SystemModel).ID)
+                        if (systemSections.Key == (com_System.SelectedItem as SystemModel).ID)
                         {
-                            foreach (var varsystem in varframe.Value)
+                            foreach (var section in systemSections.Value)
                             {
-                                if (varsystem.Key == systemnode.Text)
+                                if (section.Key == systemnode.Text)
                                 {
-                                    foreach (var children in varsystem.Value)
+                                    foreach (var children in section.Value)
                                     {
                                         if (item.name == children.name)
                                         {
@@ -1313,13 +1313,13 @@ namespace ALRELIN._0._1
                     // The grid is unbound first, so whatever rows the row search below finds come
                     // from the box loaded through the tree step.
                     dgv_data.DataSource = null;
-                    List<ProjectModel> project_balls = BllInstance.Projectbll.GetSet();
-                    isnull = project_balls != null;
+                    List<ProjectModel> projects = BllInstance.Projectbll.GetSet();
+                    isnull = projects != null;
                     if (isnull)
                     {
                         // The project whose ID equals SelectedModel.TextureID decides which system
                         // and which box are shown.
-                        ProjectModel project_itembase = project_balls.FirstOrDefault(predicate => predicate.ID == SelectedModel.TextureID);
+                        ProjectModel project_itembase = projects.FirstOrDefault(predicate => predicate.ID == SelectedModel.TextureID);
                         isnull = project_itembase != null;
                         if (isnull)
                         {
@@ -1342,13 +1342,13 @@ namespace ALRELIN._0._1
                             // scanned.
                             foreach (TreeNode item in tree_EleBox.Nodes)
                             {
-                                foreach (TreeNode youitem in item.Nodes)//寻找配电箱
+                                foreach (TreeNode boxNode in item.Nodes)//寻找配电箱
                                 {
-                                    isnull = (youitem.Tag as ElectricalBasicModel).ID == project_itembase.ID;
+                                    isnull = (boxNode.Tag as ElectricalBasicModel).ID == project_itembase.ID;
                                     if (isnull)
                                     {
-                                        thisnode = youitem;
-                                        selectedpowerdistributionboxnode = youitem;
+                                        thisnode = boxNode;
+                                        selectedpowerdistributionboxnode = boxNode;
                                         tree_EleBox.SelectedNode = thisnode;
                                         // Simulating Enter sends the node through the tree's own
                                         // key handler, the same path as a user pressing Enter on
@@ -1505,13 +1505,13 @@ namespace ALRELIN._0._1
                 {
                     // A DBResult cell holds either a drawing entity or a SearchObject, so both
                     // casts are tried and at most one succeeds.
-                    var doentity = source.Rows[e.RowIndex]["DBResult"] as AcadEntity;
+                    var entity = source.Rows[e.RowIndex]["DBResult"] as AcadEntity;
                     var SearchObject = source.Rows[e.RowIndex]["DBResult"] as SearchObject;
                     SearchObject locationobject = null;
                     // The current box's start point is fetched so that it can be shown together
                     // with a found entity.
                     if (thisnode.Tag is ElectricalBasicModel) locationobject = thisnode == null ? null : StaticHelper.emw((thisnode.Tag as ElectricalBasicModel).startpoint) as SearchObject;
-                    switch (doentity)
+                    switch (entity)
                     {
                         case null:
                             if (SearchObject != null)
@@ -1532,7 +1532,7 @@ namespace ALRELIN._0._1
                             if (locationobject != null) list.AddRange(locationobject.handles);//加上起点
                             try
                             {
-                                list.Add(doentity.Handle);//加上获取的信息
+                                list.Add(entity.Handle);//加上获取的信息
                             }
                             catch (Exception ex)
                             {
@@ -1595,13 +1595,13 @@ namespace ALRELIN._0._1
                     }
                     // isPoint chooses between picking an end point and picking a line; SetValue is
                     // handed over as the callback for the command's result.
-                    string govalue = isPoint ? "GetEndPoint" : "GetEndLine";
+                    string command = isPoint ? "GetEndPoint" : "GetEndLine";
                     // RepalceResult's YLA and YLB (the reserve at each box) are the 预留 box, "1.5" when blank, as the weak-current window stages them.
                     SetDetectedResult.YLA = tx_PreData.Text.Trim();
                     if (SetDetectedResult.YLA.Length == 0)
                         SetDetectedResult.YLA = "1.5";
                     SetDetectedResult.YLB = SetDetectedResult.YLA;
-                    bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, govalue, this, true, true, true, des);
+                    bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, command, this, true, true, true, des);
                 }
             }
         }

@@ -402,7 +402,7 @@ namespace ALRELIN._0._1
                                 if (rowt > celle.RowIndex)
                                     rowt = celle.RowIndex;
                             }
-                            List<CopyModel> condicts = new List<CopyModel>();
+                            List<CopyModel> pasteModels = new List<CopyModel>();
                             // Copied rows are taken in ascending order and placed on consecutive
                             // target rows, so gaps are closed up. For example, rows 2 and 5 pasted
                             // at row 7 become rows 7 and 8.
@@ -431,13 +431,13 @@ namespace ALRELIN._0._1
                                         }
                                         dic.cellvalue = model;
                                     }
-                                    condicts.Add(dic);
+                                    pasteModels.Add(dic);
                                 }
                                 rowt++;
                             }
                             // Writing in row order lets the add-row step grow the table one row at
                             // a time as the paste moves past the end.
-                            foreach (var item in condicts.OrderBy(predicate => predicate.rowindex))
+                            foreach (var item in pasteModels.OrderBy(predicate => predicate.rowindex))
                             {
                                 // 根据粘贴目的地的宽度进行调整
                                 if (item.rowindex == this.dgv_data.RowCount)

@@ -161,13 +161,13 @@ namespace ALRELIN._0._1
                     // The grid is unbound first, so whatever rows the row search below finds come
                     // from the box loaded through the tree step.
                     dgv_data.DataSource = null;
-                    List<ProjectModel> project_balls = BllInstance.Projectbll.GetSet();
-                    isnull = project_balls != null;
+                    List<ProjectModel> projects = BllInstance.Projectbll.GetSet();
+                    isnull = projects != null;
                     if (isnull)
                     {
                         // The project whose ID equals SelectedModel.TextureID decides which system
                         // and which box are shown.
-                        ProjectModel project_itembase = project_balls.FirstOrDefault(predicate => predicate.ID == SelectedModel.TextureID);
+                        ProjectModel project_itembase = projects.FirstOrDefault(predicate => predicate.ID == SelectedModel.TextureID);
                         isnull = project_itembase != null;
                         if (isnull)
                         {
@@ -190,13 +190,13 @@ namespace ALRELIN._0._1
                             // scanned.
                             foreach (TreeNode item in tree_EleBox.Nodes)
                             {
-                                foreach (TreeNode youitem in item.Nodes)//寻找配电箱
+                                foreach (TreeNode boxNode in item.Nodes)//寻找配电箱
                                 {
-                                    isnull = (youitem.Tag as ElectricalBasicModel).ID == project_itembase.ID;
+                                    isnull = (boxNode.Tag as ElectricalBasicModel).ID == project_itembase.ID;
                                     if (isnull)
                                     {
-                                        thisnode = youitem;
-                                        selectedpowerdistributionboxnode = youitem;
+                                        thisnode = boxNode;
+                                        selectedpowerdistributionboxnode = boxNode;
                                         tree_EleBox.SelectedNode = thisnode;
                                         // Simulating Enter sends the node through the tree's own
                                         // key handler, the same path as a user pressing Enter on
@@ -408,8 +408,8 @@ namespace ALRELIN._0._1
                     }
                     // isPoint chooses between picking an end point and picking a line; SetValue is
                     // handed over as the callback for the command's result.
-                    string govalue = isPoint ? "GetEndPoint" : "GetEndLine";
-                    bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, govalue, this, true, true, true, des);
+                    string command = isPoint ? "GetEndPoint" : "GetEndLine";
+                    bool jsoncmdresult = DBFunction.func_SendCommand(SetValue, command, this, true, true, true, des);
                 }
             }
         }

@@ -304,7 +304,7 @@ namespace ALRELIN._0._1
                     // by their first element, go into columns 1 and 4 of the rows after the last
                     // one filled, and rows are appended when the table ends.
                     var lst = GetSum(res.ToArray(), regnum);
-                    foreach (var outrgs in lst.OrderBy(predicate => predicate[0]))
+                    foreach (var sum in lst.OrderBy(predicate => predicate[0]))
                     {
                         sindex++;
                         DataRow dr = null;
@@ -314,8 +314,8 @@ namespace ALRELIN._0._1
                             dt.Rows.Add(ndr);
                         }
                         dr = dt.Rows[sindex];
-                        dr[1] = outrgs[0];
-                        dr[4] = outrgs[1];
+                        dr[1] = sum[0];
+                        dr[4] = sum[1];
                         if (dr.IsNull("model")) dr["model"] = new ElectricalModel() { ID = model.ID, orderID = sindex };
                     }
                 }
@@ -347,10 +347,10 @@ namespace ALRELIN._0._1
                 //说明当前保存的是新增的配电箱
                 //先保存当前数据集合
                 var newmodel = thisnode.Tag as ElectricalBasicModel;
-                var radasmodel = tables.FirstOrDefault(predicate => predicate.Key.ID == newmodel.ID);
+                var tablePair = tables.FirstOrDefault(predicate => predicate.Key.ID == newmodel.ID);
                 // FirstOrDefault on a dictionary returns a pair with a null Key when nothing
                 // matches, which is what this checks.
-                if (radasmodel.Key != null) tables.Remove(radasmodel.Key);
+                if (tablePair.Key != null) tables.Remove(tablePair.Key);
                 if (dgv_data.RowCount > 0)
                 {
                     List<ElectricalModel> lst = new List<ElectricalModel>();
