@@ -287,10 +287,7 @@ namespace ALRELIN._0._1
 
 		private void button3_Click(object sender, EventArgs e)
 		{
-			var a = "DD";
-			var b = true;
-			var c = true;
-			var on_1 = DBFunction.func_SendCommand(a, b, c);
+			DBFunction.func_SendCommand("DD", true, true);
 		}
 
 		private void dgv_data_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
