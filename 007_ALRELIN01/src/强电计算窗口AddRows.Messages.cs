@@ -22,7 +22,7 @@ namespace ALRELIN._0._1
         private delegate void GetTextDelegate_Dgv(object obj);
         private delegate void GetTextDelegate_Txt(object obj);
 
-        private void SelectSystemAccColudeDo(Message<SystemModel> bigSystem)
+        private void OnBigSystemAdded(Message<SystemModel> bigSystem)
         {
             // The combo box's source must already be a SystemModel array. The array is copied to a
             // list so it can grow, then assigned back as a new array.
@@ -39,7 +39,7 @@ namespace ALRELIN._0._1
             return;
         }
 
-        private void ShowMessageaAccColudeDo(Message<object> _model)
+        private void OnGoToLocation(Message<object> _model)
         {
             if (this.WindowState == FormWindowState.Minimized)
                 this.WindowState = FormWindowState.Normal;
@@ -50,7 +50,7 @@ namespace ALRELIN._0._1
                 ToLocationByViewModel();
         }
 
-        private void HighLightAccColudeDo(Message<object> _model)
+        private void OnGoToLocationSmallTable(Message<object> _model)
         {
             if (this.WindowState == FormWindowState.Minimized)
                 this.WindowState = FormWindowState.Normal;
@@ -58,7 +58,7 @@ namespace ALRELIN._0._1
             ToLocationByViewModel();
         }
 
-        private void DangerouStopAccColudeDo(Message<string> path)
+        private void OnCloseFile(Message<string> path)
         {
             // Stop messages carrying another instance's path are ignored.
             if (this.instancePath != path.Content) return;

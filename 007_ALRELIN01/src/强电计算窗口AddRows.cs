@@ -49,10 +49,10 @@ namespace ALRELIN._0._1
             dgv_data.GotFocus += dgv_data_GotFocus;
             com_System.GotFocus += com_System_GotFocus;
             // FormClosing unregisters these again.
-            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", SelectSystemAccColudeDo);
-            messenger.Register<Message<object>>(this, "GoToLocation", ShowMessageaAccColudeDo);
-            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", HighLightAccColudeDo);
-            messenger.Register<Message<string>>(this, "CloseFile", DangerouStopAccColudeDo);
+            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", OnBigSystemAdded);
+            messenger.Register<Message<object>>(this, "GoToLocation", OnGoToLocation);
+            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", OnGoToLocationSmallTable);
+            messenger.Register<Message<string>>(this, "CloseFile", OnCloseFile);
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
