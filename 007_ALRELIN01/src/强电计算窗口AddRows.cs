@@ -49,10 +49,10 @@ namespace ALRELIN._0._1
             dgv_data.GotFocus += dgv_data_GotFocus;
             com_System.GotFocus += com_System_GotFocus;
             // FormClosing unregisters these again.
-            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", SelectSystemAccColudeDo);
-            messenger.Register<Message<object>>(this, "GoToLocation", ShowMessageaAccColudeDo);
-            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", HighLightAccColudeDo);
-            messenger.Register<Message<string>>(this, "CloseFile", DangerouStopAccColudeDo);
+            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", OnBigSystemAdded);
+            messenger.Register<Message<object>>(this, "GoToLocation", OnGoToLocation);
+            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", OnGoToLocationSmallTable);
+            messenger.Register<Message<string>>(this, "CloseFile", OnCloseFile);
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
@@ -165,8 +165,8 @@ namespace ALRELIN._0._1
                         foreach (ElectricalBasicModel item in basic)
                         {
                             bool isexist = false;
-                            foreach (KeyValuePair<string, List<ElectricalBasicModel>> pit in dic[parentidagin])
-                                if (pit.Value.Exists(loi => loi.ID == item.ID))
+                            foreach (KeyValuePair<string, List<ElectricalBasicModel>> section in dic[parentidagin])
+                                if (section.Value.Exists(box => box.ID == item.ID))
                                 {
                                     isexist = true;
                                     break;
