@@ -15,20 +15,20 @@ namespace ALRELIN._0._1
 {
     public partial class 桥架和防雷接地计算窗口 : Form, IMessageFilter
     {
-        private sealed partial class afx
+        private sealed partial class PanelWaterFilter
         {
-            public 桥架和防雷接地计算窗口 gkk;
+            public 桥架和防雷接地计算窗口 form;
 
             public Panel panel;
 
             /// <summary>
             /// A record matches when its project name equals the trimmed project combo text, its
-            /// material is gkk's selected texture, and its guid equals the panel Tag as a string. A
+            /// material is the form's selected texture, and its guid equals the panel Tag as a string. A
             /// null Tag throws.
             /// </summary>
             public bool MatchesPanel(WaterModel predicate)
             {
-                return predicate.ProjectName == gkk.com_Enam_Ele.Text.Trim() && predicate.TextureID == this.gkk.selectedTexture.ID && predicate.guid == this.panel.Tag.ToString();
+                return predicate.ProjectName == form.com_Enam_Ele.Text.Trim() && predicate.TextureID == this.form.selectedTexture.ID && predicate.guid == this.panel.Tag.ToString();
             }
         }
 

@@ -194,12 +194,12 @@ namespace ALRELIN._0._1
                                             // inside the loop, they are rebuilt for each line.
                                             Func<SpecificationsModel, bool> asddd = null;
                                             Func<SpecificationsModel, bool> aaa = null;
-                                            var one = new 水管识别.zn();
+                                            var one = new 水管识别.SavedLine();
                                             one.wlinemodel = line;
 
-                                            var two = new 水管识别.zo();
-                                            two.frb = one;
-                                            two.firstspecificationmodel = allspecificationlist.FirstOrDefault(asddd == null ? (asddd = one.fqz) : asddd);
+                                            var two = new 水管识别.LineRowLookup();
+                                            two.line = one;
+                                            two.firstspecificationmodel = allspecificationlist.FirstOrDefault(asddd == null ? (asddd = one.IsLineSize) : asddd);
                                             // When no existing specification matches, a new one is
                                             // made from the trimmed detected mark and the line's
                                             // texture. It is added to both lists, so the next line
@@ -212,16 +212,16 @@ namespace ALRELIN._0._1
                                                 two.firstspecificationmodel.name = one.wlinemodel.DetectedMark.Trim();
                                                 two.firstspecificationmodel.TextureID = one.wlinemodel.TextureID;
                                                 // orderID is one more than the number of
-                                                // specifications matching fra. For example, two
+                                                // specifications matching IsLineTexture. For example, two
                                                 // matches give orderID 3.
-                                                two.firstspecificationmodel.orderID = new int?(allspecificationlist.Count((aaa == null ? (aaa = one.fra) : aaa)) + 1);
+                                                two.firstspecificationmodel.orderID = new int?(allspecificationlist.Count((aaa == null ? (aaa = one.IsLineTexture) : aaa)) + 1);
                                                 insertspecificationlist.Add(two.firstspecificationmodel);
                                                 allspecificationlist.Add(two.firstspecificationmodel);
                                             }
-                                            // Lines that resolve to the same row through frc are
+                                            // Lines that resolve to the same row through IsLineRow are
                                             // merged. Their terms and handles are appended to one
                                             // row, which becomes one summed record.
-                                            var two2 = savetuple.FirstOrDefault(two.frc);
+                                            var two2 = savetuple.FirstOrDefault(two.IsLineRow);
                                             if (two2 == null)
                                             {
                                                 two2 = Tuple.Create("楼层水平管", one.wlinemodel.TextureID, two.firstspecificationmodel.ID, new List<string>(), new List<string>());
@@ -243,15 +243,15 @@ namespace ALRELIN._0._1
                                 foreach (var blocks in item.Blocks)
                                 {
                                     Func<SpecificationsModel, bool> saaa = null;
-                                    var waterblockcollection = new 水管识别.zp();
+                                    var waterblockcollection = new 水管识别.SavedHeadGroup();
                                     waterblockcollection.waterblockcollection = blocks;
-                                    var texturecollection = new 水管识别.zq();
-                                    texturecollection.frd = waterblockcollection;
+                                    var texturecollection = new 水管识别.HeadSizeLookup();
+                                    texturecollection.headGroup = waterblockcollection;
                                     // Head material is the texture named "喷头末端" in the "给排水"
                                     // system. Every head group uses it, not the riser texture
                                     // checked in the validation pass.
                                     texturecollection.textureid = this.alltexturelist.FirstOrDefault((TextureModel predicate) => predicate.systemName == "给排水" && predicate.name == "喷头末端").ID;
-                                    var firstspecificationmodel = this.allspecificationlist.FirstOrDefault(texturecollection.fre);
+                                    var firstspecificationmodel = this.allspecificationlist.FirstOrDefault(texturecollection.IsHeadSize);
                                     if (firstspecificationmodel == null)
                                     {
                                         firstspecificationmodel = new SpecificationsModel();
@@ -260,7 +260,7 @@ namespace ALRELIN._0._1
                                         firstspecificationmodel.TextureID = texturecollection.textureid;
                                         // Same ordering rule as for pipe specifications: the count
                                         // of matches plus one.
-                                        firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saaa == null ? (saaa = texturecollection.frf) : saaa)) + 1);
+                                        firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saaa == null ? (saaa = texturecollection.IsHeadTexture) : saaa)) + 1);
                                         insertspecificationlist.Add(firstspecificationmodel);
                                         this.allspecificationlist.Add(firstspecificationmodel);
                                     }
@@ -286,31 +286,31 @@ namespace ALRELIN._0._1
                                 {
                                     Func<TextureModel, bool> saaa = null;
                                     Func<SpecificationsModel, bool> saqq = null;
-                                    var gw = new 水管识别.zr();
+                                    var gw = new 水管识别.SavedFitting();
                                     gw.fitmodel = fitmodel;
 
-                                    var mw = new 水管识别.zs();
-                                    mw.frh = gw;
-                                    // The fitting texture is the first texture matching frg. It is
+                                    var mw = new 水管识别.FittingSizeLookup();
+                                    mw.fitting = gw;
+                                    // The fitting texture is the first texture matching IsFittingTexture. It is
                                     // resolved before the specification lookup, which depends on
                                     // mw.textureid.
-                                    mw.textureid = this.alltexturelist.FirstOrDefault(saaa == null ? (saaa = gw.frg) : saaa).ID;
-                                    mw.firstspecificationmodel = this.allspecificationlist.FirstOrDefault(mw.fri);
+                                    mw.textureid = this.alltexturelist.FirstOrDefault(saaa == null ? (saaa = gw.IsFittingTexture) : saaa).ID;
+                                    mw.firstspecificationmodel = this.allspecificationlist.FirstOrDefault(mw.IsFittingSize);
                                     if (mw.firstspecificationmodel == null)
                                     {
                                         mw.firstspecificationmodel = new SpecificationsModel();
                                         mw.firstspecificationmodel.ID = Guid.NewGuid().ToString();
                                         mw.firstspecificationmodel.name = gw.fitmodel.Specific;
                                         mw.firstspecificationmodel.TextureID = mw.textureid;
-                                        mw.firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saqq == null ? (saqq = mw.frj) : saqq)) + 1);
+                                        mw.firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saqq == null ? (saqq = mw.IsSizeTexture) : saqq)) + 1);
                                         insertspecificationlist.Add(mw.firstspecificationmodel);
                                         this.allspecificationlist.Add(mw.firstspecificationmodel);
                                     }
-                                    // A fitting that resolves to an existing row through frk adds
+                                    // A fitting that resolves to an existing row through IsFittingRow adds
                                     // its handle count as another term and appends all its
                                     // handles. Several fitting models can therefore sum into one
                                     // record.
-                                    var two2 = savetuple.FirstOrDefault(mw.frk);
+                                    var two2 = savetuple.FirstOrDefault(mw.IsFittingRow);
                                     if (two2 == null)
                                     {
                                         two2 = Tuple.Create(null as string, mw.textureid, mw.firstspecificationmodel.ID, new List<string>(), new List<string>());
@@ -331,7 +331,7 @@ namespace ALRELIN._0._1
                                 while (enumerator.MoveNext())
                                 {
                                     var item2 = enumerator.Current;
-                                    var savemodel = new 水管识别.zt();
+                                    var savemodel = new 水管识别.QueuedHorizontalRecord();
                                     savemodel.savewatermodel = new WaterModel();
                                     var model_3 = savemodel.savewatermodel;
                                     model_3.ID = Guid.NewGuid().ToString();
@@ -349,13 +349,13 @@ namespace ALRELIN._0._1
                                     // this operation, not to the riser project.
                                     model_3.ProjectName = model.name;
                                     model_3.SystemID = model.SystemID;
-                                    // The specification that frl finds, searching in descending
+                                    // The specification that IsRecordSize finds, searching in descending
                                     // orderID order, picks a slot in StaticHelper.waterguids:
                                     // orderID 3 gives index 2. When the index equals the list's
                                     // size, one new GUID is appended. The same slot then yields
                                     // the same guid for every record that maps to it while the
                                     // list is kept.
-                                    i = allspecificationlist.OrderByDescending((SpecificationsModel predicate) => predicate.orderID).FirstOrDefault(savemodel.frl).orderID.Value - 1;
+                                    i = allspecificationlist.OrderByDescending((SpecificationsModel predicate) => predicate.orderID).FirstOrDefault(savemodel.IsRecordSize).orderID.Value - 1;
                                     if (i >= StaticHelper.waterguids.Count)
                                     {
                                         StaticHelper.waterguids.Add(Guid.NewGuid().ToString());
@@ -371,11 +371,11 @@ namespace ALRELIN._0._1
                                     model_3.guid = StaticHelper.waterguids[i];
                                     model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
                                     model_3.oprationType = OprationType.AutoMatic.ToString();
-                                    // When frn finds a record already queued, that record's
+                                    // When IsSameRecord finds a record already queued, that record's
                                     // formula is extended with this one and no new number is used.
                                     // orderindex therefore advances only for records actually
                                     // queued.
-                                    var a = insertwaterlist.FirstOrDefault(savemodel.frn);
+                                    var a = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
                                     if (a == null)
                                     {
                                         insertwaterlist.Add(model_3);
@@ -395,7 +395,7 @@ namespace ALRELIN._0._1
                                 while (o.MoveNext())
                                 {
                                     var item2 = o.Current;
-                                    var savemodel = new 水管识别.zu();
+                                    var savemodel = new 水管识别.QueuedRiserRecord();
                                     savemodel.savewatermodel = new WaterModel();
                                     var model_3 = savemodel.savewatermodel;
 
@@ -410,7 +410,7 @@ namespace ALRELIN._0._1
                                     model_3.calc = string.Join("+", item2.Item3);
                                     model_3.ProjectName = model_2.name;
                                     model_3.SystemID = model.SystemID;
-                                    i = allspecificationlist.OrderByDescending((SpecificationsModel predicate) => predicate.orderID).FirstOrDefault(savemodel.fro).orderID.Value - 1;
+                                    i = allspecificationlist.OrderByDescending((SpecificationsModel predicate) => predicate.orderID).FirstOrDefault(savemodel.IsRecordSize).orderID.Value - 1;
                                     if (i >= StaticHelper.waterguids.Count)
                                     {
                                         StaticHelper.waterguids.Add(Guid.NewGuid().ToString());
@@ -425,7 +425,7 @@ namespace ALRELIN._0._1
                                     model_3.guid = StaticHelper.waterguids[i];
                                     model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
                                     model_3.oprationType = OprationType.AutoMatic.ToString();
-                                    var a = insertwaterlist.FirstOrDefault(savemodel.frp);
+                                    var a = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
                                     if (a == null)
                                     {
                                         insertwaterlist.Add(model_3);

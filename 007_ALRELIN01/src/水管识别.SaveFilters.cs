@@ -21,14 +21,14 @@ namespace ALRELIN._0._1
         /// <summary>
         /// A recognised pipe line being saved.
         /// </summary>
-        private sealed class zn
+        private sealed class SavedLine
         {
             public WLine wlinemodel;
 
             /// <summary>
             /// The line's size: same material and the name of its trimmed detected mark.
             /// </summary>
-            public bool fqz(SpecificationsModel predicate)
+            public bool IsLineSize(SpecificationsModel predicate)
             {
                 return predicate.TextureID == wlinemodel.TextureID && predicate.name == wlinemodel.DetectedMark.Trim();
             }
@@ -36,15 +36,15 @@ namespace ALRELIN._0._1
             /// <summary>
             /// Any size of the line's material; their count orders a new size.
             /// </summary>
-            public bool fra(SpecificationsModel predicate)
+            public bool IsLineTexture(SpecificationsModel predicate)
             {
                 return predicate.TextureID == wlinemodel.TextureID;
             }
         }
 
-        private sealed class zo
+        private sealed class LineRowLookup
         {
-            public zn frb;
+            public SavedLine line;
 
             public SpecificationsModel firstspecificationmodel;
 
@@ -52,35 +52,35 @@ namespace ALRELIN._0._1
             /// The horizontal-pipe row of the same material and size, into which this line's length
             /// is summed.
             /// </summary>
-            public bool frc(Tuple<string, string, string, List<string>, List<string>> predicate)
+            public bool IsLineRow(Tuple<string, string, string, List<string>, List<string>> predicate)
             {
-                return predicate.Item1 == "楼层水平管" && predicate.Item2 == frb.wlinemodel.TextureID && predicate.Item3 == firstspecificationmodel.ID;
+                return predicate.Item1 == "楼层水平管" && predicate.Item2 == line.wlinemodel.TextureID && predicate.Item3 == firstspecificationmodel.ID;
             }
         }
 
         /// <summary>
         /// A head group being saved.
         /// </summary>
-        private sealed class zp
+        private sealed class SavedHeadGroup
         {
             public WaterBlockCollection waterblockcollection;
         }
 
-        private sealed class zq
+        private sealed class HeadSizeLookup
         {
-            public zp frd;
+            public SavedHeadGroup headGroup;
 
             public string textureid;
 
             /// <summary>
             /// The head size: the head material with the group's specification name.
             /// </summary>
-            public bool fre(SpecificationsModel predicate)
+            public bool IsHeadSize(SpecificationsModel predicate)
             {
-                return predicate.TextureID == textureid && predicate.name == frd.waterblockcollection.SpecificationName;
+                return predicate.TextureID == textureid && predicate.name == headGroup.waterblockcollection.SpecificationName;
             }
 
-            public bool frf(SpecificationsModel predicate)
+            public bool IsHeadTexture(SpecificationsModel predicate)
             {
                 return predicate.TextureID == textureid;
             }
@@ -89,22 +89,22 @@ namespace ALRELIN._0._1
         /// <summary>
         /// A fitting being saved.
         /// </summary>
-        private sealed class zr
+        private sealed class SavedFitting
         {
             public Fitting fitmodel;
 
             /// <summary>
             /// The 给排水 material named like the fitting, e.g. "管件--正四通".
             /// </summary>
-            public bool frg(TextureModel predicate)
+            public bool IsFittingTexture(TextureModel predicate)
             {
                 return predicate.systemName == "给排水" && predicate.name == fitmodel.Name;
             }
         }
 
-        private sealed class zs
+        private sealed class FittingSizeLookup
         {
-            public zr frh;
+            public SavedFitting fitting;
 
             public string textureid;
 
@@ -113,12 +113,12 @@ namespace ALRELIN._0._1
             /// <summary>
             /// The fitting size: its material with the fitting's Specific as name.
             /// </summary>
-            public bool fri(SpecificationsModel predicate)
+            public bool IsFittingSize(SpecificationsModel predicate)
             {
-                return predicate.TextureID == textureid && predicate.name == frh.fitmodel.Specific;
+                return predicate.TextureID == textureid && predicate.name == fitting.fitmodel.Specific;
             }
 
-            public bool frj(SpecificationsModel predicate)
+            public bool IsSizeTexture(SpecificationsModel predicate)
             {
                 return predicate.TextureID == textureid;
             }
@@ -126,7 +126,7 @@ namespace ALRELIN._0._1
             /// <summary>
             /// The row of the same material and size, into which this fitting's count is summed.
             /// </summary>
-            public bool frk(Tuple<string, string, string, List<string>, List<string>> predicate)
+            public bool IsFittingRow(Tuple<string, string, string, List<string>, List<string>> predicate)
             {
                 return predicate.Item2 == textureid && predicate.Item3 == firstspecificationmodel.ID;
             }
@@ -135,14 +135,14 @@ namespace ALRELIN._0._1
         /// <summary>
         /// A horizontal record being queued.
         /// </summary>
-        private sealed class zt
+        private sealed class QueuedHorizontalRecord
         {
             public WaterModel savewatermodel;
 
             /// <summary>
             /// The record's size.
             /// </summary>
-            public bool frl(SpecificationsModel predicate)
+            public bool IsRecordSize(SpecificationsModel predicate)
             {
                 return predicate.ID == savewatermodel.SpecificationsID;
             }
@@ -150,25 +150,25 @@ namespace ALRELIN._0._1
             /// <summary>
             /// A record already queued for the same project, material and size.
             /// </summary>
-            public bool frn(WaterModel predicate)
+            public bool IsSameRecord(WaterModel predicate)
             {
                 return predicate.ProjectName == savewatermodel.ProjectName && predicate.TextureID == savewatermodel.TextureID && predicate.SpecificationsID == savewatermodel.SpecificationsID;
             }
         }
 
         /// <summary>
-        /// A riser record being queued; the same lookups as zt.
+        /// A riser record being queued; the same lookups as QueuedHorizontalRecord.
         /// </summary>
-        private sealed class zu
+        private sealed class QueuedRiserRecord
         {
             public WaterModel savewatermodel;
 
-            public bool fro(SpecificationsModel predicate)
+            public bool IsRecordSize(SpecificationsModel predicate)
             {
                 return predicate.ID == savewatermodel.SpecificationsID;
             }
 
-            public bool frp(WaterModel predicate)
+            public bool IsSameRecord(WaterModel predicate)
             {
                 return predicate.ProjectName == savewatermodel.ProjectName && predicate.TextureID == savewatermodel.TextureID && predicate.SpecificationsID == savewatermodel.SpecificationsID;
             }

@@ -2,8 +2,8 @@
  * Keeps a list of stored pipe recognition results, shows them in listView1 grouped by layer, and
  * writes the user's material and specification choices back into those result objects. UpdateData
  * decompresses and deserializes the list from a dictionary record, and SaveDictionary writes it
- * back under the same type and key. ReadRule and action both set rule and interopRule from the
- * same fields; action also stamps a height value onto every sprinkler block and then refreshes the
+ * back under the same type and key. ReadRule and ApplyRule both set rule and interopRule from the
+ * same fields; ApplyRule also stamps a height value onto every sprinkler block and then refreshes the
  * view. The double-click handlers collect entity handles from the grids and the results, and pass
  * them to DBFunction.func_Location so the drawing can show them.
  */
@@ -255,7 +255,7 @@ namespace ALRELIN._0._1
             if (obj == null || !(obj is CADLocation.WaterRule))
                 return;
             rule = obj as CADLocation.WaterRule;
-            // interopRule is built from the same fields as rule, as in action, so the two stay in
+            // interopRule is built from the same fields as rule, as in ApplyRule, so the two stay in
             // step.
             interopRule = new Transfer.WaterRule(rule.heights, rule.firstlevel, rule.secondlevel, rule.thirdlevel, rule.sizechange, rule.lengthchange, rule.selectchange, rule.selectLevel);
         }
@@ -458,7 +458,7 @@ namespace ALRELIN._0._1
         /// 规则窗口OK触发事件
         /// </summary>
         /// <param name="obj"></param>
-        private void action(CADLocation.WaterRule obj)
+        private void ApplyRule(CADLocation.WaterRule obj)
         {
             // Handles the OK of the rule window: it replaces the rule, rebuilds interopRule and
             // recomputes block lengths.

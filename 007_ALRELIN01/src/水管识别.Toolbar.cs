@@ -44,8 +44,8 @@ namespace ALRELIN._0._1
         {
             喷淋管道统计计算规则表 sz = new 喷淋管道统计计算规则表(rule);
             // The table starts from the current rule and hands a WaterRule back through this
-            // form's action; TopMost keeps it above other windows.
-            sz.action = new Action<WaterRule>(action);
+            // form's ApplyRule; TopMost keeps it above other windows.
+            sz.action = new Action<WaterRule>(ApplyRule);
             sz.TopMost = true;
             sz.Show();
         }

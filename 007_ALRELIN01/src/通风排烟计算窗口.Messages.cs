@@ -16,7 +16,7 @@ namespace ALRELIN._0._1
     /// </summary>
     public partial class 通风排烟计算窗口 : Form, IMessageFilter
     {
-        private void gns(Message<SystemModel> bigSystem)
+        private void OnBigSystemAdded(Message<SystemModel> bigSystem)
         {
             var systems = com_St_Ele.DataSource as SystemModel[];
             var lss = systems.ToList();
@@ -38,7 +38,7 @@ namespace ALRELIN._0._1
             }
 
         }
-        private void gnt(Message<object> _model)
+        private void OnLocateSelectedModel(Message<object> _model)
         {
             if (this.WindowState == FormWindowState.Minimized)
                 this.WindowState = FormWindowState.Normal;
@@ -48,7 +48,7 @@ namespace ALRELIN._0._1
 
             ToLocationByViewModel();
         }
-        private void gnu(Message<object> _model)
+        private void OnLocateFromSmallTable(Message<object> _model)
         {
             if (this.WindowState == FormWindowState.Minimized)
                 this.WindowState = FormWindowState.Normal;

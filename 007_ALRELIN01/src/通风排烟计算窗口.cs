@@ -36,9 +36,9 @@ namespace ALRELIN._0._1
 
         private void RegisterMessage()
         {
-            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", gns);
-            messenger.Register<Message<object>>(this, "GoToLocation", gnt);
-            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", gnu);
+            messenger.Register<Message<SystemModel>>(this, "AddBigSystem", OnBigSystemAdded);
+            messenger.Register<Message<object>>(this, "GoToLocation", OnLocateSelectedModel);
+            messenger.Register<Message<object>>(this, "GoToLocationSmallTable", OnLocateFromSmallTable);
             messenger.Register<Message<string>>(this, "CloseFile", SelectMarkTableAction);
         }
 
