@@ -189,17 +189,12 @@ namespace ALRELIN._0._1
                                     {
                                         foreach (var line in lines)
                                         {
-                                            // The conditional expressions below fill these
-                                            // delegates on first use. Because they are declared
-                                            // inside the loop, they are rebuilt for each line.
-                                            Func<SpecificationsModel, bool> asddd = null;
-                                            Func<SpecificationsModel, bool> aaa = null;
                                             var one = new 水管识别.SavedLine();
                                             one.wlinemodel = line;
 
                                             var two = new 水管识别.LineRowLookup();
                                             two.line = one;
-                                            two.firstspecificationmodel = allspecificationlist.FirstOrDefault(asddd == null ? (asddd = one.IsLineSize) : asddd);
+                                            two.firstspecificationmodel = allspecificationlist.FirstOrDefault(one.IsLineSize);
                                             // When no existing specification matches, a new one is
                                             // made from the trimmed detected mark and the line's
                                             // texture. It is added to both lists, so the next line
@@ -214,7 +209,7 @@ namespace ALRELIN._0._1
                                                 // orderID is one more than the number of
                                                 // specifications matching IsLineTexture. For example, two
                                                 // matches give orderID 3.
-                                                two.firstspecificationmodel.orderID = new int?(allspecificationlist.Count((aaa == null ? (aaa = one.IsLineTexture) : aaa)) + 1);
+                                                two.firstspecificationmodel.orderID = allspecificationlist.Count(one.IsLineTexture) + 1;
                                                 insertspecificationlist.Add(two.firstspecificationmodel);
                                                 allspecificationlist.Add(two.firstspecificationmodel);
                                             }
@@ -242,7 +237,6 @@ namespace ALRELIN._0._1
                             {
                                 foreach (var blocks in item.Blocks)
                                 {
-                                    Func<SpecificationsModel, bool> saaa = null;
                                     var waterblockcollection = new 水管识别.SavedHeadGroup();
                                     waterblockcollection.waterblockcollection = blocks;
                                     var texturecollection = new 水管识别.HeadSizeLookup();
@@ -260,7 +254,7 @@ namespace ALRELIN._0._1
                                         firstspecificationmodel.TextureID = texturecollection.textureid;
                                         // Same ordering rule as for pipe specifications: the count
                                         // of matches plus one.
-                                        firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saaa == null ? (saaa = texturecollection.IsHeadTexture) : saaa)) + 1);
+                                        firstspecificationmodel.orderID = this.allspecificationlist.Count(texturecollection.IsHeadTexture) + 1;
                                         insertspecificationlist.Add(firstspecificationmodel);
                                         this.allspecificationlist.Add(firstspecificationmodel);
                                     }
@@ -284,8 +278,6 @@ namespace ALRELIN._0._1
                             {
                                 foreach (var fitmodel in item.Fits)
                                 {
-                                    Func<TextureModel, bool> saaa = null;
-                                    Func<SpecificationsModel, bool> saqq = null;
                                     var gw = new 水管识别.SavedFitting();
                                     gw.fitmodel = fitmodel;
 
@@ -294,7 +286,7 @@ namespace ALRELIN._0._1
                                     // The fitting texture is the first texture matching IsFittingTexture. It is
                                     // resolved before the specification lookup, which depends on
                                     // mw.textureid.
-                                    mw.textureid = this.alltexturelist.FirstOrDefault(saaa == null ? (saaa = gw.IsFittingTexture) : saaa).ID;
+                                    mw.textureid = this.alltexturelist.FirstOrDefault(gw.IsFittingTexture).ID;
                                     mw.firstspecificationmodel = this.allspecificationlist.FirstOrDefault(mw.IsFittingSize);
                                     if (mw.firstspecificationmodel == null)
                                     {
@@ -302,7 +294,7 @@ namespace ALRELIN._0._1
                                         mw.firstspecificationmodel.ID = Guid.NewGuid().ToString();
                                         mw.firstspecificationmodel.name = gw.fitmodel.Specific;
                                         mw.firstspecificationmodel.TextureID = mw.textureid;
-                                        mw.firstspecificationmodel.orderID = new int?(this.allspecificationlist.Count((saqq == null ? (saqq = mw.IsSizeTexture) : saqq)) + 1);
+                                        mw.firstspecificationmodel.orderID = this.allspecificationlist.Count(mw.IsSizeTexture) + 1;
                                         insertspecificationlist.Add(mw.firstspecificationmodel);
                                         this.allspecificationlist.Add(mw.firstspecificationmodel);
                                     }
@@ -335,11 +327,11 @@ namespace ALRELIN._0._1
                                     savemodel.savewatermodel = new WaterModel();
                                     var model_3 = savemodel.savewatermodel;
                                     model_3.ID = Guid.NewGuid().ToString();
-                                    model_3.positionindex = new int?(orderindex);
+                                    model_3.positionindex = orderindex;
                                     // Names look like "(1)楼层水平管". Head and fitting rows have a
                                     // null label, which formats as nothing, giving just "(2)".
                                     model_3.name = string.Format("({0}){1}", orderindex, item2.Item1);
-                                    model_3.orderID = new int?(orderindex);
+                                    model_3.orderID = orderindex;
                                     model_3.TextureID = item2.Item2;
                                     model_3.SpecificationsID = item2.Item3;
                                     // calc joins the terms with "+". For example, terms 3.50 and
@@ -400,11 +392,11 @@ namespace ALRELIN._0._1
                                     var model_3 = savemodel.savewatermodel;
 
                                     model_3.ID = Guid.NewGuid().ToString();
-                                    model_3.positionindex = new int?(orderindex);
+                                    model_3.positionindex = orderindex;
                                     // Riser records are always named "(n)楼层立管" and are attached to
                                     // the riser project.
                                     model_3.name = string.Format("({0})楼层立管", orderindex);
-                                    model_3.orderID = new int?(orderindex);
+                                    model_3.orderID = orderindex;
                                     model_3.TextureID = item2.Item1;
                                     model_3.SpecificationsID = item2.Item2;
                                     model_3.calc = string.Join("+", item2.Item3);

@@ -184,9 +184,6 @@ namespace ALRELIN._0._1
                     {
                         foreach (var model in tuplelist)
                         {
-                            // Created lazily per tuple, so the lambda captures that tuple's handle
-                            // and is reused across the fittings of one indicator.
-                            Func<string, bool> predicate = null;
                             if (dgv.Name == "dgv_WLine" && indicator.Lines != null)
                             {
                                 foreach (var linecollection in indicator.Lines)
@@ -213,7 +210,7 @@ namespace ALRELIN._0._1
                                     // Finds the first fitting whose handle list contains the row's
                                     // handle, queues that handle string and stops searching this
                                     // indicator.
-                                    string handle = fit.Handles.FirstOrDefault(predicate ?? (predicate = p => p == model.Item1));
+                                    string handle = fit.Handles.FirstOrDefault(p => p == model.Item1);
                                     if (handle == null) continue;
                                     updatelist.Add(Tuple.Create(handle.GetType(), handle as object, model));
                                     break;
