@@ -288,52 +288,47 @@ namespace ALRELIN._0._1
             // the base of 第33层, and 首层 sits at 0.0.
             if (this.rows.Count == 0)
             {
-                List<DivisionFloorModel> list = this.rows;
                 DivisionFloorModel divisionFloorModel = new DivisionFloorModel();
                 divisionFloorModel.ID = Guid.NewGuid().ToString();
                 divisionFloorModel.name = "第33层";
                 divisionFloorModel.layerheight = "";
                 divisionFloorModel.bottomlevation = "92.8";
                 divisionFloorModel.samenumberoflayers = "1";
-                list.Add(divisionFloorModel);
-                List<DivisionFloorModel> list2 = this.rows;
+                this.rows.Add(divisionFloorModel);
                 DivisionFloorModel divisionFloorModel2 = new DivisionFloorModel();
                 divisionFloorModel2.ID = Guid.NewGuid().ToString();
                 divisionFloorModel2.name = "第4~32层";
                 divisionFloorModel2.layerheight = "2.9";
                 divisionFloorModel2.bottomlevation = "8.7";
                 divisionFloorModel2.samenumberoflayers = "29";
-                list2.Add(divisionFloorModel2);
-                List<DivisionFloorModel> list3 = this.rows;
+                this.rows.Add(divisionFloorModel2);
                 DivisionFloorModel divisionFloorModel3 = new DivisionFloorModel();
                 divisionFloorModel3.ID = Guid.NewGuid().ToString();
                 divisionFloorModel3.name = "第3层";
                 divisionFloorModel3.layerheight = "2.9";
                 divisionFloorModel3.bottomlevation = "5.8";
                 divisionFloorModel3.samenumberoflayers = "1";
-                list3.Add(divisionFloorModel3);
-                List<DivisionFloorModel> list4 = this.rows;
+                this.rows.Add(divisionFloorModel3);
                 DivisionFloorModel divisionFloorModel4 = new DivisionFloorModel();
                 divisionFloorModel4.ID = Guid.NewGuid().ToString();
                 divisionFloorModel4.name = "第2层";
                 divisionFloorModel4.layerheight = "2.9";
                 divisionFloorModel4.bottomlevation = "2.9";
                 divisionFloorModel4.samenumberoflayers = "1";
-                list4.Add(divisionFloorModel4);
-                List<DivisionFloorModel> list5 = this.rows;
+                this.rows.Add(divisionFloorModel4);
                 DivisionFloorModel divisionFloorModel5 = new DivisionFloorModel();
                 divisionFloorModel5.ID = Guid.NewGuid().ToString();
                 divisionFloorModel5.name = "首层";
                 divisionFloorModel5.layerheight = "2.9";
                 divisionFloorModel5.bottomlevation = "0.0";
                 divisionFloorModel5.samenumberoflayers = "1";
-                list5.Add(divisionFloorModel5);
+                this.rows.Add(divisionFloorModel5);
             }
             foreach (DivisionFloorModel divisionFloorModel6 in this.rows)
             {
                 // Values are given in column order 楼层名, 层高, 层底标高, 相同层数, 划分范围, 建筑面积, 备注. Rows.Add
                 // returns the new row's index, which AddBtn and the Tag below need.
-                int num = this.dataGridView1.Rows.Add(new object[]
+                int index = this.dataGridView1.Rows.Add(new object[]
                 {
                     divisionFloorModel6.name,
                     divisionFloorModel6.layerheight,
@@ -343,31 +338,31 @@ namespace ALRELIN._0._1
                     divisionFloorModel6.areaofibuilding,
                     divisionFloorModel6.remark
                 });
-                this.AddBtn(num);
+                this.AddBtn(index);
                 // The row Tag carries the record ID, so a grid row can be matched back to its
                 // DivisionFloorModel.
-                this.dataGridView1.Rows[num].Tag = divisionFloorModel6.ID;
+                this.dataGridView1.Rows[index].Tag = divisionFloorModel6.ID;
                 // Handles is a '-'-separated list of drawing handles linked to this floor. It is
                 // kept as a List<string> on the name cell, where the double-click handler reads it
                 // to locate the outline.
                 if (divisionFloorModel6.Handles != null)
                 {
-                    List<string> list6 = divisionFloorModel6.Handles.Split(new char[]
+                    List<string> handles = divisionFloorModel6.Handles.Split(new char[]
                     {
                         '-'
                     }).ToList<string>();
-                    if (list6 != null && list6.Count > 0)
+                    if (handles != null && handles.Count > 0)
                     {
                         // Splitting an empty string gives one empty entry, meaning no link.
                         // continue leaves the row unmarked and also bypasses the ground-floor
                         // check below.
-                        if (list6.Count == 1 && string.IsNullOrEmpty(list6[0]))
+                        if (handles.Count == 1 && string.IsNullOrEmpty(handles[0]))
                         {
                             continue;
                         }
-                        this.dataGridView1.Rows[num].Cells[0].Tag = list6;
+                        this.dataGridView1.Rows[index].Cells[0].Tag = handles;
                         // A pink remark cell shows that the floor already has linked geometry.
-                        this.dataGridView1.Rows[num].Cells["备注"].Style.BackColor = Color.FromArgb(255, 105, 180);
+                        this.dataGridView1.Rows[index].Cells["备注"].Style.BackColor = Color.FromArgb(255, 105, 180);
                     }
                 }
                 // The ground floor's name and count cells get the locked colour. CellClick still
@@ -375,7 +370,7 @@ namespace ALRELIN._0._1
                 // count cell.
                 if (divisionFloorModel6.name == "首层")
                 {
-                    this.SetBackColor(num, new string[]
+                    this.SetBackColor(index, new string[]
                     {
                         "楼层名",
                         "相同层数"
@@ -401,7 +396,7 @@ namespace ALRELIN._0._1
         {
             // Iteration guard for the name-normalising loop; after ten passes the edit is
             // abandoned without renaming, reselecting or starting UpdateXdata.
-            int num = 0;
+            int passes = 0;
             this.rowIndex = e.RowIndex;
             this.columnIndex = e.ColumnIndex;
             if (this.rowIndex > -1 && this.columnIndex > -1)
@@ -409,18 +404,18 @@ namespace ALRELIN._0._1
                 // Spaces are removed and full-width brackets 【】 are turned into [], so the note
                 // check below works for either form.
                 string s = (this.dataGridView1.Rows[this.rowIndex].Cells[this.columnIndex].Value == null) ? "" : this.dataGridView1.Rows[this.rowIndex].Cells[this.columnIndex].Value.ToString().Replace(" ", "");
-                string text = string.Empty;
+                string note = string.Empty;
                 s = s.Replace('【', '[').Replace('】', ']');
                 // A note is kept only when '[' is not the first character and comes before ']';
-                // for example, '5【夹层】' yields text '[夹层]'. A note made only of blanks is dropped
+                // for example, '5【夹层】' yields note '[夹层]'. A note made only of blanks is dropped
                 // on the next check.
                 if (s.Contains("[") & s.Contains(']') && s.IndexOf('[') > 0 && s.IndexOf('[') < s.IndexOf(']'))
                 {
-                    text = string.Format("[{0}]", s.Substring(s.IndexOf('[') + 1, s.IndexOf(']') - s.IndexOf('[') - 1));
+                    note = string.Format("[{0}]", s.Substring(s.IndexOf('[') + 1, s.IndexOf(']') - s.IndexOf('[') - 1));
                 }
-                if (string.IsNullOrEmpty(text.Replace("[", string.Empty).Replace("]", string.Empty).Trim()))
+                if (string.IsNullOrEmpty(note.Replace("[", string.Empty).Replace("]", string.Empty).Trim()))
                 {
-                    text = string.Empty;
+                    note = string.Empty;
                 }
                 // An empty cell returns early, so neither renumbering nor UpdateXdata runs.
                 if (string.IsNullOrEmpty(s))
@@ -436,14 +431,14 @@ namespace ALRELIN._0._1
                         // no digits, is cut to '' and is accepted on the next pass as 首层.
                         while (true)
                         {
-                            num++;
-                            if (num > 10)
+                            passes++;
+                            if (passes > 10)
                             {
                                 return;
                             }
                             // Accepted when s equals its first reg_int match, or when a note is
                             // present and removing the note leaves exactly that match.
-                            if (!(!(s == this.reg_int.Match(s).Value) && (string.IsNullOrEmpty(text) || !(s.Replace(text, string.Empty) == this.reg_int.Match(s).Value.Replace(text, string.Empty)))))
+                            if (!(!(s == this.reg_int.Match(s).Value) && (string.IsNullOrEmpty(note) || !(s.Replace(note, string.Empty) == this.reg_int.Match(s).Value.Replace(note, string.Empty)))))
                             {
                                 try
                                 {
@@ -455,22 +450,22 @@ namespace ALRELIN._0._1
                                     {
                                         if (string.IsNullOrEmpty(s))
                                         {
-                                            this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = "首层" + text;
+                                            this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = "首层" + note;
                                         }
                                         else
                                         {
-                                            int num2 = int.Parse(s);
-                                            if (num2 < 0)
+                                            int floor = int.Parse(s);
+                                            if (floor < 0)
                                             {
-                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = string.Format("地下{0}层", s.Replace("-", "")) + text;
+                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = string.Format("地下{0}层", s.Replace("-", "")) + note;
                                             }
-                                            else if (num2 == 0 || num2 == 1)
+                                            else if (floor == 0 || floor == 1)
                                             {
-                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = "首层" + text;
+                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = "首层" + note;
                                             }
                                             else
                                             {
-                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = string.Format("第{0}层", num2) + text;
+                                                this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = string.Format("第{0}层", floor) + note;
                                             }
                                         }
                                     }
@@ -492,13 +487,13 @@ namespace ALRELIN._0._1
                                         }
                                         if (list.Count == 2)
                                         {
-                                            this.dataGridView1.Rows[this.rowIndex].Cells[this.columnIndex].Value = string.Format("第{0}层", s) + text;
-                                            int num3 = int.Parse(list[0].Replace(" ", ""));
-                                            int num4 = int.Parse(list[1].Replace(" ", ""));
+                                            this.dataGridView1.Rows[this.rowIndex].Cells[this.columnIndex].Value = string.Format("第{0}层", s) + note;
+                                            int rangeStart = int.Parse(list[0].Replace(" ", ""));
+                                            int rangeEnd = int.Parse(list[1].Replace(" ", ""));
                                             // The count is the inclusive span, so '4~32' gives |32
                                             // − 4| + 1 = 29; UpdateHeight then reflows elevations
                                             // from this row.
-                                            this.dataGridView1.Rows[this.rowIndex].Cells["相同层数"].Value = Math.Abs(num4 - num3) + 1;
+                                            this.dataGridView1.Rows[this.rowIndex].Cells["相同层数"].Value = Math.Abs(rangeEnd - rangeStart) + 1;
                                             this.UpdateHeight(this.rowIndex);
                                         }
                                     }
@@ -564,13 +559,13 @@ namespace ALRELIN._0._1
         {
             if (this.dataGridView1.Rows[rowIndex].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[rowIndex].Cells["层高"].Value.ToString()))
             {
-                double num = double.Parse(this.dataGridView1.Rows[rowIndex].Cells["层高"].Value.ToString().Trim());
+                double height = double.Parse(this.dataGridView1.Rows[rowIndex].Cells["层高"].Value.ToString().Trim());
                 if (this.dataGridView1.Rows[rowIndex].Cells["层底标高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[rowIndex].Cells["层底标高"].Value.ToString()))
                 {
-                    double num2 = double.Parse(this.dataGridView1.Rows[rowIndex].Cells["层底标高"].Value.ToString().Trim());
+                    double bottom = double.Parse(this.dataGridView1.Rows[rowIndex].Cells["层底标高"].Value.ToString().Trim());
                     if (this.dataGridView1.Rows[rowIndex].Cells["相同层数"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[rowIndex].Cells["相同层数"].Value.ToString()))
                     {
-                        int num3 = int.Parse(this.dataGridView1.Rows[rowIndex].Cells["相同层数"].Value.ToString());
+                        int count = int.Parse(this.dataGridView1.Rows[rowIndex].Cells["相同层数"].Value.ToString());
                         // The row below, if it has base and count, gets its height back-calculated
                         // as (this base − its base) / its count, formatted "0.##". For example,
                         // 第3层 at 5.8 over 第2层 at 2.9 with count 1 gives 2.9.
@@ -578,10 +573,10 @@ namespace ALRELIN._0._1
                         {
                             if (this.dataGridView1.Rows[rowIndex + 1].Cells["层底标高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[rowIndex + 1].Cells["层底标高"].Value.ToString()))
                             {
-                                double num4 = double.Parse(this.dataGridView1.Rows[rowIndex + 1].Cells["层底标高"].Value.ToString().Trim());
+                                double belowBottom = double.Parse(this.dataGridView1.Rows[rowIndex + 1].Cells["层底标高"].Value.ToString().Trim());
                                 if (this.dataGridView1.Rows[rowIndex + 1].Cells["相同层数"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[rowIndex + 1].Cells["相同层数"].Value.ToString()))
                                 {
-                                    this.dataGridView1.Rows[rowIndex + 1].Cells["层高"].Value = ((num2 - num4) / double.Parse(this.dataGridView1.Rows[rowIndex + 1].Cells["相同层数"].Value.ToString())).ToString("0.##");
+                                    this.dataGridView1.Rows[rowIndex + 1].Cells["层高"].Value = ((bottom - belowBottom) / double.Parse(this.dataGridView1.Rows[rowIndex + 1].Cells["相同层数"].Value.ToString())).ToString("0.##");
                                 }
                             }
                         }
@@ -594,14 +589,14 @@ namespace ALRELIN._0._1
                         {
                             if (this.dataGridView1.Rows[i].Cells["楼层名"].Value != null)
                             {
-                                num2 += (double)(num * num3);
-                                this.dataGridView1.Rows[i].Cells["层底标高"].Value = num2;
+                                bottom += height * count;
+                                this.dataGridView1.Rows[i].Cells["层底标高"].Value = bottom;
                                 if (this.dataGridView1.Rows[i].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[i].Cells["层高"].Value.ToString()))
                                 {
-                                    num = double.Parse(this.dataGridView1.Rows[i].Cells["层高"].Value.ToString().Trim());
+                                    height = double.Parse(this.dataGridView1.Rows[i].Cells["层高"].Value.ToString().Trim());
                                     if (this.dataGridView1.Rows[i].Cells["相同层数"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString()))
                                     {
-                                        num3 = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
+                                        count = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
                                     }
                                     else
                                     {
@@ -644,54 +639,54 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Adds one floor next to the selected row: above it (lower index) when up is true,
-        /// otherwise below. The selected name is parsed into a high number num2 and a low number
-        /// num3, which name the new row. The three-argument updateName then renumbers the
+        /// otherwise below. The selected name is parsed into its highest and lowest floor numbers,
+        /// high and low, which name the new row. The three-argument updateName then renumbers the
         /// neighbours, and elevations are recalculated. An empty grid instead gets a single locked
         /// ground floor. With rows but no selection nothing happens.
         /// </summary>
         private void InsertLayer(bool up)
         {
-            int num = -1;
+            int selectedIndex = -1;
             if (this.dataGridView1.RowCount > 0)
             {
                 if (this.dataGridView1.SelectedCells.Count > 0)
                 {
                     if (this.dataGridView1.SelectedCells.Count > 0)
                     {
-                        num = this.dataGridView1.SelectedCells[0].RowIndex;
-                        string text = this.dataGridView1.Rows[num].Cells["楼层名"].Value.ToString();
-                        int num2 = -1;
-                        int num3 = -1;
+                        selectedIndex = this.dataGridView1.SelectedCells[0].RowIndex;
+                        string floorName = this.dataGridView1.Rows[selectedIndex].Cells["楼层名"].Value.ToString();
+                        int high = -1;
+                        int low = -1;
                         // reg_int drops the 第/层/地下 text, so '第4~32层' gives '4~32' and '地下2层' gives
                         // '2' without a sign.
-                        string text2 = this.reg_int.Match(text).Value.Trim();
-                        // 首层 counts as floor 1 going up and 0 going down. A range supplies low
-                        // num3 and high num2, and a single floor sets both. A name matching none
+                        string digits = this.reg_int.Match(floorName).Value.Trim();
+                        // 首层 counts as floor 1 going up and 0 going down. A range supplies both ends
+                        // (low and high), and a single floor sets both. A name matching none
                         // of 首层, 第 or 地下 keeps −1 for both.
-                        if (text.Contains("首层"))
+                        if (floorName.Contains("首层"))
                         {
-                            num2 = 1;
-                            num3 = 0;
+                            high = 1;
+                            low = 0;
                         }
                         else
                         {
-                            if (text.Contains("第"))
+                            if (floorName.Contains("第"))
                             {
-                                if (!string.IsNullOrEmpty(text2))
+                                if (!string.IsNullOrEmpty(digits))
                                 {
-                                    if (text2.Contains("~"))
+                                    if (digits.Contains("~"))
                                     {
-                                        string[] array = text2.Split(new char[]
+                                        string[] array = digits.Split(new char[]
                                         {
                                             '~'
                                         });
-                                        num3 = int.Parse(array[0]);
-                                        num2 = int.Parse(array[1]);
+                                        low = int.Parse(array[0]);
+                                        high = int.Parse(array[1]);
                                     }
                                     else
                                     {
-                                        num2 = int.Parse(text2);
-                                        num3 = num2;
+                                        high = int.Parse(digits);
+                                        low = high;
                                     }
                                 }
                                 else
@@ -701,12 +696,12 @@ namespace ALRELIN._0._1
                             }
                             else
                             {
-                                if (text.Contains("地下"))
+                                if (floorName.Contains("地下"))
                                 {
-                                    if (!string.IsNullOrEmpty(text2))
+                                    if (!string.IsNullOrEmpty(digits))
                                     {
-                                        num2 = int.Parse(text2);
-                                        num3 = num2;
+                                        high = int.Parse(digits);
+                                        low = high;
                                     }
                                     else
                                     {
@@ -718,95 +713,95 @@ namespace ALRELIN._0._1
                         // The new row's height is the selected row's own height; failing that, the
                         // row above's height is copied into the selected row first. When there is
                         // no row above, indexing row −1 throws and the catch writes 3.
-                        double num4 = 3.0;
-                        if (this.dataGridView1.Rows[num].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[num].Cells["层高"].Value.ToString()))
+                        double height = 3.0;
+                        if (this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value.ToString()))
                         {
-                            num4 = double.Parse(this.dataGridView1.Rows[num].Cells["层高"].Value.ToString());
+                            height = double.Parse(this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value.ToString());
                         }
                         else
                         {
                             try
                             {
-                                if (this.dataGridView1.Rows[num - 1].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[num - 1].Cells["层高"].Value.ToString()))
+                                if (this.dataGridView1.Rows[selectedIndex - 1].Cells["层高"].Value != null && !string.IsNullOrEmpty(this.dataGridView1.Rows[selectedIndex - 1].Cells["层高"].Value.ToString()))
                                 {
-                                    this.dataGridView1.Rows[num].Cells["层高"].Value = this.dataGridView1.Rows[num - 1].Cells["层高"].Value;
+                                    this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = this.dataGridView1.Rows[selectedIndex - 1].Cells["层高"].Value;
                                 }
                             }
                             catch (Exception ex)
                             {
                                 ex.Data.Remove(ex.Data.Count - 1);
-                                this.dataGridView1.Rows[num].Cells["层高"].Value = 3;
+                                this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = 3;
                             }
                         }
-                        num4 = double.Parse(this.dataGridView1.Rows[num].Cells["层高"].Value.ToString());
-                        // Rows.Insert at num puts the new row at num, so the selected row moves to
-                        // num + 1.
+                        height = double.Parse(this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value.ToString());
+                        // Rows.Insert at selectedIndex puts the new row there, so the selected row moves to
+                        // selectedIndex + 1.
                         if (up)
                         {
-                            if (num > 0)
+                            if (selectedIndex > 0)
                             {
-                                this.dataGridView1.Rows.Insert(num, 1);
+                                this.dataGridView1.Rows.Insert(selectedIndex, 1);
                             }
                             else
                             {
                                 this.dataGridView1.Rows.Insert(0, 1);
                             }
-                            if (!text.Contains("地下"))
+                            if (!floorName.Contains("地下"))
                             {
                                 // Above ground, for example with 第3层 selected at index 2, the new
                                 // row at 2 becomes 第4层 and updateName counts upwards. Row 1 (count
                                 // 29) becomes 第5~33层 and row 0 becomes 第34层, and elevations are
                                 // recalculated from the shifted selected row.
-                                this.dataGridView1.Rows[num].Cells["楼层名"].Value = string.Format("第{0}层", num2 + 1);
-                                this.dataGridView1.Rows[num].Cells["层高"].Value = num4;
-                                this.dataGridView1.Rows[num].Cells["相同层数"].Value = 1;
-                                this.updateName(num, num2 + 1, true);
-                                this.UpdateHeight(1, num + 1);
+                                this.dataGridView1.Rows[selectedIndex].Cells["楼层名"].Value = string.Format("第{0}层", high + 1);
+                                this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = height;
+                                this.dataGridView1.Rows[selectedIndex].Cells["相同层数"].Value = 1;
+                                this.updateName(selectedIndex, high + 1, true);
+                                this.UpdateHeight(1, selectedIndex + 1);
                             }
                             else
                             {
                                 // In the basement the new row takes the selected number and height
                                 // 5. The selected row and everything below are renumbered from
-                                // num3 + 1, so inserting above 地下1层 turns the old row into 地下2层.
-                                this.dataGridView1.Rows[num].Cells["楼层名"].Value = string.Format("地下{0}层", num3);
-                                this.dataGridView1.Rows[num].Cells["层高"].Value = 5;
-                                this.dataGridView1.Rows[num].Cells["相同层数"].Value = 1;
-                                this.updateName(num + 1, num3 + 1, false);
-                                this.UpdateHeight(1, num);
+                                // low + 1, so inserting above 地下1层 turns the old row into 地下2层.
+                                this.dataGridView1.Rows[selectedIndex].Cells["楼层名"].Value = string.Format("地下{0}层", low);
+                                this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = 5;
+                                this.dataGridView1.Rows[selectedIndex].Cells["相同层数"].Value = 1;
+                                this.updateName(selectedIndex + 1, low + 1, false);
+                                this.UpdateHeight(1, selectedIndex);
                             }
                         }
                         else
                         {
                             // The new row goes directly under the selected one, or is appended
                             // when the selection is the last row.
-                            if (num < this.dataGridView1.RowCount - 1)
+                            if (selectedIndex < this.dataGridView1.RowCount - 1)
                             {
-                                this.dataGridView1.Rows.Insert(++num, 1);
+                                this.dataGridView1.Rows.Insert(++selectedIndex, 1);
                             }
                             else
                             {
-                                num = this.dataGridView1.Rows.Add();
+                                selectedIndex = this.dataGridView1.Rows.Add();
                             }
                             // Above ground the new row takes the selected row's low number and
                             // everything upward is renumbered, so below 第3层 the new row is 第3层 and
                             // the old one becomes 第4层. Below 首层 or a basement the new row is the
-                            // next basement level, 地下(num3 + 1)层, with height 5. From 首层 (num3 0)
+                            // next basement level, 地下(low + 1)层, with height 5. From 首层 (low 0)
                             // that is 地下1层.
-                            if (!text.Contains("地下") && !text.Contains("首层"))
+                            if (!floorName.Contains("地下") && !floorName.Contains("首层"))
                             {
-                                this.dataGridView1.Rows[num].Cells["楼层名"].Value = string.Format("第{0}层", num3);
-                                this.dataGridView1.Rows[num].Cells["层高"].Value = num4;
-                                this.dataGridView1.Rows[num].Cells["相同层数"].Value = 1;
-                                this.updateName(num, num3, true);
-                                this.UpdateHeight(1, num + 1);
+                                this.dataGridView1.Rows[selectedIndex].Cells["楼层名"].Value = string.Format("第{0}层", low);
+                                this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = height;
+                                this.dataGridView1.Rows[selectedIndex].Cells["相同层数"].Value = 1;
+                                this.updateName(selectedIndex, low, true);
+                                this.UpdateHeight(1, selectedIndex + 1);
                             }
                             else
                             {
-                                this.dataGridView1.Rows[num].Cells["楼层名"].Value = string.Format("地下{0}层", num3 + 1);
-                                this.dataGridView1.Rows[num].Cells["层高"].Value = 5;
-                                this.dataGridView1.Rows[num].Cells["相同层数"].Value = 1;
-                                this.updateName(num, num3 + 1, false);
-                                this.UpdateHeight(1, num);
+                                this.dataGridView1.Rows[selectedIndex].Cells["楼层名"].Value = string.Format("地下{0}层", low + 1);
+                                this.dataGridView1.Rows[selectedIndex].Cells["层高"].Value = 5;
+                                this.dataGridView1.Rows[selectedIndex].Cells["相同层数"].Value = 1;
+                                this.updateName(selectedIndex, low + 1, false);
+                                this.UpdateHeight(1, selectedIndex);
                             }
                         }
                     }
@@ -821,9 +816,9 @@ namespace ALRELIN._0._1
                 // With no rows, the first one is a ground floor at 0.0 written by the
                 // three-argument SetValue overload. Its name and count cells are locked like the
                 // seeded 首层.
-                num = this.dataGridView1.Rows.Add();
-                this.SetValue(num, 0, 0.0);
-                this.SetBackColor(num, new string[]
+                selectedIndex = this.dataGridView1.Rows.Add();
+                this.SetValue(selectedIndex, 0, 0.0);
+                this.SetBackColor(selectedIndex, new string[]
                 {
                     "楼层名",
                     "相同层数"
@@ -831,8 +826,8 @@ namespace ALRELIN._0._1
             }
             // Every inserted row gets a fresh GUID Tag in place of a stored record ID, then its
             // overlay button, which also shifts the buttons at and below this index.
-            this.dataGridView1.Rows[num].Tag = Guid.NewGuid().ToString();
-            this.AddBtn(num);
+            this.dataGridView1.Rows[selectedIndex].Tag = Guid.NewGuid().ToString();
+            this.AddBtn(selectedIndex);
         }
 
         /// <summary>
@@ -865,37 +860,37 @@ namespace ALRELIN._0._1
                 // columnIndex, the last clicked or edited column.
                 if (flag)
                 {
-                    int num = int.Parse(this.dataGridView1.Rows[rowIndex].Cells[3].Value.ToString());
-                    string text = this.reg_int.Match(this.dataGridView1.Rows[rowIndex].Cells[0].Value.ToString()).Value;
-                    if (text.IndexOf("~") > -1)
+                    int count = int.Parse(this.dataGridView1.Rows[rowIndex].Cells[3].Value.ToString());
+                    string first = this.reg_int.Match(this.dataGridView1.Rows[rowIndex].Cells[0].Value.ToString()).Value;
+                    if (first.IndexOf("~") > -1)
                     {
-                        text = int.Parse(text.Split(new char[]
+                        first = int.Parse(first.Split(new char[]
                         {
                             '~'
                         })[0].ToString()).ToString();
                     }
-                    if (num > 1)
+                    if (count > 1)
                     {
                         if (rowIndex < index)
                         {
-                            this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}~{1}层", text, int.Parse(text) + num - 1);
+                            this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}~{1}层", first, int.Parse(first) + count - 1);
                         }
                         else
                         {
-                            this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}~{1}层", text, int.Parse(text) + num - 1);
+                            this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}~{1}层", first, int.Parse(first) + count - 1);
                         }
                     }
                     else
                     {
-                        if (num == 1)
+                        if (count == 1)
                         {
                             if (rowIndex < index)
                             {
-                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}层", text);
+                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}层", first);
                             }
                             else
                             {
-                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}层", text);
+                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}层", first);
                             }
                         }
                         else
@@ -903,48 +898,48 @@ namespace ALRELIN._0._1
                             this.dataGridView1.Rows[rowIndex].Cells[columnIndex].Value = 1;
                             if (rowIndex < index)
                             {
-                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}层", text);
+                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("第{0}层", first);
                             }
                             else
                             {
-                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}层", text);
+                                this.dataGridView1.Rows[rowIndex].Cells[0].Value = string.Format("地下{0}层", first);
                             }
                         }
                     }
                 }
-                // num4 ends as the highest number in the name (1 for 首层) and is the counter both
+                // high ends as the highest number in the name (1 for 首层) and is the counter both
                 // loops continue from.
-                string text3 = this.dataGridView1.Rows[rowIndex].Cells["楼层名"].Value.ToString();
-                int num4 = -1;
-                int num5 = -1;
-                string text4 = this.reg_int.Match(text3).Value.Trim();
-                if (text3.Contains("首层"))
+                string floorName = this.dataGridView1.Rows[rowIndex].Cells["楼层名"].Value.ToString();
+                int high = -1;
+                int low = -1;
+                string digits = this.reg_int.Match(floorName).Value.Trim();
+                if (floorName.Contains("首层"))
                 {
-                    num4 = 1;
-                    num5 = 0;
+                    high = 1;
+                    low = 0;
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(text4))
+                    if (string.IsNullOrEmpty(digits))
                     {
                         return;
                     }
-                    if (text4.Contains("~"))
+                    if (digits.Contains("~"))
                     {
-                        string[] array = text4.Split(new char[]
+                        string[] array = digits.Split(new char[]
                         {
                             '~'
                         });
-                        num5 = int.Parse(array[0]);
-                        num4 = int.Parse(array[1]);
+                        low = int.Parse(array[0]);
+                        high = int.Parse(array[1]);
                     }
                     else
                     {
-                        num4 = int.Parse(text4);
-                        num5 = num4;
+                        high = int.Parse(digits);
+                        low = high;
                     }
                 }
-                // Below ground, the following rows count on from num4. With 地下1层 here, a count-2
+                // Below ground, the following rows count on from high. With 地下1层 here, a count-2
                 // row beneath becomes 地下2~3层 and the next row 地下4层. Bracket notes are not kept on
                 // this side.
                 if (rowIndex > index)
@@ -954,64 +949,64 @@ namespace ALRELIN._0._1
                         if (this.dataGridView1.Rows[i].Cells[0].Value != null)
                         {
                             string text6 = this.dataGridView1.Rows[i].Cells[0].Value.ToString();
-                            int num3 = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
-                            if (num3 > 1)
+                            int count = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
+                            if (count > 1)
                             {
-                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}~{1}层", ++num4, num3 + num4 - 1);
-                                num4 += num3 - 1;
+                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}~{1}层", ++high, count + high - 1);
+                                high += count - 1;
                             }
                             else
                             {
-                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}层", ++num4);
+                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}层", ++high);
                             }
                         }
                     }
                     return;
                 }
-                // Above ground, the rows above count up from num4 and keep their bracket notes.
+                // Above ground, the rows above count up from high and keep their bracket notes.
                 // Format arguments are evaluated left to right, so a range's end uses the already
-                // incremented num4. From 首层 the defaults come out as 第2层, 第3层, 第4~32层 (++num4
+                // incremented high. From 首层 the defaults come out as 第2层, 第3层, 第4~32层 (++high
                 // gives 4, then 29 + 4 − 1 = 32), and 第33层.
                 for (int j = rowIndex - 1; j >= 0; j--)
                 {
                     if (this.dataGridView1.Rows[j].Cells[0].Value != null)
                     {
                         string text6 = this.dataGridView1.Rows[j].Cells[0].Value.ToString();
-                        int num3 = int.Parse(this.dataGridView1.Rows[j].Cells["相同层数"].Value.ToString());
-                        if (num3 > 1)
+                        int count = int.Parse(this.dataGridView1.Rows[j].Cells["相同层数"].Value.ToString());
+                        if (count > 1)
                         {
-                            string text7 = string.Empty;
-                            string text8 = string.Empty;
+                            string note = string.Empty;
+                            string cellName = string.Empty;
                             if (this.dataGridView1.Rows[j].Cells["楼层名"].Value != null && this.dataGridView1.Rows[j].Cells["楼层名"].Value != DBNull.Value)
                             {
-                                text8 = this.dataGridView1.Rows[j].Cells["楼层名"].Value.ToString();
+                                cellName = this.dataGridView1.Rows[j].Cells["楼层名"].Value.ToString();
                             }
-                            if (text8.Contains("[") & text8.Contains(']'))
+                            if (cellName.Contains("[") & cellName.Contains(']'))
                             {
-                                if (text8.IndexOf('[') > 0 && text8.IndexOf('[') < text8.IndexOf(']'))
+                                if (cellName.IndexOf('[') > 0 && cellName.IndexOf('[') < cellName.IndexOf(']'))
                                 {
-                                    text7 = string.Format("[{0}]", text8.Substring(text8.IndexOf('[') + 1, text8.IndexOf(']') - text8.IndexOf('[') - 1));
+                                    note = string.Format("[{0}]", cellName.Substring(cellName.IndexOf('[') + 1, cellName.IndexOf(']') - cellName.IndexOf('[') - 1));
                                 }
                             }
-                            this.dataGridView1.Rows[j].Cells["楼层名"].Value = string.Format("第{0}~{1}层{2}", ++num4, num3 + num4 - 1, text7);
-                            num4 += num3 - 1;
+                            this.dataGridView1.Rows[j].Cells["楼层名"].Value = string.Format("第{0}~{1}层{2}", ++high, count + high - 1, note);
+                            high += count - 1;
                         }
                         else
                         {
-                            string text7 = string.Empty;
-                            string text8 = string.Empty;
+                            string note = string.Empty;
+                            string cellName = string.Empty;
                             if (this.dataGridView1.Rows[j].Cells["楼层名"].Value != null && this.dataGridView1.Rows[j].Cells["楼层名"].Value != DBNull.Value)
                             {
-                                text8 = this.dataGridView1.Rows[j].Cells["楼层名"].Value.ToString();
+                                cellName = this.dataGridView1.Rows[j].Cells["楼层名"].Value.ToString();
                             }
-                            if (text8.Contains("[") & text8.Contains(']'))
+                            if (cellName.Contains("[") & cellName.Contains(']'))
                             {
-                                if (text8.IndexOf('[') > 0 && text8.IndexOf('[') < text8.IndexOf(']'))
+                                if (cellName.IndexOf('[') > 0 && cellName.IndexOf('[') < cellName.IndexOf(']'))
                                 {
-                                    text7 = string.Format("[{0}]", text8.Substring(text8.IndexOf('[') + 1, text8.IndexOf(']') - text8.IndexOf('[') - 1));
+                                    note = string.Format("[{0}]", cellName.Substring(cellName.IndexOf('[') + 1, cellName.IndexOf(']') - cellName.IndexOf('[') - 1));
                                 }
                             }
-                            this.dataGridView1.Rows[j].Cells["楼层名"].Value = string.Format("第{0}层{1}", ++num4, text7);
+                            this.dataGridView1.Rows[j].Cells["楼层名"].Value = string.Format("第{0}层{1}", ++high, note);
                         }
                     }
                 }
@@ -1039,13 +1034,13 @@ namespace ALRELIN._0._1
                         if (this.dataGridView1.Rows[i].Cells[0].Value != null)
                         {
                             string text = this.dataGridView1.Rows[i].Cells[0].Value.ToString();
-                            int num = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
-                            if (num > 1)
+                            int count = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
+                            if (count > 1)
                             {
-                                // code++ is evaluated before num + code − 2, so with code 5 and
+                                // code++ is evaluated before count + code − 2, so with code 5 and
                                 // count 29 the name is 第5~33层, and code then advances to 34.
-                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("第{0}~{1}层", code++, num + code - 2);
-                                code += num - 1;
+                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("第{0}~{1}层", code++, count + code - 2);
+                                code += count - 1;
                             }
                             else
                             {
@@ -1061,13 +1056,13 @@ namespace ALRELIN._0._1
                         if (this.dataGridView1.Rows[i].Cells[0].Value != null)
                         {
                             string text = this.dataGridView1.Rows[i].Cells[0].Value.ToString();
-                            int num2 = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
-                            if (num2 > 1)
+                            int count = int.Parse(this.dataGridView1.Rows[i].Cells["相同层数"].Value.ToString());
+                            if (count > 1)
                             {
                                 // Same counting downward: with code 2 and count 3 the name is
                                 // 地下2~4层, and code moves on to 5.
-                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}~{1}层", code++, num2 + code - 2);
-                                code += num2 - 1;
+                                this.dataGridView1.Rows[i].Cells["楼层名"].Value = string.Format("地下{0}~{1}层", code++, count + code - 2);
+                                code += count - 1;
                             }
                             else
                             {
@@ -1090,13 +1085,13 @@ namespace ALRELIN._0._1
                 for (int i = rowIndex; i > -1; i--)
                 {
                     string text = this.dataGridView1.Rows[rowIndex].Cells["楼层名"].Value.ToString();
-                    int num = -1;
-                    int num2 = -1;
-                    string text2 = this.reg_int.Match(text).Value.Trim();
+                    int high = -1;
+                    int low = -1;
+                    string digits = this.reg_int.Match(text).Value.Trim();
                     if (text.Contains("首层"))
                     {
-                        num = 1;
-                        num2 = 0;
+                        high = 1;
+                        low = 0;
                     }
                     else
                     {
@@ -1104,33 +1099,33 @@ namespace ALRELIN._0._1
                         {
                             if (text.Contains("地下"))
                             {
-                                if (string.IsNullOrEmpty(text2))
+                                if (string.IsNullOrEmpty(digits))
                                 {
                                     return;
                                 }
-                                num = int.Parse(text2);
-                                num2 = num;
+                                high = int.Parse(digits);
+                                low = high;
                             }
                         }
                         else
                         {
-                            if (string.IsNullOrEmpty(text2))
+                            if (string.IsNullOrEmpty(digits))
                             {
                                 return;
                             }
-                            if (text2.Contains("~"))
+                            if (digits.Contains("~"))
                             {
-                                string[] array = text2.Split(new char[]
+                                string[] array = digits.Split(new char[]
                                 {
                                     '~'
                                 });
-                                num2 = int.Parse(array[0]);
-                                num = int.Parse(array[1]);
+                                low = int.Parse(array[0]);
+                                high = int.Parse(array[1]);
                             }
                             else
                             {
-                                num = int.Parse(text2);
-                                num2 = num;
+                                high = int.Parse(digits);
+                                low = high;
                             }
                         }
                     }
@@ -1203,19 +1198,19 @@ namespace ALRELIN._0._1
                 {
                     // GetBoundingBox returns the two corners as object; they are cast to double
                     // arrays with X at [0] and Y at [1].
-                    text.GetBoundingBox(out object obj2, out object obj3);
+                    text.GetBoundingBox(out object minPoint, out object maxPoint);
                     Layer layer = list.FirstOrDefault(predicate => predicate.Name == name);
                     if (layer == null)
                     {
                         layer = new Layer();
                         list.Add(layer);
                         layer.Name = name;
-                        double[] array = obj2 as double[];
-                        double[] array2 = obj3 as double[];
+                        double[] min = minPoint as double[];
+                        double[] max = maxPoint as double[];
                         layer.NPosition = new double[]
                         {
-                            (array[0] + array2[0]) / 2.0,
-                            (array[1] + array2[1]) / 2.0
+                            (min[0] + max[0]) / 2.0,
+                            (min[1] + max[1]) / 2.0
                         };
                     }
                     // i-- keeps the loop on the element that slides into the removed slot.
@@ -1364,16 +1359,16 @@ namespace ALRELIN._0._1
                 IEnumerable<Button> buttons = this.btns.Where(predicate => (int)predicate.Tag >= Index);
                 if (buttons != null)
                 {
-                    int num = -1;
+                    int row = -1;
                     foreach (Button button in buttons)
                     {
-                        num = (int)button.Tag;
+                        row = (int)button.Tag;
                         button.Location = default(Point);
                         Point location = this.dataGridView1.Location;
-                        Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(4, ++num, true);
+                        Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(4, ++row, true);
                         button.Size = new Size(cellDisplayRectangle.Width - 1, cellDisplayRectangle.Height - 1);
                         button.Location = new Point(location.X + cellDisplayRectangle.X, location.Y + cellDisplayRectangle.Y);
-                        button.Tag = num;
+                        button.Tag = row;
                     }
                 }
             }
@@ -1393,16 +1388,16 @@ namespace ALRELIN._0._1
             IEnumerable<Button> buttons = this.btns.Where(predicate => (int)predicate.Tag > index);
             if (buttons != null)
             {
-                int num = -1;
+                int row = -1;
                 foreach (Button button in buttons)
                 {
-                    num = (int)button.Tag;
+                    row = (int)button.Tag;
                     button.Location = default(Point);
                     Point location = this.dataGridView1.Location;
-                    Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(4, --num, true);
+                    Rectangle cellDisplayRectangle = this.dataGridView1.GetCellDisplayRectangle(4, --row, true);
                     button.Size = new Size(cellDisplayRectangle.Width - 1, cellDisplayRectangle.Height - 1);
                     button.Location = new Point(location.X + cellDisplayRectangle.X, location.Y + cellDisplayRectangle.Y);
-                    button.Tag = num;
+                    button.Tag = row;
                 }
             }
         }
@@ -1419,12 +1414,12 @@ namespace ALRELIN._0._1
             // to DBFunction.func_AddLayer along with the form, the grid and the button.
             int rowIndex = (int)(sender as Button).Tag;
             DataGridViewRow dataGridViewRow = this.dataGridView1.Rows[rowIndex];
-            string text = dataGridViewRow.Cells["楼层名"].Value == null ? "未命名楼层" : dataGridViewRow.Cells["楼层名"].Value.ToString();
-            string text2 = (dataGridViewRow.Cells["相同层数"].Value != null) ? dataGridViewRow.Cells["相同层数"].Value.ToString() : "1";
-            string text3 = (dataGridViewRow.Cells["层高"].Value != null) ? dataGridViewRow.Cells["层高"].Value.ToString() : "3";
-            string text4 = (dataGridViewRow.Cells["层底标高"].Value != null) ? dataGridViewRow.Cells["层底标高"].Value.ToString() : "0";
+            string floorName = dataGridViewRow.Cells["楼层名"].Value == null ? "未命名楼层" : dataGridViewRow.Cells["楼层名"].Value.ToString();
+            string count = (dataGridViewRow.Cells["相同层数"].Value != null) ? dataGridViewRow.Cells["相同层数"].Value.ToString() : "1";
+            string height = (dataGridViewRow.Cells["层高"].Value != null) ? dataGridViewRow.Cells["层高"].Value.ToString() : "3";
+            string bottom = (dataGridViewRow.Cells["层底标高"].Value != null) ? dataGridViewRow.Cells["层底标高"].Value.ToString() : "0";
             DataGridView dataGridView = this.dataGridView1;
-            DBFunction.func_AddLayer(this, dataGridView, sender as Button, text, text2, text3, text4);
+            DBFunction.func_AddLayer(this, dataGridView, sender as Button, floorName, count, height, bottom);
         }
 
         /// <summary>
