@@ -57,10 +57,10 @@ namespace ALRELIN._0._1
                                         {
                                             if (string.IsNullOrEmpty(line.TextureID))
                                             {
-                                                var gg = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
+                                                var message = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
                                                 // The notice shows the problem, and the return ends
                                                 // the handler before any list is built.
-                                                NoticeBox.ShowBox(gg, null);
+                                                NoticeBox.ShowBox(message, null);
                                                 return;
                                             }
                                         }
@@ -68,8 +68,8 @@ namespace ALRELIN._0._1
                                         {
                                             if (string.IsNullOrEmpty(line.TextureID))
                                             {
-                                                var gg = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
-                                                NoticeBox.ShowBox(gg, null);
+                                                var message = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
+                                                NoticeBox.ShowBox(message, null);
                                                 return;
                                             }
                                         }
@@ -77,8 +77,8 @@ namespace ALRELIN._0._1
                                         {
                                             if (string.IsNullOrEmpty(line.TextureID))
                                             {
-                                                var gg = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
-                                                NoticeBox.ShowBox(gg, null);
+                                                var message = string.Format("操作名：{0}\n管径：{1}\n存在管道未设置材质名的项", msucc.Name, item.Key);
+                                                NoticeBox.ShowBox(message, null);
                                                 return;
                                             }
                                         }
@@ -94,20 +94,20 @@ namespace ALRELIN._0._1
                                     {
                                         if (string.IsNullOrEmpty(item.SpecificationName))
                                         {
-                                            var gg = string.Format("操作名：{0}\n喷头表中存在未设置规格的项", msucc.Name);
-                                            NoticeBox.ShowBox(gg, null);
+                                            var message = string.Format("操作名：{0}\n喷头表中存在未设置规格的项", msucc.Name);
+                                            NoticeBox.ShowBox(message, null);
                                             return;
                                         }
                                         if (string.IsNullOrEmpty(item.textureid))
                                         {
-                                            var gg = string.Format("操作名：{0}\n喷头表中存在未设置垂直立管材质的项", msucc.Name);
-                                            NoticeBox.ShowBox(gg, null);
+                                            var message = string.Format("操作名：{0}\n喷头表中存在未设置垂直立管材质的项", msucc.Name);
+                                            NoticeBox.ShowBox(message, null);
                                             return;
                                         }
                                         if (string.IsNullOrEmpty(item.specificationid))
                                         {
-                                            var gg = string.Format("操作名：{0}\n喷头表中存在未设置垂直立管规格的项", msucc.Name);
-                                            NoticeBox.ShowBox(gg, null);
+                                            var message = string.Format("操作名：{0}\n喷头表中存在未设置垂直立管规格的项", msucc.Name);
+                                            NoticeBox.ShowBox(message, null);
                                             return;
                                         }
                                     }
@@ -121,14 +121,14 @@ namespace ALRELIN._0._1
                                     {
                                         if (string.IsNullOrEmpty(item.Name))
                                         {
-                                            var gg = string.Format("操作名：{0}\n喷头表中存在未设置规格的项", msucc.Name);
-                                            NoticeBox.ShowBox(gg, null);
+                                            var message = string.Format("操作名：{0}\n喷头表中存在未设置规格的项", msucc.Name);
+                                            NoticeBox.ShowBox(message, null);
                                             return;
                                         }
                                         if (string.IsNullOrEmpty(item.Specific))
                                         {
-                                            var gg = string.Format("操作名：{0}\n管件表中存在未设置规格的项", msucc.Name);
-                                            NoticeBox.ShowBox(gg, null);
+                                            var message = string.Format("操作名：{0}\n管件表中存在未设置规格的项", msucc.Name);
+                                            NoticeBox.ShowBox(message, null);
                                             return;
                                         }
                                     }
@@ -162,14 +162,14 @@ namespace ALRELIN._0._1
                             // name. The first takes horizontal pipes, heads and fittings. The
                             // second, with the "-垂直立管" suffix, receives the riser records. Both
                             // carry the layer's Scale.
-                            var id_1 = Guid.NewGuid().ToString();
-                            var name = string.Format("{0}{1}", Layer.LayerName, item.Name);
-                            var model = new ProjectModel(id_1, name, null, sys.ID, "给排水", "倍", Layer.Scale);
-                            insertprojectlist.Add(model);
-                            var id_2 = Guid.NewGuid().ToString();
-                            var name_2 = string.Format("{0}{1}-垂直立管", Layer.LayerName, item.Name);
-                            var model_2 = new ProjectModel(id_2, name_2, null, sys.ID, "给排水", "倍", Layer.Scale);
-                            insertprojectlist.Add(model_2);
+                            var projectId = Guid.NewGuid().ToString();
+                            var projectName = string.Format("{0}{1}", Layer.LayerName, item.Name);
+                            var project = new ProjectModel(projectId, projectName, null, sys.ID, "给排水", "倍", Layer.Scale);
+                            insertprojectlist.Add(project);
+                            var riserProjectId = Guid.NewGuid().ToString();
+                            var riserProjectName = string.Format("{0}{1}-垂直立管", Layer.LayerName, item.Name);
+                            var riserProject = new ProjectModel(riserProjectId, riserProjectName, null, sys.ID, "给排水", "倍", Layer.Scale);
+                            insertprojectlist.Add(riserProject);
 
                             // A savetuple row holds a label, texture ID, specification ID, formula
                             // terms and CAD handles. A savetuple2 row holds the riser texture ID,
@@ -189,44 +189,44 @@ namespace ALRELIN._0._1
                                     {
                                         foreach (var line in lines)
                                         {
-                                            var one = new 水管识别.SavedLine();
-                                            one.wlinemodel = line;
+                                            var savedLine = new SavedLine();
+                                            savedLine.wlinemodel = line;
 
-                                            var two = new 水管识别.LineRowLookup();
-                                            two.line = one;
-                                            two.firstspecificationmodel = allspecificationlist.FirstOrDefault(one.IsLineSize);
+                                            var lineLookup = new LineRowLookup();
+                                            lineLookup.line = savedLine;
+                                            lineLookup.firstspecificationmodel = allspecificationlist.FirstOrDefault(savedLine.IsLineSize);
                                             // When no existing specification matches, a new one is
                                             // made from the trimmed detected mark and the line's
                                             // texture. It is added to both lists, so the next line
                                             // with the same data finds it instead of creating a
                                             // duplicate.
-                                            if (two.firstspecificationmodel == null)
+                                            if (lineLookup.firstspecificationmodel == null)
                                             {
-                                                two.firstspecificationmodel = new SpecificationsModel();
-                                                two.firstspecificationmodel.ID = Guid.NewGuid().ToString();
-                                                two.firstspecificationmodel.name = one.wlinemodel.DetectedMark.Trim();
-                                                two.firstspecificationmodel.TextureID = one.wlinemodel.TextureID;
+                                                lineLookup.firstspecificationmodel = new SpecificationsModel();
+                                                lineLookup.firstspecificationmodel.ID = Guid.NewGuid().ToString();
+                                                lineLookup.firstspecificationmodel.name = savedLine.wlinemodel.DetectedMark.Trim();
+                                                lineLookup.firstspecificationmodel.TextureID = savedLine.wlinemodel.TextureID;
                                                 // orderID is one more than the number of
                                                 // specifications matching IsLineTexture. For example, two
                                                 // matches give orderID 3.
-                                                two.firstspecificationmodel.orderID = allspecificationlist.Count(one.IsLineTexture) + 1;
-                                                insertspecificationlist.Add(two.firstspecificationmodel);
-                                                allspecificationlist.Add(two.firstspecificationmodel);
+                                                lineLookup.firstspecificationmodel.orderID = allspecificationlist.Count(savedLine.IsLineTexture) + 1;
+                                                insertspecificationlist.Add(lineLookup.firstspecificationmodel);
+                                                allspecificationlist.Add(lineLookup.firstspecificationmodel);
                                             }
                                             // Lines that resolve to the same row through IsLineRow are
                                             // merged. Their terms and handles are appended to one
                                             // row, which becomes one summed record.
-                                            var two2 = savetuple.FirstOrDefault(two.IsLineRow);
-                                            if (two2 == null)
+                                            var row = savetuple.FirstOrDefault(lineLookup.IsLineRow);
+                                            if (row == null)
                                             {
-                                                two2 = Tuple.Create("楼层水平管", one.wlinemodel.TextureID, two.firstspecificationmodel.ID, new List<string>(), new List<string>());
-                                                savetuple.Add(two2);
+                                                row = Tuple.Create("楼层水平管", savedLine.wlinemodel.TextureID, lineLookup.firstspecificationmodel.ID, new List<string>(), new List<string>());
+                                                savetuple.Add(row);
                                             }
                                             // Each line adds one formula term, its length passed
                                             // through StaticHelper.enh with 2. Its handle goes in
                                             // at the same position.
-                                            two2.Item4.Add(StaticHelper.enh(one.wlinemodel.Length.ToString(), 2));
-                                            two2.Item5.Add(one.wlinemodel.Handle);
+                                            row.Item4.Add(StaticHelper.enh(savedLine.wlinemodel.Length.ToString(), 2));
+                                            row.Item5.Add(savedLine.wlinemodel.Handle);
                                         }
                                     }
 
@@ -237,39 +237,39 @@ namespace ALRELIN._0._1
                             {
                                 foreach (var blocks in item.Blocks)
                                 {
-                                    var waterblockcollection = new 水管识别.SavedHeadGroup();
-                                    waterblockcollection.waterblockcollection = blocks;
-                                    var texturecollection = new 水管识别.HeadSizeLookup();
-                                    texturecollection.headGroup = waterblockcollection;
+                                    var savedHeadGroup = new SavedHeadGroup();
+                                    savedHeadGroup.waterblockcollection = blocks;
+                                    var headLookup = new HeadSizeLookup();
+                                    headLookup.headGroup = savedHeadGroup;
                                     // Head material is the texture named "喷头末端" in the "给排水"
                                     // system. Every head group uses it, not the riser texture
                                     // checked in the validation pass.
-                                    texturecollection.textureid = this.alltexturelist.FirstOrDefault((TextureModel predicate) => predicate.systemName == "给排水" && predicate.name == "喷头末端").ID;
-                                    var firstspecificationmodel = this.allspecificationlist.FirstOrDefault(texturecollection.IsHeadSize);
+                                    headLookup.textureid = this.alltexturelist.FirstOrDefault((TextureModel predicate) => predicate.systemName == "给排水" && predicate.name == "喷头末端").ID;
+                                    var firstspecificationmodel = this.allspecificationlist.FirstOrDefault(headLookup.IsHeadSize);
                                     if (firstspecificationmodel == null)
                                     {
                                         firstspecificationmodel = new SpecificationsModel();
                                         firstspecificationmodel.ID = Guid.NewGuid().ToString();
-                                        firstspecificationmodel.name = waterblockcollection.waterblockcollection.SpecificationName;
-                                        firstspecificationmodel.TextureID = texturecollection.textureid;
+                                        firstspecificationmodel.name = savedHeadGroup.waterblockcollection.SpecificationName;
+                                        firstspecificationmodel.TextureID = headLookup.textureid;
                                         // Same ordering rule as for pipe specifications: the count
                                         // of matches plus one.
-                                        firstspecificationmodel.orderID = this.allspecificationlist.Count(texturecollection.IsHeadTexture) + 1;
+                                        firstspecificationmodel.orderID = this.allspecificationlist.Count(headLookup.IsHeadTexture) + 1;
                                         insertspecificationlist.Add(firstspecificationmodel);
                                         this.allspecificationlist.Add(firstspecificationmodel);
                                     }
                                     var handles = new List<string>();
                                     // The handles of every head in the group are collected once
                                     // and shared by both rows built below.
-                                    foreach (var item_5 in blocks.Blocks)
+                                    foreach (var block in blocks.Blocks)
                                     {
-                                        handles.Add(item_5.Handle);
+                                        handles.Add(block.Handle);
                                     }
                                     // Each head group gets its own row without a search for an
                                     // existing one, and the head count is its only formula term.
                                     // The riser row reuses the same handle list and records length
                                     // times count, so a length of 1.5 with 4 heads gives "1.5*4".
-                                    savetuple.Add(Tuple.Create(null as string, texturecollection.textureid, firstspecificationmodel.ID, new List<string>() { blocks.Blocks.Count.ToString() }, handles));
+                                    savetuple.Add(Tuple.Create(null as string, headLookup.textureid, firstspecificationmodel.ID, new List<string>() { blocks.Blocks.Count.ToString() }, handles));
                                     savetuple2.Add(Tuple.Create(blocks.textureid, blocks.specificationid, new List<string>() { string.Format("{0}*{1}", blocks.Length, blocks.Blocks.Count) }, handles));
                                 }
                             }
@@ -278,38 +278,38 @@ namespace ALRELIN._0._1
                             {
                                 foreach (var fitmodel in item.Fits)
                                 {
-                                    var gw = new 水管识别.SavedFitting();
-                                    gw.fitmodel = fitmodel;
+                                    var savedFitting = new SavedFitting();
+                                    savedFitting.fitmodel = fitmodel;
 
-                                    var mw = new 水管识别.FittingSizeLookup();
-                                    mw.fitting = gw;
+                                    var fittingLookup = new FittingSizeLookup();
+                                    fittingLookup.fitting = savedFitting;
                                     // The fitting texture is the first texture matching IsFittingTexture. It is
                                     // resolved before the specification lookup, which depends on
-                                    // mw.textureid.
-                                    mw.textureid = this.alltexturelist.FirstOrDefault(gw.IsFittingTexture).ID;
-                                    mw.firstspecificationmodel = this.allspecificationlist.FirstOrDefault(mw.IsFittingSize);
-                                    if (mw.firstspecificationmodel == null)
+                                    // fittingLookup.textureid.
+                                    fittingLookup.textureid = this.alltexturelist.FirstOrDefault(savedFitting.IsFittingTexture).ID;
+                                    fittingLookup.firstspecificationmodel = this.allspecificationlist.FirstOrDefault(fittingLookup.IsFittingSize);
+                                    if (fittingLookup.firstspecificationmodel == null)
                                     {
-                                        mw.firstspecificationmodel = new SpecificationsModel();
-                                        mw.firstspecificationmodel.ID = Guid.NewGuid().ToString();
-                                        mw.firstspecificationmodel.name = gw.fitmodel.Specific;
-                                        mw.firstspecificationmodel.TextureID = mw.textureid;
-                                        mw.firstspecificationmodel.orderID = this.allspecificationlist.Count(mw.IsSizeTexture) + 1;
-                                        insertspecificationlist.Add(mw.firstspecificationmodel);
-                                        this.allspecificationlist.Add(mw.firstspecificationmodel);
+                                        fittingLookup.firstspecificationmodel = new SpecificationsModel();
+                                        fittingLookup.firstspecificationmodel.ID = Guid.NewGuid().ToString();
+                                        fittingLookup.firstspecificationmodel.name = savedFitting.fitmodel.Specific;
+                                        fittingLookup.firstspecificationmodel.TextureID = fittingLookup.textureid;
+                                        fittingLookup.firstspecificationmodel.orderID = this.allspecificationlist.Count(fittingLookup.IsSizeTexture) + 1;
+                                        insertspecificationlist.Add(fittingLookup.firstspecificationmodel);
+                                        this.allspecificationlist.Add(fittingLookup.firstspecificationmodel);
                                     }
                                     // A fitting that resolves to an existing row through IsFittingRow adds
                                     // its handle count as another term and appends all its
                                     // handles. Several fitting models can therefore sum into one
                                     // record.
-                                    var two2 = savetuple.FirstOrDefault(mw.IsFittingRow);
-                                    if (two2 == null)
+                                    var row = savetuple.FirstOrDefault(fittingLookup.IsFittingRow);
+                                    if (row == null)
                                     {
-                                        two2 = Tuple.Create(null as string, mw.textureid, mw.firstspecificationmodel.ID, new List<string>(), new List<string>());
-                                        savetuple.Add(two2);
+                                        row = Tuple.Create(null as string, fittingLookup.textureid, fittingLookup.firstspecificationmodel.ID, new List<string>(), new List<string>());
+                                        savetuple.Add(row);
                                     }
-                                    two2.Item4.Add(gw.fitmodel.Handles.Count.ToString());
-                                    two2.Item5.AddRange(gw.fitmodel.Handles);
+                                    row.Item4.Add(savedFitting.fitmodel.Handles.Count.ToString());
+                                    row.Item5.AddRange(savedFitting.fitmodel.Handles);
                                 }
                             }
 
@@ -322,25 +322,25 @@ namespace ALRELIN._0._1
                             {
                                 while (enumerator.MoveNext())
                                 {
-                                    var item2 = enumerator.Current;
-                                    var savemodel = new 水管识别.QueuedHorizontalRecord();
+                                    var row = enumerator.Current;
+                                    var savemodel = new QueuedHorizontalRecord();
                                     savemodel.savewatermodel = new WaterModel();
-                                    var model_3 = savemodel.savewatermodel;
-                                    model_3.ID = Guid.NewGuid().ToString();
-                                    model_3.positionindex = orderindex;
+                                    var record = savemodel.savewatermodel;
+                                    record.ID = Guid.NewGuid().ToString();
+                                    record.positionindex = orderindex;
                                     // Names look like "(1)楼层水平管". Head and fitting rows have a
                                     // null label, which formats as nothing, giving just "(2)".
-                                    model_3.name = string.Format("({0}){1}", orderindex, item2.Item1);
-                                    model_3.orderID = orderindex;
-                                    model_3.TextureID = item2.Item2;
-                                    model_3.SpecificationsID = item2.Item3;
+                                    record.name = string.Format("({0}){1}", orderindex, row.Item1);
+                                    record.orderID = orderindex;
+                                    record.TextureID = row.Item2;
+                                    record.SpecificationsID = row.Item3;
                                     // calc joins the terms with "+". For example, terms 3.50 and
                                     // 2.10 give "3.50+2.10".
-                                    model_3.calc = string.Join("+", item2.Item4);
+                                    record.calc = string.Join("+", row.Item4);
                                     // These records belong to the horizontal project created for
                                     // this operation, not to the riser project.
-                                    model_3.ProjectName = model.name;
-                                    model_3.SystemID = model.SystemID;
+                                    record.ProjectName = project.name;
+                                    record.SystemID = project.SystemID;
                                     // The specification that IsRecordSize finds, searching in descending
                                     // orderID order, picks a slot in StaticHelper.waterguids:
                                     // orderID 3 gives index 2. When the index equals the list's
@@ -357,25 +357,25 @@ namespace ALRELIN._0._1
                                     // The location holds one DBResult under "喷淋识别". It stores the
                                     // solution's document name, the handles and the same formula,
                                     // which ties the record back to the drawing objects.
-                                    dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = item2.Item5, Result = string.Join("+", item2.Item4) });
+                                    dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = row.Item5, Result = string.Join("+", row.Item4) });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    model_3.location = StaticHelper.emv(dictionary);
-                                    model_3.guid = StaticHelper.waterguids[i];
-                                    model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
-                                    model_3.oprationType = OprationType.AutoMatic.ToString();
+                                    record.location = StaticHelper.emv(dictionary);
+                                    record.guid = StaticHelper.waterguids[i];
+                                    record.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    record.oprationType = OprationType.AutoMatic.ToString();
                                     // When IsSameRecord finds a record already queued, that record's
                                     // formula is extended with this one and no new number is used.
                                     // orderindex therefore advances only for records actually
                                     // queued.
-                                    var a = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
-                                    if (a == null)
+                                    var queued = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
+                                    if (queued == null)
                                     {
-                                        insertwaterlist.Add(model_3);
+                                        insertwaterlist.Add(record);
                                         orderindex++;
                                     }
                                     else
                                     {
-                                        a.calc = a.calc + "+" + model_3.calc;
+                                        queued.calc = queued.calc + "+" + record.calc;
                                     }
                                 }
                             }
@@ -386,22 +386,22 @@ namespace ALRELIN._0._1
                             {
                                 while (o.MoveNext())
                                 {
-                                    var item2 = o.Current;
-                                    var savemodel = new 水管识别.QueuedRiserRecord();
+                                    var row = o.Current;
+                                    var savemodel = new QueuedRiserRecord();
                                     savemodel.savewatermodel = new WaterModel();
-                                    var model_3 = savemodel.savewatermodel;
+                                    var record = savemodel.savewatermodel;
 
-                                    model_3.ID = Guid.NewGuid().ToString();
-                                    model_3.positionindex = orderindex;
+                                    record.ID = Guid.NewGuid().ToString();
+                                    record.positionindex = orderindex;
                                     // Riser records are always named "(n)楼层立管" and are attached to
                                     // the riser project.
-                                    model_3.name = string.Format("({0})楼层立管", orderindex);
-                                    model_3.orderID = orderindex;
-                                    model_3.TextureID = item2.Item1;
-                                    model_3.SpecificationsID = item2.Item2;
-                                    model_3.calc = string.Join("+", item2.Item3);
-                                    model_3.ProjectName = model_2.name;
-                                    model_3.SystemID = model.SystemID;
+                                    record.name = string.Format("({0})楼层立管", orderindex);
+                                    record.orderID = orderindex;
+                                    record.TextureID = row.Item1;
+                                    record.SpecificationsID = row.Item2;
+                                    record.calc = string.Join("+", row.Item3);
+                                    record.ProjectName = riserProject.name;
+                                    record.SystemID = project.SystemID;
                                     i = allspecificationlist.OrderByDescending((SpecificationsModel predicate) => predicate.orderID).FirstOrDefault(savemodel.IsRecordSize).orderID.Value - 1;
                                     if (i >= StaticHelper.waterguids.Count)
                                     {
@@ -411,21 +411,21 @@ namespace ALRELIN._0._1
                                     var dbresultlistone = new List<DBResult>();
                                     // Unlike the horizontal rows, Result here is the number of
                                     // handles, while calc holds the length-times-count term.
-                                    dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = item2.Item4, Result = item2.Item4.Count.ToString() });
+                                    dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = row.Item4, Result = row.Item4.Count.ToString() });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    model_3.location = StaticHelper.emv(dictionary);
-                                    model_3.guid = StaticHelper.waterguids[i];
-                                    model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
-                                    model_3.oprationType = OprationType.AutoMatic.ToString();
-                                    var a = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
-                                    if (a == null)
+                                    record.location = StaticHelper.emv(dictionary);
+                                    record.guid = StaticHelper.waterguids[i];
+                                    record.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    record.oprationType = OprationType.AutoMatic.ToString();
+                                    var queued = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
+                                    if (queued == null)
                                     {
-                                        insertwaterlist.Add(model_3);
+                                        insertwaterlist.Add(record);
                                         orderindex++;
                                     }
                                     else
                                     {
-                                        a.calc = a.calc + "+" + model_3.calc;
+                                        queued.calc = queued.calc + "+" + record.calc;
                                     }
                                 }
                             }
