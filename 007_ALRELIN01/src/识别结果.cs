@@ -192,8 +192,7 @@ public class 识别结果 : Form, IMessageFilter
 		/// </summary>
 		public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
 		{
-			int result = 1000;
-			return result;
+			return 1000;
 		}
 
 		protected override void Dispose(bool disposing)
