@@ -50,7 +50,7 @@ namespace ALRELIN._0._1
         /// raised for that box returns at once instead of clearing the panel and looping through
         /// the boxes again.
         /// </summary>
-        bool flag;
+        bool suppressCheckedChanged;
 
         /// <summary>
         /// Static, so one value is shared by all instances; each AddDefaultKey call that reads a
@@ -237,12 +237,12 @@ namespace ALRELIN._0._1
         void CheckedChanged(object sender, EventArgs e)
         {
             //重置checkbox选中状态
-            if (flag)
+            if (suppressCheckedChanged)
             {
                 // Worked case: the user checks 刷油 while 防腐 is checked. The handler for 刷油 sets
-                // flag and unchecks 防腐; the nested event for 防腐 reaches this point, resets flag
+                // suppressCheckedChanged and unchecks 防腐; the nested event for 防腐 reaches this point, resets it
                 // and returns, and then handling of 刷油 continues.
-                flag = false;
+                suppressCheckedChanged = false;
                 return;
             }
             var check = sender as CheckBox;
@@ -269,10 +269,10 @@ namespace ALRELIN._0._1
                             {
                                 if (c.Checked)
                                 {
-                                    // Setting Checked raises CheckedChanged synchronously, so flag
+                                    // Setting Checked raises CheckedChanged synchronously, so suppressCheckedChanged
                                     // has to be true before the assignment for the nested call to
                                     // see it.
-                                    flag = true;
+                                    suppressCheckedChanged = true;
                                     c.Checked = false;
                                 }
                             }
@@ -289,7 +289,7 @@ namespace ALRELIN._0._1
                 {
                     // Cleared before the panel is built so that the next change event is handled
                     // normally.
-                    flag = false;
+                    suppressCheckedChanged = false;
                     AddDataPanel(result);
                 }
             }
