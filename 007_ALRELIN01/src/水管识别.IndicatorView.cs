@@ -122,7 +122,7 @@ namespace ALRELIN._0._1
             if (edit == null) return;
             RowIndex = dgv_block.CurrentCell.RowIndex;
             ColumnIndex = dgv_block.CurrentCell.ColumnIndex;
-            flag = ColumnIndex == 3;
+            isLengthColumn = ColumnIndex == 3;
             edit.KeyPress += new KeyPressEventHandler(edit_KeyPress);
             edit.VisibleChanged += new EventHandler(editControl_VisibleChanged);
         }
@@ -239,8 +239,8 @@ namespace ALRELIN._0._1
 
         private void edit_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // While flag is false every key is swallowed, so nothing can be typed.
-            if (!flag)
+            // While isLengthColumn is false every key is swallowed, so nothing can be typed.
+            if (!isLengthColumn)
             {
                 e.Handled = true;
             }

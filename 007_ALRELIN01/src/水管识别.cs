@@ -181,9 +181,9 @@ namespace ALRELIN._0._1
         private DataGridViewTextBoxEditingControl edit;
 
         /// <summary>
-        /// 标记，防止反复触发状态栏编辑事件
+        /// 标记，正在编辑的是否为长度列（第3列），只有该列可输入
         /// </summary>
-        private bool flag;
+        private bool isLengthColumn;
 
         /// <summary>
         /// 单元格横坐标
@@ -642,11 +642,10 @@ namespace ALRELIN._0._1
             // this form. Unlike toolStripButton5_Click, the form is not hidden first and
             // IPCServer.frm is not set.
             flag = DBFunction.func_SendCommand(new Action<object>(MarkWindicator), "MarkIndicator", this, true, true, true, null);
-            bool flag1 = flag;
 
             // A true result returns at once. On false the form is shown and activated through
             // SetForegroundWindow.
-            if (flag1) return;
+            if (flag) return;
 
             //显示界面
             Show();
