@@ -447,12 +447,12 @@ namespace ALRELIN._0._1
         {
             // Collects the IDs of allWaterList rows whose TextureID is the ID of the menu item's
             // material; the query runs when AddRange enumerates it.
-            var ide = allWaterList.Where(model => model.TextureID == ((sender as MenuItem).Tag as TextureModel).ID).Select(model => model.ID);
+            var ids = allWaterList.Where(model => model.TextureID == ((sender as MenuItem).Tag as TextureModel).ID).Select(model => model.ID);
             List<string> info = new List<string>();
             // The message list starts with the selected system's ID, followed by the matching row
             // IDs, and is sent on the "TextureToLocation" channel.
             info.Add((com_St_Ele.SelectedItem as SystemModel).ID);
-            info.AddRange(ide);
+            info.AddRange(ids);
             var msg = new Message<List<string>>(info);
             this.messenger.Send(msg, "TextureToLocation");
         }
@@ -517,8 +517,8 @@ namespace ALRELIN._0._1
                 BllInstance.Specificationsbll.BulkCopy(newObjList);
             }
             //收藏材料是搜藏在配置表的关联表上
-            string ide = BllInstance.Configbll.GetValue("CommonTextureBridge");
-            var condition = ide.Split(',').ToList();
+            string commonTextureIds = BllInstance.Configbll.GetValue("CommonTextureBridge");
+            var condition = commonTextureIds.Split(',').ToList();
             condition.Add(newmodel.ID);
             BllInstance.Configbll.Save("CommonTextureBridge", string.Join(",", condition), "常用材质");
             list_texture.Add(newmodel);

@@ -206,8 +206,8 @@ namespace ALRELIN._0._1
                             for (int i = 0; i < item.Value.Lines_DiffMark.Count; i++)
                             {
                                 WLine line = item.Value.Lines_DiffMark[i];
-                                string vrb = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
-                                if (!string.IsNullOrEmpty(vrb))
+                                string found = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
+                                if (!string.IsNullOrEmpty(found))
                                 {
                                     item.Value.Lines_DiffMark.RemoveAt(i--);
                                 }
@@ -215,8 +215,8 @@ namespace ALRELIN._0._1
                             for (int i = 0; i < item.Value.Lines_NullMark.Count; i++)
                             {
                                 WLine line = item.Value.Lines_NullMark[i];
-                                string vrb = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
-                                if (!string.IsNullOrEmpty(vrb))
+                                string found = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
+                                if (!string.IsNullOrEmpty(found))
                                 {
                                     item.Value.Lines_NullMark.RemoveAt(i--);
                                 }
@@ -224,8 +224,8 @@ namespace ALRELIN._0._1
                             for (int i = 0; i < item.Value.Lines_SameMark.Count; i++)
                             {
                                 WLine line = item.Value.Lines_SameMark[i];
-                                string vrb = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
-                                if (!string.IsNullOrEmpty(vrb))
+                                string found = handles.Find(p => String.Compare(p, line.Handle, true) == 0);
+                                if (!string.IsNullOrEmpty(found))
                                 {
                                     item.Value.Lines_SameMark.RemoveAt(i--);
                                 }
@@ -391,8 +391,8 @@ namespace ALRELIN._0._1
                             // previous one reverts to the unselected colours.
                             foreach (ListViewItem itemlist in listView1.Items)
                             {
-                                var vrbtag = itemlist.Tag != null && itemlist.Tag.ToString() == windicator.IndicatorHandle;
-                                if (vrbtag)
+                                var isIndicatorItem = itemlist.Tag != null && itemlist.Tag.ToString() == windicator.IndicatorHandle;
+                                if (isIndicatorItem)
                                 {
                                     itemlist.Selected = true;
                                     // The form-level windicator field takes the found indicator

@@ -151,8 +151,8 @@ namespace ALRELIN._0._1
 
                 foreach (var item in groupWaterExist.GroupBy(predicate => predicate.guid))
                 {
-                    var groupr = StaticHelper.waterguids.FirstOrDefault(gsl => gsl == item.Key);
-                    if (groupr != null)
+                    var unsaved = StaticHelper.waterguids.FirstOrDefault(gsl => gsl == item.Key);
+                    if (unsaved != null)
                         continue;
                     AddPanel(item.Key);
                 }
@@ -283,8 +283,8 @@ namespace ALRELIN._0._1
                 //将未保存的table层添加到窗体上，因为上循环已经绘制了已经保存的
                 foreach (var item in StaticHelper.waterguids)
                 {
-                    var sdf = list_GUID.FirstOrDefault(gsp => gsp == item);
-                    if (sdf != null)
+                    var shown = list_GUID.FirstOrDefault(gsp => gsp == item);
+                    if (shown != null)
                         continue;
 
                     AddPanel(item);

@@ -244,9 +244,9 @@ namespace ALRELIN._0._1
                     var str = BllInstance.Waterbll.GetFirstExistsProjectName("给排水", m.ID, projectModel.name);
                     if (str != null)
                     {
-                        var itstr = "【{0}】系统下的【{1}】存在材质【{2}】的数据，是否继续修改？";
+                        var question = "【{0}】系统下的【{1}】存在材质【{2}】的数据，是否继续修改？";
                         var result = NoticeBox.ShowBox("修改材质？",
-                            string.Format(itstr, str.FirstOrDefault(), str.LastOrDefault(), m.name), MessageBoxButtons.YesNo);
+                            string.Format(question, str.FirstOrDefault(), str.LastOrDefault(), m.name), MessageBoxButtons.YesNo);
                         if (result == DialogResult.Yes)
                         {
                             // Accepting keeps the new label on the node and saves the renamed

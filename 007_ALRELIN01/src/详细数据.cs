@@ -284,8 +284,8 @@ namespace ALRELIN._0._1
                 bool bl = string.IsNullOrEmpty(dgvcellval_tabname != null ? dgvcellval_tabname.ToString().Trim() : "") == false;
                 if (bl)
                 {
-                    string vv = dataGridView1.Rows[0].Cells[1].Value.ToString();
-                    if (vv == "所有数据")
+                    string firstSource = dataGridView1.Rows[0].Cells[1].Value.ToString();
+                    if (firstSource == "所有数据")
                     {
                         if (dataGridView1.Rows[0].Tag != null && dataGridView1.Rows[0].Tag is List<DBResult>)
                             DBFunction.func_Location(dataGridView1.Rows[0].Tag as List<DBResult>);

@@ -106,8 +106,8 @@ namespace ALRELIN._0._1
             // matches, the selection is left unchanged.
             for (int i = 0; i < com_St_Ele.Items.Count; i += 1)
             {
-                var ssm = com_St_Ele.Items[i] as SystemModel;
-                if (ssm.ID == systemid)
+                var system = com_St_Ele.Items[i] as SystemModel;
+                if (system.ID == systemid)
                 {
                     com_St_Ele.SelectedIndex = i;
                     break;

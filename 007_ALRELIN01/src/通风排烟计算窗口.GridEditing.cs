@@ -428,11 +428,11 @@ namespace ALRELIN._0._1
                         // In the specification column, textures named in this comma list get
                         // AddPlenum and all others get AddTextBox; with no selectedTexture, no
                         // editor opens for column 0.
-                        string tha = "微穿孔板消声器,静压箱,复合阻抗消声器,消声弯头";
-                        var they = tha.Split(',');
+                        string plenumTextures = "微穿孔板消声器,静压箱,复合阻抗消声器,消声弯头";
+                        var plenumTextureNames = plenumTextures.Split(',');
                         if (selectedTexture != null)
                         {
-                            if (they.Contains(selectedTexture.name) == false)
+                            if (plenumTextureNames.Contains(selectedTexture.name) == false)
                             {
                                 AddTextBox(dgv);
                             }

@@ -52,8 +52,8 @@ namespace ALRELIN._0._1
                     ReserveSpecificationDics[com_St_Ele.Text][com_Enam_Ele.Text].CopyTo(s);
                     // Only entries recorded under the currently selected system ID and project
                     // name are kept.
-                    var sds = s.ToList().Where(predicate => predicate.systemid == (com_St_Ele.SelectedItem as SystemModel).ID && predicate.projectname == com_Enam_Ele.Text);
-                    foreach (var item in sds)
+                    var reserved = s.ToList().Where(predicate => predicate.systemid == (com_St_Ele.SelectedItem as SystemModel).ID && predicate.projectname == com_Enam_Ele.Text);
+                    foreach (var item in reserved)
                     {
                         // Single quotes are doubled so a specification containing a quote still
                         // forms a valid RowFilter literal. The filter only checks whether a row

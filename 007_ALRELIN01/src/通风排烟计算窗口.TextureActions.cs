@@ -341,9 +341,9 @@ namespace ALRELIN._0._1
             // Rows are fetched by the system ID from com_St_Ele and the project text from
             // com_Enam_Ele; a null selected system makes this cast-and-access throw.
             allWaterList = BllInstance.Waterbll.GetSet(new string[] { (com_St_Ele.SelectedItem as SystemModel).ID, com_Enam_Ele.Text });
-            var wat = allWaterList.FirstOrDefault(w => w.TextureID == newtexturemodel.ID);
+            var existing = allWaterList.FirstOrDefault(w => w.TextureID == newtexturemodel.ID);
             // Any row already on the new material ends the transfer here with a notice.
-            if (wat != null)
+            if (existing != null)
             {
                 Dictionary<DialogResult, string> buttons = null;
                 NoticeBox.ShowBox(string.Format("材质\"{0}\"下有数据，不能迁移", newtexturemodel.name), buttons);
@@ -386,14 +386,14 @@ namespace ALRELIN._0._1
                     {
                         textureIdList.Add(newtexturemodel.ID);
                         //找到最外层的通风排烟
-                        var ssss = treeview_texture.Nodes["通风排烟"];
+                        var systemNode = treeview_texture.Nodes["通风排烟"];
                         //然后把这个材质插入这个外层Node中
                         TreeNode node = new TreeNode();
                         node.Name = newtexturemodel.name;
                         node.Text = newtexturemodel.name;
                         node.ImageKey = "file2.png";
                         node.Tag = newtexturemodel;
-                        ssss.Nodes.Add(node);
+                        systemNode.Nodes.Add(node);
                         //节点绑定右键菜单
                         ContextMenu c = GetContextMenu(newtexturemodel, node);
                         node.ContextMenu = c;
