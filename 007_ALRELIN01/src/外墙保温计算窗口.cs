@@ -1105,29 +1105,29 @@ namespace ALRELIN._0._1
                         CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
-                            var sdtbx = sender as System.Windows.Forms.TextBox;
-                            if (sdtbx.Text.Length > 0)
-                                sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                            var senderBox = sender as System.Windows.Forms.TextBox;
+                            if (senderBox.Text.Length > 0)
+                                senderBox.Text = senderBox.Text + "+" + res.Result;
                             else
-                                sdtbx.Text = res.Result;
+                                senderBox.Text = res.Result;
                             // The Tag dictionary groups drawing results by how they were taken;
                             // the "统计个数" list gets a new entry for every successful count, and the
                             // list is created the first time it is needed.
                             Dictionary<string, List<DBResult>> valuePairs = null;
-                            if (sdtbx.Tag == null)
+                            if (senderBox.Tag == null)
                             {
                                 valuePairs = new Dictionary<string, List<DBResult>>();
                             }
                             else
                             {
-                                valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                                valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                             }
                             if (!valuePairs.ContainsKey("统计个数"))
                                 valuePairs.Add("统计个数", new List<DBResult>());
 
                             valuePairs["统计个数"].Add(res);
-                            sdtbx.Tag = valuePairs;
-                            sdtbx.SelectionStart = sdtbx.Text.Length;
+                            senderBox.Tag = valuePairs;
+                            senderBox.SelectionStart = senderBox.Text.Length;
                         }
 
                         base.Show();
@@ -1150,27 +1150,27 @@ namespace ALRELIN._0._1
                         CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
-                            var sdtbx = sender as System.Windows.Forms.TextBox;
-                            if (sdtbx.Text.Length > 0)
-                                sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                            var senderBox = sender as System.Windows.Forms.TextBox;
+                            if (senderBox.Text.Length > 0)
+                                senderBox.Text = senderBox.Text + "+" + res.Result;
                             else if (res.Result != "0")
-                                sdtbx.Text = res.Result;
+                                senderBox.Text = res.Result;
 
                             Dictionary<string, List<DBResult>> valuePairs = null;
-                            if (sdtbx.Tag == null)
+                            if (senderBox.Tag == null)
                             {
                                 valuePairs = new Dictionary<string, List<DBResult>>();
                             }
                             else
                             {
-                                valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                                valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                             }
                             if (!valuePairs.ContainsKey("统计个数"))
                                 valuePairs.Add("统计个数", new List<DBResult>());
 
                             valuePairs["统计个数"].Add(res);
-                            sdtbx.Tag = valuePairs;
-                            sdtbx.SelectionStart = sdtbx.Text.Length;
+                            senderBox.Tag = valuePairs;
+                            senderBox.SelectionStart = senderBox.Text.Length;
                         }
 
                         base.Show();
@@ -1347,27 +1347,27 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("量取长度"))
                             valuePairs.Add("量取长度", new List<DBResult>());
 
                         valuePairs["量取长度"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     SetForegroundWindow(this.Handle);
@@ -1383,26 +1383,26 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("统计个数"))
                             valuePairs.Add("统计个数", new List<DBResult>());
 
                         valuePairs["统计个数"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     SetForegroundWindow(this.Handle);
@@ -1423,27 +1423,27 @@ namespace ALRELIN._0._1
                 CADLocation.DBResult res = DBFunction.fcw();
                 if (res.state == DBResultState.Success)
                 {
-                    var sdtbx = sender as System.Windows.Forms.TextBox;
-                    if (sdtbx.Text.Length > 0)
-                        sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                    var senderBox = sender as System.Windows.Forms.TextBox;
+                    if (senderBox.Text.Length > 0)
+                        senderBox.Text = senderBox.Text + "+" + res.Result;
                     else
-                        sdtbx.Text = res.Result;
+                        senderBox.Text = res.Result;
 
                     Dictionary<string, List<DBResult>> valuePairs = null;
-                    if (sdtbx.Tag == null)
+                    if (senderBox.Tag == null)
                     {
                         valuePairs = new Dictionary<string, List<DBResult>>();
                     }
                     else
                     {
-                        valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                        valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                     }
                     if (!valuePairs.ContainsKey("图块识别"))
                         valuePairs.Add("图块识别", new List<DBResult>());
 
                     valuePairs["图块识别"].Add(res);
-                    sdtbx.Tag = valuePairs;
-                    sdtbx.SelectionStart = sdtbx.Text.Length;
+                    senderBox.Tag = valuePairs;
+                    senderBox.SelectionStart = senderBox.Text.Length;
                 }
                 this.Focus();
                 SetForegroundWindow(this.Handle);
@@ -1469,8 +1469,8 @@ namespace ALRELIN._0._1
         private void btn_Cop_Del_Click(object sender, EventArgs e)
         {
 
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "增删改_Water")
                 {
@@ -1848,27 +1848,27 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_St_Ele.Text, com_Enam_Ele.Text, null);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("量取长度"))
                             valuePairs.Add("量取长度", new List<DBResult>());
 
                         valuePairs["量取长度"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     (sender as System.Windows.Forms.TextBox).LostFocus += new System.EventHandler(this.txt_BigMultiple_LostFocus);
@@ -1883,27 +1883,27 @@ namespace ALRELIN._0._1
                     res = DBFunction.func_Click(this, com_St_Ele.Text, com_Enam_Ele.Text, "倍数", 1);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("统计个数"))
                             valuePairs.Add("统计个数", new List<DBResult>());
 
                         valuePairs["统计个数"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     (sender as System.Windows.Forms.TextBox).LostFocus += new System.EventHandler(this.txt_BigMultiple_LostFocus);
@@ -2150,8 +2150,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void TransferMenuItemClick(object sender, EventArgs e)
         {
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "Frm_Transfer")
                 {
@@ -2175,8 +2175,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void CopyMenuItemClick(object sender, EventArgs e)
         {
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "Frm_Transfer")
                 {
@@ -2494,19 +2494,19 @@ namespace ALRELIN._0._1
 
             var allsystem = allsystems.ToList();
 
-            var fg = allsystem.FirstOrDefault(predicate => predicate.ID == systemmodel.ID);
+            var system = allsystem.FirstOrDefault(predicate => predicate.ID == systemmodel.ID);
 
             var textchange = com_St_Ele.SelectedIndex;
 
-            if (fg == null)
+            if (system == null)
             {
                 // The handler is detached while the data source is replaced, so clearing and
                 // binding again do not rebuild the project list halfway; it is attached again
                 // afterwards.
                 com_St_Ele.SelectedIndexChanged -= new System.EventHandler(this.com_St_Ele_SelectedIndexChanged);
                 com_St_Ele.DataSource = null;
-                fg = systemmodel;
-                allsystem.Add(fg);
+                system = systemmodel;
+                allsystem.Add(system);
                 com_St_Ele.DataSource = allsystem;
                 com_St_Ele.DisplayMember = "name";
                 com_St_Ele.ValueMember = "ID";
@@ -2515,7 +2515,7 @@ namespace ALRELIN._0._1
 
                 // The message carries this window's database path, so listeners can tell which
                 // file the new system belongs to.
-                messenger.Send<Message<object[]>>(new Message<object[]>(new object[] { this.instancePath, fg }), "AddSystem");
+                messenger.Send<Message<object[]>>(new Message<object[]>(new object[] { this.instancePath, system }), "AddSystem");
             }
 
             // Called directly once, so the project list reflects the copied project whether the
