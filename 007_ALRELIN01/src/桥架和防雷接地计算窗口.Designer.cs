@@ -2,7 +2,7 @@
  * Designer part of the cable tray and lightning/grounding window: the system, project, multiplier
  * and height boxes with the action buttons on top, the material tree on the left, the size grid
  * beside it and the formula rows (panel4) on the right, over a status strip. The control fields
- * are declared in ___________.cs.
+ * are declared in 桥架和防雷接地计算窗口.cs.
  */
 namespace ALRELIN._0._1
 {

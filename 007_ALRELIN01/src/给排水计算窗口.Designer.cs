@@ -2,7 +2,7 @@
  * Designer part of the water supply and drainage window: the system, project and multiplier boxes
  * with the action buttons on top, the material tree on the left, the size grid beside it and the
  * formula rows (panel4) on the right, over a status strip. The control fields are declared in
- * _______.4.cs.
+ * 给排水计算窗口.cs.
  */
 namespace ALRELIN._0._1
 {
