@@ -582,10 +582,9 @@ namespace ALRELIN._0._1
         /// </summary>
         public 外墙保温计算窗口(SystemModel[] systemlist, WaterModel.WaterViewModel model = null) : this()
         {
-            var m = model;
             // The optional model is only kept when StaticHelper.emp rejects it as empty; the Load
             // handler then navigates to it.
-            if (!StaticHelper.emp(m)) SelectedModel = model;
+            if (!StaticHelper.emp(model)) SelectedModel = model;
 
             // GUIDs stored in the database are merged into the static StaticHelper.waterguids
             // list, which is shared by every instance; a GUID is added only when no entry with the
@@ -781,8 +780,6 @@ namespace ALRELIN._0._1
             var projectsInSystem = BllInstance.Projectbll.GetSetByType((com_St_Ele.SelectedItem as SystemModel).ID, "外墙保温");
             if (projectsInSystem != null)
             {
-                var projects = projectsInSystem;
-
                 var selecttext = com_Enam_Ele.Text;
                 var list = new List<string>();
 
@@ -790,7 +787,7 @@ namespace ALRELIN._0._1
                 // cannot change while it is being enumerated.
                 foreach (var name in com_Enam_Ele.Items)
                 {
-                    if (projects.FirstOrDefault(predicate => predicate.name == name.ToString()) == null) list.Add(name.ToString());
+                    if (projectsInSystem.FirstOrDefault(predicate => predicate.name == name.ToString()) == null) list.Add(name.ToString());
                 }
 
                 foreach (var item in list)
@@ -2040,8 +2037,7 @@ namespace ALRELIN._0._1
 
             // instancePath is filled the first time it is needed, when this runs before the Load
             // handler.
-            var currPath = instancePath;
-            if (currPath == null) { instancePath = SqliteHelper.Instance.path; };
+            if (instancePath == null) { instancePath = SqliteHelper.Instance.path; };
 
             foreach (var _frm in Application.OpenForms)
             {
@@ -2273,8 +2269,7 @@ namespace ALRELIN._0._1
             var texturelist = BllInstance.Specificationsbll.GetSet(new string[] { texturemodel.ID });
             if (texturelist != null)
             {
-                var copylist = texturelist;
-                foreach (var item in copylist)
+                foreach (var item in texturelist)
                 {
                     // Each specification keeps its source ID in ascriptionID, gets a new ID and
                     // the copy's material ID, and all of them are written in one bulk copy.
@@ -2282,7 +2277,7 @@ namespace ALRELIN._0._1
                     item.ID = System.Guid.NewGuid().ToString();
                     item.TextureID = newtexture.ID;
                 }
-                BllInstance.Specificationsbll.BulkCopy(copylist);
+                BllInstance.Specificationsbll.BulkCopy(texturelist);
             }
             #endregion
 

@@ -505,16 +505,15 @@ namespace ALRELIN._0._1
             var ObjList = BllInstance.Specificationsbll.GetSet(model.ID);
             if (ObjList != null)
             {
-                // newObjList is the same list as ObjList, so the rows are re-keyed in place: each
+                // The rows of ObjList are re-keyed in place before they are copied: each
                 // keeps its old ID as ascriptionID, gets a new ID, and points to the new material.
-                var newObjList = ObjList;
-                foreach (var item in newObjList)
+                foreach (var item in ObjList)
                 {
                     item.ascriptionID = item.ID;
                     item.ID = Guid.NewGuid().ToString();
                     item.TextureID = newmodel.ID;
                 }
-                BllInstance.Specificationsbll.BulkCopy(newObjList);
+                BllInstance.Specificationsbll.BulkCopy(ObjList);
             }
             //收藏材料是搜藏在配置表的关联表上
             string commonTextureIds = BllInstance.Configbll.GetValue("CommonTextureBridge");

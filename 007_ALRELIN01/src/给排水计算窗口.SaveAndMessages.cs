@@ -112,8 +112,7 @@ namespace ALRELIN._0._1
                                             textbox.Parent.Tag.ToString(), cmb.Text, textbox.Text = StaticHelper.emt(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
             }
 
-            var add = newModel;
-            string dic = add.ProjectName;
+            string dic = newModel.ProjectName;
 
             if (string.IsNullOrEmpty(dic.Trim())) { return false; }
 

@@ -130,9 +130,8 @@ namespace ALRELIN._0._1
             // Layout stays suspended while rows are added and is resumed at the end of the method,
             // so panel4 is laid out once.
             panel4.SuspendLayout();
-            var templatepanel = panel4;
-            var oldControls = templatepanel.Controls.Cast<Control>().ToArray();
-            templatepanel.Controls.Clear();
+            var oldControls = panel4.Controls.Cast<Control>().ToArray();
+            panel4.Controls.Clear();
             foreach (var oldControl in oldControls)
                 oldControl.Dispose();
 

@@ -161,8 +161,7 @@ namespace ALRELIN._0._1
             MenuItem transferMenuItem = new MenuItem("迁移数据", new EventHandler(TransferMenuItemClick));
             // Transfer, go-to and add/find items carry the model; rename and copy carry the node,
             // so their handlers can act on the tree node itself.
-            var md = model;
-            transferMenuItem.Tag = md;
+            transferMenuItem.Tag = model;
             MenuItem menu_Rename = new MenuItem("重命名", new EventHandler(RenameItemClick));
             menu_Rename.Tag = node;
             MenuItem locationToMenuItem = new MenuItem("转到大表", new EventHandler(LocationToMenuItemClick));
