@@ -301,22 +301,19 @@ namespace ALRELIN._0._1
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
         {
             // Zero is the documented value that lets COM handle the incoming call.
-            int num = 0;
-            return num;
+            return 0;
         }
 
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             // One tells COM to wait for the pending call with default message processing.
-            int result = 1;
-            return result;
+            return 1;
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
         {
             // A rejected call is retried after 1000 ms.
-            int result = 1000;
-            return result;
+            return 1000;
         }
         #endregion
 

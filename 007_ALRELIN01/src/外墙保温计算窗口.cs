@@ -1689,8 +1689,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
         {
-            int result = 0;
-            return result;
+            return 0;
         }
 
         /// <summary>
@@ -1700,9 +1699,7 @@ namespace ALRELIN._0._1
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             const int PENDINGMSG_WAITNOPROCESS = 1;
-            int result = PENDINGMSG_WAITNOPROCESS;
-
-            return result;
+            return PENDINGMSG_WAITNOPROCESS;
         }
 
         /// <summary>

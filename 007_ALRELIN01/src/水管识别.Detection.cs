@@ -123,7 +123,7 @@ namespace ALRELIN._0._1
 
         #endregion
 
-        private delegate void MeasureWaterLengthdel(object obj);
+        private delegate void MeasureWaterLengthDelegate(object obj);
 
         /// <summary>
         /// BeginInvoke queues the work on the UI thread and returns at once. This lets a caller on
@@ -131,7 +131,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void MeasureWaterLength(object obj)
         {
-            MeasureWaterLengthdel mla2 = MeasureWaterLengthMethod;
+            MeasureWaterLengthDelegate mla2 = MeasureWaterLengthMethod;
             this.BeginInvoke(mla2, new object[] { obj });
         }
         #endregion
@@ -383,7 +383,7 @@ List<WResult>;
                     }
 
                     //得到初始的编写支管数
-                    int num = 0;
+                    int lastNumber = 0;
                     if (result1 != null)
                     {
                         if (result1.Layers != null)
@@ -399,7 +399,7 @@ List<WResult>;
                                         // as an integer count. "补充识别 3" gives 3.
                                         if (int.TryParse(replace, out var content))
                                         {
-                                            num = Math.Max(num, content);
+                                            lastNumber = Math.Max(lastNumber, content);
                                         }
                                     }
                                 }
@@ -411,9 +411,9 @@ List<WResult>;
                         foreach (var indicator in layer.windicators)
                         {
                             // Each incoming marker gets the next number appended to its name. With
-                            // num at 3, a name X becomes X4 and the next X5. Numbering only
+                            // lastNumber at 3, a name X becomes X4 and the next X5. Numbering only
                             // happens when results already exists.
-                            indicator.Name += ++num;
+                            indicator.Name += ++lastNumber;
                         }
                     }
                 }

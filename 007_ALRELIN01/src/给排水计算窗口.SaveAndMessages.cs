@@ -347,16 +347,14 @@ namespace ALRELIN._0._1
         /// </summary>
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
         {
-            int num = 0;
-            return num;
+            return 0;
         }
 
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             // In the COM message-filter convention, 1 means wait without processing the pending
             // message.
-            int num = 1;
-            return num;
+            return 1;
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
