@@ -110,7 +110,7 @@ public partial class 通风排烟计算窗口 : Form, IMessageFilter
 		/// <summary>
 		/// 通过材质ID和规格名称判断
 		/// </summary>
-		private bool MFit_mSpecificationsModelN_Exists(SpecificationsModel predicate)
+		private bool IsSelectedSpecification(SpecificationsModel predicate)
 		{
 			return predicate.TextureID == this.selectedTexture.ID && predicate.name == this.thisselectedSpecificationsname;
 		}
