@@ -130,9 +130,8 @@ namespace ALRELIN._0._1
             // Layout stays suspended while rows are added and is resumed at the end of the method,
             // so panel4 is laid out once.
             panel4.SuspendLayout();
-            var templatepanel = panel4;
-            var oldControls = templatepanel.Controls.Cast<Control>().ToArray();
-            templatepanel.Controls.Clear();
+            var oldControls = panel4.Controls.Cast<Control>().ToArray();
+            panel4.Controls.Clear();
             foreach (var oldControl in oldControls)
                 oldControl.Dispose();
 
@@ -151,8 +150,8 @@ namespace ALRELIN._0._1
 
                 foreach (var item in groupWaterExist.GroupBy(predicate => predicate.guid))
                 {
-                    var groupr = StaticHelper.waterguids.FirstOrDefault(gsl => gsl == item.Key);
-                    if (groupr != null)
+                    var unsaved = StaticHelper.waterguids.FirstOrDefault(gsl => gsl == item.Key);
+                    if (unsaved != null)
                         continue;
                     AddPanel(item.Key);
                 }
@@ -283,8 +282,8 @@ namespace ALRELIN._0._1
                 //将未保存的table层添加到窗体上，因为上循环已经绘制了已经保存的
                 foreach (var item in StaticHelper.waterguids)
                 {
-                    var sdf = list_GUID.FirstOrDefault(gsp => gsp == item);
-                    if (sdf != null)
+                    var shown = list_GUID.FirstOrDefault(gsp => gsp == item);
+                    if (shown != null)
                         continue;
 
                     AddPanel(item);

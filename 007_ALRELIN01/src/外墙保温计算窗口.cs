@@ -582,10 +582,9 @@ namespace ALRELIN._0._1
         /// </summary>
         public 外墙保温计算窗口(SystemModel[] systemlist, WaterModel.WaterViewModel model = null) : this()
         {
-            var m = model;
             // The optional model is only kept when StaticHelper.emp rejects it as empty; the Load
             // handler then navigates to it.
-            if (!StaticHelper.emp(m)) SelectedModel = model;
+            if (!StaticHelper.emp(model)) SelectedModel = model;
 
             // GUIDs stored in the database are merged into the static StaticHelper.waterguids
             // list, which is shared by every instance; a GUID is added only when no entry with the
@@ -781,8 +780,6 @@ namespace ALRELIN._0._1
             var projectsInSystem = BllInstance.Projectbll.GetSetByType((com_St_Ele.SelectedItem as SystemModel).ID, "外墙保温");
             if (projectsInSystem != null)
             {
-                var projects = projectsInSystem;
-
                 var selecttext = com_Enam_Ele.Text;
                 var list = new List<string>();
 
@@ -790,7 +787,7 @@ namespace ALRELIN._0._1
                 // cannot change while it is being enumerated.
                 foreach (var name in com_Enam_Ele.Items)
                 {
-                    if (projects.FirstOrDefault(predicate => predicate.name == name.ToString()) == null) list.Add(name.ToString());
+                    if (projectsInSystem.FirstOrDefault(predicate => predicate.name == name.ToString()) == null) list.Add(name.ToString());
                 }
 
                 foreach (var item in list)
@@ -1105,29 +1102,29 @@ namespace ALRELIN._0._1
                         CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
-                            var sdtbx = sender as System.Windows.Forms.TextBox;
-                            if (sdtbx.Text.Length > 0)
-                                sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                            var senderBox = sender as System.Windows.Forms.TextBox;
+                            if (senderBox.Text.Length > 0)
+                                senderBox.Text = senderBox.Text + "+" + res.Result;
                             else
-                                sdtbx.Text = res.Result;
+                                senderBox.Text = res.Result;
                             // The Tag dictionary groups drawing results by how they were taken;
                             // the "统计个数" list gets a new entry for every successful count, and the
                             // list is created the first time it is needed.
                             Dictionary<string, List<DBResult>> valuePairs = null;
-                            if (sdtbx.Tag == null)
+                            if (senderBox.Tag == null)
                             {
                                 valuePairs = new Dictionary<string, List<DBResult>>();
                             }
                             else
                             {
-                                valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                                valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                             }
                             if (!valuePairs.ContainsKey("统计个数"))
                                 valuePairs.Add("统计个数", new List<DBResult>());
 
                             valuePairs["统计个数"].Add(res);
-                            sdtbx.Tag = valuePairs;
-                            sdtbx.SelectionStart = sdtbx.Text.Length;
+                            senderBox.Tag = valuePairs;
+                            senderBox.SelectionStart = senderBox.Text.Length;
                         }
 
                         base.Show();
@@ -1150,27 +1147,27 @@ namespace ALRELIN._0._1
                         CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                         if (res.state == DBResultState.Success)
                         {
-                            var sdtbx = sender as System.Windows.Forms.TextBox;
-                            if (sdtbx.Text.Length > 0)
-                                sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                            var senderBox = sender as System.Windows.Forms.TextBox;
+                            if (senderBox.Text.Length > 0)
+                                senderBox.Text = senderBox.Text + "+" + res.Result;
                             else if (res.Result != "0")
-                                sdtbx.Text = res.Result;
+                                senderBox.Text = res.Result;
 
                             Dictionary<string, List<DBResult>> valuePairs = null;
-                            if (sdtbx.Tag == null)
+                            if (senderBox.Tag == null)
                             {
                                 valuePairs = new Dictionary<string, List<DBResult>>();
                             }
                             else
                             {
-                                valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                                valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                             }
                             if (!valuePairs.ContainsKey("统计个数"))
                                 valuePairs.Add("统计个数", new List<DBResult>());
 
                             valuePairs["统计个数"].Add(res);
-                            sdtbx.Tag = valuePairs;
-                            sdtbx.SelectionStart = sdtbx.Text.Length;
+                            senderBox.Tag = valuePairs;
+                            senderBox.SelectionStart = senderBox.Text.Length;
                         }
 
                         base.Show();
@@ -1347,27 +1344,27 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_Enam_Ele.Text, lastSelectedNode.Text, null);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("量取长度"))
                             valuePairs.Add("量取长度", new List<DBResult>());
 
                         valuePairs["量取长度"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     SetForegroundWindow(this.Handle);
@@ -1383,26 +1380,26 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_Click(this, com_Enam_Ele.Text, lastSelectedNode.Text, null, 1);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("统计个数"))
                             valuePairs.Add("统计个数", new List<DBResult>());
 
                         valuePairs["统计个数"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     SetForegroundWindow(this.Handle);
@@ -1423,27 +1420,27 @@ namespace ALRELIN._0._1
                 CADLocation.DBResult res = DBFunction.fcw();
                 if (res.state == DBResultState.Success)
                 {
-                    var sdtbx = sender as System.Windows.Forms.TextBox;
-                    if (sdtbx.Text.Length > 0)
-                        sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                    var senderBox = sender as System.Windows.Forms.TextBox;
+                    if (senderBox.Text.Length > 0)
+                        senderBox.Text = senderBox.Text + "+" + res.Result;
                     else
-                        sdtbx.Text = res.Result;
+                        senderBox.Text = res.Result;
 
                     Dictionary<string, List<DBResult>> valuePairs = null;
-                    if (sdtbx.Tag == null)
+                    if (senderBox.Tag == null)
                     {
                         valuePairs = new Dictionary<string, List<DBResult>>();
                     }
                     else
                     {
-                        valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                        valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                     }
                     if (!valuePairs.ContainsKey("图块识别"))
                         valuePairs.Add("图块识别", new List<DBResult>());
 
                     valuePairs["图块识别"].Add(res);
-                    sdtbx.Tag = valuePairs;
-                    sdtbx.SelectionStart = sdtbx.Text.Length;
+                    senderBox.Tag = valuePairs;
+                    senderBox.SelectionStart = senderBox.Text.Length;
                 }
                 this.Focus();
                 SetForegroundWindow(this.Handle);
@@ -1469,8 +1466,8 @@ namespace ALRELIN._0._1
         private void btn_Cop_Del_Click(object sender, EventArgs e)
         {
 
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "增删改_Water")
                 {
@@ -1692,8 +1689,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
         {
-            int result = 0;
-            return result;
+            return 0;
         }
 
         /// <summary>
@@ -1703,9 +1699,7 @@ namespace ALRELIN._0._1
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             const int PENDINGMSG_WAITNOPROCESS = 1;
-            int result = PENDINGMSG_WAITNOPROCESS;
-
-            return result;
+            return PENDINGMSG_WAITNOPROCESS;
         }
 
         /// <summary>
@@ -1848,27 +1842,27 @@ namespace ALRELIN._0._1
                     CADLocation.DBResult res = DBFunction.func_MesureLength(this, com_St_Ele.Text, com_Enam_Ele.Text, null);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("量取长度"))
                             valuePairs.Add("量取长度", new List<DBResult>());
 
                         valuePairs["量取长度"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     (sender as System.Windows.Forms.TextBox).LostFocus += new System.EventHandler(this.txt_BigMultiple_LostFocus);
@@ -1883,27 +1877,27 @@ namespace ALRELIN._0._1
                     res = DBFunction.func_Click(this, com_St_Ele.Text, com_Enam_Ele.Text, "倍数", 1);
                     if (res.state == DBResultState.Success)
                     {
-                        var sdtbx = sender as System.Windows.Forms.TextBox;
-                        if (sdtbx.Text.Length > 0)
-                            sdtbx.Text = sdtbx.Text + "+" + res.Result;
+                        var senderBox = sender as System.Windows.Forms.TextBox;
+                        if (senderBox.Text.Length > 0)
+                            senderBox.Text = senderBox.Text + "+" + res.Result;
                         else
-                            sdtbx.Text = res.Result;
+                            senderBox.Text = res.Result;
 
                         Dictionary<string, List<DBResult>> valuePairs = null;
-                        if (sdtbx.Tag == null)
+                        if (senderBox.Tag == null)
                         {
                             valuePairs = new Dictionary<string, List<DBResult>>();
                         }
                         else
                         {
-                            valuePairs = sdtbx.Tag as Dictionary<string, List<DBResult>>;
+                            valuePairs = senderBox.Tag as Dictionary<string, List<DBResult>>;
                         }
                         if (!valuePairs.ContainsKey("统计个数"))
                             valuePairs.Add("统计个数", new List<DBResult>());
 
                         valuePairs["统计个数"].Add(res);
-                        sdtbx.Tag = valuePairs;
-                        sdtbx.SelectionStart = sdtbx.Text.Length;
+                        senderBox.Tag = valuePairs;
+                        senderBox.SelectionStart = senderBox.Text.Length;
                     }
                     base.Show();
                     (sender as System.Windows.Forms.TextBox).LostFocus += new System.EventHandler(this.txt_BigMultiple_LostFocus);
@@ -2040,8 +2034,7 @@ namespace ALRELIN._0._1
 
             // instancePath is filled the first time it is needed, when this runs before the Load
             // handler.
-            var currPath = instancePath;
-            if (currPath == null) { instancePath = SqliteHelper.Instance.path; };
+            if (instancePath == null) { instancePath = SqliteHelper.Instance.path; };
 
             foreach (var _frm in Application.OpenForms)
             {
@@ -2150,8 +2143,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void TransferMenuItemClick(object sender, EventArgs e)
         {
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "Frm_Transfer")
                 {
@@ -2175,8 +2168,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void CopyMenuItemClick(object sender, EventArgs e)
         {
-            var hasfrm = OwnedForms;
-            foreach (var item in hasfrm)
+            var ownedForms = OwnedForms;
+            foreach (var item in ownedForms)
             {
                 if (item.Name == "Frm_Transfer")
                 {
@@ -2273,8 +2266,7 @@ namespace ALRELIN._0._1
             var texturelist = BllInstance.Specificationsbll.GetSet(new string[] { texturemodel.ID });
             if (texturelist != null)
             {
-                var copylist = texturelist;
-                foreach (var item in copylist)
+                foreach (var item in texturelist)
                 {
                     // Each specification keeps its source ID in ascriptionID, gets a new ID and
                     // the copy's material ID, and all of them are written in one bulk copy.
@@ -2282,7 +2274,7 @@ namespace ALRELIN._0._1
                     item.ID = System.Guid.NewGuid().ToString();
                     item.TextureID = newtexture.ID;
                 }
-                BllInstance.Specificationsbll.BulkCopy(copylist);
+                BllInstance.Specificationsbll.BulkCopy(texturelist);
             }
             #endregion
 
@@ -2494,19 +2486,19 @@ namespace ALRELIN._0._1
 
             var allsystem = allsystems.ToList();
 
-            var fg = allsystem.FirstOrDefault(predicate => predicate.ID == systemmodel.ID);
+            var system = allsystem.FirstOrDefault(predicate => predicate.ID == systemmodel.ID);
 
             var textchange = com_St_Ele.SelectedIndex;
 
-            if (fg == null)
+            if (system == null)
             {
                 // The handler is detached while the data source is replaced, so clearing and
                 // binding again do not rebuild the project list halfway; it is attached again
                 // afterwards.
                 com_St_Ele.SelectedIndexChanged -= new System.EventHandler(this.com_St_Ele_SelectedIndexChanged);
                 com_St_Ele.DataSource = null;
-                fg = systemmodel;
-                allsystem.Add(fg);
+                system = systemmodel;
+                allsystem.Add(system);
                 com_St_Ele.DataSource = allsystem;
                 com_St_Ele.DisplayMember = "name";
                 com_St_Ele.ValueMember = "ID";
@@ -2515,7 +2507,7 @@ namespace ALRELIN._0._1
 
                 // The message carries this window's database path, so listeners can tell which
                 // file the new system belongs to.
-                messenger.Send<Message<object[]>>(new Message<object[]>(new object[] { this.instancePath, fg }), "AddSystem");
+                messenger.Send<Message<object[]>>(new Message<object[]>(new object[] { this.instancePath, system }), "AddSystem");
             }
 
             // Called directly once, so the project list reflects the copied project whether the

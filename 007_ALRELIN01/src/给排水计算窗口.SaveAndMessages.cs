@@ -112,8 +112,7 @@ namespace ALRELIN._0._1
                                             textbox.Parent.Tag.ToString(), cmb.Text, textbox.Text = StaticHelper.emt(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
             }
 
-            var add = newModel;
-            string dic = add.ProjectName;
+            string dic = newModel.ProjectName;
 
             if (string.IsNullOrEmpty(dic.Trim())) { return false; }
 
@@ -348,16 +347,14 @@ namespace ALRELIN._0._1
         /// </summary>
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo)
         {
-            int num = 0;
-            return num;
+            return 0;
         }
 
         public int MessagePending(IntPtr hTaskCallee, int dwTickCount, int dwPendingType)
         {
             // In the COM message-filter convention, 1 means wait without processing the pending
             // message.
-            int num = 1;
-            return num;
+            return 1;
         }
 
         public int RetryRejectedCall(IntPtr hTaskCallee, int dwTickCount, int dwRejectType)
