@@ -99,7 +99,7 @@ public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
 	{
 		txt_Multiple.Text = (sender as TextBox).Text;
 		txt_Multiple.Tag = (sender as TextBox).Tag;
-		StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
+		StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
 		this.splitContainer1.Panel2.Controls.Remove((sender as TextBox));
 		valueChange(sender, e);
 	}
@@ -273,7 +273,7 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 							electricalModel.ID = Guid.NewGuid().ToString();
 							electricalModel.TextureID = (thisnode.Tag as ElectricalBasicModel).ID;
 						}
-						object location = StaticHelper.emw(electricalModel.location);
+						object location = StaticHelper.BinaryDeserialize(electricalModel.location);
 						object[] location1 = null;
 						if (location != null) location1 = location as object[];
 						// The unpacked location is normalised to three slots, and slot 2 holds the
@@ -290,7 +290,7 @@ protected override void DefWndProc(ref System.Windows.Forms.Message m)
 							dictionaryWorld[dic.Key].AddRange(dic.Value);
 						}
 						location1[2] = dictionaryWorld;
-						electricalModel.location = StaticHelper.emv(location1);
+						electricalModel.location = StaticHelper.BinarySerialize(location1);
 						row.Cells["model"].Value = electricalModel;
 					}
 					// Edit mode is re-entered on the current cell with its content selected.

@@ -1,6 +1,6 @@
 /*
  * AppGlobal.logger writes errors to the program's daily error log (ErrorLog folder beside the
- * executable), the same file StaticHelper.eng writes.
+ * executable), the same file StaticHelper.LogException writes.
  */
 namespace ALRELIN._0._1
 {

@@ -234,7 +234,7 @@ namespace ALRELIN._0._1
                                     }
                                     catch (Exception ex) //发生异常将错误信息记录到日志）
                                     {
-                                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                     }
 
                                     //光标位置 
@@ -272,7 +272,7 @@ namespace ALRELIN._0._1
                                     }
                                     catch (Exception ex) //发生异常将错误信息记录到日志）
                                     {
-                                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                     }
 
                                     //光标位置 
@@ -392,7 +392,7 @@ namespace ALRELIN._0._1
                                                 }
                                                 catch (Exception ex) //发生异常将错误信息记录到日志）
                                                 {
-                                                    StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                                    StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                                 }
                                                 t1.SelectedCells[0].Value = (t1.SelectedCells[0].Value == null ? t2 : (t1.SelectedCells[0].Value.ToString().Trim() + t2).Trim());
                                                 dic.EditToSaveValue(t1.SelectedCells[0].RowIndex, t1.SelectedCells[0].ColumnIndex);
@@ -420,7 +420,7 @@ namespace ALRELIN._0._1
                                             }
                                             catch (Exception ex) //发生异常将错误信息记录到日志）
                                             {
-                                                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                             }
                                             t1.SelectedCells[0].Value = (t1.SelectedCells[0].Value == null ? t2 : (t1.SelectedCells[0].Value.ToString().Trim() + t2).Trim());
                                         }
@@ -443,7 +443,7 @@ namespace ALRELIN._0._1
                                         }
                                         catch (Exception ex) //发生异常将错误信息记录到日志）
                                         {
-                                            StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                            StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                         }
                                         t1.Text = t2;
 
@@ -476,7 +476,7 @@ namespace ALRELIN._0._1
                                         }
                                         catch (Exception ex) //发生异常将错误信息记录到日志）
                                         {
-                                            StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                            StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                         }
                                         //光标位置 
                                         if (t1.SelectionLength > 0)
@@ -793,14 +793,14 @@ namespace ALRELIN._0._1
 
                                                 // BeginEdit(false) puts the current cell into edit
                                                 // mode without selecting all its text. Any exception
-                                                // in this branch is shown through eoc and logged as
+                                                // in this branch is shown through DebugPrint and logged as
                                                 // a warning.
                                                 dgv.BeginEdit(false);
                                             }
                                             catch (Exception ex)
                                             {
-                                                StaticHelper.eoc("There is a error in this application");
-                                                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                                StaticHelper.DebugPrint("There is a error in this application");
+                                                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                             }
                                         }
                                         else if (frm.Name.Contains("强电计算窗口"))
@@ -850,7 +850,7 @@ namespace ALRELIN._0._1
                                             }
                                             catch (Exception ex)
                                             {
-                                                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                             }
 
                                         }

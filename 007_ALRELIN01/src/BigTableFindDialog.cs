@@ -24,7 +24,7 @@ namespace ALRELIN._0._1
         private BigTableFindDialog()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Registers this form through ole32 as the COM message filter for the current thread.
             CoRegisterMessageFilter(this, out var messageFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(messageFilter, out _);

@@ -66,7 +66,7 @@ namespace ALRELIN._0._1
         private Label label20;
         private TextBox tx_Rotation;
 
-        private string path = StaticHelper.ens(ExtensionEnum.CAD属性设置);
+        private string path = StaticHelper.ExtensionFilePath(ExtensionEnum.CAD属性设置);
 
         /// <summary>
         /// Reference scale for tx_LineScale_TextChanged; while it is empty or "0", that handler
@@ -85,7 +85,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
 
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter old = null;
             CoRegisterMessageFilter(this, out old);
             this.Load += new EventHandler(CAD属性设置_Load);

@@ -58,7 +58,7 @@ namespace ALRELIN._0._1
                         model.remark = "配电箱树的分部结构。";
                     }
                     // If emw does not yield this nested dictionary, an empty one is used instead.
-                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> dic = StaticHelper.emw(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> dic = StaticHelper.BinaryDeserialize(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                     if (dic == null) dic = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
                     if (!dic.ContainsKey(id)) dic.Add(id, new Dictionary<string, List<ElectricalBasicModel>>());
                     // The box list under the old name is added under the new label before the old
@@ -66,7 +66,7 @@ namespace ALRELIN._0._1
                     // holding A's list and drops "A".
                     dic[id].Add(e.Label, dic[id][e.Node.Text]);
                     dic[id].Remove(e.Node.Text);
-                    model.value = StaticHelper.emv(dic);
+                    model.value = StaticHelper.BinarySerialize(dic);
                     // The record is saved at once, so the rename persists without any other save
                     // step.
                     BllInstance.Dictionarybll.Save(model);
@@ -139,7 +139,7 @@ namespace ALRELIN._0._1
                 // If the stored start point's first handle still resolves to an entity in the
                 // active document, the user must confirm overwriting it. Any answer but Yes stops
                 // here. If the lookup throws, picking goes ahead.
-                object o = StaticHelper.emw(model.startpoint);
+                object o = StaticHelper.BinaryDeserialize(model.startpoint);
                 if (o != null)
                 {
                     CADLocation.SearchObject obj = o as CADLocation.SearchObject;
@@ -250,7 +250,7 @@ namespace ALRELIN._0._1
                 em.ExtCalc = calcu;
                 // The location is replaced by the selected index, a null and an empty result
                 // dictionary, which discards any earlier location data.
-                em.location = StaticHelper.emv(new object[] { comboBox1.SelectedIndex, null, new Dictionary<string, List<CADLocation.DBResult>>() });
+                em.location = StaticHelper.BinarySerialize(new object[] { comboBox1.SelectedIndex, null, new Dictionary<string, List<CADLocation.DBResult>>() });
             }
         }
 

@@ -110,7 +110,7 @@ namespace ALRELIN._0._1
                             }
                             //Ctrl+Z
                             if (!fcj || !fck) break;
-                            StaticHelper.eoc("LOOP:isCtrl && isZ");
+                            StaticHelper.DebugPrint("LOOP:isCtrl && isZ");
                             // The flags are cleared so that one Ctrl+Z undoes only one point.
                             fcj = fck = false;
                             // With zero or one point there is no segment to undo, so the pick is
@@ -132,7 +132,7 @@ namespace ALRELIN._0._1
                                     }
                                     catch (Exception exc)
                                     {
-                                        StaticHelper.eng(exc, "【CAD】");
+                                        StaticHelper.LogException(exc, "【CAD】");
                                     }
                                     pline = null;
                                 }
@@ -179,7 +179,7 @@ namespace ALRELIN._0._1
                             pline.AddVertex(i - 1, new double[] { pt[0], pt[1] });
                         }
                     }
-                    StaticHelper.eoc("Break");
+                    StaticHelper.DebugPrint("Break");
                     // Detaching here keeps Ctrl and Z presses from setting the flags once
                     // measuring is over.
                     m_KeyboardHookManager.KeyDown -= m_KeyboardHookManager_KeyDown;
@@ -254,7 +254,7 @@ namespace ALRELIN._0._1
                 {
                     // An exception is logged, the colour object is released, and control falls
                     // through to the canceled result below.
-                    StaticHelper.eng(exc, "【CAD】");
+                    StaticHelper.LogException(exc, "【CAD】");
                     if (color != null) try { color.Delete(); } catch { }
                 }
             }
@@ -301,7 +301,7 @@ namespace ALRELIN._0._1
                 // clears it, even if other filtered keys follow.
                 fcj = e.KeyCode == Keys.LControlKey || e.KeyCode == Keys.RControlKey;
             }
-            StaticHelper.eoc("Ctrl+" + e.Control);
+            StaticHelper.DebugPrint("Ctrl+" + e.Control);
             // fck reflects only the latest relevant key, so a Ctrl press after Z resets it to
             // false.
             fck = e.KeyCode == Keys.Z;
@@ -341,7 +341,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception exc)
             {
-                StaticHelper.eng(exc, "【CAD】");
+                StaticHelper.LogException(exc, "【CAD】");
             }
             return res;
         }
@@ -439,7 +439,7 @@ namespace ALRELIN._0._1
                         // Measurement ends here. When at least two points were picked, the
                         // polyline gets its layer and is finished; otherwise the call returns
                         // canceled.
-                        StaticHelper.eng(exc, "【CAD】");
+                        StaticHelper.LogException(exc, "【CAD】");
                         //交互完成
                         if (pline != null)
                         {
@@ -514,7 +514,7 @@ namespace ALRELIN._0._1
                 {
                     // An outer failure, such as while preparing colour or layer, is logged, the
                     // colour object is released, and it gives a canceled result.
-                    StaticHelper.eng(exc, "【CAD】");
+                    StaticHelper.LogException(exc, "【CAD】");
                     if (color != null) try { color.Delete(); } catch { }
                 }
             }
@@ -634,7 +634,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception exc)
                 {
-                    StaticHelper.eng(exc, "【CAD】");
+                    StaticHelper.LogException(exc, "【CAD】");
                     // Unlike the measuring overloads, this one logs and then rethrows, so the
                     // caller sees the failure.
                     throw;

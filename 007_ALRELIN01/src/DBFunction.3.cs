@@ -241,7 +241,7 @@ namespace ALRELIN._0._1
                 {
                     // This is the expected exit path of the loop, so it is logged as Information;
                     // the form is then shown again and line weight display is restored.
-                    StaticHelper.eng(exception, "【CAD已处理】", EventLogEntryType.Information);
+                    StaticHelper.LogException(exception, "【CAD已处理】", EventLogEntryType.Information);
                     thisf.Visible = true;
                     thisf.Focus();
                     try
@@ -253,7 +253,7 @@ namespace ALRELIN._0._1
                     {
                         // The inner catch logs the loop's exception again, not the one raised
                         // during cleanup.
-                        StaticHelper.eng(exception, "【CAD】", EventLogEntryType.Information);
+                        StaticHelper.LogException(exception, "【CAD】", EventLogEntryType.Information);
                     }
                 }
                 IPCServer.isLeisure = true;
@@ -333,7 +333,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, "【CAD】", EventLogEntryType.Information);
+                        StaticHelper.LogException(ex, "【CAD】", EventLogEntryType.Information);
                     }
                 }
                 else
@@ -379,7 +379,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                 }
             }
@@ -535,7 +535,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception exception)
             {
-                StaticHelper.eng(exception, "【CAD】", EventLogEntryType.Information);
+                StaticHelper.LogException(exception, "【CAD】", EventLogEntryType.Information);
                 return null;
             }
             finally
@@ -546,7 +546,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception exception)
                 {
-                    StaticHelper.eng(exception, "【CAD】", EventLogEntryType.Information);
+                    StaticHelper.LogException(exception, "【CAD】", EventLogEntryType.Information);
                 }
             }
         }

@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
                                 }
                                 app.Update();
                                 // When the selection is empty or only whitespace, nothing is added
-                                // and enf is not called, so the caller receives an empty list.
+                                // and PutOnClipboard is not called, so the caller receives an empty list.
                                 if (String.IsNullOrEmpty(conte.Trim()))
                                 {
                                     break;
@@ -347,9 +347,9 @@ namespace ALRELIN._0._1
                                 else
                                 {
                                     conte = conte.Trim();
-                                    // enf is called with the joined string and true before the
+                                    // PutOnClipboard is called with the joined string and true before the
                                     // same string is returned as the only entry.
-                                    StaticHelper.enf(conte, true);
+                                    StaticHelper.PutOnClipboard(conte, true);
                                     texts.Add(conte);
                                 }
                                 break;
@@ -748,7 +748,7 @@ namespace ALRELIN._0._1
                 // Any failure is logged with the "【CAD】" tag at Information level and is not
                 // rethrown. The caller then receives whatever texts held when the failure
                 // occurred.
-                StaticHelper.eng(ex, "【CAD】", System.Diagnostics.EventLogEntryType.Information);
+                StaticHelper.LogException(ex, "【CAD】", System.Diagnostics.EventLogEntryType.Information);
             }
         }
 

@@ -2,7 +2,7 @@
  * Drives a running CAD session through its COM object model, working on the active document of the
  * shared app object. Most methods follow the same gate: check app, often call CancleCommand and
  * stop when it returns false, restore a minimised window and bring it to the front, then touch
- * layers, selection sets or entities. Failures are logged through StaticHelper.eng rather than
+ * layers, selection sets or entities. Failures are logged through StaticHelper.LogException rather than
  * thrown. Floor outlines are lightweight polylines on the floor layer: func_GetDectectedAera draws
  * one from user clicks, func_UpdateLayerData tags outlines by handle with floor XData, and
  * func_FindText uses their bounding boxes to collect matching text. Selection sets get GUID names
@@ -79,7 +79,7 @@ namespace ALRELIN._0._1
                         }
                         catch (Exception ex)
                         {
-                            StaticHelper.eng(ex, "【CAD】");
+                            StaticHelper.LogException(ex, "【CAD】");
                         }
                     }
                     // Redraws once after all layers have been changed, not once per layer.
@@ -88,7 +88,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
             }
         }
 
@@ -249,7 +249,7 @@ namespace ALRELIN._0._1
                                                 }
                                                 catch (Exception ex)
                                                 {
-                                                    StaticHelper.eng(ex, "【CAD】");
+                                                    StaticHelper.LogException(ex, "【CAD】");
                                                 }
                                             }
                                             // Every entity in the text set that is not yet in
@@ -298,7 +298,7 @@ namespace ALRELIN._0._1
                                         }
                                         catch (Exception ex2)
                                         {
-                                            StaticHelper.eng(ex2, "【CAD】");
+                                            StaticHelper.LogException(ex2, "【CAD】");
                                         }
                                     }
                                     // Falls back to the whole drawing when the polygon found
@@ -315,7 +315,7 @@ namespace ALRELIN._0._1
                             }
                             catch (Exception ex3)
                             {
-                                StaticHelper.eng(ex3, "【CAD】");
+                                StaticHelper.LogException(ex3, "【CAD】");
                             }
                             finally
                             {
@@ -326,7 +326,7 @@ namespace ALRELIN._0._1
                                 }
                                 catch (Exception ex6)
                                 {
-                                    StaticHelper.eng(ex6, "【CAD】");
+                                    StaticHelper.LogException(ex6, "【CAD】");
                                 }
                             }
                             break;
@@ -335,7 +335,7 @@ namespace ALRELIN._0._1
 
                         catch (Exception ex4)
                         {
-                            StaticHelper.eng(ex4, "【CAD】");
+                            StaticHelper.LogException(ex4, "【CAD】");
                             // Deleting all selection sets frees room before the loop retries
                             // creating the two sets.
                             func_ClearSelection();
@@ -351,7 +351,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex5)
             {
-                StaticHelper.eng(ex5, "【CAD】");
+                StaticHelper.LogException(ex5, "【CAD】");
             }
             return list;
         }
@@ -401,7 +401,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
 
             }
         }
@@ -442,7 +442,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
             }
         }
            //清空所有的选择集
@@ -531,13 +531,13 @@ namespace ALRELIN._0._1
                                 }
                                 catch (Exception ex)
                                 {
-                                    StaticHelper.eng(ex, "【CAD】");
+                                    StaticHelper.LogException(ex, "【CAD】");
                                 }
                             }
                         }
                         catch (Exception ex)
                         {
-                            StaticHelper.eng(ex, "【CAD】");
+                            StaticHelper.LogException(ex, "【CAD】");
                         }
                        
                      return true;
@@ -552,7 +552,7 @@ namespace ALRELIN._0._1
              
            catch (Exception ex)
            {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
             }
             return false;
         }
@@ -621,7 +621,7 @@ namespace ALRELIN._0._1
                                 // logged a second time by the outer catch.
                                 frm.Show();
                                 SetForegroundWindow(frm.Handle);
-                            StaticHelper.eng(ex, null, System.Diagnostics.EventLogEntryType.Warning);
+                            StaticHelper.LogException(ex, null, System.Diagnostics.EventLogEntryType.Warning);
                                 throw;
                             }
                         }
@@ -633,7 +633,7 @@ namespace ALRELIN._0._1
             }
            catch (Exception ex)
             {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
             }
             return result;
         }
@@ -728,7 +728,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex, "【CAD】");
+                    StaticHelper.LogException(ex, "【CAD】");
                     if (MyLwPolyLine != null )
                     {
                         // A lightweight polyline's Coordinates are x,y pairs, so half their length
@@ -815,7 +815,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, "【CAD】");
+                StaticHelper.LogException(ex, "【CAD】");
             }
         }//将CAD图块修改颜色
 

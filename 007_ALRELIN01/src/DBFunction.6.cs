@@ -278,7 +278,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception e)
             {
-                StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(e, null, EventLogEntryType.Warning);
             }
             return null;
         }
@@ -374,7 +374,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception e)
             {
-                StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                 // Any exception is logged and reported as appnull, the same state returned when
                 // there is no connection.
                 return new DBResult() { state = DBResultState.appnull };
@@ -503,7 +503,7 @@ namespace ALRELIN._0._1
                         // A failure while collecting names or switching layers is logged, and the
                         // selection set is still deleted in a nested try, so the set is not left
                         // behind in the document.
-                        StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                        StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                         try
                         {
                             sslocator.Delete();
@@ -523,7 +523,7 @@ namespace ALRELIN._0._1
             {
                 // The outer handler logs failures from the connection, activation or selection
                 // steps at Information level.
-                StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
             }
 
         }

@@ -163,7 +163,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
             }
         }
         private static void ShowNotConnected(string str = "未连接到CAD程序")
@@ -195,7 +195,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
                 frm.Show();
                 SetForegroundWindow(frm.Handle);
             }
@@ -234,7 +234,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex);
+                    StaticHelper.LogException(ex);
                     frm.Show();
                     SetForegroundWindow(frm.Handle);
                 }
@@ -296,7 +296,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex);
+                    StaticHelper.LogException(ex);
                     if (frm != null)
                     {
                         frm.Show();
@@ -372,14 +372,14 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex); return;
+                StaticHelper.LogException(ex); return;
             }
         }
         public static object Read(string path)
         {
             try
             {
-                StaticHelper.eoc("【Read2】:"+path);
+                StaticHelper.DebugPrint("【Read2】:"+path);
                 object result = null;
                 if (File.Exists(path))
                 {
@@ -398,7 +398,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
                 return null;
             }
         }
@@ -419,7 +419,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex);
+                    StaticHelper.LogException(ex);
                 }
             byte[] buffer = null;
             return buffer;
@@ -456,7 +456,7 @@ namespace ALRELIN._0._1
         public static void ReadFrameworkSqlData(string path)
         {
             var dictionary = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
-            var quotatype = dictionary == null ? null : StaticHelper.emw(dictionary.value);
+            var quotatype = dictionary == null ? null : StaticHelper.BinaryDeserialize(dictionary.value);
             Write(path, "18".Equals(quotatype) ? Properties.Resources.框架表18 : Properties.Resources.框架表13);
         }
         public static void DeleteFile(string path)
@@ -475,7 +475,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
             }
         }
     }

@@ -140,7 +140,7 @@ namespace ALRELIN._0._1
             catch (Exception e)
             {
                 app = null;
-                StaticHelper.eng(e, "【CAD_Conn】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD_Conn】", EventLogEntryType.Information);
                 return "未连接到CAD程序";
             }
         }
@@ -236,7 +236,7 @@ namespace ALRELIN._0._1
                 // Any COM or Win32 failure, including app being null, is logged at Information
                 // level and reported as false; RegEvent and func_GetBasicLength stop when they get
                 // false.
-                StaticHelper.eng(e, "【CAD_CancleCommand】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD_CancleCommand】", EventLogEntryType.Information);
                 return false;
             }
         }
@@ -455,7 +455,7 @@ namespace ALRELIN._0._1
                 {
                     // Failures here are logged as warnings and shown in a NoticeBox; the dialog
                     // result is not used and the method returns.
-                    StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                    StaticHelper.LogException(e, null, EventLogEntryType.Warning);
                     DialogResult dr = NoticeBox.ShowBox("连接CAD异常,加载基础数据出错!", null);
                     return;
                 }
@@ -546,7 +546,7 @@ namespace ALRELIN._0._1
                     catch (Exception e)
                     {
                         //当右键时候跳出
-                        StaticHelper.eng(e, "【CAD】已处理", EventLogEntryType.Information);
+                        StaticHelper.LogException(e, "【CAD】已处理", EventLogEntryType.Information);
                         // A null polyline means fewer than two points were picked, so nothing was
                         // drawn and the call counts as the user leaving.
                         if (lwpol != null)
@@ -602,7 +602,7 @@ namespace ALRELIN._0._1
                 {
                     // Errors outside the picking loop, such as a failed colour or layer call, are
                     // logged, the colour object is released, and control falls through to the result below.
-                    StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                    StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                     if (color != null) try { color.Delete(); } catch { }
                 }
             }

@@ -67,7 +67,7 @@ namespace ALRELIN._0._1
                     // A column counts as a floor column if its name contains "层" or if its tag
                     // decodes through StaticHelper.emw to a non-null object; every other column is
                     // skipped.
-                    if (!lampsmodel.columnName.Contains("层") && StaticHelper.emw(lampsmodel.columnTag) == null)
+                    if (!lampsmodel.columnName.Contains("层") && StaticHelper.BinaryDeserialize(lampsmodel.columnTag) == null)
                     {
                         continue;
                     }
@@ -136,7 +136,7 @@ namespace ALRELIN._0._1
                             double scale = 1;
                             if (column.columnTag != null)
                             {
-                                var tag = StaticHelper.emw(column.columnTag);
+                                var tag = StaticHelper.BinaryDeserialize(column.columnTag);
                                 if (tag != null)
                                 {
                                     var interoplayer = tag as CADLocation.InteropLayer;
@@ -415,7 +415,7 @@ namespace ALRELIN._0._1
                 string specific = this.GetSpecific(name, ref num);
                 // With the 只计配管 sign only piping is counted: the wire text is consumed and no wire
                 // line is added.
-                if (StaticHelper.eno(sign, Sign.只计配管))
+                if (StaticHelper.HasSign(sign, Sign.只计配管))
                 {
                     name = "";
                     return;

@@ -79,7 +79,7 @@ namespace ALRELIN._0._1
             string price = "";
             // Designations marked Sign.只计配管 add no cable entry, and clearing name stops any
             // further parsing of them.
-            if (StaticHelper.eno(sign, Sign.只计配管))
+            if (StaticHelper.HasSign(sign, Sign.只计配管))
             {
                 name = "";
                 return;

@@ -41,8 +41,8 @@ namespace ALRELIN._0._1
             // Concealed ("暗配") pipes whose sign fails the 半开槽 check get their sign rewritten
             // before the guard below, so only signs that pass that check go on to add a grooving
             // quantity.
-            if (pipeName.Contains("暗配") && !sign.eno(Sign.半开槽)) sign = Sign.此项不计;
-            if (!sign.eno(Sign.半开槽)) return;
+            if (pipeName.Contains("暗配") && !sign.HasSign(Sign.半开槽)) sign = Sign.此项不计;
+            if (!sign.HasSign(Sign.半开槽)) return;
 
             // Only the "走配管部分" fragments of the calc text are used, keyed by an int that the
             // removal loop below treats as a character position.
@@ -65,7 +65,7 @@ namespace ALRELIN._0._1
                 results.Add(model);
             }
             //1取出半开槽的配管水平，只剩立管
-            if (sign.eno(Sign.半开槽))
+            if (sign.HasSign(Sign.半开槽))
             {
                 // Removes every "配管水平" (horizontal conduit) fragment one at a time, leaving only
                 // the riser terms; the break stops the loop when the label text is present but

@@ -454,7 +454,7 @@ namespace ALRELIN._0._1
           return;
         // The CAD file list is saved before the connection is closed, because the save needs the
         // open database.
-        BllInstance.Dictionarybll.Save("文件", "CAD关联文件", StaticHelper.emv(IPCServer.cadfilelist), "CAD关联文件");
+        BllInstance.Dictionarybll.Save("文件", "CAD关联文件", StaticHelper.BinarySerialize(IPCServer.cadfilelist), "CAD关联文件");
         SqliteHelper.Instance.CloseConnection();
         messenger.Unregister(this);
         timer_自动备份.Tick -= timer_AutoSave_Tick;

@@ -359,7 +359,7 @@ namespace ALRELIN._0._1
                     var waterlist = BllInstance.Waterbll.GetSetByIDs(ids);
                     foreach (var waterm in waterlist)
                     {
-                        var location = StaticHelper.emw(waterm.location);
+                        var location = StaticHelper.BinaryDeserialize(waterm.location);
                         if (location != null)
                         {
                             var dic = location as Dictionary<string, List<DBResult>>;
@@ -374,7 +374,7 @@ namespace ALRELIN._0._1
                     var elelist = BllInstance.Electricalbll.GetSetByDatasourceids(ids);
                     foreach (var ele in elelist)
                     {
-                        var location = StaticHelper.emw(ele.location);
+                        var location = StaticHelper.BinaryDeserialize(ele.location);
                         if (location != null)
                         {
                             var arrylocation = location as object[];
@@ -396,7 +396,7 @@ namespace ALRELIN._0._1
                         }
                         else
                         {
-                            var location = StaticHelper.emw(w2.location);
+                            var location = StaticHelper.BinaryDeserialize(w2.location);
                             if (location != null)
                             {
                                 var arrylocation = location as object[];
@@ -438,7 +438,7 @@ namespace ALRELIN._0._1
                         // array around it.
                         if (item.cellTag != null)
                         {
-                            var loactiondic = StaticHelper.emw(item.cellTag);
+                            var loactiondic = StaticHelper.BinaryDeserialize(item.cellTag);
                             if (loactiondic != null)
                             {
                                 if (loactiondic is Dictionary<string, List<DBResult>> dic)
@@ -464,7 +464,7 @@ namespace ALRELIN._0._1
                                 var location = item2.cellTag;
                                 if (location != null)
                                 {
-                                    var arrylocation = StaticHelper.emw(location);
+                                    var arrylocation = StaticHelper.BinaryDeserialize(location);
                                     if (arrylocation is Dictionary<string, List<DBResult>> dic)
                                         list.Add(dic);
                                 }

@@ -22,7 +22,7 @@ namespace ALRELIN._0._1
 			Dictionary<string, List<string[]>> dictionary = null;
 			if (File.Exists(text))
 			{
-				dictionary = (StaticHelper.emw(File.ReadAllBytes(text)) as Dictionary<string, List<string[]>>);
+				dictionary = (StaticHelper.BinaryDeserialize(File.ReadAllBytes(text)) as Dictionary<string, List<string[]>>);
 			}
 			if (dictionary == null)
 			{
@@ -46,7 +46,7 @@ namespace ALRELIN._0._1
 				name,
 				code
 			});
-			File.WriteAllBytes(text, StaticHelper.emv(dictionary));
+			File.WriteAllBytes(text, StaticHelper.BinarySerialize(dictionary));
 		}
 
 		private void ClearChooseCode()
@@ -56,7 +56,7 @@ namespace ALRELIN._0._1
 			// With no file, the empty dictionary is still written, which creates the file.
 			if (File.Exists(val))
 			{
-				object val2 = StaticHelper.emw(File.ReadAllBytes(val));
+				object val2 = StaticHelper.BinaryDeserialize(File.ReadAllBytes(val));
 				dictionary = (val2 as Dictionary<string, List<string[]>>);
 			}
 			// A file whose content is not this dictionary type is left unchanged.
@@ -68,7 +68,7 @@ namespace ALRELIN._0._1
 			{
 				dictionary.Remove(quotatype);
 			}
-			File.WriteAllBytes(val, StaticHelper.emv(dictionary));
+			File.WriteAllBytes(val, StaticHelper.BinarySerialize(dictionary));
 		}
 
 		internal bool SummaryIsEmpty()

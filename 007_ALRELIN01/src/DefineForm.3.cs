@@ -223,7 +223,7 @@ namespace ALRELIN._0._1
                 project_row["计算式"] = string.Format("{0}[{1}]", proper.Multiple, proper.Unit);
                 project_row["type"] = typeof(ProjectModel);
                 project_row["model"] = proper;
-                project_row["展示信息"] = StaticHelper.enm(string.Empty, electricalbasic_item.sign).ToString();
+                project_row["展示信息"] = StaticHelper.GetSign(string.Empty, electricalbasic_item.sign).ToString();
                 // A separator row goes before every project except the first; the system header
                 // row is already in the table, so the count is greater than 1 from the second
                 // project on.
@@ -396,7 +396,7 @@ namespace ALRELIN._0._1
                         calc,
                         result,
                         "",
-                        StaticHelper.enm(string.Empty, proper.sign),
+                        StaticHelper.GetSign(string.Empty, proper.sign),
                         typeof(TypeModel), item.Value
                         );
                 }

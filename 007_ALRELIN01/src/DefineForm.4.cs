@@ -37,7 +37,7 @@ namespace ALRELIN._0._1 {
 			// entries share an index, the first header wins.
 			Dictionary<int, string> EquipmentsID = new Dictionary<int, string>();
 			foreach(LampsModel lampsmodel in SetList.Where(predicate => predicate.modeltype == "column")) {
-				if(lampsmodel.columnName.Contains("层") || StaticHelper.emw(lampsmodel.columnTag) != null) {
+				if(lampsmodel.columnName.Contains("层") || StaticHelper.BinaryDeserialize(lampsmodel.columnTag) != null) {
 					if(!EquipmentsID.ContainsKey(lampsmodel.columnIndex)) EquipmentsID.Add(lampsmodel.columnIndex, lampsmodel.columnName.Trim());
 				}
 			}
@@ -85,7 +85,7 @@ namespace ALRELIN._0._1 {
 					// parses as a double.
 					double count = 1;
 					if(column.columnTag!=null) {
-						object objecttag = StaticHelper.emw(column.columnTag);
+						object objecttag = StaticHelper.BinaryDeserialize(column.columnTag);
 						if(objecttag != null) {
 							InteropLayer layertag = objecttag as InteropLayer;
 							if(!double.TryParse(layertag.Count,out count)) count = 1;
@@ -152,7 +152,7 @@ namespace ALRELIN._0._1 {
 			foreach(LampsModel lampsmodel in from predicate in SetList
 			         where predicate.modeltype == "column"
 			         select predicate) {
-				if(!lampsmodel.columnName.Contains("层") && StaticHelper.emw(lampsmodel.columnTag) == null) { continue; }
+				if(!lampsmodel.columnName.Contains("层") && StaticHelper.BinaryDeserialize(lampsmodel.columnTag) == null) { continue; }
 				var oldlampsmodel = SetList.FirstOrDefault((predicate) => (predicate.columnIndex == lampsmodel.columnIndex && predicate.modeltype == "column"));
 				if(oldlampsmodel == null) { continue; }
 				EquipmentsID.Add(lampsmodel.columnIndex, lampsmodel.columnName);
@@ -189,7 +189,7 @@ namespace ALRELIN._0._1 {
 					// 1.
 					double count = 1;
 					if (column.columnTag != null) {
-						object objecttag = StaticHelper.emw(column.columnTag);
+						object objecttag = StaticHelper.BinaryDeserialize(column.columnTag);
 						if (objecttag != null) {
 							InteropLayer layertag = objecttag as InteropLayer;
 							if (!double.TryParse(layertag.Count, out count)) count = 1;

@@ -180,9 +180,9 @@ namespace ALRELIN._0._1
                         dicModel = new DictionaryModel();
                         dicModel.type = "汇总";
                         dicModel.key = "重命名";
-                        dicModel.value = StaticHelper.emv(new Dictionary<string, Dictionary<string, string>>());
+                        dicModel.value = StaticHelper.BinarySerialize(new Dictionary<string, Dictionary<string, string>>());
                     }
-                    Dictionary<string, Dictionary<string, string>> dic = StaticHelper.emw(dicModel.value) as Dictionary<string, Dictionary<string, string>>;
+                    Dictionary<string, Dictionary<string, string>> dic = StaticHelper.BinaryDeserialize(dicModel.value) as Dictionary<string, Dictionary<string, string>>;
                     // Each absorbed row adds its calcs, data-source IDs, names and sum results to
                     // the survivor. The mapping dic[systemids][absorbed originalname] is then set
                     // to the survivor's originalname.
@@ -235,7 +235,7 @@ namespace ALRELIN._0._1
                             dic[item.Key][d.Key] = d.Value;
                         }
                     }
-                    dicModel.value = StaticHelper.emv(dic);
+                    dicModel.value = StaticHelper.BinarySerialize(dic);
                     // Rows are removed from the highest index down so that earlier removals don't
                     // shift indexes still to be removed; for example, removing 5 and then 2 keeps
                     // index 2 valid. The survivor's index is skipped.
@@ -298,7 +298,7 @@ namespace ALRELIN._0._1
                 // With no stored mapping, or a value that is not the expected nested dictionary,
                 // there is nothing to undo.
                 if (dicModel == null) return;
-                object obj = StaticHelper.emw(dicModel.value);
+                object obj = StaticHelper.BinaryDeserialize(dicModel.value);
                 Dictionary<string, Dictionary<string, string>> dic = obj as Dictionary<string, Dictionary<string, string>>;
                 if (dic == null) return;
                 // Groups the selected rows' summary names by systemids. showmsg is cleared on
@@ -394,7 +394,7 @@ namespace ALRELIN._0._1
                 BllInstance.Summarybll.cfr(deletenamedic);
                 // The trimmed mapping is saved under the same "汇总"/"重命名" entry that the merge
                 // handler reads and writes.
-                BllInstance.Dictionarybll.Save("汇总", "重命名", StaticHelper.emv(dic), null);
+                BllInstance.Dictionarybll.Save("汇总", "重命名", StaticHelper.BinarySerialize(dic), null);
 
                 // The first visible row is captured before RefreshSum and restored afterwards, so
                 // the view stays in place; the row at the topmost selected index is then

@@ -126,7 +126,7 @@ namespace ALRELIN._0._1
                     continue;
                 }
                 //加入字段
-                sumitem.sign = StaticHelper.enm(sumitem.sign.Value, (Sign)Enum.Parse(typeof(Sign), datagridview.Name.Replace("dgv_", string.Empty)));
+                sumitem.sign = StaticHelper.GetSign(sumitem.sign.Value, (Sign)Enum.Parse(typeof(Sign), datagridview.Name.Replace("dgv_", string.Empty)));
                 sumitem.SetShowmsg();
                 //将相应标记写入到原始值
                 foreach (string id in sumitem.datasourceidlist)
@@ -204,7 +204,7 @@ namespace ALRELIN._0._1
                                 // has no sign; the cancel flag is combined in and the display text
                                 // rebuilt before removal, so the object keeps the cancelled mark
                                 // wherever else it is still referenced.
-                                model.sign = StaticHelper.enm(model.sign.Value, Sign.取消分标段);
+                                model.sign = StaticHelper.GetSign(model.sign.Value, Sign.取消分标段);
                                 model.SetShowmsg();
                             }
                         }

@@ -40,9 +40,9 @@ namespace ALRELIN._0._1
                 dictionary = new DictionaryModel();
                 dictionary.type = "汇总";
                 dictionary.key = "上下移动";
-                dictionary.value = oldlist.emv();
+                dictionary.value = oldlist.BinarySerialize();
             }
-            oldlist = dictionary.value.emw() as List<SummaryMoveLocationModel>;
+            oldlist = dictionary.value.BinaryDeserialize() as List<SummaryMoveLocationModel>;
             List<int> selectRowIndexList = new List<int>();
             // A selection holds one entry per cell, so this collects each row index only once.
             foreach (DataGridViewCell item in dgv.SelectedCells)
@@ -126,7 +126,7 @@ namespace ALRELIN._0._1
                     }
                 }
             }
-            dictionary.value = oldlist.emv();
+            dictionary.value = oldlist.BinarySerialize();
             BllInstance.Dictionarybll.Save(dictionary);
         }
         /// <summary>

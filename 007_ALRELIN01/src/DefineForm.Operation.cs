@@ -67,7 +67,7 @@ namespace ALRELIN._0._1
             root.Nodes.Clear();
             List<string> order = null;
             var dicmodel = BllInstance.Dictionarybll.GetModel("系统树", "系统树顺序");
-            if (dicmodel != null) order = StaticHelper.emw(dicmodel.value) as List<string>;
+            if (dicmodel != null) order = StaticHelper.BinaryDeserialize(dicmodel.value) as List<string>;
             if (order == null) order = new List<string>();
             var systemids = new HashSet<string>(order);
             foreach (var project in BllInstance.Projectbll.GetSet()) systemids.Add(project.SystemID);
@@ -89,7 +89,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void SaveSystemOrder()
         {
-            BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
+            BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.BinarySerialize(GetNodes().Select(predicate => predicate.ID).ToList()), "调整顺序后的顺序");
         }
 
         /// <summary>
@@ -467,10 +467,10 @@ namespace ALRELIN._0._1
             var dgv = (sender as ToolStripMenuItem).Tag as DataGridView;
             foreach (var obj in GetSelectedRow(dgv))
             {
-                if (obj is WaterModel.WaterViewModel water) BllInstance.Waterbll.EditSingerMark(water.ID, StaticHelper.enm(water.sign, sign));
-                else if (obj is WeakCurrentModel weak) BllInstance.Weakcurrentbll.EditSingerMark(weak.ID, StaticHelper.enm(weak.sign, sign));
-                else if (obj is ElectricalModel electrical) BllInstance.Electricalbll.EditSingerMark(electrical.ID, StaticHelper.enm(electrical.sign, sign));
-                else if (obj is LampsModel lamps) BllInstance.Lampsbll.EditSingerMark(lamps.ID, StaticHelper.enm(lamps.sign, sign));
+                if (obj is WaterModel.WaterViewModel water) BllInstance.Waterbll.EditSingerMark(water.ID, StaticHelper.GetSign(water.sign, sign));
+                else if (obj is WeakCurrentModel weak) BllInstance.Weakcurrentbll.EditSingerMark(weak.ID, StaticHelper.GetSign(weak.sign, sign));
+                else if (obj is ElectricalModel electrical) BllInstance.Electricalbll.EditSingerMark(electrical.ID, StaticHelper.GetSign(electrical.sign, sign));
+                else if (obj is LampsModel lamps) BllInstance.Lampsbll.EditSingerMark(lamps.ID, StaticHelper.GetSign(lamps.sign, sign));
             }
             BllInstance.Waterbll.SaveChanges();
             BllInstance.Weakcurrentbll.SaveChanges();

@@ -172,7 +172,7 @@ namespace ALRELIN._0._1
         private object GetDictionaryValue(string key)
         {
             var dicmodel = BllInstance.Dictionarybll.GetModel("汇总", key);
-            return dicmodel == null ? null : StaticHelper.emw(dicmodel.value);
+            return dicmodel == null ? null : StaticHelper.BinaryDeserialize(dicmodel.value);
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace ALRELIN._0._1
         private void SumPipe(List<SumResultModel> results, string pipeName, string calc, string scale, int multiple, Sign sign, string systemID, string projectID, string dataID)
         {
             // Items marked 只计配线 count no piping.
-            if (string.IsNullOrEmpty(pipeName) || string.IsNullOrEmpty(calc) || sign.eno(Sign.只计配线)) return;
+            if (string.IsNullOrEmpty(pipeName) || string.IsNullOrEmpty(calc) || sign.HasSign(Sign.只计配线)) return;
             Dictionary<int, string> dic = calc.GetFormatValue("走配管部分");
             string newcalc = dic.Count == 0 ? calc : string.Join("+", dic.Values);
             SumResultModel model = results.Find(predicate => predicate.GroupType == "211" && predicate.Name == pipeName && predicate.Sign == sign);
@@ -341,7 +341,7 @@ namespace ALRELIN._0._1
         {
             string path = $"{Application.StartupPath}\\Extension\\ChooseCode.cczaconfig";
             if (!File.Exists(path)) return;
-            var dictionary = StaticHelper.emw(File.ReadAllBytes(path)) as Dictionary<string, List<string[]>>;
+            var dictionary = StaticHelper.BinaryDeserialize(File.ReadAllBytes(path)) as Dictionary<string, List<string[]>>;
             if (dictionary == null || !dictionary.ContainsKey(quotatype)) return;
             foreach (var row in list)
             {
@@ -452,7 +452,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private bool IsNotCounted(SummaryModel model)
         {
-            return model.datatype != "SystemModel" && model.sign.HasValue && model.sign.Value.eno(Sign.此项不计);
+            return model.datatype != "SystemModel" && model.sign.HasValue && model.sign.Value.HasSign(Sign.此项不计);
         }
 
         /// <summary>
@@ -464,10 +464,10 @@ namespace ALRELIN._0._1
             dgv_汇总表.DataSource = sumlist;
             dgv_对账分析表.DataSource = sumlist;
             dgv_未计部分汇总表.DataSource = WithHeaders(list, IsNotCounted);
-            dgv_分标段1.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.eno(Sign.分标段1));
-            dgv_分标段2.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.eno(Sign.分标段2));
-            dgv_分标段3.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.eno(Sign.分标段3));
-            dgv_分标段汇总表.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && (predicate.sign.Value.eno(Sign.分标段1) || predicate.sign.Value.eno(Sign.分标段2) || predicate.sign.Value.eno(Sign.分标段3)));
+            dgv_分标段1.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.HasSign(Sign.分标段1));
+            dgv_分标段2.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.HasSign(Sign.分标段2));
+            dgv_分标段3.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && predicate.sign.Value.HasSign(Sign.分标段3));
+            dgv_分标段汇总表.DataSource = WithHeaders(sumlist, predicate => predicate.sign.HasValue && (predicate.sign.Value.HasSign(Sign.分标段1) || predicate.sign.Value.HasSign(Sign.分标段2) || predicate.sign.Value.HasSign(Sign.分标段3)));
             SetCss(dgv_汇总表, dgv_对账分析表, dgv_未计部分汇总表, dgv_分标段1, dgv_分标段2, dgv_分标段3, dgv_分标段汇总表);
         }
 

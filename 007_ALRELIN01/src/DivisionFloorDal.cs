@@ -1,7 +1,7 @@
 /*
  * Describes the columns of the division-floor table and reads all of its rows from the local
  * SQLite database. GetTable builds a select-all query from the table's enum name and returns what
- * StaticHelper.eod makes of the reader. The constructor creates the table in every file the
+ * StaticHelper.ReaderToDataTable makes of the reader. The constructor creates the table in every file the
  * helper is pointed at, and BulkCopy replaces all rows with the given list.
  */
 using System.Collections.Generic;
@@ -82,7 +82,7 @@ namespace ALRELIN._0._1
             // query has no parameters, so the list stays empty.
             string s = string.Format("select * from {0}", SqliteHelper.enum_TableName.tb_DivisionFloor);
             SQLiteDataReader dr = cal.GetDataReader(s, parameters.ToArray());
-            DataTable dtbefore = StaticHelper.eod(dr);
+            DataTable dtbefore = StaticHelper.ReaderToDataTable(dr);
             return dtbefore;
         }
     }

@@ -199,7 +199,7 @@ namespace ALRELIN._0._1
                 {
                     // Any failure, including a COM error while enumerating documents, is logged as
                     // a warning.
-                    StaticHelper.eng(ex,null,System.Diagnostics.EventLogEntryType.Warning);
+                    StaticHelper.LogException(ex,null,System.Diagnostics.EventLogEntryType.Warning);
                 }
 
             }
@@ -311,7 +311,7 @@ namespace ALRELIN._0._1
                         }
                         catch (Exception ex)
                         {
-                            StaticHelper.eng(ex,null,System.Diagnostics.EventLogEntryType.Warning);
+                            StaticHelper.LogException(ex,null,System.Diagnostics.EventLogEntryType.Warning);
                             meg = "文件加载异常";
                         }
                     }
@@ -332,7 +332,7 @@ namespace ALRELIN._0._1
             {
                 // Catches errors outside the per-file open, such as failing to enumerate AutoCAD
                 // documents, and logs them as warnings.
-                StaticHelper.eng(ex,null,System.Diagnostics.EventLogEntryType.Warning);
+                StaticHelper.LogException(ex,null,System.Diagnostics.EventLogEntryType.Warning);
             }
         }
         #endregion

@@ -89,11 +89,11 @@ namespace ALRELIN._0._1
                     model.layers[i - 1] = row["layer" + i].ToString();
                 }
                 // The sign is read only when the column exists; a null value falls back to
-                // Sign.分标段1, otherwise the stored text goes to StaticHelper.enm.
+                // Sign.分标段1, otherwise the stored text goes to StaticHelper.GetSign.
                 if (dt.Columns.Contains("Sign"))
                 {
                     if ((row["sign"] == null || row["sign"] == DBNull.Value)) model.sign = Sign.分标段1;
-                    else model.sign = StaticHelper.enm(string.Empty, row["sign"].ToString());
+                    else model.sign = StaticHelper.GetSign(string.Empty, row["sign"].ToString());
                 }
                 models.Add(model);
             }
@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
                 if (dt.Columns.Contains("Sign"))
                 {
                     if ((row["sign"] == null || row["sign"] == DBNull.Value)) model.sign = Sign.分标段1;
-                    else model.sign = StaticHelper.enm(string.Empty, row["sign"].ToString());
+                    else model.sign = StaticHelper.GetSign(string.Empty, row["sign"].ToString());
                 }
                 models.Add(model);
             }
@@ -155,7 +155,7 @@ namespace ALRELIN._0._1
             if (row.Table.Columns.Contains("Sign"))
             {
                 if (row["sign"] == null || row["sign"] == DBNull.Value) model.sign = Sign.分标段1;
-                else model.sign = StaticHelper.enm(string.Empty, row["sign"].ToString());
+                else model.sign = StaticHelper.GetSign(string.Empty, row["sign"].ToString());
             }
             return model;
         }

@@ -157,14 +157,14 @@ namespace ALRELIN._0._1
                 model.oprationType = entity["oprationType"].ToString();
                 model.type = entity["type"].ToString();
                 // Sign is read only when the column exists; otherwise model.sign keeps its
-                // default. A NULL cell maps to 分标段1; any other value goes to StaticHelper.enm with
+                // default. A NULL cell maps to 分标段1; any other value goes to StaticHelper.GetSign with
                 // an empty first argument and the cell text.
                 if (dt.Columns.Contains("Sign"))
                 {
                     if (entity["sign"] == null || entity["sign"] == DBNull.Value) model.sign = Sign.分标段1;
                     else
                     {
-                        model.sign = StaticHelper.enm(string.Empty, entity["sign"].ToString());
+                        model.sign = StaticHelper.GetSign(string.Empty, entity["sign"].ToString());
                     }
                 }
                 // Result is optional in this query; when the column is absent, Result is left
@@ -213,7 +213,7 @@ namespace ALRELIN._0._1
                     if (entity["sign"] == null || entity["sign"] == DBNull.Value) model.sign = Sign.分标段1;
                     else
                     {
-                        model.sign = StaticHelper.enm(string.Empty, entity["sign"].ToString());
+                        model.sign = StaticHelper.GetSign(string.Empty, entity["sign"].ToString());
                     }
                 }
                 if (dt.Columns.Contains("Result"))
@@ -286,12 +286,12 @@ namespace ALRELIN._0._1
                     model.oprationType = entity["oprationType"].ToString();
                     model.type = entity["type"].ToString();
                     // Unlike the other readers, sign is stored as bytes and decoded with
-                    // StaticHelper.emw. A null decode falls back to 分标段1; otherwise the object is
+                    // StaticHelper.BinaryDeserialize. A null decode falls back to 分标段1; otherwise the object is
                     // cast to Sign, which throws if it is some other type.
                     if (entity["sign"] == null || entity["sign"] == DBNull.Value) model.sign = Sign.分标段1;
                     else
                     {
-                        object temp = StaticHelper.emw((byte[])entity["sign"]);
+                        object temp = StaticHelper.BinaryDeserialize((byte[])entity["sign"]);
                         model.sign = temp == null ? Sign.分标段1 : (Sign)temp;
                     }
                     model.Result = string.IsNullOrEmpty(entity["Result"].ToString()) ? null : (byte[])entity["Result"];
@@ -335,12 +335,12 @@ namespace ALRELIN._0._1
                 model.OrderID = entity["OrderID"].ToString();
                 model.oprationType = entity["oprationType"].ToString();
                 model.type = entity["type"].ToString();
-                // Here sign is read as text and parsed by StaticHelper.enm, not decoded from bytes
+                // Here sign is read as text and parsed by StaticHelper.GetSign, not decoded from bytes
                 // as in GetWeakCurrentSet.
                 if (entity["sign"] == null || entity["sign"] == DBNull.Value) model.sign = Sign.分标段1;
                 else
                 {
-                    model.sign = StaticHelper.enm(string.Empty, entity["sign"].ToString());
+                    model.sign = StaticHelper.GetSign(string.Empty, entity["sign"].ToString());
                 }
                 model.Result = string.IsNullOrEmpty(entity["Result"].ToString()) ? null : (byte[])entity["Result"];
                 list.Add(model);
@@ -428,11 +428,11 @@ namespace ALRELIN._0._1
                 var dbdic = new Dictionary<string, List<DBResult>>();
                 foreach (System.Data.DataRow row in tb.Rows)
                 {
-                    // The location cell holds data decoded by StaticHelper.emw. Rows whose decode
+                    // The location cell holds data decoded by StaticHelper.BinaryDeserialize. Rows whose decode
                     // is null or is not an object[] are skipped.
                     var datares = row["location"];
                     if (datares == null || datares == DBNull.Value) continue;
-                    var source = StaticHelper.emw((byte[])datares);
+                    var source = StaticHelper.BinaryDeserialize((byte[])datares);
                     if (source == null || !(source is object[])) continue;
                     //经接口处理后的到的结果{dbcode:dbresults}
                     var set = (source as object[]).LastOrDefault() as Dictionary<string, List<DBResult>>;

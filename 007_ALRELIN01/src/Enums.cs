@@ -102,7 +102,7 @@ namespace ALRELIN._0._1
     }
 
     /// <summary>
-    /// Extension 文件夹下的数据文件（StaticHelper.ens 给出路径）
+    /// Extension 文件夹下的数据文件（StaticHelper.ExtensionFilePath 给出路径）
     /// </summary>
     public enum ExtensionEnum
     {

@@ -106,7 +106,7 @@ namespace ALRELIN._0._1
             // and is put back when the form closes.
             CoRegisterMessageFilter(this, out outfilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(outfilter, out _);
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // The title shows the database file name without its extension; for a path ending in
             // "项目.db" the extension ".db" is cut out, giving "项目". Replace removes every
             // occurrence of that extension text in the name, not just the last one.
@@ -160,7 +160,7 @@ namespace ALRELIN._0._1
             #endregion
             this.dataGridView1.Columns["名称"].ReadOnly = true;
             this.dataGridView1.Columns["名称"].DefaultCellStyle.BackColor = Color.Gray;
-            if(StaticHelper.elz) ck_fixed.Checked = true;
+            if(StaticHelper.IsRelease) ck_fixed.Checked = true;
         }
 
         private void F3提取工程量_FormClosed(object sender, FormClosedEventArgs e)
@@ -303,7 +303,7 @@ namespace ALRELIN._0._1
                             // Any failure while reading a row drops only that row; the other rows
                             // are still collected.
                             msg.Data.Remove(msg.Data.Count - 1);
-                            StaticHelper.eng(msg);
+                            StaticHelper.LogException(msg);
                         }
                     }
 
@@ -658,7 +658,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
             }
         }
 

@@ -29,7 +29,7 @@ namespace ALRELIN._0._1
             {
                 // The exception is swallowed after logging, so callers cannot tell whether the
                 // record was added.
-                StaticHelper.eng(ex, "FileInfo表加字段", EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, "FileInfo表加字段", EventLogEntryType.Warning);
             }
         }
 

@@ -230,7 +230,7 @@ namespace ALRELIN._0._1
                             // its last '*' is then replaced. If the text is still "(a+b)*2", a
                             // factor of 3 gives "(a+b)*3", so the factor is swapped rather than
                             // stacked.
-                            cellvalue = StaticHelper.emt(cellvalue);
+                            cellvalue = StaticHelper.NormalizeExpression(cellvalue);
                             var lastindex = cellvalue.LastIndexOf('*');
                             cellvalue = string.Format("{0}{1}", cellvalue.Substring(0, lastindex + 1), frmMultipliedbymultiple.multiple);
                         }

@@ -20,7 +20,7 @@ namespace ALRELIN._0._1
         private Frm_AddBigSystem()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             CoRegisterMessageFilter(this, out IMessageFilter messagefilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(messagefilter, out _);
             TopMost = true;

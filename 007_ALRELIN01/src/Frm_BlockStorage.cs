@@ -78,14 +78,14 @@ namespace ALRELIN._0._1
         {
             this.messenger = ServiceLocator.Default.GetService<IMessenger>();
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter messageFilter;
             // Registers this form with ole32 so that HandleInComingCall and MessagePending answer
             // incoming COM calls. The filter it replaces is put back when the form closes.
             CoRegisterMessageFilter(this, out messageFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(messageFilter, out _);
             Load += Frm_BlockStorage_Load;
-            if (StaticHelper.elz)
+            if (StaticHelper.IsRelease)
                 TopMost = true;
             // Making the label a child of the progress bar and giving it the bar's size lets its
             // red bold text sit on top of the bar, and the transparent back colour keeps the bar
@@ -276,7 +276,7 @@ namespace ALRELIN._0._1
             var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionaryModel != null)
             {
-                var value = StaticHelper.emw(dictionaryModel.value);
+                var value = StaticHelper.BinaryDeserialize(dictionaryModel.value);
                 if (value != null)
                     textTemp = value.ToString();
             }
@@ -449,7 +449,7 @@ namespace ALRELIN._0._1
             var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionaryModel != null)
             {
-                var value = StaticHelper.emw(dictionaryModel.value);
+                var value = StaticHelper.BinaryDeserialize(dictionaryModel.value);
                 if (value != null) thisfilequotatype = value.ToString();
             }
             AddAllNodes(treeview_this);

@@ -43,7 +43,7 @@ namespace ALRELIN._0._1
             // A fresh GUID per instance keeps two open dialogs from writing to the same template
             // file.
             tempfilepath = Path.Combine(Application.StartupPath, Guid.NewGuid().ToString() + ".template");
-            StaticHelper.env("DeleteFile",tempfilepath);//除了Calculate文件，其他临时文件都在程序关闭时删除
+            StaticHelper.RecordDistinct("DeleteFile",tempfilepath);//除了Calculate文件，其他临时文件都在程序关闭时删除
         }
 
         private void Frm_ChooseAllBigSystem_Load(object sender, EventArgs e)

@@ -27,7 +27,7 @@ namespace ALRELIN._0._1
             var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionaryModel != null)
             {
-                var value = StaticHelper.emw(dictionaryModel.value);
+                var value = StaticHelper.BinaryDeserialize(dictionaryModel.value);
                 if (value != null) quotatype = value.ToString();
             }
             view = new DataView(StaticHelper.CommunalTabledics[quotatype].Alltable);

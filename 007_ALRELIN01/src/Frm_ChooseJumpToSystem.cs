@@ -26,7 +26,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             Frm_ChooseJumpToSystem ins = this;
-            StaticHelper.enc(ins);
+            StaticHelper.ApplyNightMode(ins);
             IMessageFilter mf;
             // CoRegisterMessageFilter applies to the calling thread's apartment; the previous
             // filter comes back in mf and the HRESULT in hr.

@@ -39,7 +39,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             this.AutoScaleMode = AutoScaleMode.Font;
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Registers this form as the COM message filter of the calling thread; the filter
             // registered before comes back in m and is put back when the form closes.
             CoRegisterMessageFilter(this, out IMessageFilter m);

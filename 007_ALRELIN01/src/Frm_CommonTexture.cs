@@ -38,7 +38,7 @@ namespace ALRELIN._0._1
 			quotatype = "13";
 			InitializeComponent();
 			this.AutoScaleMode = AutoScaleMode.Font;
-			StaticHelper.enc(this);
+			StaticHelper.ApplyNightMode(this);
 			// From here on, COM on this thread consults HandleInComingCall, MessagePending and
 			// RetryRejectedCall below; the previous filter that is handed back is put back when the form closes.
 			CoRegisterMessageFilter(this, out IMessageFilter previousFilter);

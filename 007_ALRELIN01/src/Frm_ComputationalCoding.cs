@@ -26,7 +26,7 @@ namespace ALRELIN._0._1
         public Frm_ComputationalCoding()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter oldFilter;
             CoRegisterMessageFilter(this, out oldFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
@@ -52,7 +52,7 @@ namespace ALRELIN._0._1
             var dictionary = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionary != null)
             {
-                var value = StaticHelper.emw(dictionary.value);
+                var value = StaticHelper.BinaryDeserialize(dictionary.value);
                 if (value != null) quotatype = value.ToString();
             }
             var menu = new ContextMenuStrip();

@@ -33,7 +33,7 @@ namespace ALRELIN._0._1
         private Frm_ConfigCalc()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
         }
         /// <summary>
         /// tuplelist: per summary row its name, data type, quantity difference, confirmed quantity,

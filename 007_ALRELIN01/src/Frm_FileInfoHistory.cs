@@ -30,7 +30,7 @@ namespace ALRELIN._0._1
 			DictionaryModel model = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
 			if (model != null)
 			{
-				object value = StaticHelper.emw(model.value);
+				object value = StaticHelper.BinaryDeserialize(model.value);
 				if (value != null)
 				{
 					text = value.ToString();

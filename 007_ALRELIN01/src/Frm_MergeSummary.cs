@@ -30,7 +30,7 @@ namespace ALRELIN._0._1
         Frm_MergeSummary()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Once registered, rejected outgoing COM calls made on this thread are passed to
             // RetryRejectedCall.
             CoRegisterMessageFilter(this, out IMessageFilter mf);

@@ -25,7 +25,7 @@ namespace ALRELIN._0._1
             this.Text = string.Format("调整配电箱顺序 - {0}", system.name);
             dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             if (dictionary != null)
-                powerpanel = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                powerpanel = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             if (powerpanel == null || !powerpanel.ContainsKey(system.ID)) return;
             foreach (var section in powerpanel[system.ID])
                 foreach (var box in section.Value)
@@ -63,7 +63,7 @@ namespace ALRELIN._0._1
             var sections = powerpanel[system.ID];
             foreach (var key in sections.Keys.ToList())
                 sections[key] = listView1.Items.Cast<ListViewItem>().Where(item => item.Text == key).Select(item => item.Tag as ElectricalBasicModel).ToList();
-            dictionary.value = StaticHelper.emv(powerpanel);
+            dictionary.value = StaticHelper.BinarySerialize(powerpanel);
             BllInstance.Dictionarybll.Save(dictionary);
             BllInstance.Projectbll.ResetOrderID(listView1.Items.Cast<ListViewItem>().Select(item => (item.Tag as ElectricalBasicModel).ID).ToArray());
             DialogResult = DialogResult.OK;

@@ -39,7 +39,7 @@ namespace ALRELIN._0._1
         private Frm_OrderSystem()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             TopMost = true;
         }
         /// <summary>
@@ -139,7 +139,7 @@ namespace ALRELIN._0._1
             // order.
             foreach (SystemModel m in listBox1.Items)
                 guidlist.Add(m.ID);
-            BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.emv(guidlist), "调整顺序后的顺序");
+            BllInstance.Dictionarybll.Save("系统树", "系统树顺序", StaticHelper.BinarySerialize(guidlist), "调整顺序后的顺序");
             // Setting DialogResult closes the modal form and reports OK to the caller.
             DialogResult = DialogResult.OK;
         }

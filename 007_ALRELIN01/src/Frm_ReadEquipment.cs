@@ -332,7 +332,7 @@ namespace ALRELIN._0._1
                     {
                         // Exceptions are only logged as warnings and not rethrown, so the form
                         // still returns to view.
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                     finally
                     {

@@ -49,7 +49,7 @@ namespace ALRELIN._0._1
         private Frm_Replace()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
 
             // The previously registered filter is returned through out and put back when the form closes.
             CoRegisterMessageFilter(this, out IMessageFilter previousFilter);

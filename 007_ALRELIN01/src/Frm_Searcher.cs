@@ -24,7 +24,7 @@ namespace ALRELIN._0._1 {
             messenger = ServiceLocator.Default.GetService<IMessenger>();
 
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter mf;
             CoRegisterMessageFilter(this, out mf);
             FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);

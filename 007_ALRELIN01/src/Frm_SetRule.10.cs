@@ -188,7 +188,7 @@ namespace ALRELIN._0._1
             {
                 foreach (var watermodel in savewaterlist)
                 {
-                    watermodel.calc=StaticHelper.enh(watermodel.calc,accuracy);
+                    watermodel.calc=StaticHelper.RoundNumbers(watermodel.calc,accuracy);
                 }
             }
                 return orderid;

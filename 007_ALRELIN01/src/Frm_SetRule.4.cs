@@ -60,7 +60,7 @@ namespace ALRELIN._0._1
             var m = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (m != null)
             {
-                var c = m.value.emw();
+                var c = m.value.BinaryDeserialize();
                 if (c != null)
                     version = c.ToString();
             }
@@ -282,9 +282,9 @@ namespace ALRELIN._0._1
             // this handler are what get passed to eov.
             var ParentNode = e.Node;
             var B = CurrentNode.Checked;
-            ParentNode.eov(B, treeview_AfterCheck);
+            ParentNode.CheckChildNodes(B, treeview_AfterCheck);
 
-            e.Node.eow(treeview_AfterCheck);//关闭树的自动选中子节点的事件
+            e.Node.CheckParentNodes(treeview_AfterCheck);//关闭树的自动选中子节点的事件
         }
 
         //datagridview 编辑后事件

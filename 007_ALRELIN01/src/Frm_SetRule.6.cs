@@ -54,7 +54,7 @@ namespace ALRELIN._0._1
                         pject = new ProjectModel();
                         pject.ID = Guid.NewGuid().ToString();
                         pject.name = "附属工程";
-                        pject.sign = StaticHelper.enm(Sign.Default, Sign.Default);
+                        pject.sign = StaticHelper.GetSign(Sign.Default, Sign.Default);
                         pject.Multiple = "1";
                         pject.Unit = "倍";
                         pject.SystemID = model.systemid;

@@ -191,7 +191,7 @@ namespace ALRELIN._0._1
             allsystemlist = BllInstance.Systembll.GetSet();
             Dictionary<string, List<string[]>> merges = null;
             var dictionary = BllInstance.Dictionarybll.GetModel("汇总", "大系统合并");
-            if (dictionary != null) merges = StaticHelper.emw(dictionary.value) as Dictionary<string, List<string[]>>;
+            if (dictionary != null) merges = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, List<string[]>>;
             if (merges == null) merges = new Dictionary<string, List<string[]>>();
             foreach (var group in allsystemlist.GroupBy(predicate => predicate.systemtype))
             {
@@ -244,7 +244,7 @@ namespace ALRELIN._0._1
                 var models = (page.Controls[0] as DataGridView).DataSource as BindingList<Model>;
                 merges.Add(page.Text, models.Where(predicate => predicate.idlist.Count > 1).Select(predicate => new[] { predicate.name, predicate.ids }).ToList());
             }
-            BllInstance.Dictionarybll.Save("汇总", "大系统合并", StaticHelper.emv(merges), "大系统合并设置");
+            BllInstance.Dictionarybll.Save("汇总", "大系统合并", StaticHelper.BinarySerialize(merges), "大系统合并设置");
             DialogResult = DialogResult.OK;
             Close();
         }

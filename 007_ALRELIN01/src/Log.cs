@@ -1,6 +1,6 @@
 /*
  * Log.WriteLogs.WriteText appends a line to the program's daily error log (ErrorLog folder beside
- * the executable), the same file StaticHelper.eng writes.
+ * the executable), the same file StaticHelper.LogException writes.
  */
 namespace ALRELIN._0._1
 {

@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
             {
                 // Five values, no values or more than six values all land here; the error is
                 // reported and the outputs stay zero.
-                StaticHelper.eoc("【PCFinc.Line.233】读取数据有误");
+                StaticHelper.DebugPrint("【PCFinc.Line.233】读取数据有误");
                 return;
             }
         }
@@ -602,7 +602,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Only OutType.Excel does anything: it copies every grid column header and cell value
         /// as-is into a sheet named "Sheet" and writes it to a chosen path. Errors are passed to
-        /// StaticHelper.eoc.
+        /// StaticHelper.DebugPrint.
         /// </summary>
         public static void Out(OutType outType, DataGridView dt, string materialType)
         {
@@ -627,7 +627,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eoc(ex);
+                        StaticHelper.DebugPrint(ex);
                     }
                     break;
                 case OutType.List:
@@ -661,7 +661,7 @@ namespace ALRELIN._0._1
                 // the grid row position that the builders later tint. The last argument is true
                 // when datatype is not "SystemModel".
                 DefineCodeModel cMd = new DefineCodeModel(model.code, model.summaryname, model.summaryquantity, model.price, rowIndex++, model.datatype != "SystemModel");
-                if (!StaticHelper.emp(cMd)) codes.Add(cMd);
+                if (!StaticHelper.IsEmptyModel(cMd)) codes.Add(cMd);
             }
             
             if (string.IsNullOrEmpty(quotaname)) return excel;
@@ -1031,7 +1031,7 @@ namespace ALRELIN._0._1
                                 }
                                 else
                                 {
-                                    StaticHelper.eoc("计算式格式");
+                                    StaticHelper.DebugPrint("计算式格式");
                                 }
                             }
                             else if (expression[i].ToString() == "+")

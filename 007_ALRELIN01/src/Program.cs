@@ -92,10 +92,10 @@ namespace ALRELIN._0._1
             messenger = ((IServiceProvider)ServiceLocator.Default).GetService<IMessenger>();
             // Resolved before InitializeComponent so that ReadAttribute, called from Load, has a
             // path to read.
-            attrPath = StaticHelper.ens(ExtensionEnum.CAD属性设置);
+            attrPath = StaticHelper.ExtensionFilePath(ExtensionEnum.CAD属性设置);
             InitializeComponent();
             //加载夜间模式
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // The previous filter returned through the out parameter is discarded; from here on
             // COM calls on this thread go through this form's three filter methods.
             CoRegisterMessageFilter(this, out IMessageFilter filter);
@@ -112,7 +112,7 @@ namespace ALRELIN._0._1
             FileInfo file = new FileInfo(path);
             // Open calls StaticHelper.enk with the same FileInfo again, so on this path the file
             // is passed to it twice.
-            StaticHelper.enk(file);
+            StaticHelper.AddRecentFile(file);
             // Open runs inside the constructor, before Load, so the tab already exists when Load
             // reloads the history menu and registers messages.
             this.Open(file);
@@ -175,7 +175,7 @@ namespace ALRELIN._0._1
             }));
             // When StaticHelper.elz is set these menu entries are hidden; their Click handlers
             // stay wired.
-            if (StaticHelper.elz)
+            if (StaticHelper.IsRelease)
             {
                 电线电缆编码ToolStripMenuItem.Visible = false;
                 风口风阀规格设置ToolStripMenuItem.Visible = false;
@@ -1462,10 +1462,10 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
             }
             // 删除文件
-            var liststr = StaticHelper.enw("DeleteFile");
+            var liststr = StaticHelper.GetRecorded("DeleteFile");
             // Paths stored under the DeleteFile entry are deleted one by one; a failed delete only
             // logs its message and the rest continue.
             if (liststr != null)
@@ -1502,7 +1502,7 @@ namespace ALRELIN._0._1
                     // starts from an empty list.
                     if (dic != null && dic.value != null)
                     {
-                        list = StaticHelper.emw(dic.value) as List<string>;
+                        list = StaticHelper.BinaryDeserialize(dic.value) as List<string>;
                     }
                     else
                     {
@@ -1518,7 +1518,7 @@ namespace ALRELIN._0._1
                     }
                     //关联的CAD保存
                     BllInstance.Dictionarybll.Save("文件", "CAD关联文件",
-                             StaticHelper.emv(list), "CAD关联文件");
+                             StaticHelper.BinarySerialize(list), "CAD关联文件");
                 }
             }
             else//否则将第一个其它窗口置前
@@ -1668,7 +1668,7 @@ namespace ALRELIN._0._1
             // The shared data source is pointed at the file first, because the setting read and
             // the file info records below use whatever file it points at.
             SqliteHelper.Instance.SetDataSourcePath(fileinfo.FullName);
-            StaticHelper.enk(fileinfo);
+            StaticHelper.AddRecentFile(fileinfo);
             LoadHistoryMenuItems();//加载最近文件列表。
             // Each file keeps one WindTable entry keyed by path; the old one is dropped so Add
             // below cannot hit a duplicate key, and because this runs before the duplicate-tab
@@ -1686,7 +1686,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex);
+                    StaticHelper.LogException(ex);
                     NoticeBox.ShowBox("数据源丢失,无法更新风管编码表");
                 }
             }
@@ -1880,11 +1880,11 @@ namespace ALRELIN._0._1
             {
                 bool is13 = quotatype == "13";
                 CommunalTable table = new CommunalTable();
-                table.Alltable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.编码13 : ExtensionEnum.编码18)) as DataTable;
-                table.windtable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.通风排烟编码13 : ExtensionEnum.通风排烟编码18)) as WindTable;
-                table.valvetable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.风口风阀规格与编码表13 : ExtensionEnum.风口风阀规格与编码表18)) as ValveTable;
-                table.guidevanetable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.导流叶片设置13 : ExtensionEnum.导流叶片设置18)) as GuideVaneTable;
-                table.electricTable = SerializableHelp.Read(StaticHelper.ens(is13 ? ExtensionEnum.电气编码价格表13 : ExtensionEnum.电气编码价格表18)) as ElectricTable;
+                table.Alltable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(is13 ? ExtensionEnum.编码13 : ExtensionEnum.编码18)) as DataTable;
+                table.windtable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(is13 ? ExtensionEnum.通风排烟编码13 : ExtensionEnum.通风排烟编码18)) as WindTable;
+                table.valvetable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(is13 ? ExtensionEnum.风口风阀规格与编码表13 : ExtensionEnum.风口风阀规格与编码表18)) as ValveTable;
+                table.guidevanetable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(is13 ? ExtensionEnum.导流叶片设置13 : ExtensionEnum.导流叶片设置18)) as GuideVaneTable;
+                table.electricTable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(is13 ? ExtensionEnum.电气编码价格表13 : ExtensionEnum.电气编码价格表18)) as ElectricTable;
                 table.CodeMsgDics = new Dictionary<string, string>();
                 table.ElectricalMenuDics = new Dictionary<string, List<string>>();
                 if (table.Alltable != null)
@@ -2008,7 +2008,7 @@ namespace ALRELIN._0._1
             }
             // eoe returns the history keyed by int, and entries are listed from the highest key
             // down.
-            Dictionary<int, FileInfo> frecord = StaticHelper.eoe();
+            Dictionary<int, FileInfo> frecord = StaticHelper.GetRecentFiles();
             if (frecord.Count > 0)
             {
                 System.Windows.Forms.ToolStripSeparator toolStripSeparator = new System.Windows.Forms.ToolStripSeparator();
@@ -2062,7 +2062,7 @@ namespace ALRELIN._0._1
             if (flag == System.Windows.Forms.DialogResult.Yes)
             {
                 // eof clears the stored history, and the menu is rebuilt from it straight away.
-                StaticHelper.eof();
+                StaticHelper.ClearRecentFiles();
                 LoadHistoryMenuItems();
             }
         }
@@ -2084,7 +2084,7 @@ namespace ALRELIN._0._1
                     tipstr = string.Format("文件\"{0}\"不存在。\n它可能已被移动、重命名或删除。", fi.FullName);
                     NoticeBox.ShowBox(null, tipstr, null,
                      MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    StaticHelper.enl(fi);
+                    StaticHelper.RemoveRecentFile(fi);
                     LoadHistoryMenuItems();
                     return;
                 }
@@ -2112,7 +2112,7 @@ namespace ALRELIN._0._1
                 List<string> cadpaths = null;
                 if (dics != null && dics.value != null)
                 {
-                    cadpaths = StaticHelper.emw(dics.value) as List<string>;
+                    cadpaths = StaticHelper.BinaryDeserialize(dics.value) as List<string>;
                     // Only files with at least one linked CAD path enter the dictionary, keyed by
                     // the project file's path.
                     if (cadpaths != null && cadpaths.Count > 0)

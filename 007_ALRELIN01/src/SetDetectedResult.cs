@@ -110,7 +110,7 @@ namespace ALRELIN._0._1
                 if (emo != null)
                 {
                     //创建一个对象储存之前配置的位置数据
-                    object loc = StaticHelper.emw(emo.location);
+                    object loc = StaticHelper.BinaryDeserialize(emo.location);
                     //转换为一个数组
                     object[] locarr = null;
                     //判断该数组是不是为空
@@ -204,7 +204,7 @@ namespace ALRELIN._0._1
                             //将计算结果更新到电气模型的计算结果值中
                             emo.ExtCalc = formula;
                             //将计算结果数据和文档数据集合添加至模型数组
-                            emo.location = StaticHelper.emv(locarr);
+                            emo.location = StaticHelper.BinarySerialize(locarr);
                         }
                     }
 
@@ -213,7 +213,7 @@ namespace ALRELIN._0._1
                 else
                 {
                     //创建一个对象储存之前配置的位置数据
-                    object loc = StaticHelper.emw(wmo.location);
+                    object loc = StaticHelper.BinaryDeserialize(wmo.location);
                     //转换为一个数组
                     object[] locarr = null;
                     //判断该数组是不是为空
@@ -288,7 +288,7 @@ namespace ALRELIN._0._1
                             //根据之前写入时设置的生成顺序,将计算结果更新到弱电模型的计算结果值中
                             wmo.ExtCalc = formula;
                             //将计算结果数据和文档数据集合添加至模型数组
-                            wmo.location = StaticHelper.emv(locarr);
+                            wmo.location = StaticHelper.BinarySerialize(locarr);
                         }
                     }
                 }
@@ -692,7 +692,7 @@ namespace ALRELIN._0._1
                             }
                             catch (Exception ex)
                             {
-                                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                                 formula = "";
                                 dbresult.Clear();
                             }
@@ -929,18 +929,18 @@ namespace ALRELIN._0._1
             //设置表格中新的计算式
             dgv.Cells["计算式"].Value = formula;
             // The model type is 照明配线 for lights and 动力配线 for every other connection type. locarr,
-            // with its filled dbresult, is stored through StaticHelper.emv.
+            // with its filled dbresult, is stored through StaticHelper.BinarySerialize.
             if (classType == "ElectricalModel")
             {
                 emo.type = result.Type == ConnectionType.Light ? "照明配线" : "动力配线";
                 emo.ExtCalc = formula;
-                emo.location = StaticHelper.emv(locarr);
+                emo.location = StaticHelper.BinarySerialize(locarr);
             }
             else
             {
                 wmo.type = result.Type == ConnectionType.Light ? "照明配线" : "动力配线";
                 wmo.ExtCalc = formula;
-                wmo.location = StaticHelper.emv(locarr);
+                wmo.location = StaticHelper.BinarySerialize(locarr);
             }
         }
         /// <summary>

@@ -1,6 +1,6 @@
 /*
- * Stores values under a key after passing them through StaticHelper.emv, and reads them back by
- * key through StaticHelper.emw.
+ * Stores values under a key after passing them through StaticHelper.BinarySerialize, and reads them back by
+ * key through StaticHelper.BinaryDeserialize.
  */
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
@@ -22,15 +22,15 @@ namespace ALRELIN._0._1
             if (obj == null) return null;
 
             byte[] bytes = obj as byte[];
-            // Only a byte array is passed to emw. Any other stored type gives null, the same as a
+            // Only a byte array is passed to BinaryDeserialize. Any other stored type gives null, the same as a
             // missing key.
-            if (bytes != null) obj = StaticHelper.emw(bytes); else obj = null;
+            if (bytes != null) obj = StaticHelper.BinaryDeserialize(bytes); else obj = null;
 
             return obj;
         }
         public void Save(string key, object value)
         {
-            dal.Save(key, StaticHelper.emv(value));
+            dal.Save(key, StaticHelper.BinarySerialize(value));
         }
     }
 }

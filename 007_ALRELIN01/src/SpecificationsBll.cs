@@ -150,7 +150,7 @@ namespace ALRELIN._0._1
         }
         /// <summary>
         /// Returns the ID of the specification with the same name under the same TextureID. If none
-        /// exists, it gives the object returned by StaticHelper.emn a fresh GUID and inserts it.
+        /// exists, it gives the object returned by StaticHelper.CloneModel a fresh GUID and inserts it.
         /// Unlike the bulk Save, a null set throws here.
         /// </summary>
         public string SaveSpecificationsID(SpecificationsModel model)
@@ -161,7 +161,7 @@ namespace ALRELIN._0._1
             var pModel = models.FirstOrDefault(a => a.name == model.name);
             if (pModel == null)
             {
-                pModel = StaticHelper.emn(model);
+                pModel = StaticHelper.CloneModel(model);
                 pModel.ID = System.Guid.NewGuid().ToString();
                 dal.Insert(pModel);
                 return pModel.ID;

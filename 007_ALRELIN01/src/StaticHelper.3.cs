@@ -1,8 +1,8 @@
 /*
  * Finds template and code-table files, keeps distinct entries per category in the shared dics
  * dictionary, and turns ventilation annotations into WindModel quantity lines that carry budget
- * codes. ens maps an enum value to a fixed file name in the Extension folder next to the
- * executable. env records a string under a category key. enx and eny each take one annotation and
+ * codes. ExtensionFilePath maps an enum value to a fixed file name in the Extension folder next to the
+ * executable. RecordDistinct records a string under a category key. CalcOtherItem and CalcDuctArea each take one annotation and
  * work out its quantity with Calculator.GetCalc. They then look up a code row in the
  * CommunalTabledics entry chosen by keys, and either append a new WindModel to winds or extend a
  * matching one by adding "+value*multiplier" to its count string, so counts stay as formulas. Both
@@ -30,7 +30,7 @@ namespace ALRELIN._0._1
         /// member with no case below leaves name empty, so the result falls back to the Extension
         /// folder path itself.
         /// </summary>
-        public static string ens(ExtensionEnum e)
+        public static string ExtensionFilePath(ExtensionEnum e)
         {
             string name = string.Empty;
             switch (e)
@@ -141,7 +141,7 @@ namespace ALRELIN._0._1
         /// Keeps the first-seen order of values under each key and ignores a repeated value. The
         /// comparison is the default case-sensitive string equality of List.Contains.
         /// </summary>
-        public static void env(string typename, string ds)
+        public static void RecordDistinct(string typename, string ds)
         {
             // Creating the list first is what lets the indexer below read the key without a
             // KeyNotFoundException.
@@ -161,7 +161,7 @@ namespace ALRELIN._0._1
         /// code looked up by its root material and top specification. winds is only mutated here,
         /// never reassigned.
         /// </summary>
-        private static void enx(SystemModel summodel, WaterModel.WaterViewModel calculatminfo, string[] ids, ref List<WindModel> winds, List<TextureModel> textures, List<SpecificationsModel> SpecificationsInfos, string keys)
+        private static void CalcOtherItem(SystemModel summodel, WaterModel.WaterViewModel calculatminfo, string[] ids, ref List<WindModel> winds, List<TextureModel> textures, List<SpecificationsModel> SpecificationsInfos, string keys)
         {
             bool isnumber = false;
             // calc is the evaluated formula as text. The joint branch parses it as a length, and
@@ -333,7 +333,7 @@ namespace ALRELIN._0._1
         /// calcTableName is the length formula, widths is the multiplier, and constTable maps sizes
         /// to a width class. Entries with the same code and class name accumulate into one count.
         /// </summary>
-        private static void eny(string name, string calcTableName, string widths, string[] ids, List<string> datasourceids, DataTable constTable, ref List<WindModel> winds, string keys)
+        private static void CalcDuctArea(string name, string calcTableName, string widths, string[] ids, List<string> datasourceids, DataTable constTable, ref List<WindModel> winds, string keys)
         {
             #region 计算式处理
             #region 计算结果的判断

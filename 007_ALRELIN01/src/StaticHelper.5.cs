@@ -1,12 +1,12 @@
 /*
  * Turns database rows into typed objects and sorts circuit entries from drawings into wire and
- * cable quantity summaries. eoj is the entry point. When a laying method is given, it tests the
+ * cable quantity summaries. AddCircuitToSummary is the entry point. When a laying method is given, it tests the
  * circuit name against the CableType patterns in a fixed order and passes the entry to one routine
- * per kind. Each routine takes the specification string returned by eot, splits it into core
- * counts and areas, calls eos and eor, and then adds to one list in the shared summary dictionary:
+ * per kind. Each routine takes the specification string returned by CutLoopSpecification, splits it into core
+ * counts and areas, calls AddSlotting and AddConduitAndWire, and then adds to one list in the shared summary dictionary:
  * key 1 holds wires, key 2 copper, aluminium and branch cables, and key 3 mineral insulated
  * cables. New summary items get a code and price from the cost tables stored under tableKey in
- * CommunalTabledics, so those tables must be loaded before eoj runs.
+ * CommunalTabledics, so those tables must be loaded before AddCircuitToSummary runs.
  */
 using Microsoft.VisualBasic;
 using System;
@@ -25,16 +25,16 @@ namespace ALRELIN._0._1
     internal static partial class StaticHelper
     {
         /// <summary>
-        /// Builds a T from a DataRow, choosing the branch from the ModelType that eog returns for
+        /// Builds a T from a DataRow, choosing the branch from the ModelType that GetModelType returns for
         /// T. For the struct, enum, string and object kinds only the first column is read. For any
         /// other kind a new instance is filled property by property from columns with the same
         /// names. A kind outside the enum gives default(T).
         /// </summary>
-        public static T eoi<T>(DataRow row)
+        public static T RowToModel<T>(DataRow row)
         {
             T result;
             Type resultType = typeof(T);
-            ModelType modelType = eog(resultType);
+            ModelType modelType = GetModelType(resultType);
 
             switch (modelType)
             {
@@ -79,7 +79,7 @@ namespace ALRELIN._0._1
                         // Properties with no column of the same name are skipped and keep their
                         // constructor value, so a row may carry only some of the type's fields.
                         if (!row.Table.Columns.Contains(name) || row[name] == null || row[name] == DBNull.Value) continue;
-                        ModelType propertyModelType = eog(property.PropertyType);
+                        ModelType propertyModelType = GetModelType(property.PropertyType);
                         switch (propertyModelType)
                         {
                             case ModelType.Struct:
@@ -132,7 +132,7 @@ namespace ALRELIN._0._1
         /// loopName, so when a name fits several patterns the order of the tests decides the
         /// result. The dictionary is filled in place and the caller keeps the same instance.
         /// </summary>
-        public static void eoj(string sourceName, string itemName, int count, string groupName, string loopName, string remark, string laying, string wireType, ref Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        public static void AddCircuitToSummary(string sourceName, string itemName, int count, string groupName, string loopName, string remark, string laying, string wireType, ref Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             if (!string.IsNullOrEmpty(laying))
             {
@@ -146,37 +146,37 @@ namespace ALRELIN._0._1
                 // voltageRegex. Each cable branch passes its own fixed type label instead.
                 if (!string.IsNullOrEmpty(new Regex(CableType.Electric_Wire).Match(loopName).Value))
                 {
-                    eok(sourceName, specRegex, numberRegex, voltageRegex, itemName, count, groupName, loopName, wireType, remark, "", laying, summary, tableKey);
+                    AddWire(sourceName, specRegex, numberRegex, voltageRegex, itemName, count, groupName, loopName, wireType, remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Copper_Cable).Match(loopName).Value))
                 {
-                    eom(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "铜芯电缆", remark, "", laying, summary, tableKey);
+                    AddCable(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "铜芯电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Aluminium_Cable).Match(loopName).Value))
                 {
-                    eom(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "铝芯电缆", remark, "", laying, summary, tableKey);
+                    AddCable(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "铝芯电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Branch_Cable).Match(loopName).Value))
                 {
-                    eom(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "预分支主干电缆", remark, "", laying, summary, tableKey);
+                    AddCable(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "预分支主干电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Mineral_Insulated_Cable).Match(loopName).Value))
                 {
-                    eon(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "矿物绝缘电力电缆", remark, "", laying, summary, tableKey);
+                    AddMineralCable(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "矿物绝缘电力电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Control_Cable).Match(loopName).Value))
                 {
-                    eop(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "控制电缆", remark, "", laying, summary, tableKey);
+                    AddOtherWire(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "控制电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Cabtyre_Cable).Match(loopName).Value))
                 {
-                    eop(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "橡套电缆", remark, "", laying, summary, tableKey);
+                    AddOtherWire(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "橡套电缆", remark, "", laying, summary, tableKey);
                 }
                 else if (!string.IsNullOrEmpty(new Regex(CableType.Electric_MultiWire).Match(loopName).Value))
                 {
-                    eop(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "多股软线", remark, "", laying, summary, tableKey);
+                    AddOtherWire(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, "多股软线", remark, "", laying, summary, tableKey);
                 }
-                else eoq(sourceName, itemName, count, groupName, loopName, "其他", remark, "", laying, summary, tableKey);
+                else AddOtherCable(sourceName, itemName, count, groupName, loopName, "其他", remark, "", laying, summary, tableKey);
             }
         }
 
@@ -185,7 +185,7 @@ namespace ALRELIN._0._1
         /// second size, such as a neutral or earth of another area, also produces items for that
         /// second area.
         /// </summary>
-        private static void eok(string sourceName, Regex specRegex, Regex numberRegex, Regex voltageRegex, string itemName, int count, string groupName, string loopName, string wireType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddWire(string sourceName, Regex specRegex, Regex numberRegex, Regex voltageRegex, string itemName, int count, string groupName, string loopName, string wireType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             if (!string.IsNullOrEmpty(loopName))
             {
@@ -197,10 +197,10 @@ namespace ALRELIN._0._1
                 }
                 int loopScale = Helper.GetLoopScale(ref loopName);
                 int specIndex = 0;
-                // eot also returns the start position of the specification through specIndex, and
+                // CutLoopSpecification also returns the start position of the specification through specIndex, and
                 // that position is used below to cut the name prefix. An empty result aborts the
                 // whole entry with an exception rather than a notice.
-                string specification = eot(loopName, ref specIndex);
+                string specification = CutLoopSpecification(loopName, ref specIndex);
                 if (string.IsNullOrEmpty(specification))
                 {
                     throw new Exception("当前规格截取有误");
@@ -213,13 +213,13 @@ namespace ALRELIN._0._1
                 // has no second group, the second values come back as zero, and the checks below
                 // depend on that.
                 PBFunc.OutSpeficif(numberRegex, specification, out firstCores, out firstArea, out secondCores, out secondArea);
-                eos(sourceName, itemName, count, groupName, laying, summary);
-                eor(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddSlotting(sourceName, itemName, count, groupName, laying, summary);
+                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The text before the specification, with spaces and dashes trimmed, becomes the
                 // item name prefix. For example, a prefix "ZR-BV" and a first area of 2.5 give
                 // items named "ZR-BV-2.5".
                 string prefix = loopName.Substring(0, specIndex).ToString().Trim(new char[] { ' ', '-' });
-                // The flag is passed on so that eol can give the item name the pipe-only suffix.
+                // The flag is passed on so that AddWireItem can give the item name the pipe-only suffix.
                 bool pipeOnly = loopName.IndexOf("只计配管") > -1;
                 // A laying containing the trunking marker is split by CutValue. parts[0] is
                 // recorded under "线槽配线" and parts[1] under wireType, or under "动力配线" when wireType
@@ -229,19 +229,19 @@ namespace ALRELIN._0._1
                     string[] parts = PBFunc.CutValue(laying, "[线槽配线]");
                     if (parts != null)
                     {
-                        eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), "线槽配线", specification, firstArea, firstCores, parts[0], summary[1], pipeOnly, tableKey);
-                        eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, firstArea, firstCores, parts[1], summary[1], pipeOnly, tableKey);
+                        AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), "线槽配线", specification, firstArea, firstCores, parts[0], summary[1], pipeOnly, tableKey);
+                        AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, firstArea, firstCores, parts[1], summary[1], pipeOnly, tableKey);
                         // A second group is recorded only when both its area and its core count
                         // are positive, so a spec with one size adds no empty items.
                         if (secondArea > 0 && secondCores > 0)
                         {
-                            eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), "线槽配线", specification, secondArea, secondCores, parts[0], summary[1], pipeOnly, tableKey);
-                            eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, secondArea, secondCores, parts[1], summary[1], pipeOnly, tableKey);
+                            AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), "线槽配线", specification, secondArea, secondCores, parts[0], summary[1], pipeOnly, tableKey);
+                            AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, secondArea, secondCores, parts[1], summary[1], pipeOnly, tableKey);
                         }
                     }
                     else
                     {
-                        // A split that fails only shows a notice. eos and eor have already run, so
+                        // A split that fails only shows a notice. AddSlotting and AddConduitAndWire have already run, so
                         // the entry is partly recorded.
                         NoticeBox.ShowBox("当前数据截取有误");
                     }
@@ -250,10 +250,10 @@ namespace ALRELIN._0._1
                 {
                     // Without the trunking marker the whole laying string goes to a single item
                     // per size under the wire type.
-                    eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, firstArea, firstCores, laying, summary[1], pipeOnly, tableKey);
+                    AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, firstArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, firstArea, firstCores, laying, summary[1], pipeOnly, tableKey);
                     if (secondArea > 0 && secondCores > 0)
                     {
-                        eol(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, secondArea, secondCores, laying, summary[1], pipeOnly, tableKey);
+                        AddWireItem(sourceName, itemName, count, groupName, string.Format("{0}-{1}", prefix, secondArea), string.IsNullOrEmpty(wireType) ? "动力配线" : wireType, specification, secondArea, secondCores, laying, summary[1], pipeOnly, tableKey);
                     }
                 }
             }
@@ -266,7 +266,7 @@ namespace ALRELIN._0._1
         /// entry's figures to AddCalc. Repeat calls with the same name and type therefore build up
         /// on one item instead of adding duplicates.
         /// </summary>
-        private static void eol(string sourceName, string itemName, int count, string groupName, string name, string type, string specification, double area, int cores, string laying, List<ElectSumType> items, bool pipeOnly, string tableKey)
+        private static void AddWireItem(string sourceName, string itemName, int count, string groupName, string name, string type, string specification, double area, int cores, string laying, List<ElectSumType> items, bool pipeOnly, string tableKey)
         {
             // The suffix is added before the lookup, so pipe-only entries build up on their own
             // separate item and never merge with normal ones of the same size.
@@ -299,7 +299,7 @@ namespace ALRELIN._0._1
         /// cable becomes one item named by its full specification, and not one item per conductor
         /// size.
         /// </summary>
-        private static void eom(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddCable(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             if (string.IsNullOrEmpty(loopName))
             {
@@ -315,14 +315,14 @@ namespace ALRELIN._0._1
                 }
                 int loopScale = Helper.GetLoopScale(ref loopName);
                 int specIndex = 0;
-                string specification = eot(loopName, ref specIndex);
+                string specification = CutLoopSpecification(loopName, ref specIndex);
                 if (string.IsNullOrEmpty(specification))
                 {
                     throw new Exception("当前规格截取有误");
                 }
                 PBFunc.OutSpeficif(numberRegex, specification, out int firstCores, out double firstArea, out int secondCores, out double secondArea);
-                eos(sourceName, itemName, count, groupName, laying, summary);
-                eor(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddSlotting(sourceName, itemName, count, groupName, laying, summary);
+                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The name is the prefix, a dash and the specification. The Replace collapses the
                 // double dash produced when the prefix already ends with one, so "YJV-" and "4x35"
                 // become "YJV-4x35" and not "YJV--4x35".
@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
                     item = new ElectSumType(newName, cableType, totalCores, newSpecific, firstArea.ToString());
                     DataRow priceRow = null;
                     // The price lookup uses column 1 of the table for the given kind and the first
-                    // area only, with the same smallest-qualifying-row rule as eol. Any other
+                    // area only, with the same smallest-qualifying-row rule as AddWireItem. Any other
                     // cableType leaves priceRow null and the item without a code or price.
                     if (cableType == "铜芯电缆")
                     {
@@ -375,9 +375,9 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Records a mineral insulated cable in summary list 3. The CableType settings CalcByOre,
         /// CalcByOre_VH and Cable decide whether the cable is split by conductor size and whether
-        /// vertical and horizontal runs are separated. Each item is then passed to eoo.
+        /// vertical and horizontal runs are separated. Each item is then passed to AddMineralCableItem.
         /// </summary>
-        private static void eon(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddMineralCable(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             if (string.IsNullOrEmpty(loopName))
             {
@@ -392,21 +392,21 @@ namespace ALRELIN._0._1
                 }
                 int loopScale = Helper.GetLoopScale(ref loopName);
                 int specIndex = 0;
-                string specification = eot(loopName, ref specIndex);
+                string specification = CutLoopSpecification(loopName, ref specIndex);
                 if (string.IsNullOrEmpty(specification))
                 {
                     throw new Exception("当前规格截取有误");
                 }
                 PBFunc.OutSpeficif(numberRegex, specification, out int firstCores, out double firstArea, out int secondCores, out double secondArea);
-                eos(sourceName, itemName, count, groupName, laying, summary);
-                eor(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddSlotting(sourceName, itemName, count, groupName, laying, summary);
+                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The recording below runs only when CalcByOre is "否" and CalcByOre_VH is "是". The
                 // settings are compared as exact strings.
                 if (CableType.CalcByOre == "否")
                 {
                     if (CableType.CalcByOre_VH == "是")
                     {
-                        // Built the same way as in eom, with the prefix, a dash and the
+                        // Built the same way as in AddCable, with the prefix, a dash and the
                         // specification, the double dash collapsed and the pipe-only suffix added
                         // when the name contains the marker.
                         string newName = loopName.IndexOf("只计配管") > -1 ? (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-") + " 只计配管(此线缆工程量无效，请删除)" : (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-");
@@ -426,18 +426,18 @@ namespace ALRELIN._0._1
                                 // separate calls for 16 with 3 cores and 10 with 1 core.
                                 if (firstArea >= threshold || secondArea >= threshold)
                                 {
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores, parts[0], true, summary[3], tableKey, "");
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, secondArea, secondCores, parts[0], true, summary[3], tableKey, "");
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, parts[1], true, summary[3], tableKey, "");
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, parts[1], true, summary[3], tableKey, "");
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores, parts[0], true, summary[3], tableKey, "");
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, secondArea, secondCores, parts[0], true, summary[3], tableKey, "");
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, parts[1], true, summary[3], tableKey, "");
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, parts[1], true, summary[3], tableKey, "");
                                 }
                                 else
                                 {
                                     // Below the threshold the cable is recorded once, under the
                                     // first area with the combined core count, the flag false and
-                                    // the original loopName passed on to eoo.
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores + secondCores, parts[0], false, summary[3], tableKey, loopName);
-                                    eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, parts[1], false, summary[3], tableKey, loopName);
+                                    // the original loopName passed on to AddMineralCableItem.
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores + secondCores, parts[0], false, summary[3], tableKey, loopName);
+                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, parts[1], false, summary[3], tableKey, loopName);
                                 }
                             }
                             else
@@ -451,12 +451,12 @@ namespace ALRELIN._0._1
                             // the same threshold rule for splitting by size.
                             if (firstArea >= threshold || secondArea >= threshold)
                             {
-                                eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, laying, true, summary[3], tableKey, "");
-                                eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, laying, true, summary[3], tableKey, "");
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, laying, true, summary[3], tableKey, "");
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, laying, true, summary[3], tableKey, "");
                             }
                             else
                             {
-                                eoo(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, laying, false, summary[3], tableKey, loopName);
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, laying, false, summary[3], tableKey, loopName);
                             }
                         }
                     }

@@ -1,11 +1,11 @@
 /*
  * The StaticHelper members that the rest of the program calls and no other part holds. Blobs in the
- * project file and in the Extension files are BinaryFormatter streams: emv writes one and emw reads
- * it back, and the other serialize/deserialize names below are the same two steps. eod and its
- * namesakes turn a SQLite reader into a DataTable. enm/eno apply and test Sign flags, eng and its
- * namesakes append to the daily error log, enc applies the night colours, elz tells a release run
- * from a debugging one, eni/enj keep a multiplier box's hand-typed terms and their CAD marker blocks
- * in step, and enk/enl/eoe/eof keep the recent-files list.
+ * project file and in the Extension files are BinaryFormatter streams: BinarySerialize writes one and BinaryDeserialize reads
+ * it back, and the other serialize/deserialize names below are the same two steps. ReaderToDataTable and its
+ * namesakes turn a SQLite reader into a DataTable. GetSign/HasSign apply and test Sign flags, LogException and its
+ * namesakes append to the daily error log, ApplyNightMode applies the night colours, IsRelease tells a release run
+ * from a debugging one, AddManualInputMarkers/DeleteTagEntities keep a multiplier box's hand-typed terms and their CAD marker blocks
+ * in step, and AddRecentFile/RemoveRecentFile/GetRecentFiles/ClearRecentFiles keep the recent-files list.
  */
 using AutoCAD;
 using CADLocation;
@@ -32,7 +32,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 将对象序列化为字节数组（BinaryFormatter），null 返回 null
         /// </summary>
-        public static byte[] emv(this object a)
+        public static byte[] BinarySerialize(this object a)
         {
             if (a == null) return null;
             using (MemoryStream ms = new MemoryStream())
@@ -43,7 +43,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    eng(ex, null, EventLogEntryType.Warning);
+                    LogException(ex, null, EventLogEntryType.Warning);
                     return null;
                 }
                 return ms.ToArray();
@@ -51,9 +51,9 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// 将 emv 写出的字节数组还原为对象；空数组或无法还原的数据返回 null
+        /// 将 BinarySerialize 写出的字节数组还原为对象；空数组或无法还原的数据返回 null
         /// </summary>
-        public static object emw(this byte[] a)
+        public static object BinaryDeserialize(this byte[] a)
         {
             if (a == null || a.Length == 0) return null;
             using (MemoryStream ms = new MemoryStream(a))
@@ -64,48 +64,48 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    eng(ex, null, EventLogEntryType.Warning);
+                    LogException(ex, null, EventLogEntryType.Warning);
                     return null;
                 }
             }
         }
 
-        public static byte[] Serialize(this object a) { return emv(a); }
-        public static object Deserialize(this byte[] a) { return emw(a); }
-        public static object DeSerialize(this byte[] a) { return emw(a); }
-        public static byte[] SerializeObject(object a) { return emv(a); }
-        public static object DeserializeObject(byte[] a) { return emw(a); }
-        public static object BytesToObject(byte[] a) { return emw(a); }
-        public static object Util_DeserializeToObject(byte[] a) { return emw(a); }
-        public static byte[] GetBase64FromObject(object a) { return emv(a); }
-        public static object GetObjectFromBase64(byte[] a) { return emw(a); }
-        public static byte[] EncryptionObjectData(object a) { return emv(a); }
-        public static object DecryptionObjectBase64(byte[] a) { return emw(a); }
-        public static byte[] message_advancedserialize(object a) { return emv(a); }
-        public static object message_advanceddeserialize(byte[] a) { return emw(a); }
-        public static byte[] OASetObject(object a) { return emv(a); }
-        public static object OAGetObject(byte[] a) { return emw(a); }
-        public static object JsonToObject(byte[] a) { return emw(a); }
-        public static object GetText(byte[] a) { return emw(a); }
-        public static object GetQuotaType(byte[] a) { return emw(a); }
-        public static object convertor_tag(byte[] a) { return emw(a); }
-        public static object TagConvert(byte[] a) { return emw(a); }
-        public static byte[] TagConvert(object a) { return emv(a); }
-        private static object ConvertToObjectData(byte[] a) { return emw(a); }
-        public static object DBToObject(this byte[] a) { return emw(a); }
-        public static byte[] DBToString(this object a) { return emv(a); }
-        public static object StaticHelperReadObjFromStream(this byte[] a) { return emw(a); }
-        public static byte[] StaticHelperWriteObjToStream(this object a) { return emv(a); }
-        public static object DZDeserialize(this byte[] a) { return emw(a); }
-        public static byte[] DZSerialize(this object a) { return emv(a); }
-        public static byte[] toBinary(this Dictionary<int, FileInfo> a) { return emv(a); }
+        public static byte[] Serialize(this object a) { return BinarySerialize(a); }
+        public static object Deserialize(this byte[] a) { return BinaryDeserialize(a); }
+        public static object DeSerialize(this byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] SerializeObject(object a) { return BinarySerialize(a); }
+        public static object DeserializeObject(byte[] a) { return BinaryDeserialize(a); }
+        public static object BytesToObject(byte[] a) { return BinaryDeserialize(a); }
+        public static object Util_DeserializeToObject(byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] GetBase64FromObject(object a) { return BinarySerialize(a); }
+        public static object GetObjectFromBase64(byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] EncryptionObjectData(object a) { return BinarySerialize(a); }
+        public static object DecryptionObjectBase64(byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] message_advancedserialize(object a) { return BinarySerialize(a); }
+        public static object message_advanceddeserialize(byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] OASetObject(object a) { return BinarySerialize(a); }
+        public static object OAGetObject(byte[] a) { return BinaryDeserialize(a); }
+        public static object JsonToObject(byte[] a) { return BinaryDeserialize(a); }
+        public static object GetText(byte[] a) { return BinaryDeserialize(a); }
+        public static object GetQuotaType(byte[] a) { return BinaryDeserialize(a); }
+        public static object convertor_tag(byte[] a) { return BinaryDeserialize(a); }
+        public static object TagConvert(byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] TagConvert(object a) { return BinarySerialize(a); }
+        private static object ConvertToObjectData(byte[] a) { return BinaryDeserialize(a); }
+        public static object DBToObject(this byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] DBToString(this object a) { return BinarySerialize(a); }
+        public static object StaticHelperReadObjFromStream(this byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] StaticHelperWriteObjToStream(this object a) { return BinarySerialize(a); }
+        public static object DZDeserialize(this byte[] a) { return BinaryDeserialize(a); }
+        public static byte[] DZSerialize(this object a) { return BinarySerialize(a); }
+        public static byte[] toBinary(this Dictionary<int, FileInfo> a) { return BinarySerialize(a); }
 
         /// <summary>
         /// 还原为 T，不是 T 时返回 default(T)
         /// </summary>
         public static T As<T>(this byte[] a)
         {
-            object o = emw(a);
+            object o = BinaryDeserialize(a);
             return o is T ? (T)o : default(T);
         }
 
@@ -114,7 +114,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public static decimal Decimal(this byte[] a)
         {
-            return Convert.ToDecimal(emw(a));
+            return Convert.ToDecimal(BinaryDeserialize(a));
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace ALRELIN._0._1
         public static byte[] ConvertByte(object a)
         {
             if (a == null || a == DBNull.Value) return null;
-            return a as byte[] ?? emv(a);
+            return a as byte[] ?? BinarySerialize(a);
         }
         #endregion
 
@@ -131,7 +131,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 读出 reader 的全部行后关闭它。列类型为声明的类型；保存的值与之不符时取值的类型，值的类型不一时为 object
         /// </summary>
-        public static DataTable eod(this SQLiteDataReader a)
+        public static DataTable ReaderToDataTable(this SQLiteDataReader a)
         {
             DataTable table = new DataTable();
             if (a == null) return table;
@@ -157,15 +157,15 @@ namespace ALRELIN._0._1
             return table;
         }
 
-        public static DataTable ToDataTable(this SQLiteDataReader a) { return eod(a); }
-        public static DataTable To_DataTable(this SQLiteDataReader a) { return eod(a); }
-        public static DataTable ConvertTableFromDataReader(SQLiteDataReader a) { return eod(a); }
-        public static DataTable dtFromReader(SQLiteDataReader a) { return eod(a); }
-        public static DataTable ConvertToDataTable(SQLiteDataReader a) { return eod(a); }
-        public static DataTable ExecuteDataTable(SQLiteDataReader a) { return eod(a); }
-        public static DataTable ReadForDataTable(SQLiteDataReader a) { return eod(a); }
-        public static DataTable FillData(SQLiteDataReader a) { return eod(a); }
-        public static DataTable GetData(SQLiteDataReader a) { return eod(a); }
+        public static DataTable ToDataTable(this SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable To_DataTable(this SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable ConvertTableFromDataReader(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable dtFromReader(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable ConvertToDataTable(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable ExecuteDataTable(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable ReadForDataTable(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable FillData(SQLiteDataReader a) { return ReaderToDataTable(a); }
+        public static DataTable GetData(SQLiteDataReader a) { return ReaderToDataTable(a); }
         #endregion
 
         #region DataRow 转模型
@@ -197,7 +197,7 @@ namespace ALRELIN._0._1
         {
             object value = ColumnValue(a, column);
             if (value == null) return Sign.分标段1;
-            if (value is byte[]) return emw((byte[])value) is Sign ? (Sign)emw((byte[])value) : Sign.分标段1;
+            if (value is byte[]) return BinaryDeserialize((byte[])value) is Sign ? (Sign)BinaryDeserialize((byte[])value) : Sign.分标段1;
             return GetEnum(string.Empty, value.ToString());
         }
 
@@ -205,7 +205,7 @@ namespace ALRELIN._0._1
         /// Returns the ModelType of a type: enums, strings, other value types, object itself, and
         /// every other type.
         /// </summary>
-        private static ModelType eog(Type a)
+        private static ModelType GetModelType(Type a)
         {
             if (a.IsEnum) return ModelType.Enum;
             if (a == typeof(string)) return ModelType.String;
@@ -214,12 +214,12 @@ namespace ALRELIN._0._1
             return ModelType.Else;
         }
 
-        private static T FillModel<T>(DataRow row) { return eoi<T>(row); }
+        private static T FillModel<T>(DataRow row) { return RowToModel<T>(row); }
 
         /// <summary>
         /// 弱电基础数据行转模型（tb_WeakBasicCurrent 及其联查列）
         /// </summary>
-        public static WeakCurrentBasicModel emy(DataRow a)
+        public static WeakCurrentBasicModel DataRowToWeakCurrentBasicModel(DataRow a)
         {
             if (a == null) return null;
             WeakCurrentBasicModel model = new WeakCurrentBasicModel();
@@ -317,25 +317,25 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 复制模型：可序列化的类型深复制，其它类型逐字段复制；给出 type 时新模型的 oprationType 取它
         /// </summary>
-        public static T emn<T>(this T a, OprationType? type = null) where T : class
+        public static T CloneModel<T>(this T a, OprationType? type = null) where T : class
         {
             if (a == null) return null;
-            T copy = a.GetType().IsSerializable ? emw(emv(a)) as T : null;
+            T copy = a.GetType().IsSerializable ? BinaryDeserialize(BinarySerialize(a)) as T : null;
             if (copy == null) copy = (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(a, null);
             if (type != null && copy is BaseModel) (copy as BaseModel).oprationType = type.ToString();
             return copy;
         }
 
-        public static T JsonDeepClone<T>(T a) where T : class { return emn(a); }
-        public static T cloneobj<T>(T a) where T : class { return emn(a); }
-        public static T CloneObject<T>(T a) where T : class { return emn(a); }
-        public static T CopyModel<T>(T a) where T : class { return emn(a); }
-        public static T CopyTextureModel<T>(T a) where T : class { return emn(a); }
+        public static T JsonDeepClone<T>(T a) where T : class { return CloneModel(a); }
+        public static T cloneobj<T>(T a) where T : class { return CloneModel(a); }
+        public static T CloneObject<T>(T a) where T : class { return CloneModel(a); }
+        public static T CopyModel<T>(T a) where T : class { return CloneModel(a); }
+        public static T CopyTextureModel<T>(T a) where T : class { return CloneModel(a); }
 
         /// <summary>
         /// 将界面上的数据合并到数据库中的给水模型
         /// </summary>
-        public static void emo(WaterModel a, WaterModel c)
+        public static void MergeWaterModel(WaterModel a, WaterModel c)
         {
             a.AddRange(c);
         }
@@ -343,7 +343,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 模型是否为空：null、没有行的表或视图、空文本、名称和计算式都为空的数据行
         /// </summary>
-        public static bool emp(object a)
+        public static bool IsEmptyModel(object a)
         {
             if (a == null) return true;
             if (a is DataTable) return (a as DataTable).Rows.Count == 0;
@@ -368,7 +368,7 @@ namespace ALRELIN._0._1
             return false;
         }
 
-        public static bool IsEmpty(this object a) { return emp(a); }
+        public static bool IsEmpty(this object a) { return IsEmptyModel(a); }
 
         /// <summary>
         /// a 中的每个 id 是否都在 b 中
@@ -384,12 +384,12 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 在 a 上执行标记操作 hc（见 ToSign）
         /// </summary>
-        public static Sign enm(Sign a, Sign? hc)
+        public static Sign GetSign(Sign a, Sign? hc)
         {
             return a.ToSign(hc);
         }
 
-        public static Sign enm(string a, Sign? hc)
+        public static Sign GetSign(string a, Sign? hc)
         {
             return a.ToSign(hc);
         }
@@ -397,20 +397,20 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 解析保存的标记文本（名称或数值）；b 为空时解析 a
         /// </summary>
-        public static Sign enm(string a, string b)
+        public static Sign GetSign(string a, string b)
         {
-            return enm<Sign>(a, b);
+            return GetSign<Sign>(a, b);
         }
 
-        public static T enm<T>(string a, string b) where T : struct
+        public static T GetSign<T>(string a, string b) where T : struct
         {
             T result;
             Enum.TryParse(string.IsNullOrEmpty(b) ? a : b, out result);
             return result;
         }
 
-        public static Sign GetEnum(string a, string b) { return enm(a, b); }
-        public static Sign GetEnum(Sign a, Sign? hc) { return enm(a, hc); }
+        public static Sign GetEnum(string a, string b) { return GetSign(a, b); }
+        public static Sign GetEnum(Sign a, Sign? hc) { return GetSign(a, hc); }
 
         public static Sign ToSign(this Sign a, Sign? hc)
         {
@@ -428,14 +428,14 @@ namespace ALRELIN._0._1
         /// <summary>
         /// a 是否含有标记 b
         /// </summary>
-        public static bool eno(this Sign a, Sign b)
+        public static bool HasSign(this Sign a, Sign b)
         {
             return b != Sign.Default && (a & b) == b;
         }
 
-        public static bool Has(this Sign a, Sign b) { return eno(a, b); }
-        public static bool HasFlag(Sign a, Sign b) { return eno(a, b); }
-        public static bool InTheCategory(Sign a, Sign b) { return eno(a, b); }
+        public static bool Has(this Sign a, Sign b) { return HasSign(a, b); }
+        public static bool HasFlag(Sign a, Sign b) { return HasSign(a, b); }
+        public static bool InTheCategory(Sign a, Sign b) { return HasSign(a, b); }
         #endregion
 
         #region 日志
@@ -454,21 +454,21 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 记录异常
         /// </summary>
-        public static void eng(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error)
+        public static void LogException(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error)
         {
             WriteErrorLog(string.Format("{0}{1}:\n{2}", type, title, ex));
         }
 
-        public static void WriteLog(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { eng(ex, title, type); }
+        public static void WriteLog(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { LogException(ex, title, type); }
         public static void WriteLog(string text) { WriteErrorLog(text); }
-        public static void ShowSysLog(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { eng(ex, title, type); }
-        public static void logging(this Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { eng(ex, title, type); }
-        public static void OAEnqueue(this Exception ex) { eng(ex); }
+        public static void ShowSysLog(Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { LogException(ex, title, type); }
+        public static void logging(this Exception ex, string title = null, EventLogEntryType type = EventLogEntryType.Error) { LogException(ex, title, type); }
+        public static void OAEnqueue(this Exception ex) { LogException(ex); }
 
         /// <summary>
         /// 调试输出
         /// </summary>
-        public static void eoc(object a)
+        public static void DebugPrint(object a)
         {
             Console.WriteLine(a);
         }
@@ -481,13 +481,13 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 发布运行（没有附加调试器）时为真：隐藏开发用菜单，计算窗口默认置顶
         /// </summary>
-        public static bool elz
+        public static bool IsRelease
         {
             get { return !Debugger.IsAttached; }
         }
 
-        public static bool fixedChecked { get { return elz; } }
-        public static bool IsFixed { get { return elz; } }
+        public static bool fixedChecked { get { return IsRelease; } }
+        public static bool IsFixed { get { return IsRelease; } }
 
         /// <summary>
         /// 附加了调试器时为真
@@ -508,7 +508,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 夜间模式：19:00 至次日 7:00 打开的窗体及其控件用深色
         /// </summary>
-        public static void enc(Control a)
+        public static void ApplyNightMode(Control a)
         {
             if (DateTime.Now.Hour >= 7 && DateTime.Now.Hour < 19) return;
             SetNightColor(a);
@@ -528,9 +528,9 @@ namespace ALRELIN._0._1
             foreach (Control item in a.Controls) SetNightColor(item);
         }
 
-        public static void ApplyFormStyle(Control a) { enc(a); }
-        public static void Added(Control a) { enc(a); }
-        public static void Translationaction(Control a) { enc(a); }
+        public static void ApplyFormStyle(Control a) { ApplyNightMode(a); }
+        public static void Added(Control a) { ApplyNightMode(a); }
+        public static void Translationaction(Control a) { ApplyNightMode(a); }
         #endregion
 
         #region 倍数与CAD标记
@@ -554,7 +554,7 @@ namespace ALRELIN._0._1
         /// <param name="text">规格后的附加文字</param>
         /// <param name="unit">单位</param>
         /// <param name="step">布置点</param>
-        public static void eni(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null)
+        public static void AddManualInputMarkers(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null)
         {
             if (a == null || step == null || string.IsNullOrEmpty(a.Text)) return;
             Dictionary<string, List<DBResult>> dic = TagResults(a.Tag) ?? new Dictionary<string, List<DBResult>>();
@@ -571,13 +571,13 @@ namespace ALRELIN._0._1
             if (!(a.Tag is object[])) a.Tag = dic;
         }
 
-        public static void SetValue(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null) { eni(a, key, name, spec, text, unit, step); }
-        public static void updateformulacell(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null) { eni(a, key, name, spec, text, unit, step); }
+        public static void SetValue(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null) { AddManualInputMarkers(a, key, name, spec, text, unit, step); }
+        public static void updateformulacell(TextBox a, string key, string name, string spec, string text, string unit = null, Step step = null) { AddManualInputMarkers(a, key, name, spec, text, unit, step); }
 
         /// <summary>
         /// 删除文本框 Tag 中记录的、当前CAD文档里的图元，并清空 Tag
         /// </summary>
-        public static void enj(TextBox a)
+        public static void DeleteTagEntities(TextBox a)
         {
             Dictionary<string, List<DBResult>> dic = TagResults(a.Tag);
             if (dic != null && DBFunction.app != null)
@@ -595,7 +595,7 @@ namespace ALRELIN._0._1
                         catch (Exception ex)
                         {
                             // The entity may already be gone from the drawing.
-                            eng(ex, "【CAD】", EventLogEntryType.Information);
+                            LogException(ex, "【CAD】", EventLogEntryType.Information);
                         }
                     }
                 }
@@ -604,36 +604,36 @@ namespace ALRELIN._0._1
             a.Tag = null;
         }
 
-        public static void updateratio(TextBox a) { enj(a); }
-        public static void ClearTextBoxBasic(TextBox a) { enj(a); }
+        public static void updateratio(TextBox a) { DeleteTagEntities(a); }
+        public static void ClearTextBoxBasic(TextBox a) { DeleteTagEntities(a); }
         #endregion
 
         #region 最近打开的文件
-        private static string GetWhiteListPath(ExtensionEnum a) { return ens(a); }
+        private static string GetWhiteListPath(ExtensionEnum a) { return ExtensionFilePath(a); }
 
-        public static string ToPath(this ExtensionEnum a) { return ens(a); }
+        public static string ToPath(this ExtensionEnum a) { return ExtensionFilePath(a); }
 
         /// <summary>
         /// 添加到最近打开的文件
         /// </summary>
-        public static void enk(FileInfo a) { a.AddHistories(); }
+        public static void AddRecentFile(FileInfo a) { a.AddHistories(); }
 
         /// <summary>
         /// 从最近打开的文件中删除
         /// </summary>
-        public static void enl(FileInfo a) { a.RemoveHistories(); }
+        public static void RemoveRecentFile(FileInfo a) { a.RemoveHistories(); }
 
         /// <summary>
         /// 最近打开的文件，键越大越近
         /// </summary>
-        public static Dictionary<int, FileInfo> eoe() { return GetWhiteList(); }
+        public static Dictionary<int, FileInfo> GetRecentFiles() { return GetWhiteList(); }
 
         /// <summary>
         /// 清空最近打开的文件
         /// </summary>
-        public static void eof()
+        public static void ClearRecentFiles()
         {
-            string path = ens(ExtensionEnum.历史打开文件记录);
+            string path = ExtensionFilePath(ExtensionEnum.历史打开文件记录);
             if (File.Exists(path)) File.Delete(path);
         }
 
@@ -642,14 +642,14 @@ namespace ALRELIN._0._1
         /// </summary>
         public static void Observers(string filename, bool isOpen)
         {
-            if (isOpen) enk(new FileInfo(filename));
-            else enl(new FileInfo(filename));
+            if (isOpen) AddRecentFile(new FileInfo(filename));
+            else RemoveRecentFile(new FileInfo(filename));
         }
 
         /// <summary>
-        /// env 按场景记录的数据，没有时返回 null
+        /// RecordDistinct 按场景记录的数据，没有时返回 null
         /// </summary>
-        public static List<string> enw(string typename)
+        public static List<string> GetRecorded(string typename)
         {
             return dics.ContainsKey(typename) ? dics[typename] : null;
         }
@@ -665,12 +665,12 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 放到剪贴板，b 为真时程序退出后仍保留
         /// </summary>
-        public static void enf(object a, bool b)
+        public static void PutOnClipboard(object a, bool b)
         {
             Clipboard.SetDataObject(a, b);
         }
 
-        public static void SetTextToClipboard(StringBuilder a, bool b) { enf(a.ToString(), b); }
+        public static void SetTextToClipboard(StringBuilder a, bool b) { PutOnClipboard(a.ToString(), b); }
 
         /// <summary>
         /// 选中单元格按行（Tab 分隔列）复制到剪贴板
@@ -687,12 +687,12 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 统一计算式格式（见 FormatExpression）
         /// </summary>
-        public static string emt(this string a) { return a.FormatExpression(); }
+        public static string NormalizeExpression(this string a) { return a.FormatExpression(); }
 
         /// <summary>
         /// 全角字符转半角
         /// </summary>
-        public static string emu(this string a)
+        public static string ToHalfWidth(this string a)
         {
             if (a == null) return null;
             char[] chars = a.ToCharArray();
@@ -704,21 +704,21 @@ namespace ALRELIN._0._1
             return new string(chars);
         }
 
-        public static string OAConvertToDBC(this string a) { return emu(a); }
-        public static string ElementNameMatching(this string a) { return emu(a); }
+        public static string OAConvertToDBC(this string a) { return ToHalfWidth(a); }
+        public static string ElementNameMatching(this string a) { return ToHalfWidth(a); }
 
         /// <summary>
         /// 转半角并去掉末尾的括号部分，如 "AL1(2)" 为 "AL1"
         /// </summary>
         public static string DBTrimEndNumOrBracket(this string a)
         {
-            return Regex.Replace(emu(a), @"\s*(\([^()]*\)|\[[^\[\]]*\])\s*$", string.Empty);
+            return Regex.Replace(ToHalfWidth(a), @"\s*(\([^()]*\)|\[[^\[\]]*\])\s*$", string.Empty);
         }
 
         /// <summary>
         /// 把计算式中的每个数保留 b 位小数（b 为空时 2 位）
         /// </summary>
-        public static string enh(string a, int? b)
+        public static string RoundNumbers(string a, int? b)
         {
             if (string.IsNullOrEmpty(a)) return a;
             return Regex.Replace(a, @"\d+(\.\d+)?", m => Math.Round(double.Parse(m.Value), b ?? 2).ToString());
@@ -771,39 +771,39 @@ namespace ALRELIN._0._1
         public static void DoWithNoAllParentNode(TreeNode a, TreeViewEventHandler callback) { a.SetParentNodeCheckedState(callback); }
         public static void AllChildNodesCheckedState(TreeNode a, bool check, TreeViewEventHandler callback = null) { a.SetChildNodeCheckedState(check, callback); }
         public static void AllParentNodesCheckedState(TreeNode a, TreeViewEventHandler callback) { a.SetParentNodeCheckedState(callback); }
-        public static void eov(this TreeNode a, bool check, TreeViewEventHandler callback) { a.SetChildNodeCheckedState(check, callback); }
-        public static void eow(this TreeNode a, TreeViewEventHandler callback) { a.SetParentNodeCheckedState(callback); }
+        public static void CheckChildNodes(this TreeNode a, bool check, TreeViewEventHandler callback) { a.SetChildNodeCheckedState(check, callback); }
+        public static void CheckParentNodes(this TreeNode a, TreeViewEventHandler callback) { a.SetParentNodeCheckedState(callback); }
         #endregion
 
         #region 线缆汇总
-        private static bool enz(string name, string countstr, string scale, string[] ids, List<string> datasourceids, ref List<WindModel> winds, string area)
+        private static bool CalcAccessory(string name, string countstr, string scale, string[] ids, List<string> datasourceids, ref List<WindModel> winds, string area)
         {
             return check(name, countstr, scale, ids, datasourceids, ref winds, area);
         }
 
-        private static string eot(string loopName, ref int specIndex) { return CutSpecific(loopName, ref specIndex); }
+        private static string CutLoopSpecification(string loopName, ref int specIndex) { return CutSpecific(loopName, ref specIndex); }
 
-        private static void eos(string sourceName, string itemName, int count, string groupName, string laying, Dictionary<int, List<ElectSumType>> summary)
+        private static void AddSlotting(string sourceName, string itemName, int count, string groupName, string laying, Dictionary<int, List<ElectSumType>> summary)
         {
             CalcKaocao(sourceName, itemName, count, groupName, laying, summary);
         }
 
-        private static void eor(string sourceName, string itemName, int count, string groupName, string remark, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddConduitAndWire(string sourceName, string itemName, int count, string groupName, string remark, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             CalcDetaisAndWireMeter(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
         }
 
-        private static void eoo(string sourceName, string itemName, int count, string groupName, string name, string kind, string specification, double area, int cores, string laying, bool single, List<ElectSumType> items, string tableKey, string loopName)
+        private static void AddMineralCableItem(string sourceName, string itemName, int count, string groupName, string name, string kind, string specification, double area, int cores, string laying, bool single, List<ElectSumType> items, string tableKey, string loopName)
         {
             CalcMineralCableBusway(sourceName, itemName, count, groupName, name, kind, specification, area, cores, laying, single, items, tableKey, loopName);
         }
 
-        private static void eop(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddOtherWire(string sourceName, Regex specRegex, Regex numberRegex, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             CalcOtherWire(sourceName, specRegex, numberRegex, itemName, count, groupName, loopName, cableType, remark, spare, laying, summary, tableKey);
         }
 
-        private static void eoq(string sourceName, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddOtherCable(string sourceName, string itemName, int count, string groupName, string loopName, string cableType, string remark, string spare, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             CalcOtherCable(sourceName, itemName, count, groupName, loopName, cableType, remark, spare, laying, summary, tableKey);
         }

@@ -245,12 +245,12 @@ namespace ALRELIN._0._1
                 List<string> ids = new[] { f.SystemID, f.ProjectID, f.TextureID, f.SpecificationsID }.ToList().Concat(f.datasourceids).ToList();
 
                 // Keyword rows are tested before material rows, so a name containing both, such as
-                // a fire damper in galvanised sheet, goes to enz only.
+                // a fire damper in galvanised sheet, goes to CalcAccessory only.
                 if (!string.IsNullOrEmpty(reg.Match(f.ExtName).Value))
                 {
-                    // A null multiple is passed as "1". When enz reports failure the user is told
+                    // A null multiple is passed as "1". When CalcAccessory reports failure the user is told
                     // the formula is wrong, but the loop still moves on to the next row.
-                    if (!enz(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, ref windModels, homepath))
+                    if (!CalcAccessory(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, ref windModels, homepath))
                         NoticeBox.ShowBox(string.Format("当前数据:{0} 计算式有误", f.ExtName), null);
                     continue;
                 }
@@ -261,14 +261,14 @@ namespace ALRELIN._0._1
                     // Uses the system's own width table when one was found, and otherwise falls
                     // back to the basic width table of the same wind table.
                     if (windsystemtable != null)
-                        eny(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, windsystemtable.dt_Width, ref windModels, homepath);
+                        CalcDuctArea(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, windsystemtable.dt_Width, ref windModels, homepath);
                     else
-                        eny(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, windtable.dt_BasicWidth, ref windModels, homepath);
+                        CalcDuctArea(f.ExtName, f.ExtCalc, f.multiple == null ? "1" : f.multiple.ToString(), ids.ToArray(), f.datasourceids, windtable.dt_BasicWidth, ref windModels, homepath);
                     continue;
                 }
-                // Rows matching neither regex go to enx together with the full system, texture and
+                // Rows matching neither regex go to CalcOtherItem together with the full system, texture and
                 // specification lists.
-                enx(systemModel, f, ids.ToArray(), ref windModels, texturemodels, specificationss, homepath);
+                CalcOtherItem(systemModel, f, ids.ToArray(), ref windModels, texturemodels, specificationss, homepath);
 
             }
         }
@@ -546,7 +546,7 @@ namespace ALRELIN._0._1
                 {
                     // Failures are logged as a warning, and the method returns null instead of
                     // throwing.
-                    eng(ex, null, EventLogEntryType.Warning);
+                    LogException(ex, null, EventLogEntryType.Warning);
                 }
             }
             return buffer;

@@ -65,7 +65,7 @@ namespace ALRELIN._0._1
                 model.remark = text("remark");
                 model.showmsg = text("showmsg");
                 model.AddSystemid(text("systemids"));
-                model.sign = row["sign"] == DBNull.Value ? null : StaticHelper.emw((byte[])row["sign"]) as Sign?;
+                model.sign = row["sign"] == DBNull.Value ? null : StaticHelper.BinaryDeserialize((byte[])row["sign"]) as Sign?;
                 model.systemtype = text("systemtype");
                 model.datatype = text("datatype");
                 if (!string.IsNullOrEmpty(text("datasourceids"))) model.AddDataSourceID(text("datasourceids").Split(','));

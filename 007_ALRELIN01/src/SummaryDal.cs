@@ -40,7 +40,7 @@ namespace ALRELIN._0._1
         public DataTable GetSet()
         {
             var reader = sqliteHelper.GetDataReader(string.Format("select * from {0}", SqliteHelper.enum_TableName.tb_Summary));
-            return reader.eod();
+            return reader.ReaderToDataTable();
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace ALRELIN._0._1
             columnList.Add(new string[] { "remark", "varchar", "(2000)" });
             columnList.Add(new string[] { "showmsg", "varchar", "(2000)" });
             columnList.Add(new string[] { "systemids", "varchar", "(20000)" });
-            // The only non-text column; it receives the value produced by sm.sign.emv() in both
+            // The only non-text column; it receives the value produced by sm.sign.BinarySerialize() in both
             // insert paths.
             columnList.Add(new string[] { "sign", "blob", "(1024)" });
             columnList.Add(new string[] { "systemtype", "varchar", "(2000)" });
@@ -154,7 +154,7 @@ namespace ALRELIN._0._1
                             new SQLiteParameter("@remark", CkNull(sm.remark)),
                             new SQLiteParameter("@showmsg", CkNull(sm.showmsg)),
                             new SQLiteParameter("@systemids", CkNull(sm.systemids)),
-                            new SQLiteParameter("@sign", sm.sign.emv()),
+                            new SQLiteParameter("@sign", sm.sign.BinarySerialize()),
                             new SQLiteParameter("@systemtype", CkNull(sm.systemtype)),
                             new SQLiteParameter("@datatype", CkNull(sm.datatype)),
                             new SQLiteParameter("@datasourceids", CkNull(sm.datasourceids))
@@ -199,7 +199,7 @@ namespace ALRELIN._0._1
                             new SQLiteParameter("@remark", CkNull(sm.remark)),
                             new SQLiteParameter("@showmsg", CkNull(sm.showmsg)),
                             new SQLiteParameter("@systemids", CkNull(sm.systemids)),
-                            new SQLiteParameter("@sign", sm.sign.emv()),
+                            new SQLiteParameter("@sign", sm.sign.BinarySerialize()),
                             new SQLiteParameter("@systemtype", CkNull(sm.systemtype)),
                             new SQLiteParameter("@datatype", CkNull(sm.datatype)),
                             new SQLiteParameter("@datasourceids", CkNull(sm.datasourceids))
@@ -241,7 +241,7 @@ namespace ALRELIN._0._1
                             new SQLiteParameter("@remark", CkNull(sm.remark)),
                             new SQLiteParameter("@showmsg", CkNull(sm.showmsg)),
                             new SQLiteParameter("@systemids", CkNull(sm.systemids)),
-                            new SQLiteParameter("@sign", sm.sign.emv()),
+                            new SQLiteParameter("@sign", sm.sign.BinarySerialize()),
                             new SQLiteParameter("@systemtype", CkNull(sm.systemtype)),
                             new SQLiteParameter("@datatype", CkNull(sm.datatype)),
                             new SQLiteParameter("@datasourceids", CkNull(sm.datasourceids))
@@ -382,7 +382,7 @@ namespace ALRELIN._0._1
             // Reads both columns from every row, with no filter or ordering.
             var strsql = $"select thisorderid,thatorderid from {SqliteHelper.enum_TableName.tb_Summary}";
             var sqlite = sqliteHelper.GetDataReader(strsql);
-            var dt = sqlite.eod();
+            var dt = sqlite.ReaderToDataTable();
             return dt;
         }
 

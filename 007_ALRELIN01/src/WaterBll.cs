@@ -312,9 +312,9 @@ namespace ALRELIN._0._1
                 // the stored value must be an integer string.
                 if (dr["textureorderid"] != null && !string.IsNullOrEmpty(dr["textureorderid"].ToString())) model.textureorderid = int.Parse(dr["textureorderid"].ToString());
                 if (dr["texturetypeorderid"] != null && !string.IsNullOrEmpty(dr["texturetypeorderid"].ToString())) model.texturetypeorderid = int.Parse(dr["texturetypeorderid"].ToString());
-                // A stored sign is converted through StaticHelper.enm. A missing or DBNull sign
+                // A stored sign is converted through StaticHelper.GetSign. A missing or DBNull sign
                 // falls back to Sign.分标段1, unlike chb, which uses Sign.Default.
-                if(dr["sign"] != null && dr["sign"] != DBNull.Value) model.sign = StaticHelper.enm(string.Empty, dr["sign"].ToString());
+                if(dr["sign"] != null && dr["sign"] != DBNull.Value) model.sign = StaticHelper.GetSign(string.Empty, dr["sign"].ToString());
                 else model.sign = Sign.分标段1;
                 // The inner model carries only the three keys and the sign. The other WaterModel
                 // fields stay at their defaults.
@@ -726,10 +726,10 @@ namespace ALRELIN._0._1
                 return count == models.Length;
             }
             // A manual entry is keyed by its own ID. A new, non-empty model is inserted, and a
-            // stored row judged empty by StaticHelper.emp is deleted.
+            // stored row judged empty by StaticHelper.IsEmptyModel is deleted.
             WaterModel modelfirst = waterDal.GetModel(model.ID);
-            if (modelfirst == null && !StaticHelper.emp(model)) return waterDal.Insert(model);
-            if (StaticHelper.emp(modelfirst)) return waterDal.Delete(new string[] { model.ID });
+            if (modelfirst == null && !StaticHelper.IsEmptyModel(model)) return waterDal.Insert(model);
+            if (StaticHelper.IsEmptyModel(modelfirst)) return waterDal.Delete(new string[] { model.ID });
             // Only the six extension fields are copied onto the stored row, so its keys, formula
             // and location stay as they were when UpdateBig writes it.
             modelfirst.ExtName = model.ExtName;
@@ -764,11 +764,11 @@ namespace ALRELIN._0._1
                 //update
                 WaterModel modelfirst = waterDal.GetModel(model.ID);
                 // An ID that is not in the database is treated as new. The model is inserted as
-                // manual, unless StaticHelper.emp judges it empty, in which case a delete by that
+                // manual, unless StaticHelper.IsEmptyModel judges it empty, in which case a delete by that
                 // ID is issued instead.
                 if (modelfirst == null)
                 {
-                    if (StaticHelper.emp(model)) waterDal.Delete(new string[] { model.ID });
+                    if (StaticHelper.IsEmptyModel(model)) waterDal.Delete(new string[] { model.ID });
                     else
                     {
                         model.oprationType = OprationType.Manual.ToString();
@@ -777,12 +777,12 @@ namespace ALRELIN._0._1
                 }
                 else
                 {
-                    if (StaticHelper.emp(model)) waterDal.Delete(new string[] { model.ID });
+                    if (StaticHelper.IsEmptyModel(model)) waterDal.Delete(new string[] { model.ID });
                     else
                     {
-                        // StaticHelper.emo combines the incoming model with the stored row before
+                        // StaticHelper.MergeWaterModel combines the incoming model with the stored row before
                         // the stored row is written back.
-                        StaticHelper.emo(modelfirst, model);
+                        StaticHelper.MergeWaterModel(modelfirst, model);
                         waterDal.Update(modelfirst);
                     }
                 }
@@ -834,7 +834,7 @@ namespace ALRELIN._0._1
                 model.Remark = dr["Remark"].ToString();
                 model.location = string.IsNullOrEmpty(dr["location"].ToString()) ? null : (byte[])dr["location"];
                 model.oprationType = dr["oprationType"].ToString();
-                if (dt.Columns.Contains("sign")) model.sign = dr["sign"] == DBNull.Value ? Sign.分标段1 : StaticHelper.enm(string.Empty, dr["sign"].ToString());
+                if (dt.Columns.Contains("sign")) model.sign = dr["sign"] == DBNull.Value ? Sign.分标段1 : StaticHelper.GetSign(string.Empty, dr["sign"].ToString());
                 models.Add(model);
             }
             return models;
@@ -906,7 +906,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Merges the location blobs of the given systems into one map from key to DBResult list.
-        /// Rows whose blob is null, or does not convert through StaticHelper.emw to
+        /// Rows whose blob is null, or does not convert through StaticHelper.BinaryDeserialize to
         /// Dictionary&lt;string, List&lt;DBResult&gt;&gt;, are skipped.
         /// </summary>
         internal Dictionary<string, List<DBResult>> chi(params string[] systemids)
@@ -918,7 +918,7 @@ namespace ALRELIN._0._1
             {
                 object locationobj = dr["location"];
                 if (locationobj == DBNull.Value) continue;
-                object obj = StaticHelper.emw((byte[])locationobj);
+                object obj = StaticHelper.BinaryDeserialize((byte[])locationobj);
                 if (null == obj) continue;
                 Dictionary<string, List<DBResult>> dic = obj as Dictionary<string, List<DBResult>>;
                 if (null == dic) continue;

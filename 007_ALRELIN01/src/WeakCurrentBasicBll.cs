@@ -40,7 +40,7 @@ namespace ALRELIN._0._1
                 List<WeakCurrentBasicModel> li = new List<WeakCurrentBasicModel>();
                 foreach (DataRow item in dt.Rows)
                 {
-                    WeakCurrentBasicModel model = StaticHelper.emy(item);
+                    WeakCurrentBasicModel model = StaticHelper.DataRowToWeakCurrentBasicModel(item);
                     li.Add(model);
                 }
                 return li;
@@ -61,7 +61,7 @@ namespace ALRELIN._0._1
         {
             
                 DataRow dr = dal.GetModel(SystemId, BasicId);
-                WeakCurrentBasicModel m = StaticHelper.emy(dr);
+                WeakCurrentBasicModel m = StaticHelper.DataRowToWeakCurrentBasicModel(dr);
                 return m;
             
         }

@@ -3,7 +3,7 @@
  * by record ID, system ID and material (texture) ID. Every method builds SQL with string.Format,
  * putting a table name from SqliteHelper.enum_TableName into the text and passing values as named
  * SQLiteParameter objects, which it hands to the shared sqliteHelper. Queries that return sets
- * turn their reader into a DataTable through StaticHelper.eod. ID lists are expanded into numbered
+ * turn their reader into a DataTable through StaticHelper.ReaderToDataTable. ID lists are expanded into numbered
  * placeholders by JoinParameters, so several statements share that helper. Clear and
  * DeleteSwitchboard remove child rows in tb_WeakCurrent along with the base rows whose id those
  * rows hold in basicid, and Clear also removes project rows.
@@ -90,7 +90,7 @@ namespace ALRELIN._0._1
         {
             List<SQLiteParameter> pms = new List<SQLiteParameter>();
             string strSql = string.Format("select systemid,textureid from {0} where systemid in({1})", TableName, JoinParameters(systemids, pms));
-            return StaticHelper.eod(sqliteHelper.GetDataReader(strSql, pms.ToArray()));
+            return StaticHelper.ReaderToDataTable(sqliteHelper.GetDataReader(strSql, pms.ToArray()));
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace ALRELIN._0._1
         public void ResetOrderID(string systemid)
         {
             string strSql = string.Format("select ID from {0} where systemid=@systemid order by orderid", SqliteHelper.enum_TableName.tb_Project);
-            DataTable dt = StaticHelper.eod(sqliteHelper.GetDataReader(strSql, new SQLiteParameter("systemid", systemid)));
+            DataTable dt = StaticHelper.ReaderToDataTable(sqliteHelper.GetDataReader(strSql, new SQLiteParameter("systemid", systemid)));
             if (dt == null) return;
             List<SqliteHelper.SqlAndParameter> sqlAndPms = new List<SqliteHelper.SqlAndParameter>();
             int orderid = 1;
@@ -157,7 +157,7 @@ namespace ALRELIN._0._1
                 foreach (var item in pms)
                     str += string.Format(" and w.{0} = @{0}", item.ParameterName);
             SQLiteDataReader da = sqliteHelper.GetDataReader(str, pms.ToArray());
-            return StaticHelper.eod(da);
+            return StaticHelper.ReaderToDataTable(da);
         }
 
 
@@ -261,7 +261,7 @@ namespace ALRELIN._0._1
                                     (select basicid from {1} where id in({2}))";
             strSql = string.Format(strSql, TableName, SqliteHelper.enum_TableName.tb_WeakCurrent, JoinParameters(datasourceids, pms));
             SQLiteDataReader sqlDa = sqliteHelper.GetDataReader(strSql, pms.ToArray());
-            return StaticHelper.eod(sqlDa);
+            return StaticHelper.ReaderToDataTable(sqlDa);
         }
         /// <summary>
         /// 把一个表的数据给本数据表
@@ -378,9 +378,9 @@ namespace ALRELIN._0._1
             List<SQLiteParameter> pms = new List<SQLiteParameter>();
             string strSql = "update {0} set startpoint=@startpoint where ID in ({1})";
             strSql = string.Format(strSql, TableName, JoinParameters(ids, pms));
-            // The stored start point is the value StaticHelper.emv makes from the SearchObject,
+            // The stored start point is the value StaticHelper.BinarySerialize makes from the SearchObject,
             // written to every listed ID.
-            pms.Add(new SQLiteParameter("@startpoint", StaticHelper.emv(startpoint)));
+            pms.Add(new SQLiteParameter("@startpoint", StaticHelper.BinarySerialize(startpoint)));
             int rowsAffected = sqliteHelper.ExecuteNonQuery(strSql, pms.ToArray());
             return;
         }
@@ -396,7 +396,7 @@ namespace ALRELIN._0._1
             string strSql = string.Format(@"select ID from tb_WeakCurrent where DataType='弱电交换机数据'
                                         and basicid in(select id from tb_WeakBasicCurrent where Systemid=@systemid)");
             SQLiteDataReader sqlDa = sqliteHelper.GetDataReader(strSql, pms.ToArray());
-            DataTable da = StaticHelper.eod(sqlDa);
+            DataTable da = StaticHelper.ReaderToDataTable(sqlDa);
             List<string> basicids = null;
             if (da != null)
                 basicids = da.AsEnumerable().Select(x => x["ID"].ToString()).ToList();
@@ -408,7 +408,7 @@ namespace ALRELIN._0._1
                                     and Systemid=@systemid";
             strSql = string.Format(strSql);
             sqlDa = sqliteHelper.GetDataReader(strSql, pms.ToArray());
-            da = StaticHelper.eod(sqlDa);
+            da = StaticHelper.ReaderToDataTable(sqlDa);
             List<string> datasourceid = null;
             if (da != null)
                 datasourceid = da.AsEnumerable().Select(x => x["ID"].ToString()).ToList();

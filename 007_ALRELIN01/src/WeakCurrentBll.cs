@@ -79,7 +79,7 @@ namespace ALRELIN._0._1
                         model.sign = Sign.分标段1;
                     else
                     {
-                        model.sign = StaticHelper.enm<Sign>(string.Empty, item["sign"].ToString());
+                        model.sign = StaticHelper.GetSign<Sign>(string.Empty, item["sign"].ToString());
                     }
                 }
                 if (dt.Columns.Contains("Result"))
@@ -153,12 +153,12 @@ namespace ALRELIN._0._1
                 model.type = item["type"].ToString();
                 model.TextureID = item["TextureID"].ToString();
                 // A null sign becomes Sign.分标段1; any other value is parsed from its text by
-                // StaticHelper.enm.
+                // StaticHelper.GetSign.
                 if (item["sign"] == null || item["sign"] == DBNull.Value)
                     model.sign = Sign.分标段1;
                 else
                 {
-                    model.sign =StaticHelper.enm<Sign>(string.Empty, item["sign"].ToString());
+                    model.sign =StaticHelper.GetSign<Sign>(string.Empty, item["sign"].ToString());
                 }
                 
                 model.Result = string.IsNullOrEmpty(item["Result"].ToString()) ? null : (byte[])item["Result"];
@@ -203,7 +203,7 @@ namespace ALRELIN._0._1
                     model.sign = Sign.分标段1;
                 else
                 {
-                    model.sign= StaticHelper.enm<Sign>(string.Empty, item["sign"].ToString());
+                    model.sign= StaticHelper.GetSign<Sign>(string.Empty, item["sign"].ToString());
                 }
                 
                 model.Result = string.IsNullOrEmpty(item["Result"].ToString()) ? null : (byte[])item["Result"];
@@ -251,7 +251,7 @@ namespace ALRELIN._0._1
                     model.sign = Sign.分标段1;
                 else
                 {
-                    model.sign = StaticHelper.enm<Sign>(string.Empty, item["sign"].ToString());
+                    model.sign = StaticHelper.GetSign<Sign>(string.Empty, item["sign"].ToString());
                 }
 
                 model.Result = string.IsNullOrEmpty(item["Result"].ToString()) ? null : (byte[])item["Result"];
@@ -283,9 +283,9 @@ namespace ALRELIN._0._1
         /// <returns></returns>
         public bool SaveManual(WeakCurrentModel model)
         {
-            // When StaticHelper.emp reports true, the row is deleted by ID, and the result is true
+            // When StaticHelper.IsEmptyModel reports true, the row is deleted by ID, and the result is true
             // only if at least one row was removed.
-            bool isnull = StaticHelper.emp(model);
+            bool isnull = StaticHelper.IsEmptyModel(model);
             if (isnull) return dal.Delete(model.ID) > 0;
             // A model that is not empty is updated if its ID already exists and inserted
             // otherwise, so one call covers both create and edit.

@@ -97,7 +97,7 @@ namespace ALRELIN._0._1
             List<Parameter> pms = new List<Parameter>();
             pms.Add(new Parameter("basicid", basicid));
             var sqlReader = sqliteHelp.GetDataReader(tableName, pms.ToArray());
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -108,7 +108,7 @@ namespace ALRELIN._0._1
         {
             string sql = string.Format("select w.*,b.TextureID from {0} w left join {1} b on b.ID=w.basicid", tableName, SqliteHelper.enum_TableName.tb_WeakBasicCurrent);
             var sqlReader = sqliteHelp.GetDataReader(sql);
-            return sqlReader.eod();
+            return sqlReader.ReaderToDataTable();
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace ALRELIN._0._1
             string inList = string.Join(",", names);
             string sql = string.Format("select b.systemid from {1} b where b.ID in({2}) or b.ID in(select basicid from {0} where id in({2})) group by b.systemid", tableName, SqliteHelper.enum_TableName.tb_WeakBasicCurrent, inList);
             var sqlReader = sqliteHelp.GetDataReader(sql, ids.Select((s, i) => new SQLiteParameter(names[i], s)).ToArray());
-            return sqlReader.eod();
+            return sqlReader.ReaderToDataTable();
         }
 
         public DataTable GetIDsByProjectID(string projectid, string systemid)
@@ -190,7 +190,7 @@ namespace ALRELIN._0._1
                 new System.Data.SQLite.SQLiteParameter("@systemid",systemid)
             };
             var sqlReader = sqliteHelp.GetDataReader(sql, sQLiteParameters);
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -219,7 +219,7 @@ where weakbasic.systemid=@systemid";
                 parameters.Add(new System.Data.SQLite.SQLiteParameter("@oprationtype", oprationType1.ToString()));
             }
             var sqlReader = sqliteHelp.GetDataReader(sql, parameters.ToArray());
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -243,7 +243,7 @@ where weakbasic.systemid=@systemid";
                 parameters.Add(new System.Data.SQLite.SQLiteParameter("@oprationtype", oprationType1.ToString()));
             }
             var sqlReader = sqliteHelp.GetDataReader(sql, parameters.ToArray());
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -290,7 +290,7 @@ where weakbasic.systemid=@systemid";
                 ps.Add(new System.Data.SQLite.SQLiteParameter("@name", name));
             }
             var sqlReader = sqliteHelp.GetDataReader(sql, ps.ToArray());
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -308,7 +308,7 @@ where weakbasic.systemid=@systemid";
                         left join tb_System s on s.ID=p.systemID";
             sql = string.Format(sql, tableName);
             var sqlReader = sqliteHelp.GetDataReader(sql, null);
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -541,7 +541,7 @@ where weakbasic.systemid=@systemid";
                 new System.Data.SQLite.SQLiteParameter("@textureid",textureModelID),
                 new System.Data.SQLite.SQLiteParameter("@specificationname",specifications)
             });
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -602,7 +602,7 @@ where weakbasic.systemid=@systemid";
             sql = string.Format(sql, tableName, string.Join(",", names));
             System.Data.SQLite.SQLiteParameter[] ps = datasourceids.Select((s, i) => new System.Data.SQLite.SQLiteParameter(names[i], s)).ToArray();
             var reader = sqliteHelp.GetDataReader(sql, ps);
-            var dt = reader.eod();
+            var dt = reader.ReaderToDataTable();
             return dt;
         }
 
@@ -687,7 +687,7 @@ where weakbasic.systemid=@systemid";
             List<System.Data.SQLite.SQLiteParameter> pms = new List<System.Data.SQLite.SQLiteParameter>();
             pms.Add(new System.Data.SQLite.SQLiteParameter("@systemid", systemid));
             var sqlReader = sqliteHelp.GetDataReader(sql, pms.ToArray());
-            DataTable dt = sqlReader.eod();
+            DataTable dt = sqlReader.ReaderToDataTable();
             return dt;
         }
 
@@ -706,7 +706,7 @@ where weakbasic.systemid=@systemid";
             pms.Add(new System.Data.SQLite.SQLiteParameter("@systemid", systemid));
             pms.Add(new System.Data.SQLite.SQLiteParameter("@textureid", textureid));
             var sqlReader = sqliteHelp.GetDataReader(sql, pms.ToArray());
-            return sqlReader.eod();
+            return sqlReader.ReaderToDataTable();
         }
 
         /// <summary>
@@ -721,12 +721,12 @@ where weakbasic.systemid=@systemid";
             List<SqliteHelper.SqlAndParameter> sqlAndPs = new List<SqliteHelper.SqlAndParameter>();
             foreach (var item in signs)
             {
-                Sign sign = StaticHelper.enm(default(Sign), new Sign?(item.Value));
+                Sign sign = StaticHelper.GetSign(default(Sign), new Sign?(item.Value));
                 // XOR toggles a flag, so the needs-refresh bit is cleared only after the check
                 // shows it is set. Without the check, a sign lacking the bit would gain it. For
                 // example, a sign holding that bit plus one other flag is saved with only the
                 // other flag.
-                if (StaticHelper.eno(sign, Sign.需重新刷新))
+                if (StaticHelper.HasSign(sign, Sign.需重新刷新))
                     sign ^= Sign.需重新刷新;
                 List<System.Data.SQLite.SQLiteParameter> pms = new List<System.Data.SQLite.SQLiteParameter>();
                 pms.Add(new System.Data.SQLite.SQLiteParameter("id", item.Key));

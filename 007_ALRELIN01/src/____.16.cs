@@ -162,7 +162,7 @@ namespace ALRELIN._0._1
         private void 灯具计算窗口_Load(object sender, EventArgs e)
         {
             instancePath = SqliteHelper.Instance.path;
-            if (StaticHelper.elz) checkBox1.Checked = true;
+            if (StaticHelper.IsRelease) checkBox1.Checked = true;
             if (selectedmodel != null) ToLocationBySystemID(selectedmodel.SystemID);
         }
 
@@ -204,18 +204,18 @@ namespace ALRELIN._0._1
                     col.Name = column.columnName;
                     col.HeaderText = column.columnName;
                     col.SortMode = DataGridViewColumnSortMode.NotSortable;
-                    col.Tag = StaticHelper.emw(column.columnTag);
+                    col.Tag = StaticHelper.BinaryDeserialize(column.columnTag);
                     dataGridView1.Columns.Add(col);
                 }
                 if (dataGridView1.ColumnCount > 0)
                 {
                     foreach (var row in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.row).OrderBy(p => p.rowindex))
-                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.emw(row.rowtag);
+                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.BinaryDeserialize(row.rowtag);
                     foreach (var cell in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.cell))
                     {
                         var c = dataGridView1.Rows[cell.rowindex].Cells[cell.columnIndex];
-                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.emw(cell.cellImage) : cell.cellValue;
-                        c.Tag = StaticHelper.emw(cell.cellTag);
+                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.BinaryDeserialize(cell.cellImage) : cell.cellValue;
+                        c.Tag = StaticHelper.BinaryDeserialize(cell.cellTag);
                     }
                 }
             }
@@ -686,7 +686,7 @@ namespace ALRELIN._0._1
 
                 // A failed send goes to StaticHelper.eng as a warning instead of stopping the
                 // form.
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
 
             }
 
@@ -877,7 +877,7 @@ namespace ALRELIN._0._1
 
                         {
 
-                            StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                            StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
 
                             SetStripStatus("距地高度未能同步到图纸", System.Drawing.Color.Red);
 
@@ -924,7 +924,7 @@ namespace ALRELIN._0._1
                     // result of emt().
                     if (value != null && !string.IsNullOrEmpty(value.ToString()))
 
-                        dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = value.ToString().emt();
+                        dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = value.ToString().NormalizeExpression();
 
                 }
 

@@ -388,7 +388,7 @@ namespace ALRELIN._0._1
         {
             // If the deserialized object isn't a Rules instance, both rules and keyValues keep
             // their previous values.
-            var rule = SerializableHelp.Read(StaticHelper.ens(ExtensionEnum.附属工程计算规则));
+            var rule = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.附属工程计算规则));
             if (rule is Rules)
             {
                 rules = rule as Rules;

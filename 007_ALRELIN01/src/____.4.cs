@@ -37,7 +37,7 @@ namespace ALRELIN._0._1
         public 详细数据()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter refFilter;
             CoRegisterMessageFilter(this, out refFilter);
             this.FormClosed += (s, e) => { IMessageFilter f; CoRegisterMessageFilter(refFilter, out f); };

@@ -1244,7 +1244,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
             this.Show();
             SetForegroundWindow(this.Handle);
@@ -1272,7 +1272,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
             this.Show();
             SetForegroundWindow(this.Handle);

@@ -362,7 +362,7 @@ namespace ALRELIN._0._1
         public 水管识别()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();

@@ -230,7 +230,7 @@ namespace ALRELIN._0._1
                                             // Each line adds one formula term, its length passed
                                             // through StaticHelper.enh with 2. Its handle goes in
                                             // at the same position.
-                                            two2.Item4.Add(StaticHelper.enh(one.wlinemodel.Length.ToString(), 2));
+                                            two2.Item4.Add(StaticHelper.RoundNumbers(one.wlinemodel.Length.ToString(), 2));
                                             two2.Item5.Add(one.wlinemodel.Handle);
                                         }
                                     }
@@ -367,9 +367,9 @@ namespace ALRELIN._0._1
                                     // which ties the record back to the drawing objects.
                                     dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = item2.Item5, Result = string.Join("+", item2.Item4) });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    model_3.location = StaticHelper.emv(dictionary);
+                                    model_3.location = StaticHelper.BinarySerialize(dictionary);
                                     model_3.guid = StaticHelper.waterguids[i];
-                                    model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    model_3.sign = StaticHelper.GetSign(Sign.Default, new Sign?(Sign.Default));
                                     model_3.oprationType = OprationType.AutoMatic.ToString();
                                     // When frn finds a record already queued, that record's
                                     // formula is extended with this one and no new number is used.
@@ -421,9 +421,9 @@ namespace ALRELIN._0._1
                                     // handles, while calc holds the length-times-count term.
                                     dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = item2.Item4, Result = item2.Item4.Count.ToString() });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    model_3.location = StaticHelper.emv(dictionary);
+                                    model_3.location = StaticHelper.BinarySerialize(dictionary);
                                     model_3.guid = StaticHelper.waterguids[i];
-                                    model_3.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    model_3.sign = StaticHelper.GetSign(Sign.Default, new Sign?(Sign.Default));
                                     model_3.oprationType = OprationType.AutoMatic.ToString();
                                     var a = insertwaterlist.FirstOrDefault(savemodel.frp);
                                     if (a == null)
@@ -480,7 +480,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                     // The label switches to "显示" so the next click takes the show branch.
                     x.Text = x.Text.Replace("隐藏", "显示");
@@ -498,7 +498,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                     // The label switches back to "隐藏" so the next click hides the layer again.
                     x.Text = x.Text.Replace("显示", "隐藏");

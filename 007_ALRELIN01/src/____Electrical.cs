@@ -94,7 +94,7 @@ namespace ALRELIN._0._1
         private 增删改_Electrical()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
         }
         /// <summary>
         /// 修改的构造函数
@@ -233,7 +233,7 @@ namespace ALRELIN._0._1
                         continue;
                     }
                     if (dgv_data.Rows.Count > 0)
-                        dgv_data.Rows[row].Cells[0].Style.BackColor = (StaticHelper.emw(eDataModel.endpoint) != null || StaticHelper.emw(eDataModel.lines) != null) ? Color_Exitst : Color_Default;
+                        dgv_data.Rows[row].Cells[0].Style.BackColor = (StaticHelper.BinaryDeserialize(eDataModel.endpoint) != null || StaticHelper.BinaryDeserialize(eDataModel.lines) != null) ? Color_Exitst : Color_Default;
                     row++;
                 }
                 if (dgv_data.Columns.Contains("model"))
@@ -334,12 +334,12 @@ namespace ALRELIN._0._1
                 if (!dto.ContainsKey(newSystemID))
                     dto.Add(newSystemID, new Dictionary<string, List<ElectricalBasicModel>> { { "系统图分部1", new List<ElectricalBasicModel>() } });
 
-                dictionaryModel.value = StaticHelper.emv(dto);
+                dictionaryModel.value = StaticHelper.BinarySerialize(dto);
                 dictionaryModel.remark = "配电箱树的分部结构。";
             }
             else
             {
-                dto = StaticHelper.emw(dictionaryModel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                dto = StaticHelper.BinaryDeserialize(dictionaryModel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             }
             #endregion
             foreach (var item in this.SelectedProjectlist)
@@ -385,7 +385,7 @@ namespace ALRELIN._0._1
 
                 #endregion
             }
-            dictionaryModel.value = StaticHelper.emv(dto);
+            dictionaryModel.value = StaticHelper.BinarySerialize(dto);
             BllInstance.Dictionarybll.Save(dictionaryModel);
             progressBar1.Value = progressBar1.Maximum;
 

@@ -84,7 +84,7 @@ namespace ALRELIN._0._1
         public 增删改_Water()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Registers this form as the thread's COM message filter; the previous filter is
             // returned in previousMessageFilter and put back when the form is disposed.
             CoRegisterMessageFilter(this, out previousMessageFilter);

@@ -48,12 +48,12 @@ namespace ALRELIN._0._1
                     dgv_data.Rows[selectRowIndex].Cells["model"].Value = model;
                 }
                 if (edit != null)
-                    model.location = StaticHelper.emv(edit.Tag as object[]);
+                    model.location = StaticHelper.BinarySerialize(edit.Tag as object[]);
 
                 // Tag layout relied on by Add_BlockToCenter: element 0 is {row, column} of the
                 // current cell, element 1 is a three-slot object[] (empty when the model has no
                 // location), whose slot 2 later holds the dictionary of placed blocks.
-                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, model.location == null ? new object[3] : StaticHelper.emw(model.location) };
+                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, model.location == null ? new object[3] : StaticHelper.BinaryDeserialize(model.location) };
                 textBox.Multiline = true;//按回车换行
                 textBox.Font = new Font("宋体", 12.5f);
                 textBox.BorderStyle = BorderStyle.FixedSingle;
@@ -114,7 +114,7 @@ namespace ALRELIN._0._1
                         {
                             if (dgv_data.Rows[selectRowIndex].Cells[selectCellIndex].Value == DBNull.Value)
                             {
-                                textBox.Text = StaticHelper.enm(Sign.Default, Sign.Default).ToString();
+                                textBox.Text = StaticHelper.GetSign(Sign.Default, Sign.Default).ToString();
                             }
                             else
                                 textBox.Text = ((Sign)Enum.Parse(typeof(Sign), dgv_data.Rows[selectRowIndex].Cells[selectCellIndex].Value.ToString())).ToString();
@@ -397,7 +397,7 @@ namespace ALRELIN._0._1
             // An empty 标注 gets the enm default; otherwise the stored Sign is used. Both the model
             // and the row receive the result so they agree.
             var tempSign = row["标注"];
-            var emnSign = StaticHelper.enm(Sign.Default, Sign.半开槽);
+            var emnSign = StaticHelper.GetSign(Sign.Default, Sign.半开槽);
             if (tempSign != DBNull.Value)
                 emnSign = (Sign)tempSign;
             model.sign = emnSign;
@@ -417,7 +417,7 @@ namespace ALRELIN._0._1
                 var eletrical = m.Tag as ElectricalBasicModel;
                 if (eletrical != null)
                 {
-                    var searchO = StaticHelper.emw(eletrical.startpoint);
+                    var searchO = StaticHelper.BinaryDeserialize(eletrical.startpoint);
                     if (searchO != null)
                     {
                         return searchO as SearchObject;
@@ -438,7 +438,7 @@ namespace ALRELIN._0._1
             var model = thisnode.Tag as ElectricalBasicModel;
             while (model != null)
             {
-                tx_Search.Text = StaticHelper.emu(thisnode.Text).Trim();
+                tx_Search.Text = StaticHelper.ToHalfWidth(thisnode.Text).Trim();
                 btn_SetStartEnt.BackColor = SystemColors.Control;
                 btn_SetEndEnt.BackColor = SystemColors.Control;
                 btn_GetLineEnt.BackColor = SystemColors.Control;
@@ -447,7 +447,7 @@ namespace ALRELIN._0._1
                     btn_SetStartEnt.BackColor = Color_Exitst;
                     // The SearchObject gets the current search text as keyword and "起点" as result
                     // word before it is stored as row 0's Tag.
-                    var vv = StaticHelper.emw(model.startpoint) as CADLocation.SearchObject;
+                    var vv = StaticHelper.BinaryDeserialize(model.startpoint) as CADLocation.SearchObject;
                     vv.SearchKeyWord = tx_Search.Text;
                     vv.SearchResultWord = "起点";
                     if (dgv_Result.ColumnCount != 0)

@@ -343,13 +343,13 @@ namespace ALRELIN._0._1
             List<LampsModel> list_gridModels = new List<LampsModel>();
             foreach (DataGridViewColumn item in dataGridView1.Columns)
             {
-                LampsModel gridModel = new LampsModel(projectModel.SystemID, item.HeaderText, item.HeaderText == "图例" ? "image" : "string", item.Index,StaticHelper.emv(item.Tag));
+                LampsModel gridModel = new LampsModel(projectModel.SystemID, item.HeaderText, item.HeaderText == "图例" ? "image" : "string", item.Index,StaticHelper.BinarySerialize(item.Tag));
                 gridModel.oprationType = OprationType.AutoMatic.ToString();
                 list_gridModels.Add(gridModel);
             }
             foreach (DataGridViewRow item in dataGridView1.Rows)
             {
-                LampsModel gridModel = new LampsModel(projectModel.SystemID, item.Index, StaticHelper.emv(item.Tag));
+                LampsModel gridModel = new LampsModel(projectModel.SystemID, item.Index, StaticHelper.BinarySerialize(item.Tag));
                 gridModel.oprationType = OprationType.AutoMatic.ToString();
                 list_gridModels.Add(gridModel);
             }
@@ -359,12 +359,12 @@ namespace ALRELIN._0._1
                 foreach (DataGridViewColumn item2 in dataGridView1.Columns)
                 {
                     // Cell tags pass through StaticHelper.emv before they are stored.
-                    LampsModel gridModel = new LampsModel(projectModel.SystemID, item.Index, item2.Index, null, null,StaticHelper.emv(item.Cells[item2.Index].Tag));
+                    LampsModel gridModel = new LampsModel(projectModel.SystemID, item.Index, item2.Index, null, null,StaticHelper.BinarySerialize(item.Cells[item2.Index].Tag));
                     gridModel.oprationType = OprationType.AutoMatic.ToString();
                     // In the 图例 column the value goes through emv into cellImage; every other
                     // column stores the raw value in cellValue.
                     if (item2.HeaderText == "图例")
-                        gridModel.cellImage = StaticHelper.emv(item.Cells[item2.Index].Value);
+                        gridModel.cellImage = StaticHelper.BinarySerialize(item.Cells[item2.Index].Value);
                     else
                         gridModel.cellValue = item.Cells[item2.Index].Value;
                     list_gridModels.Add(gridModel);

@@ -34,7 +34,7 @@ namespace ALRELIN._0._1
         public 电线电缆设置()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
 
             IMessageFilter imf;
             // Makes this form the thread's COM message filter, so COM calls the three filter

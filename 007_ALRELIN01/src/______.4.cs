@@ -35,7 +35,7 @@ namespace ALRELIN._0._1
             
             InitializeComponent();
             Control.CheckForIllegalCrossThreadCalls = false;//允许跨线程访问窗体。
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter o;
             // Registers this form as the thread's COM message filter; the filter that was
             // registered before comes back in o.
@@ -103,9 +103,9 @@ namespace ALRELIN._0._1
             instancePath = SqliteHelper.Instance.path;
             // Subscribes to hcx so that Instance_AgainLoad runs each time the helper reloads.
             SqliteHelper.Instance.hcx += new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
-            electmodes = SerializableHelp.Read(StaticHelper.ens(ExtensionEnum.强电模板)) as List<ElectricType>;
+            electmodes = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.强电模板)) as List<ElectricType>;
             dgv_data.ColumnHeadersDefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;            
-            if (StaticHelper.elz)
+            if (StaticHelper.IsRelease)
             {
                 ck_TopMost.Checked = true;
             }
@@ -117,7 +117,7 @@ namespace ALRELIN._0._1
             {
                 return;
             }
-            object proper = StaticHelper.emw(m.value);
+            object proper = StaticHelper.BinaryDeserialize(m.value);
             if (proper != null) quotatype = proper.ToString();
             Control.CheckForIllegalCrossThreadCalls = false;
             // LoadToolstripmenuitem runs on its own thread, and the reference is kept so that
@@ -146,7 +146,7 @@ namespace ALRELIN._0._1
                         DialogResult d = NoticeBox.ShowBox(null, "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo);
                         if (d == DialogResult.Yes)
                         {
-                            StaticHelper.enj(this.txt_Multiple);
+                            StaticHelper.DeleteTagEntities(this.txt_Multiple);
                             txt_Multiple.Text = "1";
                         }
                     }
@@ -154,12 +154,12 @@ namespace ALRELIN._0._1
                 // Full-width brackets become ASCII ones, e.g. "【2】" becomes "[2]", before the text
                 // is passed on and stored.
                 this.txt_Multiple.Text = this.txt_Multiple.Text.Replace("【", "[").Replace("】", "]");
-                StaticHelper.eni(this.txt_Multiple, "倍数", this.com_System.Text, this.tree_EleBox.SelectedNode.Text, "倍数", null, this.step);
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple, "倍数", this.com_System.Text, this.tree_EleBox.SelectedNode.Text, "倍数", null, this.step);
                 // The node's Tag is the ElectricalBasicModel set in LoadTreeView, so the new
                 // values change that in-memory model only.
                 ElectricalBasicModel model = this.tree_EleBox.SelectedNode.Tag as ElectricalBasicModel;
                 model.Multiple = this.txt_Multiple.Text;
-                model.Multiplelocation = StaticHelper.emv(txt_Multiple.Tag);
+                model.Multiplelocation = StaticHelper.BinarySerialize(txt_Multiple.Tag);
             }
         }
         private void Instance_AgainLoad()
@@ -202,13 +202,13 @@ namespace ALRELIN._0._1
                     dic[parentidagin].Add("系统图分部1", new List<ElectricalBasicModel>());
                     foreach (ElectricalBasicModel electricalBasicmodel in basic.OrderBy(predicate => predicate.orderID))
                         dic[parentidagin]["系统图分部1"].Add(electricalBasicmodel);
-                    model.value = StaticHelper.emv(dic);
+                    model.value = StaticHelper.BinarySerialize(dic);
                     model.remark = "配电箱树的分部结构。";
                     BllInstance.Dictionarybll.Save(model);
                 }
                 else
                 {
-                    dic = StaticHelper.emw(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                    dic = StaticHelper.BinaryDeserialize(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                     if (dic == null) dic = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
                     //之前的结构进行下兼容。//如果之前没有数据//有数据然后就寻找指定数据。
                     if(!dic.ContainsKey(parentidagin))
@@ -217,7 +217,7 @@ namespace ALRELIN._0._1
                         dic[parentidagin].Add("系统图分部1", new List<ElectricalBasicModel>());
                         foreach (ElectricalBasicModel model1 in basic)
                             dic[parentidagin]["系统图分部1"].Add(model1);
-                        model.value = StaticHelper.emv(dic);
+                        model.value = StaticHelper.BinarySerialize(dic);
                         model.remark = "配电箱树的分部结构。";
                         BllInstance.Dictionarybll.Save(model);
                     }
@@ -294,7 +294,7 @@ namespace ALRELIN._0._1
             catch (Exception error)
             {
                 error.Data.Remove(error.Data.Count - 1);
-                StaticHelper.eoc("Line.408:【rootNode.Nodes.Clear(); 】" + error.Message);
+                StaticHelper.DebugPrint("Line.408:【rootNode.Nodes.Clear(); 】" + error.Message);
             }
         }
         private void RegisterMessage()

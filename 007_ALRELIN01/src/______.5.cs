@@ -91,7 +91,7 @@ namespace ALRELIN._0._1
                     }
                     // The object returned by emn is what gets saved, and it always receives a
                     // fresh Guid, so every save writes all rows with new IDs.
-                    var newmodel = model.emn();
+                    var newmodel = model.CloneModel();
                     newmodel.ID = Guid.NewGuid().ToString();
                     // A blank or whitespace-only cell becomes an empty string. 回路, 名称, 导管规格 and
                     // 末端负荷 keep their untrimmed text, while 计算式 and 倍数 are trimmed.
@@ -120,7 +120,7 @@ namespace ALRELIN._0._1
             // The 强电/系统图分部 entry is read as a nested map: outer key, then inner key, then a list
             // of box models.
             var dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
-            var powerpanel = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            var powerpanel = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             var list = new List<ElectricalBasicModel>();
             var ids = new List<string>();
             // The tree has two levels: top nodes group boxes, and each child's Tag is a box model.
@@ -150,7 +150,7 @@ namespace ALRELIN._0._1
                     }
                 }
             }
-            dictionary.value = powerpanel.emv();
+            dictionary.value = powerpanel.BinarySerialize();
             // The ids are in tree order, so the project order is reset to follow the tree.
             BllInstance.Projectbll.ResetOrderID(ids.ToArray());
             BllInstance.Dictionarybll.Save(dictionary);
@@ -283,7 +283,7 @@ namespace ALRELIN._0._1
                         var model = dgv_data.Rows[index].Cells["model"].Value as ElectricalModel;
                         if (model != null)
                         {
-                            var location = model.location.emw();
+                            var location = model.location.BinaryDeserialize();
                             if (location != null)
                             {
                                 var location1 = location as object[];
@@ -337,7 +337,7 @@ namespace ALRELIN._0._1
             // Deletion needs the drawing items stored in the third slot of the row model's
             // location. A row with no location gets a notice, while other missing pieces return
             // silently.
-            var location = model.location.emw();
+            var location = model.location.BinaryDeserialize();
             if (location == null)
             {
                 var strtip = "此回路没有识别的图元,无法进行删除操作";
@@ -387,7 +387,7 @@ namespace ALRELIN._0._1
                 SetStripStatus("当前没有选择配电箱，不能清空反查数据！", Color.Red);
                 return;
             }
-            StaticHelper.enj(txt_Multiple);
+            StaticHelper.DeleteTagEntities(txt_Multiple);
         }
         /// <summary>
         /// 打开工具箱
@@ -428,11 +428,11 @@ namespace ALRELIN._0._1
             // text.
             if (e.ColumnIndex == 0)
             {
-                tx_Search.Text = dgv_data.Rows[row].Cells["回路"].Value == null ? "" : dgv_data.Rows[row].Cells["回路"].Value.ToString().emu().Trim();
+                tx_Search.Text = dgv_data.Rows[row].Cells["回路"].Value == null ? "" : dgv_data.Rows[row].Cells["回路"].Value.ToString().ToHalfWidth().Trim();
             }
             else
             {
-                tx_Search.Text = dgv_data.Rows[row].Cells["末端负荷"].Value == null ? "" : dgv_data.Rows[row].Cells["末端负荷"].Value.ToString().emu().Trim();
+                tx_Search.Text = dgv_data.Rows[row].Cells["末端负荷"].Value == null ? "" : dgv_data.Rows[row].Cells["末端负荷"].Value.ToString().ToHalfWidth().Trim();
             }
             // The start point comes from the selected box node, not from the row, and the result
             // table is rebuilt on every click.
@@ -446,22 +446,22 @@ namespace ALRELIN._0._1
             if (dgv_Result.Columns.Contains("DBResult")) dgv_Result.Columns["DBResult"].Visible = false;
             btn_SetEndEnt.BackColor = Color_Default;
             btn_GetLineEnt.BackColor = Color_Default;
-            if (pb.startpoint.emw() != null)
+            if (pb.startpoint.BinaryDeserialize() != null)
             {
                 var newRow = dt1.NewRow();
                 newRow[0] = "起点";
                 // The coordinates are joined with commas, then a trailing zero coordinate is
                 // dropped, so a joined 12.5,3,0 shows as 12.5,3.
-                newRow[1] = StaticHelper.PointText((pb.startpoint.emw() as SearchObject).CenterPt);
-                newRow[2] = pb.startpoint.emw();
+                newRow[1] = StaticHelper.PointText((pb.startpoint.BinaryDeserialize() as SearchObject).CenterPt);
+                newRow[2] = pb.startpoint.BinaryDeserialize();
                 dt1.Rows.Add(newRow);
             }
             var model1 = drv.Row["model"] as ElectricalModel;
 
             if (model1 != null)
             {
-                var endpoint = model1.endpoint.emw();
-                var lines = model1.lines.emw();
+                var endpoint = model1.endpoint.BinaryDeserialize();
+                var lines = model1.lines.BinaryDeserialize();
                 // A row shows its end point if it has one, otherwise its chosen line, and the
                 // matching button is coloured Color_Exitst.
                 if (endpoint != null)
@@ -491,7 +491,7 @@ namespace ALRELIN._0._1
             comboBox1.SelectedItem = "--请选择模版--";
             if (model1 != null)
             {
-                var obj = model1.location.emw();
+                var obj = model1.location.BinaryDeserialize();
                 if (obj != null)
                 {
                     var temps = obj as object[];

@@ -347,7 +347,7 @@ namespace ALRELIN._0._1
 							// When StaticHelper.emn yields no model, one is rebuilt from the
 							// copied values, with "1" and 半开槽 as defaults for a null multiplier
 							// and mark.
-							var model = StaticHelper.emn(dt as ElectricalModel);
+							var model = StaticHelper.CloneModel(dt as ElectricalModel);
 							if (model == null)
 							{
 								model = new ElectricalModel();
@@ -366,13 +366,13 @@ namespace ALRELIN._0._1
 							model.ID = Guid.NewGuid().ToString();
 							if (model.location != null)
 							{
-								var arr = StaticHelper.emw(model.location) as object[];
+								var arr = StaticHelper.BinaryDeserialize(model.location) as object[];
 								if (arr != null)
 								{
 									// Slot 2 of the unpacked location array is cleared before
 									// repacking, so copies don't carry it over from the source.
 									arr[2] = null;
-									model.location = StaticHelper.emv(arr);
+									model.location = StaticHelper.BinarySerialize(arr);
 								}
 							}
 							dgv_data.Rows[i].Cells["model"].Value = model;
@@ -458,17 +458,17 @@ namespace ALRELIN._0._1
 						var modelobj = model as ElectricalModel;
 						if (modelobj != null)
 						{
-							modelobj = StaticHelper.emn(modelobj);
+							modelobj = StaticHelper.CloneModel(modelobj);
 							// The template location is row r's location with slot 2 cleared. Every
 							// formula row filled below gets this same byte array.
-							model = StaticHelper.emw(modelobj.location);
+							model = StaticHelper.BinaryDeserialize(modelobj.location);
 							if (model != null)
 							{
 								var arr = model as object[];
 								if (arr != null)
 								{
 									arr[2] = null;
-									b = StaticHelper.emv(arr);
+									b = StaticHelper.BinarySerialize(arr);
 								}
 							}
 						}

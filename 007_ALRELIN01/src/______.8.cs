@@ -119,7 +119,7 @@ namespace ALRELIN._0._1
                 tempModel = dgv_data.Rows[CurrentRowIndex].Cells["model"].Value as ElectricalModel;
                 // edit.Tag holds the decoded location for the whole edit. F1 and F2 add to it, and
                 // editControl_VisibleChanged encodes it back into the model.
-                edit.Tag = StaticHelper.emw(tempModel.location);
+                edit.Tag = StaticHelper.BinaryDeserialize(tempModel.location);
                 // The grid reuses one editing control, so these handlers are removed again when it
                 // hides; otherwise each edit would add another subscription.
                 edit.KeyDown += editControl_KeyDown;
@@ -177,7 +177,7 @@ namespace ALRELIN._0._1
                 if (model != null && model as ElectricalModel != null)
                 {
                     ElectricalModel tempModel = model as ElectricalModel;
-                    tempModel.location = StaticHelper.emv(edit.Tag);
+                    tempModel.location = StaticHelper.BinarySerialize(edit.Tag);
                 }
                 // Tag and edit are cleared because the same control will be handed out for the
                 // next cell.
@@ -262,7 +262,7 @@ namespace ALRELIN._0._1
                                     ElectricalModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                                     // The encoded location is written to the row's model
                                     // immediately, before SetLocation is given the result.
-                                    wcmodel.location = StaticHelper.emv(obj);
+                                    wcmodel.location = StaticHelper.BinarySerialize(obj);
                                     SetLocation(result, wcmodel, "量取长度");
                                 }
                             }
@@ -309,7 +309,7 @@ namespace ALRELIN._0._1
                                     obj[2] = Dic;
                                     edit.Tag = obj;
                                     ElectricalModel wcmodel = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
-                                    wcmodel.location = StaticHelper.emv(obj);
+                                    wcmodel.location = StaticHelper.BinarySerialize(obj);
                                     SetLocation(result, wcmodel, "统计个数");
                                 }
                             }
@@ -378,13 +378,13 @@ namespace ALRELIN._0._1
             // The record (强电, 系统图分部) holds a nested dictionary: system ID, then section name, then
             // the list of boxes. It is created when the decoded value is missing.
             DictionaryModel model = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
-            Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>> modelDic = StaticHelper.emw(model.value) as Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>>;
+            Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>> modelDic = StaticHelper.BinaryDeserialize(model.value) as Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>>;
             if (modelDic == null) modelDic = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
             string key = (com_System.SelectedItem as SystemModel).ID;
             if (!modelDic.ContainsKey(key)) modelDic.Add(key, new Dictionary<string, List<ElectricalBasicModel>>());
             // Dictionary.Add throws if this system already has a section with the same name.
             modelDic[key].Add(newNode.Text, new List<ElectricalBasicModel>());
-            model.value = StaticHelper.emv(modelDic);
+            model.value = StaticHelper.BinarySerialize(modelDic);
             BllInstance.Dictionarybll.Save(model);
             #endregion
 
@@ -482,15 +482,15 @@ namespace ALRELIN._0._1
             model.orderID = order;
             DictionaryModel dictmodel = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             // Adding fails when no section record exists yet.
-            if (!(dictmodel != null && dictmodel.value != null && StaticHelper.emw(dictmodel.value) != null))
+            if (!(dictmodel != null && dictmodel.value != null && StaticHelper.BinaryDeserialize(dictmodel.value) != null))
             {
                 throw new NullReferenceException("没有系统图分部为空，不能在空系统图分部下添加配电箱。");
             }
             string key = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>> modelDic = StaticHelper.emw(dictmodel.value) as Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>>;
+            Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>> modelDic = StaticHelper.BinaryDeserialize(dictmodel.value) as Dictionary<String, Dictionary<String, List<ElectricalBasicModel>>>;
             // Throws if the current system or the section has no entry in the stored dictionary.
             modelDic[key][pnode.Text].Add(model);
-            dictmodel.value = StaticHelper.emv(modelDic);
+            dictmodel.value = StaticHelper.BinarySerialize(modelDic);
             BllInstance.Dictionarybll.Save(dictmodel);
 
             TreeNode newNode = new TreeNode();

@@ -72,7 +72,7 @@ namespace ALRELIN._0._1
                 {
                     // enm merges the 此项不计 flag into the node's own model so the tree is updated at
                     // once; the stored copy is changed separately below.
-                    model.sign =StaticHelper.enm( model.sign,Sign.此项不计)  ;
+                    model.sign =StaticHelper.GetSign( model.sign,Sign.此项不计)  ;
                     var dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
                     if (dictionary!=null)
                     {
@@ -81,7 +81,7 @@ namespace ALRELIN._0._1
                         // models. Only the entry for the selected system is searched, and boxes
                         // are matched by ID because the stored objects are separate instances from
                         // the tree's.
-                        var dics = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                        var dics = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                         foreach (var item in dics)
                         {
                             if (item.Key==(com_System.SelectedItem as SystemModel).ID)
@@ -92,7 +92,7 @@ namespace ALRELIN._0._1
                                     {
                                         if (list.ID==model.ID)
                                         {
-                                            list.sign = StaticHelper.enm(list.sign,Sign.此项不计)  ;
+                                            list.sign = StaticHelper.GetSign(list.sign,Sign.此项不计)  ;
                                             // flag lets both outer loops stop at the first
                                             // matching ID, so only one stored model per system is
                                             // changed.
@@ -107,7 +107,7 @@ namespace ALRELIN._0._1
                         }
                         // The record is serialized and saved even when no ID matched; in that case
                         // the stored content is written back as it was.
-                        dictionary.value =  StaticHelper.emv(dics);
+                        dictionary.value =  StaticHelper.BinarySerialize(dics);
                         BllInstance.Dictionarybll.Save(dictionary);
                     }
                 }                
@@ -126,12 +126,12 @@ namespace ALRELIN._0._1
                     // This mirrors the handler above but merges the 取消此项不计 flag, using the same
                     // lookup by system ID and box ID to keep the stored record in step with the
                     // tree.
-                    model.sign = StaticHelper.enm(model.sign, Sign.取消此项不计);
+                    model.sign = StaticHelper.GetSign(model.sign, Sign.取消此项不计);
                     var dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
                     if (dictionary!=null)
                     {
                         bool flag=false;
-                        var dics = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                        var dics = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                         foreach (var item in dics)
                         {
                             if (item.Key == (com_System.SelectedItem as SystemModel).ID)
@@ -142,7 +142,7 @@ namespace ALRELIN._0._1
                                     {
                                         if (list.ID==model.ID)
                                         {
-                                            list.sign = StaticHelper.enm(list.sign, Sign.取消此项不计);
+                                            list.sign = StaticHelper.GetSign(list.sign, Sign.取消此项不计);
                                             flag = true;
                                             break;
                                         }
@@ -153,7 +153,7 @@ namespace ALRELIN._0._1
                             }
 
                         }
-                        dictionary.value = StaticHelper.emv(dics);
+                        dictionary.value = StaticHelper.BinarySerialize(dics);
                         BllInstance.Dictionarybll.Save(dictionary);
                     }
                 }

@@ -327,7 +327,7 @@ namespace ALRELIN._0._1
             {
                 // The stored location is treated as a three-slot object array whose slot 2 holds
                 // the measured-data dictionary; the other slots are written back unchanged.
-                arrTemp = StaticHelper.emw(model.location) as object[];
+                arrTemp = StaticHelper.BinaryDeserialize(model.location) as object[];
                 dic_DataList = arrTemp[2] as Dictionary<string, List<CADLocation.DBResult>>;
                 if (dic_DataList == null)
                     dic_DataList = new Dictionary<string, List<CADLocation.DBResult>>();
@@ -338,7 +338,7 @@ namespace ALRELIN._0._1
             // replacing it.
             dic_DataList["工具箱量取"].AddRange(_dbresultlist);
             arrTemp[2] = dic_DataList;
-            model.location = StaticHelper.emv(arrTemp);
+            model.location = StaticHelper.BinarySerialize(arrTemp);
 
 
             // Leading and trailing '+' are stripped from both sides before joining, so formula
@@ -493,7 +493,7 @@ namespace ALRELIN._0._1
                     btn_SetStartEnt.BackColor = Color_Exitst;
                     // Stores the picked object on the model and marks the node with the
                     // "file2.png" image.
-                    basemodel.startpoint = StaticHelper.emv(searchobject);
+                    basemodel.startpoint = StaticHelper.BinarySerialize(searchobject);
 
                     thisnode.ImageKey = "file2.png";
                     dgv_data.ClearSelection();

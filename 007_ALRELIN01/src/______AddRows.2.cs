@@ -280,9 +280,9 @@ namespace ALRELIN._0._1
 				// changed since loading.
 				instancePath = SqliteHelper.Instance.path;
 				SqliteHelper.Instance.hcx += Instance_AgainLoad;
-				electmodes = (SerializableHelp.Read(StaticHelper.ens(ExtensionEnum.强电模板)) as List<ElectricType>);
+				electmodes = (SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.强电模板)) as List<ElectricType>);
 				dgv_data.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-				if (StaticHelper.elz)
+				if (StaticHelper.IsRelease)
 				{
 					ck_TopMost.Checked = true;
 				}
@@ -292,7 +292,7 @@ namespace ALRELIN._0._1
 				DictionaryModel model = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
 				if (model != null)
 				{
-					object obj = StaticHelper.emw(model.value);
+					object obj = StaticHelper.BinaryDeserialize(model.value);
 					if (obj != null)
 					{
 						quotatype = obj.ToString();
@@ -394,7 +394,7 @@ namespace ALRELIN._0._1
 					DialogResult dialogResult = NoticeBox.ShowBox(message, "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo, null);
 					if (dialogResult == DialogResult.Yes)
 					{
-						StaticHelper.enj(txt_Multiple);
+						StaticHelper.DeleteTagEntities(txt_Multiple);
 						txt_Multiple.Text = "1";
 					}
 				}
@@ -403,12 +403,12 @@ namespace ALRELIN._0._1
 				string oldValue = "【";
 				// Full-width brackets become ASCII, so "【2】*3" becomes "[2]*3".
 				textBox.Text = text.Replace(oldValue, "[").Replace("】", "]");
-				StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
+				StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
 				// Writes the multiplier text and the location taken from Tag into the box's node
 				// model.
 				ElectricalBasicModel electricalBasicModel = tree_EleBox.SelectedNode.Tag as ElectricalBasicModel;
 				electricalBasicModel.Multiple = txt_Multiple.Text;
-				electricalBasicModel.Multiplelocation = StaticHelper.emv(txt_Multiple.Tag);
+				electricalBasicModel.Multiplelocation = StaticHelper.BinarySerialize(txt_Multiple.Tag);
 			}
 			else
 			{

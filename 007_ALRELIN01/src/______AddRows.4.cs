@@ -79,7 +79,7 @@ namespace ALRELIN._0._1
                 eml.type = type;
                 eml.ExtCalc = formu;
                 // The selected index is kept in location so the chosen mode travels with the row.
-                eml.location = StaticHelper.emv(new object[] { comboBox1.SelectedIndex, null, new Dictionary<string, List<DBResult>>() });
+                eml.location = StaticHelper.BinarySerialize(new object[] { comboBox1.SelectedIndex, null, new Dictionary<string, List<DBResult>>() });
             }
         }
 
@@ -167,7 +167,7 @@ namespace ALRELIN._0._1
                     // The stored value is a nested dictionary: system ID, then section name, then
                     // that section's box list.
                     DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel(SystemType.强电.ToString(), "系统图分部");
-                    var odic = StaticHelper.emw(dictionary.value);
+                    var odic = StaticHelper.BinaryDeserialize(dictionary.value);
                     var lst = odic as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                     // These exceptions are rethrown to the caller, with focus restored first by
                     // finally.
@@ -197,7 +197,7 @@ namespace ALRELIN._0._1
                     // The box is appended and the dictionary saved before the tree node is made,
                     // so the tree shows only what was stored.
                     lst[sid][node.Text].Add(model);
-                    dictionary.value = StaticHelper.emv(lst);
+                    dictionary.value = StaticHelper.BinarySerialize(lst);
                     BllInstance.Dictionarybll.Save(dictionary);
                     TreeNode newnode = new TreeNode();
                     newnode.Name = string.Format("node_{0}", model.ID);
@@ -323,7 +323,7 @@ namespace ALRELIN._0._1
                 {
                     // Errors in the summary step go to StaticHelper.eoc with their message, and
                     // the rows already filled above stay.
-                    StaticHelper.eoc(ex.Message);
+                    StaticHelper.DebugPrint(ex.Message);
                 }
                 var rows = dt.Rows;
                 // A blank row is added only when the last row has a model, so the grid keeps one
@@ -400,7 +400,7 @@ namespace ALRELIN._0._1
             }
             //树结构子集箱体配置信息集合
             var dictionary = BllInstance.Dictionarybll.GetModel(SystemType.强电.ToString(), "系统图分部");
-            var all = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            var all = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             var models = new List<ElectricalBasicModel>();
             var sortIds = new List<string>();
             //获取所有的电气配电箱信息
@@ -430,7 +430,7 @@ namespace ALRELIN._0._1
                     }
                 }
             }
-            dictionary.value = StaticHelper.emv(all);
+            dictionary.value = StaticHelper.BinarySerialize(all);
             BllInstance.Projectbll.ResetOrderID(sortIds.ToArray());
             BllInstance.Dictionarybll.Save(dictionary);
             var orders = BllInstance.Projectbll.GetMinOrderidBySystemID((com_System.SelectedItem as SystemModel).ID);

@@ -149,7 +149,7 @@ namespace ALRELIN._0._1
                             var model = dgv_data.Rows[row].Cells["model"].Value as ElectricalModel;
                             if (model != null)
                             {
-                             var val = StaticHelper.emw(model.location);
+                             var val = StaticHelper.BinaryDeserialize(model.location);
                                 if (val != null)
                                 {
                                     var ds = val as object[];
@@ -205,7 +205,7 @@ namespace ALRELIN._0._1
                 ElectricalModel model;
                 model = row.Cells["model"].Value as ElectricalModel;
                 if (model == null) return;
-                  var search = StaticHelper.emw(model.location);
+                  var search = StaticHelper.BinaryDeserialize(model.location);
                 // Only a missing lookup result shows a notice; the failed casts below return
                 // without any message.
                 if (search == null) { NoticeBox.ShowBox("此回路没有识别的图元,无法进行删除操作",null); return; }
@@ -275,7 +275,7 @@ namespace ALRELIN._0._1
                     txt_Multiple.Text = string.Join("+", strs);
                     txt_Multiple.Tag = dbs;
 
-                    StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
+                    StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
                     // Moves the caret to the end so the newly appended term is in view.
                     if (txt_Multiple.TextLength != 0) txt_Multiple.SelectionStart = txt_Multiple.TextLength;
                 }
@@ -319,9 +319,9 @@ namespace ALRELIN._0._1
                 // Column 0 fills the search box from the 回路 cell; every other column fills it from
                 // the 末端负荷 cell. Both pass through StaticHelper.emu and are trimmed.
                 if (e.ColumnIndex == 0)
-                    tx_Search.Text = dgv_data.Rows[row].Cells["回路"].Value == null ? "" : StaticHelper.emu(dgv_data.Rows[row].Cells["回路"].Value.ToString()).Trim();
+                    tx_Search.Text = dgv_data.Rows[row].Cells["回路"].Value == null ? "" : StaticHelper.ToHalfWidth(dgv_data.Rows[row].Cells["回路"].Value.ToString()).Trim();
                 else
-                    tx_Search.Text = dgv_data.Rows[row].Cells["末端负荷"].Value == null ? "" : StaticHelper.emu(dgv_data.Rows[row].Cells["末端负荷"].Value.ToString()).Trim();
+                    tx_Search.Text = dgv_data.Rows[row].Cells["末端负荷"].Value == null ? "" : StaticHelper.ToHalfWidth(dgv_data.Rows[row].Cells["末端负荷"].Value.ToString()).Trim();
                 // The start point belongs to the parent board model held on the selected
                 // distribution-box node, not to the row.
                 ElectricalBasicModel emodelParent = selectedpowerdistributionboxnode.Tag as ElectricalBasicModel;
@@ -338,20 +338,20 @@ namespace ALRELIN._0._1
                 btn_SetEndEnt.BackColor = Color_Default;
                 btn_GetLineEnt.BackColor = Color_Default;
 
-                if (StaticHelper.emw(emodelParent.startpoint) != null)
+                if (StaticHelper.BinaryDeserialize(emodelParent.startpoint) != null)
                 {
                     var row1 = dic.NewRow();
                     row1[0] = "起点";
-                    row1[1] = StaticHelper.PointText((StaticHelper.emw(emodelParent.startpoint) as SearchObject).CenterPt);
-                    row1[2] = StaticHelper.emw(emodelParent.startpoint);
+                    row1[1] = StaticHelper.PointText((StaticHelper.BinaryDeserialize(emodelParent.startpoint) as SearchObject).CenterPt);
+                    row1[2] = StaticHelper.BinaryDeserialize(emodelParent.startpoint);
                     dic.Rows.Add(row1);
                 }
                 var item1 = dgv_data.Rows[row].Cells["model"].Value as ElectricalModel;//查找终点
                 var item = item1;
                 if (item != null)
                 {
-                    var val1 = StaticHelper.emw(item.endpoint);
-                    var val2 = StaticHelper.emw(item1.lines);
+                    var val1 = StaticHelper.BinaryDeserialize(item.endpoint);
+                    var val2 = StaticHelper.BinaryDeserialize(item1.lines);
                     // An end point takes priority; the line entry is listed only when the row has
                     // no end point.
                     if (val1 != null)
@@ -383,7 +383,7 @@ namespace ALRELIN._0._1
                 comboBox1.SelectedItem = "--请选择模版--";
                 if (item != null)
                 {
-                    var sda = StaticHelper.emw(item.location);
+                    var sda = StaticHelper.BinaryDeserialize(item.location);
                     if (sda != null)
                     {
                         var r = sda as object[];

@@ -80,7 +80,7 @@ namespace ALRELIN._0._1
                             // when the model has no stored location yet.
                             object[] locmodel = new object[] { null, null, new Dictionary<string, List<CADLocation.DBResult>>() };
                             if (celmodel.location != null)
-                                locmodel = StaticHelper.emw(celmodel.location) as object[];
+                                locmodel = StaticHelper.BinaryDeserialize(celmodel.location) as object[];
                             // Slot 2 may be empty in a stored location, so the dictionary is
                             // created and put back into the array before use.
                             var dic = locmodel[2] as Dictionary<string, List<CADLocation.DBResult>>;
@@ -98,7 +98,7 @@ namespace ALRELIN._0._1
                             // through StaticHelper.emv, and the location assignment is the last
                             // step.
                             dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value = strRes;
-                            celmodel.location = StaticHelper.emv(locmodel);
+                            celmodel.location = StaticHelper.BinarySerialize(locmodel);
                         }
                     }
                     finally
@@ -145,7 +145,7 @@ namespace ALRELIN._0._1
                             }
                             object[] locmodel = new object[] { null, null, new Dictionary<string, List<CADLocation.DBResult>>() };
                             if (celmodel.location != null)
-                                locmodel = StaticHelper.emw(celmodel.location) as object[];
+                                locmodel = StaticHelper.BinaryDeserialize(celmodel.location) as object[];
                             var dic = locmodel[2] as Dictionary<string, List<CADLocation.DBResult>>;
                             if (dic == null)
                             {
@@ -158,7 +158,7 @@ namespace ALRELIN._0._1
                                 dic.Add("[点个数]", new List<CADLocation.DBResult>());
                             dic["[点个数]"].Add(dbResult);
                             dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value = strRes;
-                            celmodel.location = StaticHelper.emv(locmodel);
+                            celmodel.location = StaticHelper.BinarySerialize(locmodel);
                         }
                     }
                     finally
@@ -418,16 +418,16 @@ namespace ALRELIN._0._1
                                         // A pasted model is passed through StaticHelper.emn and
                                         // given a fresh Guid ID, so the source row and the pasted
                                         // row never share an ID.
-                                        ElectricalModel model = StaticHelper.emn(dic.cellvalue as ElectricalModel);
+                                        ElectricalModel model = StaticHelper.CloneModel(dic.cellvalue as ElectricalModel);
                                         model.ID = (Guid.NewGuid()).ToString();
-                                        object locmodel = StaticHelper.emw(model.location);
+                                        object locmodel = StaticHelper.BinaryDeserialize(model.location);
                                         if (locmodel != null)
                                         {
                                             var lm = locmodel as object[];
                                             // Slot 2 is cleared, so the pasted model carries no
                                             // measurement sources from the copied row.
                                             lm[2] = null;
-                                            model.location = StaticHelper.emv(lm);
+                                            model.location = StaticHelper.BinarySerialize(lm);
                                         }
                                         dic.cellvalue = model;
                                     }

@@ -71,7 +71,7 @@ namespace ALRELIN._0._1
 			}
 			catch (Exception ex)
 			{
-				StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+				StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
 			}
 		}
 
@@ -214,7 +214,7 @@ namespace ALRELIN._0._1
 			// Column index 4 is treated as the expression column here.
 			if (info[1] == 4)//计算式，根据CALC重新划分
 			{
-				var str = StaticHelper.emt((sender as TextBox).Text);
+				var str = StaticHelper.NormalizeExpression((sender as TextBox).Text);
 				dgv_data.Rows[info[0]].Cells[info[1]].Value = str;
 				CheckedCalc(str, info[0]);
 			}
@@ -245,7 +245,7 @@ namespace ALRELIN._0._1
 					cell.Value = eModel;
 				}
 
-				eModel.location = StaticHelper.emv(tem);
+				eModel.location = StaticHelper.BinarySerialize(tem);
 			}
 
 			// The box is removed before its text is written back. Calling CellEndEdit by hand then
@@ -304,7 +304,7 @@ namespace ALRELIN._0._1
 				}
 				catch (Exception ex)
 				{
-					StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+					StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
 					var td = ex.Data;
 					td.Remove(td.Count - 1);
 				}
@@ -407,7 +407,7 @@ namespace ALRELIN._0._1
 										// own circuit. It uses what StaticHelper.emn returns for
 										// the source model, or a model built from the source row's
 										// values if that is null.
-										var eModel = StaticHelper.emn(modelObj as ElectricalModel);
+										var eModel = StaticHelper.CloneModel(modelObj as ElectricalModel);
 
 										if (eModel == null)
 										{
@@ -429,7 +429,7 @@ namespace ALRELIN._0._1
 
 										if (location != null)
 										{
-											var temObj = StaticHelper.emw(location);
+											var temObj = StaticHelper.BinaryDeserialize(location);
 
 											if (temObj != null)
 											{
@@ -439,7 +439,7 @@ namespace ALRELIN._0._1
 													// null before it is packed again into the new row's
 													// location.
 													temTem[2] = null;
-													eModel.location = StaticHelper.emv(temObj);
+													eModel.location = StaticHelper.BinarySerialize(temObj);
 												}
 											}
 										}
@@ -489,15 +489,15 @@ namespace ALRELIN._0._1
 								{
 									if (model is ElectricalModel temp0)
 									{
-										temp0 = StaticHelper.emn(temp0);
-										model = StaticHelper.emw(temp0.location);
+										temp0 = StaticHelper.CloneModel(temp0);
+										model = StaticHelper.BinaryDeserialize(temp0.location);
 
 										if (model != null)
 										{
 											if (model is object[] temTem)
 											{
 												temTem[2] = null;
-												tempLocation = StaticHelper.emv(temTem);
+												tempLocation = StaticHelper.BinarySerialize(temTem);
 											}
 										}
 									}

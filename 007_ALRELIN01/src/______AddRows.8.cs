@@ -189,7 +189,7 @@ namespace ALRELIN._0._1
                         // v stays null when the cell holds something other than an
                         // ElectricalModel, and slot 0 is then null.
                         if (em != null)
-                            v = StaticHelper.emw(em.location) as object[];
+                            v = StaticHelper.BinaryDeserialize(em.location) as object[];
                         rowlineandindexvalues.Add(item.RowIndex, new object[3] {v == null ? null : v[0], rowobj.ToString(), null });
                     }
                 }
@@ -225,7 +225,7 @@ namespace ALRELIN._0._1
                     var em = electModel as ElectricalModel;
                     if (em != null)
                     {
-                        var v = StaticHelper.emw(em.location);
+                        var v = StaticHelper.BinaryDeserialize(em.location);
                         // When emw yields null, a fresh three-slot array is used, so a model with
                         // no location data still gets one written back.
                         v = v ?? new object[3];
@@ -241,7 +241,7 @@ namespace ALRELIN._0._1
                                 if (objs.Length == 3)
                                 {
                                     objs[0] = item.Value.FirstOrDefault();
-                                    em.location = StaticHelper.emv(v);
+                                    em.location = StaticHelper.BinarySerialize(v);
                                     //控件类型
                                     object controlType = item.Value.LastOrDefault();
 

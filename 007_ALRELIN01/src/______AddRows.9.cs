@@ -288,7 +288,7 @@ namespace ALRELIN._0._1
                     // The stored value is read into a nested dictionary by StaticHelper.emw:
                     // system ID, then system-part name (the part node's text), then the list of
                     // boxes in that part.
-                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.emw(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.BinaryDeserialize(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
 
                     // Only the currently selected system and the part named by systemnode are
                     // searched, and the first box with the old name is renamed; isok ends all
@@ -323,7 +323,7 @@ namespace ALRELIN._0._1
 
                     // The dictionary is written back with StaticHelper.emv and saved even when no
                     // entry matched, in which case the stored content is unchanged.
-                    datamodel.value = StaticHelper.emv(resultdic);
+                    datamodel.value = StaticHelper.BinarySerialize(resultdic);
                     BllInstance.Dictionarybll.Save(datamodel);
                 }
 
@@ -346,7 +346,7 @@ namespace ALRELIN._0._1
             List<ProjectModel> projects = BllInstance.Projectbll.GetSet();
             ProjectModel project = projects.FirstOrDefault(predicate => predicate.ID == source.ID);
             List<ElectricalModel> models = BllInstance.Electricalbll.GetList(project.ID);
-            ElectricalBasicModel copy = StaticHelper.emn(source);
+            ElectricalBasicModel copy = StaticHelper.CloneModel(source);
             copy.ID = Guid.NewGuid().ToString();
             copy.name = project.name;
             // The project record and every electrical row read for the box are repointed to the

@@ -51,7 +51,7 @@ namespace ALRELIN._0._1
             // The Tag holds what StaticHelper.emw builds from the stored Multiplelocation, and it
             // stays null when the project has no saved record.
             txt_Multiple.Tag = projectModels.Count > 0
-                ? StaticHelper.emw(projectModels.FirstOrDefault().Multiplelocation)
+                ? StaticHelper.BinaryDeserialize(projectModels.FirstOrDefault().Multiplelocation)
                 : null;
             allWaterList = BllInstance.Waterbll.GetSet((com_St_Ele.SelectedItem as SystemModel).ID,
                 com_Enam_Ele.Text);
@@ -133,7 +133,7 @@ namespace ALRELIN._0._1
                 jparrlist.Add(result.Result);
                 txt_Multiple.Text = String.Join("+", jparrlist);
                 txt_Multiple.Tag = dic;
-                StaticHelper.eni(this.txt_Multiple, "倍数",  this.com_St_Ele.Text,
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple, "倍数",  this.com_St_Ele.Text,
                     com_Enam_Ele.Text,
                     "倍数", null, step);
                 if (txt_Multiple.TextLength != 0)
@@ -175,7 +175,7 @@ namespace ALRELIN._0._1
                 tb.Click -= textbox_Click;
 
                 tb.Text = model.calc;
-                tb.Tag = StaticHelper.emw(model.location);
+                tb.Tag = StaticHelper.BinaryDeserialize(model.location);
 
                 tb.LostFocus += ComboBoxOrTextBox_LostFocus;
                 tb.TextChanged += ComboBoxOrTextBox_TextChanged;

@@ -96,20 +96,20 @@ namespace ALRELIN._0._1
             {
                 newModel = model;
                 newModel.name = cmb.Text;
-                newModel.calc = StaticHelper.emt(textbox.Text);
+                newModel.calc = StaticHelper.NormalizeExpression(textbox.Text);
                 newModel.location = ByteReFormatte.Object2Bytes(textbox.Tag);
                 // A model still marked Sign.Default is passed through StaticHelper.enm with
                 // Sign.分标段1; any other sign is kept.
-                if (newModel.sign == Sign.Default) { newModel.sign = StaticHelper.enm(newModel.sign, Sign.分标段1); }
+                if (newModel.sign == Sign.Default) { newModel.sign = StaticHelper.GetSign(newModel.sign, Sign.分标段1); }
             }
             else
             {
                 // location stays null when the textbox has no Tag, so a new model can be saved
                 // without a drawing location.
                 byte[] location = null;
-                if (textbox.Tag != null) { location = StaticHelper.emv(textbox.Tag); }
+                if (textbox.Tag != null) { location = StaticHelper.BinarySerialize(textbox.Tag); }
                 newModel = new WaterModel(projectModel.name, (com_St_Ele.SelectedItem as SystemModel).ID, selectedTexture.ID, selectedSpecifications.ID,
-                                            textbox.Parent.Tag.ToString(), cmb.Text, textbox.Text = StaticHelper.emt(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
+                                            textbox.Parent.Tag.ToString(), cmb.Text, textbox.Text = StaticHelper.NormalizeExpression(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
             }
 
             var add = newModel;
@@ -338,7 +338,7 @@ namespace ALRELIN._0._1
             catch (Exception exc)
             {
                 // Errors are logged as warnings through StaticHelper.eng and not rethrown.
-                StaticHelper.eng(exc, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(exc, null, EventLogEntryType.Warning);
             }
         }
 

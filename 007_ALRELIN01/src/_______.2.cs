@@ -238,7 +238,7 @@ namespace ALRELIN._0._1
 
                 // The model's stored startpoint goes through StaticHelper.emw. Only a SearchObject
                 // counts as a start point; any other result, like a missing model, gives null.
-                object obj = StaticHelper.emw(model.startpoint);
+                object obj = StaticHelper.BinaryDeserialize(model.startpoint);
                 if (obj == null)
                 {
                     return null;
@@ -280,7 +280,7 @@ namespace ALRELIN._0._1
                 // a fresh three-slot array or the row's location passed through emw.
                 // Add_BlockToCenter later reads slot 1 as an object array whose slot 2 is the
                 // location dictionary.
-                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, wmodel.location == null ? new object[3] : (object)StaticHelper.emw(wmodel.location) };
+                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, wmodel.location == null ? new object[3] : (object)StaticHelper.BinaryDeserialize(wmodel.location) };
 
                 textBox.Multiline = true;
                 textBox.Font = new Font("宋体", 12.5f);
@@ -471,7 +471,7 @@ namespace ALRELIN._0._1
             // model.location is stored encoded: it is decoded with emw into a three-slot array,
             // slot 2 is taken as the dictionary, and the array is encoded again with emv. Slots 0
             // and 1 keep whatever the decoded array held.
-            object[] objarr = model.location == null ? null : StaticHelper.emw(model.location) as object[];
+            object[] objarr = model.location == null ? null : StaticHelper.BinaryDeserialize(model.location) as object[];
             if (objarr == null) objarr = new object[3];
             Dictionary<string, List<DBResult>> location = objarr[2] as Dictionary<string, List<DBResult>>;
             if (location == null)
@@ -485,7 +485,7 @@ namespace ALRELIN._0._1
                 location.Add(key, new List<DBResult>());
             location[key].Add(result);
             objarr[2] = location;
-            model.location = StaticHelper.emv(objarr);
+            model.location = StaticHelper.BinarySerialize(objarr);
         }
 
         public void delete()

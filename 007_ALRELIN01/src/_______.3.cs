@@ -871,7 +871,7 @@ namespace ALRELIN._0._1
 			}
 			catch (Exception ex)
 			{
-				StaticHelper.eng(ex);
+				StaticHelper.LogException(ex);
 			}
 		}
 
@@ -888,7 +888,7 @@ namespace ALRELIN._0._1
 				}
 				catch (Exception ex)
 				{
-					StaticHelper.eng(ex);
+					StaticHelper.LogException(ex);
 				}
 			}
 		}
@@ -1021,7 +1021,7 @@ namespace ALRELIN._0._1
 				}
 				catch (Exception ex)
 				{
-					StaticHelper.eng(ex);
+					StaticHelper.LogException(ex);
 					NoticeBox.ShowBox("距地高度未能同步到图纸");
 				}
 				return;
@@ -1047,7 +1047,7 @@ namespace ALRELIN._0._1
 				{
 					var level = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
 					if (level != null && !string.IsNullOrEmpty(level.ToString()))
-						dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = StaticHelper.emt(level.ToString());
+						dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = StaticHelper.NormalizeExpression(level.ToString());
 				}
 
 			}
@@ -1069,7 +1069,7 @@ namespace ALRELIN._0._1
 			else if (e.Control && e.KeyCode == Keys.C)
 			{
 				if (dataGridView1.GetClipboardContent() == null) return;
-				StaticHelper.enf(this.dataGridView1.GetClipboardContent(), false);
+				StaticHelper.PutOnClipboard(this.dataGridView1.GetClipboardContent(), false);
 			}
 			else if (e.Control && e.KeyCode == Keys.X)
 			{
@@ -1078,7 +1078,7 @@ namespace ALRELIN._0._1
 				// and 2 selected rows.
 				if (dataGridView1.SelectedCells.Count % dataGridView1.ColumnCount == 0 && dataGridView1.SelectedRows.Count == dataGridView1.SelectedCells.Count / dataGridView1.ColumnCount)
 				{
-					StaticHelper.enf(this.dataGridView1.GetClipboardContent(), false);
+					StaticHelper.PutOnClipboard(this.dataGridView1.GetClipboardContent(), false);
 					// The i-- and i++ cancel out, so the loop always removes SelectedRows[0] until
 					// no selected rows remain.
 					for (var i = 0; i < dataGridView1.SelectedRows.Count; dataGridView1.Rows.Remove(dataGridView1.SelectedRows[i]), i--, i++)
@@ -2187,19 +2187,19 @@ namespace ALRELIN._0._1
                     col.Name = column.columnName;
                     col.HeaderText = column.columnName;
                     col.SortMode = DataGridViewColumnSortMode.NotSortable;
-                    col.Tag = StaticHelper.emw(column.columnTag);
+                    col.Tag = StaticHelper.BinaryDeserialize(column.columnTag);
                     if (col.Tag is InteropLayer) layers.Add(col.Tag as InteropLayer);
                     dataGridView1.Columns.Add(col);
                 }
                 if (dataGridView1.ColumnCount > 0)
                 {
                     foreach (var row in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.row).OrderBy(p => p.rowindex))
-                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.emw(row.rowtag);
+                        dataGridView1.Rows[dataGridView1.Rows.Add()].Tag = StaticHelper.BinaryDeserialize(row.rowtag);
                     foreach (var cell in lamps.Where(p => p.modeltype == CULAMPSMODELTYPE.cell))
                     {
                         var c = dataGridView1.Rows[cell.rowindex].Cells[cell.columnIndex];
-                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.emw(cell.cellImage) : cell.cellValue;
-                        c.Tag = StaticHelper.emw(cell.cellTag);
+                        c.Value = dataGridView1.Columns[cell.columnIndex].HeaderText == "图例" ? StaticHelper.BinaryDeserialize(cell.cellImage) : cell.cellValue;
+                        c.Tag = StaticHelper.BinaryDeserialize(cell.cellTag);
                     }
                 }
             }
@@ -2216,15 +2216,15 @@ namespace ALRELIN._0._1
         {
             var list = new List<LampsModel>();
             foreach (DataGridViewColumn column in dataGridView1.Columns)
-                list.Add(new LampsModel(LampsKey, column.HeaderText, column.HeaderText == "图例" ? "image" : "string", column.Index, StaticHelper.emv(column.Tag)));
+                list.Add(new LampsModel(LampsKey, column.HeaderText, column.HeaderText == "图例" ? "image" : "string", column.Index, StaticHelper.BinarySerialize(column.Tag)));
             foreach (DataGridViewRow row in dataGridView1.Rows)
             {
-                list.Add(new LampsModel(LampsKey, row.Index, StaticHelper.emv(row.Tag)));
+                list.Add(new LampsModel(LampsKey, row.Index, StaticHelper.BinarySerialize(row.Tag)));
                 foreach (DataGridViewColumn column in dataGridView1.Columns)
                 {
-                    var model = new LampsModel(LampsKey, row.Index, column.Index, null, null, StaticHelper.emv(row.Cells[column.Index].Tag));
+                    var model = new LampsModel(LampsKey, row.Index, column.Index, null, null, StaticHelper.BinarySerialize(row.Cells[column.Index].Tag));
                     if (column.HeaderText == "图例")
-                        model.cellImage = StaticHelper.emv(row.Cells[column.Index].Value);
+                        model.cellImage = StaticHelper.BinarySerialize(row.Cells[column.Index].Value);
                     else
                         model.cellValue = row.Cells[column.Index].Value;
                     list.Add(model);

@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
         private 给排水计算窗口()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();

@@ -372,7 +372,7 @@ namespace ALRELIN._0._1
                     DialogResult result = NoticeBox.ShowBox(null, "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo);
                     if (result == System.Windows.Forms.DialogResult.Yes)
                     {
-                        StaticHelper.enj(this.tempTx);
+                        StaticHelper.DeleteTagEntities(this.tempTx);
                         // After the linked blocks are removed, the box is reset to "1"; answering
                         // No leaves it empty.
                         tempTx.Text = "1";
@@ -382,7 +382,7 @@ namespace ALRELIN._0._1
             // Full-width brackets become ASCII ones, so "【2】" becomes "[2]" before the value is
             // passed on.
             txt_Multiple.Text = txt_Multiple.Text.Replace('【', '[').Replace('】', ']');
-            StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+            StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
             UpdateMultiple();
         }
 
@@ -406,7 +406,7 @@ namespace ALRELIN._0._1
             if (!this.Visible) return;
             txt_Multiple.Text = (sender as TextBox).Text;
             txt_Multiple.Tag = (sender as TextBox).Tag;
-            StaticHelper.eni(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+            StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
             pnl_Ele.Controls.Remove(sender as TextBox);
             UpdateMultiple();
         }

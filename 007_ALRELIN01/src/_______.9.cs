@@ -575,7 +575,7 @@ namespace ALRELIN._0._1
                 // give "2+3.5". An empty box gives "+3.5".
                 txt_Multiple.Text = string.Join("+", parts);
                 txt_Multiple.Tag = measures;
-                StaticHelper.eni(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
             }
 
             base.Show();

@@ -59,7 +59,7 @@ namespace ALRELIN._0._1
         {
             this.components = null;
             this.InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Passes the form itself as the filter, so HandleInComingCall and MessagePending
             // answer COM calls on this thread; the previous filter returned through the out
             // parameter is put back when the form closes.
@@ -76,7 +76,7 @@ namespace ALRELIN._0._1
             {
                 // The result of StaticHelper.emw is used only when it is non-null; otherwise the
                 // default set above is kept.
-                object obj = StaticHelper.emw(model.value);
+                object obj = StaticHelper.BinaryDeserialize(model.value);
                 if (obj != null)
                     this.quotatype = obj.ToString();
             }

@@ -146,7 +146,7 @@ namespace ALRELIN._0._1
                             // StaticHelper.emv, in its location field. SetLocation is then called
                             // with the same result and kind.
                             ElectricalModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
-                            model.location = StaticHelper.emv(tag);
+                            model.location = StaticHelper.BinarySerialize(tag);
                             SetLocation(result, model, "量取长度");
                         }
                     }
@@ -195,7 +195,7 @@ namespace ALRELIN._0._1
                             tag[2] = results;
                             edit.Tag = tag;
                             ElectricalModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
-                            model.location = StaticHelper.emv(tag);
+                            model.location = StaticHelper.BinarySerialize(tag);
                             SetLocation(result, model, "统计个数");
                         }
                     }
@@ -261,14 +261,14 @@ namespace ALRELIN._0._1
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             // A missing record or a null result from StaticHelper.emw means there are no stored
             // sections, so the user is told and nothing is deleted.
-            if (dictionary == null || StaticHelper.emw(dictionary.value) == null)
+            if (dictionary == null || StaticHelper.BinaryDeserialize(dictionary.value) == null)
             {
                 NoticeBox.ShowBox("没有系统图分部，无法删除！", (Dictionary<DialogResult, string>)null);
                 return;
             }
 
             string systemID = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             // The selected system and this section name must both be keys in the stored map. If
             // either is missing, a NullReferenceException with an explanatory message is thrown.
             if (!systems.ContainsKey(systemID))
@@ -299,7 +299,7 @@ namespace ALRELIN._0._1
             }
 
             systems[systemID].Remove(node.Text);
-            dictionary.value = StaticHelper.emv(systems);
+            dictionary.value = StaticHelper.BinarySerialize(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
         }
@@ -332,7 +332,7 @@ namespace ALRELIN._0._1
 
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             string systemID = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             // The box is found by ID in the list under its parent section's name, so node must be
             // a child of a section. The loop stops right after Remove because changing a List<T>
             // while enumerating it would throw on the next step.
@@ -345,7 +345,7 @@ namespace ALRELIN._0._1
                 }
             }
 
-            dictionary.value = StaticHelper.emv(systems);
+            dictionary.value = StaticHelper.BinarySerialize(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
             // The grid data and the cached entry in tables are dropped and thisnode is cleared. A
@@ -402,15 +402,15 @@ namespace ALRELIN._0._1
             basic.orderID = orderID;
 
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
-            if (dictionary == null || dictionary.value == null || StaticHelper.emw(dictionary.value) == null)
+            if (dictionary == null || dictionary.value == null || StaticHelper.BinaryDeserialize(dictionary.value) == null)
                 throw new NullReferenceException("没有系统图分部为空，不能在空系统图分部下添加配电箱。");
 
             string systemID = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             // The box is added to the stored list for the chosen system and parent section, and
             // saved, before its tree node exists. Both keys must already be in the map.
             systems[systemID][parent.Text].Add(basic);
-            dictionary.value = StaticHelper.emv(systems);
+            dictionary.value = StaticHelper.BinarySerialize(systems);
             BllInstance.Dictionarybll.Save(dictionary);
 
             TreeNode newNode = new TreeNode();

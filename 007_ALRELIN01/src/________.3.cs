@@ -36,7 +36,7 @@ namespace ALRELIN._0._1
             InitializeComponent();
 
             this.Disposed += new System.EventHandler(通风排烟计算窗口_Disposed);
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             CheckForIllegalCrossThreadCalls = false;
             IMessageFilter key;
             // The form registers itself as a message filter; the key returned here is put back when the form closes.
@@ -86,7 +86,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex);
+                StaticHelper.LogException(ex);
             }
         }
         /// <summary>
@@ -118,11 +118,11 @@ namespace ALRELIN._0._1
             DictionaryModel d = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (d != null)
             {
-                object q = StaticHelper.emw(d.value);
+                object q = StaticHelper.BinaryDeserialize(d.value);
                 if (q != null)
                     quotatype = q.ToString();
             }
-            if (StaticHelper.elz)
+            if (StaticHelper.IsRelease)
                 ck_fixed.Checked = true;
             // The path is captured at load so FormClosing can tell whether another file was opened
             // since.
@@ -178,7 +178,7 @@ namespace ALRELIN._0._1
                         var dialog = NoticeBox.ShowBox("", "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo);
                         if (dialog == DialogResult.Yes)
                         {
-                            StaticHelper.enj(txt_Multiple);
+                            StaticHelper.DeleteTagEntities(txt_Multiple);
                             this.txt_Multiple.Text = "1";
                         }
                     }
@@ -189,7 +189,7 @@ namespace ALRELIN._0._1
                     this.txt_Multiple.Text = this.txt_Multiple.Text.Replace("【", "[").Replace("】", "]");
                     // Full-width brackets are normalised first, so "2【a】" reaches StaticHelper.eni
                     // as "2[a]". UpdateMultiple then recomputes from the stored value.
-                    StaticHelper.eni(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+                    StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
                     UpdateMultiple();
                 }
             }
@@ -323,7 +323,7 @@ namespace ALRELIN._0._1
                 // then passed to StaticHelper.eni and the temporary box is removed from pnl_Ele.
                 this.txt_Multiple.Text = (sender as TextBox).Text;
                 this.txt_Multiple.Tag = (sender as TextBox).Tag;
-                StaticHelper.eni(this.txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
                 this.pnl_Ele.Controls.Remove(sender as TextBox);
                 UpdateMultiple();
             }

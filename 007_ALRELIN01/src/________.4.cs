@@ -150,7 +150,7 @@ namespace ALRELIN._0._1
                 strings.Add(result.Result);
                 txt_Multiple.Text = string.Join("+", strings);
                 txt_Multiple.Tag = tag;
-                StaticHelper.eni(this.txt_Multiple,
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple,
                                  "倍数",
                                  com_St_Ele.Text,
                                  com_Enam_Ele.Text,
@@ -181,7 +181,7 @@ namespace ALRELIN._0._1
                 strings.Add(result.Result);
                 txt_Multiple.Text = string.Join("+", strings);
                 txt_Multiple.Tag = tag;
-                StaticHelper.eni(this.txt_Multiple,
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple,
                     "倍数",
                     com_St_Ele.Text,
                     com_Enam_Ele.Text,

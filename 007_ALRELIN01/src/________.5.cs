@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
             {
                 // The cache key comes from the previous node's material through StaticHelper.emn
                 // and is stamped with the current project name.
-                TextureModel _texturemodel = StaticHelper.emn(lastSelectedNode.Tag as TextureModel);
+                TextureModel _texturemodel = StaticHelper.CloneModel(lastSelectedNode.Tag as TextureModel);
                 #region 判断是否显示单据和代码规范在应缓存中，如果有删除
                 _texturemodel.projectName = com_Enam_Ele.Text.Trim();
                 if (dgv_Calc.DataSource != null)
@@ -262,7 +262,7 @@ namespace ALRELIN._0._1
                 AddAllSpecifications(dgv_Calc);
                 // The cached view is used only when it exists and StaticHelper.emp returns false
                 // for it. This branch returns early, so the rebuild below is skipped.
-                if (key != null && tables[key] != null && !StaticHelper.emp(tables[key]))
+                if (key != null && tables[key] != null && !StaticHelper.IsEmptyModel(tables[key]))
                 {
                     dgv_Calc.Columns["model"].Visible = false;
                     lastSelectedNode = thisNode;

@@ -171,7 +171,7 @@ namespace ALRELIN._0._1
                                     TextureID = selectedTexture.ID,
                                     SpecificationsID = newspecific.ID
                                 };
-                                newrow["model"] = StaticHelper.emn(model, OprationType.AutoMatic);
+                                newrow["model"] = StaticHelper.CloneModel(model, OprationType.AutoMatic);
                             }
                             submitdata.Rows.InsertAt(newrow, e.RowIndex + 1);
                             submitdata.Rows[e.RowIndex][e.ColumnIndex] = thisselectedSpecificationsname;
@@ -199,7 +199,7 @@ namespace ALRELIN._0._1
                                     // The moved row receives the StaticHelper.emn result built
                                     // from the source model, with SpecificationsID pointed at the
                                     // new specification.
-                                    var toReceiveMode = StaticHelper.emn(fromWaterModel, OprationType.AutoMatic);
+                                    var toReceiveMode = StaticHelper.CloneModel(fromWaterModel, OprationType.AutoMatic);
                                     fromWaterModel.calc = string.Empty;
                                     fromWaterModel.location = null;
                                     submitdata.Rows[e.RowIndex + 1]["model"] = toReceiveMode;
@@ -249,7 +249,7 @@ namespace ALRELIN._0._1
                             }
                             catch (Exception tx)
                             {
-                                StaticHelper.eoc("dgv_Calc_CellEndEdit:" + tx.Message);
+                                StaticHelper.DebugPrint("dgv_Calc_CellEndEdit:" + tx.Message);
                             }
                             break;
                         }
@@ -319,7 +319,7 @@ namespace ALRELIN._0._1
                         if (string.IsNullOrEmpty(model.ProjectName)) model.ProjectName = com_Enam_Ele.Text.Trim();
                         if (string.IsNullOrEmpty(model.TextureID)) model.TextureID = selectedTexture.ID;
                         if (string.IsNullOrEmpty(model.SpecificationsName)) model.SpecificationsName = dgv_Calc.Rows[e.RowIndex].Cells["规格"].Value == null || dgv_Calc.Rows[e.RowIndex].Cells["规格"].Value == DBNull.Value ? null : dgv_Calc.Rows[e.RowIndex].Cells["规格"].Value.ToString();
-                        if (string.IsNullOrEmpty(model.calc)) model.calc = dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value == null || dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value == DBNull.Value ? null : StaticHelper.emt(dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value.ToString());
+                        if (string.IsNullOrEmpty(model.calc)) model.calc = dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value == null || dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value == DBNull.Value ? null : StaticHelper.NormalizeExpression(dgv_Calc.Rows[e.RowIndex].Cells["计算式"].Value.ToString());
                         // positionindex follows the Tag, which holds a boxed int or null.
                         model.positionindex = (int?)dgv_Calc.Rows[e.RowIndex].Cells[1].Tag;
                     }
@@ -355,7 +355,7 @@ namespace ALRELIN._0._1
                 // Every non-specification edit that gets here passes column 2 through
                 // StaticHelper.emt, including the branch where the calculation was blanked.
                 if (dgv_Calc.Rows[e.RowIndex].Cells[2].Value != null)
-                    dgv_Calc.Rows[e.RowIndex].Cells[2].Value = StaticHelper.emt(dgv_Calc.Rows[e.RowIndex].Cells[2].Value.ToString());
+                    dgv_Calc.Rows[e.RowIndex].Cells[2].Value = StaticHelper.NormalizeExpression(dgv_Calc.Rows[e.RowIndex].Cells[2].Value.ToString());
             }
             //如果被修改的单元格本身是与上次相同则不执行
             if (!(lastcellvalue == null && dgv_Calc.Rows[e.RowIndex].Cells[e.ColumnIndex].Value == null))

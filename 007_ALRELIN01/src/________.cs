@@ -168,7 +168,7 @@ namespace ALRELIN._0._1
         private 外墙保温计算窗口()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter oldFilterHold = null;
             // Registers this form as the thread's COM message filter, so the answers given by
             // HandleInComingCall and MessagePending apply while calls into AutoCAD are in
@@ -382,7 +382,7 @@ namespace ALRELIN._0._1
                                         // The stored location bytes are turned back into the Tag
                                         // through StaticHelper.emw, so btn_Location_Click can show
                                         // the results again.
-                                        tx.Tag = StaticHelper.emw(water.location);
+                                        tx.Tag = StaticHelper.BinaryDeserialize(water.location);
                                     }
                                     // Only the first text box found takes the focus, so typing can
                                     // start in the top row right after selecting.
@@ -503,7 +503,7 @@ namespace ALRELIN._0._1
                                             cmb.Text = water.name;
                                         }
                                         tx.Text = water.calc;
-                                        tx.Tag = StaticHelper.emw(water.location);
+                                        tx.Tag = StaticHelper.BinaryDeserialize(water.location);
                                     }
                                 }
                             }
@@ -585,7 +585,7 @@ namespace ALRELIN._0._1
             var m = model;
             // The optional model is only kept when StaticHelper.emp rejects it as empty; the Load
             // handler then navigates to it.
-            if (!StaticHelper.emp(m)) SelectedModel = model;
+            if (!StaticHelper.IsEmptyModel(m)) SelectedModel = model;
 
             // GUIDs stored in the database are merged into the static StaticHelper.waterguids
             // list, which is shared by every instance; a GUID is added only when no entry with the
@@ -825,7 +825,7 @@ namespace ALRELIN._0._1
 
             // When StaticHelper.elz is set the pin box starts checked, which through the
             // constructor's handler makes the window stay on top.
-            if (StaticHelper.elz) ck_fixed.Checked = true;
+            if (StaticHelper.IsRelease) ck_fixed.Checked = true;
 
             // From here on IsThisPath treats this path as the window's own database file.
             instancePath = SqliteHelper.Instance.path;
@@ -1828,7 +1828,7 @@ namespace ALRELIN._0._1
                 // After copying the text and results back, StaticHelper.eni is called with the
                 // multiplier box and the current system, project and position, then the editor is
                 // removed.
-                StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
                 pnl_Ele.Controls.Remove(sender as System.Windows.Forms.TextBox);
             }
         }
@@ -2093,7 +2093,7 @@ namespace ALRELIN._0._1
 
             // A project without a stored entry starts with multiplier 1 and no recorded results.
             txt_Multiple.Text = projects.Count > 0 ? projects.FirstOrDefault().Multiple.ToString() : 1.ToString();
-            txt_Multiple.Tag = projects.Count > 0 ? StaticHelper.emw(projects.FirstOrDefault().Multiplelocation) : null;
+            txt_Multiple.Tag = projects.Count > 0 ? StaticHelper.BinaryDeserialize(projects.FirstOrDefault().Multiplelocation) : null;
 
 
 
@@ -2221,7 +2221,7 @@ namespace ALRELIN._0._1
 
             // The copy comes from StaticHelper.emn; only ascriptionID, ID and name are changed on
             // it below.
-            var newtexture = StaticHelper.emn(texturemodel);
+            var newtexture = StaticHelper.CloneModel(texturemodel);
 
             // ascriptionID has to be set before ID is replaced, otherwise the link to the source
             // would be lost.
@@ -2365,7 +2365,7 @@ namespace ALRELIN._0._1
                 //修改的情况
                 waterModel = wm;
                 waterModel.name = cmb.Text;
-                waterModel.calc = StaticHelper.emt(ctl_TEXT.Text);
+                waterModel.calc = StaticHelper.NormalizeExpression(ctl_TEXT.Text);
                 waterModel.location = ByteReFormatte.Object2Bytes(ctl_TEXT.Tag);
 
             }
@@ -2373,8 +2373,8 @@ namespace ALRELIN._0._1
             {
                 //新增的情况
                 byte[] value = null;
-                if (ctl_TEXT.Tag != null) value = StaticHelper.emv(ctl_TEXT.Tag);
-                waterModel = new WaterModel(projectModel.name, (com_St_Ele.SelectedItem as SystemModel).ID, selectedTexture.ID, null, ctl_TEXT.Parent.Tag.ToString(), cmb.Text, (ctl_TEXT.Text = StaticHelper.emt(ctl_TEXT.Text)), cmb.Tag as int?, string.Format("{0}.{1}.{2}.{3}", selectedTexture.typeorderid, selectedTexture.orderID, 0, 0), value, Sign.分标段1);
+                if (ctl_TEXT.Tag != null) value = StaticHelper.BinarySerialize(ctl_TEXT.Tag);
+                waterModel = new WaterModel(projectModel.name, (com_St_Ele.SelectedItem as SystemModel).ID, selectedTexture.ID, null, ctl_TEXT.Parent.Tag.ToString(), cmb.Text, (ctl_TEXT.Text = StaticHelper.NormalizeExpression(ctl_TEXT.Text)), cmb.Tag as int?, string.Format("{0}.{1}.{2}.{3}", selectedTexture.typeorderid, selectedTexture.orderID, 0, 0), value, Sign.分标段1);
 
             }
 
@@ -2627,7 +2627,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
 
         }
@@ -2702,7 +2702,7 @@ namespace ALRELIN._0._1
                 txt_Multiple.Text = string.Join("+", values);
                 txt_Multiple.Tag = valuePairs;
 
-                StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
             }
             // The window comes back and to the front even when the measurement failed.
             base.Show();
@@ -2744,7 +2744,7 @@ namespace ALRELIN._0._1
                 txt_Multiple.Text = string.Join("+", values);
                 txt_Multiple.Tag = valuePairs;
 
-                StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
             }
 
 
@@ -2903,7 +2903,7 @@ namespace ALRELIN._0._1
         {
             if (!txt_Multiple.Visible) return;
             txt_Multiple.Text = txt_Multiple.Text.Replace("【", "[").Replace("】", "]").Replace("（", "(").Replace("）", ")");
-            StaticHelper.eni(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
+            StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
             UpdateMultiple();
         }
 

@@ -77,7 +77,7 @@ namespace ALRELIN._0._1
                     WeakCurrentModel weakCurrentModel = dataRow[6] as WeakCurrentModel;
                     // The model is not shared with the source row: the object returned by
                     // StaticHelper.emn is the one that gets a new ID and loop value.
-                    WeakCurrentModel weakCurrentModel2 = StaticHelper.emn(weakCurrentModel);
+                    WeakCurrentModel weakCurrentModel2 = StaticHelper.CloneModel(weakCurrentModel);
                     if (weakCurrentModel2 != null)
                     {
                         // A new GUID keeps each copy's ID distinct from the source and from the
@@ -86,12 +86,12 @@ namespace ALRELIN._0._1
                         weakCurrentModel2.loop = obj?.ToString();
                         // When emw returns a value, it is cast to object[], its third element is
                         // cleared, and emv turns the array back into the location.
-                        object obj2 = StaticHelper.emw(weakCurrentModel2.location);
+                        object obj2 = StaticHelper.BinaryDeserialize(weakCurrentModel2.location);
                         if (obj2 != null)
                         {
                             object[] array = obj2 as object[];
                             array[2] = null;
-                            weakCurrentModel2.location = StaticHelper.emv(array);
+                            weakCurrentModel2.location = StaticHelper.BinarySerialize(array);
                         }
                         dataRow2[6] = weakCurrentModel2;
                         // Copy i goes to index selected+i+1, so the copies sit in order directly

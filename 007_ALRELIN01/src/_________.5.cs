@@ -71,7 +71,7 @@ namespace ALRELIN._0._1
             thisParentNode = default;
             tempindex = 0;
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
 
             IMessageFilter oldFilter;
             // Registers this form as the COM message filter through IMessageFilter, and the filter
@@ -180,14 +180,14 @@ namespace ALRELIN._0._1
             instancePath = SqliteHelper.Instance.path;
             SqliteHelper.Instance.hcx += Instance_AgainLoad;
           
-        electmodes = SerializableHelp.Read(StaticHelper.ens(ExtensionEnum.弱电模板)) as List<ElectricType>;
+        electmodes = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.弱电模板)) as List<ElectricType>;
             handle = Handle;
             this.dgv_data.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             // Records the first panel's initial width so that the layout can be restored to it
             // later.
             splitContainer2Width = splitContainer2.Panel1.Width;
 
-            if (StaticHelper.elz) ck_TopMost.Checked = true;
+            if (StaticHelper.IsRelease) ck_TopMost.Checked = true;
 
             //材质树
             var itemExpand = new MenuItem("展开所有节点", ExpandAllMenuItemClick);

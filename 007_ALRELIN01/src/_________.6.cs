@@ -117,7 +117,7 @@ namespace ALRELIN._0._1
             // If the model already stores a start point whose first handle still resolves in the
             // active drawing, the user must confirm before it is replaced. If HandleToObject
             // throws, the catch lets the pick go ahead without asking.
-            CADLocation.SearchObject sobj = StaticHelper.emw(wKMode.startpoint) as CADLocation.SearchObject;
+            CADLocation.SearchObject sobj = StaticHelper.BinaryDeserialize(wKMode.startpoint) as CADLocation.SearchObject;
             if (sobj != null)
             {
                 if (sobj.handles != null && (sobj.handles.Count > 0))
@@ -279,7 +279,7 @@ namespace ALRELIN._0._1
                 object[] locations = new object[3];
                 locations[0] = comboBox1.SelectedIndex;
                 locations[2] = new Dictionary<string, List<DBResult>>();
-                model.location = StaticHelper.emv(locations);
+                model.location = StaticHelper.BinarySerialize(locations);
             }
         }
 
@@ -382,7 +382,7 @@ namespace ALRELIN._0._1
                     {
                         if (elm.location != null)
                         {
-                            object[] result = StaticHelper.emw(elm.location) as object[];
+                            object[] result = StaticHelper.BinaryDeserialize(elm.location) as object[];
                             if ((result != null) && (result[2] != null))
                             {
                                 var dic = result[2] as Dictionary<string, List<DBResult>>;
@@ -440,7 +440,7 @@ namespace ALRELIN._0._1
                     // Deletion needs a dictionary in slot 2 of the row's location. When the
                     // location converts to null the user is told the circuit has no recognised
                     // items, but a non-array value or a missing dictionary ends without a message.
-                    var location = StaticHelper.emw(model.location);
+                    var location = StaticHelper.BinaryDeserialize(model.location);
                     if (location != null)
                     {
                         object[] updatelocation = location as object[];

@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                    StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     (manualresetevent as ManualResetEvent).Set();
                     return;
                 }
@@ -165,7 +165,7 @@ namespace ALRELIN._0._1
             catch (Exception e)
             {
 
-                StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(e, null, EventLogEntryType.Warning);
                 try { File.Delete(sppath); } catch (Exception) { }
             }
             var result = (manualresetevent as ManualResetEvent).Set();
@@ -213,14 +213,14 @@ namespace ALRELIN._0._1
             dt_SearchResult.Columns.Add("查找结果");
             dt_SearchResult.Columns.Add("位置");
             dt_SearchResult.Columns.Add("DBResult", typeof(object));
-            if (StaticHelper.emw(basic.startpoint) != null)
+            if (StaticHelper.BinaryDeserialize(basic.startpoint) != null)
             {
                 var dr = dt_SearchResult.NewRow();
                 dr[0] = "起点";
                 // The centre point's parts are joined and a trailing zero part is dropped, so
                 // {12.5, 3.5, 0} gives "12.5,3.5".
-                dr[1] = StaticHelper.PointText((StaticHelper.emw(basic.startpoint) as SearchObject).CenterPt);
-                dr[2] = StaticHelper.emw(basic.startpoint);
+                dr[1] = StaticHelper.PointText((StaticHelper.BinaryDeserialize(basic.startpoint) as SearchObject).CenterPt);
+                dr[2] = StaticHelper.BinaryDeserialize(basic.startpoint);
                 dt_SearchResult.Rows.Add(dr);
             }
             if (model != null)
@@ -228,36 +228,36 @@ namespace ALRELIN._0._1
 
                 // These button colours show whether the row already has an end point or picked
                 // lines.
-                btn_SetEndEnt.BackColor = StaticHelper.emw(model.endpoint) == null ? Color_Default : Color_Exitst;
-                btn_GetLineEnt.BackColor = StaticHelper.emw(model.lines) == null ? Color_Default : Color_Exitst;
+                btn_SetEndEnt.BackColor = StaticHelper.BinaryDeserialize(model.endpoint) == null ? Color_Default : Color_Exitst;
+                btn_GetLineEnt.BackColor = StaticHelper.BinaryDeserialize(model.lines) == null ? Color_Default : Color_Exitst;
                 // With neither an end point nor lines, the search text is filled instead. A click
                 // in column 0 takes 回路 and any other column takes 楼层.
-                if (StaticHelper.emw(model.endpoint) == null && StaticHelper.emw(model.lines) == null)
+                if (StaticHelper.BinaryDeserialize(model.endpoint) == null && StaticHelper.BinaryDeserialize(model.lines) == null)
                 {
                     if (dgv_data.Columns.Contains("回路") && dgv_data.Columns.Contains("楼层"))
                     {
                         tx_Search.Text = dgv_data.Rows[rowindex].Cells[e.ColumnIndex == 0 ? "回路" : "楼层"].Value == null ? "" : dgv_data.Rows[rowindex].Cells[e.ColumnIndex == 0 ? "回路" : "楼层"].Value.ToString().Trim();
-                        tx_Search.Text = StaticHelper.emu(tx_Search.Text);
+                        tx_Search.Text = StaticHelper.ToHalfWidth(tx_Search.Text);
                     }
                 }
                 else
                 {
                     // An end point takes precedence, so a line row is added only when there is no
                     // end point.
-                    if (StaticHelper.emw(model.endpoint) != null)
+                    if (StaticHelper.BinaryDeserialize(model.endpoint) != null)
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "终点";
-                        dr[1] = StaticHelper.PointText((StaticHelper.emw(model.endpoint) as SearchObject).CenterPt);
-                        dr[2] = StaticHelper.emw(model.endpoint);
+                        dr[1] = StaticHelper.PointText((StaticHelper.BinaryDeserialize(model.endpoint) as SearchObject).CenterPt);
+                        dr[2] = StaticHelper.BinaryDeserialize(model.endpoint);
                         dt_SearchResult.Rows.Add(dr);
                     }
-                    else if (StaticHelper.emw(model.lines) != null)
+                    else if (StaticHelper.BinaryDeserialize(model.lines) != null)
                     {
                         var dr = dt_SearchResult.NewRow();
                         dr[0] = "选线";
-                        dr[1] = StaticHelper.PointText((StaticHelper.emw(model.lines) as SearchObject).CenterPt);
-                        dr[2] = StaticHelper.emw(model.lines);
+                        dr[1] = StaticHelper.PointText((StaticHelper.BinaryDeserialize(model.lines) as SearchObject).CenterPt);
+                        dr[2] = StaticHelper.BinaryDeserialize(model.lines);
                         dt_SearchResult.Rows.Add(dr);
 
                     }
@@ -267,7 +267,7 @@ namespace ALRELIN._0._1
             {
                 if (dgv_data.Columns.Contains("回路") && dgv_data.Columns.Contains("楼层"))
                 {
-                    tx_Search.Text = dgv_data.Rows[rowindex].Cells["楼层"].Value == null ? "" : StaticHelper.emu(dgv_data.Rows[rowindex].Cells["楼层"].Value.ToString()).Trim();
+                    tx_Search.Text = dgv_data.Rows[rowindex].Cells["楼层"].Value == null ? "" : StaticHelper.ToHalfWidth(dgv_data.Rows[rowindex].Cells["楼层"].Value.ToString()).Trim();
                 }
             }
             dgv_Result.DataSource = dt_SearchResult;
@@ -285,7 +285,7 @@ namespace ALRELIN._0._1
             }
             if (model != null)
             {
-                var location = StaticHelper.emw(model.location);
+                var location = StaticHelper.BinaryDeserialize(model.location);
                 if (location != null)
                 {
                     // The location is read as an object array whose first element parses as the

@@ -249,7 +249,7 @@ namespace ALRELIN._0._1
                 // passed to CheckedCalc for that row.
                 if (par[1] == 4)
                 {
-                    string used = StaticHelper.emt((sender as TextBox).Text);
+                    string used = StaticHelper.NormalizeExpression((sender as TextBox).Text);
                     dgv_data.Rows[par[0]].Cells[par[1]].Value = used;
                     (sender as TextBox).Text = used;
 
@@ -285,7 +285,7 @@ namespace ALRELIN._0._1
                         dgv_data.Rows[par[0]].Cells["model"].Value = info;
                     }
                     // StaticHelper.emv turns the collected CAD data into the model's location.
-                    info.location = StaticHelper.emv(obj);
+                    info.location = StaticHelper.BinarySerialize(obj);
                 }
 
                 // Empty text is stored as DBNull instead of an empty string.
@@ -557,7 +557,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
         }
 
@@ -617,7 +617,7 @@ namespace ALRELIN._0._1
                         // combines it with Sign.只计配管, and the result is written back.
                         if (sign == null || sign == DBNull.Value) sign = Sign.分标段1;
                         Sign e2 = (Sign)sign;
-                        e2 = StaticHelper.enm(e2, Sign.只计配管);
+                        e2 = StaticHelper.GetSign(e2, Sign.只计配管);
 
                         dgv_data.Rows[row].Cells["标注"].Value = e2;
 
@@ -659,7 +659,7 @@ namespace ALRELIN._0._1
                     // Sign.取消只计配管和配线, and the result is stored.
                     if (sign == null || sign == DBNull.Value) sign = Sign.分标段1;
                     Sign e2 = (Sign)sign;
-                    e2 = StaticHelper.enm(e2, Sign.取消只计配管和配线);
+                    e2 = StaticHelper.GetSign(e2, Sign.取消只计配管和配线);
                     dgv_data.Rows[item].Cells["标注"].Value = e2;
 
                     if (!(dgv_data.Rows[item].Cells["名称"].Value == null))

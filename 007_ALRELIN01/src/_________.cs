@@ -28,7 +28,7 @@ namespace ALRELIN._0._1
         private Frm_弱电交换机计算窗口()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // A 20×20 solid red bitmap is stored in imageList1 under the key "Red". SetImage
             // assigns that key to any tab whose grid has no count at all, so the key text must
             // stay the same in both places.
@@ -198,7 +198,7 @@ namespace ALRELIN._0._1
             var systemmodel_dic = BllInstance.Dictionarybll.GetModel("弱电交换机", systemmodel.ID);
             if (systemmodel_dic != null)
             {
-                object value = StaticHelper.emw(systemmodel_dic.value);
+                object value = StaticHelper.BinaryDeserialize(systemmodel_dic.value);
                 if (value != null)
                 {
                     // The as-cast yields null when the stored object is not a
@@ -283,7 +283,7 @@ namespace ALRELIN._0._1
                     var dialogResult = NoticeBox.ShowBox(null, "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
                     {
-                        StaticHelper.enj(this.txt_Multiple);
+                        StaticHelper.DeleteTagEntities(this.txt_Multiple);
                         txt_Multiple.Text = "1";
                     }
                 }
@@ -304,7 +304,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                    StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     string message = ex.Message;
                     var messageResult = MessageBox.Show(message);
                     return;
@@ -313,7 +313,7 @@ namespace ALRELIN._0._1
             // Only a non-empty multiple is passed to StaticHelper.eni, together with the system
             // name and the label "倍数".
             if (!string.IsNullOrEmpty(txt_Multiple.Text.Trim()))
-                StaticHelper.eni(txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
             // The project is found by the trimmed combo text. When no project matches, the typed
             // multiple is not stored here; it only reaches a model when AddDics next runs.
             WeakCurrentSwitchBasicModel basicmodel = weakcurrentswitchbasiclist.FirstOrDefault(predicate => predicate.projectname == comboBox1.Text.Trim());
@@ -370,7 +370,7 @@ namespace ALRELIN._0._1
                 txt_Multiple.Text = weakcurrentswitchbasicmodel.multiple;
                 // The Tag holds what StaticHelper.emw returns for the saved multiplelocation;
                 // button3_Click and the double-click overlay read it from there.
-                txt_Multiple.Tag = StaticHelper.emw(weakcurrentswitchbasicmodel.multiplelocation);
+                txt_Multiple.Tag = StaticHelper.BinaryDeserialize(weakcurrentswitchbasicmodel.multiplelocation);
                 textBox4.Text = weakcurrentswitchbasicmodel.opticalFiberCoreNumber;
                 textBox3.Text = weakcurrentswitchbasicmodel.speechLargeLogarithms;
                 radioButton1.Checked = weakcurrentswitchbasicmodel.isSingleMode;
@@ -1657,7 +1657,7 @@ namespace ALRELIN._0._1
                     {
                         string exp = weakcurrentmodel.ExtCalc;
                         if (exp.Contains('=')) { exp = exp.Split('=').FirstOrDefault(); }//n和n+1台机柜弱电箱的计算字段
-                        WeakCurrentModel weakcurrentmodel2 = StaticHelper.emn(weakcurrentmodel);
+                        WeakCurrentModel weakcurrentmodel2 = StaticHelper.CloneModel(weakcurrentmodel);
                         weakcurrentmodel2.ExtCalc = exp;
                         var weakcurrentmodel3 = weakcurrentlist2.FirstOrDefault(p =>p.basicid == weakcurrentmodel.basicid && p.specifications == weakcurrentmodel.specifications && p.name == weakcurrentmodel.name);
                         if (weakcurrentmodel3 == null) weakcurrentlist2.Add(weakcurrentmodel2);
@@ -1687,7 +1687,7 @@ namespace ALRELIN._0._1
                                 if (multiple == "1") weakcurrentmodel.ExtCalc = string.Format("[{0}]{1}", weakcurrentmodel.name, weakcurrentmodel.ExtCalc);
                                 else weakcurrentmodel.ExtCalc = string.Format("([{0}]{1})*{2}", weakcurrentmodel.name, weakcurrentmodel.ExtCalc, multiple);
                                 var weakcurrentmodel2 = tempweakcurrentlist.FirstOrDefault(p => p.basicid == item.Key && p.specifications == item3.Key);
-                                weakcurrentmodel.sign = StaticHelper.enm(Sign.Default, Sign.Default);
+                                weakcurrentmodel.sign = StaticHelper.GetSign(Sign.Default, Sign.Default);
                                 if (weakcurrentmodel2 == null) tempweakcurrentlist.Add(weakcurrentmodel);
                                 else weakcurrentmodel2.ExtCalc = weakcurrentmodel2.ExtCalc + "+" + weakcurrentmodel.ExtCalc;
                             }
@@ -1759,7 +1759,7 @@ namespace ALRELIN._0._1
             BllInstance.Projectbll.BulkCopy(allsaveprojectlist);
             BllInstance.Weakcurrentbasicbll.BulkCopy(weakcurrentbasiclist);
             BllInstance.Weakcurrentbll.bvv(tempweakcurrentlist);
-            BllInstance.Dictionarybll.Save("弱电交换机", systemmodel.ID, StaticHelper.emv(weakcurrentswitchbasiclist), "弱电交换机数据");
+            BllInstance.Dictionarybll.Save("弱电交换机", systemmodel.ID, StaticHelper.BinarySerialize(weakcurrentswitchbasiclist), "弱电交换机数据");
             NoticeBox.ShowBox("保存完成！");
             // Resetting button2 to the form colour clears the unsaved marker that FormClosing
             // checks.
@@ -2021,7 +2021,7 @@ namespace ALRELIN._0._1
             {
                 txt_Multiple.Text = (sender as TextBox).Text;
                 txt_Multiple.Tag = (sender as TextBox).Tag;
-                StaticHelper.eni(this.txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
+                StaticHelper.AddManualInputMarkers(this.txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
                 panel2.Controls.Remove(sender as TextBox);
             }
         }

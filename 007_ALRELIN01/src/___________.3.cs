@@ -100,15 +100,15 @@ namespace ALRELIN._0._1
             WaterModel model = allWaterList.FirstOrDefault(filter.MatchesTextBox);
             if (model == null)
             {
-                byte[] location = textbox.Tag == null ? null : StaticHelper.emv(textbox.Tag);
+                byte[] location = textbox.Tag == null ? null : StaticHelper.BinarySerialize(textbox.Tag);
                 model = new WaterModel(projectModel.name, (com_St_Ele.SelectedItem as SystemModel).ID, selectedTexture.ID, selectedSpecifications.ID,
-                    textbox.Parent.Tag.ToString(), cmb.Text, StaticHelper.emt(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
+                    textbox.Parent.Tag.ToString(), cmb.Text, StaticHelper.NormalizeExpression(textbox.Text), (int?)cmb.Tag, $"{selectedTexture.typeorderid}.{selectedTexture.orderID}.{selectedSpecifications.orderID}.0", location, Sign.分标段1);
             }
             else
             {
                 model.name = cmb.Text;
-                model.calc = StaticHelper.emt(textbox.Text);
-                model.location = textbox.Tag == null ? null : StaticHelper.emv(textbox.Tag);
+                model.calc = StaticHelper.NormalizeExpression(textbox.Text);
+                model.location = textbox.Tag == null ? null : StaticHelper.BinarySerialize(textbox.Tag);
             }
             BllInstance.Waterbll.Save(model);
             filter.waterModel = model;
@@ -295,7 +295,7 @@ namespace ALRELIN._0._1
                 txtCalc.Text = firstModel.calc;
                 // Puts the caret after the loaded formula, so typing appends to it.
                 if (txtCalc.TextLength != 0) txtCalc.SelectionStart = txtCalc.TextLength;
-                txtCalc.Tag = StaticHelper.emw(firstModel.location);
+                txtCalc.Tag = StaticHelper.BinaryDeserialize(firstModel.location);
             }
             int i = dgv_Specific.SelectedCells[0].RowIndex;
             // The bound is fixed when the loop starts, so i - Count + 1 panels are added. With 3

@@ -459,7 +459,7 @@ namespace ALRELIN._0._1
             positionIndex = BllInstance.Waterbll.GetMaxID(systemid, name);
             ProjectModel project = BllInstance.Projectbll.GetModel(systemid, name);
             txt_Multiple.Text = project == null ? "1" : project.Multiple.ToString();
-            txt_Multiple.Tag = project == null ? null : StaticHelper.emw(project.Multiplelocation);
+            txt_Multiple.Tag = project == null ? null : StaticHelper.BinaryDeserialize(project.Multiplelocation);
             LoadTexture();
         }
 

@@ -159,7 +159,7 @@ namespace ALRELIN._0._1
         private 桥架和防雷接地计算窗口()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             CoRegisterMessageFilter(this, out IMessageFilter oldFilter);
             FormClosed += (s, e) => CoRegisterMessageFilter(oldFilter, out _);
             messenger = ServiceLocator.Default.GetService<IMessenger>();

@@ -32,7 +32,7 @@ namespace ALRELIN._0._1
         public void UpdateAllTable()
         {
             // The edition string defaults to "13" and is kept when no dictionary record exists or
-            // StaticHelper.emw returns null. The final value names the code folder and the
+            // StaticHelper.BinaryDeserialize returns null. The final value names the code folder and the
             // workbook suffix, and it also serves as the cache key and export file suffix.
             var path = "13";
             // This lookup runs before the data source is switched below, so it reads from
@@ -40,7 +40,7 @@ namespace ALRELIN._0._1
             var dictionary = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionary != null)
             {
-                var value = StaticHelper.emw(dictionary.value);
+                var value = StaticHelper.BinaryDeserialize(dictionary.value);
                 if (value != null) path = value.ToString();
             }
             // num collects one "sheet name and row count" line per sheet, and num2 sums those
@@ -623,9 +623,9 @@ namespace ALRELIN._0._1
                     dr["编码"] = string.Join(string.Empty, x);
                 }
             }
-            // StaticHelper.eoc receives the total row count first and then the per-sheet text.
-            StaticHelper.eoc(num2);
-            StaticHelper.eoc(num);
+            // StaticHelper.DebugPrint receives the total row count first and then the per-sheet text.
+            StaticHelper.DebugPrint(num2);
+            StaticHelper.DebugPrint(num);
             // The export file name carries the edition, for example 所有编码_13.xls on the current
             // user's desktop.
             ExcelOperation.WriteExcel(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\所有编码_" + path + ".xls", new DataTable[]
@@ -641,10 +641,10 @@ namespace ALRELIN._0._1
             StaticHelper.CommunalTabledics[path].Alltable = dataTable;
             // Every edition other than "13" is serialized to the 编码18 target, including any
             // unexpected value read from the dictionary.
-            var serpath = StaticHelper.ens(ExtensionEnum.编码18);
+            var serpath = StaticHelper.ExtensionFilePath(ExtensionEnum.编码18);
             if(path == "13")
             {
-                serpath = StaticHelper.ens(ExtensionEnum.编码13);
+                serpath = StaticHelper.ExtensionFilePath(ExtensionEnum.编码13);
             }
             SerializableHelp.Write(serpath, dataTable);
             // The temporary database file is deleted and SqliteHelper is pointed back at the path

@@ -60,7 +60,7 @@ namespace ALRELIN._0._1
                 NoticeBox.ShowBox("规则中有非数字的值！");
                 return;
             }
-            SerializableHelp.Write(StaticHelper.ens(ExtensionEnum.WaterRule), rule);
+            SerializableHelp.Write(StaticHelper.ExtensionFilePath(ExtensionEnum.WaterRule), rule);
             if (action != null) action(rule);
             Close();
         }

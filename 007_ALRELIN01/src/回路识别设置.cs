@@ -18,7 +18,7 @@ namespace ALRELIN._0._1
         public 回路识别设置()
         {
             InitializeComponent();
-            condition = SerializableHelp.Read(StaticHelper.ens(ExtensionEnum.回路识别的控制条件)) as DefineCondition;
+            condition = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.回路识别的控制条件)) as DefineCondition;
             if (condition == null) condition = new DefineCondition(new Transfer.DefineCondition());
             foreach (FieldInfo field in typeof(DefineCondition).GetFields())
             {
@@ -55,7 +55,7 @@ namespace ALRELIN._0._1
                     field.SetValue(condition, value);
                 }
             }
-            SerializableHelp.Write(StaticHelper.ens(ExtensionEnum.回路识别的控制条件), condition);
+            SerializableHelp.Write(StaticHelper.ExtensionFilePath(ExtensionEnum.回路识别的控制条件), condition);
             NoticeBox.ShowBox("保存成功！");
         }
     }

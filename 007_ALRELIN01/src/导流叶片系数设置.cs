@@ -21,11 +21,11 @@ namespace ALRELIN._0._1
             var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (dictionaryModel != null)
             {
-                var value = StaticHelper.emw(dictionaryModel.value);
+                var value = StaticHelper.BinaryDeserialize(dictionaryModel.value);
                 if (value != null) quotatype = value.ToString();
             }
             this.Text = string.Format("导流叶片系数设置 - {0}定额", quotatype);
-            guidevanetable = SerializableHelp.Read(StaticHelper.ens(FileOf())) as GuideVaneTable;
+            guidevanetable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(FileOf())) as GuideVaneTable;
             if (guidevanetable == null) guidevanetable = new GuideVaneTable() { dt_Count = new DataTable("导流片数表"), dt_Aera = new DataTable("风管面积数表") };
             dgv_Count.DataSource = guidevanetable.dt_Count;
             dgv_Aera.DataSource = guidevanetable.dt_Aera;
@@ -39,7 +39,7 @@ namespace ALRELIN._0._1
         private void bt_Save_Click(object sender, EventArgs e)
         {
             Validate();
-            SerializableHelp.Write(StaticHelper.ens(FileOf()), guidevanetable);
+            SerializableHelp.Write(StaticHelper.ExtensionFilePath(FileOf()), guidevanetable);
             if (StaticHelper.CommunalTabledics != null && StaticHelper.CommunalTabledics.ContainsKey(quotatype))
                 StaticHelper.CommunalTabledics[quotatype].guidevanetable = guidevanetable;
             NoticeBox.ShowBox("保存成功！");

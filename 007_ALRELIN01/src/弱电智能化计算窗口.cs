@@ -408,7 +408,7 @@ namespace ALRELIN._0._1
                 row["导管规格"] = strcss;
             }
             if (row["model"] == DBNull.Value) row["model"] = new WeakCurrentModel() { ID = Guid.NewGuid().ToString(), TextureID = (thisnode.Tag as WeakCurrentBasicModel).TextureID };
-            if (row["标注"] == DBNull.Value) row["标注"] = StaticHelper.enm(Sign.Default, Sign.半开槽);
+            if (row["标注"] == DBNull.Value) row["标注"] = StaticHelper.GetSign(Sign.Default, Sign.半开槽);
             (row["model"] as WeakCurrentModel).sign = (Sign)row["标注"];
         }
 
@@ -442,14 +442,14 @@ namespace ALRELIN._0._1
                                 celmodel = new WeakCurrentModel() { ID = Guid.NewGuid().ToString(), TextureID = (thisnode.Tag as WeakCurrentBasicModel).TextureID };
                                 dgv_data.Rows[cell.RowIndex].Cells["model"].Value = celmodel;
                             }
-                            object[] locmodel = celmodel.location == null ? new object[3] : StaticHelper.emw(celmodel.location) as object[];
+                            object[] locmodel = celmodel.location == null ? new object[3] : StaticHelper.BinaryDeserialize(celmodel.location) as object[];
                             var dic = locmodel[2] as Dictionary<string, List<DBResult>> ?? new Dictionary<string, List<DBResult>>();
                             string key = e.KeyCode == Keys.F1 ? "[量取长度]" : "[点个数]";
                             if (!dic.ContainsKey(key)) dic.Add(key, new List<DBResult>());
                             dic[key].Add(dbResult);
                             locmodel[2] = dic;
                             cell.Value = strRes;
-                            celmodel.location = StaticHelper.emv(locmodel);
+                            celmodel.location = StaticHelper.BinarySerialize(locmodel);
                             dgv_data_CellEndEdit(dgv_data, new DataGridViewCellEventArgs(cell.ColumnIndex, cell.RowIndex));
                         }
                     }
@@ -567,7 +567,7 @@ namespace ALRELIN._0._1
                 var rowobj = dgv_data.Rows[item.RowIndex].Cells["计算式"].Value;
                 var em = dgv_data.Rows[item.RowIndex].Cells["model"].Value as WeakCurrentModel;
                 if (rowobj == null || string.IsNullOrEmpty(rowobj.ToString().Trim()) || em == null) continue;
-                object[] v = StaticHelper.emw(em.location) as object[];
+                object[] v = StaticHelper.BinaryDeserialize(em.location) as object[];
                 rowlineandindexvalues.Add(item.RowIndex, new object[3] { v == null ? null : v[0], rowobj.ToString(), null });
             }
             Frm_ReplaceTemplate frm_ReplaceTemplate = new Frm_ReplaceTemplate(tx_Height.Text.Trim(), tx_PreData.Text.Trim(), this.electmodes, rowlineandindexvalues);
@@ -578,9 +578,9 @@ namespace ALRELIN._0._1
                 rowCell.Cells["计算式"].Value = item.Value[1];
                 var em = rowCell.Cells["model"].Value as WeakCurrentModel;
                 if (em == null) continue;
-                object[] objs = StaticHelper.emw(em.location) as object[] ?? new object[3];
+                object[] objs = StaticHelper.BinaryDeserialize(em.location) as object[] ?? new object[3];
                 objs[0] = item.Value[0];
-                em.location = StaticHelper.emv(objs);
+                em.location = StaticHelper.BinarySerialize(objs);
                 em.ExtCalc = item.Value[1] == null ? null : item.Value[1].ToString();
                 if (item.Value[2] != null) em.type = item.Value[2].ToString();
             }
@@ -724,7 +724,7 @@ namespace ALRELIN._0._1
             var basic = thisnode == null ? null : thisnode.Tag as WeakCurrentBasicModel;
             if (searchobject == null || basic == null) return;
             btn_SetStartEnt.BackColor = Color_Exitst;
-            basic.startpoint = StaticHelper.emv(searchobject);
+            basic.startpoint = StaticHelper.BinarySerialize(searchobject);
             thisnode.ImageKey = "file2.png";
             bt_Save.BackColor = Color.Red;
             dgv_data.ClearSelection();

@@ -60,7 +60,7 @@ namespace ALRELIN._0._1
                 return;
             }
             txt_Multiple.Text = model.Multiple;
-            txt_Multiple.Tag = StaticHelper.emw(model.Multiplelocation);
+            txt_Multiple.Tag = StaticHelper.BinaryDeserialize(model.Multiplelocation);
             tx_Height.LostFocus -= valueChange;
             tx_PreData.LostFocus -= valueChange;
             if (!string.IsNullOrEmpty(model.layerHeight)) tx_Height.Text = model.layerHeight;
@@ -129,14 +129,14 @@ namespace ALRELIN._0._1
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             // A missing record or a null result from StaticHelper.emw means there are no stored
             // sections, so the user is told and nothing is deleted.
-            if (dictionary == null || StaticHelper.emw(dictionary.value) == null)
+            if (dictionary == null || StaticHelper.BinaryDeserialize(dictionary.value) == null)
             {
                 NoticeBox.ShowBox("没有系统图分部，无法删除！", (Dictionary<DialogResult, string>)null);
                 return;
             }
 
             string systemID = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             // The selected system and this section name must both be keys in the stored map. If
             // either is missing, a NullReferenceException with an explanatory message is thrown.
             if (!systems.ContainsKey(systemID))
@@ -170,7 +170,7 @@ namespace ALRELIN._0._1
             }
 
             systems[systemID].Remove(node.Text);
-            dictionary.value = StaticHelper.emv(systems);
+            dictionary.value = StaticHelper.BinarySerialize(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
             // As in 删除配电箱, the grid is dropped and thisnode cleared, so 数据同步 does not save
@@ -213,7 +213,7 @@ namespace ALRELIN._0._1
 
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
             string systemID = (com_System.SelectedItem as SystemModel).ID;
-            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.emw(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+            Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> systems = StaticHelper.BinaryDeserialize(dictionary.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
             // The box is found by ID in the list under its parent section's name, so node must be
             // a child of a section. The loop stops right after Remove because changing a List<T>
             // while enumerating it would throw on the next step.
@@ -226,7 +226,7 @@ namespace ALRELIN._0._1
                 }
             }
 
-            dictionary.value = StaticHelper.emv(systems);
+            dictionary.value = StaticHelper.BinarySerialize(systems);
             BllInstance.Dictionarybll.Save(dictionary);
             tree_EleBox.Nodes.Remove(node);
             // The grid data and the cached entry in tables are dropped and thisnode is cleared. A
@@ -304,7 +304,7 @@ namespace ALRELIN._0._1
                     // The stored value is read into a nested dictionary by StaticHelper.emw:
                     // system ID, then system-part name (the part node's text), then the list of
                     // boxes in that part.
-                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.emw(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                    Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.BinaryDeserialize(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
 
                     // Only the currently selected system and the part named by systemnode are
                     // searched, and the first box with the old name is renamed; isok ends all
@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
 
                     // The dictionary is written back with StaticHelper.emv and saved even when no
                     // entry matched, in which case the stored content is unchanged.
-                    datamodel.value = StaticHelper.emv(resultdic);
+                    datamodel.value = StaticHelper.BinarySerialize(resultdic);
                     BllInstance.Dictionarybll.Save(datamodel);
                 }
 
@@ -517,7 +517,7 @@ namespace ALRELIN._0._1
                         // v stays null when the cell holds something other than an
                         // ElectricalModel, and slot 0 is then null.
                         if (em != null)
-                            v = StaticHelper.emw(em.location) as object[];
+                            v = StaticHelper.BinaryDeserialize(em.location) as object[];
                         rowlineandindexvalues.Add(item.RowIndex, new object[3] {v == null ? null : v[0], rowobj.ToString(), null });
                     }
                 }
@@ -553,7 +553,7 @@ namespace ALRELIN._0._1
                     var em = electModel as ElectricalModel;
                     if (em != null)
                     {
-                        var v = StaticHelper.emw(em.location);
+                        var v = StaticHelper.BinaryDeserialize(em.location);
                         // When emw yields null, a fresh three-slot array is used, so a model with
                         // no location data still gets one written back.
                         v = v ?? new object[3];
@@ -569,7 +569,7 @@ namespace ALRELIN._0._1
                                 if (objs.Length == 3)
                                 {
                                     objs[0] = item.Value.FirstOrDefault();
-                                    em.location = StaticHelper.emv(v);
+                                    em.location = StaticHelper.BinarySerialize(v);
                                     //控件类型
                                     object controlType = item.Value.LastOrDefault();
 
@@ -877,7 +877,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception error)
             {
-                StaticHelper.eoc("LoadToolstripmenuitem:" + error.Message);
+                StaticHelper.DebugPrint("LoadToolstripmenuitem:" + error.Message);
             }
         }
 
@@ -938,7 +938,7 @@ namespace ALRELIN._0._1
             // Column index 4 is treated as the expression column here.
             if (info[1] == 4)//计算式，根据CALC重新划分
             {
-                var str = StaticHelper.emt((sender as TextBox).Text);
+                var str = StaticHelper.NormalizeExpression((sender as TextBox).Text);
                 dgv_data.Rows[info[0]].Cells[info[1]].Value = str;
                 CheckedCalc(str, info[0]);
             }
@@ -969,7 +969,7 @@ namespace ALRELIN._0._1
                     cell.Value = eModel;
                 }
 
-                eModel.location = StaticHelper.emv(tem);
+                eModel.location = StaticHelper.BinarySerialize(tem);
             }
 
             // The box is removed before its text is written back. Calling CellEndEdit by hand then
@@ -1111,14 +1111,14 @@ namespace ALRELIN._0._1
         /// </summary>
         private void SetLocation(DBResult result, ElectricalModel model, string key)
         {
-            object[] location = StaticHelper.emw(model.location) as object[];
+            object[] location = StaticHelper.BinaryDeserialize(model.location) as object[];
             if (location == null) location = new object[3];
             var dic = location[2] as Dictionary<string, List<DBResult>>;
             if (dic == null) dic = new Dictionary<string, List<DBResult>>();
             if (!dic.ContainsKey(key)) dic.Add(key, new List<DBResult>());
             dic[key].Add(result);
             location[2] = dic;
-            model.location = StaticHelper.emv(location);
+            model.location = StaticHelper.BinarySerialize(location);
         }
         #endregion
 
@@ -1131,7 +1131,7 @@ namespace ALRELIN._0._1
             var model = thisnode?.Tag as ElectricalBasicModel;
             if (model == null) return;
             model.Multiple = txt_Multiple.Text.Trim('.');
-            model.Multiplelocation = StaticHelper.emv(txt_Multiple.Tag);
+            model.Multiplelocation = StaticHelper.BinarySerialize(txt_Multiple.Tag);
             model.layerHeight = tx_Height.Text.Trim();
             model.Retain = tx_PreData.Text.Trim();
             var pair = tables.FirstOrDefault(c => c.Key.ID == model.ID);
@@ -1198,7 +1198,7 @@ namespace ALRELIN._0._1
                 dbs["倍数"].Add(result);
                 txt_Multiple.Text = string.Join("+", new[] { txt_Multiple.Text, result.Result });
                 txt_Multiple.Tag = dbs;
-                StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
             }
             this.Show();
             SetForegroundWindow(this.Handle);
@@ -1240,7 +1240,7 @@ namespace ALRELIN._0._1
                     txt_Multiple.Text = string.Join("+", strs);
                     txt_Multiple.Tag = dbs;
 
-                    StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
+                    StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", null, step);
                     // Moves the caret to the end so the newly appended term is in view.
                     if (txt_Multiple.TextLength != 0) txt_Multiple.SelectionStart = txt_Multiple.TextLength;
                 }
@@ -1510,7 +1510,7 @@ namespace ALRELIN._0._1
                     SearchObject locationobject = null;
                     // The current box's start point is fetched so that it can be shown together
                     // with a found entity.
-                    if (thisnode.Tag is ElectricalBasicModel) locationobject = thisnode == null ? null : StaticHelper.emw((thisnode.Tag as ElectricalBasicModel).startpoint) as SearchObject;
+                    if (thisnode.Tag is ElectricalBasicModel) locationobject = thisnode == null ? null : StaticHelper.BinaryDeserialize((thisnode.Tag as ElectricalBasicModel).startpoint) as SearchObject;
                     switch (doentity)
                     {
                         case null:
@@ -1643,7 +1643,7 @@ namespace ALRELIN._0._1
             {
                 // The stored location is treated as a three-slot object array whose slot 2 holds
                 // the measured-data dictionary; the other slots are written back unchanged.
-                arrTemp = StaticHelper.emw(model.location) as object[];
+                arrTemp = StaticHelper.BinaryDeserialize(model.location) as object[];
                 dic_DataList = arrTemp[2] as Dictionary<string, List<CADLocation.DBResult>>;
                 if (dic_DataList == null)
                     dic_DataList = new Dictionary<string, List<CADLocation.DBResult>>();
@@ -1654,7 +1654,7 @@ namespace ALRELIN._0._1
             // replacing it.
             dic_DataList["工具箱量取"].AddRange(_dbresultlist);
             arrTemp[2] = dic_DataList;
-            model.location = StaticHelper.emv(arrTemp);
+            model.location = StaticHelper.BinarySerialize(arrTemp);
 
 
             // Leading and trailing '+' are stripped from both sides before joining, so formula

@@ -27,7 +27,7 @@ namespace ALRELIN._0._1
         {
             InitializeComponent();
             Control.CheckForIllegalCrossThreadCalls = false;
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter o;
             CoRegisterMessageFilter(this, out o);
             FormClosed += (s, e) => CoRegisterMessageFilter(o, out _);
@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
             {
                 txt_Multiple.Text = (sender as TextBox).Text;
                 txt_Multiple.Tag = (sender as TextBox).Tag;
-                StaticHelper.eni(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
+                StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_System.Text, tree_EleBox.SelectedNode.Text, "倍数", step: step);
                 this.splitContainer1.Panel2.Controls.Remove((sender as TextBox));
             }
         }
@@ -137,13 +137,13 @@ namespace ALRELIN._0._1
                     dic[parentidagin].Add("系统图分部1", new List<ElectricalBasicModel>());
                     foreach (ElectricalBasicModel electricalBasicmodel in basic.OrderBy(predicate => predicate.orderID))
                         dic[parentidagin]["系统图分部1"].Add(electricalBasicmodel);
-                    model.value = StaticHelper.emv(dic);
+                    model.value = StaticHelper.BinarySerialize(dic);
                     model.remark = "配电箱树的分部结构。";
                     BllInstance.Dictionarybll.Save(model);
                 }
                 else
                 {
-                    dic = StaticHelper.emw(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
+                    dic = StaticHelper.BinaryDeserialize(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                     if (dic == null) dic = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
                     //之前的结构进行下兼容。//如果之前没有数据//有数据然后就寻找指定数据。
                     if(!dic.ContainsKey(parentidagin))
@@ -152,7 +152,7 @@ namespace ALRELIN._0._1
                         dic[parentidagin].Add("系统图分部1", new List<ElectricalBasicModel>());
                         foreach (ElectricalBasicModel model1 in basic)
                             dic[parentidagin]["系统图分部1"].Add(model1);
-                        model.value = StaticHelper.emv(dic);
+                        model.value = StaticHelper.BinarySerialize(dic);
                         model.remark = "配电箱树的分部结构。";
                         BllInstance.Dictionarybll.Save(model);
                     }
@@ -222,7 +222,7 @@ namespace ALRELIN._0._1
             catch (Exception error)
             {
                 error.Data.Remove(error.Data.Count - 1);
-                StaticHelper.eoc("Line.408:【rootNode.Nodes.Clear(); 】" + error.Message);
+                StaticHelper.DebugPrint("Line.408:【rootNode.Nodes.Clear(); 】" + error.Message);
             }
         }
 
@@ -481,7 +481,7 @@ namespace ALRELIN._0._1
             // An empty 标注 gets the enm default; otherwise the stored Sign is used. Both the model
             // and the row receive the result so they agree.
             var tempSign = row["标注"];
-            var emnSign = StaticHelper.enm(Sign.Default, Sign.半开槽);
+            var emnSign = StaticHelper.GetSign(Sign.Default, Sign.半开槽);
             if (tempSign != DBNull.Value)
                 emnSign = (Sign)tempSign;
             model.sign = emnSign;
@@ -518,12 +518,12 @@ namespace ALRELIN._0._1
                     dgv_data.Rows[selectRowIndex].Cells["model"].Value = model;
                 }
                 if (edit != null)
-                    model.location = StaticHelper.emv(edit.Tag as object[]);
+                    model.location = StaticHelper.BinarySerialize(edit.Tag as object[]);
 
                 // Tag layout relied on by Add_BlockToCenter: element 0 is {row, column} of the
                 // current cell, element 1 is a three-slot object[] (empty when the model has no
                 // location), whose slot 2 later holds the dictionary of placed blocks.
-                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, model.location == null ? new object[3] : StaticHelper.emw(model.location) };
+                textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, model.location == null ? new object[3] : StaticHelper.BinaryDeserialize(model.location) };
                 textBox.Multiline = true;//按回车换行
                 textBox.Font = new Font("宋体", 12.5f);
                 textBox.BorderStyle = BorderStyle.FixedSingle;
@@ -584,7 +584,7 @@ namespace ALRELIN._0._1
                         {
                             if (dgv_data.Rows[selectRowIndex].Cells[selectCellIndex].Value == DBNull.Value)
                             {
-                                textBox.Text = StaticHelper.enm(Sign.Default, Sign.Default).ToString();
+                                textBox.Text = StaticHelper.GetSign(Sign.Default, Sign.Default).ToString();
                             }
                             else
                                 textBox.Text = ((Sign)Enum.Parse(typeof(Sign), dgv_data.Rows[selectRowIndex].Cells[selectCellIndex].Value.ToString())).ToString();

@@ -459,7 +459,7 @@ namespace ALRELIN._0._1
         {
             // The drawing blocks linked to the multiplier are removed and the change is saved with
             // the project.
-            StaticHelper.enj(txt_Multiple);
+            StaticHelper.DeleteTagEntities(txt_Multiple);
             UpdateMultiple();
         }
 

@@ -22,7 +22,7 @@ namespace ALRELIN._0._1
                 var dictionaryModel = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
                 if (dictionaryModel != null)
                 {
-                    var value = StaticHelper.emw(dictionaryModel.value);
+                    var value = StaticHelper.BinaryDeserialize(dictionaryModel.value);
                     if (value != null) quotatype = value.ToString();
                 }
             }
@@ -37,7 +37,7 @@ namespace ALRELIN._0._1
         private void com_Quotatype_SelectedIndexChanged(object sender, EventArgs e)
         {
             string quotatype = com_Quotatype.SelectedItem.ToString();
-            valvetable = SerializableHelp.Read(StaticHelper.ens(FileOf(quotatype))) as ValveTable;
+            valvetable = SerializableHelp.Read(StaticHelper.ExtensionFilePath(FileOf(quotatype))) as ValveTable;
             if (valvetable == null) valvetable = new ValveTable() { dt = new DataTable("风口风阀规格与编码表") };
             dataGridView1.DataSource = valvetable.dt;
         }
@@ -46,7 +46,7 @@ namespace ALRELIN._0._1
         {
             Validate();
             string quotatype = com_Quotatype.SelectedItem.ToString();
-            SerializableHelp.Write(StaticHelper.ens(FileOf(quotatype)), valvetable);
+            SerializableHelp.Write(StaticHelper.ExtensionFilePath(FileOf(quotatype)), valvetable);
             if (StaticHelper.CommunalTabledics != null && StaticHelper.CommunalTabledics.ContainsKey(quotatype))
                 StaticHelper.CommunalTabledics[quotatype].valvetable = valvetable;
             NoticeBox.ShowBox("保存成功！");

@@ -84,7 +84,7 @@ namespace Enterprise.Tests.ALRELIN01
             string texture = BllInstance.Texturebll.GetModel("弱电智能化", "塑料管", "塑料管").ID;   // shipped in the template
             AddSystem("弱电智能化", "安防系统");
             string key = ((SystemModel)Field<ComboBox>(Window<弱电智能化计算窗口>(), "com_System").SelectedItem).ID + "." + texture;
-            var lamps = new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "型号规格", "string", 1, null), new LampsModel(key, "一层", "string", 2, floor == null ? null : (byte[])TableToolsTests.Static("StaticHelper", "emv", floor)), new LampsModel(key, 0, null), new LampsModel(key, 1, null) };
+            var lamps = new System.Collections.Generic.List<LampsModel> { new LampsModel(key, "设备名称", "string", 0, null), new LampsModel(key, "型号规格", "string", 1, null), new LampsModel(key, "一层", "string", 2, floor == null ? null : (byte[])TableToolsTests.Static("StaticHelper", "BinarySerialize", floor)), new LampsModel(key, 0, null), new LampsModel(key, 1, null) };
             string[][] rows = { new[] { "筒灯", "10W", "3+2" }, new[] { "吸顶灯", "20W", "4" } };
             for (int r = 0; r < 2; r++) for (int c = 0; c < 3; c++) lamps.Add(new LampsModel(key, r, c, rows[r][c], null, null));
             BllInstance.Lampsbll.Fill(lamps);

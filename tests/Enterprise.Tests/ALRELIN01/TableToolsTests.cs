@@ -90,7 +90,7 @@ namespace Enterprise.Tests.ALRELIN01
                     return f.DialogResult;
                 }))
                     Field<ToolStripMenuItem>(define, "调整系统顺序ToolStripMenuItem").PerformClick();
-                var order = (List<string>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("系统树", "系统树顺序").value);
+                var order = (List<string>)Static("StaticHelper", "BinaryDeserialize", BllInstance.Dictionarybll.GetModel("系统树", "系统树顺序").value);
                 return (tree, Tree(define), order.Select(id => BllInstance.Systembll.GetModel(id).name).ToArray());
             });
             Assert.Equal(new[] { "给水系统", "排水系统", "通风系统" }, before);
@@ -117,7 +117,7 @@ namespace Enterprise.Tests.ALRELIN01
                         return f.DialogResult;
                     }))
                         Field<ToolStripMenuItem>(define, "合并大系统汇总ToolStripMenuItem").PerformClick();
-                    var merges = (Dictionary<string, List<string[]>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "大系统合并").value);
+                    var merges = (Dictionary<string, List<string[]>>)Static("StaticHelper", "BinaryDeserialize", BllInstance.Dictionarybll.GetModel("汇总", "大系统合并").value);
                     return string.Join(";", merges["给排水"].Select(m => m[0] + "=" + string.Join(",", m[1].Split(',').Select(id => BllInstance.Systembll.GetModel(id).name))));
                 }
                 return (Edit(true), Edit(false));
@@ -217,7 +217,7 @@ namespace Enterprise.Tests.ALRELIN01
                     return f.DialogResult;
                 }))
                     Field<ToolStripMenuItem>(define, "合并汇总ToolStripMenuItem").PerformClick();
-                var dic = (Dictionary<string, Dictionary<string, string>>)Static("StaticHelper", "emw", BllInstance.Dictionarybll.GetModel("汇总", "重命名").value);
+                var dic = (Dictionary<string, Dictionary<string, string>>)Static("StaticHelper", "BinaryDeserialize", BllInstance.Dictionarybll.GetModel("汇总", "重命名").value);
                 var list = Summary(define);
                 return (list.Select(m => m.summaryname).ToArray(), list[1].engineeringquantity, dic.Values.Single().Single().ToString());
             });
@@ -265,7 +265,7 @@ namespace Enterprise.Tests.ALRELIN01
                 Water("给水系统", "DN20", "3+4");
                 Water("排水系统", "DN20", "5");
                 var ids = BllInstance.Systembll.GetSet().Where(s => s.name == "给水系统" || s.name == "排水系统").Select(s => s.ID);
-                BllInstance.Dictionarybll.Save("汇总", "大系统合并", (byte[])Static("StaticHelper", "emv", new Dictionary<string, List<string[]>> { { "给排水", new List<string[]> { new[] { "给排水", string.Join(",", ids) } } } }));
+                BllInstance.Dictionarybll.Save("汇总", "大系统合并", (byte[])Static("StaticHelper", "BinarySerialize", new Dictionary<string, List<string[]>> { { "给排水", new List<string[]> { new[] { "给排水", string.Join(",", ids) } } } }));
                 define.AddNodes();
                 RefreshSum(define);
                 Field<TabControl>(define, "tabControl1").SelectedIndex = 2;
