@@ -48,7 +48,7 @@ namespace ALRELIN._0._1
                         return;
                     }
                     // The color object is set to the configured text RGB before picking starts. It
-                    // is used only as the second argument to fcu for each picked entity when
+                    // is used only as the second argument to MarkPickedText for each picked entity when
                     // clearInfo is true.
                     AcadAcCmColor InterfaceObject = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
                     InterfaceObject.SetRGB(DefineAttribute.colorattr.textColor.color_R, DefineAttribute.colorattr.textColor.color_G, DefineAttribute.colorattr.textColor.color_B);
@@ -104,10 +104,10 @@ namespace ALRELIN._0._1
                             form.Focus();
                             foreach (AcadEntity entity in set)
                             {
-                                // fcu receives every picked entity, including any that the type
+                                // MarkPickedText receives every picked entity, including any that the type
                                 // checks below skip.
                                 if (clearInfo)
-                                    fcu(entity, InterfaceObject);
+                                    MarkPickedText(entity, InterfaceObject);
                                 if (entity is AcadText)
                                 {
                                     // Only tabs, newlines and spaces are trimmed from the ends.
@@ -153,7 +153,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -207,7 +207,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -252,7 +252,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -327,7 +327,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         conte += (entity as AcadText).TextString.Trim(new char[] { '\t', '\n', ' ' }).Replace("%%C", "φ").Replace("%%%", "%") + " ";
@@ -755,7 +755,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 用文字颜色标记已读取的文字
         /// </summary>
-        static void fcu(AcadEntity entity, AcadAcCmColor color)
+        static void MarkPickedText(AcadEntity entity, AcadAcCmColor color)
         {
             MarkEntity(entity, color);
         }

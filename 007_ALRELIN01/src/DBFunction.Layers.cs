@@ -345,8 +345,8 @@ namespace ALRELIN._0._1
                 }
                 else
                 {
-                    // fcx receives the not-connected message and the list is returned empty.
-                    fcx("未连接到CAD程序");
+                    // PromptUser receives the not-connected message and the list is returned empty.
+                    PromptUser("未连接到CAD程序");
                 }
             }
             catch (Exception ex5)
@@ -396,7 +396,7 @@ namespace ALRELIN._0._1
                 }
                 else
                 {
-                    fcx("未连接到CAD程序");
+                    PromptUser("未连接到CAD程序");
                 }
             }
             catch (Exception ex)
@@ -437,7 +437,7 @@ namespace ALRELIN._0._1
                 else
                 {
                     string text = "未连接到CAD程序";
-                    fcx(text);
+                    PromptUser(text);
                 }
             }
             catch (Exception ex)
@@ -546,7 +546,7 @@ namespace ALRELIN._0._1
                  }
                   else
                     {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                  }
             }
              
@@ -628,7 +628,7 @@ namespace ALRELIN._0._1
                 }
                else
                 {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                 }
             }
            catch (Exception ex)
@@ -790,7 +790,7 @@ namespace ALRELIN._0._1
                 return list;
             }
             string text = "未连接到CAD程序";
-            fcx(text);
+            PromptUser(text);
             return list;
         }
 

@@ -5,7 +5,7 @@
  * reports false, bring the CAD window forward, pick points in a loop that grows a lightweight
  * polyline, then divide its length by the configured scale, add a rotated text label, link both
  * entities through XData and return a DBResult. The cable overload also listens to a global
- * keyboard hook; its handler sets the shared fcj and fck flags so that Ctrl+Z removes the last
+ * keyboard hook; its handler sets the shared ctrlPressed and zPressed flags so that Ctrl+Z removes the last
  * picked vertex. The trench overload also sends the new polyline's handle to the SetGapData
  * command, and the counting overload only prepares data and sends PontJig.
  */
@@ -109,10 +109,10 @@ namespace ALRELIN._0._1
                                 break;
                             }
                             //Ctrl+Z
-                            if (!fcj || !fck) break;
+                            if (!ctrlPressed || !zPressed) break;
                             StaticHelper.DebugPrint("LOOP:isCtrl && isZ");
                             // The flags are cleared so that one Ctrl+Z undoes only one point.
-                            fcj = fck = false;
+                            ctrlPressed = zPressed = false;
                             // With zero or one point there is no segment to undo, so the pick is
                             // simply repeated.
                             if (swap.Count <= 1) continue;
@@ -260,7 +260,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
             }
             IPCServer.isLeisure = true;
             return new DBResult() { state = DBResultState.canceled };
@@ -295,17 +295,17 @@ namespace ALRELIN._0._1
             {
                 return;
             }
-            if (!fcj)
+            if (!ctrlPressed)
             {
-                // fcj latches: once a Ctrl key is seen it stays true until the measuring loop
+                // ctrlPressed latches: once a Ctrl key is seen it stays true until the measuring loop
                 // clears it, even if other filtered keys follow.
-                fcj = e.KeyCode == Keys.LControlKey || e.KeyCode == Keys.RControlKey;
+                ctrlPressed = e.KeyCode == Keys.LControlKey || e.KeyCode == Keys.RControlKey;
             }
             StaticHelper.DebugPrint("Ctrl+" + e.Control);
-            // fck reflects only the latest relevant key, so a Ctrl press after Z resets it to
+            // zPressed reflects only the latest relevant key, so a Ctrl press after Z resets it to
             // false.
-            fck = e.KeyCode == Keys.Z;
-            if (fcj && fck)
+            zPressed = e.KeyCode == Keys.Z;
+            if (ctrlPressed && zPressed)
             {
                 // The handler is detached while SendKeys runs and attached again right after.
                 m_KeyboardHookManager.KeyDown -= m_KeyboardHookManager_KeyDown;
@@ -520,7 +520,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
             }
             return new DBResult() { state = DBResultState.canceled };
         }
@@ -647,7 +647,7 @@ namespace ALRELIN._0._1
                 frm.Show();
                 frm.Focus();
                 SetForegroundWindow(frm.Handle);
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
             }
         }
         #endregion 

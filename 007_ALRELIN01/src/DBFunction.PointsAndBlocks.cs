@@ -94,7 +94,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                 return null;
             }
         }
@@ -359,7 +359,7 @@ namespace ALRELIN._0._1
                         }
 
                     }
-                    fcv(step);
+                    MoveStepRight(step);
 
                     // The colour object is deleted only after it has been applied to the block.
                     color.Delete();
@@ -386,7 +386,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 布置点移到下一格（右边一格），下一个标记图块不与已放的重叠
         /// </summary>
-        static void fcv(Step step)
+        static void MoveStepRight(Step step)
         {
             step.Index_X++;
         }
@@ -441,7 +441,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                 return null;
             }
         }
@@ -516,7 +516,7 @@ namespace ALRELIN._0._1
                 }
                 else
                 {
-                    fcx("未连接到CAD程序");
+                    PromptUser("未连接到CAD程序");
                 }
             }
             catch (Exception e)

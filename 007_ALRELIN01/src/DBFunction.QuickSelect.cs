@@ -319,7 +319,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 图块识别：框选与参照图块同名同色的图块并计数(func_getBlockCount)，取到数量即为成功
         /// </summary>
-        public static DBResult fcw()
+        public static DBResult func_RecognizeBlock()
         {
             DBResult result = func_getBlockCount() ?? new DBResult { state = DBResultState.Canclecommand };
             if (result.state == DBResultState.获取到数量) result.state = DBResultState.Success;

@@ -115,9 +115,9 @@ namespace ALRELIN._0._1
         static bool bm_KeyboardHookManager_KeyDown, bm_KeyboardHookManager_KeyPress;
 
         /// <summary>
-        /// 量取时按下了Ctrl键(fcj)、Z键(fck)，两者都按下时撤销上一点
+        /// 量取时按下了Ctrl键(ctrlPressed)、Z键(zPressed)，两者都按下时撤销上一点
         /// </summary>
-        static bool fcj, fck;
+        static bool ctrlPressed, zPressed;
 
         #endregion
 
@@ -172,7 +172,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 提示用户（如未连接到CAD程序）
         /// </summary>
-        static void fcx(string msg)
+        static void PromptUser(string msg)
         {
             NoticeBox.ShowBox(msg);
         }

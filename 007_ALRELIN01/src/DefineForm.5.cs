@@ -391,7 +391,7 @@ namespace ALRELIN._0._1
                         dic.Remove(item.Key);
                     }
                 }
-                BllInstance.Summarybll.cfr(deletenamedic);
+                BllInstance.Summarybll.DeleteRenamedCorrespondences(deletenamedic);
                 // The trimmed mapping is saved under the same "汇总"/"重命名" entry that the merge
                 // handler reads and writes.
                 BllInstance.Dictionarybll.Save("汇总", "重命名", StaticHelper.BinarySerialize(dic), null);

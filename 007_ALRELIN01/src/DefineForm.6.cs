@@ -104,7 +104,7 @@ namespace ALRELIN._0._1
                         rowiList.Add(item.RowIndex);
                 }
             }
-            BllInstance.Summarybll.cfs();
+            BllInstance.Summarybll.CancelCorrespondences();
 
             // ClearChooseCode drops the hand-picked codes and RefreshSum rebuilds the grid, which
             // loses the selection, so the row indices gathered above are reselected afterwards.

@@ -21,7 +21,7 @@ namespace ALRELIN._0._1
         public DivisionFloorDal()
         {
             cal = SqliteHelper.Instance;
-            cal.AgainLoad += () => cal.CreateTable(SqliteHelper.enum_TableName.tb_DivisionFloor, can());
+            cal.AgainLoad += () => cal.CreateTable(SqliteHelper.enum_TableName.tb_DivisionFloor, GetColumns());
             cal.OnAgainLoad();
         }
 
@@ -54,7 +54,7 @@ namespace ALRELIN._0._1
         /// 获取标高表表头
         /// </summary>
         /// <returns></returns>
-        private string[][] can()
+        private string[][] GetColumns()
         {
             // Each entry holds the column name, SQL type and length, in table order; every column,
             // including heights and counts, is stored as varchar.

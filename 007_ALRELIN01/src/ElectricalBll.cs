@@ -70,7 +70,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 保存配电箱的回路：先删除该配电箱原有的电气管路，再写入 models
         /// </summary>
-        public void cgn(string projectID, List<ElectricalModel> models, string systemID)
+        public void SaveBoxLoops(string projectID, List<ElectricalModel> models, string systemID)
         {
             foreach (ElectricalModel model in models)
             {
@@ -85,7 +85,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 电气管路的位置结果（见 GetDBResultByProjectIDsByac06）
         /// </summary>
-        public Dictionary<string, List<DBResult>> cgo(params string[] ids)
+        public Dictionary<string, List<DBResult>> GetLocationResults(params string[] ids)
         {
             return GetDBResultByProjectIDsByac06(ids);
         }

@@ -34,8 +34,8 @@ namespace ALRELIN._0._1
         /// </summary>
         private void CreateTable()
         {
-            // Builds the table from the column definition that eid() returns.
-            sqliteHelper.CreateTable(tableName, eid());
+            // Builds the table from the column definition that GetColumns() returns.
+            sqliteHelper.CreateTable(tableName, GetColumns());
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 列定义 {名称, 类型, 长度}，顺序与插入语句的值顺序相同
         /// </summary>
-        private string[][] eid()
+        private string[][] GetColumns()
         {
             return new string[][]
             {

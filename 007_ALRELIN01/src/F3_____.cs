@@ -115,7 +115,7 @@ namespace ALRELIN._0._1
             instancePath = SqliteHelper.Instance.path;
             // After this subscription Instance_AgainLoad runs on every hcx raise, which can
             // disable the grid and the button panel.
-            SqliteHelper.Instance.hcx += Instance_AgainLoad;
+            SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
             this.dataGridView1.EnableHeadersVisualStyles = false;
             this.systemmodel = BasicCADFunc.GetData("SystemModel") as SystemModel;
         }

@@ -893,7 +893,7 @@ namespace ALRELIN._0._1
                     guidcalc.Add(Tuple.Create(model.ID, calcobj.ToString()));
                 }
             }
-            BllInstance.Summarybll.cft(guidcalc);
+            BllInstance.Summarybll.UpdateCalcsByIDs(guidcalc);
             this.DialogResult = DialogResult.OK;
         }
         #endregion

@@ -29,7 +29,7 @@ namespace ALRELIN._0._1 {
             CoRegisterMessageFilter(this, out mf);
             FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_Searcher_Load;
-            SqliteHelper.Instance.hcx += Instance_AgainLoad;
+            SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
         }
 
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo) {

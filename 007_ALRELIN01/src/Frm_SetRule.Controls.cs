@@ -306,7 +306,7 @@ namespace ALRELIN._0._1
                         saveprojectlist.Add(firstprojectmodel);
                     }
                 }
-                saveelectricallist.Add(new ElectricalModel { ID = Guid.NewGuid().ToString(), TextureID = firstprojectmodel.ID, SystemID = item.systemid, ExtName = item.名称, ExtCalc = StaticHelper.RoundNumbers(item.工程量, 2), Multiple = item.blz(string.Format("({0})*({1})", item.multiple1, item.multiple2)), type = item.type, OrderID = string.Format("{0}.0", saveelectricallist.Count + 1), oprationType = OprationType.AutoMatic.ToString() });
+                saveelectricallist.Add(new ElectricalModel { ID = Guid.NewGuid().ToString(), TextureID = firstprojectmodel.ID, SystemID = item.systemid, ExtName = item.名称, ExtCalc = StaticHelper.RoundNumbers(item.工程量, 2), Multiple = item.EvaluateFormula(string.Format("({0})*({1})", item.multiple1, item.multiple2)), type = item.type, OrderID = string.Format("{0}.0", saveelectricallist.Count + 1), oprationType = OprationType.AutoMatic.ToString() });
             }
             if (!IsSave(saveelectricallist)) return;
             foreach (var projectmodel in allprojectlist.Where(x => x.name == "附属工程" && allmodel.Exists(p => p.systemid == x.SystemID)))
@@ -314,7 +314,7 @@ namespace ALRELIN._0._1
             foreach (var projectmodel in saveprojectlist) projectmodel.Multiple = "1";
             BllInstance.Projectbll.BulkCopy(saveprojectlist);
             foreach (var group in saveelectricallist.GroupBy(predicate => predicate.TextureID))
-                BllInstance.Electricalbll.cgn(group.Key, group.ToList(), group.First().SystemID);
+                BllInstance.Electricalbll.SaveBoxLoops(group.Key, group.ToList(), group.First().SystemID);
             NoticeBox.ShowBox("保存强电-电缆松弛度数据完毕！");
         }
 

@@ -1,5 +1,5 @@
 /*
- * Stores and reads each device's lamp grid in SQLite through the SqliteHelper held in ehp. Column
+ * Stores and reads each device's lamp grid in SQLite through the SqliteHelper held in helper. Column
  * definitions, rows and cells live in tb_LampsColumn, tb_LampsRow and tb_LampsCells, each filtered
  * by SystemID. tb_Lamps holds one serialized blob of a whole LampsModel list per SystemID. Readers
  * load a table into a DataTable via StaticHelper.ExecuteDataTable and map each record onto the
@@ -22,16 +22,16 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 数据庫操作 单例
         /// </summary>
-        SqliteHelper ehp;
+        SqliteHelper helper;
 
         /// <summary>
         /// The table is created in every file the helper is pointed at, if it is missing there.
         /// </summary>
         public LampsDal()
         {
-            ehp = SqliteHelper.Instance;
-            ehp.AgainLoad += CreateTable;
-            ehp.OnAgainLoad();
+            helper = SqliteHelper.Instance;
+            helper.AgainLoad += CreateTable;
+            helper.OnAgainLoad();
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private void CreateTable()
         {
-            ehp.CreateTable(SqliteHelper.enum_TableName.tb_Lamps, CreateTables());
+            helper.CreateTable(SqliteHelper.enum_TableName.tb_Lamps, CreateTables());
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace ALRELIN._0._1
             string[] s1 = new string[] { "lamps", "blob", "(102400)" };
             lt.Add(s1);
 
-            ehp.CreateTable(SqliteHelper.enum_TableName.tb_Lamps, lt.ToArray());
+            helper.CreateTable(SqliteHelper.enum_TableName.tb_Lamps, lt.ToArray());
 
             return lt.ToArray();
         }
@@ -71,7 +71,7 @@ namespace ALRELIN._0._1
         public DataTable GetSet()
         {
             // No filter parameters are passed here, unlike the other readers, which pass SystemID.
-            SQLiteDataReader dr = ehp.GetDataReader(SqliteHelper.enum_TableName.tb_Lamps, new Parameter[] { });
+            SQLiteDataReader dr = helper.GetDataReader(SqliteHelper.enum_TableName.tb_Lamps, new Parameter[] { });
             DataTable dt = StaticHelper.ExecuteDataTable(dr);
             return dt;
         }
@@ -90,7 +90,7 @@ namespace ALRELIN._0._1
 
             // GetOnly returns the scalar count, which is turned into text and parsed back, so its
             // string form must be an integer.
-            var colum = int.Parse(ehp.GetOnly(sql, lt.ToArray()).ToString());
+            var colum = int.Parse(helper.GetOnly(sql, lt.ToArray()).ToString());
 
             bool isb = colum > 0;
             return isb;
@@ -107,10 +107,10 @@ namespace ALRELIN._0._1
 
             // When the helper reports that tb_LampsColumn is absent, an empty list is returned
             // without querying it.
-            if (!ehp.IsExists(SqliteHelper.enum_TableName.tb_LampsColumn))
+            if (!helper.IsExists(SqliteHelper.enum_TableName.tb_LampsColumn))
                 return lt;
 
-            SQLiteDataReader dr = ehp.GetDataReader(SqliteHelper.enum_TableName.tb_LampsColumn, new Parameter[] { new Parameter("SystemID", systemID) });
+            SQLiteDataReader dr = helper.GetDataReader(SqliteHelper.enum_TableName.tb_LampsColumn, new Parameter[] { new Parameter("SystemID", systemID) });
             DataTable dt = StaticHelper.ExecuteDataTable(dr);
 
             if (dt == null || dt.Rows == null)
@@ -137,7 +137,7 @@ namespace ALRELIN._0._1
         {
             // A row is keyed by SystemID plus rowindex; if one already exists nothing is written
             // and true is returned, so the stored rowtag is kept, not replaced.
-            bool fext = ehp.IsExists(SqliteHelper.enum_TableName.tb_LampsRow, new Parameter[] { new Parameter("SystemID", model.SystemID), new Parameter("rowindex", model.rowindex) });
+            bool fext = helper.IsExists(SqliteHelper.enum_TableName.tb_LampsRow, new Parameter[] { new Parameter("SystemID", model.SystemID), new Parameter("rowindex", model.rowindex) });
             if (fext)
                 return true;
 
@@ -151,7 +151,7 @@ namespace ALRELIN._0._1
             lt.Add(new SQLiteParameter("rowtag", model.rowtag));
 
             // True only when the insert affected at least one record.
-            bool reb = ehp.ExecuteNonQuery(sql,lt.ToArray()) > 0;
+            bool reb = helper.ExecuteNonQuery(sql,lt.ToArray()) > 0;
             return reb;
         }
 
@@ -173,21 +173,21 @@ namespace ALRELIN._0._1
             // The delete must come before the shift: shifting first would move row rowindex+1 down
             // onto rowindex, and the delete would then remove it instead. Example: with rows
             // 0,1,2,3 and rowindex 1, row 1 is deleted and rows 2 and 3 then become 1 and 2.
-            int iint = ehp.ExecuteNonQuery(sql, lt.ToArray());
+            int iint = helper.ExecuteNonQuery(sql, lt.ToArray());
 
             // The removed row's cells go too, before their own shift, for the same reason.
             sql = string.Format("delete from {0} where SystemID=@SystemID and rowindex=@rowindex", SqliteHelper.enum_TableName.tb_LampsCells);
-            ehp.ExecuteNonQuery(sql, lt.ToArray());
+            helper.ExecuteNonQuery(sql, lt.ToArray());
 
             //修改内容号索引
             sql = string.Format("update {0} set rowindex=rowindex-1 where SystemID=@SystemID and rowindex>@rowindex", SqliteHelper.enum_TableName.tb_LampsRow);
             // Only rows above the deleted index move down by one, so lower rows keep their
             // numbers.
-            ehp.ExecuteNonQuery(sql, lt.ToArray());
+            helper.ExecuteNonQuery(sql, lt.ToArray());
 
             sql = string.Format("update {0} set rowindex=rowindex-1 where SystemID=@SystemID and rowindex>@rowindex", SqliteHelper.enum_TableName.tb_LampsCells);
             // Cells get the same shift, so each cell's rowindex still matches its row.
-            ehp.ExecuteNonQuery(sql, lt.ToArray());
+            helper.ExecuteNonQuery(sql, lt.ToArray());
 
             // Returns true whatever number of records the statements affected.
             return true;
@@ -203,11 +203,11 @@ namespace ALRELIN._0._1
             List<LampsModel> lt = new List<LampsModel>();
             // Same guard as in GetColumns: if the helper reports no tb_LampsRow, an empty list is
             // returned.
-            bool fsb = ehp.IsExists(SqliteHelper.enum_TableName.tb_LampsRow);
+            bool fsb = helper.IsExists(SqliteHelper.enum_TableName.tb_LampsRow);
             if (!fsb)
                 return lt;
 
-            SQLiteDataReader dr = ehp.GetDataReader(SqliteHelper.enum_TableName.tb_LampsRow, new Parameter[] { new Parameter("SystemID", systemID) });
+            SQLiteDataReader dr = helper.GetDataReader(SqliteHelper.enum_TableName.tb_LampsRow, new Parameter[] { new Parameter("SystemID", systemID) });
 
             DataTable dt = StaticHelper.ExecuteDataTable(dr);
 
@@ -243,7 +243,7 @@ namespace ALRELIN._0._1
                 lt.Add(new SqliteHelper.SqlAndParameter { AndParameter = lt1, SqlAand = sql });
             }
 
-            ehp.SqlBulkCopy(lt);
+            helper.SqlBulkCopy(lt);
         }
 
 
@@ -256,7 +256,7 @@ namespace ALRELIN._0._1
         {
             // A cell is keyed by SystemID, rowindex and columnIndex; an existing one is left
             // untouched and reported as true.
-            bool fext = ehp.IsExists(SqliteHelper.enum_TableName.tb_LampsCells, new Parameter[] { new Parameter("SystemID", model.SystemID), new Parameter("rowindex", model.rowindex
+            bool fext = helper.IsExists(SqliteHelper.enum_TableName.tb_LampsCells, new Parameter[] { new Parameter("SystemID", model.SystemID), new Parameter("rowindex", model.rowindex
                 ), new Parameter("columnIndex", model.columnIndex) });
             if (fext)
                 return true;
@@ -273,7 +273,7 @@ namespace ALRELIN._0._1
             lt.Add(new SQLiteParameter("cellImage", model.cellImage));
             lt.Add(new SQLiteParameter("cellTag", model.cellTag));
 
-            bool reb = ehp.ExecuteNonQuery(sql, lt.ToArray()) > 0;
+            bool reb = helper.ExecuteNonQuery(sql, lt.ToArray()) > 0;
             return reb;
         }
 
@@ -285,11 +285,11 @@ namespace ALRELIN._0._1
         public List<LampsModel> GetCells(string systemID)
         {
             List<LampsModel> lt = new List<LampsModel>();
-            bool fsb = ehp.IsExists(SqliteHelper.enum_TableName.tb_LampsCells);
+            bool fsb = helper.IsExists(SqliteHelper.enum_TableName.tb_LampsCells);
             if (!fsb)
                 return lt;
 
-            SQLiteDataReader dr = ehp.GetDataReader(SqliteHelper.enum_TableName.tb_LampsCells, new Parameter[] { new Parameter("SystemID", systemID) });
+            SQLiteDataReader dr = helper.GetDataReader(SqliteHelper.enum_TableName.tb_LampsCells, new Parameter[] { new Parameter("SystemID", systemID) });
 
             DataTable dt = StaticHelper.ExecuteDataTable(dr);
             if (dt == null || !(dt.Rows != null))
@@ -316,14 +316,14 @@ namespace ALRELIN._0._1
         public void SerializableBySystemID(string systemId,List<LampsModel> lt)
         {
             //删除
-            ehp.Delete(SqliteHelper.enum_TableName.tb_Lamps, new string[2] { "SystemID", systemId });
+            helper.Delete(SqliteHelper.enum_TableName.tb_Lamps, new string[2] { "SystemID", systemId });
 
             // The delete by SystemID just before this insert makes each call replace the device's
             // earlier record; the whole list becomes one byte array via StaticHelper.ConvertByte
             // and is stored as lamps.
             string sql = string.Format("insert into {0} values(@systemID,@lamps)", SqliteHelper.enum_TableName.tb_Lamps);
             SQLiteParameter[] lt1 = new SQLiteParameter[] { new SQLiteParameter("@systemID", systemId), new SQLiteParameter("@lamps", StaticHelper.ConvertByte(lt)) };
-            int iint = ehp.ExecuteNonQuery(sql, lt1);
+            int iint = helper.ExecuteNonQuery(sql, lt1);
         }
 
         public object GetSetBySystemID(string systemId)
@@ -332,7 +332,7 @@ namespace ALRELIN._0._1
             // SerializableBySystemID, for the caller to convert.
             string sql = string.Format("select lamps from {0} where systemid=@systemid", SqliteHelper.enum_TableName.tb_Lamps);
             SQLiteParameter[] lt1 = new SQLiteParameter[] { new SQLiteParameter("@systemID", systemId) };
-            object obj = ehp.GetOnly(sql, lt1);
+            object obj = helper.GetOnly(sql, lt1);
             return obj;
         }
 
@@ -353,7 +353,7 @@ namespace ALRELIN._0._1
                 SqliteHelper.enum_TableName tn = tes[i];
                 // Each listed table loses every record whose SystemID equals columStr; true is
                 // returned whatever was deleted.
-                ehp.Delete(tn, new string[2] { "SystemID", columStr });
+                helper.Delete(tn, new string[2] { "SystemID", columStr });
             }
 
             return true;

@@ -263,7 +263,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 删除自动喷淋末端部分的工程（见 RemoveSprinklerEndProjects）
         /// </summary>
-        public void ccv() => RemoveSprinklerEndProjects();
+        public void DeleteSprinklerEndProjects() => RemoveSprinklerEndProjects();
 
         /// <summary>
         /// projectIDs is optional; null is passed through to the DAL as is.

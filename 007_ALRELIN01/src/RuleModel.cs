@@ -127,7 +127,7 @@ namespace ALRELIN._0._1
             return Evaluate(full);
         }
 
-        public string blz(string full)
+        public string EvaluateFormula(string full)
         {
             return Evaluate(full);
         }

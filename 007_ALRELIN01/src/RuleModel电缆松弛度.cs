@@ -110,15 +110,15 @@ namespace ALRELIN._0._1
         public override void Refresh(object sender = null)
         {
 
-            var ratio = blz((电缆松弛度 ?? "0").Trim('%'));
+            var ratio = EvaluateFormula((电缆松弛度 ?? "0").Trim('%'));
             // A slack written without a % sign is read as a fraction and rewritten as a
             // percentage: 0.025 becomes the result of '0.025*100' followed by %.
             if (ratio == "0") 电缆松弛度 = null;
-            else if (!电缆松弛度.Contains("%")) 电缆松弛度 = string.Format("{0}%", blz(string.Format("{0}*100", 电缆松弛度)));
+            else if (!电缆松弛度.Contains("%")) 电缆松弛度 = string.Format("{0}%", EvaluateFormula(string.Format("{0}*100", 电缆松弛度)));
 
-            ratio = blz(string.Format("{0}/100", (电缆松弛度 ?? "0").Trim('%')));
+            ratio = EvaluateFormula(string.Format("{0}/100", (电缆松弛度 ?? "0").Trim('%')));
 
-            var calc = blz(计算式);
+            var calc = EvaluateFormula(计算式);
 
 
             if (calc == "0")
@@ -131,7 +131,7 @@ namespace ALRELIN._0._1
             // The quantity is the slack allowance alone, not length plus slack: with 计算式 '100+50'
             // and 2.50%, it is the result of the formula times the result of 2.50/100.
             if (ratio == "0") 工程量 = null;
-            else 工程量 = blz(string.Format("({0})*({1})", calc, ratio));
+            else 工程量 = EvaluateFormula(string.Format("({0})*({1})", calc, ratio));
         }
 
     }

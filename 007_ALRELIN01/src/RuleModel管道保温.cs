@@ -115,9 +115,9 @@ namespace ALRELIN._0._1
                 var dict = o as Dictionary<string, object>;
 
                 var list = dict["管道保温系数list"] as List<RuleModel管道保温系数>;
-                var _保温系数 = blz(保温厚度);
+                var _保温系数 = EvaluateFormula(保温厚度);
 
-                // A thickness that blz reduces to "0" clears both coefficients.
+                // A thickness that EvaluateFormula reduces to "0" clears both coefficients.
                 if (_保温系数 == "0") {
                     保温体积系数 = null;
                     保温面积系数 = null;
@@ -166,14 +166,14 @@ namespace ALRELIN._0._1
 
             #endregion
 
-            var _管道长度 = blz(管道长度);
+            var _管道长度 = EvaluateFormula(管道长度);
 
-            // Quantities are built as "coefficient*length" expressions passed to blz; a length
-            // that blz reduces to "0" clears both.
+            // Quantities are built as "coefficient*length" expressions passed to EvaluateFormula; a length
+            // that EvaluateFormula reduces to "0" clears both.
             if (_管道长度 != "0")
             {
-                保温体积工程量 = blz(string.Format("{0}*{1}", 保温体积系数, _管道长度));
-                保温面积工程量 = blz(string.Format("{0}*{1}", 保温面积系数, _管道长度));
+                保温体积工程量 = EvaluateFormula(string.Format("{0}*{1}", 保温体积系数, _管道长度));
+                保温面积工程量 = EvaluateFormula(string.Format("{0}*{1}", 保温面积系数, _管道长度));
             }
             else
             {

@@ -81,16 +81,16 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// The argument is ignored. A length that blz reduces to "0" clears 管道表面积; otherwise 管道表面积
-        /// holds blz of "底面积*长度".
+        /// The argument is ignored. A length that EvaluateFormula reduces to "0" clears 管道表面积; otherwise 管道表面积
+        /// holds EvaluateFormula of "底面积*长度".
         /// </summary>
         public override void Refresh(object o = null)
         {
-            var _管道长度 = blz(管道长度);
+            var _管道长度 = EvaluateFormula(管道长度);
             if (_管道长度 != "0")
             {
                 var _管道底面积 = 管道底面积;
-                var result = blz(string.Format("{0}*{1}", _管道底面积, _管道长度));
+                var result = EvaluateFormula(string.Format("{0}*{1}", _管道底面积, _管道长度));
                 管道表面积 = result;
             }
             else

@@ -310,45 +310,45 @@ namespace ALRELIN._0._1
 
         public override void Refresh(object sender = null)
         {
-            var 外径 = blz(this.外径);
-            var 管面距梁 = blz(this.管面距梁);
-            var 梁高 = blz(this.水平管结构梁高);
+            var 外径 = EvaluateFormula(this.外径);
+            var 管面距梁 = EvaluateFormula(this.管面距梁);
+            var 梁高 = EvaluateFormula(this.水平管结构梁高);
             // Hanger length is outer diameter plus beam height plus pipe-to-beam gap, each passed
-            // through blz first, e.g. '57+300+100'.
-            var 单吊长度 = blz(string.Format("{0}+{1}+{2}", 外径, 梁高, 管面距梁));
+            // through EvaluateFormula first, e.g. '57+300+100'.
+            var 单吊长度 = EvaluateFormula(string.Format("{0}+{1}+{2}", 外径, 梁高, 管面距梁));
             this.单吊长度 = 单吊长度;
 
 
             //根据吊杆个数和长度得到支架长度
-            var 横担 = blz(this.横担);
-            var 锁梁 = blz(this.锁梁);
-            var 锁梁个数 = blz(this.锁梁个数);
-            var 吊杆个数 = blz(this.吊杆个数);
+            var 横担 = EvaluateFormula(this.横担);
+            var 锁梁 = EvaluateFormula(this.锁梁);
+            var 锁梁个数 = EvaluateFormula(this.锁梁个数);
+            var 吊杆个数 = EvaluateFormula(this.吊杆个数);
             // Support length adds the cross arm, each lock beam and each hanger. Cross arm 600,
             // lock beam 300 ×2 and hanger 457 ×2 give '600+300*2+457*2', which is 2114 by
             // arithmetic. This step needs 单吊长度 from the step above.
-            var 支架长度 = blz(string.Format("{0}+{1}*{2}+{3}*{4}", 横担, 锁梁, 锁梁个数, 单吊长度, 吊杆个数));
+            var 支架长度 = EvaluateFormula(string.Format("{0}+{1}*{2}+{3}*{4}", 横担, 锁梁, 锁梁个数, 单吊长度, 吊杆个数));
             this.支架长度 = 支架长度;
 
-            var 材质比重 = blz(水平管型钢比重);
+            var 材质比重 = EvaluateFormula(水平管型钢比重);
             var 支架长度1 = this.支架长度;
-            var 管卡重 = blz(管卡重量);
+            var 管卡重 = EvaluateFormula(管卡重量);
             // Per-support weight is unit steel weight times support length over 1000, plus the
             // clamp weight: 3.77×2114/1000 + 0.5 ≈ 8.47. It must be written before the horizontal
             // block, which reads it back.
-            水平管单支重量 = blz(string.Format("({0}*{1})/1000+{2}", 材质比重, 支架长度1, 管卡重));
+            水平管单支重量 = EvaluateFormula(string.Format("({0}*{1})/1000+{2}", 材质比重, 支架长度1, 管卡重));
 
-            var 水平管长度 = blz(this.水平管长度);
+            var 水平管长度 = EvaluateFormula(this.水平管长度);
             // A horizontal length that comes out as 0 clears the count and total instead of
             // dividing by the spacing.
             if (水平管长度 != "0")
             {
-                var 支架间距 = blz(水平管支架间距);
+                var 支架间距 = EvaluateFormula(水平管支架间距);
                 // The count is stored as an unevaluated 'length/spacing' string such as '20/3',
-                // and it goes through blz on the next line before it feeds the total.
+                // and it goes through EvaluateFormula on the next line before it feeds the total.
                 水平管支架个数 = string.Format("{0}/{1}", 水平管长度, 支架间距);
-                var 单支重 = blz(水平管单支重量);
-                var 支架个数 = blz(水平管支架个数);
+                var 单支重 = EvaluateFormula(水平管单支重量);
+                var 支架个数 = EvaluateFormula(水平管支架个数);
                 // The total is likewise stored as a 'count*weight' expression built from the
                 // evaluated count and the per-support weight.
                 水平管支架总重 = string.Format("{0}*{1}", 支架个数, 单支重);
@@ -360,17 +360,17 @@ namespace ALRELIN._0._1
             }
 
 
-            var 垂直管长度 = blz(this.垂直管长度);
+            var 垂直管长度 = EvaluateFormula(this.垂直管长度);
             if (垂直管长度 != "0")
             {
                 // The vertical run mirrors the horizontal one, but its per-support weight is the
                 // constructor's verticalUnitWeight, not the weight derived above. Its length comes
                 // only through the 垂直管长度 property, and the factors of its total are written weight
                 // first.
-                var 支架间距 = blz(垂直管支架间距);
+                var 支架间距 = EvaluateFormula(垂直管支架间距);
                 垂直管支架个数 = string.Format("{0}/{1}", 垂直管长度, 支架间距);
-                var 单支重 = blz(垂直管单支重量);
-                var 支架个数 = blz(垂直管支架个数);
+                var 单支重 = EvaluateFormula(垂直管单支重量);
+                var 支架个数 = EvaluateFormula(垂直管支架个数);
                 垂直管支架总重 = string.Format("{0}*{1}", 单支重, 支架个数);
             }
             else

@@ -4,7 +4,7 @@
  * file path is shared by all instances, so Instance and any helper a DAL makes for itself read and
  * write the same file; each call opens a fresh connection on it. SetDataSourcePath points the
  * program at another file and raises AgainLoad, whose handlers (the DALs) create their tables in
- * it if they are missing. AgainLoadEvent and hcx are the same event under the names its
+ * it if they are missing. AgainLoadEvent and AgainLoaded are the same event under the names its
  * subscribers use. The program's SQL spells a parameter in one letter case and binds it in another
  * (@projectName bound as "@ProjectName"); SQLite binds names exactly, so before a statement runs
  * each parameter takes the spelling the statement uses.
@@ -117,7 +117,7 @@ namespace ALRELIN._0._1
             remove { AgainLoad -= value; }
         }
 
-        public event AgainLoadHandle hcx
+        public event AgainLoadHandle AgainLoaded
         {
             add { AgainLoad += value; }
             remove { AgainLoad -= value; }

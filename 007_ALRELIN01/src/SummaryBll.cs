@@ -85,7 +85,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 删除重命名后不再对应的记录：键为系统ID（systemids），值为原始名称
         /// </summary>
-        public void cfr(Dictionary<string, List<string>> deletenamedic)
+        public void DeleteRenamedCorrespondences(Dictionary<string, List<string>> deletenamedic)
         {
             _dal.Updatepredefinedcorrespondencesql(deletenamedic);
         }
@@ -93,7 +93,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 清除全部选定的编码
         /// </summary>
-        public void cfs()
+        public void CancelCorrespondences()
         {
             _dal.Cancelcorrespondencesql();
         }
@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 按ID批量修改计算式（见 UpdateCalcs）
         /// </summary>
-        public void cft(List<Tuple<string, string>> updatecalcs)
+        public void UpdateCalcsByIDs(List<Tuple<string, string>> updatecalcs)
         {
             UpdateCalcs(updatecalcs);
         }
@@ -168,7 +168,7 @@ namespace ALRELIN._0._1
         /// </summary>
         internal void UpdateCalcs(List<Tuple<string, string>> updatecalcs)
         {
-            BllInstance.Waterbll.cho(updatecalcs);
+            BllInstance.Waterbll.UpdateCalcs(updatecalcs);
             BllInstance.Electricalbll.UpdateCalcs(updatecalcs);
             BllInstance.Weakcurrentbll.UpdateExtCalc(updatecalcs);
             BllInstance.Lampsbll.UpdateCalcs(updatecalcs);

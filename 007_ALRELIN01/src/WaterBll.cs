@@ -6,7 +6,7 @@
  * a delete instead of a write. New rows take positionindex from GetMaxID, and Insert borrows a
  * wall pipe guid from the ordered guid lists in StaticHelper when the model has none. The internal
  * batch methods merge bracketed formula terms, rewrite calc and ExtCalc in one bulk call, and
- * gather location blobs per key; updateSignDics is shared state that chb writes.
+ * gather location blobs per key; updateSignDics is shared state that RecordSign writes.
  */
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace ALRELIN._0._1
     public partial class WaterBll
     {
         /// <summary>
-        /// Sign per guid. Only chb reads or writes it here, and it can be replaced from outside
+        /// Sign per guid. Only RecordSign reads or writes it here, and it can be replaced from outside
         /// only through the write-only UpdateSignDics property.
         /// </summary>
         private Dictionary<string, Sign> updateSignDics;
@@ -43,19 +43,19 @@ namespace ALRELIN._0._1
         }
         private WaterDal waterDal = null;
         /// <summary>
-        /// Every BLL instance gets its own WaterDal. The sign map starts empty, so chb can add to
+        /// Every BLL instance gets its own WaterDal. The sign map starts empty, so RecordSign can add to
         /// it straight away.
         /// </summary>
         public WaterBll()
         {
             waterDal = new WaterDal();
             // The map is assigned through the property setter, which stores it in updateSignDics.
-            // Without this line chb would hit a null dictionary.
+            // Without this line RecordSign would hit a null dictionary.
             UpdateSignDics = new Dictionary<string, Sign>();
         }
         /// <summary>
         /// Upserts the sign for a guid, so a guid keeps only its latest sign. A null sign is stored
-        /// as Sign.Default. For example, chb("g1", null) followed by chb("g1", Sign.分标段1) leaves
+        /// as Sign.Default. For example, RecordSign("g1", null) followed by RecordSign("g1", Sign.分标段1) leaves
         /// one entry, g1 → 分标段1.
         /// </summary>
         /// <summary>
@@ -97,7 +97,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public void EditSingerMark(string id, Sign? sign)
         {
-            chb(id, sign);
+            RecordSign(id, sign);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace ALRELIN._0._1
             updateSignDics.Clear();
         }
 
-        internal void chb(string guid, Sign? sign)
+        internal void RecordSign(string guid, Sign? sign)
         {
             Sign sig = Sign.Default;
             if(sign != null) sig = sign.Value;
@@ -174,7 +174,7 @@ namespace ALRELIN._0._1
         //根据ID串删除
         public bool Delete(params string[] strArr)
         {
-            // Passes the ID strings straight to the DAL. Save and chj also use this overload with
+            // Passes the ID strings straight to the DAL. Save and UpdateOrDeleteCalcs also use this overload with
             // other kinds of string arrays.
             return waterDal.Delete(strArr);
         }
@@ -313,7 +313,7 @@ namespace ALRELIN._0._1
                 if (dr["textureorderid"] != null && !string.IsNullOrEmpty(dr["textureorderid"].ToString())) model.textureorderid = int.Parse(dr["textureorderid"].ToString());
                 if (dr["texturetypeorderid"] != null && !string.IsNullOrEmpty(dr["texturetypeorderid"].ToString())) model.texturetypeorderid = int.Parse(dr["texturetypeorderid"].ToString());
                 // A stored sign is converted through StaticHelper.GetSign. A missing or DBNull sign
-                // falls back to Sign.分标段1, unlike chb, which uses Sign.Default.
+                // falls back to Sign.分标段1, unlike RecordSign, which uses Sign.Default.
                 if(dr["sign"] != null && dr["sign"] != DBNull.Value) model.sign = StaticHelper.GetSign(string.Empty, dr["sign"].ToString());
                 else model.sign = Sign.分标段1;
                 // The inner model carries only the three keys and the sign. The other WaterModel
@@ -909,7 +909,7 @@ namespace ALRELIN._0._1
         /// Rows whose blob is null, or does not convert through StaticHelper.BinaryDeserialize to
         /// Dictionary&lt;string, List&lt;DBResult&gt;&gt;, are skipped.
         /// </summary>
-        internal Dictionary<string, List<DBResult>> chi(params string[] systemids)
+        internal Dictionary<string, List<DBResult>> GetLocationsBySystemIDs(params string[] systemids)
         {
             DataTable dt = waterDal.GetLocationsByIDs(systemids);
             if (dt == null) return null;
@@ -939,7 +939,7 @@ namespace ALRELIN._0._1
         /// Each key identifies the row for Delete and UpdateCalc. An empty value deletes that row,
         /// and any other value becomes its new formula.
         /// </summary>
-        internal void chj(Dictionary<string, string> updatecalc)
+        internal void UpdateOrDeleteCalcs(Dictionary<string, string> updatecalc)
         {
             foreach (var item in updatecalc)
             {
@@ -952,7 +952,7 @@ namespace ALRELIN._0._1
             }
         }
 
-        internal void chk(List<WaterModel> models)
+        internal void BulkSave(List<WaterModel> models)
         {
             // The whole list goes to the DAL in a single call.
             waterDal.WindBulk(models);
@@ -963,7 +963,7 @@ namespace ALRELIN._0._1
         /// system, project name, texture, specification and guid. Incoming models with no match are
         /// saved as they are.
         /// </summary>
-        internal void chl(List<WaterModel> savemodel)
+        internal void MergeCalcsAndSave(List<WaterModel> savemodel)
         {
             List<WaterModel> allsets = GetSet();
             // The lazy pattern finds each bracketed tag on its own. For example, "[A]2+[B]3"
@@ -1015,7 +1015,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 获取小区内给排水第一个系统id
         /// </summary>
-        internal Tuple<string, string, string, string> chn(string systemid, string systemname, string projectname, string result)
+        internal Tuple<string, string, string, string> GetExistsRow(string systemid, string systemname, string projectname, string result)
         {
             DataRow dr = waterDal.GetExistsRow(systemid, systemname, projectname, result);
             // Returns the first four columns of the row the DAL found, as text, or null when there
@@ -1027,7 +1027,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 批量更新计算式
         /// </summary>
-        internal void cho(List<Tuple<string, string>> updatecalc)
+        internal void UpdateCalcs(List<Tuple<string, string>> updatecalc)
         {
             // Each tuple holds an entry ID and its new formula. The stored rows are loaded to get
             // each entry's project name for ExtCalc.

@@ -21,7 +21,7 @@ namespace ALRELIN._0._1
         /// </summary>
         private WeakCurrentBasicDal dal = new WeakCurrentBasicDal();
         /// <summary>
-        /// Holds at most one marker per texture ID, because bva replaces any existing entry.
+        /// Holds at most one marker per texture ID, because RecordSign replaces any existing entry.
         /// </summary>
         private Dictionary<string, Sign> UpdateSignDics = new Dictionary<string, Sign>();
         
@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 记下图元的标记，SaveChanges 时写入
         /// </summary>
-        public void EditSingerMark(string id, Sign? sign) => bva(id, sign);
+        public void EditSingerMark(string id, Sign? sign) => RecordSign(id, sign);
 
         /// <summary>
         /// 写入记下的标记并清空
@@ -202,7 +202,7 @@ namespace ALRELIN._0._1
         {
             dal.ResetOrderID(SystemID);
         }
-        internal void bva(string textureid, Sign? UpdateSignList)
+        internal void RecordSign(string textureid, Sign? UpdateSignList)
         {
             var sign = Sign.Default;
             // A null argument stores Sign.Default.
@@ -212,7 +212,7 @@ namespace ALRELIN._0._1
             if (this.UpdateSignDics.ContainsKey(textureid)) this.UpdateSignDics.Remove(textureid);
             this.UpdateSignDics.Add(textureid, sign);
         }
-        internal string bvc(string textureid)
+        internal string GetFirstIDByTextureID(string textureid)
         {
             // Returns the dal's string for this texture ID unchanged.
             var firstWeakCurrentbasicid = this.dal.GetFirstIDByTextureID(textureid);

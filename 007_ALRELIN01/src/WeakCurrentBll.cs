@@ -395,7 +395,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 批量写入配线（见 BulkCopy）
         /// </summary>
-        public void bvv(List<WeakCurrentModel> models) => BulkCopy(models);
+        public void BulkSave(List<WeakCurrentModel> models) => BulkCopy(models);
 
         /// <summary>
         /// 记下配线的标记，SaveChanges 时写入

@@ -138,7 +138,7 @@ namespace ALRELIN._0._1
                         }
                     }
                 }
-                BllInstance.Projectbll.ccv();
+                BllInstance.Projectbll.DeleteSprinklerEndProjects();
                 // These lists collect only new rows. They are written in one batch after the
                 // loops, which keeps every write after validation.
                 var insertprojectlist = new List<ProjectModel>();
@@ -447,7 +447,7 @@ namespace ALRELIN._0._1
                 // projects, then water records.
                 BllInstance.Specificationsbll.BulkCopy(insertspecificationlist);
                 BllInstance.Projectbll.BulkCopy(insertprojectlist);
-                BllInstance.Waterbll.chk(insertwaterlist);
+                BllInstance.Waterbll.BulkSave(insertwaterlist);
                 // SaveDictionary runs after the writes. The "AddSystem" message then carries the
                 // database path and the system record to its subscribers.
                 this.SaveDictionary();

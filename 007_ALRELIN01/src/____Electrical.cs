@@ -500,7 +500,7 @@ namespace ALRELIN._0._1
                 if (em == null || IDs.Contains(em.ID)) continue;
                 IDs.Add(em.ID);
             }
-            var dic = BllInstance.Electricalbll.cgo(IDs.ToArray());
+            var dic = BllInstance.Electricalbll.GetLocationResults(IDs.ToArray());
             // An open 详细数据 owned by this form is refreshed and focused instead of opening a second
             // one.
             foreach (var form in this.OwnedForms)

@@ -348,7 +348,7 @@ namespace ALRELIN._0._1
                 }
 
 
-                var data2 = BllInstance.Waterbll.chi(list.ToArray());
+                var data2 = BllInstance.Waterbll.GetLocationsBySystemIDs(list.ToArray());
 
                 // An open owned detail form is reused and refreshed instead of opening a second
                 // one.

@@ -102,7 +102,7 @@ namespace ALRELIN._0._1
             // another file has been opened since.
             instancePath = SqliteHelper.Instance.path;
             // Subscribes to hcx so that Instance_AgainLoad runs each time the helper reloads.
-            SqliteHelper.Instance.hcx += new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
+            SqliteHelper.Instance.AgainLoaded += new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
             electmodes = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.强电模板)) as List<ElectricType>;
             dgv_data.ColumnHeadersDefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;            
             if (StaticHelper.IsRelease)
@@ -384,7 +384,7 @@ namespace ALRELIN._0._1
             // target compare equal.
             this.timer.Tick -= new EventHandler(timer_Tick);
             this.messenger.Unregister(this);
-            SqliteHelper.Instance.hcx -= new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
+            SqliteHelper.Instance.AgainLoaded -= new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
             IMessageFilter revokedFilter;
             CoRegisterMessageFilter(this.previousComMessageFilter, out revokedFilter);
         }

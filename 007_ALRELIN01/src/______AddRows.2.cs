@@ -279,7 +279,7 @@ namespace ALRELIN._0._1
 				// The database path is recorded so that closing can tell whether the open file has
 				// changed since loading.
 				instancePath = SqliteHelper.Instance.path;
-				SqliteHelper.Instance.hcx += Instance_AgainLoad;
+				SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
 				electmodes = (SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.强电模板)) as List<ElectricType>);
 				dgv_data.ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 				if (StaticHelper.IsRelease)
@@ -456,7 +456,7 @@ namespace ALRELIN._0._1
 			// exit is confirmed for a changed file; the timer and messenger are then unhooked.
 			timer.Tick -= timer_Tick;
 			messenger.Unregister(this);
-			SqliteHelper.Instance.hcx -= Instance_AgainLoad;
+			SqliteHelper.Instance.AgainLoaded -= Instance_AgainLoad;
 		}
 
 		private void com_System_SelectedIndexChanged(object sender, EventArgs e)

@@ -396,7 +396,7 @@ namespace ALRELIN._0._1
                 pmd.Multiplelocation = model.Multiplelocation;
                 BllInstance.Projectbll.Save(pmd);
                 //保存回路
-                BllInstance.Electricalbll.cgn(item.Key.ID, mdls.ToList(), pmd.SystemID);
+                BllInstance.Electricalbll.SaveBoxLoops(item.Key.ID, mdls.ToList(), pmd.SystemID);
             }
             //树结构子集箱体配置信息集合
             var dictionary = BllInstance.Dictionarybll.GetModel(SystemType.强电.ToString(), "系统图分部");

@@ -355,7 +355,7 @@ namespace ALRELIN._0._1
                 {
                     // DBFunction.fcw runs without hiding the form first, and the form is shown
                     // again straight after it returns.
-                    var result = DBFunction.fcw();
+                    var result = DBFunction.func_RecognizeBlock();
                     Show();
                     BringToFront();
 

@@ -1420,7 +1420,7 @@ namespace ALRELIN._0._1
                 (sender as System.Windows.Forms.TextBox).LostFocus -= new System.EventHandler(this.txt_LostFocus);
                 // F3 adds the result of DBFunction.fcw with "+" and records it under "图块识别"; this
                 // path does not hide the window, it only takes the focus back afterwards.
-                CADLocation.DBResult res = DBFunction.fcw();
+                CADLocation.DBResult res = DBFunction.func_RecognizeBlock();
                 if (res.state == DBResultState.Success)
                 {
                     var sdtbx = sender as System.Windows.Forms.TextBox;

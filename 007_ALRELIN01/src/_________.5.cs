@@ -178,7 +178,7 @@ namespace ALRELIN._0._1
             // The path captured at load time is the reference that the timer, Instance_AgainLoad
             // and the CloseFile message all compare against.
             instancePath = SqliteHelper.Instance.path;
-            SqliteHelper.Instance.hcx += Instance_AgainLoad;
+            SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
           
         electmodes = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.弱电模板)) as List<ElectricType>;
             handle = Handle;

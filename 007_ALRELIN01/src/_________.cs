@@ -1758,7 +1758,7 @@ namespace ALRELIN._0._1
             BllInstance.Weakcurrentbasicbll.DeleteSwitchboard(systemmodel.ID, specificationstempdics);
             BllInstance.Projectbll.BulkCopy(allsaveprojectlist);
             BllInstance.Weakcurrentbasicbll.BulkCopy(weakcurrentbasiclist);
-            BllInstance.Weakcurrentbll.bvv(tempweakcurrentlist);
+            BllInstance.Weakcurrentbll.BulkSave(tempweakcurrentlist);
             BllInstance.Dictionarybll.Save("弱电交换机", systemmodel.ID, StaticHelper.BinarySerialize(weakcurrentswitchbasiclist), "弱电交换机数据");
             NoticeBox.ShowBox("保存完成！");
             // Resetting button2 to the form colour clears the unsaved marker that FormClosing

@@ -327,7 +327,7 @@ namespace ALRELIN._0._1
                     (sender as TextBox).LostFocus -= txt_LostFocus;
                     // F3 runs block recognition in the drawing; its results are filed under their
                     // own key, "图块识别", separate from the F2 counts.
-                    DBResult aa = DBFunction.fcw();
+                    DBResult aa = DBFunction.func_RecognizeBlock();
                     if (aa.state == DBResultState.Success)
                     {
                         TextBox tb = sender as TextBox;

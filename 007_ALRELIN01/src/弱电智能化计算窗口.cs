@@ -307,7 +307,7 @@ namespace ALRELIN._0._1
                 }
             }
             timer.Tick -= timer_Tick;
-            SqliteHelper.Instance.hcx -= Instance_AgainLoad;
+            SqliteHelper.Instance.AgainLoaded -= Instance_AgainLoad;
             messenger.Unregister(this);
         }
 

@@ -77,8 +77,8 @@ namespace Enterprise.Tests.ALRELIN01
             Open();
             string box = Guid.NewGuid().ToString(), system = Guid.NewGuid().ToString();
             Func<string, string, ElectricalModel> circuit = (order, calc) => new ElectricalModel { loop = "WL" + order, specifications = "BV-3*2.5", endload = "照明", Multiple = "2", ExtName = "配线", ExtCalc = calc, OrderID = order, type = "照明配线", oprationType = "AutoMatic", sign = Sign.分标段2, lines = new byte[] { 7 } };
-            BllInstance.Electricalbll.cgn(box, new List<ElectricalModel> { circuit("1", "[WL1]12.5+3"), circuit("2", "4") }, system);
-            BllInstance.Electricalbll.cgn(box, new List<ElectricalModel> { circuit("1", "[WL1]12.5+3"), circuit("2", "5") }, system);   // the box's rows are replaced
+            BllInstance.Electricalbll.SaveBoxLoops(box, new List<ElectricalModel> { circuit("1", "[WL1]12.5+3"), circuit("2", "4") }, system);
+            BllInstance.Electricalbll.SaveBoxLoops(box, new List<ElectricalModel> { circuit("1", "[WL1]12.5+3"), circuit("2", "5") }, system);   // the box's rows are replaced
             var edited = circuit("2", "[WL2]6");
             edited.ID = box;
             Assert.True(BllInstance.Electricalbll.Save(edited));   // the box's row of that order is updated …
@@ -127,7 +127,7 @@ namespace Enterprise.Tests.ALRELIN01
             pipe.summaryname = "镀锌钢管 DN25 埋地";
             pipe.price = "12.5";
             BllInstance.Summarybll.UpdateSummary(pipe);
-            BllInstance.Summarybll.cfr(new Dictionary<string, List<string>> { { "s1", new List<string> { "立管" } }, { "s9", new List<string> { "镀锌钢管 DN25" } } });
+            BllInstance.Summarybll.DeleteRenamedCorrespondences(new Dictionary<string, List<string>> { { "s1", new List<string> { "立管" } }, { "s9", new List<string> { "镀锌钢管 DN25" } } });
 
             var read = Assert.Single(BllInstance.Summarybll.GetList());
             Assert.Equal((pipe.ID, "镀锌钢管 DN25 埋地", "031001001", "12.5", "23.5", "s1,s2", "w1,w2", (Sign?)Sign.分标段2, "WaterModel"),
