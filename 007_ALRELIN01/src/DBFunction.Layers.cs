@@ -166,7 +166,7 @@ namespace ALRELIN._0._1
                                         // comma and #, so they match literally. The surrounding
                                         // asterisks make this a contains match; for example, text
                                         // "A#1" becomes "*A`#1*".
-                                        list3.Add((object)("*" + text.Replace("[", "`[").Replace("]", "`]").Replace(",", "`,").Replace("#", "`#") + "*"));
+                                        list3.Add("*" + text.Replace("[", "`[").Replace("]", "`]").Replace(",", "`,").Replace("#", "`#") + "*");
                                         break;
 
                                     case DBMatchMode.ModeAll:
@@ -526,7 +526,7 @@ namespace ALRELIN._0._1
                                         // SetXData replaces any earlier data under the same
                                         // application name, so running again with new values
                                         // overwrites the old floor data.
-                                        acadEntity.SetXData((short[])list.ToArray(), list2.ToArray());
+                                        acadEntity.SetXData(list.ToArray(), list2.ToArray());
                                     }
                                 }
                                 catch (Exception ex)

@@ -62,7 +62,7 @@ namespace ALRELIN._0._1
                 List<dynamic> FilterData = new List<dynamic>();
                 // Group code -4 with "<OR" and "OR>" brackets the type tests, and group code 0 is
                 // the entity type, so only LWPOLYLINE or LINE entities can be selected.
-                FilterType.Add((short)-4);
+                FilterType.Add(-4);
                 FilterData.Add("<OR"); // 或查询
                 FilterType.Add(0);
                 FilterData.Add("LWPOLYLINE");
@@ -419,13 +419,13 @@ namespace ALRELIN._0._1
                         AcadSelectionSet acadSelectionSet = DBFunction.app.ActiveDocument.SelectionSets.Add(Guid.NewGuid().ToString());
                         List<short> FilterType = new List<short>();
                         List<dynamic> FilterData = new List<dynamic>();
-                        FilterType.Add((short)-4);
+                        FilterType.Add(-4);
                         FilterData.Add("<OR"); // 或查询
-                        FilterType.Add((short)0);
+                        FilterType.Add(0);
                         FilterData.Add("TEXT");
-                        FilterType.Add((short)0);
+                        FilterType.Add(0);
                         FilterData.Add("MTEXT");
-                        FilterType.Add((short)-4);
+                        FilterType.Add(-4);
                         FilterData.Add("OR>");
 
                         acadSelectionSet.SelectOnScreen(FilterType.ToArray(), FilterData.ToArray());

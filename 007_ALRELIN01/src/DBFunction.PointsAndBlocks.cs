@@ -53,13 +53,13 @@ namespace ALRELIN._0._1
                 // the entity type, so only LINE or LWPOLYLINE objects can be picked.
                 List<object> ss1 = new List<object>();
                 List<short> fc = new List<short>();
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<OR");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LINE");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LWPOLYLINE");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("OR>");
                 sslocator.SelectOnScreen(fc.ToArray(), ss1.ToArray());
                 List<string> handles = new List<string>();
@@ -414,21 +414,21 @@ namespace ALRELIN._0._1
 
                 List<object> ss1 = new List<object>();
                 List<short> fc = new List<short>();
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<OR");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LINE");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LWPOLYLINE");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("OR>");
                 // Adds a NOT clause on group code 8 (layer name) with the wildcard *CCZA*, so
                 // lines and polylines on any CCZA layer cannot be selected.
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<NOT");
-                fc.Add((short)8);
+                fc.Add(8);
                 ss1.Add("*CCZA*");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("NOT>");
                 sslocator.SelectOnScreen(fc.ToArray(), ss1.ToArray());
                 AcadEntity pointobj = null;

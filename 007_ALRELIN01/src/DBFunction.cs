@@ -571,7 +571,7 @@ namespace ALRELIN._0._1
                             // 1000, is written to both the line and its label, so the label
                             // carries the line's handle.
                             short[] Datetype = { 1001, 1000 };
-                            object[] Datavalue = new object[2] { (object)lwpol.Handle, lwpol.Handle };
+                            object[] Datavalue = new object[2] { lwpol.Handle, lwpol.Handle };
                             lwpol.SetXData(Datetype, Datavalue);
                             attext.SetXData(Datetype, Datavalue);
                             // app.Update refreshes the display before Delete releases the colour

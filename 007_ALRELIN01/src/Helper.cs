@@ -108,7 +108,7 @@ namespace ALRELIN._0._1
                 }
             }
             finally {
-               if(Object.Equals(sb,null)==false) { ((IDisposable)sb).Dispose();
+               if(Object.Equals(sb,null)==false) { sb.Dispose();
                }
             }
         }

@@ -269,16 +269,16 @@ where weakbasic.systemid=@systemid";
                 // isPnameType is false and as a substring when it is true. If
                 // includePNameIfIsPnameType is true, only ExtCalc is matched, with the same exact
                 // or substring choice.
-                if (includePNameIfIsPnameType == (bool)false)
+                if (includePNameIfIsPnameType == false)
                 {
-                    if (isPnameType == (bool)false)
+                    if (isPnameType == false)
                         sql = sql + " and (p.name = @name or e.extname = @name)";
                     else
                         sql = sql + " and (p.name like '%'||@name||'%' or e.extname like '%'||@name||'%')";
                 }
                 else
                 {
-                    if (isPnameType == (bool)false)//精确搜索
+                    if (isPnameType == false)//精确搜索
                     {
                         sql = sql + " and e.extcalc = @name";
                     }

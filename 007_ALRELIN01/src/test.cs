@@ -88,8 +88,8 @@ namespace ALRELIN._0._1
             SqliteHelper.Instance.Init();
 
             // The "as" casts yield null if GetSet returns a different collection type.
-            var texturelist = BllInstance.Texturebll.GetSet() as List<TextureModel>;
-            var Specificationslist = BllInstance.Specificationsbll.GetSet() as List<SpecificationsModel>;
+            var texturelist = BllInstance.Texturebll.GetSet();
+            var Specificationslist = BllInstance.Specificationsbll.GetSet();
             foreach (var type in types)
             {
                 // For the 给排水 trade with edition 13 this reads 给排水13.et from the edition folder.
