@@ -142,7 +142,7 @@ namespace ALRELIN._0._1
                             IPCServer.isLeisure = false;
                             // PostMessage queues the message and returns at once, so the hook
                             // never waits for the form; wParam 1 marks F1.
-                            PostMessage(frm.Handle, 96, 1, 1);
+                            PostMessage(frm.Handle, BasicCADFunc.KEY, 1, 1);
                             return 1;
                         }
                     }
@@ -161,7 +161,7 @@ namespace ALRELIN._0._1
                         {
                             IPCServer.isLeisure = false;
                             BasicCADFunc.action = new Action<object>(BasicCADFunc.GetDBResult);
-                            PostMessage(frm.Handle, 96, 2, 1);
+                            PostMessage(frm.Handle, BasicCADFunc.KEY, 2, 1);
                             return 1;
                         }
                     }
@@ -310,7 +310,7 @@ namespace ALRELIN._0._1
                             // BasicCADFunc.GetText and wParam is 4.
                             IPCServer.isLeisure = false;
                             BasicCADFunc.action = new Action<object>(BasicCADFunc.GetText);
-                            PostMessage(frm.Handle, 96, 4, 1);
+                            PostMessage(frm.Handle, BasicCADFunc.KEY, 4, 1);
                             return 1;
                         }
                     }
