@@ -43,16 +43,16 @@ namespace ALRELIN._0._1
         /// after it, working from the end of the string so nested spans fall away from the inside
         /// out. Null or empty input is returned unchanged.
         /// </summary>
-        public static string Trim_Brackets(string s, string lkb, string lkp)
+        public static string Trim_Brackets(string s, string openBracket, string closeBracket)
         {
             if (!string.IsNullOrEmpty(s))
             {
                 int le = -1, lstartI;
-                // Example with s = "a(b(c))d", lkb = "(", lkp = ")": the last "(" is at 3 and the
+                // Example with s = "a(b(c))d", openBracket = "(", closeBracket = ")": the last "(" is at 3 and the
                 // next ")" at 5, so "(c)" goes and leaves "a(b)d"; the next pass removes "(b)" and
                 // leaves "ad". The loop stops when no opening marker remains or none has a closing
                 // marker after it.
-                while ((lstartI = s.LastIndexOf(lkb)) > -1 && (le = s.IndexOf(lkp, lstartI)) > -1)
+                while ((lstartI = s.LastIndexOf(openBracket)) > -1 && (le = s.IndexOf(closeBracket, lstartI)) > -1)
                     s = s.Remove(lstartI, le - lstartI + 1);
             }
             return s;
