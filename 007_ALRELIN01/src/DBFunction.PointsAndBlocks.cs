@@ -144,10 +144,8 @@ namespace ALRELIN._0._1
             double width = height * (size[0] / size[1]);
             double[] point3 = new double[3] { point2[0] - width / 2, point2[1] - height / 2, 0 };
             double[] point1 = new double[3] { point2[0] + width / 2, point2[1] + height / 2, 0 };
-            // Double negation: the marker block is inserted at the view centre only when drawpoint
-            // is true.
-            bool zz = !drawpoint;
-            if (!zz)
+            // The marker block is inserted at the view centre only when drawpoint is true.
+            if (drawpoint)
             {
                 AcadModelSpace space = app.ActiveDocument.ModelSpace;
 

@@ -358,8 +358,7 @@ namespace ALRELIN._0._1
         {
             get
             {
-                string s = this.strDim;
-                return s;
+                return this.strDim;
             }
             set
             {
@@ -389,8 +388,7 @@ namespace ALRELIN._0._1
         {
             get
             {
-                string n = this.strVal1;
-                return n;
+                return this.strVal1;
             }
             set
             {
@@ -406,8 +404,7 @@ namespace ALRELIN._0._1
         {
             get
             {
-                string n = this.strVal2;
-                return n;
+                return this.strVal2;
             }
             set
             {

@@ -145,8 +145,7 @@ namespace  ALRELIN._0._1
                 zero = zero + "0";
             if (decPoint > 0)
                 expression = expression.Replace(zero.TrimStart('0'), null);
-            var vv = expression;
-            return vv;
+            return expression;
         }
 
         /// <summary>
