@@ -401,8 +401,8 @@ namespace ALRELIN._0._1
             {
                 // A pending command is cancelled first, and a failure makes RegEvent return
                 // without touching the drawing; when app is null nothing happens at all.
-                bool isq = CancleCommand();
-                if (!isq)
+                bool canaccess = CancleCommand();
+                if (!canaccess)
                 {
                     return;
                 }
@@ -471,8 +471,8 @@ namespace ALRELIN._0._1
             {
                 // A pending command is cancelled before picking starts; if that fails, the state
                 // is 错误_CAD_无效 and nothing is drawn.
-                bool isq = CancleCommand();
-                if (isq == false)
+                bool canaccess = CancleCommand();
+                if (canaccess == false)
                 {
                     return new DBResult
                     {
