@@ -560,7 +560,7 @@ namespace ALRELIN._0._1
         /// <param name="e"></param>
         private void writeToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new test().UpdateAllTable();
+            new CodeTableUpdater().UpdateAllTable();
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace ALRELIN._0._1
     /// <summary>
     /// 修改编码配置,增加代码复用性
     /// </summary>
-    public partial class  test
+    public partial class  CodeTableUpdater
     {
         public string[] elevalues;
         public string[] weakvalues;
