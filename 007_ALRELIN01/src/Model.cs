@@ -1,3 +1,0 @@
-namespace ALRELIN._0._1
-{
-}
