@@ -12,32 +12,32 @@ namespace ALRELIN._0._1
     /// </summary>
     public class DefaultKeyValue
     {
-        string cmu;
+        string _name;
         public string Name
         {
-            get { return cmu; }
-            set { cmu = value; }
+            get { return _name; }
+            set { _name = value; }
         }
 
-        List<RePreject> cmv;
+        List<RePreject> _values;
         public List<RePreject> Values
         {
-            get { return cmv; }
-            set { cmv = value; }
+            get { return _values; }
+            set { _values = value; }
         }
 
-        ReCalcType cmw;
+        ReCalcType _type;
         public ReCalcType Type
         {
-            get { return cmw; }
-            set { cmw = value; }
+            get { return _type; }
+            set { _type = value; }
         }
 
-        object cmx;
+        object _rule;
         public object rule
         {
-            get { return cmx; }
-            set { cmx = value; }
+            get { return _rule; }
+            set { _rule = value; }
         }
 
         /// <summary>

@@ -10,46 +10,46 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 选择模式： 如果从文件中选择则有此值。否则为空。
         /// </summary>
-        private SelectMode etq;
+        private SelectMode _selectMode;
 
         /// <summary>
         /// 选择模式： 如果从文件中选择则有此值。否则为空。
         /// </summary>
         public SelectMode selectMode
         {
-            set { etq = value; }
+            set { _selectMode = value; }
         }
 
         /// <summary>
         /// 参数名
         /// </summary>
-        private string etr;
+        private string _parameterName;
 
         /// <summary>
         /// 参数名
         /// </summary>
         public string parameterName
         {
-            get { return etr; }
-            set { etr = value; }
+            get { return _parameterName; }
+            set { _parameterName = value; }
         }
 
         /// <summary>
         /// 参数值
         /// </summary>
-        private object ets;
+        private object _parameterValue;
 
         /// <summary>
         /// 参数值
         /// </summary>
         public object parameterValue
         {
-            get { return ets; }
-            set { ets = value; }
+            get { return _parameterValue; }
+            set { _parameterValue = value; }
         }
 
         /// <summary>
-        /// selectMode is not set here, so etq keeps its default until the selectMode setter is
+        /// selectMode is not set here, so _selectMode keeps its default until the selectMode setter is
         /// called.
         /// </summary>
         public Parameter(string pname, object pvalue)

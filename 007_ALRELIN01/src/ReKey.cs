@@ -8,17 +8,17 @@ namespace ALRELIN._0._1
     /// </summary>
     public class ReKey
     {
-        string cmy;
+        string _key;
         public string Key
         {
-            set { cmy = value; }
+            set { _key = value; }
         }
 
-        bool cmz;
+        bool _default;
         public bool Default
         {
-            get { return cmz; }
-            set { cmz = value; }
+            get { return _default; }
+            set { _default = value; }
         }
 
     }
