@@ -19,42 +19,42 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 所属产品
         /// </summary>
-        private string esy;
+        private string _ascriptionID;
         /// <summary>
         /// 所属产品
         /// </summary>
         public string ascriptionID
         {
-            get { return esy; }
-            set { esy = value; }
+            get { return _ascriptionID; }
+            set { _ascriptionID = value; }
         }
 
         /// <summary>
         /// 规格材质
         /// </summary>
-        private string esz;
+        private string _textureID;
 
         /// <summary>
         /// 规格材质
         /// </summary>
         public string TextureID
         {
-            get { return esz; }
-            set { esz = value; }
+            get { return _textureID; }
+            set { _textureID = value; }
         }
 
         /// <summary>
         /// 备注
         /// </summary>
-        private string eta;
+        private string _remark;
 
         /// <summary>
         /// 备注
         /// </summary>
         public string remark
         {
-            get { return eta; }
-            set { eta = value; }
+            get { return _remark; }
+            set { _remark = value; }
         }
 
         /// <summary>
@@ -190,98 +190,98 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 所属
         /// </summary>
-        private string ete;
+        private string _ascriptionID;
 
         /// <summary>
         /// 所属
         /// </summary>
         public string ascriptionID
         {
-            get { return ete; }
-            set { ete = value; }
+            get { return _ascriptionID; }
+            set { _ascriptionID = value; }
         }
 
 
         /// <summary>
         /// 类型，系统类型，规格 默认材料类型
         /// </summary>
-        private string etf;
+        private string _textureType;
 
         /// <summary>
         /// 类型，系统类型，规格 默认材料类型
         /// </summary>
         public string textureType
         {
-            get { return etf; }
-            set { etf = value; }
+            get { return _textureType; }
+            set { _textureType = value; }
         }
 
 
         /// <summary>
         /// 系统名
         /// </summary>
-        private string etg;
+        private string _systemName;
         /// <summary>
         /// 系统名
         /// </summary>
         public string systemName
         {
-            get { return etg; }
-            set { etg = value; }
+            get { return _systemName; }
+            set { _systemName = value; }
         }
 
 
         /// <summary>
         /// 类型顺序
         /// </summary>
-        private int eth;
+        private int _typeorderid;
         /// <summary>
         /// 类型顺序
         /// </summary>
         public int typeorderid
         {
-            get { return eth; }
-            set { eth = value; }
+            get { return _typeorderid; }
+            set { _typeorderid = value; }
         }
 
         /// <summary>
         /// 工程名
         /// </summary>
-        private string eti;
+        private string _projectName;
 
         /// <summary>
         /// 工程名
         /// </summary>
         public string projectName
         {
-            get { return eti; }
-            set { eti = value; }
+            get { return _projectName; }
+            set { _projectName = value; }
         }
 
         /// <summary>
         /// 系统ID
         /// </summary>
-        private string etj;
+        private string _systemID;
 
         /// <summary>
         /// 系统ID
         /// </summary>
         public string systemID
         {
-            get { return etj; }
-            set { etj = value; }
+            get { return _systemID; }
+            set { _systemID = value; }
         }
         /// <summary>
         /// 旧标识点名称
         /// </summary>
-        private string etk;
+        private string _oldname;
         /// <summary>
         /// 旧标识点名称
         /// </summary>
         public string oldname
         {
-            get { return etk; }
-            set { etk = value; }
+            get { return _oldname; }
+            set { _oldname = value; }
         }
 
         /// <summary>
