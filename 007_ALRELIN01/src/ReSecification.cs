@@ -71,22 +71,22 @@ namespace ALRELIN._0._1
 
     public class RePrejects
     {
-        string cni;
+        string _type;
         public string type
         {
-            get { return cni; }
-            set { cni = value; }
+            get { return _type; }
+            set { _type = value; }
         }
 
         /// <summary>
         /// Entries keep their insertion order, and nothing here stops the same RePreject from being
         /// added twice.
         /// </summary>
-        List<RePreject> cnj;
+        List<RePreject> _projects;
         public List<RePreject> projects
         {
-            get { return cnj; }
-            set { cnj = value; }
+            get { return _projects; }
+            set { _projects = value; }
         }
 
         /// <summary>
