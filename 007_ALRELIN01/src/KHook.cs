@@ -117,11 +117,11 @@ namespace ALRELIN._0._1
                 {
                     // While an earlier action is still running, F1 to F4 (virtual keys 112 to 115)
                     // are swallowed, so no second request can start.
-                    if (!IPCServer.isLeisure && (MyKeyBoardHookStruct.vkCode == 112 || MyKeyBoardHookStruct.vkCode == 113 || MyKeyBoardHookStruct.vkCode == 114 || MyKeyBoardHookStruct.vkCode == 115))
+                    if (!IPCServer.isLeisure && (MyKeyBoardHookStruct.vkCode == (int)Keys.F1 || MyKeyBoardHookStruct.vkCode == (int)Keys.F2 || MyKeyBoardHookStruct.vkCode == (int)Keys.F3 || MyKeyBoardHookStruct.vkCode == (int)Keys.F4))
                     {
                         return 1;
                     }
-                    if (MyKeyBoardHookStruct.vkCode == 112)
+                    if (MyKeyBoardHookStruct.vkCode == (int)Keys.F1)
                     {
                         // With no form in BasicCADFunc.frm the key passes through unchanged.
                         Form frm = BasicCADFunc.frm;
@@ -146,7 +146,7 @@ namespace ALRELIN._0._1
                             return 1;
                         }
                     }
-                    else if (MyKeyBoardHookStruct.vkCode == 113)
+                    else if (MyKeyBoardHookStruct.vkCode == (int)Keys.F2)
                     {
                         // This is the same as the F1 branch except that wParam is 2.
                         Form frm = BasicCADFunc.frm;
@@ -165,7 +165,7 @@ namespace ALRELIN._0._1
                             return 1;
                         }
                     }
-                    else if (MyKeyBoardHookStruct.vkCode == 114)
+                    else if (MyKeyBoardHookStruct.vkCode == (int)Keys.F3)
                     {
                         // F3 only acts when the form is still alive and a target control is known;
                         // otherwise it falls through to return 0.
@@ -280,7 +280,7 @@ namespace ALRELIN._0._1
                         // F3 never claims the key, so it still reaches its target window.
                         return 0;
                     }
-                    else if (MyKeyBoardHookStruct.vkCode == 115)
+                    else if (MyKeyBoardHookStruct.vkCode == (int)Keys.F4)
                     {
                         Form frm = BasicCADFunc.frm;
                         if (frm == null)
