@@ -3,7 +3,7 @@
  * cable quantity summaries. AddCircuitToSummary is the entry point. When a laying method is given, it tests the
  * circuit name against the CableType patterns in a fixed order and passes the entry to one routine
  * per kind. Each routine takes the specification string returned by CutLoopSpecification, splits it into core
- * counts and areas, calls AddSlotting and AddConduitAndWire, and then adds to one list in the shared summary dictionary:
+ * counts and areas, calls AddSlotting and AddConduit, and then adds to one list in the shared summary dictionary:
  * key 1 holds wires, key 2 copper, aluminium and branch cables, and key 3 mineral insulated
  * cables. New summary items get a code and price from the cost tables stored under tableKey in
  * CommunalTabledics, so those tables must be loaded before AddCircuitToSummary runs.
@@ -214,7 +214,7 @@ namespace ALRELIN._0._1
                 // depend on that.
                 PBFunc.OutSpeficif(numberRegex, specification, out firstCores, out firstArea, out secondCores, out secondArea);
                 AddSlotting(sourceName, itemName, count, groupName, laying, summary);
-                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddConduit(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The text before the specification, with spaces and dashes trimmed, becomes the
                 // item name prefix. For example, a prefix "ZR-BV" and a first area of 2.5 give
                 // items named "ZR-BV-2.5".
@@ -241,7 +241,7 @@ namespace ALRELIN._0._1
                     }
                     else
                     {
-                        // A split that fails only shows a notice. AddSlotting and AddConduitAndWire have already run, so
+                        // A split that fails only shows a notice. AddSlotting and AddConduit have already run, so
                         // the entry is partly recorded.
                         NoticeBox.ShowBox("当前数据截取有误");
                     }
@@ -322,7 +322,7 @@ namespace ALRELIN._0._1
                 }
                 PBFunc.OutSpeficif(numberRegex, specification, out int firstCores, out double firstArea, out int secondCores, out double secondArea);
                 AddSlotting(sourceName, itemName, count, groupName, laying, summary);
-                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddConduit(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The name is the prefix, a dash and the specification. The Replace collapses the
                 // double dash produced when the prefix already ends with one, so "YJV-" and "4x35"
                 // become "YJV-4x35" and not "YJV--4x35".
@@ -399,7 +399,7 @@ namespace ALRELIN._0._1
                 }
                 PBFunc.OutSpeficif(numberRegex, specification, out int firstCores, out double firstArea, out int secondCores, out double secondArea);
                 AddSlotting(sourceName, itemName, count, groupName, laying, summary);
-                AddConduitAndWire(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
+                AddConduit(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
                 // The recording below runs only when CalcByOre is "否" and CalcByOre_VH is "是". The
                 // settings are compared as exact strings.
                 if (CableType.CalcByOre == "否")

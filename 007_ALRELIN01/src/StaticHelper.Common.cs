@@ -788,7 +788,7 @@ namespace ALRELIN._0._1
             CalcKaocao(sourceName, itemName, count, groupName, laying, summary);
         }
 
-        private static void AddConduitAndWire(string sourceName, string itemName, int count, string groupName, string remark, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
+        private static void AddConduit(string sourceName, string itemName, int count, string groupName, string remark, string laying, Dictionary<int, List<ElectSumType>> summary, string tableKey)
         {
             CalcDetaisAndWireMeter(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
         }
