@@ -115,9 +115,9 @@ namespace ALRELIN._0._1
         static bool bm_KeyboardHookManager_KeyDown, bm_KeyboardHookManager_KeyPress;
 
         /// <summary>
-        /// 量取时按下了Ctrl键(fcj)、Z键(fck)，两者都按下时撤销上一点
+        /// 量取时按下了Ctrl键(ctrlPressed)、Z键(zPressed)，两者都按下时撤销上一点
         /// </summary>
-        static bool fcj, fck;
+        static bool ctrlPressed, zPressed;
 
         #endregion
 
@@ -140,7 +140,7 @@ namespace ALRELIN._0._1
             catch (Exception e)
             {
                 app = null;
-                StaticHelper.eng(e, "【CAD_Conn】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD_Conn】", EventLogEntryType.Information);
                 return "未连接到CAD程序";
             }
         }
@@ -172,7 +172,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 提示用户（如未连接到CAD程序）
         /// </summary>
-        static void fcx(string msg)
+        static void PromptUser(string msg)
         {
             NoticeBox.ShowBox(msg);
         }
@@ -236,7 +236,7 @@ namespace ALRELIN._0._1
                 // Any COM or Win32 failure, including app being null, is logged at Information
                 // level and reported as false; RegEvent and func_GetBasicLength stop when they get
                 // false.
-                StaticHelper.eng(e, "【CAD_CancleCommand】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD_CancleCommand】", EventLogEntryType.Information);
                 return false;
             }
         }
@@ -401,8 +401,8 @@ namespace ALRELIN._0._1
             {
                 // A pending command is cancelled first, and a failure makes RegEvent return
                 // without touching the drawing; when app is null nothing happens at all.
-                bool isq = CancleCommand();
-                if (!isq)
+                bool canaccess = CancleCommand();
+                if (!canaccess)
                 {
                     return;
                 }
@@ -455,7 +455,7 @@ namespace ALRELIN._0._1
                 {
                     // Failures here are logged as warnings and shown in a NoticeBox; the dialog
                     // result is not used and the method returns.
-                    StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                    StaticHelper.LogException(e, null, EventLogEntryType.Warning);
                     DialogResult dr = NoticeBox.ShowBox("连接CAD异常,加载基础数据出错!", null);
                     return;
                 }
@@ -471,8 +471,8 @@ namespace ALRELIN._0._1
             {
                 // A pending command is cancelled before picking starts; if that fails, the state
                 // is 错误_CAD_无效 and nothing is drawn.
-                bool isq = CancleCommand();
-                if (isq == false)
+                bool canaccess = CancleCommand();
+                if (canaccess == false)
                 {
                     return new DBResult
                     {
@@ -546,7 +546,7 @@ namespace ALRELIN._0._1
                     catch (Exception e)
                     {
                         //当右键时候跳出
-                        StaticHelper.eng(e, "【CAD】已处理", EventLogEntryType.Information);
+                        StaticHelper.LogException(e, "【CAD】已处理", EventLogEntryType.Information);
                         // A null polyline means fewer than two points were picked, so nothing was
                         // drawn and the call counts as the user leaving.
                         if (lwpol != null)
@@ -571,7 +571,7 @@ namespace ALRELIN._0._1
                             // 1000, is written to both the line and its label, so the label
                             // carries the line's handle.
                             short[] Datetype = { 1001, 1000 };
-                            object[] Datavalue = new object[2] { (object)lwpol.Handle, lwpol.Handle };
+                            object[] Datavalue = new object[2] { lwpol.Handle, lwpol.Handle };
                             lwpol.SetXData(Datetype, Datavalue);
                             attext.SetXData(Datetype, Datavalue);
                             // app.Update refreshes the display before Delete releases the colour
@@ -602,7 +602,7 @@ namespace ALRELIN._0._1
                 {
                     // Errors outside the picking loop, such as a failed colour or layer call, are
                     // logged, the colour object is released, and control falls through to the result below.
-                    StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                    StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                     if (color != null) try { color.Delete(); } catch { }
                 }
             }

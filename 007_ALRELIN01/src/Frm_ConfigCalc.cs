@@ -33,7 +33,7 @@ namespace ALRELIN._0._1
         private Frm_ConfigCalc()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
         }
         /// <summary>
         /// tuplelist: per summary row its name, data type, quantity difference, confirmed quantity,
@@ -893,7 +893,7 @@ namespace ALRELIN._0._1
                     guidcalc.Add(Tuple.Create(model.ID, calcobj.ToString()));
                 }
             }
-            BllInstance.Summarybll.cft(guidcalc);
+            BllInstance.Summarybll.UpdateCalcsByIDs(guidcalc);
             this.DialogResult = DialogResult.OK;
         }
         #endregion

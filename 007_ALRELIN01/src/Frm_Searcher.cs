@@ -24,12 +24,12 @@ namespace ALRELIN._0._1 {
             messenger = ServiceLocator.Default.GetService<IMessenger>();
 
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             IMessageFilter mf;
             CoRegisterMessageFilter(this, out mf);
             FormClosed += (s, e) => CoRegisterMessageFilter(mf, out _);
             this.Load += Frm_Searcher_Load;
-            SqliteHelper.Instance.hcx += Instance_AgainLoad;
+            SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
         }
 
         public int HandleInComingCall(int dwCallType, IntPtr hTaskCaller, int dwTickCount, IntPtr lpInterfaceInfo) {

@@ -43,16 +43,16 @@ namespace ALRELIN._0._1
         /// after it, working from the end of the string so nested spans fall away from the inside
         /// out. Null or empty input is returned unchanged.
         /// </summary>
-        public static string Trim_Brackets(string s, string lkb, string lkp)
+        public static string Trim_Brackets(string s, string openBracket, string closeBracket)
         {
             if (!string.IsNullOrEmpty(s))
             {
                 int le = -1, lstartI;
-                // Example with s = "a(b(c))d", lkb = "(", lkp = ")": the last "(" is at 3 and the
+                // Example with s = "a(b(c))d", openBracket = "(", closeBracket = ")": the last "(" is at 3 and the
                 // next ")" at 5, so "(c)" goes and leaves "a(b)d"; the next pass removes "(b)" and
                 // leaves "ad". The loop stops when no opening marker remains or none has a closing
                 // marker after it.
-                while ((lstartI = s.LastIndexOf(lkb)) > -1 && (le = s.IndexOf(lkp, lstartI)) > -1)
+                while ((lstartI = s.LastIndexOf(openBracket)) > -1 && (le = s.IndexOf(closeBracket, lstartI)) > -1)
                     s = s.Remove(lstartI, le - lstartI + 1);
             }
             return s;
@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
             {
                 // Five values, no values or more than six values all land here; the error is
                 // reported and the outputs stay zero.
-                StaticHelper.eoc("【PCFinc.Line.233】读取数据有误");
+                StaticHelper.DebugPrint("【PCFinc.Line.233】读取数据有误");
                 return;
             }
         }
@@ -602,7 +602,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Only OutType.Excel does anything: it copies every grid column header and cell value
         /// as-is into a sheet named "Sheet" and writes it to a chosen path. Errors are passed to
-        /// StaticHelper.eoc.
+        /// StaticHelper.DebugPrint.
         /// </summary>
         public static void Out(OutType outType, DataGridView dt, string materialType)
         {
@@ -627,7 +627,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eoc(ex);
+                        StaticHelper.DebugPrint(ex);
                     }
                     break;
                 case OutType.List:
@@ -661,7 +661,7 @@ namespace ALRELIN._0._1
                 // the grid row position that the builders later tint. The last argument is true
                 // when datatype is not "SystemModel".
                 DefineCodeModel cMd = new DefineCodeModel(model.code, model.summaryname, model.summaryquantity, model.price, rowIndex++, model.datatype != "SystemModel");
-                if (!StaticHelper.emp(cMd)) codes.Add(cMd);
+                if (!StaticHelper.IsEmptyModel(cMd)) codes.Add(cMd);
             }
             
             if (string.IsNullOrEmpty(quotaname)) return excel;
@@ -1031,7 +1031,7 @@ namespace ALRELIN._0._1
                                 }
                                 else
                                 {
-                                    StaticHelper.eoc("计算式格式");
+                                    StaticHelper.DebugPrint("计算式格式");
                                 }
                             }
                             else if (expression[i].ToString() == "+")

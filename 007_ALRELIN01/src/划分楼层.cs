@@ -1239,7 +1239,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
             this.Show();
             SetForegroundWindow(this.Handle);
@@ -1267,7 +1267,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception ex)
             {
-                StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
             }
             this.Show();
             SetForegroundWindow(this.Handle);

@@ -84,7 +84,7 @@ namespace ALRELIN._0._1
         public 增删改_Water()
         {
             InitializeComponent();
-            StaticHelper.enc(this);
+            StaticHelper.ApplyNightMode(this);
             // Registers this form as the thread's COM message filter; the previous filter is
             // returned in previousMessageFilter and put back when the form is disposed.
             CoRegisterMessageFilter(this, out previousMessageFilter);
@@ -345,7 +345,7 @@ namespace ALRELIN._0._1
                 }
 
 
-                var data2 = BllInstance.Waterbll.chi(list.ToArray());
+                var data2 = BllInstance.Waterbll.GetLocationsBySystemIDs(list.ToArray());
 
                 // An open owned detail form is reused and refreshed instead of opening a second
                 // one.

@@ -138,7 +138,7 @@ namespace ALRELIN._0._1
                         }
                     }
                 }
-                BllInstance.Projectbll.ccv();
+                BllInstance.Projectbll.DeleteSprinklerEndProjects();
                 // These lists collect only new rows. They are written in one batch after the
                 // loops, which keeps every write after validation.
                 var insertprojectlist = new List<ProjectModel>();
@@ -225,7 +225,7 @@ namespace ALRELIN._0._1
                                             // Each line adds one formula term, its length passed
                                             // through StaticHelper.enh with 2. Its handle goes in
                                             // at the same position.
-                                            row.Item4.Add(StaticHelper.enh(savedLine.wlinemodel.Length.ToString(), 2));
+                                            row.Item4.Add(StaticHelper.RoundNumbers(savedLine.wlinemodel.Length.ToString(), 2));
                                             row.Item5.Add(savedLine.wlinemodel.Handle);
                                         }
                                     }
@@ -359,9 +359,9 @@ namespace ALRELIN._0._1
                                     // which ties the record back to the drawing objects.
                                     dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = row.Item5, Result = string.Join("+", row.Item4) });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    record.location = StaticHelper.emv(dictionary);
+                                    record.location = StaticHelper.BinarySerialize(dictionary);
                                     record.guid = StaticHelper.waterguids[i];
-                                    record.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    record.sign = StaticHelper.GetSign(Sign.Default, new Sign?(Sign.Default));
                                     record.oprationType = OprationType.AutoMatic.ToString();
                                     // When IsSameRecord finds a record already queued, that record's
                                     // formula is extended with this one and no new number is used.
@@ -413,9 +413,9 @@ namespace ALRELIN._0._1
                                     // handles, while calc holds the length-times-count term.
                                     dbresultlistone.Add(new DBResult() { DocumentName = Solution.Name, Handles = row.Item4, Result = row.Item4.Count.ToString() });
                                     dictionary.Add("喷淋识别", dbresultlistone);
-                                    record.location = StaticHelper.emv(dictionary);
+                                    record.location = StaticHelper.BinarySerialize(dictionary);
                                     record.guid = StaticHelper.waterguids[i];
-                                    record.sign = StaticHelper.enm(Sign.Default, new Sign?(Sign.Default));
+                                    record.sign = StaticHelper.GetSign(Sign.Default, new Sign?(Sign.Default));
                                     record.oprationType = OprationType.AutoMatic.ToString();
                                     var queued = insertwaterlist.FirstOrDefault(savemodel.IsSameRecord);
                                     if (queued == null)
@@ -439,7 +439,7 @@ namespace ALRELIN._0._1
                 // projects, then water records.
                 BllInstance.Specificationsbll.BulkCopy(insertspecificationlist);
                 BllInstance.Projectbll.BulkCopy(insertprojectlist);
-                BllInstance.Waterbll.chk(insertwaterlist);
+                BllInstance.Waterbll.BulkSave(insertwaterlist);
                 // SaveDictionary runs after the writes. The "AddSystem" message then carries the
                 // database path and the system record to its subscribers.
                 this.SaveDictionary();
@@ -472,7 +472,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                     // The label switches to "显示" so the next click takes the show branch.
                     x.Text = x.Text.Replace("隐藏", "显示");
@@ -490,7 +490,7 @@ namespace ALRELIN._0._1
                     }
                     catch (Exception ex)
                     {
-                        StaticHelper.eng(ex, null, EventLogEntryType.Warning);
+                        StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
                     }
                     // The label switches back to "隐藏" so the next click hides the layer again.
                     x.Text = x.Text.Replace("显示", "隐藏");

@@ -53,13 +53,13 @@ namespace ALRELIN._0._1
                 // the entity type, so only LINE or LWPOLYLINE objects can be picked.
                 List<object> ss1 = new List<object>();
                 List<short> fc = new List<short>();
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<OR");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LINE");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LWPOLYLINE");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("OR>");
                 sslocator.SelectOnScreen(fc.ToArray(), ss1.ToArray());
                 List<string> handles = new List<string>();
@@ -94,7 +94,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                 return null;
             }
         }
@@ -144,10 +144,8 @@ namespace ALRELIN._0._1
             double width = height * (size[0] / size[1]);
             double[] point3 = new double[3] { point2[0] - width / 2, point2[1] - height / 2, 0 };
             double[] point1 = new double[3] { point2[0] + width / 2, point2[1] + height / 2, 0 };
-            // Double negation: the marker block is inserted at the view centre only when drawpoint
-            // is true.
-            bool zz = !drawpoint;
-            if (!zz)
+            // The marker block is inserted at the view centre only when drawpoint is true.
+            if (drawpoint)
             {
                 AcadModelSpace space = app.ActiveDocument.ModelSpace;
 
@@ -278,7 +276,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception e)
             {
-                StaticHelper.eng(e, null, EventLogEntryType.Warning);
+                StaticHelper.LogException(e, null, EventLogEntryType.Warning);
             }
             return null;
         }
@@ -359,7 +357,7 @@ namespace ALRELIN._0._1
                         }
 
                     }
-                    fcv(step);
+                    MoveStepRight(step);
 
                     // The colour object is deleted only after it has been applied to the block.
                     color.Delete();
@@ -374,7 +372,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception e)
             {
-                StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                 // Any exception is logged and reported as appnull, the same state returned when
                 // there is no connection.
                 return new DBResult() { state = DBResultState.appnull };
@@ -386,7 +384,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// 布置点移到下一格（右边一格），下一个标记图块不与已放的重叠
         /// </summary>
-        static void fcv(Step step)
+        static void MoveStepRight(Step step)
         {
             step.Index_X++;
         }
@@ -414,21 +412,21 @@ namespace ALRELIN._0._1
 
                 List<object> ss1 = new List<object>();
                 List<short> fc = new List<short>();
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<OR");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LINE");
-                fc.Add((short)0);
+                fc.Add(0);
                 ss1.Add("LWPOLYLINE");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("OR>");
                 // Adds a NOT clause on group code 8 (layer name) with the wildcard *CCZA*, so
                 // lines and polylines on any CCZA layer cannot be selected.
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("<NOT");
-                fc.Add((short)8);
+                fc.Add(8);
                 ss1.Add("*CCZA*");
-                fc.Add((short)(-4));
+                fc.Add(-4);
                 ss1.Add("NOT>");
                 sslocator.SelectOnScreen(fc.ToArray(), ss1.ToArray());
                 AcadEntity pointobj = null;
@@ -441,7 +439,7 @@ namespace ALRELIN._0._1
             }
             else
             {
-                fcx("未连接到CAD程序");
+                PromptUser("未连接到CAD程序");
                 return null;
             }
         }
@@ -503,7 +501,7 @@ namespace ALRELIN._0._1
                         // A failure while collecting names or switching layers is logged, and the
                         // selection set is still deleted in a nested try, so the set is not left
                         // behind in the document.
-                        StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                        StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
                         try
                         {
                             sslocator.Delete();
@@ -516,14 +514,14 @@ namespace ALRELIN._0._1
                 }
                 else
                 {
-                    fcx("未连接到CAD程序");
+                    PromptUser("未连接到CAD程序");
                 }
             }
             catch (Exception e)
             {
                 // The outer handler logs failures from the connection, activation or selection
                 // steps at Information level.
-                StaticHelper.eng(e, "【CAD】", EventLogEntryType.Information);
+                StaticHelper.LogException(e, "【CAD】", EventLogEntryType.Information);
             }
 
         }

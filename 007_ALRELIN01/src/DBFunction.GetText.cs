@@ -48,7 +48,7 @@ namespace ALRELIN._0._1
                         return;
                     }
                     // The color object is set to the configured text RGB before picking starts. It
-                    // is used only as the second argument to fcu for each picked entity when
+                    // is used only as the second argument to MarkPickedText for each picked entity when
                     // clearInfo is true.
                     AcadAcCmColor InterfaceObject = app.GetInterfaceObject(ColorVersion) as AcadAcCmColor;
                     InterfaceObject.SetRGB(DefineAttribute.colorattr.textColor.color_R, DefineAttribute.colorattr.textColor.color_G, DefineAttribute.colorattr.textColor.color_B);
@@ -104,10 +104,10 @@ namespace ALRELIN._0._1
                             form.Focus();
                             foreach (AcadEntity entity in set)
                             {
-                                // fcu receives every picked entity, including any that the type
+                                // MarkPickedText receives every picked entity, including any that the type
                                 // checks below skip.
                                 if (clearInfo)
-                                    fcu(entity, InterfaceObject);
+                                    MarkPickedText(entity, InterfaceObject);
                                 if (entity is AcadText)
                                 {
                                     // Only tabs, newlines and spaces are trimmed from the ends.
@@ -153,7 +153,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -207,7 +207,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -252,7 +252,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         AcadText text = entity as AcadText;
@@ -327,7 +327,7 @@ namespace ALRELIN._0._1
                                 foreach (AcadEntity entity in set)
                                 {
                                     if (clearInfo)
-                                        fcu(entity, InterfaceObject);
+                                        MarkPickedText(entity, InterfaceObject);
                                     if (entity is AcadText)
                                     {
                                         conte += (entity as AcadText).TextString.Trim(new char[] { '\t', '\n', ' ' }).Replace("%%C", "φ").Replace("%%%", "%") + " ";
@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
                                 }
                                 app.Update();
                                 // When the selection is empty or only whitespace, nothing is added
-                                // and enf is not called, so the caller receives an empty list.
+                                // and PutOnClipboard is not called, so the caller receives an empty list.
                                 if (String.IsNullOrEmpty(conte.Trim()))
                                 {
                                     break;
@@ -347,9 +347,9 @@ namespace ALRELIN._0._1
                                 else
                                 {
                                     conte = conte.Trim();
-                                    // enf is called with the joined string and true before the
+                                    // PutOnClipboard is called with the joined string and true before the
                                     // same string is returned as the only entry.
-                                    StaticHelper.enf(conte, true);
+                                    StaticHelper.PutOnClipboard(conte, true);
                                     texts.Add(conte);
                                 }
                                 break;
@@ -748,14 +748,14 @@ namespace ALRELIN._0._1
                 // Any failure is logged with the "【CAD】" tag at Information level and is not
                 // rethrown. The caller then receives whatever texts held when the failure
                 // occurred.
-                StaticHelper.eng(ex, "【CAD】", System.Diagnostics.EventLogEntryType.Information);
+                StaticHelper.LogException(ex, "【CAD】", System.Diagnostics.EventLogEntryType.Information);
             }
         }
 
         /// <summary>
         /// 用文字颜色标记已读取的文字
         /// </summary>
-        static void fcu(AcadEntity entity, AcadAcCmColor color)
+        static void MarkPickedText(AcadEntity entity, AcadAcCmColor color)
         {
             MarkEntity(entity, color);
         }
