@@ -14,27 +14,27 @@ namespace CADLocation
     public partial class PontJig
     {
         /// <summary>当前点</summary>
-        private Point3d rr;
+        private Point3d currentPoint;
         /// <summary>中心路径</summary>
-        private Point2dCollection rs;
+        private Point2dCollection centerPath;
         /// <summary>路线宽度</summary>
-        private double ru;
-        /// <summary>路线高度: the half size of the box searched around rr for distribution boxes</summary>
-        private double rx;
+        private double lineWidth;
+        /// <summary>路线高度: the half size of the box searched around currentPoint for distribution boxes</summary>
+        private double lineHeight;
         /// <summary>已确定的步数</summary>
-        private int rv;
+        private int stepCount;
         /// <summary>标记块比例</summary>
-        private Scale3d rw;
+        private Scale3d markScale;
         /// <summary>标记块定义</summary>
-        private ObjectId ry;
+        private ObjectId markBlockId;
         /// <summary>标记颜色</summary>
-        private Color rz;
+        private Color markColor;
         /// <summary>标记类型</summary>
-        private string sa;
-        private Database sb;
-        private Editor sc;
+        private string markType;
+        private Database db;
+        private Editor ed;
         /// <summary>结果</summary>
-        private DBPontResult sd;
+        private DBPontResult pontResult;
         /// <summary>标记块属性</summary>
         private Dictionary<string, string> dics;
 
@@ -44,14 +44,14 @@ namespace CADLocation
         /// </summary>
         protected override bool Update()
         {
-            rs[rs.Count - 1] = new Point2d(rr.X, rr.Y);
+            centerPath[centerPath.Count - 1] = new Point2d(currentPoint.X, currentPoint.Y);
             return UpdateLine();
         }
 
         /// <summary>
         /// 点到图块的距离
         /// </summary>
-        private double sg(BlockReference block, Point3d point)
+        private double GetBlockDistance(BlockReference block, Point3d point)
         {
             return WMMath.GetDistance(block, point);
         }

@@ -1,10 +1,10 @@
 /*
  * Lays out a two-sided route while the user picks its vertices, and tags distribution boxes that a
- * picked vertex falls inside. The jig keeps two shapes in step: the centre path rs and the preview
- * polyline in Entity. Sampler only moves the current point rr. setPromptCounter grows both shapes
- * by one step and runs GetMarkEnt at rr. UpdateLine rebuilds the preview outline from two offsets
- * of rs, and it only writes to the preview while Entity has exactly twice as many vertices as rs
- * has points.
+ * picked vertex falls inside. The jig keeps two shapes in step: the centre path centerPath and the
+ * preview polyline in Entity. Sampler only moves currentPoint. setPromptCounter grows both shapes by
+ * one step and runs GetMarkEnt at currentPoint. UpdateLine rebuilds the preview outline from two
+ * offsets of centerPath, and it only writes to the preview while Entity has exactly twice as many
+ * vertices as centerPath has points.
  */
 using System;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -22,27 +22,27 @@ namespace CADLocation
     public partial class PontJig : EntityJig
     {
         /// <summary>
-        /// rr starts at the midpoint of the two picked points, and rs starts as that single point.
-        /// The preview gets the end point and then the begin point, so it starts with 2 vertices
-        /// for 1 centre point, the 2-to-1 ratio that UpdateLine needs. FeaturePoint keeps only the
+        /// currentPoint starts at the midpoint of the two picked points, and centerPath starts as that
+        /// single point. The preview gets the end point and then the begin point, so it starts with 2
+        /// vertices for 1 centre point, the 2-to-1 ratio that UpdateLine needs. FeaturePoint keeps only the
         /// X and Y of the begin point.
         /// </summary>
         public PontJig(Database _db, Editor _ed, Point3d _begPoint, Point3d _endPoint, double _lineWidth, double _lineHeight, DBPontResult _dB_PointResult, Scale3d _scale3d, ObjectId _objId, Color _color, string _hightTitle) : base(new Polyline())
         {
             Point3d tempBasePoint = new Point3d(0.5 * (_begPoint.X + _endPoint.X), 0.5 * (_begPoint.Y + _endPoint.Y), 0.5 * (_begPoint.Z + _endPoint.Z));
-            rr = tempBasePoint;
-            ru = _lineWidth;
-            rx = _lineHeight;
-            sd = _dB_PointResult;
-            rw = _scale3d;
-            ry = _objId;
-            sb = _db;
-            sc = _ed;
+            currentPoint = tempBasePoint;
+            lineWidth = _lineWidth;
+            lineHeight = _lineHeight;
+            pontResult = _dB_PointResult;
+            markScale = _scale3d;
+            markBlockId = _objId;
+            db = _db;
+            ed = _ed;
 
             double[] featurePoint = new double[2];
             featurePoint[0] = _begPoint.X;
             featurePoint[1] = _begPoint.Y;
-            sd.FeaturePoint = featurePoint;
+            pontResult.FeaturePoint = featurePoint;
 
             // This single entry is passed unchanged to BlockManager.InsertBlock for every height
             // marker.
@@ -53,14 +53,14 @@ namespace CADLocation
 
             Point2d _secondPt = new Point2d(_endPoint.X, _endPoint.Y);
 
-            rs = new Point2dCollection();
-            rs.Add(new Point2d(rr.X, rr.Y));
+            centerPath = new Point2dCollection();
+            centerPath.Add(new Point2d(currentPoint.X, currentPoint.Y));
             #region 初始化多段线
-            rv = 0;
-            rz = Color.FromRgb(0, 0, 255);//垂直高度标记的颜色都设置为蓝色的
+            stepCount = 0;
+            markColor = Color.FromRgb(0, 0, 255);//垂直高度标记的颜色都设置为蓝色的
 
             // This string reaches InsertBlock as its textType argument through InsertHeightMark.
-            sa = "CCZA图块识别专用图层";
+            markType = "CCZA图块识别专用图层";
 
             ((Polyline)this.Entity).AddVertexAt(0, _secondPt, 0, 0, 0);
             ((Polyline)this.Entity).AddVertexAt(1, _basePt, 0, 0, 0);
@@ -68,8 +68,8 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// Asks for one point per drag sample and stores it in rr. Any status other than OK, such
-        /// as Esc, cancels the whole jig.
+        /// Asks for one point per drag sample and stores it in currentPoint. Any status other than
+        /// OK, such as Esc, cancels the whole jig.
         /// </summary>
         protected override SamplerStatus Sampler(JigPrompts e)
         {
@@ -84,9 +84,9 @@ namespace CADLocation
             PromptPointResult ppr = e.AcquirePoint(jppOptions);
             if (ppr.Status != PromptStatus.OK) return SamplerStatus.Cancel;
             Point3d temptPt = ppr.Value;
-            // If the sampled point equals rr, the method returns NoChange, so a pointer that has
+            // If the sampled point equals currentPoint, the method returns NoChange, so a pointer that has
             // not moved does not trigger a redraw.
-            if (temptPt != rr) rr = temptPt;
+            if (temptPt != currentPoint) currentPoint = temptPt;
             else return SamplerStatus.NoChange;
 
             return SamplerStatus.OK;
@@ -95,7 +95,7 @@ namespace CADLocation
         /// <summary>
         /// 求两线段交点
         /// </summary>
-        public void inte(Point2d ptL1, Point2d ptL2, Point2d ptR1, Point2d ptR2,ref Point2dCollection intePoints)
+        public void AddCrossPoint(Point2d ptL1, Point2d ptL2, Point2d ptR1, Point2d ptR2,ref Point2dCollection intePoints)
         {
             //显然这两个多段线仅用于判断线是否相交，与其他无关，直接舍弃
             Polyline p = new Polyline();
@@ -203,7 +203,7 @@ namespace CADLocation
                     CADEntEdit.DisposeExploded(p1list);
                     CADEntEdit.DisposeExploded(p2list);
 
-                    inte(ppt1, ppt2, ppt3, ppt4, ref q);
+                    AddCrossPoint(ppt1, ppt2, ppt3, ppt4, ref q);
                     
                     // At the second-to-last vertex the following segment is the last one, so its
                     // offset end closes the result and the loop stops before j reaches the last
@@ -231,9 +231,9 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// Rebuilds the preview as two parallel sides, each ru/2 from the centre path rs, which
-        /// makes the full route width ru. It returns false when an offset fails or throws, and in
-        /// that case the preview is left as it was.
+        /// Rebuilds the preview as two parallel sides, each lineWidth/2 from the centre path
+        /// centerPath, which makes the full route width lineWidth. It returns false when an offset
+        /// fails or throws, and in that case the preview is left as it was.
         /// </summary>
         public bool UpdateLine()
         {
@@ -242,13 +242,13 @@ namespace CADLocation
                 var p = new Point2dCollection();
                 int Num = ((Polyline)this.Entity).NumberOfVertices;
                 var l = new Polyline();
-                for (int i = 0; i < this.rs.Count; i++)
+                for (int i = 0; i < this.centerPath.Count; i++)
                 {
-                    l.AddVertexAt(i, this.rs[i], 0, 0, 0);
+                    l.AddVertexAt(i, this.centerPath[i], 0, 0, 0);
                 }
 
                 // The first side is appended in path order.
-                var lo = OffsetPolyline(l, -ru / 2);
+                var lo = OffsetPolyline(l, -lineWidth / 2);
                 if (lo == null)
                 {
                     p.Clear();
@@ -261,7 +261,7 @@ namespace CADLocation
                     p.Add(pt);
                 }
 
-                var lO = OffsetPolyline(l, ru / 2);
+                var lO = OffsetPolyline(l, lineWidth / 2);
 
                 if (lO == null)
                 {
@@ -277,7 +277,7 @@ namespace CADLocation
                     p.Insert(0, lO.GetPoint2dAt(i));
                 }
                 // The preview is only overwritten when its vertex count matches. When a point is
-                // missing, for example from parallel segments in inte, it silently keeps the old
+                // missing, for example from parallel segments in AddCrossPoint, it silently keeps the old
                 // shape.
                 if (Num == p.Count)
                 {
@@ -290,7 +290,7 @@ namespace CADLocation
             }
             catch (System.Exception)
             {
-                // One case that lands here is a one-point rs, where OffsetPolyline throws at
+                // One case that lands here is a one-point centerPath, where OffsetPolyline throws at
                 // GetPoint2dAt(1).
                 return false;
             }
@@ -300,11 +300,11 @@ namespace CADLocation
         /// Fixes the current step. It copies the last preview vertex onto the end and the first
         /// onto the front, and repeats the last centre point, so the new step starts on the old
         /// one. Each call adds two preview vertices for one centre point, which keeps the 2-to-1
-        /// ratio. It then checks rr against distribution boxes.
+        /// ratio. It then checks currentPoint against distribution boxes.
         /// </summary>
         public void setPromptCounter(int _counter)
         {
-            rv = _counter;
+            stepCount = _counter;
             Polyline pl = this.Entity as Polyline;
             int num = pl.NumberOfVertices;
             Point2d pt1 = pl.GetPoint2dAt(num - 1);
@@ -313,27 +313,28 @@ namespace CADLocation
             pl.AddVertexAt(0, pt2, 0, 0, 0);
             // The repeated centre point pairs with the two copied end vertices. RemoveLastVertices
             // undoes all three together.
-            this.rs.Add(this.rs[rs.Count - 1]);
+            this.centerPath.Add(this.centerPath[centerPath.Count - 1]);
             this.GetMarkEnt();
         }
 
         /// <summary>
-        /// Finds entities by the 图元类型标记 extended data, using points built from rr and rx. It keeps
-        /// block references whose data is exactly the one value 配电箱, and picks the one with the
-        /// smallest sg value from rr. If rr lies inside that block's XY bounds, bounds included,
-        /// and the block has no marker yet, it inserts one.
+        /// Finds entities by the 图元类型标记 extended data, using points built from currentPoint and
+        /// lineHeight. It keeps block references whose data is exactly the one value 配电箱, and picks
+        /// the one with the smallest GetBlockDistance value from currentPoint. If currentPoint lies
+        /// inside that block's XY bounds, bounds included, and the block has no marker yet, it
+        /// inserts one.
         /// </summary>
         public void GetMarkEnt()
         {
             string xDataName = "图元类型标记";
-            Point3dCollection pts = BasicMethod.ExtendPoint(rr, rx);
-            ObjectId[] markEntIds = SelectionHelp.SelectXDataEntIds(xDataName, sc, sb, pts);
+            Point3dCollection pts = BasicMethod.ExtendPoint(currentPoint, lineHeight);
+            ObjectId[] markEntIds = SelectionHelp.SelectXDataEntIds(xDataName, ed, db, pts);
             List<BlockReference> spci = new List<BlockReference>();
-            using (var readTran = sb.StartTransaction())
+            using (var readTran = db.StartTransaction())
             {
             if (markEntIds != null)
             {
-                using (var tran = sb.StartTransaction())
+                using (var tran = db.StartTransaction())
                 {
                     foreach (var markEntId in markEntIds)
                     {
@@ -355,12 +356,12 @@ namespace CADLocation
             }
             if(spci.Count>0)
             {
-                // Any candidate whose sg value is 100000000 or more is never chosen.
+                // Any candidate whose GetBlockDistance value is 100000000 or more is never chosen.
                 double length = 100000000;
                 BlockReference minspci = null;
                 foreach (var item in spci)
                 {
-                    double temp = sg(item, rr);
+                    double temp = GetBlockDistance(item, currentPoint);
                     if(temp<length)
                     {
                         length = temp;
@@ -376,7 +377,7 @@ namespace CADLocation
                     {
                         var maxPt = minspci.Bounds.Value.MaxPoint.ToArray();
                         var minPt = minspci.Bounds.Value.MinPoint.ToArray();
-                        if (rr.X <= maxPt[0] && rr.Y <= maxPt[1] && rr.X >= minPt[0] && rr.Y >= minPt[1])
+                        if (currentPoint.X <= maxPt[0] && currentPoint.Y <= maxPt[1] && currentPoint.X >= minPt[0] && currentPoint.Y >= minPt[1])
                         {
                             List<string> xLis = "垂直高度标记".GetXData(minspci);
                             // A box that already holds a marker handle is skipped, so each box
@@ -384,17 +385,17 @@ namespace CADLocation
                             if (xLis == null || xLis.Count == 0)//没有赋值标记的情况下                            
                             {
                                 double num = 1.5;
-                                string markId = InsertHeightMark(ry, rr, rw,dics, num, sa, rz);
+                                string markId = InsertHeightMark(markBlockId, currentPoint, markScale,dics, num, markType, markColor);
                                 if (string.IsNullOrEmpty(markId) == false)
                                 {
-                                    using (var tran = this.sb.StartTransaction())
+                                    using (var tran = this.db.StartTransaction())
                                     {
                                         "垂直高度标记".SetXData(minspci.Id.GetObject(OpenMode.ForWrite), markId);
                                         // The box now stores the marker's handle string, and the
                                         // same handle is added to Height_Handles.
                                         tran.Commit();
                                     };
-                                    sd.Height_Handles.Add(markId);
+                                    pontResult.Height_Handles.Add(markId);
                                 }
                             }
                         }
@@ -417,9 +418,9 @@ namespace CADLocation
             try
             {
                 Autodesk.AutoCAD.DatabaseServices.BlockReference blockReferenc = null;
-                using (var tran = sb.StartTransaction())
+                using (var tran = db.StartTransaction())
                 {
-                    blockReferenc = BlockManager.InsertBlock(tran, sb, objId, point, scale3D, dics, textType, _color);
+                    blockReferenc = BlockManager.InsertBlock(tran, db, objId, point, scale3D, dics, textType, _color);
                     tran.Commit();
                 }
                 if (blockReferenc != null)
@@ -427,11 +428,11 @@ namespace CADLocation
                     handle = blockReferenc.Handle.ToString();
                     // A key is created at 0 the first time it is used, so the first marker for a
                     // key leaves its count at 1.
-                    if (!sd.HeightCount.ContainsKey(num))
+                    if (!pontResult.HeightCount.ContainsKey(num))
                     {
-                        sd.HeightCount.Add(num, 0);
+                        pontResult.HeightCount.Add(num, 0);
                     }
-                    sd.HeightCount[num] = sd.HeightCount[num] + 1;
+                    pontResult.HeightCount[num] = pontResult.HeightCount[num] + 1;
                 }
                 else
                 {
@@ -465,7 +466,7 @@ namespace CADLocation
             {
                 pLine.RemoveVertexAt(pLine.NumberOfVertices - 1);
                 pLine.RemoveVertexAt(0);
-                this.rs.RemoveAt(this.rs.Count - 1);
+                this.centerPath.RemoveAt(this.centerPath.Count - 1);
             }
         }
         /// <summary>
@@ -474,7 +475,7 @@ namespace CADLocation
         /// </summary>
         internal Point2dCollection GetPoints()
         {
-            return this.rs;
+            return this.centerPath;
         }
 
 
