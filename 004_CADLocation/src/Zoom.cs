@@ -21,77 +21,75 @@ namespace CADLocation
         /// Center is the midpoint of Extmin and Extmax and the size is their difference: Extmin
         /// (0,0) and Extmax (100,50) give center (50,25), width 100, height 50.
         /// </summary>
-        public static void ZoomExt(Autodesk.AutoCAD.ApplicationServices.Document e)
+        public static void ZoomExt(Autodesk.AutoCAD.ApplicationServices.Document doc)
         {
-            var i = e.Database;
-            var j = e.Editor;
-            using (var m = new ViewTableRecord())
+            var db = doc.Database;
+            var ed = doc.Editor;
+            using (var view = new ViewTableRecord())
             {
-                var x = i.Extmax;
-                var y = i.Extmin;
-                var @as = new Point2d(x.X, x.Y);
-                var by = new Point2d(y.X, y.Y);
-                m.CenterPoint = new Point2d(by.X + ((@as.X - by.X) / 2.0), by.Y + ((@as.Y - by.Y) / 2.0));
-                m.Height = @as.Y - by.Y;
-                m.Width = @as.X - by.X;
-                j.SetCurrentView(m);
-                i.UpdateExt(true);
+                var extMax = db.Extmax;
+                var extMin = db.Extmin;
+                var upperRight = new Point2d(extMax.X, extMax.Y);
+                var lowerLeft = new Point2d(extMin.X, extMin.Y);
+                view.CenterPoint = new Point2d(lowerLeft.X + ((upperRight.X - lowerLeft.X) / 2.0), lowerLeft.Y + ((upperRight.Y - lowerLeft.Y) / 2.0));
+                view.Height = upperRight.Y - lowerLeft.Y;
+                view.Width = upperRight.X - lowerLeft.X;
+                ed.SetCurrentView(view);
+                db.UpdateExt(true);
             }
         }
 
         /// <summary>
-        /// Corners are not sorted: width and height are j minus i, so i is taken as lower-left and
-        /// j as upper-right.
+        /// Corners are not sorted: width and height are upperRight minus lowerLeft, so the first is
+        /// taken as lower-left and the second as upper-right.
         /// </summary>
-        public static void ZoomExt(Autodesk.AutoCAD.ApplicationServices.Document e, Point3d i, Point3d j)
+        public static void ZoomExt(Autodesk.AutoCAD.ApplicationServices.Document doc, Point3d lowerLeft, Point3d upperRight)
         {
-            var m = e.Database;
-            var x = e.Editor;
-            using (var y = new ViewTableRecord())
+            var db = doc.Database;
+            var ed = doc.Editor;
+            using (var view = new ViewTableRecord())
             {
-                var @as = y;
-                var by = new Point2d(i.X + ((j.X - i.X) / 2.0), i.Y + ((j.Y - i.Y) / 2.0));
-                @as.CenterPoint = by;
-                y.Height = j.Y - i.Y;
-                y.Width = j.X - i.X;
-                x.SetCurrentView(y);
-                m.UpdateExt(true);
+                var center = new Point2d(lowerLeft.X + ((upperRight.X - lowerLeft.X) / 2.0), lowerLeft.Y + ((upperRight.Y - lowerLeft.Y) / 2.0));
+                view.CenterPoint = center;
+                view.Height = upperRight.Y - lowerLeft.Y;
+                view.Width = upperRight.X - lowerLeft.X;
+                ed.SetCurrentView(view);
+                db.UpdateExt(true);
             }
         }
 
 
         /// <summary>
-        /// Sorts the corners so their order does not matter, and changes the caller's record i in
-        /// place. Example: j (10,5) and m (2,8) give center (6,6.5), width 8, height 3.
+        /// Sorts the corners so their order does not matter, and changes the caller's record view in
+        /// place. Example: pt1 (10,5) and pt2 (2,8) give center (6,6.5), width 8, height 3.
         /// </summary>
-        public static void ZoomView(Autodesk.AutoCAD.ApplicationServices.Document e, ViewTableRecord i, Point3d j, Point3d m)
+        public static void ZoomView(Autodesk.AutoCAD.ApplicationServices.Document doc, ViewTableRecord view, Point3d pt1, Point3d pt2)
         {
-            var x = j.X;
-            var y = j.Y;
-            var x1 = j.X > m.X ? m.X : x;
-            var x2 = j.X > m.X ? j.X : m.X;
-            var y1 = j.Y > m.Y ? m.Y : y;
-            var y2 = j.Y > m.Y ? j.Y : m.Y;
+            var x = pt1.X;
+            var y = pt1.Y;
+            var x1 = pt1.X > pt2.X ? pt2.X : x;
+            var x2 = pt1.X > pt2.X ? pt1.X : pt2.X;
+            var y1 = pt1.Y > pt2.Y ? pt2.Y : y;
+            var y2 = pt1.Y > pt2.Y ? pt1.Y : pt2.Y;
             var p1 = new Point2d(x2, y2);
             var p2 = new Point2d(x1, y1);
-            var viewTableRecord = i;
-            viewTableRecord.CenterPoint = new Point2d(p2.X + ((p1.X - p2.X) / 2.0), p2.Y + ((p1.Y - p2.Y) / 2.0));
-            viewTableRecord.Height = p1.Y - p2.Y;
-            viewTableRecord.Width = p1.X - p2.X;
-            e.Editor.SetCurrentView(i);
+            view.CenterPoint = new Point2d(p2.X + ((p1.X - p2.X) / 2.0), p2.Y + ((p1.Y - p2.Y) / 2.0));
+            view.Height = p1.Y - p2.Y;
+            view.Width = p1.X - p2.X;
+            doc.Editor.SetCurrentView(view);
         }
 
 
         /// <summary>
         /// Wraps one entity in a list and forwards the flag and margin.
         /// </summary>
-        public static void ZoomEnt(bool e, Entity i, int j)
+        public static void ZoomEnt(bool zoomOnly, Entity entity, int margin)
         {
             var lstEntity = new List<Entity>
             {
-                i
+                entity
             };
-            ZoomEnt(e, lstEntity, j);
+            ZoomEnt(zoomOnly, lstEntity, margin);
         }
 
         /// <summary>
@@ -100,94 +98,94 @@ namespace CADLocation
         /// </summary>
         private static List<Entity> lstEntCopy = new List<Entity>();//存副本的
 
-        public static void ZoomEnt(Autodesk.AutoCAD.ApplicationServices.Document e, Autodesk.AutoCAD.EditorInput.Editor i, bool j, List<Entity> m, double x)
+        public static void ZoomEnt(Autodesk.AutoCAD.ApplicationServices.Document doc, Autodesk.AutoCAD.EditorInput.Editor ed, bool zoomOnly, List<Entity> entities, double margin)
         {
             // Minimums start at the largest double and maximums at its negative, so the first
             // entity replaces them.
             const double infinity = double.MaxValue;
-            var y = infinity;
-            var @as = infinity;
-            var by = -infinity;
-            var db = -infinity;
-            using (e.TransactionManager.StartTransaction())
-                foreach (var ed in m)
+            var minX = infinity;
+            var minY = infinity;
+            var maxY = -infinity;
+            var maxX = -infinity;
+            using (doc.TransactionManager.StartTransaction())
+                foreach (var entity in entities)
                 {
-                    double[] @if;
-                    double[] @in;
+                    double[] minPt;
+                    double[] maxPt;
                     // The first array gives minimum X and Y at indexes 0 and 1, the second gives
                     // maximum X and Y.
-                    CADEntEdit.GetMinMaxPt(ed, out @if, out @in);
+                    CADEntEdit.GetMinMaxPt(entity, out minPt, out maxPt);
 
-                    if (y > @if[0])
+                    if (minX > minPt[0])
                     {
-                        y = @if[0];
+                        minX = minPt[0];
                     }
-                    if (@as > @if[1])
+                    if (minY > minPt[1])
                     {
-                        @as = @if[1];
+                        minY = minPt[1];
                     }
-                    if (by < @in[1])
+                    if (maxY < maxPt[1])
                     {
-                        by = @in[1];
+                        maxY = maxPt[1];
                     }
-                    if (db < @in[0])
+                    if (maxX < maxPt[0])
                     {
-                        db = @in[0];
+                        maxX = maxPt[0];
                     }
                 }
 
-            // Margin is x thousandths of the mean side: width 200, height 100 and x 10 give 150,
+            // The margin is that many thousandths of the mean side: width 200, height 100 and 10 give 150,
             // so 1.5 on each side.
-            var num = (db - y + (by - @as)) / 2.0;
-            x = (x * num) / 1000.0;
+            var num = (maxX - minX + (maxY - minY)) / 2.0;
+            margin = (margin * num) / 1000.0;
 
             using (var viewTableRecord = new ViewTableRecord())
             {
-                var point2d = new Point2d(db + x, by + x);
-                var point2d2 = new Point2d(y - x, @as - x);
+                var point2d = new Point2d(maxX + margin, maxY + margin);
+                var point2d2 = new Point2d(minX - margin, minY - margin);
 
-                // When j is false no view is set here; selection is left to SetSelEnt.
-                if (!j)
+                // When zoomOnly is false no view is set here; selection is left to SetSelEnt.
+                if (!zoomOnly)
                 {
-                    ww(i, point2d, point2d2);
-                    lstEntCopy = m;
+                    ZoomWindow(ed, point2d, point2d2);
+                    lstEntCopy = entities;
                     // Ctrl+C cancels any command in progress; the queued string runs after the current
                     // command returns, without echo.
                     const char c = '\u0003';
                     // 运行指定子程序
-                    i.Document.SendStringToExecute(c + "SetSelEnt" + "\n", true, false, false);
+                    ed.Document.SendStringToExecute(c + "SetSelEnt" + "\n", true, false, false);
                     return;
                 }
                 viewTableRecord.CenterPoint = new Point2d(point2d2.X + ((point2d.X - point2d2.X) / 2.0),
                     point2d2.Y + ((point2d.Y - point2d2.Y) / 2.0));
                 viewTableRecord.Height = point2d.Y - point2d2.Y;
                 viewTableRecord.Width = point2d.X - point2d2.X;
-                i.SetCurrentView(viewTableRecord);
-                i.UpdateScreen();
+                ed.SetCurrentView(viewTableRecord);
+                ed.UpdateScreen();
             }
         }
 
         /// <summary>
-        /// The entities of the active drawing, with a margin of j thousandths of their mean side;
-        /// e false leaves the selection to SetSelEnt.
+        /// The entities of the active drawing, widened by margin thousandths of their mean side;
+        /// zoomOnly false leaves the selection to SetSelEnt.
         /// </summary>
-        public static void ZoomEnt(bool e, List<Entity> i, int j)
+        public static void ZoomEnt(bool zoomOnly, List<Entity> entities, int margin)
         {
             var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            ZoomEnt(doc, doc.Editor, e, i, j);
+            ZoomEnt(doc, doc.Editor, zoomOnly, entities, margin);
         }
 
         /// <summary>
-        /// Shows the window from i (upper right) to j (lower left).
+        /// Shows the window from upperRight to lowerLeft.
         /// </summary>
-        private static void ww(Autodesk.AutoCAD.EditorInput.Editor e, Point2d i, Point2d j)
+        private static void ZoomWindow(Autodesk.AutoCAD.EditorInput.Editor ed, Point2d upperRight, Point2d lowerLeft)
         {
-            using (var m = new ViewTableRecord())
+            using (var view = new ViewTableRecord())
             {
-                m.CenterPoint = new Point2d(j.X + ((i.X - j.X) / 2.0), j.Y + ((i.Y - j.Y) / 2.0));
-                m.Height = i.Y - j.Y;
-                m.Width = i.X - j.X;
-                e.SetCurrentView(m);
+                view.CenterPoint = new Point2d(lowerLeft.X + ((upperRight.X - lowerLeft.X) / 2.0), lowerLeft.Y + ((upperRight.Y - lowerLeft.Y) / 2.0));
+                view.Height = upperRight.Y - lowerLeft.Y;
+                view.Width = upperRight.X - lowerLeft.X;
+                ed.SetCurrentView(view);
             }
         }
 
