@@ -107,9 +107,9 @@ namespace CADLocation
         /// <summary>
         /// The floor's own values, with every list empty.
         /// </summary>
-        public Data(Layer e) : base(e.Name, e.Handle, e.Height, e.DownHeight, e.Guid, e.Count, e.Pts, e.Max, e.Min)
+        public Data(Layer layer) : base(layer.Name, layer.Handle, layer.Height, layer.DownHeight, layer.Guid, layer.Count, layer.Pts, layer.Max, layer.Min)
         {
-            dics = e.dics;
+            dics = layer.dics;
             Ponts = new List<DPline>();
             Gaps = new List<DPline>();
             Borders = new List<GapBorder>();
@@ -134,14 +134,14 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// 立管定位块: stored in Indicators as SetDefineBlocks stores blocks, i being the label.
+        /// 立管定位块: stored in Indicators as SetDefineBlocks stores blocks, height being the label.
         /// </summary>
-        public void AddIndicators(List<BlockReference> e, string i, double m, double x)
+        public void AddIndicators(List<BlockReference> blocks, string height, double scale, double precision)
         {
-            SetDefineBlocks(e, Indicators, i, m, x);
+            SetDefineBlocks(blocks, Indicators, height, scale, precision);
         }
-        /// <param name="e">多义线</param>
-        public void SetPontData(Polyline e)
+        /// <param name="polyline">多义线</param>
+        public void SetPontData(Polyline polyline)
         {
             // The tolerance passed to DePartLine is SubClass.Check scaled by 100, so a Check of
             // 0.01 gives a tolerance of 1.
@@ -150,12 +150,12 @@ namespace CADLocation
             // carrying the polyline handle twice and the segment index j; a 4-vertex polyline
             // gives segments 0, 1 and 2 when open. A closed polyline also gets segment 3, from
             // the last vertex back to the first.
-            if (e.NumberOfVertices > 2)
+            if (polyline.NumberOfVertices > 2)
             {
-                var handle = e.Handle.ToString();              
-                for (int j = 0; j < (e.Closed ? e.NumberOfVertices : e.NumberOfVertices - 1); j++)
+                var handle = polyline.Handle.ToString();              
+                for (int j = 0; j < (polyline.Closed ? polyline.NumberOfVertices : polyline.NumberOfVertices - 1); j++)
                 {
-                    DPline obj = new DPline(e.GetPoint3dAt(j), e.GetPoint3dAt((j + 1) % e.NumberOfVertices), e.Layer,handle, handle,j);
+                    DPline obj = new DPline(polyline.GetPoint3dAt(j), polyline.GetPoint3dAt((j + 1) % polyline.NumberOfVertices), polyline.Layer,handle, handle,j);
                     LineHelp.DePartLine(0, obj, Ponts, check, Borders, Gaps, true);
                 }
             }
@@ -163,16 +163,16 @@ namespace CADLocation
             {
                 // With two vertices or fewer, the whole polyline becomes a single DPline built
                 // from the entity.
-                DPline obj = new DPline(e);
+                DPline obj = new DPline(polyline);
                 LineHelp.DePartLine(0, obj, Ponts, check, Borders, Gaps, true);
             }
         }
         /// <summary>
-        /// i is a label stored on every DefineBlock, and j and m are passed unchanged into each
-        /// RefBlock and each bounds-based DefineBlock. refblocks is local, so reference shapes are
-        /// never shared between calls.
+        /// height is a label stored on every DefineBlock, and scale and precision are passed
+        /// unchanged into each RefBlock and each bounds-based DefineBlock. refblocks is local, so
+        /// reference shapes are never shared between calls.
         /// </summary>
-        public void SetBlockData(List<BlockReference> e, string i, double j, double m)
+        public void SetBlockData(List<BlockReference> blocks, string height, double scale, double precision)
         {
            
             List<RefBlock>
@@ -181,7 +181,7 @@ namespace CADLocation
 
             List<BlockReference> valueBlocks = new List<BlockReference>();
 
-            foreach (BlockReference item in e)
+            foreach (BlockReference item in blocks)
             {
                 Extents3d? bounds = item.Bounds;
                 // References without bounds are skipped entirely and end up in no list.
@@ -219,10 +219,10 @@ namespace CADLocation
                     // reference. Later ones are still stored as blocks but do not replace it.
                     if (refBlock == null)
                     {
-                        RefBlock item4 = new RefBlock(item.Name, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), item.ScaleFactors.X, item.ScaleFactors.Y, j, m);
+                        RefBlock item4 = new RefBlock(item.Name, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), item.ScaleFactors.X, item.ScaleFactors.Y, scale, precision);
                         refblocks.Add(item4);
                     }
-                    DefineBlock item2 = new DefineBlock(item.Id, item.Name, i, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), j, m);
+                    DefineBlock item2 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), scale, precision);
                     Blocks.Add(item2);
                 }
                 else
@@ -233,7 +233,7 @@ namespace CADLocation
                     double num = item.Rotation % 1.57;
                     if ((num > -0.01 && num < 0.01) || Math.Abs(num) > 1.56)
                     {
-                        DefineBlock item3 = new DefineBlock(item.Id, item.Name, i, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), j, m);
+                        DefineBlock item3 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), scale, precision);
                         Blocks.Add(item3);
                     }
                     else
@@ -269,7 +269,7 @@ namespace CADLocation
                         // A rotated instance with a reference is stored through the
                         // reference-based constructor. That constructor gets the sine before the
                         // cosine, plus the position, instead of the instance's own bounds.
-                        DefineBlock item7 = new DefineBlock(item.Id, item.Name, i, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
+                        DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
                         Blocks.Add(item7);
                     }
                 }
@@ -303,30 +303,30 @@ namespace CADLocation
                 // same way an axis-aligned block is stored.
                 if (refBlock3 == null)
                 {
-                    DefineBlock item10 = new DefineBlock(item8.Id, item8.Name, i, item8.Handle.ToString(), item8.Layer, item8.Position.ToArray(), item8.Bounds.Value.MinPoint.ToArray(), item8.Bounds.Value.MaxPoint.ToArray(), j, m);
+                    DefineBlock item10 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item8.Position.ToArray(), item8.Bounds.Value.MinPoint.ToArray(), item8.Bounds.Value.MaxPoint.ToArray(), scale, precision);
                     Blocks.Add(item10);
                     continue;
                 }
                 Matrix3d blockTransform2 = item8.BlockTransform;
                 double item11 = Math.Cos(item8.Rotation);
                 double item12 = Math.Sin(item8.Rotation);
-                DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, i, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
+                DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
                 Blocks.Add(item13);
             }
         }
         /// <summary>
-        /// Uses the same two-pass sorting as SetBlockData but appends to the given list i instead
-        /// of Blocks. Here j is the label, and m and x take the places of j and m in SetBlockData.
+        /// Uses the same two-pass sorting as SetBlockData but appends to the given list defineBlocks
+        /// instead of Blocks.
         /// AddWaterBlock calls it to fill a collection.
         /// </summary>
-        private void SetDefineBlocks(List<BlockReference> e, List<DefineBlock> i, string j, double m, double x)
+        private void SetDefineBlocks(List<BlockReference> blocks, List<DefineBlock> defineBlocks, string height, double scale, double precision)
         {
             List<RefBlock>
                 refblocks = new List<RefBlock>();
 
             List<BlockReference> list = new List<BlockReference>();
 
-            foreach (BlockReference item in e)
+            foreach (BlockReference item in blocks)
             {
 
                 // For a nullable Extents3d this comparison with null tests HasValue, so references
@@ -353,19 +353,19 @@ namespace CADLocation
                         });
                         if (refBlock == null)
                         {
-                            RefBlock item4 = new RefBlock(item.Name, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), item.ScaleFactors.X, item.ScaleFactors.Y, m, x);
+                            RefBlock item4 = new RefBlock(item.Name, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), item.ScaleFactors.X, item.ScaleFactors.Y, scale, precision);
                             refblocks.Add(item4);
                         }
-                        DefineBlock item2 = new DefineBlock(item.Id, item.Name, j, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), m, x);
-                        i.Add(item2);
+                        DefineBlock item2 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), scale, precision);
+                        defineBlocks.Add(item2);
                     }
                     else
                     {
                         double num = item.Rotation % 1.57;
                         if ((num > -0.01 && num < 0.01) || Math.Abs(num) > 1.56)
                         {
-                            DefineBlock item3 = new DefineBlock(item.Id, item.Name, j, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), m, x);
-                            i.Add(item3);
+                            DefineBlock item3 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item.Position.ToArray(), item.Bounds.Value.MinPoint.ToArray(), item.Bounds.Value.MaxPoint.ToArray(), scale, precision);
+                            defineBlocks.Add(item3);
                         }
                         else
                         {
@@ -394,8 +394,8 @@ namespace CADLocation
                             Matrix3d blockTransform = item.BlockTransform;
                             double item5 = Math.Cos(item.Rotation);
                             double item6 = Math.Sin(item.Rotation);
-                            DefineBlock item7 = new DefineBlock(item.Id, item.Name, j, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
-                            i.Add(item7);
+                            DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
+                            defineBlocks.Add(item7);
                         }
                     }
                 }
@@ -424,25 +424,24 @@ namespace CADLocation
                          return false; });
                     if (refBlock3 == null)
                     {
-                        DefineBlock item10 = new DefineBlock(item8.Id, item8.Name, j, item8.Handle.ToString(), item8.Layer, item8.Position.ToArray(), item8.Bounds.Value.MinPoint.ToArray(), item8.Bounds.Value.MaxPoint.ToArray(), m, x);
-                        i.Add(item10);
+                        DefineBlock item10 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item8.Position.ToArray(), item8.Bounds.Value.MinPoint.ToArray(), item8.Bounds.Value.MaxPoint.ToArray(), scale, precision);
+                        defineBlocks.Add(item10);
                         continue;
                     }
                     Matrix3d blockTransform2 = item8.BlockTransform;
                     double item11 = Math.Cos(item8.Rotation);
                     double item12 = Math.Sin(item8.Rotation);
-                    DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, j, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
-                    i.Add(item13);
+                    DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
+                    defineBlocks.Add(item13);
                 }
             }
         }
         /// <summary>
-        /// i names the collection, j is the label given to each stored block, and m and x are
-        /// forwarded to SetDefineBlocks.
+        /// name is the collection's name, height is the label given to each stored block, and scale
+        /// and precision are forwarded to SetDefineBlocks.
         /// </summary>
-        public void AddWaterBlock(List<BlockReference> e, string i, string j, double m, double x)
+        public void AddWaterBlock(List<BlockReference> blocks, string name, string height, double scale, double precision)
         {
-            string name = i;
             List<DefineBlockCollection> waterBlocks = WaterBlocks;
             // Collections are matched by exact name, so at most one exists per name and later
             // calls with the same name append to it.
@@ -452,27 +451,25 @@ namespace CADLocation
             DefineBlockCollection collection = waterBlocks.Find(match);
             if (collection != null)
             {
-                SetDefineBlocks(e, collection.DefineBlocks, j, m, x);
+                SetDefineBlocks(blocks, collection.DefineBlocks, height, scale, precision);
                 return;
             }
             // A new collection gets a fixed layer string and is added to WaterBlocks before it is
             // filled.
             collection = new DefineBlockCollection(name, "CCZA喷头专用图层");
             WaterBlocks.Add(collection);
-            SetDefineBlocks(e, collection.DefineBlocks, j, m, x);
+            SetDefineBlocks(blocks, collection.DefineBlocks, height, scale, precision);
         }
         /// <summary>
         /// Each call appends one WaterText, so passing the same DBText twice yields two entries.
         /// </summary>
-        public void AddText(DBText e)
+        public void AddText(DBText dbText)
         {
-            List<WaterText> texts = Texts;
-            WaterText text = new WaterText(e);
-            texts.Add(text);
+            Texts.Add(new WaterText(dbText));
         }
-        public void AddText(MText e)
+        public void AddText(MText mText)
         {
-            Texts.Add(new WaterText(e));
+            Texts.Add(new WaterText(mText));
         }
     }
     /// <summary>
@@ -483,10 +480,10 @@ namespace CADLocation
     {
         public BlockReference block { get; set; }
         public string Tag { get; set; }
-        public CrossBlock(BlockReference e, string i)
+        public CrossBlock(BlockReference blockRef, string tag)
         {
-            block = e;
-            Tag = i;
+            block = blockRef;
+            Tag = tag;
         }
     }
 }
