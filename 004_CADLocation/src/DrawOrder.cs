@@ -37,39 +37,38 @@ namespace CADLocation
             Below
         }
         /// <summary>
-        /// Sends every id in e to the top or bottom. It returns before starting a transaction when
-        /// e is null or empty or when j is null, so a call that relies on the default j does
-        /// nothing.
+        /// Sends every id in ids to the top or bottom. It returns before starting a transaction
+        /// when ids is null or empty or when db is null, so a call that relies on the default db
+        /// does nothing.
         /// </summary>
-        public static void MoveObjects(ObjectIdCollection e, MoveType i, Database j=null)
+        public static void MoveObjects(ObjectIdCollection ids, MoveType moveType, Database db=null)
         {
-            if (e == null || e.Count == 0)
+            if (ids == null || ids.Count == 0)
             {
                 return;
             }
-            bool IsNulll = (j == null);
-            if (IsNulll)
+            if (db == null)
             {
                 return;
             }
-            using (Transaction o = j.StartTransaction())
+            using (Transaction transaction = db.StartTransaction())
             {
-                BlockTable m = o.GetObject(j.BlockTableId, OpenMode.ForRead) as BlockTable;
-                BlockTableRecord l = o.GetObject(m[BlockTableRecord.ModelSpace], OpenMode.ForRead) as BlockTableRecord;
+                BlockTable blockTable = transaction.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
+                BlockTableRecord modelSpace = transaction.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForRead) as BlockTableRecord;
                 // Opened for write because MoveToTop and MoveToBottom change this table; the block
                 // table and model space are only read.
-                DrawOrderTable k = o.GetObject(l.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
-                switch (i)
+                DrawOrderTable drawOrderTable = transaction.GetObject(modelSpace.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
+                switch (moveType)
                 {
                     case MoveType.Top:
                         {
-                            k.MoveToTop(e);
+                            drawOrderTable.MoveToTop(ids);
                             break;
                         }
                     case MoveType.Button:
                         {
 
-                            k.MoveToBottom(e);
+                            drawOrderTable.MoveToBottom(ids);
                             break;
                         }
 
@@ -80,7 +79,7 @@ namespace CADLocation
                             break;
                         }
                 }
-                o.Commit();
+                transaction.Commit();
             }
         }
 
@@ -88,59 +87,53 @@ namespace CADLocation
         /// Wraps the entity's Id in a one-element collection and passes it on, so the same
         /// null-database rule applies.
         /// </summary>
-        public static void MoveObjects(Entity e, MoveType i, Database j = null)
+        public static void MoveObjects(Entity entity, MoveType moveType, Database db = null)
         {
-            Entity n = e;
-            if (n == null)
+            if (entity == null)
             {
                 return;
             }
-            ObjectIdCollection k = new ObjectIdCollection();
-            k.Add(e.Id);
-            ObjectIdCollection m = k;
-            MoveType j2 = i;
-            Database l = j;
-            MoveObjects(m, j2, l);
+            ObjectIdCollection ids = new ObjectIdCollection();
+            ids.Add(entity.Id);
+            MoveObjects(ids, moveType, db);
         }
 
         /// <summary>
-        /// Places the ids in e directly above or below the reference object i. It returns early
-        /// when e is empty, m is null or i is a null id.
+        /// Places the ids directly above or below the reference object targetId. It returns early
+        /// when ids is empty, db is null or targetId is a null id.
         /// </summary>
-        public static void MoveObjects(ObjectIdCollection e, ObjectId i, MoveType j, Database m)
+        public static void MoveObjects(ObjectIdCollection ids, ObjectId targetId, MoveType moveType, Database db)
         {
-            if (e == null || e.Count == 0)
+            if (ids == null || ids.Count == 0)
             {
                 return;
             }
-            if (m == null)
+            if (db == null)
             {
                 return;
             }
-            if (i.IsNull)
+            if (targetId.IsNull)
             {
                 return;
             }
-            Transaction o = m.StartTransaction();
-            Transaction transaction = o;
+            Transaction transaction = db.StartTransaction();
             // The finally block disposes the transaction even if a move throws; in that case
             // Commit is skipped and the change is discarded.
             try
             {
-                BlockTable l = transaction.GetObject(m.BlockTableId, OpenMode.ForRead) as BlockTable;
-                BlockTableRecord n = transaction.GetObject(l[BlockTableRecord.ModelSpace], OpenMode.ForRead) as BlockTableRecord;
-                Transaction k = transaction;
-                DrawOrderTable drawOrderTable = k.GetObject(n.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
-                switch (j)
+                BlockTable blockTable = transaction.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
+                BlockTableRecord modelSpace = transaction.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForRead) as BlockTableRecord;
+                DrawOrderTable drawOrderTable = transaction.GetObject(modelSpace.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
+                switch (moveType)
                 {
                     case MoveType.Above:
                         {
-                            drawOrderTable.MoveAbove(e, i);
+                            drawOrderTable.MoveAbove(ids, targetId);
                             break;
                         }
                     case MoveType.Below:
                         {
-                            drawOrderTable.MoveBelow(e, i);
+                            drawOrderTable.MoveBelow(ids, targetId);
                             break;
                         }
                 }
@@ -156,19 +149,18 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// Single-id form of the relative move. A null e returns at once, and i and m are then
-        /// checked by the collection form.
+        /// Single-id form of the relative move. A null id returns at once, and targetId and db are
+        /// then checked by the collection form.
         /// </summary>
-        public static void MoveObjects(ObjectId e, ObjectId i, MoveType j, Database m)
+        public static void MoveObjects(ObjectId id, ObjectId targetId, MoveType moveType, Database db)
         {
-            if (e.IsNull)
+            if (id.IsNull)
             {
                 return;
             }
-            ObjectIdCollection k = new ObjectIdCollection();
-            k.Add(e);
-            ObjectIdCollection l = k;
-            MoveObjects(l, i, j, m);
+            ObjectIdCollection ids = new ObjectIdCollection();
+            ids.Add(id);
+            MoveObjects(ids, targetId, moveType, db);
         }
     }
 
