@@ -19,15 +19,15 @@ namespace CADLocation
         ///<summary>
         ///Get distance between entity
         ///</summary>
-        ///<param name="e">Offset Curve</param>
-        ///<param name="i">Get entity in MODEL Space </param>
+        ///<param name="curve">Offset Curve</param>
+        ///<param name="objects">Get entity in MODEL Space </param>
         ///<return>Distance</return>
-        public double GetDistance(Curve e, DBObjectCollection i)
+        public double GetDistance(Curve curve, DBObjectCollection objects)
         {
             List<double> l = new List<double>();
-            Point3d pf = e.StartPoint;
-            Point3d pl = e.EndPoint;
-            foreach (DBObject ob in i)
+            Point3d pf = curve.StartPoint;
+            Point3d pl = curve.EndPoint;
+            foreach (DBObject ob in objects)
             {
                 // p is the curve's end point and pf its start point; every branch compares the two
                 // ends and keeps the smaller distance.
@@ -70,7 +70,7 @@ namespace CADLocation
                         //附加至比较集合
                         DBObjectCollection db = new DBObjectCollection();
                         db.Add(polyline);
-                        double g = GetDistance(e, db);
+                        double g = GetDistance(curve, db);
                         l.Insert(0, g);
                         polyline.Dispose();
                     }
@@ -81,7 +81,7 @@ namespace CADLocation
                         br.Explode(pts);
                         if (pts != null)
                         {
-                            double g = GetDistance(e, pts);
+                            double g = GetDistance(curve, pts);
                             l.Insert(0, g);
                             foreach (DBObject part in pts) part.Dispose();
                         }
@@ -94,7 +94,7 @@ namespace CADLocation
                     DBObjectCollection mt = new DBObjectCollection();
                     (ob as MText).Explode(mt);
                     //附加至比较集合
-                    double g = GetDistance(e, mt);
+                    double g = GetDistance(curve, mt);
                     l.Insert(0, g);
                     foreach (DBObject part in mt) part.Dispose();
                 }
@@ -110,7 +110,7 @@ namespace CADLocation
                     //附加至比较集合
                     DBObjectCollection db = new DBObjectCollection();
                     db.Add(polyline);
-                    double g = GetDistance(e, db);
+                    double g = GetDistance(curve, db);
                     l.Insert(0, g);
                     polyline.Dispose();
                 }
@@ -123,7 +123,7 @@ namespace CADLocation
                     Plane p1 = new Plane(Point3d.Origin, new Vector3d(0, 0, 1));
                     // Any real crossing of the object and the curve means zero distance, which
                     // ends the whole search at once.
-                    en.IntersectWith(e, Intersect.OnBothOperands, p1, points, System.IntPtr.Zero, System.IntPtr.Zero);
+                    en.IntersectWith(curve, Intersect.OnBothOperands, p1, points, System.IntPtr.Zero, System.IntPtr.Zero);
                     if (points != null && points.Count > 0)
                     {
                         return 0;
@@ -131,7 +131,7 @@ namespace CADLocation
                     // The points collection is still empty here, so it only receives the crossings
                     // found when e is extended. Each crossing is then measured to the nearer end
                     // of e.
-                    e.IntersectWith(en, Intersect.ExtendThis, p1, points, System.IntPtr.Zero, System.IntPtr.Zero);
+                    curve.IntersectWith(en, Intersect.ExtendThis, p1, points, System.IntPtr.Zero, System.IntPtr.Zero);
                     if (points != null && points.Count > 0)
                     {
                         for (int j = 0; j < points.Count; j++)
@@ -166,28 +166,28 @@ namespace CADLocation
         ///<summary>
         ///获将选择目标的矩形顶点坐标数组
         ///</summary>
-        ///<param name="e">entity</param>
-        ///<param name="i">该目标相对坐标系旋转角度</param>
+        ///<param name="entity">entity</param>
+        ///<param name="angle">该目标相对坐标系旋转角度</param>
         ///<return>Point3dCollection</return>
-        public Point3dCollection GetExtents(Entity e, double i)
+        public Point3dCollection GetExtents(Entity entity, double angle)
         {
             Extents3d en;
-            if (i != 0)//方向不正交，旋转该坐标系进行计算
+            if (angle != 0)//方向不正交，旋转该坐标系进行计算
             {
                 // TransformBy needs write access, so the entity is upgraded here and downgraded
                 // once it has been restored.
-                e.UpgradeOpen();
-                Matrix3d mt = Matrix3d.Rotation(-i, new Vector3d(0, 0, 1), Point3d.Origin);
-                Matrix3d bk = Matrix3d.Rotation(i, new Vector3d(0, 0, 1), Point3d.Origin);
-                e.TransformBy(mt);
-                en = GetExtents(e);
-                e.TransformBy(bk);
-                e.DowngradeOpen();
+                entity.UpgradeOpen();
+                Matrix3d mt = Matrix3d.Rotation(-angle, new Vector3d(0, 0, 1), Point3d.Origin);
+                Matrix3d bk = Matrix3d.Rotation(angle, new Vector3d(0, 0, 1), Point3d.Origin);
+                entity.TransformBy(mt);
+                en = GetExtents(entity);
+                entity.TransformBy(bk);
+                entity.DowngradeOpen();
             }
             else
             {
                 #region 正交
-                en = GetExtents(e);
+                en = GetExtents(entity);
                 #endregion
             }
             // Only X and Y from the extents are used; every corner gets Z = 0.
@@ -197,11 +197,11 @@ namespace CADLocation
             p.Add(new Point3d(en.MaxPoint.X, en.MaxPoint.Y, 0));
             Point3d m = en.MaxPoint;
             p.Add(new Point3d(m.X, en.MinPoint.Y, 0));
-            if (i != 0)
+            if (angle != 0)
             {
                 for (int k = 0; k < p.Count; k++)
                 {
-                    p[k] = p[k].TransformBy(Matrix3d.Rotation(i, new Vector3d(0, 0, 1), Point3d.Origin));
+                    p[k] = p[k].TransformBy(Matrix3d.Rotation(angle, new Vector3d(0, 0, 1), Point3d.Origin));
                 }
             }
             return p;
@@ -209,27 +209,27 @@ namespace CADLocation
         ///<summary>
         ///获取目标的顶点坐标
         ///</summary>
-        ///<param name="e">需要计算的目标对象</param>
+        ///<param name="entity">需要计算的目标对象</param>
         ///<return>Extents3d</return>
-        public Extents3d GetExtents(Entity e)
+        public Extents3d GetExtents(Entity entity)
         {
             Extents3d en = new Extents3d();
-            if ((e is BlockReference) == true)//块对象
+            if ((entity is BlockReference) == true)//块对象
             {
-                en = (e as BlockReference).GeometricExtents;
+                en = (entity as BlockReference).GeometricExtents;
                 return en;
             }
             else
             {
-                en = e.GeometricExtents;
+                en = entity.GeometricExtents;
                 // For a spline, the box around its grip points replaces the geometric extents only
                 // when it lies wholly inside them; otherwise the geometric extents are kept.
-                if (e is Spline)
+                if (entity is Spline)
                 {
                     Point3dCollection grip = new Point3dCollection();
                     IntegerCollection icol = null;
                     IntegerCollection icol1 = null;
-                    e.GetGripPoints(grip, icol, icol1);
+                    entity.GetGripPoints(grip, icol, icol1);
                     if (grip == null)
                     {
                         return en;
@@ -245,7 +245,7 @@ namespace CADLocation
                         extents.MinPoint.X >= en.MinPoint.X &&
                         extents.MinPoint.Y >= en.MinPoint.Y)
                     {
-                        if (e is Spline)
+                        if (entity is Spline)
                         {
                             //样条曲线
                             en = extents;
@@ -254,7 +254,7 @@ namespace CADLocation
                     }
                     else
                     {
-                        if (!(e is Spline))
+                        if (!(entity is Spline))
                         {
                             en = extents;
                         }

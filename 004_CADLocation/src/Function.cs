@@ -20,38 +20,38 @@ namespace CADLocation
     public static class Function
     {
         /// <summary>
-        /// Offsets e by distance i at angle j (radians), measured from the +Y axis toward +X: x =
-        /// e[0] + i·sin j and y = e[1] + i·cos j. For example, e = (5, 5), i = 10, j = π/2 gives
-        /// (15, 5). Z is always 0.
+        /// Offsets point by distance at angle (radians), measured from the +Y axis toward +X: x =
+        /// point[0] + distance·sin angle and y = point[1] + distance·cos angle. For example,
+        /// point = (5, 5), distance = 10, angle = π/2 gives (15, 5). Z is always 0.
         /// </summary>
-        public static Point3d GetPoint(double[] e, double i, double j)
+        public static Point3d GetPoint(double[] point, double distance, double angle)
         {
-            double num = Math.Cos(j);
-            double num2 = Math.Sin(j);
-            double num3 = i * num2 + e[0];
-            double num4 = i * num;
-            return new Point3d(num3, num4 + e[1], 0.0);
+            double num = Math.Cos(angle);
+            double num2 = Math.Sin(angle);
+            double num3 = distance * num2 + point[0];
+            double num4 = distance * num;
+            return new Point3d(num3, num4 + point[1], 0.0);
         }
 
         /// <summary>
         /// The same offset with the angle given by its sine and cosine.
         /// </summary>
-        public static Point3d GetPoint(Point3d e, double i, double sin, double cos)
+        public static Point3d GetPoint(Point3d point, double distance, double sin, double cos)
         {
-            return new Point3d(i * sin + e.X, i * cos + e.Y, 0.0);
+            return new Point3d(distance * sin + point.X, distance * cos + point.Y, 0.0);
         }
 
         /// <summary>
-        /// Uses the same offset rule as the array overload, with the base taken from e.X and e.Y.
-        /// e.Z is dropped and the result lies at Z = 0.
+        /// Uses the same offset rule as the array overload, with the base taken from point.X and
+        /// point.Y. point.Z is dropped and the result lies at Z = 0.
         /// </summary>
-        public static Point3d GetPoint(Point3d e, double i, double j)
+        public static Point3d GetPoint(Point3d point, double distance, double angle)
         {
-            double num = Math.Cos(j);
-            double num2 = Math.Sin(j);
-            double num3 = i * num2 + e.X;
-            double num4 = i * num;
-            return new Point3d(num3, num4 + e.Y, 0.0);
+            double num = Math.Cos(angle);
+            double num2 = Math.Sin(angle);
+            double num3 = distance * num2 + point.X;
+            double num4 = distance * num;
+            return new Point3d(num3, num4 + point.Y, 0.0);
         }
 
         /// <summary>
