@@ -998,9 +998,9 @@ namespace CADLocation
                 }
                 catch (System.Exception e)
                 {
-                    // Any COM or cast failure is passed to ExMethod.va before SetVariable runs, so
+                    // Any COM or cast failure is passed to ExMethod.LogException before SetVariable runs, so
                     // the variable is left unchanged.
-                    ExMethod.va(e);
+                    ExMethod.LogException(e);
                     return;
                 }
             }
@@ -1261,9 +1261,9 @@ namespace CADLocation
             }
             catch (System.Exception ex)
             {
-                // Any exception is passed to ExMethod.va. A transaction not yet committed when it
+                // Any exception is passed to ExMethod.LogException. A transaction not yet committed when it
                 // occurs is aborted as its using block disposes it.
-                ExMethod.va(ex);
+                ExMethod.LogException(ex);
             }
 
 

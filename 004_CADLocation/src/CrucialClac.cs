@@ -92,7 +92,7 @@ namespace CADLocation
                     // Removing the block means it can be bound to only one pipe end, and the
                     // recursion through GetBlockPipe cannot pick it again.
                     SubClass.Blocks.Remove(tempBlock);
-                    // A block on this marker layer is not made a node; the pair goes to ls with
+                    // A block on this marker layer is not made a node; the pair goes to TraceEnd with
                     // three times the base distance instead.
                     if (tempBlock.layer != "CCZA图元标记图层")
                     {
@@ -113,7 +113,7 @@ namespace CADLocation
 
                     else
                     {
-                        ls(m_Start, m_End, dis * 3);
+                        TraceEnd(m_Start, m_End, dis * 3);
                     }
                     return;
                 }
@@ -214,12 +214,12 @@ namespace CADLocation
         static void GetBlockPipeEnd(PipeStruct m_Start, PipeStruct m_End)
         {
             // The wide crossing search runs with base distance 1000 * Check and ratio 0.2. If it
-            // traced no pair, the pair goes to ls with three times the distance.
+            // traced no pair, the pair goes to TraceEnd with three times the distance.
             var dis = SubClass.Check * 1000;
             var ratio = 0.2;
             if (!DisPulisSubstraction(m_Start, m_End, dis, ratio))
             {
-                ls(m_Start, m_End, dis * 3);
+                TraceEnd(m_Start, m_End, dis * 3);
             }
         }
 
@@ -558,7 +558,7 @@ namespace CADLocation
         /// <summary>
         /// The traced pipe ends here: it is checked against the route's end point.
         /// </summary>
-        static void ls(PipeStruct m_Start, PipeStruct m_End, double minBound)
+        static void TraceEnd(PipeStruct m_Start, PipeStruct m_End, double minBound)
         {
             MergeStartPoint(m_Start, m_End, minBound);
         }

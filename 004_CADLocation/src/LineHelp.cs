@@ -1,7 +1,7 @@
 /*
  * Traces routes through line segments on the same layer, and prepares those segments for tracing.
  * GetPathByPline seeds a point list from a connection. pl then finds lines touching either end of
- * the starting line, and pm keeps walking from each line's far end. At every branch the
+ * the starting line, and ContinuePath keeps walking from each line's far end. At every branch the
  * remaining-line list and the point list are copied, so sibling routes never share state, and each
  * finished route is appended to the shared paths list. GetCrossPoint and GetPontBorderOfGap split
  * lines where they cross or where a line end falls near another line. GetGapBorderOfPont records
@@ -24,7 +24,7 @@ namespace CADLocation
         /// Starts a trace from pline0. Every line in plines0 whose nearer end lies within check of
         /// pline0's start or end becomes a branch, holding its own copy of the remaining lines
         /// without that line and of points plus the two joined ends. The branch continues from the
-        /// candidate's other end through pm. One candidate can join both ends of pline0 and then
+        /// candidate's other end through ContinuePath. One candidate can join both ends of pline0 and then
         /// yields two branches; if no line joins at all, points itself is stored as a finished
         /// route.
         /// </summary>
@@ -142,7 +142,7 @@ namespace CADLocation
                 // into another.
                 for (int i = 0; i < ens.Count; i++)
                 {
-                    pm(ens[i].plines, ens[i].point,ens[i].pline.Guid, check, ens[i].points, ref paths);
+                    ContinuePath(ens[i].plines, ens[i].point,ens[i].pline.Guid, check, ens[i].points, ref paths);
                 }
             }
             else
@@ -158,7 +158,7 @@ namespace CADLocation
         /// paths as received. Each recursion shrinks plines by one, so the walk ends once lines run
         /// out.
         /// </summary>
-        private static void pm(List<DPline> plines,Point3d point,string guid, double check, List<DefinePoint> points, ref List<List<DefinePoint>> paths)
+        private static void ContinuePath(List<DPline> plines,Point3d point,string guid, double check, List<DefinePoint> points, ref List<List<DefinePoint>> paths)
         {
             List<FNext> next = new List<FNext>();
             for (int i = 0; i < plines.Count; i++)
@@ -232,7 +232,7 @@ namespace CADLocation
                 points.Add(new DefinePoint(point,guid));
                 foreach (var n in next)
                 {
-                    pm(n.plines, n.point,n.pline.Guid, check, n.points, ref paths);
+                    ContinuePath(n.plines, n.point,n.pline.Guid, check, n.points, ref paths);
                 }
             }
             else

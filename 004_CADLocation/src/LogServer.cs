@@ -42,7 +42,7 @@ namespace CADLocation
         {
             LogServer.Server.Error(ex);
         }
-        public static void va(Exception ex)
+        public static void LogException(Exception ex)
         {
             LogServer.Server.Error(ex);
         }

@@ -243,9 +243,9 @@ namespace CADLocation
             {
                 rets = node.Combine2RealLine(blockAddr, createBlock);
                 var parentLines = new List<RealPipe>();
-                // qc receives the whole tree and the found node; its results are appended after
+                // GetParentPipes receives the whole tree and the found node; its results are appended after
                 // the segments of the found node's subtree.
-                qc(this, node, parentLines, null, blockAddr, createBlock);
+                GetParentPipes(this, node, parentLines, null, blockAddr, createBlock);
                 rets.AddRange(parentLines);
             }
             return rets;
@@ -570,7 +570,7 @@ namespace CADLocation
         /// that leads back from node to the start of the tree. Returns whether node lies below
         /// current.
         /// </summary>
-        private static bool qc(PipeStruct current, PipeStruct node, List<RealPipe> lines, PipeStruct parent, Dictionary<string, List<string>> blockAddr, bool createBlock)
+        private static bool GetParentPipes(PipeStruct current, PipeStruct node, List<RealPipe> lines, PipeStruct parent, Dictionary<string, List<string>> blockAddr, bool createBlock)
         {
             if (current == node)
                 return true;
@@ -578,7 +578,7 @@ namespace CADLocation
                 return false;
             foreach (var item in current.Son)
             {
-                if (qc(item, node, lines, current, blockAddr, createBlock))
+                if (GetParentPipes(item, node, lines, current, blockAddr, createBlock))
                 {
                     var dc = new RealPipe();
                     dc.LineHandle = current.Self.Handle.Split(new[] { '_' })[0];

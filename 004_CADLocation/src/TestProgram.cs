@@ -30,7 +30,7 @@ namespace CADLocation
     public partial class TestProgram
     {
         #region ===BitBlt动态位图拷贝实现图形右键菜单===
-        private PaletteSet wi;
+        private PaletteSet paletteSet;
 
         /// <summary>
         /// Imports the GDI block-transfer function; dwRop is the raster-operation code that decides

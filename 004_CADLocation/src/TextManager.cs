@@ -1,6 +1,6 @@
 /*
  * Runs the GetText command. It reads a request from the transfer channel: a colour, a flag and a
- * sort mode. It then prompts the user to select text-like entities through a filter built by gv,
+ * sort mode. It then prompts the user to select text-like entities through a filter built by GetTextFilter,
  * and recolours each picked entity inside one transaction. The entities' strings are gathered into
  * one shared list in the way the mode chooses: pick order, sorted joins, rows ordered by Y then X,
  * lone multiplication or diameter symbols paired with nearby numbers, or groups taken from the
@@ -51,12 +51,12 @@ namespace CADLocation
         /// </summary>
         /// <param name="array">字符串数组</param>
         /// <returns></returns>
-        private db.TypedValue[] gv(params string[] array)
+        private db.TypedValue[] GetTextFilter(params string[] array)
         {
             // Builds a nested DXF filter of the form OR( AND( TEXT or MTEXT, any text pattern ),
             // AND( ATTDEF or ATTRIB, any tag pattern ) ). The list starts with the outer OR, the
             // first AND and the already closed entity-type OR, so every later operator must close
-            // in reverse order or the filter is rejected. For example gv("*5*") admits TEXT and
+            // in reverse order or the filter is rejected. For example GetTextFilter("*5*") admits TEXT and
             // MTEXT whose contents match *5*, and attributes whose tag matches *5*.
             List<db.TypedValue> list = new List<db.TypedValue>() {
                 new db.TypedValue((int)DxfCode.Operator,"<OR"),
@@ -67,7 +67,7 @@ namespace CADLocation
                 new db.TypedValue((int)DxfCode.Operator,"OR>"),
             };
             // With no patterns this block is skipped and only the entity-type test remains, so
-            // gv(new string[0]) selects every TEXT, MTEXT, ATTDEF and ATTRIB entity.
+            // GetTextFilter(new string[0]) selects every TEXT, MTEXT, ATTDEF and ATTRIB entity.
             if (array.Length > 0)
             {
                 list.Add(new db.TypedValue((int)DxfCode.Operator, "<OR"));
@@ -155,7 +155,7 @@ namespace CADLocation
                             //按选择的文字顺序A、选择顺序
                             case EnumCollection.DBSortMode.ClickingOrder:
                                 //执照过滤器，选择文字对象，生产List<string>
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
                                 // A cancelled or empty selection returns a status other than OK
                                 // and leaves the list empty for this mode. Otherwise strings are
                                 // added in the order GetObjectIds yields them, with no sorting.
@@ -188,7 +188,7 @@ namespace CADLocation
                             //按选择的文字顺序B、char文本
                             case EnumCollection.DBSortMode.ClickingOrderWithorLines:
                                 //执照过滤器，选择文字对象，生产List<string>
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
                                 if (pdata.Status == PromptStatus.OK)
                                 {
                                     // DBSort wraps each entity so that the list can be reordered
@@ -222,7 +222,7 @@ namespace CADLocation
                                 }
                                 break;
                             case EnumCollection.DBSortMode.ClickingOrderWithChar:
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
                                 if (pdata.Status == PromptStatus.OK)
                                 {
                                     List<DBSort> _l = new List<DBSort>();
@@ -259,7 +259,7 @@ namespace CADLocation
                                 break;
                             //按字符顺序
                             case EnumCollection.DBSortMode.CharOrder:
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
                                 if (pdata.Status == PromptStatus.OK)
                                 {
                                     // Strings are joined in GetObjectIds order with no sort and no
@@ -288,7 +288,7 @@ namespace CADLocation
                                 break;
                             case EnumCollection.DBSortMode.xclickOrder:
                                 //执照过滤器，选择文字对象，生产List<string>
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
                                 if (pdata.Status == PromptStatus.OK)
                                 {
                                     // Each DBSortModel collects the entities of one row and stores
@@ -358,7 +358,7 @@ namespace CADLocation
                                 break;
                             case EnumCollection.DBSortMode.ClickingOrder_BSWG:
                                 //依次点击文字
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[] { "*0*", "*1*", "*2*", "*3*", "*4*", "*5*", "*6*", "*7*", "*8*", "*9*", "*`**", "*X*", "*×*", "*x*", "*D*", "*d*", "*`φ*", "*`%`%`C*" })));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[] { "*0*", "*1*", "*2*", "*3*", "*4*", "*5*", "*6*", "*7*", "*8*", "*9*", "*`**", "*X*", "*×*", "*x*", "*D*", "*d*", "*`φ*", "*`%`%`C*" })));
                                 // r1 recognises a complete dimension within one string, such as
                                 // "200*300", "200 x 300" or "D150", ignoring case. r2 only needs a
                                 // run of two to five digits anywhere, so "8" fails while "1200"
@@ -565,7 +565,7 @@ namespace CADLocation
                                 // reappears later starts a new one.
                                 Dictionary<string, List<Entity>> dict = new Dictionary<string, List<Entity>>();
                                 StringBuilder _sb1 = new StringBuilder();
-                                pdata = ed.GetSelection(new SelectionFilter(gv(new string[0])));
+                                pdata = ed.GetSelection(new SelectionFilter(GetTextFilter(new string[0])));
 
                                 if (pdata.Status == PromptStatus.OK)
                                 {

@@ -1078,7 +1078,7 @@ namespace CADLocation
 			}
 			else if (obj is BlockReference)
 			{
-				// A failed explode shows a message box and calls ExMethod.va, then goes on to
+				// A failed explode shows a message box and calls ExMethod.LogException, then goes on to
 				// measure against whatever pieces the collection holds, possibly none, so 1E+16
 				// can come back.
 				DBObjectCollection objects = new DBObjectCollection();
@@ -1089,7 +1089,7 @@ namespace CADLocation
 				catch (System.Exception ex)
 				{
 					System.Windows.Forms.MessageBox.Show("计算点到图块的距离失败。\n异常原因:图块炸开失败!\n错误代码:" + ex.Message);
-					ExMethod.va(ex);
+					ExMethod.LogException(ex);
 				}
 				// A minDistance of 0 lets the scan go through every piece, so the smallest
 				// distance is the one kept.

@@ -1225,8 +1225,8 @@ namespace CADLocation
                     // Both tolerances are rescaled to the drawing, so scale 1000 gives 30.5 and
                     // scale 100 gives 3.05. They replace the constructor values for this trace and
                     // any later trace by this instance.
-                    ha = DefineAttribute.dfattr.Scale / 1000 * 30.5;
-                    hb = DefineAttribute.dfattr.Scale / 1000 * 30.5;
+                    touchDistance = DefineAttribute.dfattr.Scale / 1000 * 30.5;
+                    sideBand = DefineAttribute.dfattr.Scale / 1000 * 30.5;
                     // CalcSelect draws the traced polylines and labels and recolors blocks inside
                     // this transaction, and the commit keeps all of it.
                     CalcSelect(doctag, layers, wresult, trans, db, rule, indicatorhandle);
@@ -1271,7 +1271,7 @@ namespace CADLocation
                     LayerManeger manager = new LayerManeger();
                     manager.Checklayer("CCZA文字标记图层", DefineAttribute.colorattr.textColor.GetRGB());
                     manager.Checklayer("CCZA量取长度专用图层", DefineAttribute.colorattr.lineColor.GetRGB());
-                    ha = hb = DefineAttribute.dfattr.Scale / 1000 * 30.5;
+                    touchDistance = sideBand = DefineAttribute.dfattr.Scale / 1000 * 30.5;
                     // The indicators are listed first: a trace takes its indicator out of the
                     // floor's list and puts it back.
                     foreach (DefineBlock indicator in dwg.Datas.SelectMany(e => e.Indicators).ToList())
@@ -2148,9 +2148,9 @@ namespace CADLocation
             {
                 // Finds every free segment on the picked layers that continues the edge from
                 // curstruct to prestruct, adds a child for each, moves it to the used group and
-                // recurses through GetBlock. A segment joins when one end lies within ha of
+                // recurses through GetBlock. A segment joins when one end lies within touchDistance of
                 // prestruct, or when it crosses the edge's line near prestruct or inside the edge.
-                // Failing those, the nearest segment running alongside the edge within hb joins.
+                // Failing those, the nearest segment running alongside the edge within sideBand joins.
                 List<WaterStruct> datastruct = new List<WaterStruct>();
                 List<WaterStruct> datastruct1 = new List<WaterStruct>();
                 DPline spepipe = null;
@@ -2174,9 +2174,9 @@ namespace CADLocation
                         for (var j = 0; j < pipes.Count; j++)
                         {
                             var pipe = pipes[j];
-                            var start = WMMath.InClose(pipe.Pline.StartPoint, prestruct.Point, ha);
-                            var end = WMMath.InClose(pipe.Pline.EndPoint, prestruct.Point, ha);
-                            // A segment with both ends within ha of prestruct is too short to give
+                            var start = WMMath.InClose(pipe.Pline.StartPoint, prestruct.Point, touchDistance);
+                            var end = WMMath.InClose(pipe.Pline.EndPoint, prestruct.Point, touchDistance);
+                            // A segment with both ends within touchDistance of prestruct is too short to give
                             // a direction, so it is skipped and stays free.
                             if (start && end)
                                 continue;
@@ -2246,16 +2246,16 @@ namespace CADLocation
                                 double result1 = WMMath.DotProduct(dot, curstruct.Point, prestruct.Point);
                                 double result2 = WMMath.DotProduct(dot, pipe.Pline.StartPoint, pipe.Pline.EndPoint);
                                 // Above -0.01, the crossing is at or past an end of the edge and
-                                // must then lie within ha of prestruct. The code treats negative
+                                // must then lie within touchDistance of prestruct. The code treats negative
                                 // values as strictly inside the edge, and in that case a new node
                                 // is inserted into the edge at the crossing.
                                 if (result1 > -0.01)
                                 {
                                     //当前点和垂点很近
-                                    if (!WMMath.InClose(prestruct.Point, dot, ha))
+                                    if (!WMMath.InClose(prestruct.Point, dot, touchDistance))
                                         continue;
-                                    var result12 = WMMath.InClose(dot, pipe.Pline.StartPoint, ha);
-                                    var result13 = WMMath.InClose(dot, pipe.Pline.EndPoint, ha);
+                                    var result12 = WMMath.InClose(dot, pipe.Pline.StartPoint, touchDistance);
+                                    var result13 = WMMath.InClose(dot, pipe.Pline.EndPoint, touchDistance);
                                     // When the crossing is at or past an end of the segment, the
                                     // ends near the crossing decide the child. When both ends are
                                     // near, the end closer to prestruct is used, and equal
@@ -2373,8 +2373,8 @@ namespace CADLocation
                                 {
                                     if (result2 > -0.01)
                                     {
-                                        var result12 = WMMath.InClose(dot, pipe.Pline.StartPoint, ha);
-                                        var result13 = WMMath.InClose(dot, pipe.Pline.EndPoint, ha);
+                                        var result12 = WMMath.InClose(dot, pipe.Pline.StartPoint, touchDistance);
+                                        var result13 = WMMath.InClose(dot, pipe.Pline.EndPoint, touchDistance);
                                         if (result12 && result13)
                                         {
                                             var result00 = WMMath.Distance(prestruct.Point, pipe.Pline.StartPoint);
@@ -2497,12 +2497,12 @@ namespace CADLocation
                             {
                                 // With no crossing, the segment is tested for running alongside
                                 // the edge: the cross product of prestruct and the segment, over
-                                // twice its length, must fall within ±hb. For example, 60 over a
-                                // length of 10 gives 3, inside the default hb of 10. The nearest
+                                // twice its length, must fall within ±sideBand. For example, 60 over a
+                                // length of 10 gives 3, inside the default sideBand of 10. The nearest
                                 // such segment within mindis becomes the candidate.
                                 var result = WMMath.CrossProduct(prestruct.Point, pipe.Pline.StartPoint, pipe.Pline.EndPoint);
                                 var val = result / (pipe.Pline.Length * 2);
-                                if (val > -hb && val < hb)
+                                if (val > -sideBand && val < sideBand)
                                 {
                                     var val1 = WMMath.Dist_PointToLine(prestruct.Point, pipe);
                                     if (val1 < mindis)
@@ -2565,24 +2565,21 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// ha starts as 25 * SubClass.Check and hb as 10; MarkSelectIndicator later replaces both
+        /// touchDistance starts as 25 * SubClass.Check and sideBand as 10; MarkSelectIndicator later replaces both
         /// with scale-based values.
         /// </summary>
         public WaterDetected()
         {
-            double val = SubClass.Check;
-            double val1 = 25;
-            ha = val * val1;
-            double val2 = 10;
-            hb = val2;
+            touchDistance = SubClass.Check * 25;
+            sideBand = 10;
         }
         /// <summary>
-        /// ha is the distance within which GetLine treats a point as touching a node or a crossing.
+        /// touchDistance is the distance within which GetLine treats a point as touching a node or a crossing.
         /// </summary>
-        private double ha;
+        private double touchDistance;
         /// <summary>
-        /// hb is the band for the side-by-side test in GetLine.
+        /// sideBand is the band for the side-by-side test in GetLine.
         /// </summary>
-        private double hb;
+        private double sideBand;
     }
 }
