@@ -49,16 +49,16 @@ namespace CADLocation
         /// <summary>
         /// 转化后进行排序
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="specifications"></param>
         /// <returns></returns>
-        public static List<string> func_OrderSpecifications(List<string> e)
+        public static List<string> func_OrderSpecifications(List<string> specifications)
         {
             var list = new List<string>();
             var list2 = new List<string>(); //存放不匹配的对象
 
             #region 查询匹配项
 
-            foreach (var v in e)
+            foreach (var v in specifications)
             {
                 // A null result from GetSpecific marks a label as unrecognised; recognised labels
                 // have x, X and × rewritten to * and are returned in that rewritten form.
@@ -155,13 +155,13 @@ namespace CADLocation
         /// <summary>
         /// 查询扩展数据
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="entity"></param>
         /// <returns></returns>
-        public static DefineXData GetXdata(this Entity e)
+        public static DefineXData GetXdata(this Entity entity)
         {
             // XData can be null when the entity carries no extended data, and the method then
             // returns null.
-            ResultBuffer rd = e.XData;
+            ResultBuffer rd = entity.XData;
             var list = new List<string>();
             bool flag = false;
             if (rd != null)
@@ -200,25 +200,25 @@ namespace CADLocation
         /// <summary>
         /// 开启事务 需要使用using包含
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="db"></param>
         /// <returns></returns>
-        public static Transaction StartTransaction(this Database e)
+        public static Transaction StartTransaction(this Database db)
         {
             // The caller owns the returned transaction and must dispose it, either with using or
             // through Diss.
-            return e.TransactionManager.StartTransaction();
+            return db.TransactionManager.StartTransaction();
         }
 
         /// <summary>
         /// 提交事务并释放
         /// </summary>
-        /// <param name="e"></param>
-        public static void Diss(this Transaction e)
+        /// <param name="tr"></param>
+        public static void Diss(this Transaction tr)
         {
             // Commit runs before Dispose; disposing without a commit would roll back the changes,
             // and if Commit throws, Dispose is not reached here.
-            e.Commit();
-            e.Dispose();
+            tr.Commit();
+            tr.Dispose();
         }
 
         /// <summary>
@@ -226,60 +226,60 @@ namespace CADLocation
         /// insertion position for texts and block references, and the centre for circles, arcs and
         /// ellipses.
         /// </summary>
-        public static Point3d GetBasicPoint(this DBObject e)
+        public static Point3d GetBasicPoint(this DBObject obj)
         {
-            if (e is Line)
+            if (obj is Line)
             {
-                var line = e as Line;
+                var line = obj as Line;
                 return line.StartPoint;
             }
-            if (e is Polyline)
+            if (obj is Polyline)
             {
-                var polyline = e as Polyline;
+                var polyline = obj as Polyline;
                 return polyline.StartPoint;
             }
-            if (e is Polyline2d)
+            if (obj is Polyline2d)
             {
-                var polyline2d = e as Polyline2d;
+                var polyline2d = obj as Polyline2d;
                 return polyline2d.StartPoint;
             }
-            if (e is Solid)
+            if (obj is Solid)
             {
-                var solid = e as Solid;
+                var solid = obj as Solid;
                 // The first corner of the solid is used as its base point.
                 return solid.GetPointAt(0);
             }
-            if (e is DBText)
+            if (obj is DBText)
             {
-                var dbText = e as DBText;
+                var dbText = obj as DBText;
                 return dbText.Position;
             }
-            if (e is AttributeDefinition)
+            if (obj is AttributeDefinition)
             {
-                var attributeDefinition = e as AttributeDefinition;
+                var attributeDefinition = obj as AttributeDefinition;
                 return attributeDefinition.Position;
             }
-            var mText = e as MText;
+            var mText = obj as MText;
             if (mText != null)
                 return mText.Location;
-            if (e is BlockReference)
+            if (obj is BlockReference)
             {
-                var blockReference = e as BlockReference;
+                var blockReference = obj as BlockReference;
                 return blockReference.Position;
             }
-            if (e is Circle)
+            if (obj is Circle)
             {
-                var circle = e as Circle;
+                var circle = obj as Circle;
                 return circle.Center;
             }
-            if (e is Arc)
+            if (obj is Arc)
             {
-                var arc = e as Arc;
+                var arc = obj as Arc;
                 return arc.Center;
             }
-            if (e is Ellipse)
+            if (obj is Ellipse)
             {
-                var ellipse = e as Ellipse;
+                var ellipse = obj as Ellipse;
                 return ellipse.Center;
             }
             // Any other type gets (Double.MaxValue, Double.MaxValue, 0), which callers can test
@@ -290,17 +290,17 @@ namespace CADLocation
         /// <summary>
         /// 通过句柄获取对象
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="db"></param>
         /// <param name="handle"></param>
         /// <returns></returns>
-        public static DBObject HandleToObj(this Database e, string handle)
+        public static DBObject HandleToObj(this Database db, string handle)
         {
             // Returns null when the handle is not valid hex, cannot be resolved, or points to an
             // erased object.
             DBObject objTemp = null;
             try
             {
-                using (Transaction r = e.StartTransaction())
+                using (Transaction r = db.StartTransaction())
                 {
                     // Convert.ToInt64 with base 16 accepts a string such as "2A3F" and throws
                     // FormatException on non-hex text; the catch below turns that into a null
@@ -309,7 +309,7 @@ namespace CADLocation
                     Handle v2 = new Handle(v);
                     // createIfNotFound is false, so an unknown handle is not added to the
                     // database.
-                    ObjectId oi = e.GetObjectId(false, v2, 0);
+                    ObjectId oi = db.GetObjectId(false, v2, 0);
                     if (!oi.IsErased)
                     {
                         objTemp = oi.GetObject(OpenMode.ForRead, false);
@@ -328,11 +328,11 @@ namespace CADLocation
         /// <summary>
         /// 通过句柄获取对象
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="db"></param>
         /// <param name="handle"></param>
         /// <param name="openInErrLayer">是否打开错误图层</param>
         /// <returns></returns>
-        public static DBObject HandleToObj(this Database e, string handle, bool openInErrLayer)
+        public static DBObject HandleToObj(this Database db, string handle, bool openInErrLayer)
         {
             // Same lookup as the overload above, done without starting a transaction.
             DBObject objTemp = null;
@@ -341,7 +341,7 @@ namespace CADLocation
                 long v = Convert.ToInt64(handle, 16);
                 Handle v2 = new Handle(v);
                 ObjectId oi;
-                oi = e.GetObjectId(false, v2, 0);
+                oi = db.GetObjectId(false, v2, 0);
                 if (!oi.IsErased)
                 {
                     objTemp = oi.GetObject(OpenMode.ForRead, false);
@@ -361,17 +361,17 @@ namespace CADLocation
         /// <summary>
         /// 通过句柄获取对象集合 用于显示特定图框列表
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="db"></param>
         /// <param name="handles"></param>
         /// <returns></returns>
-        public static DBObjectCollection HandleToObj(this Database e, params string[] handles)
+        public static DBObjectCollection HandleToObj(this Database db, params string[] handles)
         {
             // Collects every handle that resolves to a live object; each handle has its own try,
             // so one bad string skips only that entry.
             var list = new DBObjectCollection();
             try
             {
-                using (Transaction r = e.StartTransaction())
+                using (Transaction r = db.StartTransaction())
                 {
 
                     foreach (string v in handles)
@@ -380,7 +380,7 @@ namespace CADLocation
                         {
                             long v2 = Convert.ToInt64(v, 16);
                             Handle v3 = new Handle(v2);
-                            ObjectId oi = e.GetObjectId(false, v3, 0);
+                            ObjectId oi = db.GetObjectId(false, v3, 0);
                             if (!oi.IsErased)
                             {
                                 list.Add(oi.GetObject(OpenMode.ForRead, false));
@@ -405,64 +405,64 @@ namespace CADLocation
         /// <summary>
         /// 数组转点类
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="point"></param>
         /// <returns></returns>
-        public static DefinePoint ToDFP(this double[] e)
+        public static DefinePoint ToDFP(this double[] point)
         {
             // At least two coordinates are required; a one-element or empty array throws
             // IndexOutOfRangeException, and a null array fails when Length is read.
-            var num = e.Length;
+            var num = point.Length;
             if (num <= 1)
             {
                 var indexOutOfRangeException = new IndexOutOfRangeException("不是有效的坐标数组!");
                 throw indexOutOfRangeException;
             }
-            return new DefinePoint(e, "");
+            return new DefinePoint(point, "");
         }
 
         /// <summary>
         /// 获取图框点
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="point"></param>
         /// <returns></returns>
-        public static Point3d ToP3d(this DefinePoint e)
+        public static Point3d ToP3d(this DefinePoint point)
         {
             // A null point is reported with IndexOutOfRangeException.
-            if (e == null)
+            if (point == null)
             {
                 var definePointNullException = new IndexOutOfRangeException("当前坐标为空!");
                 throw definePointNullException;
             }
             // Only X and Y are carried over, and Z is always 0.
-            var x = e.X;
-            return new Point3d(x, e.Y, 0);
+            var x = point.X;
+            return new Point3d(x, point.Y, 0);
         }
 
         /// <summary>
         /// The same for a coordinate array: X and Y, with Z 0.
         /// </summary>
-        public static Point3d ToP3d(this double[] e)
+        public static Point3d ToP3d(this double[] point)
         {
-            return new Point3d(e[0], e[1], 0);
+            return new Point3d(point[0], point[1], 0);
         }
 
         /// <summary>
         /// 比较两个Point3d是否相等
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="point"></param>
         /// <param name="point3d"></param>
         /// <returns></returns>
-        public static bool EqualOtherPoint(this Point3d e, Point3d point3d)
+        public static bool EqualOtherPoint(this Point3d point, Point3d point3d)
         {
             // X and Y must each differ by no more than 0.01 inclusive, and Z is ignored; (1.005,
             // 2, 0) equals (1, 2, 5), but (1.02, 2, 0) does not equal (1, 2, 0).
-            if (e.X - point3d.X >= -0.01 && e.X - point3d.X <= 0.01)
+            if (point.X - point3d.X >= -0.01 && point.X - point3d.X <= 0.01)
             {
-                var y = e.Y - point3d.Y;
+                var y = point.Y - point3d.Y;
                 const double num = -0.01;
                 if (y >= num)
                 {
-                    y = e.Y - point3d.Y;
+                    y = point.Y - point3d.Y;
                     if (y <= 0.01)
                     {
                         return true;
@@ -475,19 +475,19 @@ namespace CADLocation
         /// <summary>
         /// 根据图框点判断点是否为线段的端点
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="line"></param>
         /// <param name="p"></param>
         /// <param name="tolerance"></param>
         /// <returns></returns>
-        public static bool IsEndPoint(this Line e, double[] p, double tolerance)
+        public static bool IsEndPoint(this Line line, double[] p, double tolerance)
         {
             // The end point is tested first and then the start point, so the result is true if
             // either lies within tolerance of p according to WMMath.InClose.
-            if (WMMath.InClose(e.EndPoint, p, tolerance))
+            if (WMMath.InClose(line.EndPoint, p, tolerance))
             {
                 return true;
             }
-            if (WMMath.InClose(e.StartPoint, p, tolerance))
+            if (WMMath.InClose(line.StartPoint, p, tolerance))
             {
                 return true;
             }
@@ -497,15 +497,15 @@ namespace CADLocation
         /// <summary>
         /// 自定义颜色转化基础颜色
         /// </summary>
-        /// <param name="e"></param>
+        /// <param name="color"></param>
         /// <returns></returns>
-        public static Color GetColor(this DefineColor e)
+        public static Color GetColor(this DefineColor color)
         {
             // Each channel is narrowed to a byte by an explicit cast with no range check, so the
             // channels are expected to stay within 0 to 255.
-            var v = (byte)e.color_R;
-            var v2 = (byte)e.color_G;
-            var v3 = (byte)e.color_B;
+            var v = (byte)color.color_R;
+            var v2 = (byte)color.color_G;
+            var v3 = (byte)color.color_B;
             return Color.FromRgb(v, v2, v3);
         }
 
@@ -513,9 +513,9 @@ namespace CADLocation
         /// <summary>
         /// 删除该图纸上面的指定句柄
         /// </summary>
-        /// <param name="e">数据库</param>
+        /// <param name="db">数据库</param>
         /// <param name="p">字典</param>
-        internal static bool DelearHandle(this Database e, Dictionary<string, List<DBResult>> p)
+        internal static bool DelearHandle(this Database db, Dictionary<string, List<DBResult>> p)
         {
             // Returns true only if at least one object was erased; a null dictionary returns false
             // without opening a transaction.
@@ -524,7 +524,7 @@ namespace CADLocation
             bool flag = false;
             // A single transaction covers every erase, and the changes are kept only by the Diss
             // call after the loops.
-            Transaction transaction = e.StartTransaction();
+            Transaction transaction = db.StartTransaction();
             // Entries with a null or empty key are skipped together with all their results.
             foreach (var item in p)
             {
@@ -547,7 +547,7 @@ namespace CADLocation
                         {
                             var result = Convert.ToInt64(str, 16);
                             var handle = new Handle(result);
-                            var id = e.GetObjectId(false, handle, 0);
+                            var id = db.GetObjectId(false, handle, 0);
                             id.GetObject(OpenMode.ForWrite).Erase(true);
                             flag = true;
                         }
@@ -567,11 +567,11 @@ namespace CADLocation
         /// Same single-transaction erase as the overload above, for a flat result list, with no
         /// success flag.
         /// </summary>
-        internal static void DelearHandle(this Database e, List<DBResult> result)
+        internal static void DelearHandle(this Database db, List<DBResult> result)
         {
             if (result == null)
                 return;
-            Transaction transaction = e.StartTransaction();
+            Transaction transaction = db.StartTransaction();
             foreach (var item1 in result)
             {
                 // A result whose Handles is null contributes nothing.
@@ -587,7 +587,7 @@ namespace CADLocation
                     {
                         var value = Convert.ToInt64(str, 16);
                         var handle = new Handle(value);
-                        var id = e.GetObjectId(false, handle, 0);
+                        var id = db.GetObjectId(false, handle, 0);
                         // Already erased ids are skipped instead of being opened for write.
                         if (!id.IsErased)
                             id.GetObject(OpenMode.ForWrite).Erase(true);

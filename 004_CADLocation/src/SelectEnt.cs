@@ -25,7 +25,7 @@ namespace CADLocation
     public class SelectEnt
     {
         //通过AppName选择实体
-        public static bool TryGetSSetByAppName(Editor e, string appName,
+        public static bool TryGetSSetByAppName(Editor ed, string appName,
             out ObjectId[] objectIds)
         {
             // A single group 1001 item matches any entity that carries extended data registered
@@ -36,7 +36,7 @@ namespace CADLocation
             SelectionFilter filter = new SelectionFilter(tvs);
             // SelectAll runs the filter without asking the user to pick anything, so no points or
             // window limit the result.
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             // Any status other than OK, including the one returned when no entity matches, ends in
             // false with a null array.
             if (psr.Status == PromptStatus.OK)
@@ -50,7 +50,7 @@ namespace CADLocation
             return false;
         }
         //通过块名选择实体
-        public static bool TryGetSSetByBlockName(Editor e, string blockName,
+        public static bool TryGetSSetByBlockName(Editor ed, string blockName,
             out ObjectId[] objectIds)
         {
             // Group 2 compares against blockName. For block references this is the name of the
@@ -58,7 +58,7 @@ namespace CADLocation
             TypedValue[] tvs = new TypedValue[1] { 
             new TypedValue((int)DxfCode.BlockName, blockName) };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             // The default branch covers every non-OK status, which gives the same result as the
             // if/else form used by the other methods.
             switch (psr.Status)
@@ -75,7 +75,7 @@ namespace CADLocation
         }
 
         //类型选择
-        public static bool TryGetSSetByType(Editor e, string FilterType, 
+        public static bool TryGetSSetByType(Editor ed, string FilterType, 
             out ObjectId[] objectIds)
         {
             // Group 0 holds the DXF entity type name, such as "LINE" or "LWPOLYLINE", not the .NET
@@ -86,7 +86,7 @@ namespace CADLocation
             };
             SelectionFilter filter = new SelectionFilter(tvs);
 
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -100,7 +100,7 @@ namespace CADLocation
         }
 
         //对角窗口选择实体类型（图层+实体类型）
-        public static bool TryGetSSetByCWType(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWType(Editor ed, Point3d pt1, Point3d pt2,
             string layerName, string filterType, out ObjectId[] objectIds)
         {
             // Items listed without an operator are combined with AND, so an entity must be of
@@ -114,7 +114,7 @@ namespace CADLocation
             // The crossing window uses pt1 and pt2 as opposite corners of a rectangle. It keeps
             // entities lying inside the rectangle or crossing its edges, and the corners may be
             // given in either order.
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -128,13 +128,13 @@ namespace CADLocation
         }
 
         //返回多边形窗口所选实体
-        public static bool TryGetSSetByCrossingPolygon(Editor e, Point3dCollection pts,
+        public static bool TryGetSSetByCrossingPolygon(Editor ed, Point3dCollection pts,
             out ObjectId[] objectIds)
         {
             // No filter is passed, so every entity that the polygon encloses or crosses is
             // returned. The points in pts are taken as vertices in order, and the polygon is
             // closed back to the first point.
-            PromptSelectionResult psr = e.SelectCrossingPolygon(pts);
+            PromptSelectionResult psr = ed.SelectCrossingPolygon(pts);
             switch (psr.Status)
             {
                 case PromptStatus.OK:
@@ -151,7 +151,7 @@ namespace CADLocation
         }
 
         //重载方法，实体类型
-        public static bool TryGetSSetByCWType(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWType(Editor ed, Point3d pt1, Point3d pt2,
             string filterType, out ObjectId[] objectIds)
         {
             // Same selection as the layer overload, but without a layer test, so matching entities
@@ -160,7 +160,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Start,filterType)
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -174,7 +174,7 @@ namespace CADLocation
         }
 
         //重载方法，多种实体类型
-        public static bool TryGetSSetByCWType(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWType(Editor ed, Point3d pt1, Point3d pt2,
             string filterType, string _type1, string _type2, string _type3, out ObjectId[] objectIds)
         {
             // The operator pair brackets an OR group, so an entity matching any one of the four
@@ -190,7 +190,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "OR>"),
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -204,14 +204,14 @@ namespace CADLocation
         }
 
         //重载方法，空过滤器
-        public static bool TryGetSSetByCWType(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWType(Editor ed, Point3d pt1, Point3d pt2,
             out ObjectId[] objectIds)
         {
             // An empty array sets no conditions, so the result equals TryGetSSetByCW for the same
             // two corners.
             TypedValue[] tvs = new TypedValue[0];
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -225,12 +225,12 @@ namespace CADLocation
         }
 
         //对角窗口
-        public static bool TryGetSSetByCW(Editor e, Point3d pt1, Point3d pt2, 
+        public static bool TryGetSSetByCW(Editor ed, Point3d pt1, Point3d pt2, 
             out ObjectId[] objectIds)
         {
             // This call passes no filter at all, which gives the same selection as the
             // empty-filter overload.
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2);
             switch (psr.Status)
             {
                 case PromptStatus.OK:
@@ -247,7 +247,7 @@ namespace CADLocation
         }
 
         //对角窗口，图层+AppName
-        public static bool TryGetSSetByCWAppName(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWAppName(Editor ed, Point3d pt1, Point3d pt2,
             string layerName, string _appName, out ObjectId[] objectIds)
         {
             // The two conditions are combined with AND: an entity must carry extended data under
@@ -257,7 +257,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.LayerName, layerName),
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             switch (psr.Status)
             {
                 case PromptStatus.OK:
@@ -274,14 +274,14 @@ namespace CADLocation
         }
 
         //对角窗口，AppName
-        public static bool TryGetSSetByCWAppName(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByCWAppName(Editor ed, Point3d pt1, Point3d pt2,
             string _appName, out ObjectId[] objectIds)
         {
             TypedValue[] tvs = new TypedValue[]{
                 new TypedValue((int)DxfCode.ExtendedDataRegAppName, _appName),
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -295,7 +295,7 @@ namespace CADLocation
         }
 
         //对角窗口，没有AppName
-        public static bool TryGetSSetByCWNoAppName(Editor e, 
+        public static bool TryGetSSetByCWNoAppName(Editor ed, 
             Point3d pt1, Point3d pt2,
             string _appName, out ObjectId[] objectIds)
         {
@@ -309,7 +309,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "not>"), 
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -323,7 +323,7 @@ namespace CADLocation
         }
 
         //栅栏选择（首先根据filterType和图层过滤实体）
-        public static bool TryGetSSetByFence(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByFence(Editor ed, Point3d pt1, Point3d pt2,
             string layerName, string filterType, out ObjectId[] objectIds)
         {
 
@@ -339,7 +339,7 @@ namespace CADLocation
             Point3dCollection pts = new Point3dCollection();
             pts.Add(pt1);
             pts.Add(pt2);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -353,7 +353,7 @@ namespace CADLocation
         }
 
         //栅栏选择（首先根据filterType过滤实体）
-        public static bool TryGetSSetByFence(Editor e, Point3d pt1, Point3d pt2,
+        public static bool TryGetSSetByFence(Editor ed, Point3d pt1, Point3d pt2,
            string filterType, out ObjectId[] objectIds)
         {
             // Filters on type only, so matching entities on any layer that the segment crosses are
@@ -364,7 +364,7 @@ namespace CADLocation
             Point3dCollection pts = new Point3dCollection();
             pts.Add(pt1);
             pts.Add(pt2);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -381,13 +381,13 @@ namespace CADLocation
         /// The fence runs through all points of pts in order. An entity crossed by any of the
         /// segments is kept if it carries extended data under appName.
         /// </summary>
-        public static bool TryGetSSetByFence(Editor e, Point3dCollection pts, string appName, 
+        public static bool TryGetSSetByFence(Editor ed, Point3dCollection pts, string appName, 
             out ObjectId[] objectIds)
         {
             TypedValue[] tvs = new TypedValue[1];
             tvs[0] = new TypedValue((int)DxfCode.ExtendedDataRegAppName, appName);
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -404,14 +404,14 @@ namespace CADLocation
         /// Same type-and-layer filter as the two-point overload, but the fence can have any number
         /// of segments taken from pts.
         /// </summary>
-        public static bool TryGetSSetByFence(Editor e, Point3dCollection pts, 
+        public static bool TryGetSSetByFence(Editor ed, Point3dCollection pts, 
             string layerName, string filterType, out ObjectId[] objectIds)
         {
             TypedValue[] tvs =new TypedValue[2];
             tvs[0] = new TypedValue((int)DxfCode.Start, filterType);
             tvs[1] = new TypedValue((int)DxfCode.LayerName, layerName);
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -425,7 +425,7 @@ namespace CADLocation
         }
 
         //栅栏选择（三种实体类型之一）
-        public static bool TryGetSSetByFenceBy3Type(Editor e, Point3dCollection pts,
+        public static bool TryGetSSetByFenceBy3Type(Editor ed, Point3dCollection pts,
             string type1, string type2, string type3, out ObjectId[] objectIds)
         {
             // OR group of three type names. Example: "LINE", "ARC" and "LWPOLYLINE" return every
@@ -438,7 +438,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "OR>")
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -451,7 +451,7 @@ namespace CADLocation
             }
         }
 
-        public static bool TryGetSSetByFenceByAppName(Editor e, Point3dCollection pts,
+        public static bool TryGetSSetByFenceByAppName(Editor ed, Point3dCollection pts,
             string appName, out ObjectId[] resultObjIds)
         {
             // 1001 is the numeric value of DxfCode.ExtendedDataRegAppName, so this filter is
@@ -460,7 +460,7 @@ namespace CADLocation
             TypedValue[] tvs = new TypedValue[1] { new TypedValue(1001, appName) };
             SelectionFilter filter = new SelectionFilter(tvs);
 
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             PromptStatus status = psr.Status;
             if (status == PromptStatus.OK)
             {
@@ -478,7 +478,7 @@ namespace CADLocation
         /// Despite the name without "Try", it keeps the same contract. It builds a one-segment
         /// fence from pt1 to pt2 and filters by application name.
         /// </summary>
-        public static bool GetSSetByFenceByAppName(Editor e, 
+        public static bool GetSSetByFenceByAppName(Editor ed, 
             Point3d pt1, Point3d pt2, string appName, out ObjectId[] resultObjIds)
         {
             TypedValue[] tvs = new TypedValue[1] { new TypedValue(1001, appName) };
@@ -486,7 +486,7 @@ namespace CADLocation
             Point3dCollection pts = new Point3dCollection();
             pts.Add(pt1);
             pts.Add(pt2);
-            PromptSelectionResult psr = e.SelectFence(pts, filter);
+            PromptSelectionResult psr = ed.SelectFence(pts, filter);
             PromptStatus status = psr.Status;
             if (status == PromptStatus.OK)
             {
@@ -501,7 +501,7 @@ namespace CADLocation
         }
 
         //根据类型选择实体
-        public static bool GetSSetByType(Editor e, //CAD Editor
+        public static bool GetSSetByType(Editor ed, //CAD Editor
             string filterType, //要选择的实体类型
             string filterType2, //要选择的另一个实体类型
             out ObjectId[] objectIds) //返回ObjectId[]集合
@@ -515,7 +515,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "OR>")
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -529,7 +529,7 @@ namespace CADLocation
         }
 
         //根据图层和类型选择实体
-        public static bool GetSSetByType(Editor e, //CAD Editor
+        public static bool GetSSetByType(Editor ed, //CAD Editor
             string layerName, //要选择实体的图层
             string filterType, //要选择的实体类型
             string filterType2,//要选择的另一个实体类型
@@ -547,7 +547,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "OR>")
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -561,7 +561,7 @@ namespace CADLocation
         }
 
         //对角窗口选择两种实体类型之一
-        public static bool GetSSetByCWType(Editor e, Point3d pt1, Point3d pt2,
+        public static bool GetSSetByCWType(Editor ed, Point3d pt1, Point3d pt2,
             string filterType, string filterType2, out ObjectId[] objectIds)
         {
             // Crossing-window version of the two-type OR filter: an entity passes if it matches
@@ -573,7 +573,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.Operator, "OR>")
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectCrossingWindow(pt1, pt2, filter);
+            PromptSelectionResult psr = ed.SelectCrossingWindow(pt1, pt2, filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
@@ -587,7 +587,7 @@ namespace CADLocation
         }
 
         //选择指定的图层图元
-        public static bool TryGetSSetByLayer(Editor e, //CAD Editor
+        public static bool TryGetSSetByLayer(Editor ed, //CAD Editor
             string layerName, //要选择实体的图层名称
             out ObjectId[] objectIds) //返回ObjectId[]集合
         {
@@ -597,7 +597,7 @@ namespace CADLocation
                 new TypedValue((int)DxfCode.LayerName, layerName),
             };
             SelectionFilter filter = new SelectionFilter(tvs);
-            PromptSelectionResult psr = e.SelectAll(filter);
+            PromptSelectionResult psr = ed.SelectAll(filter);
             if (psr.Status == PromptStatus.OK)
             {
                 objectIds = psr.Value.GetObjectIds();
