@@ -74,7 +74,7 @@ namespace CADLocation
                     finally
                     {
                         if (ms != null)
-                            ((IDisposable)ms).Dispose();
+                            ms.Dispose();
                     }
                 }
 
@@ -105,7 +105,7 @@ namespace CADLocation
                     {
                         if (stream1 != null)
                         {
-                            ((IDisposable)stream1).Dispose();
+                            stream1.Dispose();
                         }
                     }
                 }
@@ -114,7 +114,7 @@ namespace CADLocation
 
                     if (stream != null)
                     {
-                        ((IDisposable)stream).Dispose();
+                        stream.Dispose();
                     }
                 }
             }

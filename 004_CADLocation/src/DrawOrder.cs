@@ -143,7 +143,7 @@ namespace CADLocation
             {
                 if (transaction != null)
                 {
-                    ((IDisposable)transaction).Dispose();
+                    transaction.Dispose();
                 }
             }
         }

@@ -62,14 +62,12 @@ namespace CADLocation
             // Point3d.ToArray gives X, Y and Z, so Insert, Max and Min hold three values here,
             // against two in the second constructor.
             Insert = pt.ToArray();
-            DBText source = text;
-            Handle entityHandle = source.Handle;
-            Handle = entityHandle.ToString();
+            Handle = text.Handle.ToString();
             double rotation = text.Rotation;
             double tan = Math.Tan(rotation);
             double absTan=Math.Abs(tan);
             Roatation = absTan;
-            Extents3d? ext = ((DBText)text).Bounds;
+            Extents3d? ext = text.Bounds;
 
             // Casting the nullable Bounds throws InvalidOperationException when the entity has no
             // extents.
@@ -78,7 +76,7 @@ namespace CADLocation
             Max = temp.ToArray();
 
 
-            Extents3d? exy = ((DBText)text).Bounds;
+            Extents3d? exy = text.Bounds;
             Extents3d ext4 = (Extents3d)exy;
             Point3d temp1 = ext4.MinPoint;
             double[] min = temp1.ToArray();
@@ -99,8 +97,7 @@ namespace CADLocation
             Point3d pt = text.Location;
             Insert = pt.ToArray();
 
-            Handle h = text.Handle;
-            Handle = h.ToString();
+            Handle = text.Handle.ToString();
 
             Roatation = Math.Abs(Math.Tan(text.Rotation));
 
@@ -110,8 +107,7 @@ namespace CADLocation
             Point3d temp1 = ext1.MaxPoint;
             Max = temp1.ToArray();
 
-            MText source = text;
-            Extents3d? ext2 = ((MText)source).Bounds;
+            Extents3d? ext2 = text.Bounds;
             Extents3d ext3 = (Extents3d)ext2;
             Point3d temp2 = ext3.MinPoint;
             Min = temp2.ToArray();
