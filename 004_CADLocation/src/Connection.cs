@@ -40,9 +40,9 @@ namespace CADLocation
 
         public string Type { get; set; }
 
-        public void ChangeType(string ty)
+        public void ChangeType(string type)
         {
-            this.Type = ty;
+            this.Type = type;
         }
 
         /// <summary>

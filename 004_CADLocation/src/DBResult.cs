@@ -118,10 +118,10 @@ namespace CADLocation
         /// The argument order differs from the property order: height, handle, down height, layer
         /// name, document guid. The point lists and pipes stay null until they are set.
         /// </summary>
-        public Result(string height, string h, string downheight, string name, string docguid)
+        public Result(string height, string handle, string downheight, string name, string docguid)
         {
             this.layerName = name;
-            this.handle = h;
+            this.handle = handle;
             this.layerHeight = height;
             this.layerDownHeight = downheight;
             this.docGuid = docguid;
@@ -253,14 +253,13 @@ namespace CADLocation
         /// <summary>
         /// Stores the line, a point, the lines next to it and a list of 3D points.
         /// </summary>
-        public LNext(DPline line, Autodesk.AutoCAD.Geometry.Point3d p, List<DPline> l, List<Autodesk.AutoCAD.Geometry.Point3d> pts)
+        public LNext(DPline line, Autodesk.AutoCAD.Geometry.Point3d point, List<DPline> plines, List<Autodesk.AutoCAD.Geometry.Point3d> pts)
         {
             this.pline = line;
             this.points = pts;
             {
-                Autodesk.AutoCAD.Geometry.Point3d point3d = p;
-                this.point = point3d;
-                this.plines = l;
+                this.point = point;
+                this.plines = plines;
             }
         }
     }
@@ -277,14 +276,13 @@ namespace CADLocation
         /// <summary>
         /// Same shape as LNext, except that the points are DefinePoint values instead of Point3d.
         /// </summary>
-        public FNext(DPline line, Autodesk.AutoCAD.Geometry.Point3d p, List<DPline> l, List<DefinePoint> pts)
+        public FNext(DPline line, Autodesk.AutoCAD.Geometry.Point3d point, List<DPline> plines, List<DefinePoint> pts)
         {
             this.pline = line;
             this.points = pts;
             {
-                Autodesk.AutoCAD.Geometry.Point3d point3d = p;
-                this.point = point3d;
-                this.plines = l;
+                this.point = point;
+                this.plines = plines;
             }
         }
     }

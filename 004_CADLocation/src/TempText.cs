@@ -32,17 +32,17 @@ namespace CADLocation
         /// <summary>
         /// 字典对象类构造
         /// </summary>
-        /// <param name="t">字符内容</param>
-        /// <param name="r">旋转角度</param>
-        /// <param name="h">文本高度</param>
+        /// <param name="text">字符内容</param>
+        /// <param name="rotation">旋转角度</param>
+        /// <param name="height">文本高度</param>
         /// <param name="maxp">右上点</param>
         /// <param name="minp">左下点</param>
-        public TempText(string t, double r, double h, double[] maxp, double[] minp)
+        public TempText(string text, double rotation, double height, double[] maxp, double[] minp)
         {
             // "%%C" is replaced before "%%%", so "%%%C" becomes "%φ" rather than "%C".
-            Text = t.Replace("%%C", "φ").Replace("%%%", "%");
-            Rotation = r;
-            Height = h;
+            Text = text.Replace("%%C", "φ").Replace("%%%", "%");
+            Rotation = rotation;
+            Height = height;
             MaxPt = maxp;
             MinPt = minp;
         }

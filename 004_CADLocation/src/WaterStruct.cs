@@ -77,20 +77,20 @@ namespace CADLocation
         /// <summary>
         /// A node without children and without a drawing entity (Handle null).
         /// </summary>
-        public WaterStruct(string g, double[] p)
+        public WaterStruct(string guid, double[] point)
         {
-            Guid = g;
-            Point = p;
+            Guid = guid;
+            Point = point;
             Sons = new List<WaterStruct>();
         }
 
-        public WaterStruct(string g, Point3d p) : this(g, p.ToArray())
+        public WaterStruct(string guid, Point3d point) : this(guid, point.ToArray())
         {
         }
 
-        public WaterStruct AddSon(string g, Point3d p)
+        public WaterStruct AddSon(string guid, Point3d point)
         {
-            return AddSon(g, p.ToArray());
+            return AddSon(guid, point.ToArray());
         }
 
         /// <summary>
@@ -107,24 +107,24 @@ namespace CADLocation
         }
 
         /// <summary>
-        /// Puts a new node at p into the segment from this node to the child whose segment passes
-        /// nearest p, so that child hangs from the new node; without children the new node is
+        /// Puts a new node at point into the segment from this node to the child whose segment
+        /// passes nearest point, so that child hangs from the new node; without children the new node is
         /// simply a child.
         /// </summary>
-        public WaterStruct InsertNode(string g, double[] p)
+        public WaterStruct InsertNode(string guid, double[] point)
         {
             WaterStruct nearest = null;
             double min = double.MaxValue;
             foreach (WaterStruct son in Sons)
             {
-                double dist = WMMath.Dist_PointToLine(p, Point, son.Point);
+                double dist = WMMath.Dist_PointToLine(point, Point, son.Point);
                 if (dist < min)
                 {
                     min = dist;
                     nearest = son;
                 }
             }
-            WaterStruct node = AddSon(g, p);
+            WaterStruct node = AddSon(guid, point);
             if (nearest != null)
             {
                 Sons.Remove(nearest);
@@ -136,9 +136,9 @@ namespace CADLocation
         /// <summary>
         /// Returns the new child so the caller can keep building the tree beneath it.
         /// </summary>
-        public WaterStruct AddSon(string g, double[] p)
+        public WaterStruct AddSon(string guid, double[] point)
         {
-            WaterStruct waterStruct = new WaterStruct(g, p);
+            WaterStruct waterStruct = new WaterStruct(guid, point);
             Sons.Add(waterStruct);
             return waterStruct;
         }
