@@ -70,7 +70,7 @@ namespace CADLocation
             List<TypedValue> typedValueList = new List<TypedValue>();
             // DXF group code 0 filters by entity type; "LWPOLYLINE" limits the selection to
             // lightweight polylines, which the .NET API exposes as Polyline.
-            typedValueList.Add(new TypedValue(0, "LWPOLYLINE"));
+            typedValueList.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
 
             PromptSelectionResult promptSelectionResult = acapp.DocumentManager.MdiActiveDocument.Editor.GetSelection(new SelectionFilter(typedValueList.ToArray()));
             // Any status other than OK, such as a cancelled or empty selection, returns null

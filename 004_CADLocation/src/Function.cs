@@ -181,24 +181,24 @@ namespace CADLocation
             }
             // Filter: (TEXT or MTEXT whose DXF code 1 text matches) OR (ATTDEF or ATTRIB whose
             // code 2 tag matches). For attributes, the tag is matched, not the value.
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(0, "TEXT"));
-            list2.Add(new TypedValue(0, "MTEXT"));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(1, text));
-            list2.Add(new TypedValue(-4, "AND>"));
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(0, "ATTDEF"));
-            list2.Add(new TypedValue(0, "ATTRIB"));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(2, text));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(-4, "AND>"));
-            list2.Add(new TypedValue(-4, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "TEXT"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "MTEXT"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Text, text));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "ATTDEF"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "ATTRIB"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.AttributeTag, text));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
             List<Layer> list3 = SelectLayer(doc);
             List<ObjectId> list4 = new List<ObjectId>();
             bool flag = false;
@@ -312,10 +312,10 @@ namespace CADLocation
         {
             List<Layer> list = new List<Layer>();
             List<TypedValue> list2 = new List<TypedValue>();
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(0, "LWPOLYLINE"));
-            list2.Add(new TypedValue(8, "CCZA楼层专用图层"));
-            list2.Add(new TypedValue(-4, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
+            list2.Add(new TypedValue((int)DxfCode.LayerName, "CCZA楼层专用图层"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
             DBObjectCollection dBObjectCollection = SelectionHelp.SelectEntitys(doc.Editor, doc.Database, list2.ToArray());
             Layer item;
             // Placeholder bounds start inverted (max at double.MaxValue, min at double.MinValue),

@@ -158,7 +158,7 @@ namespace CADLocation
             // Matches block references (DXF group 0 equal to INSERT) whose own layer (group 8) is
             // layerName, across the whole drawing. The selection is made before the transaction
             // opens.
-            TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, layerName), new TypedValue(0, "INSERT") };
+            TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, layerName), new TypedValue((int)DxfCode.Start, "INSERT") };
             PromptSelectionResult selResult = ed.SelectAll(new SelectionFilter(filList));
             using (Transaction trans = db.StartTransaction())
             {

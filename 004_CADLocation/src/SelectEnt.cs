@@ -457,7 +457,7 @@ namespace CADLocation
             // 1001 is the numeric value of DxfCode.ExtendedDataRegAppName, so this filter is
             // identical to the one in the appName fence overload, and both methods return the same
             // ids for the same points.
-            TypedValue[] tvs = new TypedValue[1] { new TypedValue(1001, appName) };
+            TypedValue[] tvs = new TypedValue[1] { new TypedValue((int)DxfCode.ExtendedDataRegAppName, appName) };
             SelectionFilter filter = new SelectionFilter(tvs);
 
             PromptSelectionResult psr = ed.SelectFence(pts, filter);
@@ -481,7 +481,7 @@ namespace CADLocation
         public static bool GetSSetByFenceByAppName(Editor ed, 
             Point3d pt1, Point3d pt2, string appName, out ObjectId[] resultObjIds)
         {
-            TypedValue[] tvs = new TypedValue[1] { new TypedValue(1001, appName) };
+            TypedValue[] tvs = new TypedValue[1] { new TypedValue((int)DxfCode.ExtendedDataRegAppName, appName) };
             SelectionFilter filter = new SelectionFilter(tvs);
             Point3dCollection pts = new Point3dCollection();
             pts.Add(pt1);

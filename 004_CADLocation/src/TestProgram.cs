@@ -616,11 +616,11 @@ namespace CADLocation
                 // only lines or lightweight polylines on that one layer are selected.
                 var values = new List<TypedValue>
                         {
-                            new TypedValue(8,"CCZA量取长度专用图层"),
-                            new TypedValue(-4, "<OR"),
-                            new TypedValue(0, "LINE"),
-                            new TypedValue(0, "LWPOLYLINE"),
-                            new TypedValue(-4, "OR>")
+                            new TypedValue((int)DxfCode.LayerName,"CCZA量取长度专用图层"),
+                            new TypedValue((int)DxfCode.Operator, "<OR"),
+                            new TypedValue((int)DxfCode.Start, "LINE"),
+                            new TypedValue((int)DxfCode.Start, "LWPOLYLINE"),
+                            new TypedValue((int)DxfCode.Operator, "OR>")
                         }.ToArray();
                 // Function.SelectEntitys builds the selection. Erasing happens inside this
                 // method's own transaction, which is then committed.
@@ -781,14 +781,14 @@ namespace CADLocation
             List<TypedValue> values = new List<TypedValue>();
                 // Two OR groups ANDed together: type LINE or TEXT, and layer equal to either of
                 // the two named layers.
-                values.Add(new TypedValue(-4, "<OR"));
-                values.Add(new TypedValue(0, "LINE"));
-                values.Add(new TypedValue(0, "TEXT"));
-                values.Add(new TypedValue(-4, "OR>"));
-                values.Add(new TypedValue(-4, "<OR"));
-                values.Add(new TypedValue(8, "测试标记图层"));
-                values.Add(new TypedValue(8, "CCZA量取长度专用图层"));
-                values.Add(new TypedValue(-4, "OR>"));
+                values.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+                values.Add(new TypedValue((int)DxfCode.Start, "LINE"));
+                values.Add(new TypedValue((int)DxfCode.Start, "TEXT"));
+                values.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+                values.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+                values.Add(new TypedValue((int)DxfCode.LayerName, "测试标记图层"));
+                values.Add(new TypedValue((int)DxfCode.LayerName, "CCZA量取长度专用图层"));
+                values.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
                 PromptSelectionResult sr = ed.SelectAll(new SelectionFilter(values.ToArray()));
             if (sr.Status == PromptStatus.OK)
             {
