@@ -375,8 +375,8 @@ namespace CADLocation
 
                 // One result list per sample category. A variable stays null when that category
                 // has no samples, and it is reset for every floor.
-                List<BasicData> e2 = null, e3 = null, e4 = null, e5 = null, e6 = null,
-                    e7 = null, e8 = null, e9 = null, e10 = null, e11 = null, e12 = null;
+                List<BasicData> lines = null, plines = null, cirs = null, mtexts = null, solids = null,
+                    attdefs = null, blocks = null, pline2ds = null, texts = null, arcs = null, ellipses = null;
 
                 #region 根据圆弧筛选
 
@@ -390,7 +390,7 @@ namespace CADLocation
                         // Location for MText. For example, basicPoint (0,0,0) and a line starting
                         // at (3,4,0) give 5.
                         var length = datas.basicPoint.DistanceTo(item.Center);
-                        AddData(length, item, layer.Pts, names, ref e11);
+                        AddData(length, item, layer.Pts, names, ref arcs);
                     }
                 }
 
@@ -402,7 +402,7 @@ namespace CADLocation
                     foreach (var item in datas.blocks)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Position);
-                        AddData(length, item, layer.Pts, names, ref e8);
+                        AddData(length, item, layer.Pts, names, ref blocks);
                     }
                 #endregion
 
@@ -411,14 +411,14 @@ namespace CADLocation
                     foreach (var item in datas.cirs)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Center);
-                        AddData(length, item, layer.Pts, names, ref e4);
+                        AddData(length, item, layer.Pts, names, ref cirs);
                     }
 
                 if (datas.ellipses != null)
                     foreach (var item in datas.ellipses)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Center);
-                        AddData(length, item, layer.Pts, names, ref e12);
+                        AddData(length, item, layer.Pts, names, ref ellipses);
                     }
                 #endregion
 
@@ -427,7 +427,7 @@ namespace CADLocation
                     foreach (var item in datas.lines)
                     {
                         var length = datas.basicPoint.DistanceTo(item.StartPoint);
-                        AddData(length, item, layer.Pts, names, ref e2);
+                        AddData(length, item, layer.Pts, names, ref lines);
                     }
 
                 if (datas.plines != null)
@@ -435,7 +435,7 @@ namespace CADLocation
                     foreach (var item in datas.plines)
                     {
                         var length = datas.basicPoint.DistanceTo(item.GetPoint3dAt(0));
-                        AddData(length, item, layer.Pts, names, ref e3);
+                        AddData(length, item, layer.Pts, names, ref plines);
                     }
                 }
 
@@ -443,7 +443,7 @@ namespace CADLocation
                     foreach (var item in datas.pline2ds)
                     {
                         var length = datas.basicPoint.DistanceTo(item.StartPoint);
-                        AddData(length, item, layer.Pts, names, ref e9);
+                        AddData(length, item, layer.Pts, names, ref pline2ds);
                     }
                 #endregion
 
@@ -452,7 +452,7 @@ namespace CADLocation
                     foreach (var item in datas.solids)
                     {
                         var length = datas.basicPoint.DistanceTo(item.GetPointAt(0));
-                        AddData(length, item, layer.Pts, names, ref e6);
+                        AddData(length, item, layer.Pts, names, ref solids);
                     }
                 #endregion
 
@@ -461,7 +461,7 @@ namespace CADLocation
                     foreach (var item in datas.attdefs)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Position);
-                        AddData(length, item, layer.Pts, names, ref e7);
+                        AddData(length, item, layer.Pts, names, ref attdefs);
                     }
                 #endregion
 
@@ -471,7 +471,7 @@ namespace CADLocation
                     foreach (var item in datas.mtexts)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Location);
-                        AddData(length, item, layer.Pts, names, ref e5);
+                        AddData(length, item, layer.Pts, names, ref mtexts);
                     }
                 #endregion
 
@@ -480,14 +480,14 @@ namespace CADLocation
                     foreach (var item in datas.texts)
                     {
                         var length = datas.basicPoint.DistanceTo(item.Position);
-                        AddData(length, item, layer.Pts, names, ref e10);
+                        AddData(length, item, layer.Pts, names, ref texts);
                     }
                 #endregion
 
                 // The arguments are positional, so they must stay in the order the Data
                 // constructor expects. Adding a category means changing both places together.
-                Data d = new Data(coll, e2, e3, e9, e10, e7, e5, e6,
-                    e8, e4, e11, e12);
+                Data d = new Data(coll, lines, plines, pline2ds, texts, attdefs, mtexts, solids,
+                    blocks, cirs, arcs, ellipses);
                 // Calc's result replaces dics. Calc uses each key as the anchor entity for one
                 // marker and its values as the entities linked to that marker.
                 layer.dics = d.Calc();
