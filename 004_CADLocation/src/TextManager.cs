@@ -664,10 +664,10 @@ namespace CADLocation
                                                         // AttributeDefinition derives from DBText, so its
                                                         // Position is read through DBText; MText uses
                                                         // Location, and any other type counts as 0.
-                                                        double d1 = l1[j] is AttributeDefinition ? ((l1[j] as AttributeDefinition) as DBText).Position.Y :
+                                                        double d1 = l1[j] is AttributeDefinition ? (l1[j] as AttributeDefinition).Position.Y :
                                                             l1[j] is DBText ? (l1[j] as DBText).Position.Y :
                                                             l1[j] is MText ? (l1[j] as MText).Location.Y : 0;
-                                                        double d2 = l1[i] is AttributeDefinition ? ((l1[i] as AttributeDefinition) as DBText).Position.Y :
+                                                        double d2 = l1[i] is AttributeDefinition ? (l1[i] as AttributeDefinition).Position.Y :
                                                             l1[i] is DBText ? (l1[i] as DBText).Position.Y :
                                                             l1[i] is MText ? (l1[i] as MText).Location.Y : 0;
                                                         if (d1 > d2)
@@ -689,16 +689,16 @@ namespace CADLocation
                                                 {
                                                     for (int j = i + 1; j < l1.Count; j++)
                                                     {
-                                                        double d1 = l1[j] is AttributeDefinition ? ((l1[j] as AttributeDefinition) as DBText).Position.Y :
+                                                        double d1 = l1[j] is AttributeDefinition ? (l1[j] as AttributeDefinition).Position.Y :
                                                             l1[j] is DBText ? (l1[j] as DBText).Position.Y :
                                                             l1[j] is MText ? (l1[j] as MText).Location.Y : 0;
-                                                        double dd1 = l1[j] is AttributeDefinition ? ((l1[j] as AttributeDefinition) as DBText).Position.X :
+                                                        double dd1 = l1[j] is AttributeDefinition ? (l1[j] as AttributeDefinition).Position.X :
                                                             l1[j] is DBText ? (l1[j] as DBText).Position.X :
                                                             l1[j] is MText ? (l1[j] as MText).Location.X : 0;
-                                                        double d2 = l1[i] is AttributeDefinition ? ((l1[i] as AttributeDefinition) as DBText).Position.Y :
+                                                        double d2 = l1[i] is AttributeDefinition ? (l1[i] as AttributeDefinition).Position.Y :
                                                             l1[i] is DBText ? (l1[i] as DBText).Position.Y :
                                                             l1[i] is MText ? (l1[i] as MText).Location.Y : 0,
-                                                            dd2 = l1[i] is AttributeDefinition ? ((l1[i] as AttributeDefinition) as DBText).Position.X :
+                                                            dd2 = l1[i] is AttributeDefinition ? (l1[i] as AttributeDefinition).Position.X :
                                                             l1[i] is DBText ? (l1[i] as DBText).Position.X :
                                                             l1[i] is MText ? (l1[i] as MText).Location.X : 0;
                                                         if (Math.Abs(d2 - d1) < (l1[j].GeometricExtents.MaxPoint.Y - l1[j].GeometricExtents.MinPoint.Y) / 2 && dd2 > dd1)
