@@ -19,7 +19,7 @@ namespace CADLocation
         {
             this.table = table;
         }
-        public new void Add(string name)
+        public void Add(string name)
         {
             // The new column's index is the current Count, taken before base.Add, so it matches
             // its list position.
