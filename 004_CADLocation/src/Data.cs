@@ -263,13 +263,12 @@ namespace CADLocation
                             valueBlocks.Add(item);
                             continue;
                         }
-                        Matrix3d blockTransform = item.BlockTransform;
-                        double item5 = Math.Cos(item.Rotation);
-                        double item6 = Math.Sin(item.Rotation);
+                        double cos = Math.Cos(item.Rotation);
+                        double sin = Math.Sin(item.Rotation);
                         // A rotated instance with a reference is stored through the
                         // reference-based constructor. That constructor gets the sine before the
                         // cosine, plus the position, instead of the instance's own bounds.
-                        DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
+                        DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, sin, cos, item.Position.ToArray(), refBlock2);
                         Blocks.Add(item7);
                     }
                 }
@@ -307,10 +306,9 @@ namespace CADLocation
                     Blocks.Add(item10);
                     continue;
                 }
-                Matrix3d blockTransform2 = item8.BlockTransform;
-                double item11 = Math.Cos(item8.Rotation);
-                double item12 = Math.Sin(item8.Rotation);
-                DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
+                double cos = Math.Cos(item8.Rotation);
+                double sin = Math.Sin(item8.Rotation);
+                DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, sin, cos, item8.Position.ToArray(), refBlock3);
                 Blocks.Add(item13);
             }
         }
@@ -391,10 +389,9 @@ namespace CADLocation
                                 list.Add(item);
                                 continue;
                             }
-                            Matrix3d blockTransform = item.BlockTransform;
-                            double item5 = Math.Cos(item.Rotation);
-                            double item6 = Math.Sin(item.Rotation);
-                            DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, item6, item5, item.Position.ToArray(), refBlock2);
+                            double cos = Math.Cos(item.Rotation);
+                            double sin = Math.Sin(item.Rotation);
+                            DefineBlock item7 = new DefineBlock(item.Id, item.Name, height, item.Handle.ToString(), item.Layer, sin, cos, item.Position.ToArray(), refBlock2);
                             defineBlocks.Add(item7);
                         }
                     }
@@ -428,10 +425,9 @@ namespace CADLocation
                         defineBlocks.Add(item10);
                         continue;
                     }
-                    Matrix3d blockTransform2 = item8.BlockTransform;
-                    double item11 = Math.Cos(item8.Rotation);
-                    double item12 = Math.Sin(item8.Rotation);
-                    DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, item12, item11, item8.Position.ToArray(), refBlock3);
+                    double cos = Math.Cos(item8.Rotation);
+                    double sin = Math.Sin(item8.Rotation);
+                    DefineBlock item13 = new DefineBlock(item8.Id, item8.Name, height, item8.Handle.ToString(), item8.Layer, sin, cos, item8.Position.ToArray(), refBlock3);
                     defineBlocks.Add(item13);
                 }
             }

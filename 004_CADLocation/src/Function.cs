@@ -26,11 +26,7 @@ namespace CADLocation
         /// </summary>
         public static Point3d GetPoint(double[] point, double distance, double angle)
         {
-            double num = Math.Cos(angle);
-            double num2 = Math.Sin(angle);
-            double num3 = distance * num2 + point[0];
-            double num4 = distance * num;
-            return new Point3d(num3, num4 + point[1], 0.0);
+            return new Point3d(distance * Math.Sin(angle) + point[0], distance * Math.Cos(angle) + point[1], 0.0);
         }
 
         /// <summary>
@@ -47,11 +43,7 @@ namespace CADLocation
         /// </summary>
         public static Point3d GetPoint(Point3d point, double distance, double angle)
         {
-            double num = Math.Cos(angle);
-            double num2 = Math.Sin(angle);
-            double num3 = distance * num2 + point.X;
-            double num4 = distance * num;
-            return new Point3d(num3, num4 + point.Y, 0.0);
+            return new Point3d(distance * Math.Sin(angle) + point.X, distance * Math.Cos(angle) + point.Y, 0.0);
         }
 
         /// <summary>

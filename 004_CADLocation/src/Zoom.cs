@@ -65,11 +65,9 @@ namespace CADLocation
         /// </summary>
         public static void ZoomView(Autodesk.AutoCAD.ApplicationServices.Document doc, ViewTableRecord view, Point3d pt1, Point3d pt2)
         {
-            var x = pt1.X;
-            var y = pt1.Y;
-            var x1 = pt1.X > pt2.X ? pt2.X : x;
+            var x1 = pt1.X > pt2.X ? pt2.X : pt1.X;
             var x2 = pt1.X > pt2.X ? pt1.X : pt2.X;
-            var y1 = pt1.Y > pt2.Y ? pt2.Y : y;
+            var y1 = pt1.Y > pt2.Y ? pt2.Y : pt1.Y;
             var y2 = pt1.Y > pt2.Y ? pt1.Y : pt2.Y;
             var p1 = new Point2d(x2, y2);
             var p2 = new Point2d(x1, y1);
