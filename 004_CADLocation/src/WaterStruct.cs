@@ -164,30 +164,27 @@ namespace CADLocation
                 // A dot product that is not positive means the centre sees the two ends at 90° or
                 // more. The centre then lies inside the circle whose diameter is the segment,
                 // which rules out points well beyond either end.
-                double num = vector1[0] * vector2[0] + vector1[1] * vector2[1];
-                bool flag = num <= 0.0;//如果两个向量的夹角>=90°成立（等于0为了防止重复井）
-                if (flag)
+                double dot = vector1[0] * vector2[0] + vector1[1] * vector2[1];
+                if (dot <= 0.0)//如果两个向量的夹角>=90°成立（等于0为了防止重复井）
                 {
                     // The size of the 2D cross product is twice the triangle's area, which equals
                     // the segment length times the centre's distance from the line, so dividing by
                     // the length leaves that distance. Example:
                     // centre (0,0) with ends (-1,1) and (1,1) gives vectors (1,-1) and (-1,-1),
                     // dot 0, cross -2 and length 2, so 1 is compared.
-                    double num2 = vector1[0] * vector2[1] - vector1[1] * vector2[0];
-                    bool flag2 = num2 < 0.0;
-                    if (flag2)
+                    double distance = vector1[0] * vector2[1] - vector1[1] * vector2[0];
+                    if (distance < 0.0)
                     {
-                        num2 = -num2;
+                        distance = -distance;
                     }
                     double seglen = Math.Sqrt((vector1[0] - vector2[0]) * (vector1[0] - vector2[0]) + (vector1[1] - vector2[1]) * (vector1[1] - vector2[1]));
                     if (seglen > 0.0)
                     {
-                        num2 /= seglen;
+                        distance /= seglen;
                     }
-                    bool flag3 = num2 <= shortestpipelen;
-                    if (flag3)
+                    if (distance <= shortestpipelen)
                     {
-                        shortestpipelen = num2;
+                        shortestpipelen = distance;
                         quicktreenode1 = this;
                         quicktreenode2 = pipestruct;
                     }
@@ -246,13 +243,11 @@ namespace CADLocation
         /// </summary>
         private void CollectHandles(List<string> str)
         {
-            bool flag = this.Handle != null;
-            if (flag)
+            if (this.Handle != null)
             {
                 str.Add(this.Handle);
             }
-            List<WaterStruct> sons = this.Sons;
-            foreach (WaterStruct pipestruct in sons)
+            foreach (WaterStruct pipestruct in this.Sons)
             {
 
                 pipestruct.CollectHandles(str);
@@ -265,16 +260,14 @@ namespace CADLocation
         /// </summary>
         public bool GetRoot(List<DBLine> infolist, bool dellong = false)
         {
-            bool flag = this.Sons.Count != 0;//雨水管线不为空
             bool result;
-            if (flag)
+            if (this.Sons.Count != 0)//雨水管线不为空
             {
                 foreach (WaterStruct item in this.Sons)
                 {
                     //循环子管线
-                    bool flag2 = item.GetRoot(infolist, dellong);
                     //产生当前管线起始点到子管线结束点的信息
-                    if (flag2)
+                    if (item.GetRoot(infolist, dellong))
                     {
                         DBLine newline = new DBLine() { pt_st = Point, pt_ed = item };
                         // Length is the planar distance from the parent's point to the leaf's
@@ -288,8 +281,7 @@ namespace CADLocation
             }
             else
             {
-                bool flag3 = this.Handle != null;
-                if (flag3)
+                if (this.Handle != null)
                 {
                     result = true;
                 }
