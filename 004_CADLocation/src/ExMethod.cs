@@ -54,7 +54,7 @@ namespace CADLocation
         public static List<string> func_OrderSpecifications(List<string> specifications)
         {
             var list = new List<string>();
-            var list2 = new List<string>(); //存放不匹配的对象
+            var unmatched = new List<string>(); //存放不匹配的对象
 
             #region 查询匹配项
 
@@ -64,7 +64,7 @@ namespace CADLocation
                 // have x, X and × rewritten to * and are returned in that rewritten form.
                 var sp = DBSortMethod.GetSpecific(v);
                 if (sp == null)
-                    list2.Add(v);
+                    unmatched.Add(v);
                 else
                     list.Add(v.Replace('x', '*').Replace("X", "*").Replace("×", "*"));
             }
@@ -73,7 +73,7 @@ namespace CADLocation
 
             // Holds the numerically sorted recognised labels followed by the text-sorted others,
             // with duplicates removed and the first occurrence kept.
-            var list7 = new List<string>();
+            var ordered = new List<string>();
 
             #region 进行排序（必须为N*N）
 
@@ -84,22 +84,22 @@ namespace CADLocation
                 // before "200*400", and both come before "300*100".
                 list = list.OrderBy(secondValueKey).OrderBy(firstValueKey).ToList();
                 foreach (string v3 in list)
-                    if (!list7.Contains(v3))
-                        list7.Add(v3);
+                    if (!ordered.Contains(v3))
+                        ordered.Add(v3);
             }
 
             #endregion
 
             #region 对不匹配的项进行排序
 
-            if (list2.Count > 0)
+            if (unmatched.Count > 0)
             {
-                // Unrecognised labels always come after every recognised one in list7, whatever
+                // Unrecognised labels always come after every recognised one in ordered, whatever
                 // their sort key.
-                list2 = list2.OrderBy(textKey).ToList();
-                foreach (string v2 in list2)
-                    if (!list7.Contains(v2))
-                        list7.Add(v2);
+                unmatched = unmatched.OrderBy(textKey).ToList();
+                foreach (string v2 in unmatched)
+                    if (!ordered.Contains(v2))
+                        ordered.Add(v2);
             }
 
             #endregion
@@ -109,11 +109,11 @@ namespace CADLocation
 
             // The regrouping keeps the order within each group and ranks groups as: starts with D
             // or d, then contains *, then starts with φ, then everything else.
-            var list3 = new List<string>();
-            var list4 = new List<string>();
-            var list5 = new List<string>();
-            var list6 = new List<string>();
-            foreach (string v4 in list7)
+            var dGroup = new List<string>();
+            var starGroup = new List<string>();
+            var otherGroup = new List<string>();
+            var phiGroup = new List<string>();
+            foreach (string v4 in ordered)
             {
                 // FirstOrDefault returns '\0' for an empty string, so an empty label fails every
                 // test and lands in the last group.
@@ -123,29 +123,29 @@ namespace CADLocation
                     // "φ20*30" is caught by the φ test and never reaches the * test.
                     if (v4.FirstOrDefault().ToString().ToUpper() == "D")
                     {
-                        list3.Add(v4);
+                        dGroup.Add(v4);
                     }
                     else if (v4.Contains("*"))
                     {
-                        list4.Add(v4);
+                        starGroup.Add(v4);
                     }
                     else
                     {
-                        list5.Add(v4);
+                        otherGroup.Add(v4);
                     }
                 }
                 else
                 {
-                    list6.Add(v4);
+                    phiGroup.Add(v4);
                 }
             }
             // Example: the ordered items "abc", "φ12", "200*300" and "D25" come out as "D25",
             // "200*300", "φ12", "abc".
             list = new List<string>();
-            list.AddRange(list3);
-            list.AddRange(list4);
-            list.AddRange(list6);
-            list.AddRange(list5);
+            list.AddRange(dGroup);
+            list.AddRange(starGroup);
+            list.AddRange(phiGroup);
+            list.AddRange(otherGroup);
 
             #endregion
 
