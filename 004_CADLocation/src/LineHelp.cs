@@ -1,6 +1,6 @@
 /*
  * Traces routes through line segments on the same layer, and prepares those segments for tracing.
- * GetPathByPline seeds a point list from a connection. pl then finds lines touching either end of
+ * GetPathByPline seeds a point list from a connection. StartPath then finds lines touching either end of
  * the starting line, and ContinuePath keeps walking from each line's far end. At every branch the
  * remaining-line list and the point list are copied, so sibling routes never share state, and each
  * finished route is appended to the shared paths list. GetCrossPoint and GetPontBorderOfGap split
@@ -28,7 +28,7 @@ namespace CADLocation
         /// yields two branches; if no line joins at all, points itself is stored as a finished
         /// route.
         /// </summary>
-        private static void pl(DPline pline0, List<DPline> plines0, double check, List<DefinePoint> points, ref List<List<DefinePoint>> paths)
+        private static void StartPath(DPline pline0, List<DPline> plines0, double check, List<DefinePoint> points, ref List<List<DefinePoint>> paths)
         {
             // Pending branches, each carrying the line taken, the point to continue from, and
             // private copies of the remaining lines and of the points.
@@ -271,8 +271,8 @@ namespace CADLocation
 
             //计算这段线的路径.
             List<List<DefinePoint>> paths = new List<List<DefinePoint>>();
-            // pl always stores at least one list, so the result is never empty once Pline is set.
-            pl(en.Pline, plines0, check2, points, ref paths);
+            // StartPath always stores at least one list, so the result is never empty once Pline is set.
+            StartPath(en.Pline, plines0, check2, points, ref paths);
             plines0.Add(en.Pline);
             return paths;
         }
@@ -302,7 +302,7 @@ namespace CADLocation
             //计算这段线的路径.
             //计算线路径.
             List<List<DefinePoint>> paths = new List<List<DefinePoint>>();
-            pl(conn.MinLine, plines0, check2, points, ref paths);
+            StartPath(conn.MinLine, plines0, check2, points, ref paths);
             plines0.Add(conn.MinLine);
             return paths;
         }

@@ -193,14 +193,14 @@ namespace CADLocation
         [Autodesk.AutoCAD.Runtime.CommandMethod("SetSelEnt", Autodesk.AutoCAD.Runtime.CommandFlags.NoHistory)]
         public void SetSelEnt()
         {
-            WvToScale(lstEntCopy);
+            SetImpliedSelection(lstEntCopy);
         }
 
         /// <summary>
         /// Makes the entities the implied selection; exceptions are swallowed, leaving the
         /// selection unchanged.
         /// </summary>
-        private static void WvToScale(List<Entity> lst)
+        private static void SetImpliedSelection(List<Entity> lst)
         {
             try
             {
