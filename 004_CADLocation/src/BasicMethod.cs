@@ -176,115 +176,115 @@ namespace CADLocation
 
             // A vertical segment divides by zero and gives ±Infinity, whose Atan is ±π/2, so no
             // special check precedes this division.
-            double num = System.Math.Atan((p1[3] - p1[1]) / (p1[2] - p1[0]));
+            double angle = System.Math.Atan((p1[3] - p1[1]) / (p1[2] - p1[0]));
 
             // Angles are matched after rounding to two decimals, so a segment within about 0.005
             // rad of vertical or horizontal takes one of these shortcut branches. Example: p1 =
             // {0,0,0,10} gives +Infinity, Atan 1.5708, rotation -1.5708 and point (0 + d, 5 + d4).
-            if (num.ToString("0.00") == "1.57")
+            if (angle.ToString("0.00") == "1.57")
             {
 
-                num = -num;
+                angle = -angle;
 
                 return new double[]
                 {
                 (p1[0] + p1[2]) / 2.0 + d,
                 (p1[1] + p1[3]) / 2.0 + d4,
-                num
+                angle
                 };
 
             }
 
             // A downward vertical segment such as {0,10,0,0} already yields -π/2 and keeps it; the
             // offsets are the same as in the upward case.
-            if (num.ToString("0.00") == "-1.57")
+            if (angle.ToString("0.00") == "-1.57")
             {
 
                 return new double[]
                 {
                 (p1[0] + p1[2]) / 2.0 + d,
                 (p1[1] + p1[3]) / 2.0 + d4,
-                num
+                angle
                 };
 
             }
 
             // Horizontal case: the offsets swap axes, with d4 along X and d along Y. p1 =
             // {0,0,10,0} with d = 1 and d4 = 0.2 gives (5.2, 1, 0).
-            if (num.ToString("0.00") == "0.00")
+            if (angle.ToString("0.00") == "0.00")
             {
 
                 return new double[]
                 {
                 (p1[0] + p1[2]) / 2.0 + d4,
                 (p1[1] + p1[3]) / 2.0 + d,
-                num
+                angle
                 };
 
             }
 
-            double num2;
+            double x1;
 
-            double num3;
+            double y1;
 
-            double num4;
+            double x2;
 
-            double num5;
+            double y2;
 
-            // Orders the endpoints so (num2, num3) is the one with the smaller X; the slope and
+            // Orders the endpoints so (x1, y1) is the one with the smaller X; the slope and
             // the later shift toward that end rely on this order.
             if (p1[0] < p1[2])
             {
 
-                num2 = p1[0];
+                x1 = p1[0];
 
-                num3 = p1[1];
+                y1 = p1[1];
 
-                num4 = p1[2];
+                x2 = p1[2];
 
-                num5 = p1[3];
+                y2 = p1[3];
 
             }
             else
             {
-                num2 = p1[2];
-                num3 = p1[3];
-                num4 = p1[0];
-                num5 = p1[1];
+                x1 = p1[2];
+                y1 = p1[3];
+                x2 = p1[0];
+                y2 = p1[1];
             }
 
-            // num6 is the slope m and num7 the segment length L.
-            double num6 = (num5 - num3) / (num4 - num2);
+            // The slope m and the segment length L.
+            double slope = (y2 - y1) / (x2 - x1);
 
-            double num7 = System.Math.Sqrt((num2 - num4) * (num2 - num4) + (num3 - num5) * (num3 - num5));
+            double length = System.Math.Sqrt((x1 - x2) * (x1 - x2) + (y1 - y2) * (y1 - y2));
 
-            // num8 is the Y-intercept of the line parallel to the segment at perpendicular
+            // offsetIntercept is the Y-intercept of the line parallel to the segment at perpendicular
             // distance d above it: adding d·sqrt(1 + m²) to the intercept y - m·x moves the line d
             // units along its normal.
-            double num8 = d * System.Math.Sqrt(1.0 + num6 * num6) + num3 - num6 * num2;
+            double offsetIntercept = d * System.Math.Sqrt(1.0 + slope * slope) + y1 - slope * x1;
 
-            double num9 = d4 * 2.0;
+            double twoShift = d4 * 2.0;
 
-            double num10 = num3 - (num5 + num3) / 2.0;
+            double dyToMid = y1 - (y2 + y1) / 2.0;
 
-            // num11 equals Qy + Qx / m, where Q is the midpoint moved d4 along the segment toward
-            // the left endpoint. The num9·num10/num7 term is that move's Y part and the bracket
+            // perpIntercept equals Qy + Qx / m, where Q is the midpoint moved d4 along the segment
+            // toward the left endpoint. The twoShift·dyToMid/length term is that move's Y part and the bracket
             // holds Q's X. The sum is the intercept of the line through Q perpendicular to the
             // segment.
-            double num11 = num9 * num10 / num7 + (num5 + num3) / 2.0 + (d4 * 2.0 * (num2 - (num2 + num4) / 2.0) / num7 + (num2 + num4) / 2.0) / num6;
+            double perpIntercept = twoShift * dyToMid / length + (y2 + y1) / 2.0 + (d4 * 2.0 * (x1 - (x1 + x2) / 2.0) / length + (x1 + x2) / 2.0) / slope;
 
-            double[] array2 = new double[3];
+            double[] result = new double[3];
 
-            // Intersects that perpendicular, y = -x/m + num11, with the offset line y = m·x +
-            // num8, so the result is Q projected onto the offset line: x = (num11 - num8)·m/(m² +
-            // 1) and y = m·x + num8.
-            array2[0] = (num11 - num8) * num6 / (num6 * num6 + 1.0);
+            // Intersects that perpendicular, y = -x/m + perpIntercept, with the offset line y = m·x +
+            // offsetIntercept, so the result is Q projected onto the offset line:
+            // x = (perpIntercept - offsetIntercept)·m/(m² + 1) and y = m·x + offsetIntercept.
+            result[0] = (perpIntercept - offsetIntercept) * slope / (slope * slope + 1.0);
 
-            array2[1] = num6 * num6 * (num11 - num8) / (num6 * num6 + 1.0) + num8;
+            result[1] = slope * slope * (perpIntercept - offsetIntercept) / (slope * slope + 1.0) + offsetIntercept;
 
-            array2[2] = num;
+            result[2] = angle;
 
-            return array2;
+            return result;
 
         }
 
