@@ -15,13 +15,13 @@ namespace CADLocation
 	public static class WinAPI
 	{
 		[DllImport("kernel32")]
-		private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
+		private static extern long WritePrivateProfileString(string lpAppName, string lpKeyName, string lpString, string lpFileName);
 
 		[DllImport("kernel32")]
-		private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
+		private static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName);
 
 		[DllImport("kernel32")]
-		private static extern uint GetPrivateProfileString(string p0, string p1, string p2, byte[] p3, uint p4, string p5);
+		private static extern uint GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, byte[] lpReturnedString, uint nSize, string lpFileName);
 
 		public static void ProfileWriteValue(string strSection, string strKey, string strValue, string strFilePath)
 		{
@@ -45,7 +45,7 @@ namespace CADLocation
 			// zero byte; num excludes the final terminator.
 			uint num = GetPrivateProfileString(null, null, null, array, (uint)array.Length, iniFilePath);
 			int start = 0;
-			for (int i = 0; i < (long)(ulong)num; i++)
+			for (int i = 0; i < num; i++)
 			{
 				// Each zero ends one name: for "A\0B\0" with num 4, "A" and "B" are added.
 				if (array[i] == 0)
@@ -66,7 +66,7 @@ namespace CADLocation
 			uint num = GetPrivateProfileString(SectionName, lpKeyName, null, array, (uint)array.Length, iniFilePath);
 			int start = 0;
 			int i = 0;
-			for (; i < (long)(ulong)num; i++)
+			for (; i < num; i++)
 			{
 				if (array[i] == 0)
 				{
