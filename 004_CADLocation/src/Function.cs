@@ -20,38 +20,30 @@ namespace CADLocation
     public static class Function
     {
         /// <summary>
-        /// Offsets e by distance i at angle j (radians), measured from the +Y axis toward +X: x =
-        /// e[0] + i·sin j and y = e[1] + i·cos j. For example, e = (5, 5), i = 10, j = π/2 gives
-        /// (15, 5). Z is always 0.
+        /// Offsets point by distance at angle (radians), measured from the +Y axis toward +X: x =
+        /// point[0] + distance·sin angle and y = point[1] + distance·cos angle. For example,
+        /// point = (5, 5), distance = 10, angle = π/2 gives (15, 5). Z is always 0.
         /// </summary>
-        public static Point3d GetPoint(double[] e, double i, double j)
+        public static Point3d GetPoint(double[] point, double distance, double angle)
         {
-            double num = Math.Cos(j);
-            double num2 = Math.Sin(j);
-            double num3 = i * num2 + e[0];
-            double num4 = i * num;
-            return new Point3d(num3, num4 + e[1], 0.0);
+            return new Point3d(distance * Math.Sin(angle) + point[0], distance * Math.Cos(angle) + point[1], 0.0);
         }
 
         /// <summary>
         /// The same offset with the angle given by its sine and cosine.
         /// </summary>
-        public static Point3d GetPoint(Point3d e, double i, double sin, double cos)
+        public static Point3d GetPoint(Point3d point, double distance, double sin, double cos)
         {
-            return new Point3d(i * sin + e.X, i * cos + e.Y, 0.0);
+            return new Point3d(distance * sin + point.X, distance * cos + point.Y, 0.0);
         }
 
         /// <summary>
-        /// Uses the same offset rule as the array overload, with the base taken from e.X and e.Y.
-        /// e.Z is dropped and the result lies at Z = 0.
+        /// Uses the same offset rule as the array overload, with the base taken from point.X and
+        /// point.Y. point.Z is dropped and the result lies at Z = 0.
         /// </summary>
-        public static Point3d GetPoint(Point3d e, double i, double j)
+        public static Point3d GetPoint(Point3d point, double distance, double angle)
         {
-            double num = Math.Cos(j);
-            double num2 = Math.Sin(j);
-            double num3 = i * num2 + e.X;
-            double num4 = i * num;
-            return new Point3d(num3, num4 + e.Y, 0.0);
+            return new Point3d(distance * Math.Sin(angle) + point.X, distance * Math.Cos(angle) + point.Y, 0.0);
         }
 
         /// <summary>
@@ -181,24 +173,24 @@ namespace CADLocation
             }
             // Filter: (TEXT or MTEXT whose DXF code 1 text matches) OR (ATTDEF or ATTRIB whose
             // code 2 tag matches). For attributes, the tag is matched, not the value.
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(0, "TEXT"));
-            list2.Add(new TypedValue(0, "MTEXT"));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(1, text));
-            list2.Add(new TypedValue(-4, "AND>"));
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(0, "ATTDEF"));
-            list2.Add(new TypedValue(0, "ATTRIB"));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(-4, "<OR"));
-            list2.Add(new TypedValue(2, text));
-            list2.Add(new TypedValue(-4, "OR>"));
-            list2.Add(new TypedValue(-4, "AND>"));
-            list2.Add(new TypedValue(-4, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "TEXT"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "MTEXT"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Text, text));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "ATTDEF"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "ATTRIB"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<OR"));
+            list2.Add(new TypedValue((int)DxfCode.AttributeTag, text));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "OR>"));
             List<Layer> list3 = SelectLayer(doc);
             List<ObjectId> list4 = new List<ObjectId>();
             bool flag = false;
@@ -312,10 +304,10 @@ namespace CADLocation
         {
             List<Layer> list = new List<Layer>();
             List<TypedValue> list2 = new List<TypedValue>();
-            list2.Add(new TypedValue(-4, "<AND"));
-            list2.Add(new TypedValue(0, "LWPOLYLINE"));
-            list2.Add(new TypedValue(8, "CCZA楼层专用图层"));
-            list2.Add(new TypedValue(-4, "AND>"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "<AND"));
+            list2.Add(new TypedValue((int)DxfCode.Start, "LWPOLYLINE"));
+            list2.Add(new TypedValue((int)DxfCode.LayerName, "CCZA楼层专用图层"));
+            list2.Add(new TypedValue((int)DxfCode.Operator, "AND>"));
             DBObjectCollection dBObjectCollection = SelectionHelp.SelectEntitys(doc.Editor, doc.Database, list2.ToArray());
             Layer item;
             // Placeholder bounds start inverted (max at double.MaxValue, min at double.MinValue),
