@@ -1,7 +1,7 @@
 /*
  * Stores, per quotatype key, a list of four-string entries in ChooseCode.cczaconfig under the
- * Extension folder beside the executable. SetChooseCode reads the file through StaticHelper.emw,
- * replaces the entry matched by ChooseCodeMatches and writes it back through StaticHelper.emv. ClearChooseCode
+ * Extension folder beside the executable. SetChooseCode reads the file through StaticHelper.BinaryDeserialize,
+ * replaces the entry matched by ChooseCodeMatches and writes it back through StaticHelper.BinarySerialize. ClearChooseCode
  * drops the whole list for quotatype. SummaryIsEmpty checks the grid binding.
  */
 using System.Collections.Generic;

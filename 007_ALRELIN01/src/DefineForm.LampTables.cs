@@ -33,7 +33,7 @@ namespace ALRELIN._0._1 {
 			DataTable ot = new DataTable();
 			AddColumns(ot);
 			// Maps column index to trimmed header for quantity columns, meaning headers containing
-			// "层" or columns whose tag gives a non-null result from StaticHelper.emw. If two
+			// "层" or columns whose tag gives a non-null result from StaticHelper.BinaryDeserialize. If two
 			// entries share an index, the first header wins.
 			Dictionary<int, string> EquipmentsID = new Dictionary<int, string>();
 			foreach(LampsModel lampsmodel in SetList.Where(predicate => predicate.modeltype == "column")) {
@@ -148,7 +148,7 @@ namespace ALRELIN._0._1 {
 			AddColumns(ot);
 			Dictionary<int, string> EquipmentsID = new Dictionary<int, string>();
 			// Quantity columns as in ReadLampsCalc: headers containing "层" or columns whose tag passes
-			// the emw check.
+			// the BinaryDeserialize check.
 			foreach(LampsModel lampsmodel in from predicate in SetList
 			         where predicate.modeltype == "column"
 			         select predicate) {

@@ -5,7 +5,7 @@
  * single row's data sources. Another folds several rows into the row whose name the user picks in
  * Frm_MergeSummary, records old-to-new names in the "汇总"/"重命名" dictionary entry, deletes the
  * absorbed rows, saves, and rebinds the other grid. The third removes mapping entries for the
- * selected rows, passes the removed names to Summarybll.cfr, saves the mapping and calls
+ * selected rows, passes the removed names to Summarybll.DeleteRenamedCorrespondences, saves the mapping and calls
  * RefreshSum.
  */
 using System;

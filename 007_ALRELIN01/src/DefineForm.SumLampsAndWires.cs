@@ -65,7 +65,7 @@ namespace ALRELIN._0._1
                 foreach (var lampsmodel in lamps.Where(predicate => predicate.modeltype == "column"))
                 {
                     // A column counts as a floor column if its name contains "层" or if its tag
-                    // decodes through StaticHelper.emw to a non-null object; every other column is
+                    // decodes through StaticHelper.BinaryDeserialize to a non-null object; every other column is
                     // skipped.
                     if (!lampsmodel.columnName.Contains("层") && StaticHelper.BinaryDeserialize(lampsmodel.columnTag) == null)
                     {

@@ -6,7 +6,7 @@
  * GetValveCode adds to the caller's list and merges repeats under one name by appending "+" terms
  * to the count formula. The two node methods use the highlight colour as their only record of the
  * current node, call LoadNode when needed, and then reset selectdgv. GetCADLocation chooses a data
- * source by the system's type and reads each record's stored location through StaticHelper.emw.
+ * source by the system's type and reads each record's stored location through StaticHelper.BinaryDeserialize.
  */
 using CADLocation;
 using Calculator;
@@ -355,7 +355,7 @@ namespace ALRELIN._0._1
                 case "桥架":
                 case "外墙保温":
                     // These four system types share the water data source, and a location is kept
-                    // only when emw returns a dictionary directly.
+                    // only when BinaryDeserialize returns a dictionary directly.
                     var waterlist = BllInstance.Waterbll.GetSetByIDs(ids);
                     foreach (var waterm in waterlist)
                     {
@@ -369,7 +369,7 @@ namespace ALRELIN._0._1
                     }
                     break;
                 case "电气":
-                    // For electrical records the emw result must be an object array, and its last
+                    // For electrical records the BinaryDeserialize result must be an object array, and its last
                     // element is kept when it is a dictionary.
                     var elelist = BllInstance.Electricalbll.GetSetByDatasourceids(ids);
                     foreach (var ele in elelist)
@@ -434,7 +434,7 @@ namespace ALRELIN._0._1
 
                     foreach (var item in lampnewlist)
                     {
-                        // Here the emw result of cellTag must itself be a dictionary, with no
+                        // Here the BinaryDeserialize result of cellTag must itself be a dictionary, with no
                         // array around it.
                         if (item.cellTag != null)
                         {

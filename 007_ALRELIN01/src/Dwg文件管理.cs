@@ -5,7 +5,7 @@
  * of every document AutoCAD has open. The context-menu handler reads those rows back, with the
  * full path in subitem 2 and the status in subitem 3, and opens each distinct unloaded path once.
  * Both methods treat a null DBFunction.app as AutoCAD not running, and both pass errors to
- * StaticHelper.eng as warnings.
+ * StaticHelper.LogException as warnings.
  */
 using System.Collections.Generic;
 using System.Windows.Forms;  

@@ -113,7 +113,7 @@ namespace ALRELIN._0._1
             Text = string.Format("F3提取工程量 - {0}", new System.IO.FileInfo(SqliteHelper.Instance.path).Name.Replace(new System.IO.FileInfo(SqliteHelper.Instance.path).Extension, string.Empty));
             RegisterMessage();
             instancePath = SqliteHelper.Instance.path;
-            // After this subscription Instance_AgainLoad runs on every hcx raise, which can
+            // After this subscription Instance_AgainLoad runs on every AgainLoaded raise, which can
             // disable the grid and the button panel.
             SqliteHelper.Instance.AgainLoaded += Instance_AgainLoad;
             this.dataGridView1.EnableHeadersVisualStyles = false;
@@ -576,7 +576,7 @@ namespace ALRELIN._0._1
                     {
                         // Counts go into the row of the first selected cell. With no selection
                         // this indexer throws, and the catch at the end reports the error through
-                        // StaticHelper.eng.
+                        // StaticHelper.LogException.
                         var rowindex = data.SelectedCells[0].RowIndex;
                         var rowTag = data.Rows[rowindex].Tag as LampRowTag;
                         if (rowTag == null)

@@ -110,7 +110,7 @@ namespace ALRELIN._0._1
             // A null path gives a window with no tab, the same as the parameterless constructor.
             if (path == null) return;
             FileInfo file = new FileInfo(path);
-            // Open calls StaticHelper.enk with the same FileInfo again, so on this path the file
+            // Open calls StaticHelper.AddRecentFile with the same FileInfo again, so on this path the file
             // is passed to it twice.
             StaticHelper.AddRecentFile(file);
             // Open runs inside the constructor, before Load, so the tab already exists when Load
@@ -173,7 +173,7 @@ namespace ALRELIN._0._1
                 this.toolStripLabel1.Text = DBFunction.func_Conn();
                 Console.WriteLine();
             }));
-            // When StaticHelper.elz is set these menu entries are hidden; their Click handlers
+            // When StaticHelper.IsRelease is set these menu entries are hidden; their Click handlers
             // stay wired.
             if (StaticHelper.IsRelease)
             {
@@ -1453,7 +1453,7 @@ namespace ALRELIN._0._1
                     return;
                 }
             }
-            // A failure while clearing the hook is passed to StaticHelper.eng and closing
+            // A failure while clearing the hook is passed to StaticHelper.LogException and closing
             // continues.
             try
             {
@@ -1498,7 +1498,7 @@ namespace ALRELIN._0._1
                     SqliteHelper.Instance.SetDataSourcePath(path);
                     DictionaryModel dic = BllInstance.Dictionarybll.GetModel("文件", "CAD关联文件");
                     List<string> list = null;
-                    // A stored list is deserialized with emw; with no stored value the merge
+                    // A stored list is deserialized with BinaryDeserialize; with no stored value the merge
                     // starts from an empty list.
                     if (dic != null && dic.value != null)
                     {
@@ -2006,7 +2006,7 @@ namespace ALRELIN._0._1
             {
                 this.文件ToolStripMenuItem.DropDownItems.Remove(item);
             }
-            // eoe returns the history keyed by int, and entries are listed from the highest key
+            // GetRecentFiles returns the history keyed by int, and entries are listed from the highest key
             // down.
             Dictionary<int, FileInfo> frecord = StaticHelper.GetRecentFiles();
             if (frecord.Count > 0)
@@ -2061,7 +2061,7 @@ namespace ALRELIN._0._1
                 MessageBoxButtons.YesNo);
             if (flag == System.Windows.Forms.DialogResult.Yes)
             {
-                // eof clears the stored history, and the menu is rebuilt from it straight away.
+                // ClearRecentFiles clears the stored history, and the menu is rebuilt from it straight away.
                 StaticHelper.ClearRecentFiles();
                 LoadHistoryMenuItems();
             }
@@ -2076,7 +2076,7 @@ namespace ALRELIN._0._1
             FileInfo fi = opentoolstripmenuitem.Tag as FileInfo;
             fi.Refresh();
             {
-                // A file that no longer exists is removed from history through enl and the menu
+                // A file that no longer exists is removed from history through RemoveRecentFile and the menu
                 // rebuilt, instead of being opened.
                 if (!fi.Exists)
                 {

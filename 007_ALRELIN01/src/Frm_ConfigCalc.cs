@@ -27,7 +27,7 @@ namespace ALRELIN._0._1
         #region //实例化
         /// <summary>
         /// Private, so the form can only be created from code within this class; the designer
-        /// controls exist once InitializeComponent returns, before StaticHelper.enc receives the
+        /// controls exist once InitializeComponent returns, before StaticHelper.ApplyNightMode receives the
         /// form.
         /// </summary>
         private Frm_ConfigCalc()
@@ -875,7 +875,7 @@ namespace ALRELIN._0._1
         #region//确认按钮事件
         /// <summary>
         /// Collects a pair of model ID and adjusted formula for every row in every grid, skipping
-        /// rows with no adjusted formula, and passes the whole list to BllInstance.Summarybll.cft
+        /// rows with no adjusted formula, and passes the whole list to BllInstance.Summarybll.UpdateCalcsByIDs
         /// in one call. Each row's model cell must hold a BaseModel. Setting DialogResult to OK
         /// closes the form when it is shown as a modal dialog.
         /// </summary>

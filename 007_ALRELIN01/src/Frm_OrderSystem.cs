@@ -43,7 +43,7 @@ namespace ALRELIN._0._1
             TopMost = true;
         }
         /// <summary>
-        /// Chains to the private constructor, so InitializeComponent, StaticHelper.enc and TopMost
+        /// Chains to the private constructor, so InitializeComponent, StaticHelper.ApplyNightMode and TopMost
         /// always run before the list and refresh flag are stored.
         /// </summary>
         public Frm_OrderSystem(List<SystemModel> systemlist, bool isRefresh = false) : this()

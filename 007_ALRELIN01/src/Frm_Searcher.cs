@@ -1,6 +1,6 @@
 /*
  * Shows saved project entries as a tree filtered by the search text, and rebuilds the tree each
- * time SqliteHelper.Instance.hcx fires. Frm_Searcher_Load, also reached through RefreshNodes,
+ * time SqliteHelper.Instance.AgainLoaded fires. Frm_Searcher_Load, also reached through RefreshNodes,
  * clears the tree, trims the search text and hands it to ShowProjects. ShowProjects sends each
  * top-level SearcherModel through the recursive AddTreeNode. The search box can also be filled
  * from the drawing.

@@ -183,7 +183,7 @@ namespace ALRELIN._0._1
                     }
             }
             // accuracy is an int, so the null test always passes. Only an accuracy below 10
-            // applies StaticHelper.enh, and it does so to every row in the target list.
+            // applies StaticHelper.RoundNumbers, and it does so to every row in the target list.
             if (accuracy != null&&accuracy<10)
             {
                 foreach (var watermodel in savewaterlist)

@@ -279,7 +279,7 @@ namespace ALRELIN._0._1
         {
             var CurrentNode = e.Node; //当前节点
             // CurrentNode and ParentNode both hold the same node, e.Node; its checked state and
-            // this handler are what get passed to eov.
+            // this handler are what get passed to CheckChildNodes.
             var ParentNode = e.Node;
             var B = CurrentNode.Checked;
             ParentNode.CheckChildNodes(B, treeview_AfterCheck);

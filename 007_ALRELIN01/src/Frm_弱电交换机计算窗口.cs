@@ -273,7 +273,7 @@ namespace ALRELIN._0._1
         private void txt_Multiple_LostFocus(object sender, EventArgs e)
         {
             // An empty multiple with a linked Tag offers to remove the linked drawing blocks.
-            // Answering Yes calls StaticHelper.enj on the box and puts "1" back, so the value
+            // Answering Yes calls StaticHelper.DeleteTagEntities on the box and puts "1" back, so the value
             // linked and stored below is not empty in that case.
             if (string.IsNullOrEmpty(txt_Multiple.Text.Trim()))
             {
@@ -291,7 +291,7 @@ namespace ALRELIN._0._1
             // contains the ASCII form.
             txt_Multiple.Text = txt_Multiple.Text.Replace("【", "[").Replace("】", "]");
             // The step is built once from DBFunction.GetCenter. If that throws, the error goes to
-            // StaticHelper.eng and a message box, and the handler returns without linking or
+            // StaticHelper.LogException and a message box, and the handler returns without linking or
             // storing the multiple. A null centre leaves step null and the handler goes on.
             if (step == null)
             {
@@ -309,7 +309,7 @@ namespace ALRELIN._0._1
                     return;
                 }
             }
-            // Only a non-empty multiple is passed to StaticHelper.eni, together with the system
+            // Only a non-empty multiple is passed to StaticHelper.AddManualInputMarkers, together with the system
             // name and the label "倍数".
             if (!string.IsNullOrEmpty(txt_Multiple.Text.Trim()))
                 StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", systemmodel.name, "弱电智能化-交换机", "倍数", null, step);
@@ -367,7 +367,7 @@ namespace ALRELIN._0._1
                 ck_光电互转.CheckedChanged -= ck_CheckedChanged;
                 textBox1.Text = weakcurrentswitchbasicmodel.monitoringTerminalPoint;
                 txt_Multiple.Text = weakcurrentswitchbasicmodel.multiple;
-                // The Tag holds what StaticHelper.emw returns for the saved multiplelocation;
+                // The Tag holds what StaticHelper.BinaryDeserialize returns for the saved multiplelocation;
                 // button3_Click and the double-click overlay read it from there.
                 txt_Multiple.Tag = StaticHelper.BinaryDeserialize(weakcurrentswitchbasicmodel.multiplelocation);
                 textBox4.Text = weakcurrentswitchbasicmodel.opticalFiberCoreNumber;
@@ -2011,7 +2011,7 @@ namespace ALRELIN._0._1
         private void txt_BigMultiple_LostFocus(object sender, EventArgs e)
         {
             // Only while the form is visible is the text and Tag copied back, relinked through
-            // StaticHelper.eni with the stored step, and the overlay removed.
+            // StaticHelper.AddManualInputMarkers with the stored step, and the overlay removed.
             bool isvisible = this.Visible;
             if (isvisible)
             {

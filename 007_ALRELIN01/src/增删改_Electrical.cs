@@ -63,7 +63,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Background of the loop cell for circuits whose endpoint or lines give a non-null
-        /// StaticHelper.emw result; other circuits get Color_Default.
+        /// StaticHelper.BinaryDeserialize result; other circuits get Color_Default.
         /// </summary>
         private Color Color_Exitst = Color.FromArgb(63, 218, 109);
         private Color Color_Default = Color.White;

@@ -380,7 +380,7 @@ namespace ALRELIN._0._1
                                         }
                                         tx.Text = water.calc;
                                         // The stored location bytes are turned back into the Tag
-                                        // through StaticHelper.emw, so btn_Location_Click can show
+                                        // through StaticHelper.BinaryDeserialize, so btn_Location_Click can show
                                         // the results again.
                                         tx.Tag = StaticHelper.BinaryDeserialize(water.location);
                                     }
@@ -582,7 +582,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public 外墙保温计算窗口(SystemModel[] systemlist, WaterModel.WaterViewModel model = null) : this()
         {
-            // The optional model is only kept when StaticHelper.emp rejects it as empty; the Load
+            // The optional model is only kept when StaticHelper.IsEmptyModel rejects it as empty; the Load
             // handler then navigates to it.
             if (!StaticHelper.IsEmptyModel(model)) SelectedModel = model;
 
@@ -820,7 +820,7 @@ namespace ALRELIN._0._1
         private void 外墙保温计算窗口_Load(object sender, EventArgs e)
         {
 
-            // When StaticHelper.elz is set the pin box starts checked, which through the
+            // When StaticHelper.IsRelease is set the pin box starts checked, which through the
             // constructor's handler makes the window stay on top.
             if (StaticHelper.IsRelease) ck_fixed.Checked = true;
 
@@ -1415,7 +1415,7 @@ namespace ALRELIN._0._1
             else if (e.KeyCode == Keys.F3)
             {
                 (sender as System.Windows.Forms.TextBox).LostFocus -= new System.EventHandler(this.txt_LostFocus);
-                // F3 adds the result of DBFunction.fcw with "+" and records it under "图块识别"; this
+                // F3 adds the result of DBFunction.func_RecognizeBlock with "+" and records it under "图块识别"; this
                 // path does not hide the window, it only takes the focus back afterwards.
                 CADLocation.DBResult res = DBFunction.func_RecognizeBlock();
                 if (res.state == DBResultState.Success)
@@ -1819,7 +1819,7 @@ namespace ALRELIN._0._1
             {
                 txt_Multiple.Text = (sender as System.Windows.Forms.TextBox).Text;
                 txt_Multiple.Tag = (sender as System.Windows.Forms.TextBox).Tag;
-                // After copying the text and results back, StaticHelper.eni is called with the
+                // After copying the text and results back, StaticHelper.AddManualInputMarkers is called with the
                 // multiplier box and the current system, project and position, then the editor is
                 // removed.
                 StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", this.com_St_Ele.Text, this.com_Enam_Ele.Text, "倍数", null, this.step);
@@ -2212,7 +2212,7 @@ namespace ALRELIN._0._1
 
             var texturemodel = treenode.Tag as TextureModel;
 
-            // The copy comes from StaticHelper.emn; only ascriptionID, ID and name are changed on
+            // The copy comes from StaticHelper.CloneModel; only ascriptionID, ID and name are changed on
             // it below.
             var newtexture = StaticHelper.CloneModel(texturemodel);
 
@@ -2350,7 +2350,7 @@ namespace ALRELIN._0._1
             WaterModel wm = allWaterList.FirstOrDefault(predicate => predicate.SystemID == (com_St_Ele.SelectedItem as SystemModel).ID && predicate.TextureID == selectedTexture.ID && predicate.guid == ctl_TEXT.Parent.Tag.ToString());
 
             WaterModel waterModel = null;
-            // For an existing record the name, the formula through StaticHelper.emt and the
+            // For an existing record the name, the formula through StaticHelper.NormalizeExpression and the
             // serialized Tag are updated in place.
             if (wm != null)
             {
@@ -2604,7 +2604,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// When a row text box gets the focus, the drawing's current center is wrapped in a Step
         /// for Add_BlockToCenter. When there is no center the previous Step is kept; errors are
-        /// passed to StaticHelper.eng as warnings instead of stopping the focus change.
+        /// passed to StaticHelper.LogException as warnings instead of stopping the focus change.
         /// </summary>
         private void textbox_GotFocus(object sender, EventArgs e)
         {
@@ -2661,7 +2661,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Multiplier menu F1: measures a length with "倍数" as the material name and appends it to
         /// the multiplier with "+". For example "2" and a result of "3.5" give "2+3.5". The result
-        /// is added to the "倍数" list in the Tag and StaticHelper.eni is called.
+        /// is added to the "倍数" list in the Tag and StaticHelper.AddManualInputMarkers is called.
         /// </summary>
         private void 倍数量长度F1ToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -2888,7 +2888,7 @@ namespace ALRELIN._0._1
         }
 
         /// <summary>
-        /// Full-width brackets become ASCII ones and the multiplier is passed to StaticHelper.eni
+        /// Full-width brackets become ASCII ones and the multiplier is passed to StaticHelper.AddManualInputMarkers
         /// and stored with the project.
         /// </summary>
         private void txt_Multiple_LostFocus(object sender, EventArgs e)

@@ -371,7 +371,7 @@ namespace ALRELIN._0._1
         private void button9_Click(object sender, EventArgs e)
         {
             // Shows the recognised items of the single selected row. The location is converted
-            // back with StaticHelper.emw, and slot 2 must hold the DBResult dictionary.
+            // back with StaticHelper.BinaryDeserialize, and slot 2 must hold the DBResult dictionary.
             if (dgv_data.SelectedCells.Count == 1)
             {
                 var model = dgv_data.Rows[dgv_data.SelectedCells[0].RowIndex].Cells["model"].Value;

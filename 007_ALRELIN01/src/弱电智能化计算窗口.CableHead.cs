@@ -76,7 +76,7 @@ namespace ALRELIN._0._1
                     dataRow2[5] = dataRow[5];
                     WeakCurrentModel weakCurrentModel = dataRow[6] as WeakCurrentModel;
                     // The model is not shared with the source row: the object returned by
-                    // StaticHelper.emn is the one that gets a new ID and loop value.
+                    // StaticHelper.CloneModel is the one that gets a new ID and loop value.
                     WeakCurrentModel weakCurrentModel2 = StaticHelper.CloneModel(weakCurrentModel);
                     if (weakCurrentModel2 != null)
                     {
@@ -84,8 +84,8 @@ namespace ALRELIN._0._1
                         // other copies.
                         weakCurrentModel2.ID = Guid.NewGuid().ToString();
                         weakCurrentModel2.loop = obj?.ToString();
-                        // When emw returns a value, it is cast to object[], its third element is
-                        // cleared, and emv turns the array back into the location.
+                        // When BinaryDeserialize returns a value, it is cast to object[], its third element is
+                        // cleared, and BinarySerialize turns the array back into the location.
                         object obj2 = StaticHelper.BinaryDeserialize(weakCurrentModel2.location);
                         if (obj2 != null)
                         {

@@ -245,7 +245,7 @@ namespace ALRELIN._0._1
                 int[] par = paramsObj[0] as int[];
                 object[] obj = paramsObj[1] as object[];
 
-                // Column index 4 is converted with StaticHelper.emt, written to the cell and
+                // Column index 4 is converted with StaticHelper.NormalizeExpression, written to the cell and
                 // passed to CheckedCalc for that row.
                 if (par[1] == 4)
                 {
@@ -284,7 +284,7 @@ namespace ALRELIN._0._1
                         };
                         dgv_data.Rows[par[0]].Cells["model"].Value = info;
                     }
-                    // StaticHelper.emv turns the collected CAD data into the model's location.
+                    // StaticHelper.BinarySerialize turns the collected CAD data into the model's location.
                     info.location = StaticHelper.BinarySerialize(obj);
                 }
 
@@ -408,7 +408,7 @@ namespace ALRELIN._0._1
                             // dictionary from an operation label to a list of DBResult. Each
                             // successful F1 appends to "[手动量取]", so two measurements leave two
                             // entries, which textBox_LostFocus later passes on through
-                            // StaticHelper.emv.
+                            // StaticHelper.BinarySerialize.
                             object[] objs = new object[3];
 
                             if (textBox.Tag != null)
@@ -543,7 +543,7 @@ namespace ALRELIN._0._1
             if (obj == null) return;
             // obj is expected to be a List<string>. Its pieces are joined without a separator and
             // appended after one space, so text "5" with ["12", "+", "3"] becomes "5 12+3".
-            // Exceptions are logged as warnings through StaticHelper.eng.
+            // Exceptions are logged as warnings through StaticHelper.LogException.
             List<String> converter = obj as List<String>;
 
             try
@@ -612,7 +612,7 @@ namespace ALRELIN._0._1
                         string name = dgv_data.Rows[row].Cells["名称"].Value.ToString().Trim();
 
                         object sign = dgv_data.Rows[row].Cells["标注"].Value;
-                        // An empty 标注 defaults to Sign.分标段1 before the cast. StaticHelper.enm then
+                        // An empty 标注 defaults to Sign.分标段1 before the cast. StaticHelper.GetSign then
                         // combines it with Sign.只计配管, and the result is written back.
                         if (sign == null || sign == DBNull.Value) sign = Sign.分标段1;
                         Sign e2 = (Sign)sign;
@@ -654,7 +654,7 @@ namespace ALRELIN._0._1
                 foreach (int item in selectRowIndex)
                 {
                     object sign = dgv_data.Rows[item].Cells["标注"].Value;
-                    // An empty 标注 defaults to Sign.分标段1. StaticHelper.enm then combines it with
+                    // An empty 标注 defaults to Sign.分标段1. StaticHelper.GetSign then combines it with
                     // Sign.取消只计配管和配线, and the result is stored.
                     if (sign == null || sign == DBNull.Value) sign = Sign.分标段1;
                     Sign e2 = (Sign)sign;

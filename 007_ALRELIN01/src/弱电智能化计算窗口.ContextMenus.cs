@@ -225,7 +225,7 @@ namespace ALRELIN._0._1
                             cellvalue = string.Format("({0})*{1}", cellvalue, frmMultipliedbymultiple.multiple);
                         else
                         {
-                            // A marked formula goes through StaticHelper.emt, and everything after
+                            // A marked formula goes through StaticHelper.NormalizeExpression, and everything after
                             // its last '*' is then replaced. If the text is still "(a+b)*2", a
                             // factor of 3 gives "(a+b)*3", so the factor is swapped rather than
                             // stacked.

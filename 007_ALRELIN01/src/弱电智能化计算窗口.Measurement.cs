@@ -236,7 +236,7 @@ namespace ALRELIN._0._1
                     return null;
                 }
 
-                // The model's stored startpoint goes through StaticHelper.emw. Only a SearchObject
+                // The model's stored startpoint goes through StaticHelper.BinaryDeserialize. Only a SearchObject
                 // counts as a start point; any other result, like a missing model, gives null.
                 object obj = StaticHelper.BinaryDeserialize(model.startpoint);
                 if (obj == null)
@@ -277,7 +277,7 @@ namespace ALRELIN._0._1
                     dgv_data.Rows[selectRowIndex].Cells["model"].Value = wmodel;
                 }
                 // Tag layout: slot 0 holds the current cell's row and column, slot 1 holds either
-                // a fresh three-slot array or the row's location passed through emw.
+                // a fresh three-slot array or the row's location passed through BinaryDeserialize.
                 // Add_BlockToCenter later reads slot 1 as an object array whose slot 2 is the
                 // location dictionary.
                 textBox.Tag = new object[] { new int[] { dgv_data.CurrentCell.RowIndex, dgv_data.CurrentCell.ColumnIndex }, wmodel.location == null ? new object[3] : (object)StaticHelper.BinaryDeserialize(wmodel.location) };
@@ -467,8 +467,8 @@ namespace ALRELIN._0._1
 
         public void SetLocation(DBResult result, WeakCurrentModel model, string key)
         {
-            // model.location is stored encoded: it is decoded with emw into a three-slot array,
-            // slot 2 is taken as the dictionary, and the array is encoded again with emv. Slots 0
+            // model.location is stored encoded: it is decoded with BinaryDeserialize into a three-slot array,
+            // slot 2 is taken as the dictionary, and the array is encoded again with BinarySerialize. Slots 0
             // and 1 keep whatever the decoded array held.
             object[] objarr = model.location == null ? null : StaticHelper.BinaryDeserialize(model.location) as object[];
             if (objarr == null) objarr = new object[3];

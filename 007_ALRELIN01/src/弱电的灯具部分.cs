@@ -880,7 +880,7 @@ namespace ALRELIN._0._1
 				try
 				{
 					// Sends "ClearAll" straight to the active CAD document; exceptions are handed
-					// to StaticHelper.eng.
+					// to StaticHelper.LogException.
 					DBFunction.app.ActiveDocument.SendCommand("ClearAll ");
 				}
 				catch (Exception ex)
@@ -1039,7 +1039,7 @@ namespace ALRELIN._0._1
 				object eqname = dataGridView1.Columns.Contains("设备名称") ? dataGridView1.Rows[e.RowIndex].Cells["设备名称"].Value : null;
 
 				// Tests the column Name, not the header, so columns named "columnN" by AddColumn
-				// skip the StaticHelper.emt rewrite even when their header contains "层".
+				// skip the StaticHelper.NormalizeExpression rewrite even when their header contains "层".
 				if ((dataGridView1.Columns[e.ColumnIndex].Name.Contains("层")))
 				{
 					var level = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
@@ -2169,7 +2169,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Rebuilds the grid from the stored table: columns in columnIndex order, named and headed
         /// by columnName, then the rows, then each cell by its row and column. Tags and 图例 images
-        /// come back through StaticHelper.emw.
+        /// come back through StaticHelper.BinaryDeserialize.
         /// </summary>
         private void ShowLamps()
         {

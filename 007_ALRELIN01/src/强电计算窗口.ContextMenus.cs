@@ -70,7 +70,7 @@ namespace ALRELIN._0._1
                 ElectricalBasicModel model = tree_EleBox.SelectedNode.Tag as ElectricalBasicModel;
                 if (model!=null)
                 {
-                    // enm merges the 此项不计 flag into the node's own model so the tree is updated at
+                    // GetSign merges the 此项不计 flag into the node's own model so the tree is updated at
                     // once; the stored copy is changed separately below.
                     model.sign =StaticHelper.GetSign( model.sign,Sign.此项不计)  ;
                     var dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");

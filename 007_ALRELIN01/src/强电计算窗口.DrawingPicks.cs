@@ -85,7 +85,7 @@ private void txt_Multiple_MouseDoubleClick(object sender, MouseEventArgs e)
 
 /// <summary>
 /// Copies the editor's text and pick dictionary back to txt_Multiple, saves them through
-/// StaticHelper.eni, removes the editor and writes the multiple into the current box (valueChange).
+/// StaticHelper.AddManualInputMarkers, removes the editor and writes the multiple into the current box (valueChange).
 /// It only acts while the form is visible, so the hidden state during a pick commits nothing.
 /// </summary>
 public void txt_BigMultiple_LostFocus(object sender, EventArgs e)

@@ -341,7 +341,7 @@ namespace ALRELIN._0._1
 
 						if (modelValue != null)
 						{
-							// When StaticHelper.emn yields no model, one is rebuilt from the
+							// When StaticHelper.CloneModel yields no model, one is rebuilt from the
 							// copied values, with "1" and 半开槽 as defaults for a null multiplier
 							// and mark.
 							var model = StaticHelper.CloneModel(modelValue as ElectricalModel);

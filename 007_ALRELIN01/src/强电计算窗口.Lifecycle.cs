@@ -101,7 +101,7 @@ namespace ALRELIN._0._1
             // The database path at load time; later checks compare against it to find out whether
             // another file has been opened since.
             instancePath = SqliteHelper.Instance.path;
-            // Subscribes to hcx so that Instance_AgainLoad runs each time the helper reloads.
+            // Subscribes to AgainLoaded so that Instance_AgainLoad runs each time the helper reloads.
             SqliteHelper.Instance.AgainLoaded += new SqliteHelper.AgainLoadHandle(Instance_AgainLoad);
             electmodes = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.强电模板)) as List<ElectricType>;
             dgv_data.ColumnHeadersDefaultCellStyle.Alignment=DataGridViewContentAlignment.MiddleCenter;            

@@ -57,7 +57,7 @@ namespace ALRELIN._0._1
                         model.key = "系统图分部";
                         model.remark = "配电箱树的分部结构。";
                     }
-                    // If emw does not yield this nested dictionary, an empty one is used instead.
+                    // If BinaryDeserialize does not yield this nested dictionary, an empty one is used instead.
                     Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> dic = StaticHelper.BinaryDeserialize(model.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
                     if (dic == null) dic = new Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>();
                     if (!dic.ContainsKey(id)) dic.Add(id, new Dictionary<string, List<ElectricalBasicModel>>());

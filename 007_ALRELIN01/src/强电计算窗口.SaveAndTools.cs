@@ -89,7 +89,7 @@ namespace ALRELIN._0._1
                     {
                         model = new ElectricalModel { TextureID = electricalbasicmodel.ID };
                     }
-                    // The object returned by emn is what gets saved, and it always receives a
+                    // The object returned by CloneModel is what gets saved, and it always receives a
                     // fresh Guid, so every save writes all rows with new IDs.
                     var newmodel = model.CloneModel();
                     newmodel.ID = Guid.NewGuid().ToString();

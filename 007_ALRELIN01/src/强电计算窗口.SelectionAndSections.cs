@@ -160,7 +160,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Fires when the editor hides at the end of an edit. It reverses every subscription made
         /// in dgv_data_EditingControlShowing and restores CellClick. It then stores the Tag back
-        /// into the row's ElectricalModel through emv.
+        /// into the row's ElectricalModel through BinarySerialize.
         /// </summary>
         private void editControl_VisibleChanged(object sender, EventArgs e)
         {

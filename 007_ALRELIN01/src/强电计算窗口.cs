@@ -127,7 +127,7 @@ namespace ALRELIN._0._1
                 return;
 
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
-            // A missing record or a null result from StaticHelper.emw means there are no stored
+            // A missing record or a null result from StaticHelper.BinaryDeserialize means there are no stored
             // sections, so the user is told and nothing is deleted.
             if (dictionary == null || StaticHelper.BinaryDeserialize(dictionary.value) == null)
             {
@@ -301,7 +301,7 @@ namespace ALRELIN._0._1
                 if (datamodel != null)
                 {
                     bool isok = false;
-                    // The stored value is read into a nested dictionary by StaticHelper.emw:
+                    // The stored value is read into a nested dictionary by StaticHelper.BinaryDeserialize:
                     // system ID, then system-part name (the part node's text), then the list of
                     // boxes in that part.
                     Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.BinaryDeserialize(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
@@ -337,7 +337,7 @@ namespace ALRELIN._0._1
                             break;
                     }
 
-                    // The dictionary is written back with StaticHelper.emv and saved even when no
+                    // The dictionary is written back with StaticHelper.BinarySerialize and saved even when no
                     // entry matched, in which case the stored content is unchanged.
                     datamodel.value = StaticHelper.BinarySerialize(resultdic);
                     BllInstance.Dictionarybll.Save(datamodel);
@@ -485,7 +485,7 @@ namespace ALRELIN._0._1
             //选中的行,去除重复添加。
             DataGridViewSelectedCellCollection cell = dgv_data.SelectedCells;
           // The dictionary is keyed by grid row index, so each row is sent to the dialog once.
-          // Each value is a three-slot array: the first item from StaticHelper.emw of the model's
+          // Each value is a three-slot array: the first item from StaticHelper.BinaryDeserialize of the model's
           // location (or null), the formula text, and null.
           Dictionary<int,object[]> rowlineandindexvalues= new Dictionary<int,object[]>();
 
@@ -554,7 +554,7 @@ namespace ALRELIN._0._1
                     if (em != null)
                     {
                         var v = StaticHelper.BinaryDeserialize(em.location);
-                        // When emw yields null, a fresh three-slot array is used, so a model with
+                        // When BinaryDeserialize yields null, a fresh three-slot array is used, so a model with
                         // no location data still gets one written back.
                         v = v ?? new object[3];
 
@@ -565,7 +565,7 @@ namespace ALRELIN._0._1
                             {
                                 // Only a three-slot array is updated. Its slot 0 is replaced with
                                 // the dialog's first value, and the array is encoded back into
-                                // em.location through StaticHelper.emv.
+                                // em.location through StaticHelper.BinarySerialize.
                                 if (objs.Length == 3)
                                 {
                                     objs[0] = item.Value.FirstOrDefault();
@@ -929,7 +929,7 @@ namespace ALRELIN._0._1
         {
             Add_BlockToCenter(sender as TextBox);
             // The Tag is an object[] whose first item is int[] {row, column} and whose second
-            // item, when it is an object[], is handed to StaticHelper.emv as location data.
+            // item, when it is an object[], is handed to StaticHelper.BinarySerialize as location data.
             var obj = (sender as TextBox).Tag as object[];
             var info = obj[0] as int[];
             var locationData = obj[1];

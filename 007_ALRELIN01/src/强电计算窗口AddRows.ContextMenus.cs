@@ -157,7 +157,7 @@ namespace ALRELIN._0._1
             //选中的行,去除重复添加。
             DataGridViewSelectedCellCollection cell = dgv_data.SelectedCells;
           // The dictionary is keyed by grid row index, so each row is sent to the dialog once.
-          // Each value is a three-slot array: the first item from StaticHelper.emw of the model's
+          // Each value is a three-slot array: the first item from StaticHelper.BinaryDeserialize of the model's
           // location (or null), the formula text, and null.
           Dictionary<int,object[]> rowlineandindexvalues= new Dictionary<int,object[]>();
 
@@ -226,7 +226,7 @@ namespace ALRELIN._0._1
                     if (em != null)
                     {
                         var v = StaticHelper.BinaryDeserialize(em.location);
-                        // When emw yields null, a fresh three-slot array is used, so a model with
+                        // When BinaryDeserialize yields null, a fresh three-slot array is used, so a model with
                         // no location data still gets one written back.
                         v = v ?? new object[3];
 
@@ -237,7 +237,7 @@ namespace ALRELIN._0._1
                             {
                                 // Only a three-slot array is updated. Its slot 0 is replaced with
                                 // the dialog's first value, and the array is encoded back into
-                                // em.location through StaticHelper.emv.
+                                // em.location through StaticHelper.BinarySerialize.
                                 if (objs.Length == 3)
                                 {
                                     objs[0] = item.Value.FirstOrDefault();

@@ -205,7 +205,7 @@ namespace ALRELIN._0._1
 		{
 			Add_BlockToCenter(sender as TextBox);
 			// The Tag is an object[] whose first item is int[] {row, column} and whose second
-			// item, when it is an object[], is handed to StaticHelper.emv as location data.
+			// item, when it is an object[], is handed to StaticHelper.BinarySerialize as location data.
 			var obj = (sender as TextBox).Tag as object[];
 			var info = obj[0] as int[];
 			var locationData = obj[1];
@@ -404,7 +404,7 @@ namespace ALRELIN._0._1
 									if (modelObj != null)
 									{
 										// Each filled row gets its own model with a new ID and its
-										// own circuit. It uses what StaticHelper.emn returns for
+										// own circuit. It uses what StaticHelper.CloneModel returns for
 										// the source model, or a model built from the source row's
 										// values if that is null.
 										var eModel = StaticHelper.CloneModel(modelObj as ElectricalModel);

@@ -95,7 +95,7 @@ namespace ALRELIN._0._1
                                 dic.Add("[量取长度]", new List<CADLocation.DBResult>());
                             dic["[量取长度]"].Add(dbResult);
                             // The formula cell is written before the location is stored back
-                            // through StaticHelper.emv, and the location assignment is the last
+                            // through StaticHelper.BinarySerialize, and the location assignment is the last
                             // step.
                             dgv_data.Rows[cell.RowIndex].Cells["计算式"].Value = strRes;
                             celmodel.location = StaticHelper.BinarySerialize(locmodel);
@@ -415,7 +415,7 @@ namespace ALRELIN._0._1
                                     CopyModel dic = new CopyModel(copy, rowt);
                                     if (dic.cellvalue is ElectricalModel)
                                     {
-                                        // A pasted model is passed through StaticHelper.emn and
+                                        // A pasted model is passed through StaticHelper.CloneModel and
                                         // given a fresh Guid ID, so the source row and the pasted
                                         // row never share an ID.
                                         ElectricalModel model = StaticHelper.CloneModel(dic.cellvalue as ElectricalModel);

@@ -287,7 +287,7 @@ namespace ALRELIN._0._1
 					ck_TopMost.Checked = true;
 				}
 				// "13" is the quota type unless the "文件/定额类型" dictionary entry gives a value
-				// through emw.
+				// through BinaryDeserialize.
 				quotatype = "13";
 				DictionaryModel model = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
 				if (model != null)
@@ -386,7 +386,7 @@ namespace ALRELIN._0._1
 				}
 				isScale = true;
 				// An empty multiplier with linked blocks still in Tag asks whether to delete them.
-				// Yes deletes them through enj and resets the text to "1"; No keeps the empty
+				// Yes deletes them through DeleteTagEntities and resets the text to "1"; No keeps the empty
 				// text.
 				if (string.IsNullOrEmpty(txt_Multiple.Text) && txt_Multiple.Tag != null)
 				{

@@ -285,7 +285,7 @@ namespace ALRELIN._0._1
                 if (datamodel != null)
                 {
                     bool isok = false;
-                    // The stored value is read into a nested dictionary by StaticHelper.emw:
+                    // The stored value is read into a nested dictionary by StaticHelper.BinaryDeserialize:
                     // system ID, then system-part name (the part node's text), then the list of
                     // boxes in that part.
                     Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>> resultdic = StaticHelper.BinaryDeserialize(datamodel.value) as Dictionary<string, Dictionary<string, List<ElectricalBasicModel>>>;
@@ -321,7 +321,7 @@ namespace ALRELIN._0._1
                             break;
                     }
 
-                    // The dictionary is written back with StaticHelper.emv and saved even when no
+                    // The dictionary is written back with StaticHelper.BinarySerialize and saved even when no
                     // entry matched, in which case the stored content is unchanged.
                     datamodel.value = StaticHelper.BinarySerialize(resultdic);
                     BllInstance.Dictionarybll.Save(datamodel);
@@ -339,7 +339,7 @@ namespace ALRELIN._0._1
         private ElectricalBasicModel CopyEle(TreeNode node)
         {
             // Returns null for a node without a tag; otherwise the box is cloned through
-            // StaticHelper.emn and given a new GUID ID and the project's name.
+            // StaticHelper.CloneModel and given a new GUID ID and the project's name.
             if (node.Tag == null)
                 return null;
             ElectricalBasicModel source = node.Tag as ElectricalBasicModel;

@@ -321,7 +321,7 @@ namespace ALRELIN._0._1
                 }
                 catch (Exception ex)
                 {
-                    // Errors in the summary step go to StaticHelper.eoc with their message, and
+                    // Errors in the summary step go to StaticHelper.DebugPrint with their message, and
                     // the rows already filled above stay.
                     StaticHelper.DebugPrint(ex.Message);
                 }

@@ -6,7 +6,7 @@
  * drawing, splice it into the editor text and log it in the editor's Tag and the row's model. Tree
  * menu actions add, delete, copy and rename sections and boxes. Each change reads the dictionary
  * record keyed ("强电", "系统图分部"), edits its map of system ID to section name to box list for the
- * system chosen in com_System, writes it back through StaticHelper.emv and saves it before the
+ * system chosen in com_System, writes it back through StaticHelper.BinarySerialize and saves it before the
  * tree is updated.
  */
 using System;
@@ -143,7 +143,7 @@ namespace ALRELIN._0._1
                             tag[2] = results;
                             edit.Tag = tag;
                             // The row's ElectricalModel receives the updated tag, through
-                            // StaticHelper.emv, in its location field. SetLocation is then called
+                            // StaticHelper.BinarySerialize, in its location field. SetLocation is then called
                             // with the same result and kind.
                             ElectricalModel model = dgv_data.Rows[edit.EditingControlRowIndex].Cells["model"].Value as ElectricalModel;
                             model.location = StaticHelper.BinarySerialize(tag);
@@ -259,7 +259,7 @@ namespace ALRELIN._0._1
                 return;
 
             DictionaryModel dictionary = BllInstance.Dictionarybll.GetModel("强电", "系统图分部");
-            // A missing record or a null result from StaticHelper.emw means there are no stored
+            // A missing record or a null result from StaticHelper.BinaryDeserialize means there are no stored
             // sections, so the user is told and nothing is deleted.
             if (dictionary == null || StaticHelper.BinaryDeserialize(dictionary.value) == null)
             {

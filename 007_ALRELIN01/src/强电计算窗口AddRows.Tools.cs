@@ -317,7 +317,7 @@ namespace ALRELIN._0._1
             if (dgv_data.Rows[row].Cells["model"].Value != null)
             {
                 // Column 0 fills the search box from the 回路 cell; every other column fills it from
-                // the 末端负荷 cell. Both pass through StaticHelper.emu and are trimmed.
+                // the 末端负荷 cell. Both pass through StaticHelper.ToHalfWidth and are trimmed.
                 if (e.ColumnIndex == 0)
                     tx_Search.Text = dgv_data.Rows[row].Cells["回路"].Value == null ? "" : StaticHelper.ToHalfWidth(dgv_data.Rows[row].Cells["回路"].Value.ToString()).Trim();
                 else

@@ -87,7 +87,7 @@ namespace ALRELIN._0._1
 
         /// <summary>
         /// Copies the editor's text and pick dictionary back to txt_Multiple, saves them through
-        /// StaticHelper.eni, and removes the editor. It only acts while the form is visible, so the hidden
+        /// StaticHelper.AddManualInputMarkers, and removes the editor. It only acts while the form is visible, so the hidden
         /// state during a pick commits nothing.
         /// </summary>
         public void txt_BigMultiple_LostFocus(object sender, EventArgs e)
@@ -478,7 +478,7 @@ namespace ALRELIN._0._1
                 model.Multiple = "1";
             }
 
-            // An empty 标注 gets the enm default; otherwise the stored Sign is used. Both the model
+            // An empty 标注 gets the GetSign default; otherwise the stored Sign is used. Both the model
             // and the row receive the result so they agree.
             var tempSign = row["标注"];
             var emnSign = StaticHelper.GetSign(Sign.Default, Sign.半开槽);
@@ -575,7 +575,7 @@ namespace ALRELIN._0._1
                 else
                 {
                     // DBNull.Value is not null, so an empty 标注 cell still enters this branch and
-                    // is shown as the enm default; any other 标注 value is parsed by name into Sign
+                    // is shown as the GetSign default; any other 标注 value is parsed by name into Sign
                     // and shown as that name.
                     var v1 = dgv_data.Rows[selectRowIndex].Cells[selectCellIndex].Value;
                     if (v1 != null)

@@ -223,7 +223,7 @@ namespace ALRELIN._0._1
                                                 savetuple.Add(row);
                                             }
                                             // Each line adds one formula term, its length passed
-                                            // through StaticHelper.enh with 2. Its handle goes in
+                                            // through StaticHelper.RoundNumbers with 2. Its handle goes in
                                             // at the same position.
                                             row.Item4.Add(StaticHelper.RoundNumbers(savedLine.wlinemodel.Length.ToString(), 2));
                                             row.Item5.Add(savedLine.wlinemodel.Handle);

@@ -246,7 +246,7 @@ namespace ALRELIN._0._1
         /// </summary>
         public void ReadRule()
         {
-            // Loads the serialized rule from the path given by StaticHelper.ens. A missing file or
+            // Loads the serialized rule from the path given by StaticHelper.ExtensionFilePath. A missing file or
             // an object of another type leaves the current rule and interopRule unchanged.
             object obj = SerializableHelp.Read(StaticHelper.ExtensionFilePath(ExtensionEnum.WaterRule));
             if (obj == null || !(obj is CADLocation.WaterRule))

@@ -358,10 +358,10 @@ namespace ALRELIN._0._1
             {
                 foreach (DataGridViewColumn item2 in dataGridView1.Columns)
                 {
-                    // Cell tags pass through StaticHelper.emv before they are stored.
+                    // Cell tags pass through StaticHelper.BinarySerialize before they are stored.
                     LampsModel gridModel = new LampsModel(projectModel.SystemID, item.Index, item2.Index, null, null,StaticHelper.BinarySerialize(item.Cells[item2.Index].Tag));
                     gridModel.oprationType = OprationType.AutoMatic.ToString();
-                    // In the 图例 column the value goes through emv into cellImage; every other
+                    // In the 图例 column the value goes through BinarySerialize into cellImage; every other
                     // column stores the raw value in cellValue.
                     if (item2.HeaderText == "图例")
                         gridModel.cellImage = StaticHelper.BinarySerialize(item.Cells[item2.Index].Value);

@@ -190,7 +190,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Rebuilds the grid from the table SaveDataGridView stored for the system: columns in
         /// columnIndex order, named and headed by columnName, then the rows, then each cell by its
-        /// row and column. Tags and 图例 images come back through StaticHelper.emw.
+        /// row and column. Tags and 图例 images come back through StaticHelper.BinaryDeserialize.
         /// </summary>
         private void ShowLamps(string systemid)
         {
@@ -684,7 +684,7 @@ namespace ALRELIN._0._1
 
             {
 
-                // A failed send goes to StaticHelper.eng as a warning instead of stopping the
+                // A failed send goes to StaticHelper.LogException as a warning instead of stopping the
                 // form.
                 StaticHelper.LogException(ex, null, EventLogEntryType.Warning);
 
@@ -921,7 +921,7 @@ namespace ALRELIN._0._1
                     var value = dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
 
                     // In any column whose header contains 层, non-empty text is replaced by the
-                    // result of emt().
+                    // result of NormalizeExpression().
                     if (value != null && !string.IsNullOrEmpty(value.ToString()))
 
                         dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = value.ToString().NormalizeExpression();

@@ -1,6 +1,6 @@
 /*
  * Shows the electrical price tables for the chosen quota type as read-only grids, one per tab. The
- * constructor builds the controls, calls StaticHelper.enc and registers the form as the thread's
+ * constructor builds the controls, calls StaticHelper.ApplyNightMode and registers the form as the thread's
  * COM message filter, then hooks Load. Load reads the quota type from the dictionary and only then
  * calls LoadDefaultData, which binds each grid to one table of
  * StaticHelper.CommunalTabledics[quotatype].electricTable. Every bound grid gets unsortable
@@ -74,7 +74,7 @@ namespace ALRELIN._0._1
             DictionaryModel model = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (model != null)
             {
-                // The result of StaticHelper.emw is used only when it is non-null; otherwise the
+                // The result of StaticHelper.BinaryDeserialize is used only when it is non-null; otherwise the
                 // default set above is kept.
                 object obj = StaticHelper.BinaryDeserialize(model.value);
                 if (obj != null)

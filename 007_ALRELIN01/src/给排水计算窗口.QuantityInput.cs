@@ -48,7 +48,7 @@ namespace ALRELIN._0._1
                 projectModels.Count > 0
                     ? projectModels.FirstOrDefault().Multiple.ToString()
                     : "1";
-            // The Tag holds what StaticHelper.emw builds from the stored Multiplelocation, and it
+            // The Tag holds what StaticHelper.BinaryDeserialize builds from the stored Multiplelocation, and it
             // stays null when the project has no saved record.
             txt_Multiple.Tag = projectModels.Count > 0
                 ? StaticHelper.BinaryDeserialize(projectModels.FirstOrDefault().Multiplelocation)
@@ -353,7 +353,7 @@ namespace ALRELIN._0._1
                 }
                 else if (e.KeyCode == Keys.F3)
                 {
-                    // DBFunction.fcw runs without hiding the form first, and the form is shown
+                    // DBFunction.func_RecognizeBlock runs without hiding the form first, and the form is shown
                     // again straight after it returns.
                     var result = DBFunction.func_RecognizeBlock();
                     Show();

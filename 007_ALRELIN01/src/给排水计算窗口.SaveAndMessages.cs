@@ -98,7 +98,7 @@ namespace ALRELIN._0._1
                 newModel.name = cmb.Text;
                 newModel.calc = StaticHelper.NormalizeExpression(textbox.Text);
                 newModel.location = ByteReFormatte.Object2Bytes(textbox.Tag);
-                // A model still marked Sign.Default is passed through StaticHelper.enm with
+                // A model still marked Sign.Default is passed through StaticHelper.GetSign with
                 // Sign.分标段1; any other sign is kept.
                 if (newModel.sign == Sign.Default) { newModel.sign = StaticHelper.GetSign(newModel.sign, Sign.分标段1); }
             }
@@ -336,7 +336,7 @@ namespace ALRELIN._0._1
             }
             catch (Exception exc)
             {
-                // Errors are logged as warnings through StaticHelper.eng and not rethrown.
+                // Errors are logged as warnings through StaticHelper.LogException and not rethrown.
                 StaticHelper.LogException(exc, null, EventLogEntryType.Warning);
             }
         }

@@ -357,7 +357,7 @@ namespace ALRELIN._0._1
         /// <summary>
         /// LostFocus handler for the multiplier box; it does nothing while the box is hidden. An
         /// empty box whose Tag is set asks whether to delete the linked CAD blocks. The text is
-        /// then normalised and passed to StaticHelper.eni, followed by UpdateMultiple.
+        /// then normalised and passed to StaticHelper.AddManualInputMarkers, followed by UpdateMultiple.
         /// </summary>
         private void txt_Multiple_LostFocus(object sender, EventArgs e)
         {

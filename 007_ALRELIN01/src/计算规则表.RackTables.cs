@@ -521,7 +521,7 @@ namespace ALRELIN._0._1
                     break;
             }
 
-            // The whole 附属工程.rules collection is written, to the location StaticHelper.ens returns
+            // The whole 附属工程.rules collection is written, to the location StaticHelper.ExtensionFilePath returns
             // for the 附属工程计算规则 enum value.
             SerializableHelp.Write(StaticHelper.ExtensionFilePath(ExtensionEnum.附属工程计算规则), 附属工程.rules);
             // Close runs only when the write returns without throwing.

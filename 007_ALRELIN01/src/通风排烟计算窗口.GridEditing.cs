@@ -159,7 +159,7 @@ namespace ALRELIN._0._1
                             // name.
                             var newrow = submitdata.NewRow();
                             newrow["规格"] = newspecific.name;
-                            // The new row gets a WaterModel from StaticHelper.emn only when the
+                            // The new row gets a WaterModel from StaticHelper.CloneModel only when the
                             // edited row has none; otherwise its model is set only if the
                             // calculation is moved.
                             var model = submitdata.Rows[e.RowIndex]["model"] as WaterModel;
@@ -196,7 +196,7 @@ namespace ALRELIN._0._1
                                     // this NullReferenceException is thrown for a row without a
                                     // WaterModel.
                                     if (fromWaterModel == null) throw new NullReferenceException("迁移源的watermodel为空！");
-                                    // The moved row receives the StaticHelper.emn result built
+                                    // The moved row receives the StaticHelper.CloneModel result built
                                     // from the source model, with SpecificationsID pointed at the
                                     // new specification.
                                     var toReceiveMode = StaticHelper.CloneModel(fromWaterModel, OprationType.AutoMatic);
@@ -237,7 +237,7 @@ namespace ALRELIN._0._1
                             if (index == e.RowIndex)
                                 continue;
                             // Any exception from selecting that row is reported through
-                            // StaticHelper.eoc with the handler name as prefix, and the loop still
+                            // StaticHelper.DebugPrint with the handler name as prefix, and the loop still
                             // stops.
                             try
                             {
@@ -314,7 +314,7 @@ namespace ALRELIN._0._1
                             if (dgv_Calc.Rows[e.RowIndex].Cells[1].Tag == null) dgv_Calc.Rows[e.RowIndex].Cells[1].Tag = positionIndex++;
                         }
                         // An existing model only has its empty fields filled; calc is taken from
-                        // 计算式 through StaticHelper.emt just when the model has none.
+                        // 计算式 through StaticHelper.NormalizeExpression just when the model has none.
                         if (string.IsNullOrEmpty(model.SystemID)) model.SystemID = (com_St_Ele.SelectedItem as SystemModel).ID;
                         if (string.IsNullOrEmpty(model.ProjectName)) model.ProjectName = com_Enam_Ele.Text.Trim();
                         if (string.IsNullOrEmpty(model.TextureID)) model.TextureID = selectedTexture.ID;
@@ -353,7 +353,7 @@ namespace ALRELIN._0._1
                     }
                 }
                 // Every non-specification edit that gets here passes column 2 through
-                // StaticHelper.emt, including the branch where the calculation was blanked.
+                // StaticHelper.NormalizeExpression, including the branch where the calculation was blanked.
                 if (dgv_Calc.Rows[e.RowIndex].Cells[2].Value != null)
                     dgv_Calc.Rows[e.RowIndex].Cells[2].Value = StaticHelper.NormalizeExpression(dgv_Calc.Rows[e.RowIndex].Cells[2].Value.ToString());
             }

@@ -3,7 +3,7 @@
  * SQLite file, a chosen system and a chosen project. Choosing a system fills the project box.
  * Choosing a project loads that pair's quota rows and textures. Multiplier text is built by hand
  * or from CAD length measurements (F1) and block counts (F2). Each CAD result is kept in the text
- * box's Tag and handed on through StaticHelper.eni before UpdateMultiple recomputes. Closing the
+ * box's Tag and handed on through StaticHelper.AddManualInputMarkers before UpdateMultiple recomputes. Closing the
  * form and opening the copy, equipment-import and texture dialogs all check IsSaved first and can
  * call Save.
  */
@@ -75,8 +75,8 @@ namespace ALRELIN._0._1
             try
             {
                 // A Step is built only when GetCenter returns a value. It is the step later passed
-                // to StaticHelper.eni for multiplier edits. Any exception goes to
-                // StaticHelper.eng, so focusing the grid never throws.
+                // to StaticHelper.AddManualInputMarkers for multiplier edits. Any exception goes to
+                // StaticHelper.LogException, so focusing the grid never throws.
                 var center = DBFunction.GetCenter();
                 if (center != null)
                 {
@@ -113,7 +113,7 @@ namespace ALRELIN._0._1
         private void 通风排烟计算窗口_Load(object sender, EventArgs e)
         {
             // "13" is the default quota type. It is replaced only when the "文件/定额类型" dictionary
-            // entry exists and StaticHelper.emw returns non-null for its value.
+            // entry exists and StaticHelper.BinaryDeserialize returns non-null for its value.
             quotatype = "13";
             DictionaryModel d = BllInstance.Dictionarybll.GetModel("文件", "定额类型");
             if (d != null)
@@ -173,7 +173,7 @@ namespace ALRELIN._0._1
                     if (txt_Multiple.Tag != null)
                     {
                         // This prompt appears only when the box is empty and its Tag holds linked
-                        // CAD data. On Yes, StaticHelper.enj runs and the text resets to "1". On
+                        // CAD data. On Yes, StaticHelper.DeleteTagEntities runs and the text resets to "1". On
                         // No, the text stays empty and nothing further happens.
                         var dialog = NoticeBox.ShowBox("", "检测到倍数为空，是否删除CAD中关联的图块？", MessageBoxButtons.YesNo);
                         if (dialog == DialogResult.Yes)
@@ -187,7 +187,7 @@ namespace ALRELIN._0._1
                 {
                     //转全角为半角
                     this.txt_Multiple.Text = this.txt_Multiple.Text.Replace("【", "[").Replace("】", "]");
-                    // Full-width brackets are normalised first, so "2【a】" reaches StaticHelper.eni
+                    // Full-width brackets are normalised first, so "2【a】" reaches StaticHelper.AddManualInputMarkers
                     // as "2[a]". UpdateMultiple then recomputes from the stored value.
                     StaticHelper.AddManualInputMarkers(txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);
                     UpdateMultiple();
@@ -320,7 +320,7 @@ namespace ALRELIN._0._1
             if (this.Visible)
             {
                 // Both the text and the Tag holding CAD results move to txt_Multiple. They are
-                // then passed to StaticHelper.eni and the temporary box is removed from pnl_Ele.
+                // then passed to StaticHelper.AddManualInputMarkers and the temporary box is removed from pnl_Ele.
                 this.txt_Multiple.Text = (sender as TextBox).Text;
                 this.txt_Multiple.Tag = (sender as TextBox).Tag;
                 StaticHelper.AddManualInputMarkers(this.txt_Multiple, "倍数", com_St_Ele.Text, com_Enam_Ele.Text, "倍数", null, step);

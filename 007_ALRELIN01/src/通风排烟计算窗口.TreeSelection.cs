@@ -99,7 +99,7 @@ namespace ALRELIN._0._1
             }
             else if (lastSelectedNode != null && lastSelectedNode != thisNode)
             {
-                // The cache key comes from the previous node's material through StaticHelper.emn
+                // The cache key comes from the previous node's material through StaticHelper.CloneModel
                 // and is stamped with the current project name.
                 TextureModel _texturemodel = StaticHelper.CloneModel(lastSelectedNode.Tag as TextureModel);
                 #region 判断是否显示单据和代码规范在应缓存中，如果有删除
@@ -147,7 +147,7 @@ namespace ALRELIN._0._1
                             }
                         }
                         // The grid's view is cached as it stands, keyed by the previous material,
-                        // the current project name and the systemID carried by the emn result.
+                        // the current project name and the systemID carried by the CloneModel result.
                         tables.Add(_texturemodel, dataView);
                     }
                 }
@@ -260,7 +260,7 @@ namespace ALRELIN._0._1
                     dgv_Calc.Columns[dataGrid.Name].SortMode = DataGridViewColumnSortMode.NotSortable;
                 }
                 AddAllSpecifications(dgv_Calc);
-                // The cached view is used only when it exists and StaticHelper.emp returns false
+                // The cached view is used only when it exists and StaticHelper.IsEmptyModel returns false
                 // for it. This branch returns early, so the rebuild below is skipped.
                 if (key != null && tables[key] != null && !StaticHelper.IsEmptyModel(tables[key]))
                 {
