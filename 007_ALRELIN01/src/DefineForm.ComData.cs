@@ -376,8 +376,8 @@ namespace ALRELIN._0._1
                                             // missing part leaves no stray space.
                                             newrow3["名称"] = string.Format("{0} {1}", index1 >= 0 ?
                                                 lamps.FirstOrDefault(predicate => predicate.rowIndex == lampsmodel.rowIndex && predicate.modeltype == CULAMPSMODELTYPE.cell &&
-                                                predicate.columnIndex == index1).cellValue : string.Empty, index2 >= 0 ?
-                                                lamps.FirstOrDefault(predicate => predicate.rowIndex == lampsmodel.rowIndex && predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == index2).cellValue : string.Empty).Trim();
+                                                predicate.columnIndex == index1)?.cellValue : string.Empty, index2 >= 0 ?
+                                                lamps.FirstOrDefault(predicate => predicate.rowIndex == lampsmodel.rowIndex && predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == index2)?.cellValue : string.Empty).Trim();
 
                                             newrow3["type"] = typeof(LampsModel);
 
@@ -545,7 +545,7 @@ namespace ALRELIN._0._1
                                 predicate.rowIndex == lampsrowmodel.rowIndex && predicate.modeltype ==
                                 CULAMPSMODELTYPE.cell && predicate.columnIndex == equipmentindex);
 
-                                if (lampsmodel.cellValue != null)
+                                if (lampsmodel?.cellValue != null)
                                     linshibiao.Add(lampsmodel.cellValue.ToString());
                             }
 
@@ -589,7 +589,7 @@ namespace ALRELIN._0._1
                                 var lamp = lamps.FirstOrDefault(predicate => predicate.modeltype == CULAMPSMODELTYPE.cell && predicate.columnIndex == column.columnIndex && predicate.rowIndex == lampsrowmodel.rowIndex);
                                 // Empty cells (null, or empty as read from the drawing) and exactly "0"
                                 // are skipped here; unlike the Detail layout, "0.0" is kept.
-                                if (string.IsNullOrEmpty(lamp.cellValue?.ToString().Trim()) || lamp.cellValue.ToString() == "0") continue;
+                                if (string.IsNullOrEmpty(lamp?.cellValue?.ToString().Trim()) || lamp.cellValue.ToString() == "0") continue;
 
 
                                 // Same term format as the Detail layout, so "[一层]2" and

@@ -92,8 +92,8 @@ namespace ALRELIN._0._1 {
 						}
 					}
 					LampsModel lampsmodel = SetList.FirstOrDefault(predicate => (predicate.modeltype == "cell" && predicate.columnIndex == namesColumn.Key && predicate.rowIndex == lampsrowmodel.rowIndex));
-					// Null cells and cells reading exactly "0" add no term.
-					if(lampsmodel.cellValue != null && lampsmodel.cellValue.ToString() != "0") {
+					// Missing or null cells and cells reading exactly "0" add no term.
+					if(lampsmodel != null && lampsmodel.cellValue != null && lampsmodel.cellValue.ToString() != "0") {
 						if(count > 1) {
 							double cellvalue = 0d;
 							if(lampsmodel.cellValue != null && lampsmodel.cellValue != DBNull.Value) {
@@ -182,7 +182,7 @@ namespace ALRELIN._0._1 {
 					DataRow dr = ot.NewRow();
 					// Joins name and model with a space and trims the result, so a missing part
 					// leaves only the other one.
-					dr["名称"] = string.Format("{0} {1}", index1 >= 0 ? SetList.FirstOrDefault((predicate) => predicate.modeltype == "cell" && predicate.columnIndex == index1 && predicate.rowIndex == lampsmodel.rowIndex).cellValue : string.Empty, index2 >= 0 ? SetList.FirstOrDefault((predicate) => (predicate.modeltype == "cell" && predicate.columnIndex == index2 && predicate.rowIndex == lampsmodel.rowIndex)).cellValue: string.Empty).Trim();
+					dr["名称"] = string.Format("{0} {1}", index1 >= 0 ? SetList.FirstOrDefault((predicate) => predicate.modeltype == "cell" && predicate.columnIndex == index1 && predicate.rowIndex == lampsmodel.rowIndex)?.cellValue : string.Empty, index2 >= 0 ? SetList.FirstOrDefault((predicate) => (predicate.modeltype == "cell" && predicate.columnIndex == index2 && predicate.rowIndex == lampsmodel.rowIndex))?.cellValue: string.Empty).Trim();
 					dr["type"] = typeof(LampsModel);
                     var column= SetList.FirstOrDefault(predicate => predicate.columnIndex == namedic.Key && predicate.modeltype=="column");
 					// The same layer-count multiplier as ReadLampsCalc applies, with a default of

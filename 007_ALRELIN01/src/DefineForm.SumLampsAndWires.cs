@@ -104,10 +104,10 @@ namespace ALRELIN._0._1
                     List<string> equipmentNames = new List<string>();
                     foreach (var item in equipmentnamesortindex)
                     {
-                        // The row's cell in that column; a null cell value adds nothing to the
-                        // product name.
+                        // The row's cell in that column; a missing cell or a null cell value adds
+                        // nothing to the product name.
                         var equipmentname = lamps.FirstOrDefault(predicate => predicate.modeltype == "cell" && predicate.columnIndex == item && predicate.rowIndex == lampsrowmodel.rowIndex);
-                        if (equipmentname.cellValue == null)
+                        if (equipmentname == null || equipmentname.cellValue == null)
                         {
                             continue;
                         }
@@ -121,7 +121,7 @@ namespace ALRELIN._0._1
                         // The column entry (its tag) and the row's cell in that column (the count).
                         LampsModel column = lamps.FirstOrDefault(predicate => predicate.modeltype == "column" && predicate.columnIndex == nameidColumn.Key);
                         LampsModel Countrow = lamps.FirstOrDefault(predicate => predicate.modeltype == "cell" && predicate.columnIndex == nameidColumn.Key && predicate.rowIndex == lampsrowmodel.rowIndex);
-                        if (Countrow.cellValue == null)
+                        if (Countrow == null || Countrow.cellValue == null)
                         {
                             continue;
                         }

@@ -726,6 +726,35 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Lamp_rows_missing_a_cell_of_a_name_or_floor_column_still_show_and_are_summed()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        CalcWindowSteps.LampsSaved();
+                        CalcWindowSteps.SecurityLampPanel();
+                        // In both tables a 二层 column holding only 吸顶灯's 1, and 吸顶灯's 型号规格 cell absent.
+                        var lamps = BllInstance.Lampsbll.GetSet();
+                        lamps.RemoveAll(l => l.modeltype == "cell" && l.rowIndex == 1 && l.columnIndex == 1);
+                        foreach (string key in lamps.Select(l => l.SystemID).Distinct().ToList())
+                            lamps.AddRange(new[] { new LampsModel(key, "二层", "string", 3, null), new LampsModel(key, 1, 3, "1", null, null) });
+                        BllInstance.Lampsbll.Fill(lamps);
+                        var tables = new[] { ("灯具", "dgv_计算式表"), ("灯具", "dgv_分系统明细表"), ("安防系统", "dgv_计算式表"), ("安防系统", "dgv_分系统明细表") }.Select(t => string.Join(";", CalcWindowSteps.Shown(t.Item1, t.Item2)));
+                        var result = tables.ToList();
+                        TableToolsTests.RefreshSum(CalcWindowSteps.Table());
+                        result.Add(string.Join(";", BllInstance.Summarybll.GetList().Select(s => (s.originalname + " " + s.engineeringquantity).Trim())));
+                        return result.ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "灯具;筒灯:10W [一层]3+2 5;吸顶灯 [一层]4+[二层]1 5", "灯具;筒灯 10W [一层]3+2 5;吸顶灯 [一层]4 4;吸顶灯 [二层]1 1",
+                "安防系统;筒灯:10W [一层]3+2 5;吸顶灯 [一层]4+[二层]1 5", "安防系统;筒灯 10W [一层]3+2 5;吸顶灯 [一层]4 4;吸顶灯 [二层]1 1",
+                "灯具;筒灯 10W 5;吸顶灯 5;安防系统;筒灯 10W 5;吸顶灯 5" }, shown);
+        }
+
+        [Fact]
         public void Lamps_typed_in_an_empty_low_voltage_lamp_panel_after_添加列_and_添加行_are_summed()
         {
             var rows = ProgramFixture.Run(() =>
