@@ -3,8 +3,9 @@
  * window's system menu, and can capture text written through Console.Out and raise it line by line
  * as an event. Turning RedirectStandardOutput on queues a thread-pool worker that points
  * Console.Out at an anonymous pipe, reads the other end and raises StandardOutputDataReceived for
- * each line until the flag is cleared, then restores the previous writer. The flag and a marker
- * of a running worker are the only state the worker and callers share.
+ * each line until the flag is cleared; clearing it restores the previous writer and closes the
+ * pipe, which ends the worker. The flag, a marker of a running worker and the two writers are the
+ * only state the worker and callers share.
  */
 using System;
 using System.IO;
@@ -31,6 +32,10 @@ namespace Jalrelio {
 
 		private static int s_redirectWorkerActive;
 
+		private static TextWriter s_redirectOldOut;
+
+		private static TextWriter s_redirectWriter;
+
 		/// <summary>
 		/// 获取或设置一个值，该值指示应用程序的标准输出流是否已重定向到一个异步事件处理程序。
 		/// 如果输出流已重定向到对 <see cref="Jalrelio.ConsoleUtilities.StandardOutputDataReceived"/>
@@ -47,6 +52,13 @@ namespace Jalrelio {
 				s_redirectStandardOutput = value;
 				if (value && Interlocked.CompareExchange(ref s_redirectWorkerActive, 1, 0) == 0) {
 					System.Threading.ThreadPool.QueueUserWorkItem(state => RedirectStdOutCallBack(state));
+				}
+				// Clearing gives Console.Out back at once and closes the pipe, so a reader waiting
+				// for a line sees the end of the stream and the worker finishes.
+				TextWriter writer = value ? null : Interlocked.Exchange(ref s_redirectWriter, null);
+				if (writer != null) {
+					Console.SetOut(s_redirectOldOut);
+					writer.Close();
 				}
 			}
 		}
@@ -101,9 +113,12 @@ namespace Jalrelio {
 					// AutoFlush makes each write reach the reader at once rather than sitting in
 					// the writer's buffer.
 					Console.SetOut(sw);
+					s_redirectOldOut = oldOut;
+					s_redirectWriter = Console.Out;
 
 					RedirectStdOutCore(pipeServer.ClientSafePipeHandle);
 
+					s_redirectWriter = null;
 					Console.SetOut(oldOut);
 				}
 			}
@@ -119,10 +134,14 @@ namespace Jalrelio {
 			using (AnonymousPipeClientStream pipeClient = new AnonymousPipeClientStream(PipeDirection.In, clientSafePipeHandle)) {
 				using (StreamReader sr = new StreamReader(pipeClient, Console.OutputEncoding)) {
 					while (RedirectStandardOutput) {
-						// ReadLine blocks, so the flag is tested only after a line arrives; if it
-						// is cleared while waiting, that line is still raised before the loop
-						// ends.
-						OnStandardOutputDataReceived(sr.ReadLine());
+						// ReadLine blocks, so the flag is tested only after a line arrives; a line
+						// that arrives while it is cleared is still raised. Clearing closes the
+						// pipe, and ReadLine then returns null, which ends the loop.
+						string line = sr.ReadLine();
+						if (line == null) {
+							break;
+						}
+						OnStandardOutputDataReceived(line);
 					}
 				}
 			}

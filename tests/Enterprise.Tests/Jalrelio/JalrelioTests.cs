@@ -164,5 +164,39 @@ namespace Enterprise.Tests.JalrelioTests
             }
             Assert.True(MutexExtended.Wait(name));
         }
+
+        [Fact]
+        public void Clearing_RedirectStandardOutput_gives_Console_Out_back_at_once()
+        {
+            TextWriter console = Console.Out;
+            var lines = new List<string>();
+            using (var got = new System.Threading.ManualResetEvent(false))
+            {
+                ConsoleUtilities.StandardOutputDataReceivedEventHandler handler = d => { lock (lines) lines.Add(d); got.Set(); };
+                ConsoleUtilities.StandardOutputDataReceived += handler;
+                try
+                {
+                    // The second round needs the first worker to have finished.
+                    foreach (string text in new[] { "first", "second" })
+                    {
+                        got.Reset();
+                        ConsoleUtilities.RedirectStandardOutput = true;
+                        for (int i = 0; i < 500 && Console.Out == console; i++) System.Threading.Thread.Sleep(10);
+                        Console.WriteLine(text);
+                        Assert.True(got.WaitOne(5000));
+
+                        ConsoleUtilities.RedirectStandardOutput = false;
+                        Assert.Same(console, Console.Out);
+                    }
+                    System.Threading.Thread.Sleep(200);
+                    lock (lines) Assert.Equal(new[] { "first", "second" }, lines);
+                }
+                finally
+                {
+                    ConsoleUtilities.StandardOutputDataReceived -= handler;
+                    Console.SetOut(console);
+                }
+            }
+        }
     }
 }
