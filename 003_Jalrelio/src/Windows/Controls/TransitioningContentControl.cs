@@ -1,7 +1,7 @@
 /*
  * Switches content with an animated handoff. When Content changes, the control renders its current
  * look into a frozen bitmap and shows it in the image template part. It then puts the new content
- * into the presenter part, resets to the Normal visual state and plays the state named by
+ * into the content part, resets to the Normal visual state and plays the state named by
  * Transition. The template parts are fetched in OnApplyTemplate, so content changes made before a
  * template is applied only update Content, with no snapshot or animation. The template must define
  * visual states whose names match the Transition values.
@@ -56,7 +56,7 @@ namespace Jalrelio.Windows.Controls
         #region Fields
 
         private Image previousContentSnapshot;   // Template Part
-        private ContentPresenter currentContent; // Template Part
+        private ContentControl currentContent;   // Template Part
 
         #endregion
 
@@ -82,11 +82,11 @@ namespace Jalrelio.Windows.Controls
             // A missing part, or one of another type, leaves the field null through the as cast,
             // and OnContentChanged then skips the transition.
             previousContentSnapshot = GetTemplateChild(PART_PreviousContentSnapshot) as Image;
-            currentContent = GetTemplateChild(PART_CurrentContent) as ContentPresenter;
+            currentContent = GetTemplateChild(PART_CurrentContent) as ContentControl;
 
             if (currentContent != null)
             {
-                // Content set before the template was applied was not forwarded to the presenter,
+                // Content set before the template was applied was not forwarded to the part,
                 // so it is copied over here.
                 currentContent.Content = Content;
             }
@@ -105,7 +105,7 @@ namespace Jalrelio.Windows.Controls
             // Before the template is applied, or when a part is missing, the change is only
             // recorded by the base class.
             if (currentContent == null || previousContentSnapshot == null) return;
-            // The snapshot must be taken before the new content goes into the presenter, or it
+            // The snapshot must be taken before the new content goes into the part, or it
             // would capture the new content instead of the old.
             previousContentSnapshot.Source = GetCurrentContentSnapshot();
             currentContent.Content = newContent;
