@@ -405,7 +405,8 @@ namespace CADLocation
                         // CADVersion 2018 gives ...\Sysx64\sys2018.
                         string newFilePath = sysPath + "\\sys" + CADVersion;
 
-                        if (!string.IsNullOrEmpty(newFilePath))
+                        // A support folder without this version's folder adds no path.
+                        if (Directory.Exists(newFilePath))
                         {
                             DirectoryInfo TheFolder = new DirectoryInfo(newFilePath);
                             FileInfo[] thefileInfo = TheFolder.GetFiles("*.arx");

@@ -693,6 +693,31 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void RegistEvents_module_setup_trusts_the_CADFunction_folder_when_the_support_folder_has_none_for_this_version()
+        {
+            // The support root is named as on Windows; here it is a folder of that name in the current one.
+            string support = @"C:\Program Files\Autodesk\Support";
+            bool made = !Directory.Exists(support);
+            object trusted = Application.GetSystemVariable("TRUSTEDPATHS");
+            Directory.CreateDirectory(Path.Combine(support, Environment.Is64BitOperatingSystem ? "Sysx64" : "Sysx86"));
+            try
+            {
+                Application.SetSystemVariable("TRUSTEDPATHS", "");
+                var cadLocation = new global::CADLocation.CADLocation();
+                Members.Call(cadLocation, "RunCADAPP", Application.Version.Major);
+                Assert.Equal(new[] { cadLocation.GetPath("CADFunction") },
+                    ((string)Application.GetSystemVariable("TRUSTEDPATHS")).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+            }
+            finally
+            {
+                Application.SetSystemVariable("TRUSTEDPATHS", trusted);
+                // Under MONO_IOMAP a name with backslashes is deleted only after it is moved to a plain one.
+                string gone = Guid.NewGuid().ToString("N");
+                if (made) { Directory.Move(support, gone); Directory.Delete(gone, true); }
+            }
+        }
+
+        [Fact]
         public void CloseLineWeight_and_OpenLineWeight_turn_the_line_weight_display_off_and_on()
         {
             cad.Run(new global::CADLocation.CADLocation().CloseLineWeight, null);
