@@ -213,9 +213,9 @@ namespace CADLocation
                         double sdistance = pp.Pline.StartPoint.DistanceTo(point), edistance = pp.Pline.EndPoint.DistanceTo(point);
 
                         if (edistance > sdistance)
-                            pipes.Add(new ClosePipe(pp, edistance, false));
-                        else
                             pipes.Add(new ClosePipe(pp, sdistance, true));
+                        else
+                            pipes.Add(new ClosePipe(pp, edistance, false));
                     }
                     else if (!s && t)
                     {

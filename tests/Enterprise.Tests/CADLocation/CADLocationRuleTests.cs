@@ -69,6 +69,22 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void Pipes_near_a_point_keep_their_nearer_end_whether_or_not_a_guid_is_given()
+        {
+            List<DPline> shared = SubClass.Pipes;
+            try
+            {
+                SubClass.Pipes = new List<DPline> { new DPline(P(300, 0), P(1000, 0), "管道", "A", "A", 0), new DPline(P(0, 100), P(0, 50), "管道", "B", "B", 0) };
+                foreach (string guid in new[] { "", "X" })
+                {
+                    List<ClosePipe> close = PipeManager.GetPipe(P(0, 0), 1, guid, false, true);
+                    Assert.Equal(new[] { ("B", 50.0, false), ("A", 300.0, true) }, close.Select(c => (c.Pipe.Guid, c.Length, c.Start)));
+                }
+            }
+            finally { SubClass.Pipes = shared; }
+        }
+
+        [Fact]
         public void Every_simple_path_between_two_points_is_listed()
         {
             var lines = new List<Line> { new Line(P(0, 0), P(10, 0)), new Line(P(10, 0), P(10, 10)), new Line(P(0, 0), P(0, 10)), new Line(P(0, 10), P(10, 10)), new Line(P(10, 0), P(20, 0)) };
