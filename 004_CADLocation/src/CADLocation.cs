@@ -2322,11 +2322,17 @@ namespace CADLocation
         public void LocationMethod()
         {
             List<string> handles = IPC.GetTransfer().GetData((Transfer.Result)(-4)) as List<string>;
-            List<Entity> ents = handles == null ? null : db.HandleToObj(handles.ToArray()).OfType<Entity>().ToList();
-            // Handles that no longer resolve leave nothing to locate, and the view stays as it is.
-            if (ents != null && ents.Count > 0)
+            // The entities are read by the zoom, so they are looked up in a transaction that
+            // keeps them open until it is done.
+            using (Transaction trans = db.StartTransaction())
             {
-                Zoom.ZoomEnt(doc, ed, false, ents, 500);
+                List<Entity> ents = handles == null ? null : db.HandleToObj(handles.ToArray()).OfType<Entity>().ToList();
+                // Handles that no longer resolve leave nothing to locate, and the view stays as it is.
+                if (ents != null && ents.Count > 0)
+                {
+                    Zoom.ZoomEnt(doc, ed, false, ents, 500);
+                }
+                trans.Commit();
             }
         }
 

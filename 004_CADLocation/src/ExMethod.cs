@@ -314,6 +314,9 @@ namespace CADLocation
                     {
                         objTemp = oi.GetObject(OpenMode.ForRead, false);
                     }
+                    // Committing hands the object to the caller's transaction, where it stays
+                    // open; disposing without a commit would close it before it is returned.
+                    r.Commit();
                 }
             }
             catch (Exception e2)
@@ -393,6 +396,8 @@ namespace CADLocation
                             data.Remove(data2.Count - 1);
                         }
                     }
+                    // As above, the objects stay open in the caller's transaction.
+                    r.Commit();
                 }
             }
             catch (Exception e3)
