@@ -442,6 +442,8 @@ namespace ALRELIN._0._1
                             {
                                 try
                                 {
+                                    // The note is taken off before parsing; it is appended again below.
+                                    if (!string.IsNullOrEmpty(note)) s = s.Replace(note, string.Empty);
                                     // A single number maps to a name: negative gives 地下n层 without
                                     // the sign, 0 or 1 gives 首层, and larger values give 第n层, with
                                     // any note appended. A value int.Parse cannot read lands in

@@ -996,6 +996,26 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "第33层:", "第3层:", "第2层:120", "首层:" }, floors);
         }
 
+        [Fact]
+        public void A_floor_number_typed_with_a_bracket_note_in_划分楼层_is_named_with_the_note()
+        {
+            var (name, said) = ProgramFixture.Run(() =>
+            {
+                using (var dialogs = ProgramFixture.Answer<Form>(_ => DialogResult.OK))   // notices and message boxes
+                    try
+                    {
+                        CalcWindowSteps.OpenNewFile();
+                        CalcWindowSteps.Toolbar(MenuEnum.SetLayer);
+                        var grid = Field<DataGridView>(CalcWindowSteps.Window<划分楼层>(), "dataGridView1");
+                        CalcWindowSteps.Type(grid, 2, "楼层名", "3【夹层】");
+                        return (grid.Rows[2].Cells["楼层名"].Value + "", dialogs.Texts.ToArray());
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("第3层[夹层]", name);
+            Assert.DoesNotContain(said, t => t.Contains("输入的楼层数据不合法"));
+        }
+
         /// <summary>A new file's 灯具 system with 筒灯 10W 3 and 吸顶灯 20W 4 under 一层 read into 灯具计算窗口 (no blank rows); the window and its grid.</summary>
         static (灯具计算窗口, DataGridView) TwoLampRows()
         {
