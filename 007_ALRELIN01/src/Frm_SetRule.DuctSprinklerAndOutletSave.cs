@@ -229,9 +229,9 @@ namespace ALRELIN._0._1
 
                         Func<ProjectModel, bool> tempfunc2 = predicate => predicate.SystemID == tuple1.Item1 && predicate.name == "附属工程";
                         ProjectModel tempproject;
-                        // Only allprojectlist is checked here, not the projects created earlier in
-                        // this call.
-                        tempproject = allprojectlist.FirstOrDefault(tempfunc2);
+                        // allprojectlist is checked first, then the projects created earlier in
+                        // this call, so each system gets at most one new project here.
+                        tempproject = allprojectlist.FirstOrDefault(tempfunc2) ?? saveprojectlist.FirstOrDefault(tempfunc2);
                         if (tempproject == null)
                         {
                             tempproject = new ProjectModel();
