@@ -427,7 +427,7 @@ namespace ALRELIN._0._1
                     }
                     else if (item.type == "压槽")
                     {
-                        keyValue = new DefaultKeyValue(item.type, item.projects, rules.earth, ReCalcType.Earth);
+                        keyValue = new DefaultKeyValue(item.type, item.projects, rules.groove, ReCalcType.Groove);
                         keyValues.Add(keyValue);
                     }
                     else if (item.type == "桥架支架")
