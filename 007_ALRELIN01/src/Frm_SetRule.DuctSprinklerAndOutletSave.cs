@@ -115,7 +115,7 @@ namespace ALRELIN._0._1
 
                 foreach (var tuple1 in tempdata)
                 {
-                    Func<ProjectModel, bool> tempfunc1 = predicate => predicate.SystemID == tuple1.Item1;
+                    Func<ProjectModel, bool> tempfunc1 = predicate => predicate.SystemID == tuple1.Item1 && predicate.name == "附属工程";
 
                     foreach (var tuple2 in tuple1.Item2)
                     {

@@ -931,6 +931,35 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_save_the_duct_sprinkler_heads_under_an_ancillary_project_beside_the_sprinkler_systems_own()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风管", "镀锌钢板");
+                Ducts(window, (0, 0, "1600x400"), (0, 2, "6"));   // wider than 1200: heads every 2.4 m
+                Formulas(window);
+                var sprinkler = BllInstance.Systembll.GetSet("给排水").First(s => s.name == "自动喷淋系统");
+                var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
+                foreach (string tree in new[] { "tree_systemandproject", "tree_windtextureandspecification" }) Field<TreeView>(works, tree).Nodes[0].Checked = true;
+                // the sprinkler system the heads are saved under holds a project of its own
+                BllInstance.Projectbll.Save(new ProjectModel { ID = Guid.NewGuid().ToString(), name = "1#楼", SystemID = sprinkler.ID, Unit = "m", Multiple = "1" }, false);
+                var load = Field<Button>(works, "bt_LoadData_Wind");
+                var tabs = Field<TabControl>(works, "tabControl1");
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => All(p).Contains(load));
+                Call(works, "bt_LoadData", load, EventArgs.Empty);
+                var page = All(All(works).OfType<Frm_SetRule>().Single()).OfType<TabControl>().First().TabPages.Cast<TabPage>().Single(p => p.Text == "喷头");
+                ((TabControl)page.Parent).SelectedTab = page;
+                using (ProgramFixture.AnswerNotices())
+                    All(page).OfType<Button>().Single().PerformClick();   // 喷头末端 无吊顶 DN15 is ticked from the start
+                CalcWindowSteps.CloseWindows();
+                return Rows("select w.projectname, w.calc, p.name from tb_Water w left join tb_Project p on p.name = w.projectname and p.SystemID = w.SystemID where w.SystemID = '" + sprinkler.ID + "' order by w.calc");
+            });
+            Assert.Equal(new[] { "附属工程|3|附属工程", "附属工程|9.6|附属工程" }, rows);   // 3 heads, 3 × 1600 × 2 / 1000 m of branch pipe
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_fire_damper_commissioning_under_the_shipped_系统调试_and_sum_it()
         {
             var (said, rows, summary) = ProgramFixture.Run(() =>
