@@ -41,11 +41,11 @@ namespace ALRELIN._0._1
                 {
                     // The edit's Tag is expected to map a source key to its placement results;
                     // only the "手动输入" entry is touched here.
-                    var dcts = edit == null || edit.Tag == null ? null : edit.Tag as Dictionary<string, List<CADLocation.DBResult>>;
-                    if (edit != null && edit.Tag != null)
+                    var dcts = edit == null ? null : edit.Tag as Dictionary<string, List<CADLocation.DBResult>>;
+                    if (edit != null)
                     {
-                        // If edit.Tag holds something other than this dictionary, the cast yields
-                        // null and a fresh dictionary replaces that Tag.
+                        // If edit.Tag is null or holds something other than this dictionary, the
+                        // cast yields null and a fresh dictionary replaces that Tag.
                         if (dcts == null)
                             dcts = new Dictionary<string, List<CADLocation.DBResult>>();
                         if (!dcts.ContainsKey("手动输入"))
@@ -55,8 +55,8 @@ namespace ALRELIN._0._1
                     }
                     else if (textBox != null)
                     {
-                        // This branch runs when edit is null or its Tag is null, so an edit with
-                        // an empty Tag never receives the result; the text box gets it instead.
+                        // This branch runs when edit is null (no cell editor is tracked); the
+                        // text box gets the result.
                         dcts = textBox.Tag as Dictionary<string, List<CADLocation.DBResult>>;
                         if (dcts == null)
                             dcts = new Dictionary<string, List<CADLocation.DBResult>>();

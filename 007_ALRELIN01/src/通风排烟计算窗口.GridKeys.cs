@@ -418,14 +418,11 @@ namespace ALRELIN._0._1
                             edit.SelectionStart = start + colnum;
                             // Locations collect in the editor's Tag, not the model. They reach the
                             // WaterModel when editControl_VisibleChanged serializes the Tag.
-                            if (edit.Tag != null)
-                            {
-                                Dictionary<string, List<DBResult>> locations = edit.Tag as Dictionary<string, List<DBResult>>;
-                                if (locations == null) locations = new Dictionary<string, List<DBResult>>();
-                                if (!locations.ContainsKey("量取长度")) locations.Add("量取长度", new List<DBResult>());
-                                locations["量取长度"].Add(result);//更改或添加了新的就向里面插入一条独一无二的
-                                edit.Tag = locations;
-                            }
+                            Dictionary<string, List<DBResult>> locations = edit.Tag as Dictionary<string, List<DBResult>>;
+                            if (locations == null) locations = new Dictionary<string, List<DBResult>>();
+                            if (!locations.ContainsKey("量取长度")) locations.Add("量取长度", new List<DBResult>());
+                            locations["量取长度"].Add(result);//更改或添加了新的就向里面插入一条独一无二的
+                            edit.Tag = locations;
                         }
                         Show();
                         SetForegroundWindow(this.Handle);
@@ -457,14 +454,11 @@ namespace ALRELIN._0._1
                             int colnum = PBFunc.func_InsertResult(result.Result, start, ref text2bref);
                             edit.Text = text2bref;
                             edit.SelectionStart = start + colnum;
-                            if (edit.Tag != null)
-                            {
-                                Dictionary<string, List<DBResult>> locations = edit.Tag as Dictionary<string, List<DBResult>>;
-                                if (locations == null) locations = new Dictionary<string, List<DBResult>>();
-                                if (!locations.ContainsKey("统计个数")) locations.Add("统计个数", new List<DBResult>());
-                                locations["统计个数"].Add(result);//更改或添加了新的就向里面插入一条独一无二的
-                                edit.Tag = locations;
-                            }
+                            Dictionary<string, List<DBResult>> locations = edit.Tag as Dictionary<string, List<DBResult>>;
+                            if (locations == null) locations = new Dictionary<string, List<DBResult>>();
+                            if (!locations.ContainsKey("统计个数")) locations.Add("统计个数", new List<DBResult>());
+                            locations["统计个数"].Add(result);//更改或添加了新的就向里面插入一条独一无二的
+                            edit.Tag = locations;
                         }
                         Show();
                         SetForegroundWindow(this.Handle);

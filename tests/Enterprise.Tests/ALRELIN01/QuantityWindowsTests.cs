@@ -472,6 +472,32 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "6+1|玻镁复合型风管|500*320" }, rows);
         }
 
+        [Fact]
+        public void A_number_typed_in_the_cell_editor_of_a_duct_row_whose_location_reads_back_empty_is_marked_and_kept_under_manual_input()
+        {
+            var kept = ProgramFixture.Run(() =>
+            {
+                CADLocation.BlockManager.CheckBlock(CADLocationTests.CadFixture.Open("duct-marks.dwg").Database, "CCZA手动输入标记图块");
+                DBFunction.app = (AutoCAD.AcadApplication)Autodesk.AutoCAD.ApplicationServices.Application.AcadApplication;
+                var window = DuctTyped();
+                var grid = Field<DataGridView>(window, "dgv_Calc");
+                var model = (WaterModel)grid.Rows[0].Cells["model"].Value;
+                model.location = new byte[0];   // an empty location blob, as a saved row can read back
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                var editor = new DataGridViewTextBoxEditingControl();
+                Call(window, "dgv_EditingControlShowing", grid, new DataGridViewEditingControlShowingEventArgs(editor, grid.DefaultCellStyle));
+                foreach (var key in new[] { Keys.D2, Keys.Oemplus })
+                    Call(window, "editControl_KeyDown", editor, new KeyEventArgs(key));
+                editor.Visible = false;   // the edit ends
+                DBFunction.app = null;
+                Call(window, "btn_Frh_Click", null, EventArgs.Empty);
+                CalcWindowSteps.CloseWindows();
+                var location = model.location == null ? null : new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(new System.IO.MemoryStream(model.location)) as Dictionary<string, List<CADLocation.DBResult>>;
+                return location == null ? null : location["手动输入"].Select(r => r.Result).ToArray();
+            });
+            Assert.Equal(new[] { "2" }, kept);
+        }
+
         /// <summary>The material's 转到大表 (after 数据同步); the rows the big table's formula table then selects, shown as text.</summary>
         static string[] GoToBigTable(Form window, string type, string name)
         {
