@@ -129,7 +129,7 @@ namespace ALRELIN._0._1
             {
                 NoticeBox.ShowBox("没有选择数据，不能设置！"); return;
             }
-            List<Tuple<string, string, string>> tuplelist = new List<Tuple<string, string, string>>();
+            List<Tuple<object, string, string>> tuplelist = new List<Tuple<object, string, string>>();
             // Several selected cells can share a row, so row indexes are de-duplicated to process
             // each row once.
             List<int> rows = new List<int>();
@@ -162,20 +162,22 @@ namespace ALRELIN._0._1
                 // with columnname "材质名称" and id "12", textureid becomes "12".
                 rowDGV.Cells[columnname].Tag = id;
                 rowDGV.Cells[columnname].Value = name;
-                // The row Tag holds the entity handle used to match objects below; every selected
-                // row must have one.
-                string tag = dgv.Rows[row].Tag.ToString();
+                // The row Tag holds what the row was filled from, used to match objects below: the
+                // entity handle of a pipe row, the head group of a head row, the fitting of a
+                // fitting row; every selected row must have one.
+                object tag = dgv.Rows[row].Tag;
                 string textureid = string.Empty;
-                if (rowDGV.Cells[findtextureindex].Tag != null)
+                // The fitting grid has no material column.
+                if (findtextureindex != string.Empty && rowDGV.Cells[findtextureindex].Tag != null)
                     textureid = rowDGV.Cells[findtextureindex].Tag.ToString();
                 string specificationvalue = string.Empty;
                 if (rowDGV.Cells[findscalaindex].Value != null)
                     specificationvalue = rowDGV.Cells[findscalaindex].Value.ToString();
-                // Each tuple is (handle, material id, specification text), read from the row after
+                // Each tuple is (row Tag, material id, specification text), read from the row after
                 // the update.
                 tuplelist.Add(Tuple.Create(tag, textureid, specificationvalue));
             }
-            List<Tuple<Type, object, Tuple<string, string, string>>> updatelist = new List<Tuple<Type, object, Tuple<string, string, string>>>();
+            List<Tuple<Type, object, Tuple<object, string, string>>> updatelist = new List<Tuple<Type, object, Tuple<object, string, string>>>();
             foreach (var result in results)
             {
                 foreach (var layer in result.Layers)
@@ -190,29 +192,26 @@ namespace ALRELIN._0._1
                                 {
                                     // Looks up the line by the row's handle inside each line
                                     // collection of the indicator.
-                                    CADLocation.WLine line = linecollection.Value.Find(model.Item1);
+                                    CADLocation.WLine line = linecollection.Value.Find(model.Item1 as string);
                                     if (line != null)
                                         updatelist.Add(Tuple.Create(line.GetType(), line as object, model));
                                 }
                             }
                             if (dgv.Name == "dgv_block" && indicator.Blocks != null)
                             {
-                                // Every block of the indicator is queued for each selected row,
-                                // whatever the row's handle is. When several rows are selected,
-                                // the last one processed sets the specification.
+                                // Only the head group the row was filled from is queued.
                                 foreach (var block in indicator.Blocks)
-                                    updatelist.Add(Tuple.Create(block.GetType(), block as object, model));
+                                    if (block == model.Item1)
+                                        updatelist.Add(Tuple.Create(block.GetType(), block as object, model));
                             }
                             if (dgv.Name == "dgv_fitting" && indicator.Fits != null)
                             {
                                 foreach (var fit in indicator.Fits)
                                 {
-                                    // Finds the first fitting whose handle list contains the row's
-                                    // handle, queues that handle string and stops searching this
-                                    // indicator.
-                                    string handle = fit.Handles.FirstOrDefault(p => p == model.Item1);
-                                    if (handle == null) continue;
-                                    updatelist.Add(Tuple.Create(handle.GetType(), handle as object, model));
+                                    // Finds the fitting the row was filled from, queues it and
+                                    // stops searching this indicator.
+                                    if (fit != model.Item1) continue;
+                                    updatelist.Add(Tuple.Create(fit.GetType(), fit as object, model));
                                     break;
                                 }
                             }
@@ -221,9 +220,9 @@ namespace ALRELIN._0._1
                 }
             }
             // Applies the queued updates by checking the runtime type recorded with each object.
-            // Lines take both the material id and the detected mark, while blocks take only the
-            // specification name.
-            foreach (Tuple<Type, object, Tuple<string, string, string>> item in updatelist)
+            // Lines take both the material id and the detected mark, while blocks and fittings take
+            // only the specification name.
+            foreach (Tuple<Type, object, Tuple<object, string, string>> item in updatelist)
             {
                 if (item.Item1 == typeof(CADLocation.WLine))
                 {
@@ -235,6 +234,11 @@ namespace ALRELIN._0._1
                 {
                     CADLocation.WaterBlockCollection block = item.Item2 as CADLocation.WaterBlockCollection;
                     block.SpecificationName = item.Item3.Item3;
+                }
+                else if (item.Item1 == typeof(CADLocation.Fitting))
+                {
+                    CADLocation.Fitting fit = item.Item2 as CADLocation.Fitting;
+                    fit.Specific = item.Item3.Item3;
                 }
             }
         }

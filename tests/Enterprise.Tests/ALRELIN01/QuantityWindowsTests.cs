@@ -317,6 +317,66 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void The_length_and_count_keys_in_the_water_window_with_no_size_picked_say_there_is_no_cad()
+        {
+            var said = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Water, "给排水计算窗口");
+                window.ActiveControl = Field<TextBox>(window, "txt_Multiple");
+                using (var notices = ProgramFixture.AnswerNotices())
+                {
+                    // What the keyboard hook posts for F1 (length) and F2 (count).
+                    foreach (int key in new[] { 1, 2 })
+                        typeof(Control).GetMethod("DefWndProc", Any).Invoke(window, new object[] { Message.Create(window.Handle, 0x60, (IntPtr)key, (IntPtr)1) });
+                    CalcWindowSteps.CloseWindows();
+                    return notices.Texts.ToArray();
+                }
+            });
+            Assert.Equal(2, said.Count(t => t.Contains("未连接到CAD程序")));
+        }
+
+        [Fact]
+        public void A_size_chosen_for_a_fitting_or_head_row_of_the_sprinkler_window_goes_to_that_fitting_or_head_group_only()
+        {
+            var (chosen, fittings, heads) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Button(MenuEnum.Spray, "水管识别");
+                // A drawing's stored result: one indicator with two fittings and two head groups.
+                var indicator = new CADLocation.WIndicator(null, null, "I1", "水流指示器1", "");
+                indicator.Fits = new List<CADLocation.Fitting> { new CADLocation.Fitting("三通", "DN25", 0), new CADLocation.Fitting("弯头", "DN25", 0) };
+                foreach (string name in new[] { "喷头A", "喷头B" })
+                    indicator.Blocks.Add(new CADLocation.WaterBlockCollection { Name = name, SpecificationName = "", Blocks = new List<CADLocation.WaterBlock>() });
+                var layer = new CADLocation.WLayers("一层", "L1", "1", "3");
+                layer.windicators.Add(indicator);
+                var result = new CADLocation.WResult("一层.dwg", "G1");
+                result.Layers.Add(layer);
+                window.GetType().GetField("results", Any).SetValue(window, new List<CADLocation.WResult> { result });
+                Field<CheckBox>(window, "ch_All").Checked = true;
+                var names = new List<string>();
+                foreach (var (grid, menu, row) in new[] { ("dgv_fitting", "contextMenuStrip4", 1), ("dgv_block", "contextMenuStrip3", 1) })
+                {
+                    var rows = Field<DataGridView>(window, grid);
+                    rows.ClearSelection();
+                    rows.Rows[row].Cells[0].Selected = true;
+                    var item = Field<ContextMenuStrip>(window, menu).Items.Cast<ToolStripItem>().First(i => i.Tag != null);
+                    names.Add(item.Text);
+                    item.PerformClick();
+                }
+                // The grids filled again from the result.
+                Call(window, "Getindicator", null, null);
+                string[] Column(string grid) => Field<DataGridView>(window, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).ToArray();
+                var shown = (names.ToArray(), Column("dgv_fitting"), Column("dgv_block"));
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new[] { "三通 DN25", "弯头 " + chosen[0] }, fittings);
+            Assert.Equal(new[] { "喷头A ", "喷头B " + chosen[1] }, heads);
+        }
+
+        [Fact]
         public void Locating_rows_in_cad_lists_in_the_detail_window_the_drawing_results_of_those_picked_from_a_drawing()
         {
             var shown = ProgramFixture.Run(() =>
