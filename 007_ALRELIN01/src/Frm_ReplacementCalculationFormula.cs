@@ -562,7 +562,8 @@ namespace ALRELIN._0._1
                 if (s == -1 || e == -1)
                 {
                     // A term with no bracket pair is appended to the value of the key of the
-                    // term before it.
+                    // term before it; terms before the first key are left out.
+                    if (lastKey == null) continue;
                     string lastvalue = dic[lastKey];
                     lastvalue += "+" + item;
                     dic[lastKey] = lastvalue;

@@ -428,8 +428,9 @@ namespace ALRELIN._0._1
                 else
                 {
                     // A segment without brackets is appended to the entry of the most recent
-                    // bracketed segment. If the first segment has no brackets, no key has been
-                    // seen yet, and the indexer throws ArgumentNullException.
+                    // bracketed segment. Segments before the first bracketed one have no entry
+                    // to go to and are left out.
+                    if (lastKey == null) continue;
                     string value = dic[lastKey];
                     value = value + "+" + result;
                     dic[lastKey] = value;

@@ -383,8 +383,8 @@ namespace ALRELIN._0._1
             // entry. A piece without brackets is added to the key of the piece before it.
             // For "[YL]+[标注]1+2+[长度]3"
             // the result is 标注 = "[YL]+1+2" and 长度 = "3": the "[YL]+" prefix is removed first and
-            // put back only on 标注. If the first piece has no brackets, no key has been seen yet
-            // and the indexer throws ArgumentNullException.
+            // put back only on 标注. A piece without brackets before any key, as in the formula
+            // below, has no key to go to and is left out.
             Dictionary<string, string> keyValues = new Dictionary<string, string>();
             bool  isreplace = strs.Contains("[YL]");
 
@@ -399,6 +399,7 @@ namespace ALRELIN._0._1
                 //没有找到特征时并入最后一项
                 if (ll == -1 || rr == -1)
                 {
+                     if (lastKey == null) continue;
                      string  value = keyValues[lastKey];
                      value = value + "+" + item1;
 

@@ -921,6 +921,24 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Both_power_windows_read_the_remarks_of_a_formula_whose_first_piece_has_none()
+        {
+            var read = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        // Opened as in A_power_box_added_in_强电计算窗口AddRows_is_saved_and_shown_in_the_power_window.
+                        using (var rows = new 强电计算窗口AddRows(CalcWindowSteps.Table().GetNodes().Where(n => n.systemtype == "电气").ToArray(), (ElectricalBasicModel)null))
+                            return new Form[] { power, rows }.Select(w => string.Join(",", ((System.Collections.Generic.Dictionary<string, string>)Call(w, "GetKeyAndValue", "[YL]+252.6=63.1+63.1+[标注]2+3")).Select(p => p.Key + "=" + p.Value))).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "标注=[YL]+2+3", "标注=[YL]+2+3" }, read);
+        }
+
+        [Fact]
         public void A_section_deleted_in_强电计算窗口AddRows_goes_with_its_boxes()
         {
             var left = ProgramFixture.Run(() =>

@@ -525,6 +525,31 @@ namespace Enterprise.Tests.ALRELIN01
         }, new[] { calc, method, before, after });
     
         [Fact]
+        public void Replacement_formula_window_of_power_rows_lists_the_row_under_a_ticked_remark_beside_one_without_remarks()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        CalcWindowSteps.Type(grid, 1, "计算式", "[标注]5+6");
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)Field<TreeView>(power, "tree_EleBox").Nodes[0].Nodes[0].Tag;
+                        var ids = BllInstance.Electricalbll.GetList(new[] { box.ID }).Select(e => e.ID).ToList();
+                        // Opened as the find-and-replace window of the big table opens it.
+                        var window = new Frm_ReplacementCalculationFormula("电气", ids, new List<string> { "全选", "标注" });
+                        window.Show();
+                        return ((System.Data.DataView)Field<DataGridView>(window, "dataGridView1").DataSource).Cast<System.Data.DataRowView>().Select(r => r["原计算式"] + "|" + r["计算式"]).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "[标注]5+6|[标注]5+6" }, shown);
+        }
+
+        [Fact]
         public void Replace_window_replaces_a_whole_number_in_the_ticked_formulas_and_reports_each_change()
         {
             var (reported, saved, id) = ProgramFixture.Run(() =>
