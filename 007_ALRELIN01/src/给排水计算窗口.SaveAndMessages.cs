@@ -429,8 +429,11 @@ namespace ALRELIN._0._1
                                 array = new string[] { name, _Engineering, _Systerm, "" };
                                 BasicCADFunc.CLearData();
                                 BasicCADFunc.SetData("SystemModel", com_St_Ele.SelectedItem as SystemModel);
-                                BasicCADFunc.SetData(com_Enam_Ele.Text.Trim(), selectedTexture.name, selectedSpecifications.name, null);
-                                BasicCADFunc.SetData("name", $"{selectedTexture.name}:{selectedSpecifications.name}");
+                                if (selectedTexture != null && selectedSpecifications != null)
+                                {
+                                    BasicCADFunc.SetData(com_Enam_Ele.Text.Trim(), selectedTexture.name, selectedSpecifications.name, null);
+                                    BasicCADFunc.SetData("name", $"{selectedTexture.name}:{selectedSpecifications.name}");
+                                }
                                 // The active control is set last, after the data, so the command
                                 // result is aimed at the control that had focus.
                                 BasicCADFunc.SetControl(control);
@@ -457,8 +460,11 @@ namespace ALRELIN._0._1
                                 array = new string[] { name, _Engineering, _Systerm, "" };
                                 BasicCADFunc.CLearData();
                                 BasicCADFunc.SetData("SystemModel", com_St_Ele.SelectedItem as SystemModel);
-                                BasicCADFunc.SetData(com_Enam_Ele.Text.Trim(), selectedTexture.name, selectedSpecifications.name, null);
-                                BasicCADFunc.SetData("name", $"{selectedTexture.name}:{selectedSpecifications.name}");
+                                if (selectedTexture != null && selectedSpecifications != null)
+                                {
+                                    BasicCADFunc.SetData(com_Enam_Ele.Text.Trim(), selectedTexture.name, selectedSpecifications.name, null);
+                                    BasicCADFunc.SetData("name", $"{selectedTexture.name}:{selectedSpecifications.name}");
+                                }
                                 BasicCADFunc.SetControl(control);
                                 DBFunction.func_SendCommand(BasicCADFunc.action, "GetCount", this, true, true, true, array);
                                 break;
@@ -487,7 +493,7 @@ namespace ALRELIN._0._1
                                 }
                                 BasicCADFunc.CLearData();
                                 BasicCADFunc.SetData("SystemModel", com_St_Ele.SelectedItem as SystemModel);
-                                // Unlike cases 1 and 2, name data is set only when both texture
+                                // As in cases 1 and 2, name data is set only when both texture
                                 // and specification are selected.
                                 if (selectedTexture != null && selectedSpecifications != null)
                                 {
