@@ -681,6 +681,36 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "(1)阳台梁踢角处", "(2)阳台天棚" }, positions);
             Assert.Equal(new[] { "(1)阳台梁踢角处|2*3", "(2)阳台天棚|4*5" }, saved);
         }
+
+        [Fact]
+        public void Copy_data_of_an_exterior_wall_material_asks_to_copy_and_keeps_the_rows_of_the_source()
+        {
+            var (title, rows, asked) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = Field<TreeView>(window, "treeview_texture");
+                var source = tree.Nodes[0].Nodes[0];
+                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(source, MouseButtons.Left, 1, 0, 0));
+                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                Enter(window, 0, "10*3");
+                Call(window, "CopyTextureMenuItemClick", source.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "复制该材质"), EventArgs.Empty);
+                Call(window, "CopyMenuItemClick", source.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "复制数据"), EventArgs.Empty);
+                var transfer = Application.OpenForms.Cast<Form>().Single(f => f.Name == "Frm_Transfer");
+                var target = Field<TreeView>(transfer, "treeView_texture");
+                target.SelectedNode = target.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == source.Text + "-(新材质)");
+                using (var notices = ProgramFixture.AnswerNotices(DialogResult.OK))
+                {
+                    var text = transfer.Text;
+                    Call(transfer, "button1_Click", null, EventArgs.Empty);
+                    CalcWindowSteps.CloseWindows();
+                    return (text, Rows("select t.name, w.calc from tb_Water w join tb_Texture t on t.ID = w.textureid order by t.name"), notices.Texts.ToArray());
+                }
+            });
+            Assert.StartsWith("复制数据", title);
+            Assert.Equal(new[] { "外墙保温|10*3", "外墙保温-(新材质)|10*3" }, rows);
+            Assert.Contains(asked, t => t.Contains("数据复制到"));
+        }
         static IEnumerable<Control> All(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(All));
 
         /// <summary>
