@@ -861,9 +861,9 @@ namespace ALRELIN._0._1
 								}
 							}
 						}
-
-						DBFunction.func_SendCommand(null, "DeleteBlock", this.ParentForm, false, true, true, handles);
 					}
+
+					DBFunction.func_SendCommand(null, "DeleteBlock", this.ParentForm, false, true, true, handles);
 				}
 			}
 			catch (Exception ex)

@@ -646,6 +646,47 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void 删除图块_in_the_lamp_panel_sends_one_DeleteBlock_for_the_selected_cells_and_their_blocks_go()
+        {
+            ObjectId block = BlockManager.CheckBlock(Db, "CCZA点个数专用图块");
+            ObjectId[] ids = CadFixture.Add(new BlockReference(new Point3d(22000, 0, 0), block), new BlockReference(new Point3d(22500, 0, 0), block));
+            var queued = new List<string>();
+            try
+            {
+                ProgramFixture.Run(given =>
+                {
+                    DBFunction.app = given.app;
+                    var cad = new Forms.Form { Text = DBFunction.app.Caption };   // AutoCAD's window, which the send brings to the front
+                    cad.Show();
+                    try
+                    {
+                        Program007.ShowLamps();
+                        var grid = Program007.Grid;
+                        grid.Columns.Add("一层", "一层");
+                        grid.Columns.Add("二层", "二层");
+                        int row = grid.Rows.Add("1", "1");
+                        grid.ClearSelection();
+                        for (int i = 0; i < 2; i++)
+                        {
+                            grid[i, row].Tag = new Dictionary<string, List<DBResult>> { ["点个数"] = new List<DBResult> { new DBResult { Handles = new List<string> { given.handles[i] } } } };
+                            grid[i, row].Selected = true;
+                        }
+                        Members.Call(Program007.Lamps, "btn_ReadAera_Click", null, EventArgs.Empty);
+                    }
+                    finally { DBFunction.app = null; cad.Dispose(); }
+                    return 0;
+                }, (app: (AutoCAD.AcadApplication)Application.AcadApplication, handles: ids.Select(id => id.Handle.ToString()).ToArray()));
+                CommandLine.Feed("end");
+                for (string line; (line = CommandLine.NextCommand()) != "end";) queued.Add(line);
+                new global::CADLocation.CADLocation().DeleteBlock();
+            }
+            finally { ProgramFixture.Run(() => Program007.Lamps.FindForm().Dispose()); }
+
+            Assert.Equal(new[] { "DeleteBlock" }, queued);
+            Assert.All(ids, id => Assert.True(id.IsErased));
+        }
+
+        [Fact]
         public void LocationMethod_zooms_to_the_handles_and_selects_them()
         {
             ObjectId[] ids = CadFixture.Add(new Circle(new Point3d(30000, 30000, 0), Vector3d.ZAxis, 100));
