@@ -727,8 +727,10 @@ namespace DetectedCollection
                             }
                         }
                     }
-                    // Continues the trace from the pipes that touch the chosen block.
-                    GetPipeByBlock(block);
+                    // Continues the trace from the pipes that touch the chosen block, if one was
+                    // found.
+                    if (block != null)
+                        GetPipeByBlock(block);
                 }
                 else if (next.startPt == null && next.endPt != null)
                 {

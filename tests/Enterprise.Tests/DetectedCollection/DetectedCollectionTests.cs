@@ -131,5 +131,23 @@ namespace Enterprise.Tests.DetectedCollectionTests
             Assert.Equal(new[] { far }, blocks);
             Assert.Equal(new[] { "2400" }, Detected_Combine.height_dics.Keys);
         }
+
+        [Fact]
+        public void A_pipe_end_in_no_block_leaves_the_blocks_and_the_other_pipes_in_place()
+        {
+            DefineBlock lamp = new DefineBlock(ObjectId.Null, "lamp", "2400", "B1", "0", new double[] { 5000, 0 }, new double[] { 4900, -100 }, new double[] { 5100, 100 }, 1, 0);
+            var blocks = new List<DefineBlock> { lamp };
+            var pipes = new List<DefinePipeLine> { new DefinePipeLine(L("Q", 3000, 0, 4000, 0)) };
+            Detected_Combine.SetBasicData(null, null, new List<DefinePolyline>(), new List<DefinePolyline>(), pipes, new List<DefinePoint>(), blocks);
+            Detected_Combine.resultLines = new TempResult();
+            var next = new Next(L("P", 0, 0, 1000, 0));
+            next.SetStartPt(0, new double[] { 0, 0 });
+
+            Detected_Combine.GetBlock(next);
+
+            Assert.Equal(new[] { lamp }, blocks);
+            Assert.Equal(new[] { "Q" }, pipes.Select(p => p.Handle));
+            Assert.Empty(Detected_Combine.resultLines.Nexts);
+        }
     }
 }
