@@ -1306,16 +1306,16 @@ namespace DetectedCollection
             // Only startPt is set, so connected pipes are searched at the pipe's EndPoint.
             if (next.startPt != null && next.endPt == null)
             {
-                nexts.AddRange(GetPipe(next.pipe.EndPoint, v0, tolerance, scale));
+                nexts.AddRange(GetPipe(next.pipe.EndPoint, v0, scale, tolerance));
             }
             else if (next.startPt == null && next.endPt != null)
             {
-                nexts.AddRange(GetPipe(next.pipe.StartPoint, v0, tolerance, scale));
+                nexts.AddRange(GetPipe(next.pipe.StartPoint, v0, scale, tolerance));
             }
             else if (next.startPt == null && next.endPt == null)
             {
                 // Neither end is placed, so pipes touching either end are collected.
-                nexts.AddRange(GetPipe(next.pipe.StartPoint, v0, tolerance, scale, next.pipe.EndPoint));
+                nexts.AddRange(GetPipe(next.pipe.StartPoint, v0, scale, tolerance, next.pipe.EndPoint));
             }
             // Each connected pipe is appended to the run and traced depth first with a terminal
             // range of 10000. When no pipe connects, the search moves on to reference lines.
