@@ -4,8 +4,8 @@
  * overload that rejects null or empty text, run it, and close the connection by disposing it
  * before returning. ExecuteReader differs: its connection stays open and is handed to the returned
  * reader. The Fill and Update overloads that take SqlCommand objects run on whatever connection
- * those commands already carry, and ExecuteScript and the batch ExecuteNonQuery wrap their
- * commands in a transaction.
+ * those commands already carry. ExecuteScript wraps its commands in a transaction, and the batch
+ * ExecuteNonQuery does when asked to.
  */
 using System;
 using System.Collections.Generic;
@@ -173,9 +173,8 @@ namespace Jalrelio.Data.Utilities {
 			// Runs one command text once per parameter array, all on a single connection.
 			using (SqlConnection sqlConnection = InternalBuildConnection()) {
 				SqlTransaction sqlTransaction = null;
-				// Any non-null value, false included, turns the transaction on; only null runs
-				// each command on its own.
-				if (useTransaction.HasValue) {
+				// Only true turns the transaction on; false and null run each command on its own.
+				if (useTransaction.GetValueOrDefault()) {
 					sqlTransaction = sqlConnection.BeginTransaction();
 				}
 				try {
@@ -186,7 +185,7 @@ namespace Jalrelio.Data.Utilities {
 						// array needs its own parameter instances rather than objects reused
 						// across arrays.
 						using (SqlCommand sqlCommand = BuildCommand(commandText, sqlConnection, commandType, sqlParameters)) {
-							if (useTransaction.HasValue) {
+							if (useTransaction.GetValueOrDefault()) {
 								// SqlClient refuses to run a command on a connection with a
 								// pending local transaction unless the command is enlisted in it.
 								sqlCommand.Transaction = sqlTransaction;
@@ -194,7 +193,7 @@ namespace Jalrelio.Data.Utilities {
 							sqlCommand.ExecuteNonQuery();
 						}
 					}
-					if (useTransaction.HasValue) {
+					if (useTransaction.GetValueOrDefault()) {
 						sqlTransaction.Commit();
 					}
 
@@ -202,7 +201,7 @@ namespace Jalrelio.Data.Utilities {
 				} catch (Exception) {
 					// The rollback undoes every earlier command in the batch; if the rollback
 					// itself fails, that error is dropped in favour of the original one.
-					if (useTransaction.HasValue) {
+					if (useTransaction.GetValueOrDefault()) {
 						try {
 							sqlTransaction.Rollback();
 						} catch (Exception) {
@@ -210,8 +209,8 @@ namespace Jalrelio.Data.Utilities {
 					}
 					// Chooses how the failure is reported: null and false rethrow the original
 					// exception, while true returns false. For example, with useTransaction false
-					// a failing third command rolls back the first two and the caller sees the
-					// exception; with true it sees false.
+					// a failing third command leaves the first two done and the caller sees the
+					// exception; with true they are rolled back and it sees false.
 					if (!useTransaction.GetValueOrDefault( ) || !useTransaction.HasValue) {
 						throw;
 					}
