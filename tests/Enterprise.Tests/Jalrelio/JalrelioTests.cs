@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Jalrelio;
+using Jalrelio.Collections.ObjectModel;
 using Jalrelio.ComponentModel;
 using Jalrelio.Data;
 using Jalrelio.Data.Attributes;
@@ -163,6 +164,40 @@ namespace Enterprise.Tests.JalrelioTests
                 owner.Join();
             }
             Assert.True(MutexExtended.Wait(name));
+        }
+
+        [Fact]
+        public void AsyncObservableCollection_made_without_a_context_refuses_async_adds_on_the_caller()
+        {
+            AsyncObservableCollection<int> list = null;
+            var maker = new System.Threading.Thread(() => list = new AsyncObservableCollection<int>());
+            maker.Start();
+            maker.Join();
+            Assert.Throws<InvalidOperationException>(() => list.AsyncAdd(() => 1));
+            Assert.False(list.IsHandling);
+        }
+
+        class QueueContext : System.Threading.SynchronizationContext
+        {
+            public readonly System.Collections.Concurrent.BlockingCollection<Action> Posts = new System.Collections.Concurrent.BlockingCollection<Action>();
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { Posts.Add(() => d(state)); }
+            public Action Next() { Action post; Assert.True(Posts.TryTake(out post, 5000)); return post; }
+        }
+
+        [Fact]
+        public void AsyncObservableCollection_rethrows_a_failing_factory_on_its_context_and_stops_handling()
+        {
+            var context = new QueueContext();
+            var previous = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+            var list = new AsyncObservableCollection<int>();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+
+            list.AsyncAdd(() => { throw new FormatException("bad"); });
+            Assert.Equal("bad", Assert.Throws<FormatException>(context.Next()).Message);
+            context.Next()();
+            Assert.False(list.IsHandling);
+            Assert.Empty(list);
         }
 
         [Fact]

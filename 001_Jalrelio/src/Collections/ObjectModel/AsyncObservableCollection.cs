@@ -4,13 +4,15 @@
  * DoWork. DoWork sets IsHandling, runs the factory in the pool, and posts the add and the reset of
  * IsHandling back through the SynchronizationContext captured when the instance was constructed.
  * The reset is posted after the add, so on a context that runs posts in order, IsHandling turns
- * false only once the new items are in the list.
+ * false only once the new items are in the list. A factory's exception is rethrown through the
+ * same context, and a collection made on a thread without one refuses the asynchronous adds.
  */
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Jalrelio.ComponentModel;
 using Jalrelio.Collections.Generic;
@@ -70,6 +72,7 @@ namespace Jalrelio.Collections.ObjectModel
         /// </summary>
         /// <param name="itemFactory">添加集合项的方法。</param>
         /// <exception cref="ArgumentNullException"><paramref name="itemFactory"/> 不能为空引用。</exception>
+        /// <exception cref="InvalidOperationException">集合创建时所在的线程没有同步上下文。</exception>
         public void AsyncAdd(Func<T> itemFactory)
         {
             Contract.Requires(() => itemFactory).NotNull();
@@ -82,6 +85,7 @@ namespace Jalrelio.Collections.ObjectModel
         /// </summary>
         /// <param name="itemsFactory">添加集合项范围的方法。</param>
         /// <exception cref="ArgumentNullException"><paramref name="itemsFactory"/> 不能为空引用。</exception>
+        /// <exception cref="InvalidOperationException">集合创建时所在的线程没有同步上下文。</exception>
         public void AsyncAddRange(Func<IEnumerable<T>> itemsFactory)
         {
             Contract.Requires(() => itemsFactory).NotNull();
@@ -94,6 +98,14 @@ namespace Jalrelio.Collections.ObjectModel
         /// <param name="factory">添加集合项或集合项范围的方法。</param>
         private void DoWork(Delegate factory)
         {
+            // Without a captured context there is no thread to post the add to, so the call fails
+            // here, on the caller's thread, and not on the pool thread, where it would end the
+            // process.
+            if (synchronizationContext == null)
+            {
+                throw new InvalidOperationException("集合创建时所在的线程没有同步上下文，无法异步添加集合项。");
+            }
+
             // Set on the calling thread before queueing, so listeners see true at once. The setter
             // raises only on a real change, so a second call while one is pending raises nothing.
             IsHandling = true;
@@ -103,20 +115,32 @@ namespace Jalrelio.Collections.ObjectModel
             ThreadPool.QueueUserWorkItem((factoryState) =>
             {
                 // 使用同步上下文绑定，因为是异步集合，若呼叫线程非 WPF 程序员线程引发异常。
-                if (factoryState is Func<T>)
+                try
                 {
-                    // The factory runs here on the pool thread, and only its result is posted. The
-                    // Add and its CollectionChanged event therefore happen on the captured
-                    // context's thread.
-                    synchronizationContext.Post(
-                        (item) => Add((T)item),
-                        (factoryState as Func<T>).Invoke());
+                    if (factoryState is Func<T>)
+                    {
+                        // The factory runs here on the pool thread, and only its result is
+                        // posted. The Add and its CollectionChanged event therefore happen on the
+                        // captured context's thread.
+                        synchronizationContext.Post(
+                            (item) => Add((T)item),
+                            (factoryState as Func<T>).Invoke());
+                    }
+                    else if (factoryState is Func<IEnumerable<T>>)
+                    {
+                        synchronizationContext.Post(
+                            (items) => this.AddRange((IEnumerable<T>)items),
+                            (factoryState as Func<IEnumerable<T>>).Invoke());
+                    }
                 }
-                else if (factoryState is Func<IEnumerable<T>>)
+                catch (Exception exception)
                 {
+                    // A failing factory adds nothing; its exception, stack trace kept, is rethrown
+                    // on the context's thread, where the application's handler sees it, instead of
+                    // ending the process from the pool thread. IsHandling is still cleared below.
                     synchronizationContext.Post(
-                        (items) => this.AddRange((IEnumerable<T>)items),
-                        (factoryState as Func<IEnumerable<T>>).Invoke());
+                        (exceptionInfo) => ((ExceptionDispatchInfo)exceptionInfo).Throw(),
+                        ExceptionDispatchInfo.Capture(exception));
                 }
 
                 // Posted last, after the add, so IsHandling is cleared through the same context
