@@ -38,8 +38,8 @@ namespace ZenteRel
         /// </summary>
         Label lNote = new Label();
         /// <summary>
-        /// Target row index, -1 until a drag or a jump button sets it. OnMouseUp moves nothing
-        /// while it is negative or equals the cell's own row.
+        /// Target row index, -1 from each press until a drag or a jump button sets it. OnMouseUp
+        /// moves nothing while it is negative or equals the cell's own row.
         /// </summary>
         int toRowIndex = -1;
         BRARAVIKGridColumnSortButton btnToTop = new BRARAVIKGridColumnSortButton();
@@ -202,6 +202,9 @@ namespace ZenteRel
             // reference for every later OnMouseMove.
             mouseDownLocation = this.Location;
             mouseDownPos = e.Location;
+            // A press starts a new gesture, so the target of the last drag or jump is dropped and
+            // a release without a move changes nothing.
+            toRowIndex = -1;
             lNote.Text = BRARAVIKGridCommonFun.ParseStr(cell.Value);
             lNote.AutoSize = true;
         }

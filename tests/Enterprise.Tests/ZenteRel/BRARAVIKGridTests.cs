@@ -183,5 +183,23 @@ namespace Enterprise.Tests.ZenteRel
             if (bound) Assert.Equal(new[] { "Bob", "Ann", "Cid" }, t.Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
             g.FindForm().Dispose();
         }
+
+        [Fact]
+        public void UpDownButtonClickedWithoutAMoveAfterAJumpMovesNothing()
+        {
+            BRARAVIKGridUpDownButton grip = new BRARAVIKGridUpDownButton(false);
+            Grid g = Show(null, x => { x.Columns.Add("Name", "Name"); foreach (string n in new[] { "Bob", "Ann", "Cid" }) x.Rows.Add(n); x.SubControls["Name"] = grip; });
+            g.CurrentCell = g.Rows[0].Cells[0];
+            g.ClickCell(0, 0);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToBottom));
+            Assert.Equal(new[] { "Ann", "Cid", "Bob" }, Names(g));
+
+            g.CurrentCell = g.Rows[0].Cells[0];
+            g.ClickCell(0, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grip, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            Assert.Equal(new[] { "Ann", "Cid", "Bob" }, Names(g));
+            g.FindForm().Dispose();
+        }
     }
 }
