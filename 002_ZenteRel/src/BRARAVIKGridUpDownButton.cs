@@ -234,13 +234,15 @@ namespace ZenteRel
                 DataTable dt = cell.DataGridView.DataSource as DataTable;
                 if (dt != null)
                 {
-                    // The grid row index is used as the table row index, so grid order must match
-                    // table row order. The new row takes the source's ItemArray and is inserted
-                    // before the original is removed.
-                    DataRow srcRow = dt.Rows[cell.RowIndex];//原先的行
+                    // The grid shows the table through a view that may be sorted and leaves out
+                    // deleted rows, so the rows are taken from the grid rows' DataRowViews: the new
+                    // row takes the source's ItemArray and is inserted before the table row shown
+                    // at toRowIndex (at the end past the last one) before the original is removed.
+                    DataRow srcRow = ((DataRowView)row.DataBoundItem).Row;//原先的行
                     DataRow dr = dt.NewRow();
                     dr.ItemArray = srcRow.ItemArray;
-                    dt.Rows.InsertAt(dr, toRowIndex);
+                    dt.Rows.InsertAt(dr, toRowIndex < dgv.Rows.Count && !dgv.Rows[toRowIndex].IsNewRow
+                        ? dt.Rows.IndexOf(((DataRowView)dgv.Rows[toRowIndex].DataBoundItem).Row) : dt.Rows.Count);
                     dt.Rows.Remove(srcRow);
                 }
             }

@@ -201,5 +201,20 @@ namespace Enterprise.Tests.ZenteRel
             Assert.Equal(new[] { "Ann", "Cid", "Bob" }, Names(g));
             g.FindForm().Dispose();
         }
+
+        [Fact]
+        public void UpDownButtonMovesTheShownTableRowPastDeletedRows()
+        {
+            DataTable t = Table();
+            t.AcceptChanges();
+            t.Rows[0].Delete();
+            Grid g = Show(t, x => x.SubControls["Name"] = new BRARAVIKGridUpDownButton(false));
+            int col = g.Columns["Name"].Index;
+            g.CurrentCell = g.Rows[1].Cells[col];
+            g.ClickCell(col, 1);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToTop));
+            Assert.Equal(new[] { "Cid", "Ann" }, Names(g));
+            g.FindForm().Dispose();
+        }
     }
 }
