@@ -214,8 +214,9 @@ namespace ZenteRel
             base.OnMouseUp(e);
             lNote.Visible = lSlider.Visible = lLeft.Visible = lRight.Visible = false;
             // A drag with no vertical displacement sets the target to the cell's own row, so it
-            // ends here without moving anything.
-            if (toRowIndex < 0 || cell.RowIndex == toRowIndex) return;
+            // ends here without moving anything, as does any move of the new-row placeholder,
+            // which holds no row yet.
+            if (toRowIndex < 0 || cell.RowIndex == toRowIndex || cell.OwningRow.IsNewRow) return;
             //如果数据源非null, 但又不是DataTable的话, 返回
             if (cell.DataGridView.DataSource != null && !(cell.DataGridView.DataSource is DataTable)) return;
             int srcIndex = cell.RowIndex;

@@ -184,6 +184,25 @@ namespace Enterprise.Tests.ZenteRel
             g.FindForm().Dispose();
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UpDownButtonLeavesTheNewRowWhereItIs(bool bound)
+        {
+            DataTable t = Table();
+            Grid g = Show(bound ? t : null, x =>
+            {
+                if (!bound) { x.Columns.Add("Name", "Name"); foreach (DataRow r in t.Rows) x.Rows.Add(r["Name"]); }
+                x.SubControls["Name"] = new BRARAVIKGridUpDownButton(false);
+            });
+            int col = g.Columns["Name"].Index;
+            g.CurrentCell = g.Rows[3].Cells[col];
+            g.ClickCell(col, 3);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToTop));
+            Assert.Equal(new[] { "Bob", "Ann", "Cid" }, Names(g));
+            g.FindForm().Dispose();
+        }
+
         [Fact]
         public void UpDownButtonClickedWithoutAMoveAfterAJumpMovesNothing()
         {
