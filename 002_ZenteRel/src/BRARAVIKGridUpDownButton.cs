@@ -38,8 +38,8 @@ namespace ZenteRel
         /// </summary>
         Label lNote = new Label();
         /// <summary>
-        /// Target row index, -1 until a drag or a jump button sets it. OnMouseUp moves nothing
-        /// while it is negative or equals the cell's own row.
+        /// Target row index, -1 from each press until a drag or a jump button sets it. OnMouseUp
+        /// moves nothing while it is negative or equals the cell's own row.
         /// </summary>
         int toRowIndex = -1;
         BRARAVIKGridColumnSortButton btnToTop = new BRARAVIKGridColumnSortButton();
@@ -202,6 +202,9 @@ namespace ZenteRel
             // reference for every later OnMouseMove.
             mouseDownLocation = this.Location;
             mouseDownPos = e.Location;
+            // A press starts a new gesture, so the target of the last drag or jump is dropped and
+            // a release without a move changes nothing.
+            toRowIndex = -1;
             lNote.Text = BRARAVIKGridCommonFun.ParseStr(cell.Value);
             lNote.AutoSize = true;
         }
@@ -211,8 +214,9 @@ namespace ZenteRel
             base.OnMouseUp(e);
             lNote.Visible = lSlider.Visible = lLeft.Visible = lRight.Visible = false;
             // A drag with no vertical displacement sets the target to the cell's own row, so it
-            // ends here without moving anything.
-            if (toRowIndex < 0 || cell.RowIndex == toRowIndex) return;
+            // ends here without moving anything, as does any move of the new-row placeholder,
+            // which holds no row yet.
+            if (toRowIndex < 0 || cell.RowIndex == toRowIndex || cell.OwningRow.IsNewRow) return;
             //如果数据源非null, 但又不是DataTable的话, 返回
             if (cell.DataGridView.DataSource != null && !(cell.DataGridView.DataSource is DataTable)) return;
             int srcIndex = cell.RowIndex;
@@ -231,13 +235,15 @@ namespace ZenteRel
                 DataTable dt = cell.DataGridView.DataSource as DataTable;
                 if (dt != null)
                 {
-                    // The grid row index is used as the table row index, so grid order must match
-                    // table row order. The new row takes the source's ItemArray and is inserted
-                    // before the original is removed.
-                    DataRow srcRow = dt.Rows[cell.RowIndex];//原先的行
+                    // The grid shows the table through a view that may be sorted and leaves out
+                    // deleted rows, so the rows are taken from the grid rows' DataRowViews: the new
+                    // row takes the source's ItemArray and is inserted before the table row shown
+                    // at toRowIndex (at the end past the last one) before the original is removed.
+                    DataRow srcRow = ((DataRowView)row.DataBoundItem).Row;//原先的行
                     DataRow dr = dt.NewRow();
                     dr.ItemArray = srcRow.ItemArray;
-                    dt.Rows.InsertAt(dr, toRowIndex);
+                    dt.Rows.InsertAt(dr, toRowIndex < dgv.Rows.Count && !dgv.Rows[toRowIndex].IsNewRow
+                        ? dt.Rows.IndexOf(((DataRowView)dgv.Rows[toRowIndex].DataBoundItem).Row) : dt.Rows.Count);
                     dt.Rows.Remove(srcRow);
                 }
             }

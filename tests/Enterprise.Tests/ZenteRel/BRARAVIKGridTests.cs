@@ -183,5 +183,57 @@ namespace Enterprise.Tests.ZenteRel
             if (bound) Assert.Equal(new[] { "Bob", "Ann", "Cid" }, t.Rows.Cast<DataRow>().Select(r => (string)r["Name"]));
             g.FindForm().Dispose();
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UpDownButtonLeavesTheNewRowWhereItIs(bool bound)
+        {
+            DataTable t = Table();
+            Grid g = Show(bound ? t : null, x =>
+            {
+                if (!bound) { x.Columns.Add("Name", "Name"); foreach (DataRow r in t.Rows) x.Rows.Add(r["Name"]); }
+                x.SubControls["Name"] = new BRARAVIKGridUpDownButton(false);
+            });
+            int col = g.Columns["Name"].Index;
+            g.CurrentCell = g.Rows[3].Cells[col];
+            g.ClickCell(col, 3);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToTop));
+            Assert.Equal(new[] { "Bob", "Ann", "Cid" }, Names(g));
+            g.FindForm().Dispose();
+        }
+
+        [Fact]
+        public void UpDownButtonClickedWithoutAMoveAfterAJumpMovesNothing()
+        {
+            BRARAVIKGridUpDownButton grip = new BRARAVIKGridUpDownButton(false);
+            Grid g = Show(null, x => { x.Columns.Add("Name", "Name"); foreach (string n in new[] { "Bob", "Ann", "Cid" }) x.Rows.Add(n); x.SubControls["Name"] = grip; });
+            g.CurrentCell = g.Rows[0].Cells[0];
+            g.ClickCell(0, 0);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToBottom));
+            Assert.Equal(new[] { "Ann", "Cid", "Bob" }, Names(g));
+
+            g.CurrentCell = g.Rows[0].Cells[0];
+            g.ClickCell(0, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grip, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            Assert.Equal(new[] { "Ann", "Cid", "Bob" }, Names(g));
+            g.FindForm().Dispose();
+        }
+
+        [Fact]
+        public void UpDownButtonMovesTheShownTableRowPastDeletedRows()
+        {
+            DataTable t = Table();
+            t.AcceptChanges();
+            t.Rows[0].Delete();
+            Grid g = Show(t, x => x.SubControls["Name"] = new BRARAVIKGridUpDownButton(false));
+            int col = g.Columns["Name"].Index;
+            g.CurrentCell = g.Rows[1].Cells[col];
+            g.ClickCell(col, 1);
+            Click(g.Controls.OfType<BRARAVIKGridColumnSortButton>().Single(b => b.ButtonStyle == BRARAVIKGridColumnSortButton.BRARAVIKGridColumnSortButtonStyle.ToTop));
+            Assert.Equal(new[] { "Cid", "Ann" }, Names(g));
+            g.FindForm().Dispose();
+        }
     }
 }
