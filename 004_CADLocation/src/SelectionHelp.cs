@@ -84,6 +84,9 @@ namespace CADLocation
                             entitys.Add(dbObj);
                         }
                     }
+                    // Committing hands the objects to the caller's transaction, where they stay
+                    // open; disposing without a commit would close them before they are returned.
+                    tran.Commit();
                 }
             }
             return entitys;
@@ -126,6 +129,8 @@ namespace CADLocation
                             entitys.Add(dbObj);
                         }
                     }
+                    // As above, the objects stay open in the caller's transaction.
+                    tran.Commit();
                 }
             }
             return entitys;
