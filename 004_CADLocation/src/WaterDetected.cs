@@ -355,10 +355,11 @@ namespace CADLocation
         [CommandMethod("ReplaceSpecific")]
         public void ReplaceSpecific()
         {
-            // For each WResult whose Guid names a cached drawing, that drawing is made active.
-            // Every label of a line in Lines_DiffMark is then rewritten to the annotation text
-            // found beside that pipe. The updated results are sent back, or null when the input is
-            // not a List<WResult>.
+            // For each WResult whose Guid names a cached drawing, that drawing is made active and
+            // locked. Every label of a line in Lines_DiffMark is then rewritten to the annotation
+            // text found beside that pipe. The drawing the command started in is made active again
+            // afterwards. The updated results are sent back, or null when the input is not a
+            // List<WResult>.
             List<WResult> results = null;
             Transfer.Transfer module = IPC.GetTransfer();
             object data = module.GetData(Transfer.Result.HaveData);
@@ -367,6 +368,9 @@ namespace CADLocation
                 results = data as List<WResult>;
                 if (results != null)
                 {
+                    // As in DeleteIndicator, the user ends up on the starting drawing.
+                    Database dtemp = HostApplicationServices.WorkingDatabase;
+                    Document doctemp = Application.DocumentManager.MdiActiveDocument;
                     foreach (var result in results)
                     {
                         DwgData dt = DwgCollection.Datas.Find(e => e.Guid == result.Guid);
@@ -374,6 +378,9 @@ namespace CADLocation
                         {
                             Application.DocumentManager.MdiActiveDocument = dt.Doc;
                             HostApplicationServices.WorkingDatabase = Application.DocumentManager.MdiActiveDocument.Database;
+                            // The target drawing may differ from the one the command started in,
+                            // so it is locked for the edits.
+                            using (DocumentLock docLock = dt.Doc.LockDocument())
                             using (Transaction trans = HostApplicationServices.WorkingDatabase.StartTransaction())
                             {
                                 foreach (var layer in result.Layers)
@@ -415,6 +422,8 @@ namespace CADLocation
                             }
                         }
                     }
+                    HostApplicationServices.WorkingDatabase = dtemp;
+                    Application.DocumentManager.MdiActiveDocument = doctemp;
                 }
             }
             module.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
@@ -422,9 +431,10 @@ namespace CADLocation
 
         /// <summary>
         /// 管件统计: takes object[]{List&lt;WResult&gt;, WaterRule}. As ReplaceSpecific, each result
-        /// whose Guid names a cached drawing works on that drawing: CreateFittings counts every
-        /// indicator's fittings anew and inserts a block for each. The results go back, or null
-        /// when the input lacks either part.
+        /// whose Guid names a cached drawing works on that drawing, locked, and the starting drawing
+        /// is made active again afterwards: CreateFittings counts every indicator's fittings anew
+        /// and inserts a block for each. The results go back, or null when the input lacks either
+        /// part.
         /// </summary>
         [CommandMethod("GetFittings")]
         public void GetFittings()
@@ -436,6 +446,8 @@ namespace CADLocation
             if (rule != null && data[0] is List<WResult>)
             {
                 results = data[0] as List<WResult>;
+                Database dtemp = HostApplicationServices.WorkingDatabase;
+                Document doctemp = Application.DocumentManager.MdiActiveDocument;
                 foreach (var result in results)
                 {
                     DwgData dt = DwgCollection.Datas.Find(e => e.Guid == result.Guid);
@@ -443,6 +455,7 @@ namespace CADLocation
                         continue;
                     Application.DocumentManager.MdiActiveDocument = dt.Doc;
                     HostApplicationServices.WorkingDatabase = dt.Doc.Database;
+                    DocumentLock docLock = dt.Doc.LockDocument();
                     // The fittings are drawn with the sprinkler marker block on the sprinkler layer.
                     ObjectId spId = BlockManager.CheckBlock(db, "喷淋管测试用图块");
                     using (Transaction trans = db.StartTransaction())
@@ -454,7 +467,10 @@ namespace CADLocation
                         }
                         trans.Commit();
                     }
+                    docLock.Dispose();
                 }
+                HostApplicationServices.WorkingDatabase = dtemp;
+                Application.DocumentManager.MdiActiveDocument = doctemp;
             }
             module.SetData(Transfer.Result.CloudToAutoCAD_SE, results);
         }

@@ -1029,6 +1029,40 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void GetFittings_on_another_drawings_result_leaves_the_starting_drawing_current()
+        {
+            WaterPlan("fittings2.dwg");
+            var (_, traced) = cad.Run(new WaterDetected().MarkAllIndicator, Rule, "ALL");
+            Application.DocumentManager.MdiActiveDocument = cad.Plan;
+
+            var (_, reply) = cad.Run(new WaterDetected().GetFittings, new object[] { new List<WResult> { (WResult)traced }, Rule });
+
+            Assert.Single(Assert.IsType<List<WResult>>(reply).Single().Layers.SelectMany(l => l.windicators).SelectMany(w => w.Fits));
+            Assert.Same(cad.Plan, Application.DocumentManager.MdiActiveDocument);
+            Assert.Same(Db, HostApplicationServices.WorkingDatabase);
+        }
+
+        [Fact]
+        public void ReplaceSpecific_writes_the_annotated_size_on_a_label_of_another_drawing_and_leaves_the_starting_drawing_current()
+        {
+            ObjectId label = Drawing("labels.dwg", () => new Entity[] { new DBText { TextString = "DN25" } })[0];
+            Document labels = Application.DocumentManager.MdiActiveDocument;
+            Application.DocumentManager.MdiActiveDocument = cad.Plan;
+            var indicator = new WIndicator(null, null, "0");
+            indicator.Lines["DN25"] = new LinesCollection();
+            indicator.Lines["DN25"].Lines_DiffMark.Add(new WLine { DetectedMarkHandle = CadFixture.Open<DBText>(label).Handle.ToString(), DetectedMark = "DN25", SpeMark = "DN32" });
+            var result = new WResult("labels.dwg", XDataHelp.GetDocTag(labels));
+            result.Layers.Add(new WLayers("1F", "0", "1", "3.0"));
+            result.Layers[0].windicators.Add(indicator);
+
+            cad.Run(new WaterDetected().ReplaceSpecific, new List<WResult> { result });
+
+            Assert.Equal("DN32", CadFixture.Open<DBText>(label).TextString);
+            Assert.Same(cad.Plan, Application.DocumentManager.MdiActiveDocument);
+            Assert.Same(Db, HostApplicationServices.WorkingDatabase);
+        }
+
+        [Fact]
         public void GetEndLine_measures_the_pipe_route_from_the_start_box_to_a_picked_line()
         {
             var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
