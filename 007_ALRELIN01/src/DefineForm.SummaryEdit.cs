@@ -323,15 +323,18 @@ namespace ALRELIN._0._1
             var result1 = new Dictionary<string, Dictionary<string, string>>();              // 有可能改目录名
             // Within each systemids group, an entry whose display name is itself a key is
             // redirected to that key's display name, which resolves one level of chaining. For
-            // example, {A:"B", B:"C"} gives A "C". Along the way, model.summaryname takes the
-            // value of the last match found in any group.
+            // example, {A:"B", B:"C"} gives A "C". When the redirected entry is the edited row's
+            // own, model.summaryname takes the same value.
             foreach (var keyvalue in dictionarymodelvalue)
             {
                 foreach (var val in keyvalue.Value)
                 {
                     foreach (var pare in dictionarymodelvalue[keyvalue.Key].Where(predicate => predicate.Key == val.Value))
                     {
-                        model.summaryname = pare.Value;
+                        if (keyvalue.Key == model.systemids && val.Key == model.originalname)
+                        {
+                            model.summaryname = pare.Value;
+                        }
                         if (!result1.ContainsKey(keyvalue.Key))
                         {
                             result1.Add(keyvalue.Key, new Dictionary<string, string>());

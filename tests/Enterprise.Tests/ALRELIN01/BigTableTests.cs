@@ -267,6 +267,29 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("给水系统=|PP-R管(冷水) DN25=24|给水管DN20=16.5|排水系统=|PP-R管(冷水) DN25=15", shown);
             Assert.Equal(shown, refreshed);
         }
+
+        [Fact]
+        public void A_summary_row_renamed_in_the_grid_keeps_its_name_beside_a_chain_of_renames_in_another_system()
+        {
+            var (shown, refreshed) = ProgramFixture.Run(() =>
+            {
+                var define = OpenWaterFile();
+                var drain = BllInstance.Systembll.GetSet().First(s => s.name == "排水系统").ID;
+                var renames = new Dictionary<string, Dictionary<string, string>> { { drain, new Dictionary<string, string> { { "PP-R管(冷水) DN32", "排水管" }, { "排水管", "排水立管" } } } };
+                BllInstance.Dictionarybll.Save("汇总", "重命名", (byte[])TableToolsTests.Static("StaticHelper", "BinarySerialize", renames));
+                define.RefreshSum();
+                var grid = Grid(define, "dgv_汇总表");
+                grid.CurrentCell = grid.Rows[1].Cells["summaryname"];
+                grid.BeginEdit(false);
+                grid.EditingControl.Text = "给水管DN20";
+                grid.EndEdit();
+                var rows = Rows(grid);
+                define.RefreshSum();
+                return (rows, Rows(grid));
+            });
+            Assert.Equal("给水系统=|给水管DN20=16.5|PP-R管(冷水) DN25=24|排水系统=|PP-R管(冷水) DN25=15", shown);
+            Assert.Equal(shown, refreshed);
+        }
     
         [Fact]
         public void Hand_picked_codes_stay_after_a_refresh_until_deleted_or_cleared()
