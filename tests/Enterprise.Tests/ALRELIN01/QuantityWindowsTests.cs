@@ -1047,6 +1047,30 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Ancillary_works_outlet_and_valve_deduction_of_two_sizes_saved_twice_keeps_each_size_and_makes_it_once()
+        {
+            var (rows, made) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
+                Pick(window, "风口风阀", "70℃防火阀");
+                Ducts(window, (0, 0, "500x320"), (0, 2, "3"), (1, 0, "630x400"), (1, 2, "2"));
+                Formulas(window);
+                var page = Ancillary("bt_LoadData_Wind", "tree_windtextureandspecification")[0];
+                All(page).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().First(n => n.Text == "镀锌钢板").Checked = true;
+                var grid = All(page).OfType<DataGridView>().Single();
+                foreach (DataGridViewRow row in grid.Rows) row.Cells["扣减边长"].Value = "0.5";
+                using (ProgramFixture.AnswerNotices())
+                    for (int i = 0; i < 2; i++) All(page).OfType<Button>().Single().PerformClick();
+                CalcWindowSteps.CloseWindows();
+                return (Rows("select w.calc, s.name from tb_Water w join tb_Texture t on t.ID = w.textureid join tb_Specifications s on s.ID = w.specificationsid where t.name = '镀锌钢板' order by s.name"),
+                    Rows("select s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name = '镀锌钢板' order by s.name"));
+            });
+            Assert.Equal(new[] { "1.5|500x320", "1|630x400" }, rows);
+            Assert.Equal(new[] { "500x320", "630x400" }, made);
+        }
+
+        [Fact]
         public void Ancillary_works_save_the_duct_sprinkler_heads_under_an_ancillary_project_beside_the_sprinkler_systems_own()
         {
             var rows = ProgramFixture.Run(() =>
