@@ -58,9 +58,8 @@ namespace ALRELIN._0._1
                     WaterModel watermodel = new WaterModel { ID = Guid.NewGuid().ToString(), TextureID = firstspecificationsmodel.TextureID, SpecificationsID = firstspecificationsmodel.ID, SpecificationsName = firstspecificationsmodel.name, ProjectName = "附属工程", SystemID = dic.Key, calc = string.Join("+", terms), ExtCalc = string.Join("+", terms), positionindex = orderid, orderID = orderid };
                     watermodel.name = string.Format("({0})", watermodel.orderID);
                     watermodel.oprationType = OprationType.AutoMatic.ToString();
-                    // Produces "<texture orderID>.<specification ID>1.1". Note that the
-                    // specification's ID is used here, not its orderID.
-                    watermodel.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(x => x.ID == firstspecificationsmodel.TextureID).orderID, firstspecificationsmodel.ID);
+                    // Produces "<texture orderID>.<specification orderID>1.1".
+                    watermodel.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(x => x.ID == firstspecificationsmodel.TextureID).orderID, firstspecificationsmodel.orderID);
                     savewaterlist.Add(watermodel);
                 }
             }

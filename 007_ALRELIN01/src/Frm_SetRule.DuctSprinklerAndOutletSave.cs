@@ -327,7 +327,7 @@ namespace ALRELIN._0._1
                                 tempwater.name = string.Format("({0})", tempwater.orderID);
 
                                 tempwater.oprationType = OprationType.AutoMatic.ToString();
-                                tempwater.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(predicate => predicate.ID == textureid).orderID, tempspecification.ID);
+                                tempwater.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(predicate => predicate.ID == textureid).orderID, tempspecification.orderID);
 
                                 savewaterlist.Add(tempwater);
                             }
