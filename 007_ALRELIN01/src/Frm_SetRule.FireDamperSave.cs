@@ -156,10 +156,10 @@ namespace ALRELIN._0._1
                         left3.orderID = positionindex;
                         left3.name = $"({left3.orderID})";
                         left3.oprationType = OprationType.AutoMatic.ToString();
-                        // The practice's orderID comes first, then the specification ID with "1.1"
-                        // appended directly; practice orderID 3 and specification ID S give
-                        // "3.S1.1".
-                        left3.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(predicate => predicate.ID == textureid).orderID, specificationsmodel.ID);
+                        // The practice's orderID comes first, then the specification's orderID with
+                        // "1.1" appended directly; practice orderID 3 and specification orderID 2
+                        // give "3.21.1".
+                        left3.OrderID = string.Format("{0}.{1}1.1", alltexturelist.FirstOrDefault(predicate => predicate.ID == textureid).orderID, specificationsmodel.orderID);
                         savewaterlist.Add(left3);
                     }
                 }

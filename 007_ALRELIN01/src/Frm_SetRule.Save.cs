@@ -106,8 +106,8 @@ namespace ALRELIN._0._1
                     waterModel.name = string.Format("({0})", waterModel.orderID);
                     waterModel.oprationType = OprationType.AutoMatic.ToString();
                     // Composite order key built from the 给排水 texture's orderID and the
-                    // specification ID. For example, orderID 3 and ID "S7" give "3.S71.1".
-                    waterModel.OrderID = string.Format("{0}.{1}1.1", this.alltexturelist.Where(p => p.systemName == "给排水").FirstOrDefault().orderID, firstspecificationsmodel.ID);
+                    // specification's orderID. For example, orderIDs 3 and 7 give "3.71.1".
+                    waterModel.OrderID = string.Format("{0}.{1}1.1", this.alltexturelist.Where(p => p.systemName == "给排水").FirstOrDefault().orderID, firstspecificationsmodel.orderID);
                     savewaterlist.Add(waterModel);
                     #endregion
                 }
