@@ -392,9 +392,11 @@ namespace ALRELIN._0._1
                             }
                         }
                     }
-                    // A simulated left click on the first child node fills dgv_WLine for it, so
-                    // the tree must hold at least one child node here.
-                    treeView1_NodeMouseClick(null, new TreeNodeMouseClickEventArgs(treeView1.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                    // A simulated left click on the first child node fills dgv_WLine for it; an
+                    // indicator without line keys has no node to click and no pipe rows.
+                    if (treeView1.Nodes[0].Nodes.Count > 0)
+                        treeView1_NodeMouseClick(null, new TreeNodeMouseClickEventArgs(treeView1.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                    else dgv_WLine.Rows.Clear();
                 }
                 else NoticeBox.ShowBox("未获取到对应的水流指示器");
             }

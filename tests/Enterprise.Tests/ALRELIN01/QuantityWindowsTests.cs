@@ -377,6 +377,31 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void An_indicator_of_the_sprinkler_window_without_pipes_shows_its_heads_and_no_pipe_rows()
+        {
+            var (heads, pipes) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Button(MenuEnum.Spray, "水管识别");
+                // A drawing's stored result: one indicator with a head group and no pipes.
+                var indicator = new CADLocation.WIndicator(null, null, "I1", "水流指示器1", "");
+                indicator.Blocks.Add(new CADLocation.WaterBlockCollection { Name = "喷头A", SpecificationName = "", Blocks = new List<CADLocation.WaterBlock>() });
+                var layer = new CADLocation.WLayers("一层", "L1", "1", "3");
+                layer.windicators.Add(indicator);
+                var result = new CADLocation.WResult("一层.dwg", "G1");
+                result.Layers.Add(layer);
+                window.GetType().GetField("results", Any).SetValue(window, new List<CADLocation.WResult> { result });
+                Call(window, "Getindicator", new ListViewGroup("一层") { Tag = "L1" }, new ListViewItem("水流指示器1") { Tag = "I1" });
+                var shown = (Field<DataGridView>(window, "dgv_block").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).ToArray(), Field<DataGridView>(window, "dgv_WLine").RowCount);
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new object[] { "喷头A" }, heads);
+            Assert.Equal(0, pipes);
+        }
+
+        [Fact]
         public void Locating_rows_in_cad_lists_in_the_detail_window_the_drawing_results_of_those_picked_from_a_drawing()
         {
             var shown = ProgramFixture.Run(() =>
