@@ -890,7 +890,7 @@ namespace ALRELIN._0._1
 
                         if (maxIndex > 0)
                         {
-                            _this.Items[i] = _this.Items[i].ToString().Replace(string.Format("({0})", _this.Items[i].ToString().Substring(_this.Items[i].ToString().IndexOf('('), _this.Items[i].ToString().IndexOf(')') - 1)), string.Format("({0})", _this.Tag));
+                            _this.Items[i] = _this.Items[i].ToString().Replace(string.Format("({0})", _this.Items[i].ToString().Substring(_this.Items[i].ToString().IndexOf('(') + 1, _this.Items[i].ToString().IndexOf(')') - _this.Items[i].ToString().IndexOf('(') - 1)), string.Format("({0})", _this.Tag));
                             continue;
                         }
                     }

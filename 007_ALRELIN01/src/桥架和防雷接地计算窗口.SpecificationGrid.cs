@@ -47,7 +47,7 @@ namespace ALRELIN._0._1
                     cmb.Items[i].ToString().IndexOf(")") > 0)
                 {
                     //将描述符中的值替换为Tag的值
-                    cmb.Items[i] = cmb.Items[i].ToString().Replace(string.Format("({0})", cmb.Items[i].ToString().Substring(cmb.Items[i].ToString().IndexOf('('), cmb.Items[i].ToString().IndexOf(')') - 1)), string.Format("({0})", cmb.Tag));
+                    cmb.Items[i] = cmb.Items[i].ToString().Replace(string.Format("({0})", cmb.Items[i].ToString().Substring(cmb.Items[i].ToString().IndexOf('(') + 1, cmb.Items[i].ToString().IndexOf(')') - cmb.Items[i].ToString().IndexOf('(') - 1)), string.Format("({0})", cmb.Tag));
                     // The bracketed item has been rewritten, so the prefix path is skipped for it.
                     continue;
                 }

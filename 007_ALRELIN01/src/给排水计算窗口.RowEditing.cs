@@ -270,7 +270,7 @@ namespace ALRELIN._0._1
                 string item = cmb.Items[i].ToString();
                 if (item.IndexOf("(") > 0 && item.IndexOf(")") > 0)
                 {
-                    cmb.Items[i] = item.Replace(string.Format("({0})", item.Substring(item.IndexOf('('), item.IndexOf(')') - 1)), string.Format("({0})", cmb.Tag));
+                    cmb.Items[i] = item.Replace(string.Format("({0})", item.Substring(item.IndexOf('(') + 1, item.IndexOf(')') - item.IndexOf('(') - 1)), string.Format("({0})", cmb.Tag));
                     continue;
                 }
                 if (item != cmb.Text) continue;

@@ -734,6 +734,38 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_position_with_the_row_number_in_brackets_after_its_name_is_saved_when_picked_in_the_water_tray_and_exterior_wall_windows()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                // Row 0 typed (numbered 1), then its second position given as "name(1)" and picked; the file's rows.
+                string[] PickNumbered(Form window, string name)
+                {
+                    Enter(window, 0, "2+3");
+                    var position = (ComboBox)((Panel)Field<Panel>(window, "panel4").Controls[0]).Controls[0];
+                    position.Items[1] = name + "(1)";
+                    position.SelectedIndex = 1;
+                    CalcWindowSteps.CloseWindows();
+                    return Rows("select name, calc from tb_Water");
+                }
+                var rows = new List<string>(PickNumbered(Water(), "埋地水平"));
+                OpenNew();
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray, "桥架类型", "普通桥架");
+                Size(tray, 0, "200*100");
+                rows.AddRange(PickNumbered(tray, "垂直敷设"));
+                OpenNew();
+                var wall = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = Field<TreeView>(wall, "treeview_texture");
+                Call(wall, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(wall, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                rows.AddRange(PickNumbered(wall, "扣减窗"));
+                return rows;
+            });
+            Assert.Equal(new[] { "埋地水平(1)|2+3", "垂直敷设(1)|2+3", "扣减窗(1)|2+3" }, saved);
+        }
+
+        [Fact]
         public void An_exterior_wall_deducts_its_window_row_in_the_detail_table_and_the_summary()
         {
             var (saved, detail, summary) = ProgramFixture.Run(() =>
