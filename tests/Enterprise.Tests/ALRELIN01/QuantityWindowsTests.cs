@@ -377,6 +377,31 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void An_indicator_of_the_sprinkler_window_without_pipes_shows_its_heads_and_no_pipe_rows()
+        {
+            var (heads, pipes) = ProgramFixture.Run(() =>
+            {
+                OpenNew();
+                var window = Button(MenuEnum.Spray, "水管识别");
+                // A drawing's stored result: one indicator with a head group and no pipes.
+                var indicator = new CADLocation.WIndicator(null, null, "I1", "水流指示器1", "");
+                indicator.Blocks.Add(new CADLocation.WaterBlockCollection { Name = "喷头A", SpecificationName = "", Blocks = new List<CADLocation.WaterBlock>() });
+                var layer = new CADLocation.WLayers("一层", "L1", "1", "3");
+                layer.windicators.Add(indicator);
+                var result = new CADLocation.WResult("一层.dwg", "G1");
+                result.Layers.Add(layer);
+                window.GetType().GetField("results", Any).SetValue(window, new List<CADLocation.WResult> { result });
+                Call(window, "Getindicator", new ListViewGroup("一层") { Tag = "L1" }, new ListViewItem("水流指示器1") { Tag = "I1" });
+                var shown = (Field<DataGridView>(window, "dgv_block").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).ToArray(), Field<DataGridView>(window, "dgv_WLine").RowCount);
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    CalcWindowSteps.CloseWindows();
+                return shown;
+            });
+            Assert.Equal(new object[] { "喷头A" }, heads);
+            Assert.Equal(0, pipes);
+        }
+
+        [Fact]
         public void Locating_rows_in_cad_lists_in_the_detail_window_the_drawing_results_of_those_picked_from_a_drawing()
         {
             var shown = ProgramFixture.Run(() =>
@@ -706,6 +731,38 @@ namespace Enterprise.Tests.ALRELIN01
                 return Rows("select t.name, s.name from tb_Specifications s join tb_Texture t on t.ID = s.TextureID where t.name in ('钢塑复合管', '普通桥架') order by t.name, s.name");
             });
             Assert.Equal(new[] { "普通桥架|400*200", "普通桥架|500*250", "钢塑复合管|DN15", "钢塑复合管|DN40", "钢塑复合管|DN50" }, sizes);
+        }
+
+        [Fact]
+        public void A_position_with_the_row_number_in_brackets_after_its_name_is_saved_when_picked_in_the_water_tray_and_exterior_wall_windows()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                // Row 0 typed (numbered 1), then its second position given as "name(1)" and picked; the file's rows.
+                string[] PickNumbered(Form window, string name)
+                {
+                    Enter(window, 0, "2+3");
+                    var position = (ComboBox)((Panel)Field<Panel>(window, "panel4").Controls[0]).Controls[0];
+                    position.Items[1] = name + "(1)";
+                    position.SelectedIndex = 1;
+                    CalcWindowSteps.CloseWindows();
+                    return Rows("select name, calc from tb_Water");
+                }
+                var rows = new List<string>(PickNumbered(Water(), "埋地水平"));
+                OpenNew();
+                var tray = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(tray, "桥架类型", "普通桥架");
+                Size(tray, 0, "200*100");
+                rows.AddRange(PickNumbered(tray, "垂直敷设"));
+                OpenNew();
+                var wall = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+                var tree = Field<TreeView>(wall, "treeview_texture");
+                Call(wall, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                Call(wall, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                rows.AddRange(PickNumbered(wall, "扣减窗"));
+                return rows;
+            });
+            Assert.Equal(new[] { "埋地水平(1)|2+3", "垂直敷设(1)|2+3", "扣减窗(1)|2+3" }, saved);
         }
 
         [Fact]
