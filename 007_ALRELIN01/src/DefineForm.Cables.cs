@@ -51,10 +51,9 @@ namespace ALRELIN._0._1
                 var rs2 = rs1.ToList();
                 if (rs2 != null)
                 {
-                    // The price comes from the first kept row whose second column equals this
-                    // fixed key. If no row matches, code and price stay empty and the total is
-                    // still created.
-                    var model = rs2.FirstOrDefault(pre => pre[1].ToString() == "2.5_6_1|168003");
+                    // The price comes from the first kept row, the one for this area. If no row
+                    // is kept, code and price stay empty and the total is still created.
+                    var model = rs2.FirstOrDefault();
                     if (model != null)
                     {
                         code = model["Code"] == null ? "" : model["Code"].ToString();
@@ -107,13 +106,14 @@ namespace ALRELIN._0._1
                     if (needrs == null)
                     {
                         // Candidate rows have "电缆" in the first column. Their second column must
-                        // parse as a number, or double.Parse throws. The order puts larger values
-                        // first, and the chosen row is the first one in that order whose first
-                        // column equals the fixed key.
+                        // parse as a number, or double.Parse throws. The order puts smaller values
+                        // first, and the chosen row is the first one in that order whose second
+                        // column reaches the first area parsed from the size, so with rows for
+                        // 25, 35 and 50 an area of 35 takes the 35 row and 40 the 50 row.
                         var rs1 = dt.AsEnumerable().Where(pre => pre[0].ToString().Contains("电缆")).ToList();
                         if (rs1 != null)
                         {
-                            var model = rs1.OrderByDescending(pre => double.Parse(pre[1].ToString())).FirstOrDefault(pre => pre[0].ToString() == "电缆|4_15_1|170004");
+                            var model = rs1.OrderBy(pre => double.Parse(pre[1].ToString())).FirstOrDefault(pre => double.Parse(pre[1].ToString()) >= FirstAera);
                             if (model != null)
                             {
                                 code = model["Code"] == null ? "" : model["Code"].ToString();

@@ -203,6 +203,46 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Copper_cables_and_wires_of_two_sizes_are_summed_with_the_codes_of_their_sizes()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                // The shipped price tables are empty: rows for two sizes of each stand in for them (kind, size, area, code, price).
+                var tables = ((System.Collections.Generic.Dictionary<string, CommunalTable>)typeof(FormParent).Assembly.GetType("ALRELIN._0._1.StaticHelper").GetField("CommunalTabledics").GetValue(null))["18"].electricTable;
+                var (cables, wires) = (tables.Copper_Cable_Table, tables.Electric_Wire_Table);
+                System.Data.DataTable Table(params string[][] priced)
+                {
+                    var table = new System.Data.DataTable();
+                    foreach (string column in new[] { "类型", "规格", "截面", "Code", "Price" }) table.Columns.Add(column);
+                    foreach (var row in priced) table.Rows.Add(row);
+                    return table;
+                }
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        (CableType.Copper_Cable, CableType.Electric_Wire) = ("YJV", "BV");
+                        tables.Copper_Cable_Table = Table(new[] { "电缆", "35", "", "C35", "35" }, new[] { "电缆", "95", "", "C95", "95" });
+                        tables.Electric_Wire_Table = Table(new[] { "电线", "", "2.5", "W2.5", "2" }, new[] { "电线", "", "4", "W4", "4" });
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        string[] names = { "YJV-4*35", "YJV-4*95", "BV-3*2.5", "BV-3*4" };
+                        for (int i = 0; i < names.Length; i++)
+                        {
+                            CalcWindowSteps.Type(grid, i, "名称", names[i]);
+                            CalcWindowSteps.Type(grid, i, "计算式", "10");
+                        }
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var define = CalcWindowSteps.Table();
+                        define.AddNodes();
+                        TableToolsTests.RefreshSum(define);
+                        return TableToolsTests.Summary(define).Where(s => !string.IsNullOrEmpty(s.code)).Select(s => s.summaryname + " " + s.code).OrderBy(r => r, StringComparer.Ordinal).ToArray();
+                    }
+                    finally { (CableType.Copper_Cable, CableType.Electric_Wire) = ("铜芯电力电缆", "电线"); (tables.Copper_Cable_Table, tables.Electric_Wire_Table) = (cables, wires); CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "YJV-4*35 C35", "YJV-4*95 C95", "线槽配线 BV-2.5 W2.5", "线槽配线 BV-4 W4" }, rows);
+        }
+
+        [Fact]
         public void A_conduit_subtotal_in_the_system_detail_table_counts_the_whole_走配管部分_times_the_box_multiple()
         {
             var (shown, summed) = ProgramFixture.Run(() =>
