@@ -727,12 +727,11 @@ namespace ALRELIN._0._1
                                 newrow3["代号"] = level5model.codename;
                                 //Machine
                                 if (level5model.oprationType == OprationType.AutoMatic.ToString() &&
-                                    !string.IsNullOrEmpty(level5model.loop) ||
-                                    !string.IsNullOrEmpty(level5model.endload))
+                                    (!string.IsNullOrEmpty(level5model.loop) ||
+                                    !string.IsNullOrEmpty(level5model.endload)))
                                 {
                                     #region 机器自动规则
-                                    // Entered for automatic components with a loop and, because &&
-                                    // binds tighter than ||, for any component with a non-empty
+                                    // Entered for automatic components with a loop or an
                                     // endload. Multiples other than "1" are appended: loop "L1",
                                     // endload "F3", ExtCalc "5+2", basic Multiple "2" and
                                     // component Multiple "3" give "([L1→F3]5+2)*2*3".

@@ -523,6 +523,40 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_manual_low_voltage_row_with_an_end_load_shows_its_formula_as_entered_under_a_multiple_of_two()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "WL3");
+                        CalcWindowSteps.Type(grid, 0, "名称", "网线");
+                        CalcWindowSteps.Type(grid, 0, "末端负荷", "F1");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        // The box of 倍数 2, its row a hand-added one.
+                        var basic = BllInstance.Weakcurrentbasicbll.GetSet().Single();
+                        basic.Multiple = "2";
+                        BllInstance.Weakcurrentbasicbll.Save(basic);
+                        var part = BllInstance.Weakcurrentbll.GetSet().Single();
+                        part.oprationType = OprationType.Manual.ToString();
+                        BllInstance.Weakcurrentbll.SaveManual(part);
+                        var define = CalcWindowSteps.Table();
+                        var tv = Field<TreeView>(define, "treeView1");
+                        tv.SelectedNode = tv.Nodes[0].Nodes["安防系统"];
+                        define.LoadNode();
+                        var row = Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().First(r => "网线".Equals(r.Cells["名称"].Value));
+                        return row.Cells["计算式"].Value + " " + row.Cells["结果"].Value;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("3+4 7", shown);
+        }
+
+        [Fact]
         public void Rows_copied_below_a_low_voltage_circuit_number_on_from_its_last_number()
         {
             var circuits = ProgramFixture.Run(() =>
