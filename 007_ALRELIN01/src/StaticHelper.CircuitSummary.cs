@@ -400,64 +400,63 @@ namespace ALRELIN._0._1
                 PBFunc.OutSpeficif(numberRegex, specification, out int firstCores, out double firstArea, out int secondCores, out double secondArea);
                 AddSlotting(sourceName, itemName, count, groupName, laying, summary);
                 AddConduit(sourceName, itemName, count, groupName, remark, laying, summary, tableKey);
-                // The recording below runs only when CalcByOre is "否" and CalcByOre_VH is "是". The
-                // settings are compared as exact strings.
+                // With CalcByOre "否" the cable is recorded by conductor size. Vertical and
+                // horizontal runs are told apart only when CalcByOre_VH is "是"; otherwise the
+                // whole laying is recorded as horizontal. The settings are compared as exact
+                // strings.
                 if (CableType.CalcByOre == "否")
                 {
-                    if (CableType.CalcByOre_VH == "是")
+                    // Built the same way as in AddCable, with the prefix, a dash and the
+                    // specification, the double dash collapsed and the pipe-only suffix added
+                    // when the name contains the marker.
+                    string newName = loopName.IndexOf("只计配管") > -1 ? (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-") + " 只计配管(此线缆工程量无效，请删除)" : (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-");
+                    // CableType.Cable is parsed on every call and must hold a number, or
+                    // double.Parse throws.
+                    double threshold = double.Parse(CableType.Cable);
+                    // With CalcByOre_VH "是" and the vertical marker, CutValue splits the laying.
+                    // parts[0] goes to "矿物垂直" and parts[1] to "矿物水平".
+                    if (CableType.CalcByOre_VH == "是" && laying.IndexOf("[矿物垂直]") > -1)
                     {
-                        // Built the same way as in AddCable, with the prefix, a dash and the
-                        // specification, the double dash collapsed and the pipe-only suffix added
-                        // when the name contains the marker.
-                        string newName = loopName.IndexOf("只计配管") > -1 ? (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-") + " 只计配管(此线缆工程量无效，请删除)" : (loopName.Substring(0, specIndex).ToString() + "-" + specification).Replace("--", "-");
-                        // CableType.Cable is parsed on every call and must hold a number, or
-                        // double.Parse throws.
-                        double threshold = double.Parse(CableType.Cable);
-                        // With the vertical marker, CutValue splits the laying. parts[0] goes to
-                        // "矿物垂直" and parts[1] to "矿物水平".
-                        if (laying.IndexOf("[矿物垂直]") > -1)
+                        string[] parts = PBFunc.CutValue(laying, "[矿物垂直]");
+                        if (parts != null)
                         {
-                            string[] parts = PBFunc.CutValue(laying, "[矿物垂直]");
-                            if (parts != null)
+                            // If either conductor size reaches the threshold, each size is
+                            // recorded on its own with its own core count and the flag true.
+                            // For example, with a threshold of 10, a spec of 3x16+1x10 gives
+                            // separate calls for 16 with 3 cores and 10 with 1 core.
+                            if (firstArea >= threshold || secondArea >= threshold)
                             {
-                                // If either conductor size reaches the threshold, each size is
-                                // recorded on its own with its own core count and the flag true.
-                                // For example, with a threshold of 10, a spec of 3x16+1x10 gives
-                                // separate calls for 16 with 3 cores and 10 with 1 core.
-                                if (firstArea >= threshold || secondArea >= threshold)
-                                {
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores, parts[0], true, summary[3], tableKey, "");
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, secondArea, secondCores, parts[0], true, summary[3], tableKey, "");
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, parts[1], true, summary[3], tableKey, "");
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, parts[1], true, summary[3], tableKey, "");
-                                }
-                                else
-                                {
-                                    // Below the threshold the cable is recorded once, under the
-                                    // first area with the combined core count, the flag false and
-                                    // the original loopName passed on to AddMineralCableItem.
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores + secondCores, parts[0], false, summary[3], tableKey, loopName);
-                                    AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, parts[1], false, summary[3], tableKey, loopName);
-                                }
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores, parts[0], true, summary[3], tableKey, "");
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, secondArea, secondCores, parts[0], true, summary[3], tableKey, "");
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, parts[1], true, summary[3], tableKey, "");
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, parts[1], true, summary[3], tableKey, "");
                             }
                             else
                             {
-                                NoticeBox.ShowBox("当前数据截取有误");
+                                // Below the threshold the cable is recorded once, under the
+                                // first area with the combined core count, the flag false and
+                                // the original loopName passed on to AddMineralCableItem.
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物垂直", specification, firstArea, firstCores + secondCores, parts[0], false, summary[3], tableKey, loopName);
+                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, parts[1], false, summary[3], tableKey, loopName);
                             }
                         }
                         else
                         {
-                            // Without the vertical marker, the whole laying goes to "矿物水平", with
-                            // the same threshold rule for splitting by size.
-                            if (firstArea >= threshold || secondArea >= threshold)
-                            {
-                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, laying, true, summary[3], tableKey, "");
-                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, laying, true, summary[3], tableKey, "");
-                            }
-                            else
-                            {
-                                AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, laying, false, summary[3], tableKey, loopName);
-                            }
+                            NoticeBox.ShowBox("当前数据截取有误");
+                        }
+                    }
+                    else
+                    {
+                        // Otherwise the whole laying goes to "矿物水平", with the same threshold
+                        // rule for splitting by size.
+                        if (firstArea >= threshold || secondArea >= threshold)
+                        {
+                            AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores, laying, true, summary[3], tableKey, "");
+                            AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, secondArea, secondCores, laying, true, summary[3], tableKey, "");
+                        }
+                        else
+                        {
+                            AddMineralCableItem(sourceName, itemName, count, groupName, newName, "矿物水平", specification, firstArea, firstCores + secondCores, laying, false, summary[3], tableKey, loopName);
                         }
                     }
                 }
@@ -467,6 +466,23 @@ namespace ALRELIN._0._1
                     string newSpecific = (firstCores.ToString() + "+" + secondCores + "芯").Replace("+0", "");
                     string totalCores = (firstCores + secondCores).ToString();
                     ElectSumType item = summary[3].FirstOrDefault(existing => existing.Name == newName && existing.Type == cableType);
+                    // Otherwise the cable is recorded whole, as AddCable records a copper cable,
+                    // with the code and price of the smallest mineral cable row that reaches the
+                    // first area.
+                    if (item == null)
+                    {
+                        item = new ElectSumType(newName, cableType, totalCores, newSpecific, firstArea.ToString());
+                        DataRow priceRow = CommunalTabledics[tableKey].electricTable.Mineral_Insulated_Cable_Table
+                            .AsEnumerable().OrderBy(row => double.Parse(row[1].ToString()))
+                            .FirstOrDefault(row => Convert.ToDouble(row[1]) >= firstArea);
+                        if (priceRow != null)
+                        {
+                            item.Code = priceRow["Code"] == null ? "" : priceRow["Code"].ToString();
+                            item.Price = priceRow["Price"] == null ? "" : priceRow["Price"].ToString();
+                        }
+                        summary[3].Add(item);
+                    }
+                    item.AddCalc(sourceName, laying, groupName, itemName, 1, count, null);
                 }
             }
         }

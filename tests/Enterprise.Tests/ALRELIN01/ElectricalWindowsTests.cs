@@ -242,6 +242,28 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "YJV-4*35 C35", "YJV-4*95 C95", "线槽配线 BV-2.5 W2.5", "线槽配线 BV-4 W4" }, rows);
         }
 
+        /// <summary>The names of the mineral cable items (summary list 3) one circuit 矿物绝缘电缆-4*35 laid 10 m adds, under the given 矿物电缆 settings.</summary>
+        static string[] MineralCableSummed(string calcByOre, string threshold = "总电缆类") => ProgramFixture.Run(set =>
+        {
+            var settings = (CableType.CalcByOre, CableType.Cable);
+            try
+            {
+                (CableType.CalcByOre, CableType.Cable) = (set[0], set[1]);
+                var summary = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<ElectSumType>>();
+                TableToolsTests.Static("StaticHelper", "AddCircuitToSummary", "图纸", "照明", 1, "WL1", "矿物绝缘电缆-4*35", "", "10", "", summary, "18");
+                return summary[3].Select(item => item.Name).ToArray();
+            }
+            finally { (CableType.CalcByOre, CableType.Cable) = settings; }
+        }, new[] { calcByOre, threshold });
+
+        [Fact]
+        public void A_mineral_cable_circuit_is_summed_whole_when_not_split_by_conductor_size() =>
+            Assert.Equal(new[] { "矿物绝缘电缆-4*35" }, MineralCableSummed("系数"));
+
+        [Fact]
+        public void A_mineral_cable_circuit_split_by_conductor_size_is_summed_without_telling_vertical_runs_apart() =>
+            Assert.Equal(new[] { "矿物电缆矿物绝缘电缆-4*35" }, MineralCableSummed("否", "185"));
+
         [Fact]
         public void A_conduit_subtotal_in_the_system_detail_table_counts_the_whole_走配管部分_times_the_box_multiple()
         {
