@@ -203,6 +203,68 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Copper_cables_and_wires_of_two_sizes_are_summed_with_the_codes_of_their_sizes()
+        {
+            var rows = ProgramFixture.Run(() =>
+            {
+                // The shipped price tables are empty: rows for two sizes of each stand in for them (kind, size, area, code, price).
+                var tables = ((System.Collections.Generic.Dictionary<string, CommunalTable>)typeof(FormParent).Assembly.GetType("ALRELIN._0._1.StaticHelper").GetField("CommunalTabledics").GetValue(null))["18"].electricTable;
+                var (cables, wires) = (tables.Copper_Cable_Table, tables.Electric_Wire_Table);
+                System.Data.DataTable Table(params string[][] priced)
+                {
+                    var table = new System.Data.DataTable();
+                    foreach (string column in new[] { "类型", "规格", "截面", "Code", "Price" }) table.Columns.Add(column);
+                    foreach (var row in priced) table.Rows.Add(row);
+                    return table;
+                }
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        (CableType.Copper_Cable, CableType.Electric_Wire) = ("YJV", "BV");
+                        tables.Copper_Cable_Table = Table(new[] { "电缆", "35", "", "C35", "35" }, new[] { "电缆", "95", "", "C95", "95" });
+                        tables.Electric_Wire_Table = Table(new[] { "电线", "", "2.5", "W2.5", "2" }, new[] { "电线", "", "4", "W4", "4" });
+                        var power = CalcWindowSteps.LightingBox();
+                        var grid = Field<DataGridView>(power, "dgv_data");
+                        string[] names = { "YJV-4*35", "YJV-4*95", "BV-3*2.5", "BV-3*4" };
+                        for (int i = 0; i < names.Length; i++)
+                        {
+                            CalcWindowSteps.Type(grid, i, "名称", names[i]);
+                            CalcWindowSteps.Type(grid, i, "计算式", "10");
+                        }
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var define = CalcWindowSteps.Table();
+                        define.AddNodes();
+                        TableToolsTests.RefreshSum(define);
+                        return TableToolsTests.Summary(define).Where(s => !string.IsNullOrEmpty(s.code)).Select(s => s.summaryname + " " + s.code).OrderBy(r => r, StringComparer.Ordinal).ToArray();
+                    }
+                    finally { (CableType.Copper_Cable, CableType.Electric_Wire) = ("铜芯电力电缆", "电线"); (tables.Copper_Cable_Table, tables.Electric_Wire_Table) = (cables, wires); CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "YJV-4*35 C35", "YJV-4*95 C95", "线槽配线 BV-2.5 W2.5", "线槽配线 BV-4 W4" }, rows);
+        }
+
+        /// <summary>The names of the mineral cable items (summary list 3) one circuit 矿物绝缘电缆-4*35 laid 10 m adds, under the given 矿物电缆 settings.</summary>
+        static string[] MineralCableSummed(string calcByOre, string threshold = "总电缆类") => ProgramFixture.Run(set =>
+        {
+            var settings = (CableType.CalcByOre, CableType.Cable);
+            try
+            {
+                (CableType.CalcByOre, CableType.Cable) = (set[0], set[1]);
+                var summary = new System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<ElectSumType>>();
+                TableToolsTests.Static("StaticHelper", "AddCircuitToSummary", "图纸", "照明", 1, "WL1", "矿物绝缘电缆-4*35", "", "10", "", summary, "18");
+                return summary[3].Select(item => item.Name).ToArray();
+            }
+            finally { (CableType.CalcByOre, CableType.Cable) = settings; }
+        }, new[] { calcByOre, threshold });
+
+        [Fact]
+        public void A_mineral_cable_circuit_is_summed_whole_when_not_split_by_conductor_size() =>
+            Assert.Equal(new[] { "矿物绝缘电缆-4*35" }, MineralCableSummed("系数"));
+
+        [Fact]
+        public void A_mineral_cable_circuit_split_by_conductor_size_is_summed_without_telling_vertical_runs_apart() =>
+            Assert.Equal(new[] { "矿物电缆矿物绝缘电缆-4*35" }, MineralCableSummed("否", "185"));
+
+        [Fact]
         public void A_conduit_subtotal_in_the_system_detail_table_counts_the_whole_走配管部分_times_the_box_multiple()
         {
             var (shown, summed) = ProgramFixture.Run(() =>
@@ -480,6 +542,40 @@ namespace Enterprise.Tests.ALRELIN01
                     finally { CalcWindowSteps.CloseWindows(); }
             });
             Assert.Equal("[WL3→]3+4 7", shown);
+        }
+
+        [Fact]
+        public void A_manual_low_voltage_row_with_an_end_load_shows_its_formula_as_entered_under_a_multiple_of_two()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        var weak = CalcWindowSteps.LowVoltageMaterial("电力金具");
+                        var grid = Field<DataGridView>(weak, "dgv_data");
+                        CalcWindowSteps.Type(grid, 0, "回路", "WL3");
+                        CalcWindowSteps.Type(grid, 0, "名称", "网线");
+                        CalcWindowSteps.Type(grid, 0, "末端负荷", "F1");
+                        CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
+                        CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        // The box of 倍数 2, its row a hand-added one.
+                        var basic = BllInstance.Weakcurrentbasicbll.GetSet().Single();
+                        basic.Multiple = "2";
+                        BllInstance.Weakcurrentbasicbll.Save(basic);
+                        var part = BllInstance.Weakcurrentbll.GetSet().Single();
+                        part.oprationType = OprationType.Manual.ToString();
+                        BllInstance.Weakcurrentbll.SaveManual(part);
+                        var define = CalcWindowSteps.Table();
+                        var tv = Field<TreeView>(define, "treeView1");
+                        tv.SelectedNode = tv.Nodes[0].Nodes["安防系统"];
+                        define.LoadNode();
+                        var row = Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().First(r => "网线".Equals(r.Cells["名称"].Value));
+                        return row.Cells["计算式"].Value + " " + row.Cells["结果"].Value;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal("3+4 7", shown);
         }
 
         [Fact]
