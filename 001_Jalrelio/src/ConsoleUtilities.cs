@@ -114,12 +114,15 @@ namespace Jalrelio {
 					// the writer's buffer.
 					Console.SetOut(sw);
 					s_redirectOldOut = oldOut;
-					s_redirectWriter = Console.Out;
+					TextWriter redirected = s_redirectWriter = Console.Out;
 
 					RedirectStdOutCore(pipeServer.ClientSafePipeHandle);
 
 					s_redirectWriter = null;
 					Console.SetOut(oldOut);
+					// Closed through the synchronized writer, as the setter closes it, so the two
+					// closes never overlap on the pipe.
+					redirected.Close();
 				}
 			}
 

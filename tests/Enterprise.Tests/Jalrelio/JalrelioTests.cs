@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Jalrelio;
 using Jalrelio.Collections.ObjectModel;
@@ -211,8 +212,9 @@ namespace Enterprise.Tests.JalrelioTests
                 ConsoleUtilities.StandardOutputDataReceived += handler;
                 try
                 {
-                    // The second round needs the first worker to have finished.
-                    foreach (string text in new[] { "first", "second" })
+                    // Each round needs the last worker to have finished and closed its pipe.
+                    string[] texts = Enumerable.Range(0, 40).Select(i => "line " + i).ToArray();
+                    foreach (string text in texts)
                     {
                         got.Reset();
                         ConsoleUtilities.RedirectStandardOutput = true;
@@ -224,7 +226,7 @@ namespace Enterprise.Tests.JalrelioTests
                         Assert.Same(console, Console.Out);
                     }
                     System.Threading.Thread.Sleep(200);
-                    lock (lines) Assert.Equal(new[] { "first", "second" }, lines);
+                    lock (lines) Assert.Equal(texts, lines);
                 }
                 finally
                 {
