@@ -474,7 +474,7 @@ namespace ALRELIN._0._1
                         item = new ElectSumType(newName, cableType, totalCores, newSpecific, firstArea.ToString());
                         DataRow priceRow = CommunalTabledics[tableKey].electricTable.Mineral_Insulated_Cable_Table
                             .AsEnumerable().OrderBy(row => double.Parse(row[1].ToString()))
-                            .FirstOrDefault(row => Convert.ToDouble(row[1]) >= firstArea);
+                            .FirstOrDefault(row => double.Parse(row[1].ToString()) >= firstArea);
                         if (priceRow != null)
                         {
                             item.Code = priceRow["Code"] == null ? "" : priceRow["Code"].ToString();
