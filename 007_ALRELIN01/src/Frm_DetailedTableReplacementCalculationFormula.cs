@@ -270,10 +270,11 @@ namespace ALRELIN._0._1
                 }
 
                 string calcstr = tableRow["计算式"].ToString();
-                // With an empty replacement and an empty search the whole 计算式 is emptied,
-                // while dicstr keeps its current value.
+                // With an empty replacement and an empty search the whole 计算式 is emptied, and
+                // taken out of dicstr as the branch below swaps it.
                 if (string.IsNullOrEmpty(bystr) && string.IsNullOrEmpty(inputstr))
                 {
+                    if (!string.IsNullOrEmpty(calcstr)) dicstr = dicstr.Replace(calcstr, string.Empty);
                     calcstr = string.Empty;
                 }
                 else
@@ -291,7 +292,7 @@ namespace ALRELIN._0._1
                             string str3 = calcstr.Substring(idint + inputstr.Length, calcstr.Length - (idint + end.Length));
                             calcstr = string.Format("{0}{1}{2}", start, bystr, str3);
                         }
-                        if (dicdatadic.ContainsKey(dic.Key))
+                        if (dicdatadic.ContainsKey(dic.Key) && dicdatadic[dic.Key] != null)
                         {
                             foreach (int idint in dicdatadic[dic.Key].OrderByDescending<int, int>(predicate => predicate))
                             {

@@ -289,8 +289,8 @@ namespace ALRELIN._0._1
 
                 #region 修改是替换为空->正则表达式切割排序
                 // An empty replacement text with an empty search text empties the entire 计算式,
-                // and leaves 原计算式 as it is.
-                if (string.IsNullOrEmpty(aaftertxt) && string.IsNullOrEmpty(abeforetxt)) newcalc = string.Empty;//替换为空时清空计算式
+                // and takes it out of 原计算式 as the branch below swaps it.
+                if (string.IsNullOrEmpty(aaftertxt) && string.IsNullOrEmpty(abeforetxt)) { if (!string.IsNullOrEmpty(newcalc)) oldcalc = oldcalc.Replace(newcalc, string.Empty); newcalc = string.Empty; }//替换为空时清空计算式
                 else if (string.IsNullOrEmpty(abeforetxt))//没有替换前文本时，整个计算式设置为替换内容
                 {
                     // With no search text, 计算式 becomes the replacement text as a whole. Every
@@ -311,8 +311,8 @@ namespace ALRELIN._0._1
                         string output2 = newcalc.Substring(item + abeforetxt.Length, newcalc.Length - (item + abeforetxt.Length));
                         newcalc = string.Format("{0}{1}{2}", output1, aaftertxt, output2);
                     }
-                    // 原计算式 is spliced at its own positions, gathered in the first pass.
-                    if (OldCalcNumRowfilter.ContainsKey(dic.Key))
+                    // 原计算式 is spliced at its own positions, gathered in the first pass, if it has any.
+                    if (OldCalcNumRowfilter.ContainsKey(dic.Key) && OldCalcNumRowfilter[dic.Key] != null)
                         foreach (var item in OldCalcNumRowfilter[dic.Key].OrderByDescending(predicate => predicate))
                         {
                             string output1 = oldcalc.Substring(0, item);

@@ -549,6 +549,36 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "[标注]5+6|[标注]5+6" }, shown);
         }
 
+        [Theory]
+        [InlineData("Frm_ReplacementCalculationFormula", "", null, "", "")]                          // 清空 empties the saved formula as the grid shows it
+        [InlineData("Frm_DetailedTableReplacementCalculationFormula", "", null, "", "")]
+        [InlineData("Frm_ReplacementCalculationFormula", "5", "[标注]6+6", "7", "[标注]6+6")]         // 原计算式 typed over without the searched number
+        [InlineData("Frm_DetailedTableReplacementCalculationFormula", "5", "[标注]6+6", "7", "[标注]6+6")]
+        public void Replacement_windows_of_a_power_row_save_its_whole_formula_as_replaced(string window, string before, string typed, string after, string saved)
+        {
+            Assert.Equal(saved, ProgramFixture.Run(a =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.Yes))
+                    try
+                    {
+                        var power = CalcWindowSteps.LightingBox();
+                        CalcWindowSteps.Type(Field<DataGridView>(power, "dgv_data"), 0, "计算式", "[标注]5+6");
+                        CalcWindowSteps.Click(power, "bt_Save_Click");
+                        var box = (ElectricalBasicModel)Field<TreeView>(power, "tree_EleBox").Nodes[0].Nodes[0].Tag;
+                        var ids = BllInstance.Electricalbll.GetList(new[] { box.ID }).Select(e => e.ID).ToList();
+                        // Opened as the big table's find-and-replace or the detail table opens it, on the row's remark.
+                        var replace = (Form)Activator.CreateInstance(typeof(FormParent).Assembly.GetType("ALRELIN._0._1." + a[0]), "电气", ids, new List<string> { "标注" });
+                        replace.Show();
+                        Field<TextBox>(replace, "txt_UpdateBeforeText").Text = a[1];
+                        if (a[2] != null) Field<DataGridView>(replace, "dataGridView1").Rows[0].Cells["原计算式"].Value = a[2];
+                        Field<TextBox>(replace, "txt_UpdateAfterText").Text = a[3];
+                        Field<Button>(replace, "bt_Replace").PerformClick();
+                        return BllInstance.Electricalbll.GetList(new[] { box.ID }).Single().ExtCalc;
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            }, new[] { window, before, typed, after }));
+        }
+
         [Fact]
         public void Replace_window_replaces_a_whole_number_in_the_ticked_formulas_and_reports_each_change()
         {
