@@ -72,9 +72,10 @@ namespace ALRELIN._0._1
 
                                 // Head counts and pipe lengths stay as strings so they can later
                                 // be joined into a formula; rows with heads 2 and 3 give Item2
-                                // ["2","3"].
-                                tuple2.Item2.Add(model.喷头个数);
-                                tuple2.Item3.Add(model.管道长度);
+                                // ["2","3"]. A duct too narrow for heads leaves both blank and
+                                // adds no term.
+                                if (!string.IsNullOrEmpty(model.喷头个数)) tuple2.Item2.Add(model.喷头个数);
+                                if (!string.IsNullOrEmpty(model.管道长度)) tuple2.Item3.Add(model.管道长度);
 
                                 var temptuple1 = tempdata[tuple1index];
                                 tempdata[tuple1index] = Tuple.Create(temptuple1.Item1, tuple2list);
@@ -160,11 +161,12 @@ namespace ALRELIN._0._1
                             tempwater.SystemID = tuple1.Item1;
                             // Rows whose texture is named 喷头末端 sum head counts, and all other
                             // textures sum pipe lengths. A multiple of 1 or less leaves the sum
-                            // bare; a larger one brackets and multiplies it. Heads 2 and 3 give
-                            // "(2+3)*2" with multiple 2 and "2+3" with multiple 1.
+                            // bare, as does an empty one, which is then not saved; a larger one
+                            // brackets and multiplies it. Heads 2 and 3 give "(2+3)*2" with
+                            // multiple 2 and "2+3" with multiple 1.
                             if (temptexture.name == "喷头末端")
                             {
-                                if (tuple2.Item4 <= 1)
+                                if (tuple2.Item4 <= 1 || tuple2.Item2.Count == 0)
                                     tempwater.calc = string.Join("+", tuple2.Item2);
                                 else
                                     tempwater.calc = string.Format("({0})*{1}", string.Join("+", tuple2.Item2), tuple2.Item4);
@@ -172,7 +174,7 @@ namespace ALRELIN._0._1
                             else
                             {
 
-                                if (tuple2.Item4 <= 1)
+                                if (tuple2.Item4 <= 1 || tuple2.Item3.Count == 0)
                                     tempwater.calc = string.Join("+", tuple2.Item3);
                                 else
                                     tempwater.calc = string.Format("({0})*{1}", string.Join("+", tuple2.Item3), tuple2.Item4);

@@ -1130,13 +1130,31 @@ namespace Enterprise.Tests.ALRELIN01
         [Fact]
         public void Ancillary_works_save_the_duct_sprinkler_heads_under_an_ancillary_project_beside_the_sprinkler_systems_own()
         {
-            var rows = ProgramFixture.Run(() =>
+            Assert.Equal(new[] { "附属工程|3|附属工程", "附属工程|9.6|附属工程" }, SprinklerHeads("1", "1600x400", "6"));   // wider than 1200: 3 heads, 3 × 1600 × 2 / 1000 m of branch pipe
+        }
+
+        [Theory]
+        [InlineData("1", new[] { "附属工程|3|附属工程", "附属工程|9.6|附属工程" }, "1600x400", "6", "500x320", "3")]   // the narrow duct's blank cells add no term
+        [InlineData("2", new string[0], "500x320", "3")]                                                              // nor make an empty bracket times the multiple
+        public void Ancillary_works_save_the_duct_sprinkler_heads_of_the_wide_ducts_of_a_project_only(string multiple, string[] rows, params string[] ducts)
+        {
+            Assert.Equal(rows, SprinklerHeads(new[] { multiple }.Concat(ducts).ToArray()));
+        }
+
+        /// <summary>
+        /// 1#楼 of the given multiple with each (size, length) duct of 镀锌钢板, its 喷头 page saved from 附属工程 beside a project
+        /// of the sprinkler system's own: the sprinkler system's rows (project, formula, project found).
+        /// </summary>
+        static string[] SprinklerHeads(params string[] multipleAndDucts) => ProgramFixture.Run(a =>
             {
                 OpenNew();
                 var window = Window(MenuEnum.Wind, "通风排烟计算窗口", "com_Enam_Ele_SelectedIndexChanged");
                 Pick(window, "风管", "镀锌钢板");
-                Ducts(window, (0, 0, "1600x400"), (0, 2, "6"));   // wider than 1200: heads every 2.4 m
+                Ducts(window, a.Skip(1).Select((value, i) => (i / 2, i % 2 * 2, value)).ToArray());
                 Formulas(window);
+                var project = BllInstance.Projectbll.GetSet().Single(p => p.name == "1#楼");
+                project.Multiple = a[0];
+                BllInstance.Projectbll.Save(project);
                 var sprinkler = BllInstance.Systembll.GetSet("给排水").First(s => s.name == "自动喷淋系统");
                 var works = Button(MenuEnum.AncillaryWorks, "Frm_SubsidiaryWorks");
                 foreach (string tree in new[] { "tree_systemandproject", "tree_windtextureandspecification" }) Field<TreeView>(works, tree).Nodes[0].Checked = true;
@@ -1152,9 +1170,7 @@ namespace Enterprise.Tests.ALRELIN01
                     All(page).OfType<Button>().Single().PerformClick();   // 喷头末端 无吊顶 DN15 is ticked from the start
                 CalcWindowSteps.CloseWindows();
                 return Rows("select w.projectname, w.calc, p.name from tb_Water w left join tb_Project p on p.name = w.projectname and p.SystemID = w.SystemID where w.SystemID = '" + sprinkler.ID + "' order by w.calc");
-            });
-            Assert.Equal(new[] { "附属工程|3|附属工程", "附属工程|9.6|附属工程" }, rows);   // 3 heads, 3 × 1600 × 2 / 1000 m of branch pipe
-        }
+            }, multipleAndDucts);
 
         [Fact]
         public void Ancillary_works_save_the_fire_damper_commissioning_under_the_shipped_系统调试_and_sum_it()
