@@ -98,21 +98,22 @@ namespace ALRELIN._0._1
             return Screen.PrimaryScreen.Bounds;
         }
         /// <summary>
-        /// Returns 1 to keep a handled key from reaching its target window and 0 to let it through.
-        /// Every path that does not claim the key ends in 0, including one that throws.
+        /// Returns 1 to keep a handled key from reaching its target window; otherwise it lets the key
+        /// through by passing it on along the hook chain (CallNextHookEx), as every path that does
+        /// not claim the key does, including one that throws.
         /// </summary>
         public static int KeyBoardHookProc(int nCode, int wParam, IntPtr lParam)
         {
-            // A negative code means the hook must not process the message.
+            // A negative code means the hook must not process the message, only pass it on.
             if (nCode < 0)
             {
-                return 0;
+                return CallNextHookEx(hHook1, nCode, wParam, lParam);
             }
             try
             {
                 KeyBoardHookStruct MyKeyBoardHookStruct = (KeyBoardHookStruct)Marshal.PtrToStructure(lParam, typeof(KeyBoardHookStruct));
                 // 256 is WM_KEYDOWN, so key releases and all other messages fall through to the
-                // final return 0.
+                // final CallNextHookEx.
                 if (wParam == 256)
                 {
                     // While an earlier action is still running, F1 to F4 (virtual keys 112 to 115)
@@ -127,13 +128,13 @@ namespace ALRELIN._0._1
                         Form frm = BasicCADFunc.frm;
                         if (frm == null)
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         // A form whose name contains 桥架和防雷接地计算窗口 does not take these shortcuts,
                         // and F1, F2 and F4 all skip it.
                         if (frm.Name.Contains("桥架和防雷接地计算窗口"))
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         {
                             // The callback and the busy flag are set before posting, so whatever
@@ -152,11 +153,11 @@ namespace ALRELIN._0._1
                         Form frm = BasicCADFunc.frm;
                         if (frm == null)
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         if (frm.Name.Contains("桥架和防雷接地计算窗口"))
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         {
                             IPCServer.isLeisure = false;
@@ -168,7 +169,7 @@ namespace ALRELIN._0._1
                     else if (MyKeyBoardHookStruct.vkCode == (int)Keys.F3)
                     {
                         // F3 only acts when the form is still alive and a target control is known;
-                        // otherwise it falls through to return 0.
+                        // otherwise it falls through to CallNextHookEx.
                         if (BasicCADFunc.frm != null && !BasicCADFunc.frm.IsDisposed && BasicCADFunc.con != null)
                         {
                             // The 灯具计算窗口 form refuses F3 with a notice instead of opening the
@@ -176,7 +177,7 @@ namespace ALRELIN._0._1
                             if (BasicCADFunc.frm is 灯具计算窗口)
                             {
                                 NoticeBox.ShowBox("灯具暂不支持该功能！");
-                                return 0;
+                                return CallNextHookEx(hHook1, nCode, wParam, lParam);
                             }
                             // At most one extraction dialog exists at a time: if one is already
                             // open, it is brought to the front and no new one is opened.
@@ -185,18 +186,18 @@ namespace ALRELIN._0._1
                                 if (item is F3提取工程量)
                                 {
                                     item.BringToFront();
-                                    return 0;
+                                    return CallNextHookEx(hHook1, nCode, wParam, lParam);
                                 }
                             }
                             // A disabled control, or a read-only TextBox, cannot take the filled
                             // text, so no dialog opens.
-                            if (!BasicCADFunc.con.Enabled) { return 0; }
+                            if (!BasicCADFunc.con.Enabled) { return CallNextHookEx(hHook1, nCode, wParam, lParam); }
                             if (BasicCADFunc.con is TextBox)
                             {
                                 if ((BasicCADFunc.con as TextBox).ReadOnly) 
                                 { 
                                     if (BasicCADFunc.frm.Visible) { BasicCADFunc.frm.Show(); }
-                                    return 0; 
+                                    return CallNextHookEx(hHook1, nCode, wParam, lParam); 
                                 }
                             }
                             // The calculation form stays hidden while the dialog is open, and only
@@ -278,21 +279,21 @@ namespace ALRELIN._0._1
                             frm2.Show();
                         }
                         // F3 never claims the key, so it still reaches its target window.
-                        return 0;
+                        return CallNextHookEx(hHook1, nCode, wParam, lParam);
                     }
                     else if (MyKeyBoardHookStruct.vkCode == (int)Keys.F4)
                     {
                         Form frm = BasicCADFunc.frm;
                         if (frm == null)
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         // b marks the cases where F4 is left alone: a DataGridView target on a
                         // form whose name contains 强电计算窗口 or 弱电智能化计算窗口.
                         bool b = false;
                         if (frm.Name.Contains("桥架和防雷接地计算窗口"))
                         {
-                            return 0;
+                            return CallNextHookEx(hHook1, nCode, wParam, lParam);
                         }
                         if (frm.Name.Contains("强电计算窗口"))
                         {
@@ -304,7 +305,7 @@ namespace ALRELIN._0._1
                             var c = BasicCADFunc.con;
                             if (c != null && c is DataGridView) { b = true; }
                         }
-                        if (b) { return 0; }
+                        if (b) { return CallNextHookEx(hHook1, nCode, wParam, lParam); }
                         {
                             // This follows the same pattern as F1, but the stored callback is
                             // BasicCADFunc.GetText and wParam is 4.
@@ -320,7 +321,7 @@ namespace ALRELIN._0._1
             {
 
             }
-            return 0;
+            return CallNextHookEx(hHook1, nCode, wParam, lParam);
         }
     }
 }

@@ -379,8 +379,9 @@ namespace ALRELIN._0._1
         /// <returns></returns>
         public DataTable Getthisorderidsandthatorderids()
         {
-            // Reads both columns from every row, with no filter or ordering.
-            var strsql = $"select thisorderid,thatorderid from {SqliteHelper.enum_TableName.tb_Summary}";
+            // Reads both columns from every row, with no filter or ordering: a row's own order
+            // number (序号) as thisorderid and the other unit's (B单位序号) as thatorderid.
+            var strsql = $"select orderid thisorderid,reconciliationotherorderid thatorderid from {SqliteHelper.enum_TableName.tb_Summary}";
             var sqlite = sqliteHelper.GetDataReader(strsql);
             var dt = sqlite.ReaderToDataTable();
             return dt;

@@ -1,7 +1,8 @@
 /*
  * Stores and queries the wiring rows of the low-voltage table in one SQLite table, reached through
  * the shared SqliteHelper instance. The constructor hands the column definitions to the helper,
- * and every later query or update is built around the table name it fixes. Reads return DataTables
+ * and every later query or update is built around the table name it fixes, but UpdateTexture,
+ * which changes the rows' texture on their basic rows in tb_WeakBasicCurrent. Reads return DataTables
  * filtered by group (basicid), by system through tb_WeakBasicCurrent or tb_Project, or by a list
  * of row ids. Writes are either single statements or lists of statements handed to SqlBulkCopy,
  * and a list always puts its delete before its inserts. Both insert paths rely on the column order
@@ -26,8 +27,8 @@ namespace ALRELIN._0._1
         /// </summary>
         SqliteHelper sqliteHelp;
         /// <summary>
-        /// Fills the {0} placeholder of every SQL string below, so all statements here act on
-        /// tb_WeakCurrent.
+        /// Fills the {0} placeholder of the SQL strings below, so their statements act on
+        /// tb_WeakCurrent; UpdateTexture's acts on the rows' basic rows in tb_WeakBasicCurrent.
         /// </summary>
         SqliteHelper.enum_TableName tableName;
         /// <summary>
@@ -510,9 +511,10 @@ where weakbasic.systemid=@systemid";
         /// <param name="newTextureID"></param>
         public void UpdateTexture(string systemid, string oldTextureID, string newTextureID)
         {
-            // Replaces the texture id on every row of the system that still carries the old one.
-            // The affected-row count is not returned.
-            string sql = string.Format("update {0} set TextureID=@newtextureid where Systemid=@systemid and TextureID=@oldtextureid", tableName);
+            // The rows carry their texture through their basic row (basicid), so the texture id is
+            // replaced on every basic row of the system that still carries the old one. The
+            // affected-row count is not returned.
+            string sql = string.Format("update {0} set TextureID=@newtextureid where Systemid=@systemid and TextureID=@oldtextureid", SqliteHelper.enum_TableName.tb_WeakBasicCurrent);
             List<System.Data.SQLite.SQLiteParameter> parameters = new List<System.Data.SQLite.SQLiteParameter>();
             parameters.Add(new System.Data.SQLite.SQLiteParameter("Systemid", systemid));
             parameters.Add(new System.Data.SQLite.SQLiteParameter("oldtextureid", oldTextureID));

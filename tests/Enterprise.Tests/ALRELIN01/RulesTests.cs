@@ -110,6 +110,24 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Weak_current_rows_of_a_system_move_to_another_texture_with_their_basic_rows()
+        {
+            Open();
+            string system = Guid.NewGuid().ToString(), other = Guid.NewGuid().ToString(), texture = Guid.NewGuid().ToString(), moved = Guid.NewGuid().ToString();
+            var basic = new WeakCurrentBasicModel { ID = Guid.NewGuid().ToString(), systemid = system, TextureID = texture };
+            var elsewhere = new WeakCurrentBasicModel { ID = Guid.NewGuid().ToString(), systemid = other, TextureID = texture };
+            BllInstance.Weakcurrentbasicbll.Save(basic);
+            BllInstance.Weakcurrentbasicbll.Save(elsewhere);
+            Func<string, WeakCurrentModel> row = basicid => new WeakCurrentModel { ID = Guid.NewGuid().ToString(), basicid = basicid, loop = "1", specifications = "RVS-2*1.5", ExtCalc = "12.5", oprationType = "Manual", sign = Sign.分标段1 };
+            BllInstance.Weakcurrentbll.BulkCopy(new List<WeakCurrentModel> { row(basic.ID), row(elsewhere.ID) });
+
+            // as 弱电智能化计算窗口's TransferTextureAction moves a material of a system
+            BllInstance.Weakcurrentbasicbll.UpdateTexture(system, texture, moved);
+            BllInstance.Weakcurrentbll.UpdateTexture(system, texture, moved);
+            Assert.Equal(new[] { (basic.ID, moved), (elsewhere.ID, texture) }.OrderBy(r => r.Item1), BllInstance.Weakcurrentbll.GetSet().Select(w => (w.basicid, w.TextureID)).OrderBy(r => r.Item1));
+        }
+
+        [Fact]
         public void Summary_rows_are_added_updated_deleted_by_system_and_name_and_read_back()
         {
             Open();
@@ -132,6 +150,16 @@ namespace Enterprise.Tests.ALRELIN01
             var read = Assert.Single(BllInstance.Summarybll.GetList());
             Assert.Equal((pipe.ID, "镀锌钢管 DN25 埋地", "031001001", "12.5", "23.5", "s1,s2", "w1,w2", (Sign?)Sign.分标段2, "WaterModel"),
                 (read.ID, read.summaryname, read.code, read.price, read.engineeringquantity, read.systemids, read.datasourceids, read.sign, read.datatype));
+        }
+
+        [Fact]
+        public void Summary_rows_give_their_own_order_numbers_beside_the_other_units()
+        {
+            Open();
+            BllInstance.Summarybll.AddSummary(new SummaryModel { ID = Guid.NewGuid().ToString(), orderid = "3", originalorderid = "3", summaryname = "镀锌钢管 DN25", reconciliationotherorderid = "5" });
+            var read = new SummaryDal().Getthisorderidsandthatorderids();
+            Assert.Equal(new[] { "thisorderid", "thatorderid" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new object[] { "3", "5" }, Assert.Single(read.Rows.Cast<DataRow>()).ItemArray);
         }
 
         [Fact]
