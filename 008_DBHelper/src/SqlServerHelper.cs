@@ -62,8 +62,8 @@ namespace DBHelper
             sqlc.InitialCatalog = databasename;
             connstr = sqlc.ConnectionString;
             // ChangeDatabase needs an open connection and throws InvalidOperationException
-            // otherwise. It switches only the current conn object.
-            conn.ChangeDatabase(databasename);
+            // otherwise, so it switches only a current conn object that a caller holds open.
+            if (conn.State == ConnectionState.Open) conn.ChangeDatabase(databasename);
         }
         public override void OpenConnection()
         {
@@ -178,9 +178,10 @@ namespace DBHelper
             ExecuteNonQuery(sqlStr.ToString());
             CloseConnection();
             // Points the helper at the new database by replacing the current database name inside
-            // connstr, and String.Replace swaps every occurrence of that text. Example: with
-            // conn.Database master, "server=s;database=master" becomes "server=s;database=Shop".
-            Init(connstr.Replace(conn.Database, databasename), null);
+            // connstr, and String.Replace swaps every occurrence of that text. The name is read from
+            // connstr, as ExecuteNonQuery has disposed conn. Example: with Initial Catalog master,
+            // "server=s;database=master" becomes "server=s;database=Shop".
+            Init(connstr.Replace(new SqlConnectionStringBuilder(connstr).InitialCatalog, databasename), null);
         }
         public override bool CreateTable(string tablename, params Parameter[] parameters)
         {

@@ -83,6 +83,15 @@ namespace Enterprise.Tests.DBHelperTests
     public class SqlServerHelperTests
     {
         [Fact]
+        public void Use_points_later_connections_at_another_database()
+        {
+            var sql = new SqlServerHelper();
+            sql.Init("srv", "master", "sa", "x");
+            sql.Use("Shop");
+            Assert.Equal("Shop", new System.Data.SqlClient.SqlConnectionStringBuilder(sql.connstr).InitialCatalog);
+        }
+
+        [Fact]
         public void The_connection_string_is_built_from_server_database_and_login()
         {
             var sql = new SqlServerHelper();
