@@ -36,9 +36,8 @@ namespace DetectedCollection
             List<DefinePolyline> gaps = BasicMethod.GetGapData(data, gapLayer);
             
             List<DetectedResult> results = new List<DetectedResult>();
-            // These chains from the start point are computed once and shared by every end line,
-            // and Loop shortens them in place with RemoveRange, so a later end line sees chains
-            // that an earlier one already cut.
+            // These chains from the start point are computed once and shared by every end line;
+            // Loop cuts copies of them, so each end line sees them whole.
             List<List<DefinePoint>> pointresults = Detected_Combine.CalcGapByPoint(gaps, startPoint);
             List<List<DefinePoint>> presults = Detected_Combine.CalcPontByPoint(ponts, startPoint);
             foreach (AcadLine line in ends)
@@ -105,7 +104,7 @@ namespace DetectedCollection
                     // Once any direct route exists for this end line, the routes through ponts and
                     // gaps are not searched for it.
                     if (isPipeFind) continue;
-                    if (unfinishedWalks.Count > 0)
+                    if (unfinishedWalks.Count > 0 || pointresults != null || presults != null)
                     {
                         // The reverse walk from the end pipe tells Loop which pont or gap the end
                         // side reaches and which pipes lead to it.
@@ -122,8 +121,7 @@ namespace DetectedCollection
                         }
                     }
                     // Handles chains that start at the start point itself, with no pipe run before
-                    // them; the end side passed is whatever Detected_Combine.resultLines holds at
-                    // this point.
+                    // them; the end side passed is the reverse walk above.
                     if (pointresults != null)
                     {
                         // false makes Loop treat these chains as gap chains.
@@ -173,7 +171,7 @@ namespace DetectedCollection
                 //添加管段
                 if (endresult.Pont != null)
                 {
-                    foreach (List<DefinePoint> points in pointresults)
+                    foreach (List<DefinePoint> points in pointresults.Select(chain => chain.ToList()))
                     {
                         // Here a handle must match exactly, unlike the prefix rule used for pipes.
                         DefinePoint p = points.FirstOrDefault(predicate => predicate.Handle == endresult.Pont.Pline.Handle);
@@ -181,8 +179,8 @@ namespace DetectedCollection
                         {
                             // Cuts the chain right after the matched element, for example five
                             // points with the match at index 2 give RemoveRange(3, 2) and leave
-                            // three. A match at the last index removes nothing, and the caller's
-                            // list itself is changed.
+                            // three. A match at the last index removes nothing, and the copy is
+                            // cut, not the caller's list.
                             int index = points.IndexOf(p);
                             if (index < points.Count - 1)
                             {
@@ -228,7 +226,7 @@ namespace DetectedCollection
                 {
                     // Chains grown from the end-side pont over the pont outlines; a null result
                     // means no route through a border is tried.
-                    List<List<DefinePoint>> gs = Detected_Combine.CalcGapByPline(ponts, endresult.Pont);
+                    List<List<DefinePoint>> gs = Detected_Combine.CalcGapByPline(ponts.ToList(), endresult.Pont);
                     if (gs != null)
                     {
                         // A border ties one gap to one pont by their handles; a route exists only
@@ -238,7 +236,7 @@ namespace DetectedCollection
                         {
                             List<DefinePoint> g1 = null;
                             List<DefinePoint> g2 = null;
-                            foreach (List<DefinePoint> points in pointresults)
+                            foreach (List<DefinePoint> points in pointresults.Select(chain => chain.ToList()))
                             {
                                 // Every border is checked against every chain, so one border can
                                 // yield several results.
@@ -254,7 +252,7 @@ namespace DetectedCollection
                                     // pont chain cut at the border's pont, which gives a Result
                                     // per matching pair.
                                     g1 = points;
-                                    foreach (List<DefinePoint> pps in gs)
+                                    foreach (List<DefinePoint> pps in gs.Select(chain => chain.ToList()))
                                     {
                                         DefinePoint pss = pps.FirstOrDefault(predicate => predicate.Handle == border.intersect_Pont.Handle);
                                         if (pss != null)
@@ -262,9 +260,8 @@ namespace DetectedCollection
                                             int index_new = pps.IndexOf(pss);
                                             if (index_new < pps.Count - 1)
                                             {
-                                                // This trim also changes the end-side chain lists,
-                                                // so a later border compares against chains already
-                                                // cut by an earlier one.
+                                                // The trim cuts a copy, so a later border
+                                                // compares against the whole end-side chains.
                                                 pps.RemoveRange(index_new + 1, pps.Count - index_new - 1);
                                             }
                                             g2 = pps;
@@ -320,7 +317,7 @@ namespace DetectedCollection
                     {
                         // Grows pont chains from the pont the walk stopped at; null means nothing
                         // is added for this walk and no message is shown.
-                        List<List<DefinePoint>> pps = Detected_Combine.CalcPontByPline(ponts, _temp.Pont);
+                        List<List<DefinePoint>> pps = Detected_Combine.CalcPontByPline(ponts.ToList(), _temp.Pont);
                         if (pps != null)
                         {
                             if (endresult.Pont != null)
@@ -374,7 +371,7 @@ namespace DetectedCollection
                     {
                         // Grows gap chains from the gap the walk stopped at; null skips this walk
                         // silently.
-                        List<List<DefinePoint>> gs = Detected_Combine.CalcGapByPline(gaps, _temp.Gap);
+                        List<List<DefinePoint>> gs = Detected_Combine.CalcGapByPline(gaps.ToList(), _temp.Gap);
                         if (gs != null)
                         {
                             //已经在管道图层中，管道已走到底。
@@ -382,14 +379,14 @@ namespace DetectedCollection
                             {
                                 // Pont chains are grown from the end-side pont so they can meet a
                                 // gap chain at a border.
-                                List<List<DefinePoint>> pss = Detected_Combine.CalcGapByPline(ponts, endresult.Pont);
+                                List<List<DefinePoint>> pss = Detected_Combine.CalcGapByPline(ponts.ToList(), endresult.Pont);
                                 if (pss != null)
                                 {
                                     foreach (var border in borders)
                                     {
                                         List<DefinePoint> g1 = null;
                                         List<DefinePoint> g2 = null;
-                                        foreach (List<DefinePoint> points in gs)
+                                        foreach (List<DefinePoint> points in gs.Select(chain => chain.ToList()))
                                         {
                                             // Same border rule as in the other Loop: the border's
                                             // gap must lie on a start-side gap chain and the
@@ -403,7 +400,7 @@ namespace DetectedCollection
                                                     points.RemoveRange(index + 1, points.Count - index - 1);
                                                 }
                                                 g1 = points;
-                                                foreach (List<DefinePoint> pps in pss)
+                                                foreach (List<DefinePoint> pps in pss.Select(chain => chain.ToList()))
                                                 {
                                                     DefinePoint pss_np = pps.FirstOrDefault(predicate => predicate.Handle == border.intersect_Pont.Handle);
                                                     if (pss_np != null)

@@ -40,6 +40,39 @@ namespace Enterprise.Tests.DetectedCollectionTests
 
         static string[] Handles(IEnumerable<Next> nexts) => nexts.Select(n => n.pipe.Handle).ToArray();
 
+        /// <summary>
+        /// Traces from (0,0) to red end lines dropping from y 40000 to 3500 at each x of <paramref name="dropsAt"/>,
+        /// on a floor whose pont chain PA-PB-PC runs along y 3000 from x 0 to 180000.
+        /// </summary>
+        static List<DetectedResult> TraceOverPontChain(double[] dropsAt, out List<AcadLine> ends, DefinePolyline[] startPipes, params DefinePolyline[] gaps)
+        {
+            var db = new Database(true, true);
+            int[] red = { 255, 0, 0 };
+            List<AcadLine> lines = dropsAt.Select(x => EndLine(db, red, x, 40000, x, 3500)).ToList();
+            var floor = new LayerData
+            {
+                LayerName = "第1层", LayerHeight = "0", DownHeight = "-300",
+                MinPt = new double[] { -200000, -200000 }, MaxPt = new double[] { 400000, 100000 },
+                pline_Pipes = new List<DefinePipeLines> { Group(red, startPipes.Concat(lines.Select((l, n) => L(l.Handle, dropsAt[n], 40000, dropsAt[n], 3500))).ToArray()) },
+                pline_Gap = gaps.ToList(),
+                pline_Pont = new List<DefinePolyline> { L("PA", 0, 3000, 60000, 3000), L("PB", 60000, 3000, 120000, 3000), L("PC", 120000, 3000, 180000, 3000) },
+                borders = new List<GapBorder>(),
+                crossPoints = new List<DefinePoint>(),
+                block = new List<DefineBlock>()
+            };
+            // Cases the tracer does not handle show a message box, which would wait for ever here.
+            var trace = Task.Run(() => AutoDetected.Detected(new double[] { 0, 0 }, lines, new List<LayerData> { floor }, null, null));
+            Assert.True(trace.Wait(30000), "Detected showed a message box");
+            ends = lines;
+            return trace.Result;
+        }
+
+        static void AssertPontRoute(DetectedResult route, AcadLine end, params string[] chain)
+        {
+            Assert.Equal(chain, route.BasicLayer.PontResult.Select(p => p.Handle));
+            Assert.Equal(new[] { end.Handle }, Handles(route.BasicLayer.SeconsPipes));
+        }
+
         [Fact]
         public void Detected_traces_a_direct_route_and_one_through_a_gap_and_a_pont()
         {
@@ -79,6 +112,64 @@ namespace Enterprise.Tests.DetectedCollectionTests
             Assert.Equal(new[] { viaGap.Handle }, Handles(r.SeconsPipes));
             Assert.Equal("1层", results[1].BasicLayer.layerName);
             Assert.Equal(new[] { "Q1", direct.Handle }, Handles(results[1].BasicLayer.FirstPipes));
+        }
+
+        [Fact]
+        public void Detected_routes_each_end_line_over_the_whole_pont_chain_from_the_start()
+        {
+            // The start's pipe P stops at gap G, and gap GS lies beside the start; the first and
+            // third end lines stop at PB, the second one further on at PC.
+            List<DetectedResult> results = TraceOverPontChain(new double[] { 90000, 150000, 100000 }, out List<AcadLine> ends,
+                new[] { L("P", 0, -100, 0, -120000) }, L("G", -3000, -120500, 3000, -120500), L("GS", -500, -3000, -500, 3000));
+
+            Assert.Equal(3, results.Count);
+            AssertPontRoute(results[0], ends[0], "", "", "PA", "PB");
+            AssertPontRoute(results[1], ends[1], "", "", "PA", "PB", "PB", "PC");
+            AssertPontRoute(results[2], ends[2], "", "", "PA", "PB");
+        }
+
+        [Fact]
+        public void Detected_walks_back_from_each_end_line_when_no_pipe_leaves_the_start()
+        {
+            Detected_Combine.resultLines = null; // as a fresh process has it
+
+            // No pipe leaves the start: only the pont chain beside it leads to the end lines.
+            List<DetectedResult> results = TraceOverPontChain(new double[] { 150000, 90000 }, out List<AcadLine> ends, new DefinePolyline[0]);
+
+            Assert.Equal(2, results.Count);
+            AssertPontRoute(results[0], ends[0], "", "", "PA", "PB", "PB", "PC");
+            AssertPontRoute(results[1], ends[1], "", "", "PA", "PB");
+        }
+
+        [Fact]
+        public void Loop_gives_each_border_its_own_route_through_the_gap_and_pont_chains()
+        {
+            DefinePolyline g1 = L("G1", 0, 5000, 1000, 5000), g2 = L("G2", 1000, 5000, 2000, 5000);
+            DefinePolyline pn1 = L("PN1", 0, 0, 1000, 0), pn2 = L("PN2", 1000, 0, 2000, 0), pn3 = L("PN3", 2000, 0, 3000, 0);
+            var layer = new LayerData { LayerName = "第1层", LayerHeight = "0", DownHeight = "-300" };
+            var endSide = new TempResult { Pont = new ConnectionLine(pn1, new double[] { 0, 0 }, new double[] { 0, -500 }) };
+            // The farther border comes first: the nearer one must not cut its route short.
+            var borders = new List<GapBorder>
+            {
+                new GapBorder(new DPline(), new DPline(), new DefinePoint(new double[] { 2000, 5000 }, "G2"), new DefinePoint(new double[] { 3000, 0 }, "PN3")),
+                new GapBorder(new DPline(), new DPline(), new DefinePoint(new double[] { 1000, 5000 }, "G1"), new DefinePoint(new double[] { 2000, 0 }, "PN2")),
+            };
+
+            var fromStart = new List<List<DefinePoint>> { new List<DefinePoint> { new DefinePoint(new double[] { 0, 5500 }, ""), g1.StartPoint, g1.EndPoint, g2.StartPoint, g2.EndPoint } };
+            List<Result> routes = AutoDetected.Loop(fromStart, false, new List<DefinePolyline> { pn1, pn2, pn3 }, borders, endSide, layer);
+            Assert.Equal(new[] { "", "G1", "G1", "G2" }, routes[0].GapResult.Select(p => p.Handle));
+            Assert.Equal(new[] { "", "PN1", "PN1", "PN2", "PN2", "PN3" }, routes[0].PontResult.Select(p => p.Handle));
+            Assert.Equal(new[] { "", "PN1", "PN1", "PN2" }, routes.Last().PontResult.Select(p => p.Handle));
+
+            // A walk that stops at PN3 comes first: the gap walk's pont chains must still hold PN3.
+            var toPont = new TempResult { StartPoint = new DefinePoint(new double[] { 0, 0 }, ""), Pont = new ConnectionLine(pn3, new double[] { 3000, 0 }, new double[] { 3000, -500 }) };
+            var walk = new TempResult { StartPoint = new DefinePoint(new double[] { 0, 0 }, ""), Gap = new ConnectionLine(g1, new double[] { 0, 5000 }, new double[] { 0, 5500 }) };
+            routes = AutoDetected.Loop(new List<TempResult> { toPont, walk }, new List<DefinePolyline> { pn1, pn2, pn3 }, new List<DefinePolyline> { g1, g2 }, borders, endSide, layer);
+            Assert.Equal(4, routes.Count);
+            Assert.Equal(new[] { "", "PN3", "PN3", "PN2", "PN2", "PN1" }, routes[0].PontResult.Select(p => p.Handle));
+            Assert.Equal(new[] { "", "G1", "G1", "G2" }, routes[1].GapResult.Select(p => p.Handle));
+            Assert.Equal(new[] { "", "PN1", "PN1", "PN2", "PN2", "PN3" }, routes[1].PontResult.Select(p => p.Handle));
+            Assert.Equal(new[] { "", "G1" }, routes.Last().GapResult.Select(p => p.Handle));
         }
 
         [Fact]
