@@ -3,7 +3,7 @@
  * which stored rule table is shown, and per-section buttons copy the edited grid back and save.
  * Each selection handler casts the shared keyvalue.rule to the rule class its tab expects, writes
  * the chosen type and parsed height into it, then calls a ReSet method that finds the rack entry
- * with that exact height and binds its table to the grid. Save buttons are routed by control name
+ * of that type and height and binds its table to the grid. Save buttons are routed by control name
  * to UpdateRulesTable, which replaces the matching table's rows with the grid's rows, serializes
  * 附属工程.rules and closes the form. The last three methods answer message-filter callbacks with
  * fixed values.
@@ -69,7 +69,7 @@ namespace ALRELIN._0._1
                         else
                             pipingRacks.type = rd.Text;
                         // Type and height must be set before this call, because the table lookup
-                        // reads racks.height.
+                        // reads racks.type and racks.height.
                         ReSetPipingRackData(pipingRacks);
                     }
                     else
@@ -125,8 +125,9 @@ namespace ALRELIN._0._1
         private void Rd_Pont_CheckedChanged(object sender, EventArgs e)
         {
             var rd = sender as RadioButton;
-            // This handler does not test Checked, so it also runs when a button is unchecked; each
-            // run reloads using the sender's caption and unchecks every other button.
+            // As in the other groups, only the button that became checked reloads, by its caption,
+            // and unchecks every other button; an unchecked one would uncheck the chosen one too.
+            if (!rd.Checked) return;
             foreach (RadioButton rd_Control in group_PontRackType.Controls)
             {
                 if (rd_Control == rd)
@@ -146,13 +147,13 @@ namespace ALRELIN._0._1
 
         public void ReSetPontData(PontRacks racks)
         {
-            // Columns are cleared first, so when no entry matches the height the grid stays empty
-            // instead of showing the previous table.
+            // Columns are cleared first, so when no entry matches the type and height the grid stays
+            // empty instead of showing the previous table.
             dgv_PontRack.Columns.Clear();
-            // Heights compare with exact double equality, and LastOrDefault takes the later entry
-            // when two share a height. Example: an empty box gives height 0, which matches only an
-            // entry whose height is 0.
-            var dts = racks.racks.LastOrDefault(m => m.height == racks.height);
+            // The entry of the chosen type is taken; heights compare with exact double equality, and
+            // LastOrDefault takes the later entry when two share both. Example: an empty box gives
+            // height 0, which matches only an entry of that type whose height is 0.
+            var dts = racks.racks.LastOrDefault(m => m.height == racks.height && m.Type == racks.type);
             if ((dts != null))
             {
                 var dt = dts.dt;
@@ -165,7 +166,7 @@ namespace ALRELIN._0._1
             // Same lookup and binding as ReSetPontData, for the insulated pipe-rack grid.
             dgv_KeepWarmPipingRack.Columns.Clear();
             var dts = racks
-                .racks.LastOrDefault(m => m.height == racks.height);
+                .racks.LastOrDefault(m => m.height == racks.height && m.Type == racks.type);
             if (dts != null)
             {
                 var dt = dts.dt;
@@ -177,7 +178,7 @@ namespace ALRELIN._0._1
         {
             // Same lookup and binding as ReSetPontData, for the pipe-rack grid.
             dgv_PipingRack.Columns.Clear();
-            var dts = racks.racks.LastOrDefault(m => m.Height == racks.height);
+            var dts = racks.racks.LastOrDefault(m => m.Height == racks.height && m.Type == racks.type);
             if (dts != null)
             {
                 var dt = dts.dt;
@@ -482,31 +483,34 @@ namespace ALRELIN._0._1
                     break;
                 case "btn_PipingRack":
                     var pipeRacks = keyvalue.rule as PipingRacks;
-                    // The target entry is chosen by the current height, which the radio and height
-                    // handlers set together with the grid shown.
-                    var ps = pipeRacks.racks.FirstOrDefault(m => m.height == pipeRacks.height);
-                    ps.dt.Rows.Clear();
+                    // The target entry is chosen by the current type and height, which the radio and
+                    // height handlers set together with the grid shown; with none, the grid is empty
+                    // and no table is touched.
+                    var ps = pipeRacks.racks.FirstOrDefault(m => m.height == pipeRacks.height && m.Type == pipeRacks.type);
+                    ps?.dt.Rows.Clear();
                     foreach (DataGridViewRow dr in dgv_PipingRack.Rows)
-                        ps.dt.AddRow(dr);
+                        ps?.dt.AddRow(dr);
                     break;
-                // This case changes nothing, yet the rules are still written and the form closed.
-                case "btn_Aczoiling":
-
+                case "btn_Acoziling":
+                    var aczoiling = keyvalue.rule as Aczoiling;
+                    aczoiling.dt.Rows.Clear();
+                    foreach (DataGridViewRow dr in dgv_Aczoiling.Rows)
+                        aczoiling.dt.AddRow(dr);
                     break;
                 case "btn_KeepWarmPipingRack":
                     var pipingWarms = keyvalue.rule as PipingRack_Warms;
                     var pw = pipingWarms.racks
-                        .FirstOrDefault(m => m.height == pipingWarms.height);
-                    pw.dt.Rows.Clear();
+                        .FirstOrDefault(m => m.height == pipingWarms.height && m.Type == pipingWarms.type);
+                    pw?.dt.Rows.Clear();
                     foreach (DataGridViewRow dr in dgv_KeepWarmPipingRack.Rows)
-                        pw.dt.AddRow(dr);
+                        pw?.dt.AddRow(dr);
                     break;
                 case "btn_PontRack":
                     var pontRacks = keyvalue.rule as PontRacks;
-                    var pontracks = pontRacks.racks.FirstOrDefault(m => m.height == pontRacks.height);
-                    pontracks.dt.Rows.Clear();
+                    var pontracks = pontRacks.racks.FirstOrDefault(m => m.height == pontRacks.height && m.Type == pontRacks.type);
+                    pontracks?.dt.Rows.Clear();
                     foreach (DataGridViewRow dr in dgv_PontRack.Rows)
-                        pontracks.dt.AddRow(dr);
+                        pontracks?.dt.AddRow(dr);
                     break;
                 case "btn_SprayerCount":
                     var sprayer = keyvalue.rule as SprayerCalc;

@@ -635,6 +635,134 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal(new[] { "(3+4)*3", "(3+4)*5" }, formulas);
         }
 
+        /// <summary>A rule table of a size and a factor column, a row per "size=factor".</summary>
+        static EdTable RuleRows(params string[] rows)
+        {
+            var table = new EdTable("规则");
+            table.Columns.Add(new EdColumn("规格", 0));
+            table.Columns.Add(new EdColumn("系数", 1));
+            foreach (string row in rows) table.AddRow(row.Split('='));
+            return table;
+        }
+
+        static string[] RuleRows(EdTable table) => table.Rows.Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
+
+        static string[] RuleRows(DataGridView grid) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + "=" + r.Cells[1].Value).ToArray();
+
+        /// <summary>The ancillary works' rule table opened on the rule, with the rules it is saved among as 附属工程 holds them.</summary>
+        static 计算规则表 RuleTable(Rules rules, object rule, ReCalcType type)
+        {
+            附属工程.rules = rules;
+            var table = new 计算规则表(new DefaultKeyValue("规则", null, rule, type));
+            table.Show();
+            return table;
+        }
+
+        /// <summary>The rules the rule table saved, read as 附属工程 reads them; the file is removed (none is shipped).</summary>
+        static Rules SavedRules()
+        {
+            string path = (string)Static("StaticHelper", "ExtensionFilePath", ExtensionEnum.附属工程计算规则);
+            var rules = (Rules)SerializableHelp.Read(path);
+            File.Delete(path);
+            return rules;
+        }
+
+        [Fact]
+        public void Pipe_rack_rule_table_shows_and_saves_the_table_of_the_chosen_type_at_the_height()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                var racks = new PipingRacks("水平管道", 3);
+                racks.racks.Add(new PipingRack("水平管道", 3) { dt = RuleRows("DN50=0.5") });
+                racks.racks.Add(new PipingRack("垂直管道", 3) { dt = RuleRows("DN50=0.8") });
+                var table = RuleTable(new Rules { pipingrack = racks }, racks, ReCalcType.PipingRacks);
+                var grid = Field<DataGridView>(table, "dgv_PipingRack");
+                var rows = new List<string>(RuleRows(grid));
+                Field<RadioButton>(table, "rd2").Checked = true;   // 管道垂直
+                rows.AddRange(RuleRows(grid));
+                Field<RadioButton>(table, "rd1").Checked = true;   // 管道水平
+                grid.Rows[0].Cells[1].Value = "0.6";
+                Field<Button>(table, "btn_PipingRack").PerformClick();
+                return (rows.ToArray(), SavedRules().pipingrack.racks.Select(r => r.Type + ":" + string.Join(",", RuleRows(r.dt))).ToArray());
+            });
+            Assert.Equal(new[] { "DN50=0.5", "DN50=0.8" }, shown);
+            Assert.Equal(new[] { "水平管道:DN50=0.6", "垂直管道:DN50=0.8" }, saved);
+        }
+
+        [Fact]
+        public void Tray_rack_rule_table_follows_the_height_typed_after_the_hanger_type_is_chosen_and_saves_its_table()
+        {
+            var (shown, saved) = ProgramFixture.Run(() =>
+            {
+                var trays = new PontRacks("等边角钢支架", 3);
+                foreach (var (type, height, factor) in new[] { ("等边角钢支架", 3, "1.2"), ("通丝螺杆吊臂支架", 3, "2.3"), ("通丝螺杆吊臂支架", 4, "2.4") })
+                    trays.racks.Add(new PontRack(type, height) { dt = RuleRows("200*100=" + factor) });
+                var table = RuleTable(new Rules { pontRack = trays }, trays, ReCalcType.PontRacks);
+                var grid = Field<DataGridView>(table, "dgv_PontRack");
+                var rows = new List<string>(RuleRows(grid));
+                var hanger = Field<RadioButton>(table, "rd5");
+                hanger.Checked = true;
+                rows.AddRange(RuleRows(grid));
+                Field<TextBox>(table, "tx_PontHeight").Text = "4";
+                rows.AddRange(RuleRows(grid));
+                rows.Add(hanger.Checked ? "checked" : "unchecked");
+                grid.Rows[0].Cells[1].Value = "2.5";
+                Field<Button>(table, "btn_PontRack").PerformClick();
+                var read = SavedRules().pontRack;
+                return (rows.ToArray(), new[] { read.type + " " + read.height }.Concat(read.racks.Select(r => r.Type + " " + r.Height + ":" + string.Join(",", RuleRows(r.dt)))).ToArray());
+            });
+            Assert.Equal(new[] { "200*100=1.2", "200*100=2.3", "200*100=2.4", "checked" }, shown);
+            Assert.Equal(new[] { "通丝螺杆吊臂支架 4", "等边角钢支架 3:200*100=1.2", "通丝螺杆吊臂支架 3:200*100=2.3", "通丝螺杆吊臂支架 4:200*100=2.5" }, saved);
+        }
+
+        [Fact]
+        public void Rack_rule_tables_saved_at_a_height_without_a_table_close_and_keep_their_tables()
+        {
+            var (closed, saved) = ProgramFixture.Run(() =>
+            {
+                var pipes = new PipingRacks("水平管道", 3);
+                pipes.racks.Add(new PipingRack("水平管道", 3) { dt = RuleRows("DN50=0.5") });
+                var warms = new PipingRack_Warms("水平管道", 3);
+                warms.racks.Add(new PipingRack_Warm { Type = "水平管道", Height = 3, dt = RuleRows("DN50=0.7") });
+                var trays = new PontRacks("等边角钢支架", 3);
+                trays.racks.Add(new PontRack("等边角钢支架", 3) { dt = RuleRows("200*100=1.2") });
+                var rules = new Rules { pipingrack = pipes, pipingrack_Warm = warms, pontRack = trays };
+                var shown = new List<string>();
+                foreach (var (rule, type, box, grid, button) in new[] { ((object)pipes, ReCalcType.PipingRacks, "tx_PipeHeight", "dgv_PipingRack", "btn_PipingRack"),
+                    (warms, ReCalcType.PipingRack_Warms, "tx_PipeHeight1", "dgv_KeepWarmPipingRack", "btn_KeepWarmPipingRack"), (trays, ReCalcType.PontRacks, "tx_PontHeight", "dgv_PontRack", "btn_PontRack") })
+                {
+                    var table = RuleTable(rules, rule, type);
+                    Field<TextBox>(table, box).Text = "5";
+                    shown.Add(Field<DataGridView>(table, grid).RowCount + " rows");
+                    Field<Button>(table, button).PerformClick();
+                    shown.Add(table.IsDisposed ? "closed" : "open");
+                }
+                var read = SavedRules();
+                return (shown.ToArray(), new[] { read.pipingrack.height + ":" + string.Join(",", RuleRows(read.pipingrack.racks[0].dt)),
+                    read.pipingrack_Warm.height + ":" + string.Join(",", RuleRows(read.pipingrack_Warm.racks[0].dt)), read.pontRack.height + ":" + string.Join(",", RuleRows(read.pontRack.racks[0].dt)) });
+            });
+            Assert.Equal(new[] { "0 rows", "closed", "0 rows", "closed", "0 rows", "closed" }, closed);
+            Assert.Equal(new[] { "5:DN50=0.5", "5:DN50=0.7", "5:200*100=1.2" }, saved);
+        }
+
+        [Fact]
+        public void Insulation_and_anticorrosion_rule_tables_save_their_own_edited_rows()
+        {
+            var saved = ProgramFixture.Run(() =>
+            {
+                var rules = new Rules { brush = new PipeBrush { dt = RuleRows("DN50=0.1") }, pipekeepwarm = new PipeKeepwarm { dt = RuleRows("DN50=0.5") }, aczoiling = new Aczoiling { dt = RuleRows("DN50=0.3") } };
+                foreach (var (rule, type, grid, button) in new[] { ((object)rules.pipekeepwarm, ReCalcType.PipeKeepwarm, "dgv_KeepWarm", "btn_KeepWarm"), (rules.aczoiling, ReCalcType.Aczoiling, "dgv_Aczoiling", "btn_Acoziling") })
+                {
+                    var table = RuleTable(rules, rule, type);
+                    Field<DataGridView>(table, grid).Rows[0].Cells[1].Value = "0.9";
+                    Field<Button>(table, button).PerformClick();
+                }
+                var read = SavedRules();
+                return new[] { read.brush.dt, read.pipekeepwarm.dt, read.aczoiling.dt }.Select(t => string.Join(",", RuleRows(t))).ToArray();
+            });
+            Assert.Equal(new[] { "DN50=0.1", "DN50=0.9", "DN50=0.9" }, saved);
+        }
+
         [Fact]
         public void Sprinkler_rule_table_saves_the_rule_that_the_pipe_window_reads_back()
         {
