@@ -104,9 +104,9 @@ namespace ALRELIN._0._1
             //当标签顺序不一致,需要额外调整一下标签的顺序
             if (cmb.Tag != null && !string.IsNullOrEmpty(cmb.Tag.ToString()))
             {
-                // Moves the counter forward by one step per call while it is not directly after
-                // this entry's number: with Tag 5 and positionIndex 3, it becomes 4.
-                if (positionIndex - 1 != (int)cmb.Tag) positionIndex++;
+                // Moves the counter forward by one step per call while it is not past this entry's
+                // number: with Tag 5 and positionIndex 3, it becomes 4; an earlier entry leaves it.
+                if (positionIndex - 1 < (int)cmb.Tag) positionIndex++;
             }
             // Every edit of either control of the pair turns btn_Frh red.
             btn_Frh.BackColor = Color.Red;

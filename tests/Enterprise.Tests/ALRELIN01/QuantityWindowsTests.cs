@@ -638,6 +638,33 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void A_tray_position_typed_after_an_earlier_one_is_edited_takes_the_next_number()
+        {
+            var numbers = ProgramFixture.Run(() =>
+            {
+                var shown = new List<string>();
+                OpenNew();
+                var window = Window(MenuEnum.Bridge, "桥架和防雷接地计算窗口");
+                Pick(window, "桥架类型", "普通桥架");
+                foreach (var (row, size) in new[] { (0, "200*100"), (1, "300*100") })
+                {
+                    Size(window, row, size);
+                    shown.Add(Enter(window, row, (row + 1).ToString()));
+                }
+                var grid = Field<DataGridView>(window, "dgv_Specific");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Call(window, "dgv_Specific_Click", grid, EventArgs.Empty);
+                var first = ((Panel)Field<Panel>(window, "panel4").Controls[0]).Controls.OfType<TextBox>().First();
+                foreach (string typed in new[] { "1+", "1+3", "1+3+", "1+3+4" }) first.Text = typed;   // a keystroke each
+                Size(window, 2, "400*100");
+                shown.Add(Enter(window, 2, "7"));
+                CalcWindowSteps.CloseWindows();
+                return shown.ToArray();
+            });
+            Assert.Equal(new[] { "(1)", "(2)", "(3)" }, numbers);
+        }
+
+        [Fact]
         public void A_size_typed_in_the_pop_up_box_of_the_blank_tray_size_row_is_saved()
         {
             var sizes = ProgramFixture.Run(() =>
