@@ -532,16 +532,11 @@ namespace Enterprise.Tests.ALRELIN01
                         CalcWindowSteps.Type(grid, 0, "名称", "网线");
                         CalcWindowSteps.Type(grid, 0, "计算式", "3+4");
                         CalcWindowSteps.Click(weak, "bt_Save_Click");
-                        var define = CalcWindowSteps.Table();
-                        var tv = Field<TreeView>(define, "treeView1");
-                        tv.SelectedNode = tv.Nodes[0].Nodes["安防系统"];
-                        define.LoadNode();
-                        var row = Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().First(r => "网线".Equals(r.Cells["名称"].Value));
-                        return row.Cells["计算式"].Value + " " + row.Cells["结果"].Value;
+                        return CalcWindowSteps.Shown("安防系统", "dgv_计算式表").First(r => r.StartsWith("网线 "));
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal("[WL3→]3+4 7", shown);
+            Assert.Equal("网线 [WL3→]3+4 7", shown);
         }
 
         [Fact]
@@ -566,16 +561,11 @@ namespace Enterprise.Tests.ALRELIN01
                         var part = BllInstance.Weakcurrentbll.GetSet().Single();
                         part.oprationType = OprationType.Manual.ToString();
                         BllInstance.Weakcurrentbll.SaveManual(part);
-                        var define = CalcWindowSteps.Table();
-                        var tv = Field<TreeView>(define, "treeView1");
-                        tv.SelectedNode = tv.Nodes[0].Nodes["安防系统"];
-                        define.LoadNode();
-                        var row = Field<DataGridView>(define, "dgv_计算式表").Rows.Cast<DataGridViewRow>().First(r => "网线".Equals(r.Cells["名称"].Value));
-                        return row.Cells["计算式"].Value + " " + row.Cells["结果"].Value;
+                        return CalcWindowSteps.Shown("安防系统", "dgv_计算式表").First(r => r.StartsWith("网线 "));
                     }
                     finally { CalcWindowSteps.CloseWindows(); }
             });
-            Assert.Equal("3+4 7", shown);
+            Assert.Equal("网线 3+4 7", shown);
         }
 
         [Fact]

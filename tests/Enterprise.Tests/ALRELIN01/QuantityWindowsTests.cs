@@ -72,6 +72,17 @@ namespace Enterprise.Tests.ALRELIN01
             return (Field<Panel>(window, "panel6").Controls.OfType<RichTextBox>().Single(), row);
         }
 
+        /// <summary>The exterior wall window of a new project on 1#楼, its first material picked.</summary>
+        static Form ExteriorWall()
+        {
+            OpenNew();
+            var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
+            var tree = Field<TreeView>(window, "treeview_texture");
+            Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
+            Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+            return window;
+        }
+
         /// <summary>Types a formula in a position row (its entry box loses focus); the row's position.</summary>
         static string Enter(Form window, int row, string formula)
         {
@@ -781,11 +792,7 @@ namespace Enterprise.Tests.ALRELIN01
                 Pick(tray, "桥架类型", "普通桥架");
                 Size(tray, 0, "200*100");
                 rows.AddRange(PickNumbered(tray, "垂直敷设"));
-                OpenNew();
-                var wall = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = Field<TreeView>(wall, "treeview_texture");
-                Call(wall, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                Call(wall, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var wall = ExteriorWall();
                 rows.AddRange(PickNumbered(wall, "扣减窗"));
                 return rows;
             });
@@ -797,11 +804,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var (saved, detail, summary) = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var window = ExteriorWall();
                 Enter(window, 0, "10*3");
                 Enter(window, 1, "1.5*1.2");
                 Formulas(window);
@@ -820,11 +823,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var projects = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var window = ExteriorWall();
                 Enter(window, 0, "10*3");
                 Call(window, "btn_Frh_Click", null, EventArgs.Empty);
                 var listed = Field<ComboBox>(window, "com_Enam_Ele").Items.Cast<object>().Select(i => i.ToString()).ToArray();
@@ -839,11 +838,7 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var (positions, saved) = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = Field<TreeView>(window, "treeview_texture");
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 0, 0));
-                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var window = ExteriorWall();
                 var names = new[] { Enter(window, 10, "2*3"), Enter(window, 11, "4*5") };
                 window.Close();
                 return (names, Rows("select name, calc from tb_Water order by name"));
@@ -857,12 +852,8 @@ namespace Enterprise.Tests.ALRELIN01
         {
             var (title, rows, asked) = ProgramFixture.Run(() =>
             {
-                OpenNew();
-                var window = Window(MenuEnum.ExteriorWall, "外墙保温计算窗口");
-                var tree = Field<TreeView>(window, "treeview_texture");
-                var source = tree.Nodes[0].Nodes[0];
-                Call(window, "treeview_texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(source, MouseButtons.Left, 1, 0, 0));
-                Call(window, "treeview_texture_KeyDown", tree, new KeyEventArgs(Keys.Enter));
+                var window = ExteriorWall();
+                var source = Field<TreeView>(window, "treeview_texture").Nodes[0].Nodes[0];
                 Enter(window, 0, "10*3");
                 Call(window, "CopyTextureMenuItemClick", source.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "复制该材质"), EventArgs.Empty);
                 Call(window, "CopyMenuItemClick", source.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "复制数据"), EventArgs.Empty);
