@@ -761,10 +761,11 @@ namespace CADLocation
         {
             List<DetectedResult> results = new List<DetectedResult>();
             // Finds the start drawing's data by the guid saved at start time; the end guid comes
-            // from the active document's tag.
+            // from the active document's tag. Without the start drawing's data there is nothing to
+            // route, and null is returned.
             var st = DwgCollection.Datas.Find(p => p.Guid == startGuid);
             var endguid = XDataHelp.GetDocTag(doc);
-            if (string.IsNullOrEmpty(endguid)) return null;
+            if (st == null || string.IsNullOrEmpty(endguid)) return null;
             /*********判断图元类型***********/
             SubClass.EndType = GetConnectType(endBlock.Position);
             var id = endBlock.Handle.ToString();

@@ -651,10 +651,11 @@ namespace DetectedCollection
                         double crosspointDistanceOfStartPoint = BasicMethod.GetDistance(crosspointCurrent, next.pipe.StartPoint);
                         double crosspointDistanceOfEndPoint = BasicMethod.GetDistance(crosspointCurrent, next.pipe.EndPoint);
                         // Each crossing point is measured against both pipe ends and assigned to
-                        // the nearer one. A tie goes to the start end.
+                        // the nearer one when it is nearer than any point taken so far. A tie goes
+                        // to the start end.
                         if (crosspointDistanceOfStartPoint <= crosspointDistanceOfEndPoint)
                         {
-                            if (crosspointDistanceOfStartPoint < weight)
+                            if (crosspointDistanceOfStartPoint < weight && crosspointDistanceOfStartPoint < MinDis)
                             {
                                 MinDis = crosspointDistanceOfStartPoint;
                                 point = crosspointCurrent;
@@ -663,7 +664,7 @@ namespace DetectedCollection
                         }
                         else
                         {
-                            if (crosspointDistanceOfEndPoint < weight)
+                            if (crosspointDistanceOfEndPoint < weight && crosspointDistanceOfEndPoint < MinDis)
                             {
                                 MinDis = crosspointDistanceOfEndPoint;
                                 point = crosspointCurrent;

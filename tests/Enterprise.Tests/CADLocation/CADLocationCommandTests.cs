@@ -168,6 +168,19 @@ namespace Enterprise.Tests.CADLocationTests
         }
 
         [Fact]
+        public void GetEndPoint_from_a_start_drawing_whose_data_is_not_loaded_replies_no_route()
+        {
+            var (_, start) = cad.Run(new ElectDetected().GetStartPoint, null, "0,0", "");
+            var so = Assert.IsType<SearchObject>(start);
+            so.docGuid = Guid.NewGuid().ToString();   // a drawing closed since, whose data has left DwgCollection
+            var input = new Transfer.DescribeData(new Transfer.DfAttr("CCZA量取长度专用图层", new[] { 255, 0, 0 }, 1000), null) { Obj_Other = so, Dou_Other = 1 };
+
+            var (_, end) = cad.Run(new ElectDetected().GetEndPoint, input, "5000,3000");
+
+            Assert.Null(end);
+        }
+
+        [Fact]
         public void MeasureWaterLength_labels_the_drawn_line_and_replies_its_length()
         {
             var (_, reply) = cad.Run(new WaterDetected().MeasureWaterLength, "喷淋管", "0,0", "4000,0", "4000,3000", "");

@@ -240,5 +240,18 @@ namespace Enterprise.Tests.DetectedCollectionTests
             Assert.Equal(new[] { "Q" }, pipes.Select(p => p.Handle));
             Assert.Empty(Detected_Combine.resultLines.Nexts);
         }
+
+        [Fact]
+        public void A_segment_with_both_ends_free_takes_the_nearest_crossing_point()
+        {
+            DefinePoint near = new DefinePoint(new double[] { 10, 0 }, "C1"), far = new DefinePoint(new double[] { 50, 0 }, "C2");
+            Detected_Combine.SetBasicData(null, null, new List<DefinePolyline>(), new List<DefinePolyline>(), new List<DefinePipeLine>(), new List<DefinePoint> { near, far }, new List<DefineBlock>());
+            var next = new Next(L("P", 0, 0, 1000, 0));
+
+            Detected_Combine.GetCross(next);
+
+            Assert.Same(near, next.startPt.point);
+            Assert.Null(next.endPt);
+        }
     }
 }
