@@ -251,12 +251,13 @@ namespace ALRELIN._0._1
         /// <summary>
         /// Adds one to both originalorderid and orderid in every row whose originalorderid is at or
         /// above the given value. For example, rows with 3, 4 and 5 and an argument of "4" become
-        /// 3, 5 and 6, leaving 4 unused. The columns are varchar, so the comparison is made against
-        /// the text parameter, while the +1 is computed numerically and stored back.
+        /// 3, 5 and 6, leaving 4 unused. The columns are varchar, so both sides are cast to integers
+        /// for the comparison, making 10 count as above 4; the +1 is also computed numerically and
+        /// stored back.
         /// </summary>
         public void UpdateOrderID(string OriginalorderID)
         {
-            string strGetOnly = @"update {0} set originalorderid=originalorderid+1,orderid=orderid+1 where originalorderid>=@originalorderid";
+            string strGetOnly = @"update {0} set originalorderid=originalorderid+1,orderid=orderid+1 where cast(originalorderid as integer)>=cast(@originalorderid as integer)";
             strGetOnly = string.Format(strGetOnly, SqliteHelper.enum_TableName.tb_Summary);
             sqliteHelper.ExecuteNonQuery(strGetOnly, new SQLiteParameter("@originalorderid", OriginalorderID));
         }
@@ -340,14 +341,13 @@ namespace ALRELIN._0._1
             return result;
         }
         /// <summary>
-        /// Deletes every row whose systemids text contains systemid anywhere, so "12" matches both
-        /// "3,12,5" and "120", and SQLite's LIKE ignores ASCII case. A null argument becomes an
-        /// empty string, giving the pattern '%%', which matches every row whose systemids is not
-        /// NULL.
+        /// Deletes every row whose comma-separated systemids list holds systemid as a whole id, so
+        /// "12" matches "12" and "3,12,5" but not "120"; SQLite's LIKE ignores ASCII case. A null
+        /// argument becomes an empty string, which matches only rows with an empty id in the list.
         /// </summary>
         public bool DeleteSystem(string systemid)
         {
-            string json = @"Delete from {0} where systemids like '%' || @systemid || '%'";
+            string json = @"Delete from {0} where ',' || systemids || ',' like '%,' || @systemid || ',%'";
             json = string.Format(json, SqliteHelper.enum_TableName.tb_Summary);
             bool result = sqliteHelper.ExecuteNonQuery(json, new SQLiteParameter("@systemid", systemid ?? string.Empty)) > 0;
             return result;

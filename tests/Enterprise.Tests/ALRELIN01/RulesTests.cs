@@ -163,6 +163,32 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Summary_order_numbers_from_a_given_one_on_are_shifted_by_number()
+        {
+            Open();
+            for (int order = 3; order <= 12; order++)
+                BllInstance.Summarybll.AddSummary(new SummaryModel { ID = Guid.NewGuid().ToString(), orderid = order.ToString(), originalorderid = order.ToString(), summaryname = "管" + order });
+            new SummaryDal().UpdateOrderID("4");
+            var read = BllInstance.Summarybll.GetList().OrderBy(m => int.Parse(m.originalorderid)).ToList();
+            Assert.Equal(new[] { "3" }.Concat(Enumerable.Range(5, 9).Select(n => n.ToString())), read.Select(m => m.originalorderid));
+            Assert.Equal(read.Select(m => m.originalorderid), read.Select(m => m.orderid));
+        }
+
+        [Fact]
+        public void Summary_rows_of_a_system_are_deleted_by_whole_system_ids()
+        {
+            Open();
+            foreach (var systems in new[] { "12", "3,12,5", "120", "1,2", "312" })
+            {
+                var m = new SummaryModel { ID = Guid.NewGuid().ToString(), summaryname = systems };
+                m.AddSystemid(systems);
+                BllInstance.Summarybll.AddSummary(m);
+            }
+            Assert.True(new SummaryDal().DeleteSystem("12"));
+            Assert.Equal(new[] { "1,2", "120", "312" }, BllInstance.Summarybll.GetList().Select(m => m.systemids).OrderBy(s => s, StringComparer.Ordinal));
+        }
+
+        [Fact]
         public void Data_source_checks_tables_and_columns_and_bulk_inserts_all_or_nothing()
         {
             string file = Open();
