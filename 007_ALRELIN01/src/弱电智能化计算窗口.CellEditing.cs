@@ -380,7 +380,7 @@ namespace ALRELIN._0._1
                         }
                         // LostFocus is detached before the window hides, because hiding would
                         // otherwise commit and remove the box in the middle of the pick. It is
-                        // reattached at the end of this case.
+                        // reattached in the finally block below, after the window is shown again.
                         textBox.LostFocus -= textBox_LostFocus;
                         if (tree_Texture.SelectedNode == null)
                         {
@@ -388,61 +388,66 @@ namespace ALRELIN._0._1
                             textBox.LostFocus += textBox_LostFocus;
                             return;
                         }
-                        this.Hide();
-
-                        string texture = textBox.Text;
-                        int start = textBox.SelectionStart;
-                        string selectText = textBox.SelectedText;
-
-                        // The row comes from the selectRowIndex field, and the material name comes
-                        // from the selected texture tree node.
-                        DBResult result = DBFunction.func_MesureLength(this, tree_Texture.SelectedNode.Text, dgv_data.Rows[selectRowIndex].Cells[description].Value, null);
-                        if (result.state == DBResultState.Successful)
+                        try
                         {
-                            // The selected text is replaced by the measured result at the caret.
-                            texture = texture.Remove(start, selectText.Length);
+                            this.Hide();
 
-                            var inser = PBFunc.func_InsertResult(result.Result, start, ref texture);
+                            string texture = textBox.Text;
+                            int start = textBox.SelectionStart;
+                            string selectText = textBox.SelectedText;
 
-                            // Results pile up in the Tag: [1] is object[3], and its [2] is a
-                            // dictionary from an operation label to a list of DBResult. Each
-                            // successful F1 appends to "[手动量取]", so two measurements leave two
-                            // entries, which textBox_LostFocus later passes on through
-                            // StaticHelper.BinarySerialize.
-                            object[] objs = new object[3];
+                            // The row comes from the selectRowIndex field, and the material name comes
+                            // from the selected texture tree node.
+                            DBResult result = DBFunction.func_MesureLength(this, tree_Texture.SelectedNode.Text, dgv_data.Rows[selectRowIndex].Cells[description].Value, null);
+                            if (result.state == DBResultState.Successful)
+                            {
+                                // The selected text is replaced by the measured result at the caret.
+                                texture = texture.Remove(start, selectText.Length);
 
-                            if (textBox.Tag != null)
-                                objs = textBox.Tag as object[];
+                                var inser = PBFunc.func_InsertResult(result.Result, start, ref texture);
 
-                            if (objs[1] == null)
-                                objs[1] = new object[3];
+                                // Results pile up in the Tag: [1] is object[3], and its [2] is a
+                                // dictionary from an operation label to a list of DBResult. Each
+                                // successful F1 appends to "[手动量取]", so two measurements leave two
+                                // entries, which textBox_LostFocus later passes on through
+                                // StaticHelper.BinarySerialize.
+                                object[] objs = new object[3];
 
-                            object[] location = objs[1] as object[];
+                                if (textBox.Tag != null)
+                                    objs = textBox.Tag as object[];
 
-                            if (location[2] == null)
-                                location[2] = new Dictionary<string, List<DBResult>>();
+                                if (objs[1] == null)
+                                    objs[1] = new object[3];
 
-                            Dictionary<string, List<DBResult>> savemesuretag = location[2] as Dictionary<string, List<DBResult>>;
+                                object[] location = objs[1] as object[];
 
-                            if (!savemesuretag.ContainsKey("[手动量取]"))
-                                savemesuretag.Add("[手动量取]", new List<DBResult>());
+                                if (location[2] == null)
+                                    location[2] = new Dictionary<string, List<DBResult>>();
 
-                            savemesuretag["[手动量取]"].Add(result);
-                            location[2] = savemesuretag;
+                                Dictionary<string, List<DBResult>> savemesuretag = location[2] as Dictionary<string, List<DBResult>>;
 
-                            objs[1] = location;
-                            textBox.Tag = objs;
-                            textBox.Text = texture;
-                            textBox.SelectionStart = start + inser;
+                                if (!savemesuretag.ContainsKey("[手动量取]"))
+                                    savemesuretag.Add("[手动量取]", new List<DBResult>());
+
+                                savemesuretag["[手动量取]"].Add(result);
+                                location[2] = savemesuretag;
+
+                                objs[1] = location;
+                                textBox.Tag = objs;
+                                textBox.Text = texture;
+                                textBox.SelectionStart = start + inser;
+                            }
                         }
+                        finally
+                        {
+                            // The window is shown, focused and brought to the front, and LostFocus is
+                            // reattached, whether the pick succeeded, was cancelled or threw.
+                            this.Show();
+                            this.Focus();
+                            SetForegroundWindow(handle);
 
-                        // The window is shown, focused and brought to the front whether or not the
-                        // pick succeeded.
-                        this.Show();
-                        this.Focus();
-                        SetForegroundWindow(handle);
-
-                        textBox.LostFocus += textBox_LostFocus;
+                            textBox.LostFocus += textBox_LostFocus;
+                        }
                     }
                     break;
                 case Keys.F2: //统计个数

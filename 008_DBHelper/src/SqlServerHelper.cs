@@ -177,11 +177,10 @@ namespace DBHelper
             }
             ExecuteNonQuery(sqlStr.ToString());
             CloseConnection();
-            // Points the helper at the new database by replacing the current database name inside
-            // connstr, and String.Replace swaps every occurrence of that text. The name is read from
-            // connstr, as ExecuteNonQuery has disposed conn. Example: with Initial Catalog master,
-            // "server=s;database=master" becomes "server=s;database=Shop".
-            Init(connstr.Replace(new SqlConnectionStringBuilder(connstr).InitialCatalog, databasename), null);
+            // Points the helper at the new database by setting Initial Catalog through the builder,
+            // as Use does, so the other keys stay as they are and a connstr without a database gets
+            // one. Example: "server=s;database=master" becomes "Data Source=s;Initial Catalog=Shop".
+            Init(new SqlConnectionStringBuilder(connstr) { InitialCatalog = databasename }.ConnectionString, null);
         }
         public override bool CreateTable(string tablename, params Parameter[] parameters)
         {

@@ -337,14 +337,14 @@ namespace DBHelper
 
         public override void ChangePassword(string newpwd)
         {
-            // Opens the connection if needed, re-keys the database with newpwd, then closes it.
-            // The password field and connstr keep their old values, so the next OpenConnection
-            // uses whatever connstr still holds.
-            if (conn.State == ConnectionState.Closed)
-                conn.Open();
+            // Opens a new connection, as the queries dispose theirs, re-keys the database with
+            // newpwd and closes it. Init then stores newpwd in the password field and connstr for
+            // the same file, so the next OpenConnection opens the re-keyed database.
+            OpenConnection();
             SQLiteConnection sqliteconn = (SQLiteConnection)conn;
             sqliteconn.ChangePassword(newpwd);
             conn.Close();
+            Init(new SQLiteConnectionStringBuilder(connstr).DataSource, newpwd);
         }
     }
 }
