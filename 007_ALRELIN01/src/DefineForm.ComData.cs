@@ -237,7 +237,7 @@ namespace ALRELIN._0._1
             #region 生成材质类型列表 划分数据
             // Maps each texture type to the distinct textures used by the basic models; headers
             // take their model list from here, and the wire-stock summary writes one block per
-            // texture in the type.
+            // basic model of each texture in the type.
             Dictionary<string, List<TextureModel>> thumb_texture_typedic = new Dictionary<string, List<TextureModel>>();
             //按照材质类型对基础图元进行遍历
             foreach (var item_groupbyTextureID in weakcurrentbasicmodelslist.GroupBy(predicate => predicate.TextureID))
@@ -648,8 +648,8 @@ namespace ALRELIN._0._1
                     #region 电线类型
 
                     #region 该工程是否已加载
-                    // A wire-stock type is summarized once across all its textures, so any later
-                    // project of the same type is skipped entirely.
+                    // A wire-stock type is summarized once across all its textures and their basic
+                    // models, so any later project of the same type, already shown, is skipped.
                     if (addtextures.Contains(weakcurrentbasicmodel.textureType))
                         continue;
                     addtextures.Add(tpstr);
@@ -678,17 +678,13 @@ namespace ALRELIN._0._1
                     #region  汇总相同材质 不同型号的电线总和
                     //计算各类线型的和
                     foreach (var texture in _dic.OrderBy(predicate => predicate.orderID))
+                    foreach (var weakcurrentbasic in weakcurrentbasicmodelslist.Where(predicate => predicate.TextureID == texture.ID))
                     {
-                        // Textures are visited in orderID order, and only the first basic model
-                        // using each texture is summarized.
-                        var weakcurrentbasic = weakcurrentbasicmodelslist.FirstOrDefault(predicate => predicate.TextureID == texture.ID);
-
-                        if (weakcurrentbasic == null)
-                            continue;
+                        // Textures are visited in orderID order, and every basic model using each
+                        // texture is summarized in its own block.
 
                         #region  获取工程信息
-                        // A texture whose basic model points to a project outside this system is
-                        // skipped.
+                        // A basic model that points to a project outside this system is skipped.
                         var firstProject = projectlist.FirstOrDefault(predicate => predicate.ID == weakcurrentbasic.ProjectID);
                         if (firstProject == null) continue;
                         #endregion
@@ -904,8 +900,8 @@ namespace ALRELIN._0._1
                         }
                         #region  加载规格计算子项
                         // One subtotal row per collected key, ordered by TypeModel name
-                        // descending; dictypemodel is created anew for each texture, so subtotals
-                        // never mix basic models.
+                        // descending; dictypemodel is created anew for each basic model, so
+                        // subtotals never mix basic models.
                         foreach (var kv in dictypemodel.OrderByDescending(predicate => predicate.Value.name))
                         {
                             var newrow3 = tb.NewRow();
@@ -934,7 +930,7 @@ namespace ALRELIN._0._1
                         }
                         #endregion
                         #region 换行
-                        // A blank row closes each texture's block.
+                        // A blank row closes each basic model's block.
                         tb.Rows.Add(tb.NewRow());
                         #endregion
                     }

@@ -569,6 +569,40 @@ namespace Enterprise.Tests.ALRELIN01
         }
 
         [Fact]
+        public void Low_voltage_wire_rows_of_two_projects_on_one_material_both_show_in_the_formula_table()
+        {
+            var shown = ProgramFixture.Run(() =>
+            {
+                using (ProgramFixture.AnswerNotices(DialogResult.No))
+                    try
+                    {
+                        // 电力金具 typed in 安防系统 and in 会议系统, then 会议系统's project moved into 安防系统 as 修改该系统的数据到 moves it.
+                        void Saved(弱电智能化计算窗口 weak, string name, string calc)
+                        {
+                            CalcWindowSteps.Type(Field<DataGridView>(weak, "dgv_data"), 0, "名称", name);
+                            CalcWindowSteps.Type(Field<DataGridView>(weak, "dgv_data"), 0, "计算式", calc);
+                            CalcWindowSteps.Click(weak, "bt_Save_Click");
+                        }
+                        Saved(CalcWindowSteps.LowVoltageMaterial("电力金具"), "网线", "3+4");
+                        CalcWindowSteps.AddSystem("弱电智能化", "会议系统");
+                        var meeting = CalcWindowSteps.Window<弱电智能化计算窗口>();
+                        var tree = Field<TreeView>(meeting, "tree_Texture");
+                        Call(meeting, "tree_Texture_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes["电力金具"].Nodes[0], MouseButtons.Left, 1, 0, 0));
+                        Saved(meeting, "光纤", "5");
+                        string security = BllInstance.Systembll.GetSet().First(s => s.name == "安防系统").ID;
+                        foreach (var basic in BllInstance.Weakcurrentbasicbll.GetSet().Where(b => b.systemid != security))
+                        {
+                            BllInstance.Projectbll.UpdateSystemID(basic.ID, security);
+                            BllInstance.Weakcurrentbasicbll.UpdateSystemID(basic.ID, security);
+                        }
+                        return CalcWindowSteps.Shown("安防系统", "dgv_计算式表").Where(r => r.StartsWith("网线 ") || r.StartsWith("光纤 ")).ToArray();
+                    }
+                    finally { CalcWindowSteps.CloseWindows(); }
+            });
+            Assert.Equal(new[] { "网线 3+4 7", "光纤 5 5" }, shown);
+        }
+
+        [Fact]
         public void Rows_copied_below_a_low_voltage_circuit_number_on_from_its_last_number()
         {
             var circuits = ProgramFixture.Run(() =>

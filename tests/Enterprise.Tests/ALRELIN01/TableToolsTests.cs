@@ -505,6 +505,12 @@ namespace Enterprise.Tests.ALRELIN01
             Assert.Equal("7.28", ReplacedFormula("7.25", "包含", "5", "8"));
         }
 
+        [Fact]
+        public void A_formula_with_an_unclosed_bracket_has_its_numbers_rounded_and_is_kept_otherwise()
+        {
+            Assert.Equal("(1.25+2", Static("StaticHelper", "Eval", "(1.254+2", 2));
+        }
+
         /// <summary>A new water row of formula calc put through 替换计算式 (Frm_ReplacementCalculationFormula, opened as the find-and-replace window opens it) with the query method (null: the window's own), search text and replacement: the formula saved.</summary>
         static string ReplacedFormula(string calc, string method, string before, string after) => ProgramFixture.Run(a =>
         {
