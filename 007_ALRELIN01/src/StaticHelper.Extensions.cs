@@ -114,6 +114,7 @@ namespace  ALRELIN._0._1
             var ms = re.Matches(expression);
             var list = new List<string>();
             foreach (Match m in ms) list.Add(m.Value);
+            re = new Regex(Regex.Escape(expression));
             Dictionary<string, string> dic = new Dictionary<string, string>();
             foreach (var b in list.OrderByDescending(btn => btn.Length))
             {
